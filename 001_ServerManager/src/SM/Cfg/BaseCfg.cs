@@ -1,0 +1,8 @@
+namespace SM.Cfg
+{
+	public abstract class BaseCfg
+	{
+		protected BaseCfg() { }
+		protected BaseCfg(BaseCfg cfg) { }
+	}
+}

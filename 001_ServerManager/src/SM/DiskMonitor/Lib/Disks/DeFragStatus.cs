@@ -1,0 +1,13 @@
+namespace SM.DiskMonitor.Lib.Disks
+{
+  /// <summary>
+  /// Codes 254 and 255 mark results that are unknown or failed.
+  /// </summary>
+  public enum DeFragStatus : byte
+  {
+      OK = 0,
+      Unknown = 254,
+      Error = 255
+  }
+
+}

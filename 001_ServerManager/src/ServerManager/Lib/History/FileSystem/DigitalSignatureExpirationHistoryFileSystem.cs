@@ -1,0 +1,40 @@
+using System.IO;
+
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.DigitalSignatureExpiration;
+
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.Data.FileSystem;
+
+namespace ServerManager.Lib.History.FileSystem
+{
+    /// <summary>
+    /// Collection history in files, each entry a digital signature expiration item keyed by
+    /// netName.
+    /// </summary>
+    public class DigitalSignatureExpirationHistoryFileSystem : BaseCollectionMonitorHistoryFileSystem
+    {
+
+        #region CTOR
+
+        public DigitalSignatureExpirationHistoryFileSystem( FileSystemDataProviderCfg dataProviderCfg, HostTemplateContainer container, IStatus observer )
+            : base( dataProviderCfg, container, observer )
+        { }
+
+        #endregion
+
+        /// <summary>
+        /// Casting to HistoryFileSystem sends the item straight to the file append, one record per
+        /// netName and state.
+        /// </summary>
+        public override void Log( string netName, MonitorStates monitorState, string message )
+        {
+            ((HistoryFileSystem) this).Append( new DigitalSignatureExpirationResultItem( netName, monitorState, message ) );
+        }
+
+        public override BaseResult ReadResult( BinaryReader br )
+        {
+            return new DigitalSignatureExpirationResultItem( br );
+        }
+    }
+}

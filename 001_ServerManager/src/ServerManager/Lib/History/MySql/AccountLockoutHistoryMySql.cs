@@ -1,0 +1,68 @@
+using System;
+using System.Data;
+using ServerManager.Lib.Monitors.AccountLockout;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.Data.MySQL;
+
+namespace ServerManager.Lib.History.MySql
+{
+    /// <summary>
+    /// Class AccountLockoutHistoryMySql.
+    /// </summary>
+    public class AccountLockoutHistoryMySql : BaseCollectionMonitorHistoryMySql
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="AccountLockoutHistoryMySql" /> class.
+        /// </summary>
+        /// <param name="dataProviderCfg">The data provider config.</param>
+        /// <param name="container">The container.</param>
+        /// <param name="observer">The observer.</param>
+        public AccountLockoutHistoryMySql(MySQLDataProviderCfg dataProviderCfg, HostTemplateContainer container, IStatus observer)
+            : base(dataProviderCfg, container, observer)
+        {
+        }
+
+        /// <summary>
+        /// Gets the create statement.
+        /// </summary>
+        /// <returns></returns>
+        protected override string GetCreateStatement()
+        {
+            return MySqlResources.CREATE_TABLE_ACCOUNT_LOCKOUT;
+        }
+
+        /// <summary>
+        /// Gets the insert statement.
+        /// </summary>
+        /// <param name="baseItem">The item.</param>
+        /// <returns></returns>
+        protected override string GetInsertStatement(BaseCollectionMonitorResultItem baseItem)
+        {
+            AccountLockoutResultItem item = baseItem as AccountLockoutResultItem;
+            if (item == null)
+                return base.GetInsertStatement(baseItem);
+            else
+                return String.Format(MySqlResources.INSERT_ACCOUNT_LOCKOUT,
+                    table,
+                    MySQLBase.FormatDateTime(item.StartTime),
+                    MySQLBase.FormatDateTime(item.EndTime),
+                    (byte)item.MonitorState,
+                    EscapeString(item.SaveMessage, 1024),
+                    EscapeString(item.Key, 260),
+                    item.IsLocked ? 1 : 0,
+                    FormatDateTimeEx(item.LockoutTime, true));
+        }
+
+        /// <summary>
+        /// Reads the result.
+        /// </summary>
+        /// <param name="dr">The dr.</param>
+        /// <returns></returns>
+        protected override BaseResult ReadResult(DataRow dr)
+        {
+            return new AccountLockoutResultItem(dr);
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System.Data;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Data.SqlServer;
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor;
+
+namespace ServerManager.Lib.History.SqlServer
+{
+	public class EventLogMonitorHistorySqlServer : BaseCollectionMonitorHistorySqlServer
+	{
+        #region Constructors
+
+        public EventLogMonitorHistorySqlServer(SqlServerDataProviderCfg dataProviderCfg, HostTemplateContainer container, IStatus observer)
+            : base(dataProviderCfg, container, observer)
+		{
+        }
+        
+        #endregion
+
+        #region Overrides
+
+        protected override BaseResult ReadResult(DataRow dr)
+        {
+            return new EventLogMonitorResultItem(dr);
+        }
+
+        #endregion
+    }
+}

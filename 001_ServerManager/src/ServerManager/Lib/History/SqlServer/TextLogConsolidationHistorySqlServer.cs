@@ -1,0 +1,56 @@
+using System.Data;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Data.SqlServer;
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation;
+
+namespace ServerManager.Lib.History.SqlServer
+{
+	public class TextLogConsolidationHistorySqlServer : BaseCollectionMonitorHistorySqlServer
+	{
+        #region Constructors
+
+        public TextLogConsolidationHistorySqlServer(SqlServerDataProviderCfg dataProviderCfg, HostTemplateContainer container, IStatus observer)
+            : base(dataProviderCfg, container, observer)
+		{
+        }
+
+        #endregion
+
+        #region Overrides
+
+        protected override string GetCreateStatement()
+        {
+            return SqlServerResources.CREATE_TABLE_TEXT_LOG_CONSOLIDATION;
+        }
+
+        protected override string GetInsertStatement(BaseCollectionMonitorResultItem baseItem)
+        {
+            TextLogConsolidationResultItem item = baseItem as TextLogConsolidationResultItem;
+            if (item == null) return base.GetInsertStatement(baseItem);
+
+            return string.Format(SqlServerResources.INSERT_TEXT_LOG_CONSOLIDATION
+                , table
+                , FormatDateTime(item.StartTime)
+                , FormatDateTime(item.EndTime)
+                , (byte)item.MonitorState
+                , EscapeString(item.SaveMessage, 1024)
+                , EscapeString(item.Key, 260)
+                , EscapeString(item.FileName, 260)
+                , item.NumberOfEntriesDownloaded
+                , item.NumberOfEntriesFiltered
+                , item.NumberOfEntriesWritten
+                , item.From
+                , item.LastKnownLength
+                );
+        }
+
+        protected override BaseResult ReadResult(DataRow dr)
+        {
+            return new TextLogConsolidationResultItem(dr);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,24 @@
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
+
+using ServerManager.Lib.Hosts;
+
+namespace ServerManager.Lib.Ipc.Protocols.Smp
+{
+	public class GetWindowsSslCertsCommand : Command
+	{
+		HostCfg hostCfg;
+
+		public X509Certificate2[] Items;
+
+		public GetWindowsSslCertsCommand( HostCfg hostCfg ) : base( 2316 )
+		{
+			this.hostCfg = hostCfg;
+		}
+
+		protected override void WriteBody( BinaryWriter bw )
+		{
+			bw.Write( hostCfg.Id );
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+
+using ServerManager.Lib.Collections;
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.Views.TextLogs;
+
+namespace ServerManager.Lib.Ipc.Protocols.Smp
+{
+    public interface ITextLogReaderObserver : ILogMessageObserver
+    {      
+        void   OnStatusReceived(TextLogOutputData outputData);
+    }
+}

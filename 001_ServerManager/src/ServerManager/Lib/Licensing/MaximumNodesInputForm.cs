@@ -1,0 +1,141 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using ServerManager.Lib.Forms;
+
+namespace ServerManager.Lib.Licensing
+{
+	public class MaximumNodesInputForm : Form
+	{
+		public int MaxNodesCount;
+		private System.ComponentModel.IContainer components;
+		private Label lbl;
+		private CBTextBox txt;
+        private LineControl line;
+		private Button btnCancel;
+		private Button btnOK;
+
+		public MaximumNodesInputForm(int currentMaxNodesCount)
+		{
+			InitializeComponent();
+			txt.Text = currentMaxNodesCount.ToString();
+		}
+
+		private void btnOK_Click(object sender, EventArgs e)
+		{
+			try
+			{
+				if(txt.Text.Length == 0)
+					throw new Exception(Properties.Resources.STR_INVALID_POSITIVE_UINT32_VALUE);
+				else if(!int.TryParse(txt.Text, out MaxNodesCount))
+					throw new Exception(Properties.Resources.STR_INVALID_POSITIVE_UINT32_VALUE);
+				else if(MaxNodesCount < 1)
+					throw new Exception(Properties.Resources.STR_INVALID_POSITIVE_UINT32_VALUE);
+				else
+					DialogResult = DialogResult.OK;
+			}
+			catch(Exception ex)
+			{
+				CBMessageBox.Show(ex);
+			}
+		}
+
+		private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
+		{
+			CBHelpNavigator.Show(CBHelpNavigator.UnitID.Registration);
+		}
+
+		#region Windows Form Designer generated code
+		protected override void Dispose( bool disposing )
+		{
+			if( disposing )
+			{
+				if(components != null)
+				{
+					components.Dispose();
+				}
+			}
+			base.Dispose( disposing );
+		}
+
+		private void InitializeComponent()
+		{
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MaximumNodesInputForm));
+            this.lbl = new System.Windows.Forms.Label();
+            this.txt = new ServerManager.Lib.Forms.CBTextBox();
+            this.line = new ServerManager.Lib.Forms.LineControl();
+            this.btnCancel = new System.Windows.Forms.Button();
+            this.btnOK = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            // 
+            // lbl
+            // 
+            this.lbl.AutoSize = true;
+            this.lbl.Location = new System.Drawing.Point(16, 16);
+            this.lbl.Name = "lbl";
+            this.lbl.Size = new System.Drawing.Size(86, 13);
+            this.lbl.TabIndex = 0;
+            this.lbl.Text = "Maximum nodes:";
+            // 
+            // txt
+            // 
+            this.txt.Location = new System.Drawing.Point(16, 32);
+            this.txt.Name = "txt";
+            this.txt.Size = new System.Drawing.Size(264, 20);
+            this.txt.TabIndex = 1;
+            // 
+            // line
+            // 
+            this.line.Location = new System.Drawing.Point(8, 80);
+            this.line.Name = "line";
+            this.line.Size = new System.Drawing.Size(280, 2);
+            this.line.TabIndex = 23;
+            // 
+            // btnCancel
+            // 
+            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnCancel.Location = new System.Drawing.Point(153, 88);
+            this.btnCancel.Name = "btnCancel";
+            this.btnCancel.Size = new System.Drawing.Size(80, 24);
+            this.btnCancel.TabIndex = 3;
+            this.btnCancel.Text = "Cancel";
+            this.btnCancel.UseVisualStyleBackColor = true;
+            // 
+            // btnOK
+            // 
+            this.btnOK.Location = new System.Drawing.Point(65, 88);
+            this.btnOK.Name = "btnOK";
+            this.btnOK.Size = new System.Drawing.Size(80, 24);
+            this.btnOK.TabIndex = 2;
+            this.btnOK.Text = "OK";
+            this.btnOK.UseVisualStyleBackColor = true;
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
+            // 
+            // SetLicenseMaxNodesCountForm
+            // 
+            this.AcceptButton = this.btnOK;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
+            this.CancelButton = this.btnCancel;
+            this.ClientSize = new System.Drawing.Size(298, 119);
+            this.Controls.Add(this.line);
+            this.Controls.Add(this.btnCancel);
+            this.Controls.Add(this.btnOK);
+            this.Controls.Add(this.txt);
+            this.Controls.Add(this.lbl);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "SetLicenseMaxNodesCountForm";
+            this.ShowInTaskbar = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "Licensing - Maximum Nodes";
+            this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.Form_HelpRequested);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+		}
+		#endregion
+	}	
+}

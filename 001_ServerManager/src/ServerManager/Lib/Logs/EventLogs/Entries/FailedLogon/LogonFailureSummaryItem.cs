@@ -1,0 +1,78 @@
+using System;
+
+using ServerManager.Lib.Logs.EventLogs.Entries.Security;
+
+namespace ServerManager.Lib.Logs.EventLogs.Entries.FailedLogon
+{
+				/// <summary>
+				/// A failed interactive or network logon row whose failure reason is already text
+				/// rather than a code.
+				/// </summary>
+				public class LogonFailureSummaryItem
+				{
+								public CBEventLogEntry Entry;
+								public string Description;
+								public string UserName;
+								public string ClientWorkstation;
+								public string Failure;
+
+								public LogonFailureSummaryItem( SecurityEntryXPLogonFailure secEntry )
+								{
+												Entry = secEntry.Entry;
+												Description = secEntry.Description;
+												UserName = secEntry.UserName;
+												ClientWorkstation = secEntry.SourceNetworkAddress;
+												Failure = secEntry.Reason;
+								}
+
+								public LogonFailureSummaryItem( SecurityEntry4625 secEntry )
+								{
+												Entry = secEntry.Entry;
+												Description = secEntry.Description;
+												UserName = secEntry.AccountName;
+												ClientWorkstation = secEntry.WorkstationName;
+												Failure = secEntry.FailureReason;
+								}
+
+								/// <summary>
+								/// The failure reason is compared ignoring case, as are host, user
+								/// and workstation.
+								/// </summary>
+								public override bool Equals( object obj )
+								{
+												LogonFailureSummaryItem item2 = obj as LogonFailureSummaryItem;
+												if ( item2 == null )
+																return false;
+
+												if ( item2.Entry.EventId != Entry.EventId )
+																return false;
+
+												if ( string.Compare( item2.Entry.DisplayHost, Entry.DisplayHost, true ) != 0 )
+																return false;
+
+												if ( string.Compare( item2.UserName, UserName, true ) != 0 )
+																return false;
+
+												if ( string.Compare( item2.ClientWorkstation, ClientWorkstation, true ) != 0 )
+																return false;
+
+												if ( string.Compare( item2.Failure, Failure, true ) != 0 )
+																return false;
+
+												return true;
+								}
+
+								/// <summary>
+								/// A null reason, user or workstation makes this throw, even though
+								/// Equals accepts nulls.
+								/// </summary>
+								public override int GetHashCode()
+								{
+												return Entry.DisplayHost.ToLower().GetHashCode()
+																^ Entry.EventId.GetHashCode()
+																^ UserName.ToLower().GetHashCode()
+																^ ClientWorkstation.ToLower().GetHashCode()
+																^ Failure.ToLower().GetHashCode();
+								}
+				}
+}

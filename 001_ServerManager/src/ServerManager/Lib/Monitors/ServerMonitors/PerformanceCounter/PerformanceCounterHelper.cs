@@ -1,0 +1,35 @@
+using System.Diagnostics;
+using System.Threading;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Security;
+
+namespace ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter
+{
+    public static class PerformanceCounterHelper
+    {
+        /// <summary>
+        /// With impersonation, two raw samples taken 100 ms apart are combined, so rate counters
+        /// give a real value. Without it, a single NextValue is returned, which for rate counters
+        /// is 0 on a new counter object.
+        /// </summary>
+        public static float Get(HostCfg hostCfg, string category, string instance, string counter, bool impersonate = true)
+        {
+            if (impersonate)
+            {
+                using (new Impersonation(hostCfg))
+                {
+                    System.Diagnostics.PerformanceCounter pc = new System.Diagnostics.PerformanceCounter(category, counter, instance, hostCfg.Name);
+                    CounterSample samp1 = pc.NextSample();
+                    Thread.Sleep(100);
+                    CounterSample samp2 = pc.NextSample();
+                    return CounterSample.Calculate(samp1, samp2);
+                }
+            }
+            else
+            {
+                System.Diagnostics.PerformanceCounter pc = new System.Diagnostics.PerformanceCounter(category, counter, instance, hostCfg.Name);
+                return pc.NextValue();
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Linq;
+using System.Security.Cryptography.X509Certificates;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Security;
+
+namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration {
+	public static class WindowsSslCertificateHelper {
+		/// <summary>
+		/// Reads the host's LocalMachine "My" store under the host's credentials and returns
+		/// certificates ordered by NotAfter, soonest expiry first.
+		/// </summary>
+		public static X509Certificate2[] GetCertificates(HostCfg hostCfg) {
+			using(new Impersonation(hostCfg)) {
+				X509Store xs = new X509Store(String.Format(@"\\{0}\My", hostCfg.Host), StoreLocation.LocalMachine);
+				xs.Open(OpenFlags.ReadOnly);
+				X509Certificate2[] array = new X509Certificate2[xs.Certificates.Count];
+				xs.Certificates.CopyTo(array, 0);
+				return (from i in array orderby i.NotAfter.Ticks select i).ToArray();
+			}			
+		}
+	}
+}

@@ -1,0 +1,264 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.DirectoryServices;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.LogRepository;
+
+namespace ServerManager.Lib.Reports.LogMonitors {
+
+	/// <summary>
+	/// Adds user filtering to event log reports that always read the "Security" log.
+	/// </summary>
+	[Serializable]
+	public abstract class BaseSecurityEventLogReportCfg : BaseEventLogReportCfg {
+		protected bool onlyShowADUsers;
+		protected List<string> includeUsers = new List<string>();
+		protected List<string> excludeUsers = new List<string>();
+
+		private const byte VERSION_1 = 1;
+
+		#region Constructors
+
+		public BaseSecurityEventLogReportCfg( ReportCfg reportCfg) : base( reportCfg) {
+			SetDefaultValues();
+			isNew = true;
+			isDirty = true;
+		}
+
+		public BaseSecurityEventLogReportCfg(ReportCfg reportCfg, BaseSecurityEventLogReportCfg cfg) : base( reportCfg, cfg) {
+			onlyShowADUsers = cfg.OnlyShowADUsers;
+			foreach ( string user in cfg.IncludeUsers) {
+				includeUsers.Add( user);
+			}
+			foreach ( string user in cfg.ExcludeUsers) {
+				excludeUsers.Add( user);
+			}
+		}
+
+		public BaseSecurityEventLogReportCfg(ReportCfg reportCfg, BinaryReader br) : base( reportCfg, br) {
+			// This version byte comes after all of the base class data.
+			byte version = br.ReadByte();
+			if ( version > VERSION_1 || version == 0) throw new Exception("BaseSecurityEventLogReportCfg: Invalid version");
+
+			onlyShowADUsers = br.ReadBoolean();
+			int count = br.ReadUInt16();
+			for( ushort i = 0; i < count; ++i) includeUsers.Add( br.ReadString());
+
+			count = br.ReadUInt16();
+			for ( ushort i = 0; i < count; ++i) excludeUsers.Add( br.ReadString());
+		}
+
+		public BaseSecurityEventLogReportCfg(ReportCfg reportCfg, SM.LogManager.Lib.Reports.EventLogs.BaseSecurityReportCfg cfg, HostsDat hostsDat, HostGroupsDat hostGroupsDat, HostGroupReportLinksDat hostGroupReportLinksDat, HostReportLinksDat hostReportLinksDat, Dictionary<uint, DataProviderCfg> dataProviderMappings) : base(reportCfg, cfg, hostsDat, hostGroupsDat, hostGroupReportLinksDat, hostReportLinksDat, dataProviderMappings) {
+			onlyShowADUsers = cfg.OnlyShowADUsers;
+			foreach ( string user in cfg.IncludeUsers) {
+				includeUsers.Add( user);
+			}
+			foreach ( string user in cfg.ExcludeUsers) {
+				excludeUsers.Add( user);
+			}
+		}
+
+		#endregion
+
+		#region Methods
+
+		public bool OnlyShowADUsers {
+			get { return onlyShowADUsers; }
+			set {
+				if ( onlyShowADUsers != value) {
+					onlyShowADUsers = value;
+					isDirty = true;
+				}
+			}
+		}
+
+		public bool ContainsIncludeUser(string user) {
+			// Matching trims the argument and ignores case, so " Alice" and "alice" count as the
+			// same user.
+			user = user.Trim();
+			foreach ( string iUser in includeUsers) {
+				if ( String.Compare(iUser, user, true) == 0) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public bool AddIncludeUser(string user) {
+			if ( !ContainsIncludeUser( user)) {
+				// The limit of 255 is applied only here; the binary count itself is a ushort.
+				if ( includeUsers.Count == 255 ) throw new Exception("Maximum number of include users already in use.");
+				// The untrimmed value is stored, even though matching uses the trimmed one.
+				includeUsers.Add( user);
+				isDirty = true;
+				return true;
+			}
+			return false;
+		}
+
+		public void RemoveIncludeUser(string user) {
+			user = user.Trim();
+			foreach ( string iUser in includeUsers) {
+				if ( String.Compare(iUser, user, true) == 0) {
+					includeUsers.Remove( iUser);
+					isDirty = true;
+					return;
+				}
+			}
+		}
+
+		public void ClearIncludeUsers() {
+			if ( includeUsers.Count > 0) {
+				includeUsers.Clear();
+				isDirty = true;
+			}
+		}
+		
+		public List<string> IncludeUsers {
+			get { return includeUsers; }
+		}
+
+		public bool ContainsExcludeUser(string user) {
+			user = user.Trim();
+			foreach ( string eUser in excludeUsers) {
+				if ( String.Compare( eUser, user, true) == 0) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public bool AddExcludeUser(string user) {
+			if ( !ContainsExcludeUser( user)) {
+				if ( excludeUsers.Count == 255 ) throw new Exception("Maximum number of exclude users already in use.");
+				excludeUsers.Add( user);
+				isDirty = true;
+				return true;
+			}
+			return false;
+		}
+
+		public void RemoveExcludeUser(string user) {
+			user = user.Trim();
+			foreach ( string eUser in excludeUsers) {
+				if ( String.Compare(eUser, user, true) == 0) {
+					excludeUsers.Remove( eUser);
+					isDirty = true;
+					return;
+				}
+			}
+		}
+
+		public void ClearExcludeUsers() {
+			if ( excludeUsers.Count > 0) {
+				excludeUsers.Clear();
+				isDirty = true;
+			}
+		}
+
+		public List<string> ExcludeUsers {
+			get { return excludeUsers; }
+		}
+
+		public abstract String[] GetUsers();
+		public abstract String[] GetUsers(IWin32Window owner);
+
+		/// <summary>
+		/// Same as the base version, except that every assigned and group host gets only the
+		/// "Security" log and the Logs list is ignored.
+		/// </summary>
+		public override List<RepositoryEventLogId> GetRepLogIds() {
+			List<RepositoryEventLogId> repLogIds = new List<RepositoryEventLogId>();
+
+			DataProviderCfg dataProviderCfg = reportCfg.Dats.DataProvidersDat.PrimaryDataProviderCfg;
+
+			foreach (HostCfg hostCfg in reportCfg.GetAssignedHostTree()) { // Computers
+				repLogIds.Add(new RepositoryEventLogId(dataProviderCfg, hostCfg.Key, "Security"));
+			}
+			repLogIds.AddRange(this.repLogIds); // Repository Collections
+
+			foreach (RepositoryGroupId repHostGroupId in this.repGroupIds) { // Repository Directories
+				foreach (HostCfg hostCfg in repHostGroupId.GroupCfg.GetAssignedHostTree()) {
+					repLogIds.Add(new RepositoryEventLogId(dataProviderCfg, hostCfg.Key, "Security"));
+				}
+			}
+
+			return repLogIds;
+		}
+
+		public override void SerializeOut(BinaryWriter bw) {
+			base.SerializeOut( bw);
+			bw.Write( VERSION_1);
+
+			bw.Write( onlyShowADUsers);
+			bw.Write( (ushort)includeUsers.Count);
+			foreach ( string user in includeUsers) bw.Write( user);
+			bw.Write( (ushort)excludeUsers.Count);
+			foreach ( string user in excludeUsers) bw.Write( user);
+		}
+		
+		public override void SetDefaultValues() {
+			base.SetDefaultValues();
+			OnlyShowADUsers = false;
+			ClearIncludeUsers();
+			ClearExcludeUsers();
+		}
+
+		/// <summary>
+		/// Filters apply in this order: directory account check, then the include list (when it is
+		/// not empty), then the exclude list; a user on both lists is excluded.
+		/// </summary>
+		public bool IncludeUser(Dictionary<string, bool> userHash, string user) {
+			if ( onlyShowADUsers && !IsADUserValid( userHash, user)) {
+				return false;
+			}
+
+			if ( includeUsers.Count > 0) {
+				bool found = false;
+				foreach ( string iUser in includeUsers) {
+					if (String.Compare(iUser, user, true) == 0) {
+						found = true;
+						break;
+					}
+				}
+				if ( !found) {
+					return false;
+				}
+			}
+			if ( excludeUsers.Count > 0) {
+				bool found = false;
+				foreach ( string eUser in excludeUsers) {
+					if ( String.Compare( eUser, user, true) == 0) {
+						found = true;
+						break;
+					}
+				}
+				if ( found) {
+					return false;
+				}
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Caches results in userHash so each distinct name hits the directory only once per
+		/// dictionary.
+		/// </summary>
+		private bool IsADUserValid(Dictionary<string, bool> userHash, string userName) {
+			userName = DirectoryServicesHelper.GetUserName( userName);
+
+			if ( userHash.ContainsKey( userName)) return userHash[userName];
+
+			bool userValid = DirectoryServicesHelper.IsUserAccount( reportCfg.Dats, userName);
+			userHash.Add( userName, userValid);
+			return userValid;
+		}
+
+		#endregion
+	}
+}

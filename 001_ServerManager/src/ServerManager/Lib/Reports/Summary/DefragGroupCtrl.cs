@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+using ActiproSoftware.UIStudio.Dock;
+
+using ServerManager.Lib.Docking;
+using ServerManager.Lib.Forms;
+using ServerManager.Lib.Reports.Defrag;
+using ServerManager.Lib.Reports.DirectoryCleaner;
+
+namespace ServerManager.Lib.Reports.Summary {
+  /// <summary>
+  /// Wraps one DefragListCtrl, placed 20 pixels below the group header and anchored on all sides.
+  /// </summary>
+  public class DefragGroupCtrl : BaseGroupCtrl {
+    #region Protected attributes
+    private System.ComponentModel.IContainer components = null;
+    private DefragListCtrl lst;
+    #endregion
+
+
+    #region Constructor
+    /// <summary>
+    /// Initializes a new instance
+    /// of the <see cref="DefragGroupCtrl"/> class.
+    /// </summary>
+    public DefragGroupCtrl() {
+      InitializeComponent();
+    }
+    #endregion
+
+
+    #region Public overrides
+    public override void Initialize(SummaryReportCtrl owner, SummaryReportCfg cfg, List<SummaryReportItem> items) {
+      // Order matters: base, then items, then column widths, then height, which depends on the
+      // filled list.
+      base.Initialize(owner, cfg, items);
+      lst.Initialize(cfg, items);
+      lst.SetColumnWidths();
+
+      Height = IdealHeight;
+    }
+
+    public override int IdealHeight {
+      get {
+        // For example, 20 from the base plus a 300 pixel list gives 320.
+        return base.IdealHeight + lst.IdealHeight;
+      }
+    }
+
+    public override void SaveSettings() {
+      // Saves only the list's settings; base.SaveSettings is not called.
+      lst.SaveSettings();
+    }
+
+    public override void SynchronizePointerObject() {
+      // Syncs state first so the invalidated list repaints with it.
+      base.SynchronizePointerObject();
+      lst.Invalidate();  // Causes the monitor state icons to render based upon new pointer object state
+    }
+    #endregion
+
+
+    #region Protected overrides
+    protected override void Dispose(bool disposing) {
+      if(disposing && (components != null)) {
+        components.Dispose();
+      }
+      base.Dispose(disposing);
+    }
+    #endregion
+
+
+    #region Component Designer generated code
+    /// <summary>
+    /// Required method for Designer support - do not modify 
+    /// the contents of this method with the code editor.
+    /// </summary>
+    private void InitializeComponent() {
+      this.lst = new DefragListCtrl();
+      this.SuspendLayout();
+      // 
+      // lst
+      // 
+      this.lst.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
+      this.lst.Location = new System.Drawing.Point(0, 20);
+      this.lst.Name = "lst";
+      this.lst.Size = new System.Drawing.Size(640, 460);
+      this.lst.TabIndex = 0;
+      // 
+      // DefragGroupCtrl
+      // 
+      this.Controls.Add(this.lst);
+      this.Size = new System.Drawing.Size(640, 480);
+      this.ResumeLayout(false);
+    }
+    #endregion
+  }
+}

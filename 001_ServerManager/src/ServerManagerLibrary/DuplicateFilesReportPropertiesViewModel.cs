@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace ServerManagerLibrary
+{
+    /// <summary>
+    /// Sets the duplicate match rules on every selected model; a null from the view changes
+    /// nothing.
+    /// </summary>
+    public class DuplicateFilesReportPropertiesViewModel : BaseReportProperitesTabItemViewModel<DuplicateFilesReportModel>, IDataErrorInfo
+    {
+        #region Constructors
+        
+        public DuplicateFilesReportPropertiesViewModel(ReportPropertiesDocViewModel parentVM, List<ReportModel> reportModels, List<DuplicateFilesReportModel> models): 
+            base(Resources.OPTIONS, parentVM, reportModels, models)
+        {}
+
+        #endregion Constructors
+        #region Properties
+
+        public bool? MatchName
+        {
+            set
+            {
+                if (value == null)
+                {
+                    return;
+                }
+                foreach (DuplicateFilesReportModel model in Models)
+                {
+                    model.MatchName = value.Value;
+                }
+                OnPropertyChanged("MatchName");
+            }
+        }
+
+        public bool? MatchSize
+        {
+            set
+            {
+                if (value == null)
+                {
+                    return;
+                }
+                foreach (DuplicateFilesReportModel model in Models)
+                {
+                    model.MatchSize = value.Value;
+                }
+                OnPropertyChanged("MatchSize");
+            }
+        }
+
+        public bool? MatchModifiedDate
+        {
+            set
+            {
+                if (value == null)
+                {
+                    return;
+                }
+                foreach (DuplicateFilesReportModel model in Models)
+                {
+                    model.MatchModifiedDate = value.Value;
+                }
+                OnPropertyChanged("MatchModifiedDate");
+            }
+        }
+
+        public bool? MatchContentsHash
+        {
+            set
+            {
+                if (value == null)
+                {
+                    return;
+                }
+                foreach (DuplicateFilesReportModel model in Models)
+                {
+                    model.MatchContentsHash = value.Value;
+                }
+                OnPropertyChanged("MatchContentsHash");
+            }
+        }
+        
+        #endregion Properties
+    }
+}

@@ -1,0 +1,47 @@
+namespace ServerManagerLibrary
+{
+    /// <summary>
+    /// Base for documents whose contents can be grouped, holding the group-by toolbar state and
+    /// title.
+    /// </summary>
+    public abstract class GroupByDocumentViewModel : DocumentViewModel
+    {
+        private string groupByTitle;
+
+        public bool DisplayGroupBy { get; set; } = true;
+
+        private bool isGroupByToolbarEnabled;
+        public bool IsGroupByToolbarEnabled
+        {
+            get => isGroupByToolbarEnabled;
+            set
+            {
+                // Change events fire only on a real change, which keeps repeated sets from
+                // refreshing the toolbar.
+                if (isGroupByToolbarEnabled != value)
+                {
+                    isGroupByToolbarEnabled = value;
+                    OnPropertyChanged("IsGroupByToolbarEnabled");
+                }
+            }
+        }
+
+        public string GroupByTitle
+        {
+            get => groupByTitle;
+            set
+            {
+                if (groupByTitle != value)
+                {
+                    groupByTitle = value;
+                    NotifyPropertyChanged("GroupByTitle");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Empty by default; subclasses regroup here when the grouping changes.
+        /// </summary>
+        public virtual void OnGroupByChanged(string display) { }
+    }
+}

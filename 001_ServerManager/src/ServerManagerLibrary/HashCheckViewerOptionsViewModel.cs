@@ -1,0 +1,13 @@
+namespace ServerManagerLibrary
+{
+    /// <summary>
+    /// Hash-check options always start in days-per-page mode.
+    /// </summary>
+    public class HashCheckViewerOptionsViewModel : BaseLogViewerOptionsViewModel
+    {
+        public HashCheckViewerOptionsViewModel()
+        {
+            IsDaysPerPage = true;
+        }
+    }
+}

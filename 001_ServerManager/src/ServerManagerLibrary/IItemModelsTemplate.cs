@@ -1,0 +1,10 @@
+namespace ServerManagerLibrary
+{
+    /// <summary>
+    /// Template exposing its type model.
+    /// </summary>
+    public interface IItemModelsTemplate
+    {
+        BaseModel TypeModel { get; }
+    }
+}

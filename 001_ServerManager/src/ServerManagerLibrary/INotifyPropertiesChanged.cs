@@ -1,0 +1,10 @@
+namespace ServerManagerLibrary
+{
+    /// <summary>
+    /// Raises change notices for several properties.
+    /// </summary>
+    public interface INotifyPropertiesChanged
+    {
+        void NotifyPropertiesChanged();
+    }
+}

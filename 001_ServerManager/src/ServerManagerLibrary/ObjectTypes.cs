@@ -1,0 +1,13 @@
+namespace ServerManagerLibrary
+{
+    /// <summary>
+    /// Byte values come from member order.
+    /// </summary>
+    public enum ObjectTypes : byte
+    {
+        Unknown,
+        Computer,
+        OrganizationalUnit,
+        User
+    }
+}

@@ -1,0 +1,40 @@
+using System.Security.Principal;
+using System.ServiceProcess;
+using System.Timers;
+using System.Windows.Forms;
+using ActiproSoftware.Products.Docking;
+using ActiproSoftware.UIStudio.Bar.Dock;
+using ALRIRO.PracticeManager.UI.UserControls;
+using Ionic.Zip;
+using ServerManager.Lib;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Forms;
+using ServerManager.Lib.IO;
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.Net;
+using ServerManager.Lib.Utilities;
+
+namespace ServerManager.Forms
+{
+    public partial class MainForm : CBForm, IMainForm
+    {
+        /// <summary>
+        /// Explicit interface implementation, so callers that hold only IMainForm can switch the
+        /// cursor through the base form without these members showing on MainForm.
+        /// </summary>
+        bool IMainForm.SetWaitCursor()
+        {
+            return base.SetWaitCursor();
+        }
+        void IMainForm.SetDefaultCursor()
+        {
+            base.SetDefaultCursor();
+        }
+        
+        /// <summary>
+        /// Signatures for marshalling file-change and tree-sort work back onto the UI thread.
+        /// </summary>
+        private delegate void FileChangedDelegate(BaseDat sender);
+        private delegate void SortTreeDelegate(TreeNode tn);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DalleTra
+{
+    public class ErrorResponse
+    {
+        public string error;
+    }
+}

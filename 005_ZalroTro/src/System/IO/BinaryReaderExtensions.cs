@@ -1,0 +1,21 @@
+namespace System.IO
+{
+    internal static class BinaryReaderExtensions
+    {
+        /// <summary>
+        /// Reads the layout WriteStrings produces: an Int32 count, then that many strings.
+        /// </summary>
+        public static string[] ReadStrings(this BinaryReader br)
+        {
+            int len = br.ReadInt32();
+            string[] value = new string[len];
+            for (int i=0; i<len; i++)
+            {
+                value[i] = br.ReadString();
+            }
+
+            return value;
+        }
+    }
+
+}
