@@ -30,11 +30,5 @@ namespace ServerManager.Forms
         {
             base.SetDefaultCursor();
         }
-        
-        /// <summary>
-        /// Signatures for marshalling file-change and tree-sort work back onto the UI thread.
-        /// </summary>
-        private delegate void FileChangedDelegate(BaseDat sender);
-        private delegate void SortTreeDelegate(TreeNode tn);
     }
 }

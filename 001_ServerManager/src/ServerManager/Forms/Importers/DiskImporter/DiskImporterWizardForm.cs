@@ -6,7 +6,7 @@ using ServerManager.Lib.SvImporter.DiskImporter;
 using Ookii.Dialogs;
 using ServerManager.Lib.IO;
 
-namespace ServerManager.Forms.Importers.DiskImporter
+namespace ServerManager.Lib.SvImporter.DiskImporter
 {
 	public partial class DiskImporterWizardForm : CBWizardForm
 	{

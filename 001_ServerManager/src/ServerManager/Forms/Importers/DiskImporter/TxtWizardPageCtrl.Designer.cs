@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ServerManager.Lib.Forms;
 
-namespace ServerManager.Forms.Importers.DiskImporter
+namespace ServerManager.Lib.SvImporter.DiskImporter
 {
 	partial class TxtWizardPageCtrl
 	{

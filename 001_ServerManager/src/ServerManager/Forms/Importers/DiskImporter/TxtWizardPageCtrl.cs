@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.IO;
 
-namespace ServerManager.Forms.Importers.DiskImporter
+namespace ServerManager.Lib.SvImporter.DiskImporter
 {
 	public partial class TxtWizardPageCtrl : BaseSvImporterWizardPageCtrl
 	{

@@ -11,7 +11,7 @@ using ServerManager.Lib.Logging;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Properties;
 
-namespace ServerManager.Forms.Importers.DiskImporter
+namespace ServerManager.Lib.SvImporter.DiskImporter
 {
 	partial class WelcomeWizardPageCtrl
 	{

@@ -11,7 +11,7 @@ using ServerManager.Lib.IO;
 using ServerManager.Lib.Properties;
 using System.IO;
 
-namespace ServerManager.Forms.Importers.DiskImporter
+namespace ServerManager.Lib.SvImporter.DiskImporter
 {
 	public partial class WelcomeWizardPageCtrl : CBWizardWelcomePageCtrl
 	{

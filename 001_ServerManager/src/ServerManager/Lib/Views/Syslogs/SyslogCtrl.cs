@@ -23,7 +23,7 @@ using ServerManager.Lib.Properties;
 
 namespace ServerManager.Lib.Views.Syslogs
 {
-	public class SyslogCtrl : BaseDocumentViewCtrl, ISyslogCtrl, IOnFiltersUpdated
+	public partial class SyslogCtrl : BaseDocumentViewCtrl, ISyslogCtrl, IOnFiltersUpdated
 	{
 		private const string KEY = "SyslogCtrl";
 		private const int MAX_ROWS = 2000;
