@@ -1,8 +1,4 @@
 using System;
-using SM;
-using ServerManager.Lib.Dat;
-using ServerManager.Lib.Monitor;
-using ServerManager.Lib.Properties;
 
 namespace ServerManager.Lib
 {
