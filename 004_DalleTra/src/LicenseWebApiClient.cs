@@ -24,7 +24,7 @@ namespace DalleTra
 
         public LicenseWebApiClient()
         {
-            string address = "https://www.license-server.example/LicenseApi/";
+            string address = Properties.Settings.Default.LicenseApiAddress;
             
             this.client = new HttpClient();
             client.BaseAddress = new Uri(address);

@@ -16,10 +16,10 @@ namespace DalleTra
     {
         #region Verify
 
-        public static SYRERIXLicense Verify(FileInfo fi, string host, string localIp, List<string> macs, Func<Tuple< FileInfo, SYRERIXLicense, Exception>, Task> OnLicenseVerified)
+        public static ITALicense Verify(FileInfo fi, string host, string localIp, List<string> macs, Func<Tuple< FileInfo, ITALicense, Exception>, Task> OnLicenseVerified)
         {
             string xml = FileToString(fi.FullName);
-            SYRERIXLicense license = XSigClient.GetLicense(xml);
+            ITALicense license = XSigClient.GetLicense(xml);
             
             if (license == null)
                 return null;
@@ -27,12 +27,12 @@ namespace DalleTra
             license.FileName = fi.FullName;
 
             if (!Utils.MacListContains(macs, license.Mac))
-                throw new IxteRoException(Err.LicenseInvalidMachine,
-                    string.Format(Errors.EnumToString(Err.LicenseInvalidMachine), license.Mac), license);
+                throw new IxteRoException(Err.InvalidMacAddress,
+                    string.Format(Errors.EnumToString(Err.InvalidMacAddress), license.Mac), license);
 
             if (license.GetRegistrationItem(license.Mac) == null)
-                throw new IxteRoException(Err.LicenseInvalidMachine,
-                    string.Format(Errors.EnumToString(Err.LicenseInvalidMachine), license.Mac), license);
+                throw new IxteRoException(Err.InvalidMacAddress,
+                    string.Format(Errors.EnumToString(Err.InvalidMacAddress), license.Mac), license);
 
             Task.Run(() =>
             {
@@ -41,7 +41,7 @@ namespace DalleTra
             return license;
         }
 
-        private static void Verify(FileInfo fi, string host, string localIp, SYRERIXLicense license, Func<Tuple< FileInfo, SYRERIXLicense, Exception>, Task> OnLicenseVerified)
+        private static void Verify(FileInfo fi, string host, string localIp, ITALicense license, Func<Tuple< FileInfo, ITALicense, Exception>, Task> OnLicenseVerified)
         {
 
             try
@@ -53,13 +53,13 @@ namespace DalleTra
                     license = XSigClient.GetLicense(xml);
 
                     if (license == null)
-                        throw new IxteRoException(Err.LicenseVerificationFailed);
+                        throw new IxteRoException(Err.InvalidSerialNumber);
 
                     CheckBuildDate(license);
 
                     license.FileName = fi.FullName;
                     StringToFile(xml, fi.FullName);
-                    OnLicenseVerified(new Tuple<FileInfo, SYRERIXLicense, Exception>(fi, license, null));
+                    OnLicenseVerified(new Tuple<FileInfo, ITALicense, Exception>(fi, license, null));
                 }
             }
             catch (HttpRequestException)
@@ -68,38 +68,38 @@ namespace DalleTra
                 try
                 {
                     CheckBuildDate(license);
-                    OnLicenseVerified(new Tuple<FileInfo, SYRERIXLicense, Exception>(fi, license, null));
+                    OnLicenseVerified(new Tuple<FileInfo, ITALicense, Exception>(fi, license, null));
                 }
                 catch (Exception ex2)
                 {
-                    OnLicenseVerified(new Tuple<FileInfo, SYRERIXLicense, Exception>(fi, license, ex2));
+                    OnLicenseVerified(new Tuple<FileInfo, ITALicense, Exception>(fi, license, ex2));
                 }
 
             }
             catch (Exception ex)
             {
                 Err errCode = Errors.StringToEnum(ex.Message);
-                if (errCode == Err.OtherError)
+                if (errCode == Err.None)
                 {
                     try
                     {
                         CheckBuildDate(license);
-                        OnLicenseVerified(new Tuple<FileInfo, SYRERIXLicense, Exception>(fi, license, null));
+                        OnLicenseVerified(new Tuple<FileInfo, ITALicense, Exception>(fi, license, null));
                     }
                     catch (Exception ex2)
                     {
-                        OnLicenseVerified(new Tuple<FileInfo, SYRERIXLicense, Exception>(fi, license, ex2));
+                        OnLicenseVerified(new Tuple<FileInfo, ITALicense, Exception>(fi, license, ex2));
                     }
                 }
                 else
-                    OnLicenseVerified(new Tuple<FileInfo, SYRERIXLicense, Exception>(fi, license, ex));
+                    OnLicenseVerified(new Tuple<FileInfo, ITALicense, Exception>(fi, license, ex));
             }
         }
 
-        public static SYRERIXLicense Verify(FileInfo fi, string host, string localIp, List<string> macs)
+        public static ITALicense Verify(FileInfo fi, string host, string localIp, List<string> macs)
         {
             string xml = FileToString(fi.FullName);
-            SYRERIXLicense license = XSigClient.GetLicense(xml);
+            ITALicense license = XSigClient.GetLicense(xml);
 
             if (license == null)
                 return null;
@@ -107,12 +107,12 @@ namespace DalleTra
             license.FileName = fi.FullName;
 
             if (!Utils.MacListContains(macs, license.Mac))
-                throw new IxteRoException(Err.LicenseInvalidMachine, 
-                    string.Format(Errors.EnumToString(Err.LicenseInvalidMachine), license.Mac), license);
+                throw new IxteRoException(Err.InvalidMacAddress, 
+                    string.Format(Errors.EnumToString(Err.InvalidMacAddress), license.Mac), license);
 
             if (license.GetRegistrationItem(license.Mac) == null)
-                throw new IxteRoException(Err.LicenseInvalidMachine,
-                    string.Format(Errors.EnumToString(Err.LicenseInvalidMachine), license.Mac), license);
+                throw new IxteRoException(Err.InvalidMacAddress,
+                    string.Format(Errors.EnumToString(Err.InvalidMacAddress), license.Mac), license);
            
             try
             {
@@ -123,7 +123,7 @@ namespace DalleTra
                     license = XSigClient.GetLicense(xml);
 
                     if (license == null)
-                        throw new IxteRoException(Err.LicenseVerificationFailed);
+                        throw new IxteRoException(Err.InvalidSerialNumber);
 
                     CheckBuildDate(license);
 
@@ -141,7 +141,7 @@ namespace DalleTra
             catch (Exception ex)
             {
                 Err errCode = Errors.StringToEnum(ex.Message);
-                if (errCode == Err.OtherError)
+                if (errCode == Err.None)
                 {
                     return license;
                 }
@@ -155,13 +155,13 @@ namespace DalleTra
 
         #region RegisterX
 
-        public static SYRERIXLicense Register(string email, string key, string mac, string host, string localIp, string outputPath)
+        public static ITALicense Register(string email, string key, string mac, string host, string localIp, string outputPath)
         {
             try
             {
                 using (LicenseWebApiClient client = new LicenseWebApiClient())
                 {
-                    SYRERIXLicense license = CreateLicenseFromXml(client.Register(email, key, mac, host, localIp, false), outputPath);
+                    ITALicense license = CreateLicenseFromXml(client.Register(email, key, mac, host, localIp, false), outputPath);
                     CheckBuildDate(license);
                     return license;
                 }
@@ -169,20 +169,20 @@ namespace DalleTra
             catch (Exception ex)
             {
                 Err errCode = Errors.StringToEnum(ex.Message);
-                if (errCode == Err.OtherError)
+                if (errCode == Err.None)
                     throw;
 
                 throw new IxteRoException(errCode, ex.Message);
             }
         }
 
-        public static SYRERIXLicense RegisterEx(string email, string key, string mac, string host, string localIp,int nodeCount, string outputPath)
+        public static ITALicense RegisterEx(string email, string key, string mac, string host, string localIp,int nodeCount, string outputPath)
         {
             try
             {
                 using (LicenseWebApiClient client = new LicenseWebApiClient())
                 {
-                    SYRERIXLicense license = CreateLicenseFromXml(client.RegisterEx(email, key, mac, host, localIp, nodeCount), outputPath);
+                    ITALicense license = CreateLicenseFromXml(client.RegisterEx(email, key, mac, host, localIp, nodeCount), outputPath);
                     CheckBuildDate(license);
                     return license;
                 }
@@ -190,26 +190,26 @@ namespace DalleTra
             catch (Exception ex)
             {
                 Err errCode = Errors.StringToEnum(ex.Message);
-                if (errCode == Err.OtherError)
+                if (errCode == Err.None)
                     throw;
 
                 throw new IxteRoException(errCode, ex.Message);
             }
         }
 
-        private static void CheckBuildDate(SYRERIXLicense license)
+        private static void CheckBuildDate(ITALicense license)
         {
             FileInfo fi = new FileInfo(Assembly.GetEntryAssembly().Location);
 
             if (fi.LastWriteTime.Ticks > license.ExpDate.Ticks)
             {
-                throw new IxteRoException(Err.LicenseReleaseDate,
-                    string.Format(Errors.EnumToString(Err.LicenseReleaseDate), license.SerialNumber,
+                throw new IxteRoException(Err.Expired,
+                    string.Format(Errors.EnumToString(Err.Expired), license.SerialNumber,
                         fi.LastWriteTime, license.ExpDate), license);
             }
         }
 
-        public static SYRERIXLicense RegisterOffline(string email, string key, string mac, int nodeCount, string outputPath)
+        public static ITALicense RegisterOffline(string email, string key, string mac, int nodeCount, string outputPath)
         {
             try
             {
@@ -221,7 +221,7 @@ namespace DalleTra
             catch (Exception ex)
             {
                 Err errCode = Errors.StringToEnum(ex.Message);
-                if (errCode == Err.OtherError)
+                if (errCode == Err.None)
                     throw;
                 
                 throw new IxteRoException(errCode, ex.Message);
@@ -230,28 +230,28 @@ namespace DalleTra
 
 
 
-        private static SYRERIXLicense CreateLicenseFromXml(string xml, string outputPath)
+        private static ITALicense CreateLicenseFromXml(string xml, string outputPath)
         {
-            SYRERIXLicense license = XSigClient.GetLicense(xml);
+            ITALicense license = XSigClient.GetLicense(xml);
             if (license == null)
-                throw new IxteRoException(Err.LicenseVerificationFailed);
+                throw new IxteRoException(Err.InvalidSerialNumber);
 
             string fileName;
             switch (license.Product)
             {
-                case Product.DesktopManager:
+                case Product.DiskMonitor:
                     fileName = "dm_license.xml";
                     break;
-                case Product.IOInterfaceManager:
+                case Product.InternetServerMonitor:
                     fileName = "ism_license.xml";
                     break;
-                case Product.ElevatorManager:
+                case Product.EventLogManager:
                     fileName = "elm_license.xml";
                     break;
-                case Product.ToolMonitor:
+                case Product.TextLogMonitor:
                     fileName = "tlm_license.xml";
                     break;
-                case Product.ScriptMonitor:
+                case Product.SyslogServer:
                     fileName = "slm_license.xml";
                     break;
                 default:
@@ -265,17 +265,17 @@ namespace DalleTra
             return license;
         }
 
-        public static SYRERIXLicense UpgradeLegacyLicenseFile(FileInfo fi, string email, string key, string mac, string host, string localIp)
+        public static ITALicense UpgradeLegacyLicenseFile(FileInfo fi, string email, string key, string mac, string host, string localIp)
         {
             try
             {
                 using (LicenseWebApiClient client = new LicenseWebApiClient())
                 {
                     string xml = client.Register(email, key, mac, host, localIp, false);
-                    SYRERIXLicense license = XSigClient.GetLicense(xml);
+                    ITALicense license = XSigClient.GetLicense(xml);
                     
                     if (license == null)
-                        throw new IxteRoException(Err.LicenseVerificationFailed);
+                        throw new IxteRoException(Err.InvalidSerialNumber);
 
                     CheckBuildDate(license);
 
@@ -287,7 +287,7 @@ namespace DalleTra
             catch (Exception ex)
             {
                 Err errCode = Errors.StringToEnum(ex.Message);
-                if (errCode == Err.OtherError)
+                if (errCode == Err.None)
                     throw;
 
                 throw new IxteRoException(errCode, ex.Message);
@@ -298,7 +298,7 @@ namespace DalleTra
 
         #region Upgrade
 
-        public static SYRERIXLicense SetNodeCount(SYRERIXLicense license, string mac, int nodeCount)
+        public static ITALicense SetNodeCount(ITALicense license, string mac, int nodeCount)
         {
             try
             {
@@ -310,7 +310,7 @@ namespace DalleTra
 
                     license = XSigClient.GetLicense(xml);
                     if (license == null)
-                        throw new IxteRoException(Err.LicenseVerificationFailed);
+                        throw new IxteRoException(Err.InvalidSerialNumber);
 
                     CheckBuildDate(license);
 
@@ -322,7 +322,7 @@ namespace DalleTra
             catch (Exception ex)
             {
                 Err errCode = Errors.StringToEnum(ex.Message);
-                if (errCode == Err.OtherError)
+                if (errCode == Err.None)
                     throw;
 
 
@@ -335,7 +335,7 @@ namespace DalleTra
 
         #region UnRegister
 
-        public static SYRERIXLicense UnRegister(SYRERIXLicense license, string mac)
+        public static ITALicense UnRegister(ITALicense license, string mac)
         {
             try
             {
@@ -349,7 +349,7 @@ namespace DalleTra
                     {
                         license = XSigClient.GetLicense(licenseXmlModel);
                         if (license == null)
-                            throw new IxteRoException(Err.LicenseVerificationFailed);
+                            throw new IxteRoException(Err.InvalidSerialNumber);
 
                         CheckBuildDate(license);
 
@@ -365,7 +365,7 @@ namespace DalleTra
             catch (Exception ex)
             {
                 Err errCode = Errors.StringToEnum(ex.Message);
-                if (errCode == Err.OtherError)
+                if (errCode == Err.None)
                     throw;
 
                 throw new IxteRoException(errCode, ex.Message);

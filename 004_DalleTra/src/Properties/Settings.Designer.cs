@@ -12,5 +12,18 @@ namespace DalleTra.Properties {
                 return defaultInstance;
             }
         }
+
+        /// <summary>
+        /// Base address of the licence server's web API. The default is a placeholder; the program's
+        /// configuration file points it at the licence server to use.
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://www.license-server.example/LicenseApi/")]
+        public string LicenseApiAddress {
+            get {
+                return ((string)(this["LicenseApiAddress"]));
+            }
+        }
     }
 }

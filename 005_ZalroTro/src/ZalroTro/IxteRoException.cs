@@ -7,7 +7,7 @@ namespace ZalroTro
     public class IxteRoException : Exception
     {
         public Err ErrorCode;
-        public SYRERIXLicense License;
+        public ITALicense License;
  
         /// <summary>
         /// Constructors that take no Err leave ErrorCode at the enum's default value and License
@@ -43,14 +43,14 @@ namespace ZalroTro
             ErrorCode = errorCode;
         }
 
-        public IxteRoException(Err errorCode, SYRERIXLicense license)
+        public IxteRoException(Err errorCode, ITALicense license)
              : base(Errors.EnumToString(errorCode))
         {
             ErrorCode = errorCode;
             License = license;
         }
 
-        public IxteRoException(Err errorCode, string message, SYRERIXLicense license)
+        public IxteRoException(Err errorCode, string message, ITALicense license)
          : base(message)
         {
             ErrorCode = errorCode;
