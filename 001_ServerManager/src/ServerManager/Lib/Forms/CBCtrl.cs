@@ -105,7 +105,7 @@ namespace ServerManager.Lib.Forms
             {
                 using (XmlTextWriter writer = new XmlTextWriter(File.CreateText(fileName)))
                 {
-                    writer.Formatting = Formatting.Indented;
+                    writer.Formatting = System.Xml.Formatting.Indented;
                     writer.WriteStartElement("SerializationState");
                     writer.WriteStartElement(section);
                     foreach (KeyValuePair<string, string> p in attributes)

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using CBComboHelp;
 
 namespace ServerManager.Lib.Forms
 {

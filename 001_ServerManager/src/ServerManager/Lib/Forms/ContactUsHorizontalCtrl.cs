@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using CBComboHelp;
 
 namespace ServerManager.Lib.Forms
 {
