@@ -2,8 +2,6 @@ using System.Security.Principal;
 using System.ServiceProcess;
 using System.Timers;
 using System.Windows.Forms;
-using ActiproSoftware.Products.Docking;
-using ActiproSoftware.UIStudio.Bar.Dock;
 using ALRIRO.PracticeManager.UI.UserControls;
 using Ionic.Zip;
 using ServerManager.Lib;

@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using ActiproSoftware.UIStudio.PropertyGrid;
 using ServerManager.Lib;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Xml;

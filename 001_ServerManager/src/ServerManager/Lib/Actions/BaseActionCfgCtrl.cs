@@ -2,7 +2,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel;
-using ActiproSoftware.UIStudio.PropertyGrid;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 using ServerManager.Cfg;

@@ -1,7 +1,6 @@
 #region Directives
 using System;
 using System.Diagnostics.CodeAnalysis;
-using ActiproSoftware.UIStudio.PropertyGrid;
 using System.Net.Sockets;
 using System.Xml.Serialization;
 using BinaryComponents.SuperList;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel;
-using ActiproSoftware.UIStudio.PropertyGrid;
 using System.Xml.Serialization;
 using System.Drawing;
 using System.Windows.Forms;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using ActiproSoftware.UIStudio.Bar;
-using ActiproSoftware.UIStudio.TabbedMdi;
 
 using ServerManager.Lib;
 using ServerManager.Lib.Hosts;

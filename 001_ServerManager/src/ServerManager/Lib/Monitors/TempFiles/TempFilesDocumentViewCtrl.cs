@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ActiproSoftware.UIStudio.TabbedMdi;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dats;
 using ServerManager.Lib.Export;

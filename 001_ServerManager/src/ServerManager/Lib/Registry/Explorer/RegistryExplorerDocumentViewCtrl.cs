@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ActiproSoftware.Shared;
 using ActiproSoftware.UIStudio.Bar;
 using ActiproSoftware.UIStudio.Dock;
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-using ActiproSoftware.Shared.Imaging;
 using ActiproSoftware.UIStudio;
 using ActiproSoftware.UIStudio.Bar;
 

@@ -6,7 +6,6 @@ using System.Drawing.Drawing2D;
 using System.IO;
 using System.Windows.Forms;
 
-using ActiproSoftware.Shared.Imaging;
 using ActiproSoftware.UIStudio;
 using ActiproSoftware.UIStudio.Bar;
 using BinaryComponents.SuperList;
