@@ -7,7 +7,6 @@ using ServerManager.Lib.Reports;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Hosts;
 using System.Diagnostics;
-using ServerManager.Lib.Dlg;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.ServerMonitors.SqlServer;
 

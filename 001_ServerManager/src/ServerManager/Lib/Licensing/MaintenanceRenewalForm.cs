@@ -7,7 +7,6 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Web;
 using ServerManager.Lib.Properties;
 using ZalroTro;
-using ServerManager.Lib.Dlg;
 
 namespace ServerManager.Lib.Licensing
 {
