@@ -1,7 +1,5 @@
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
-using System.Text;
 using ZalroTro.Data;
 
 namespace ZalroTro

@@ -2,10 +2,7 @@ using ZalroTro.Data;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
-using System.Linq;
-using System.Text;
 
 namespace ZalroTro
 {
