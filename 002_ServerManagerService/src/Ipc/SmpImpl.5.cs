@@ -573,7 +573,7 @@ namespace ServerManager.Service.Ipc
             Logger.Log(Priority.Info, "[Licensing] Calling service...");
             // Register and SetNodeCount may report a grace period instead of failing. That case is
             // passed to Status so it reaches the session.
-            ITALicense license = DalleTra.Licensing.Register(email, serial, hostMac, domain, hostName, RenneNor.LicensePath);
+            ITALicense license = DalleTra.Licensing.Register(serial, email, hostMac, domain, hostName, RenneNor.LicensePath);
             if (license.IsInGracePeriod)
                 Status(Priority.Info, string.Format("[Licensing] Grace Period.  Serial Number: '{0}'", (object)license.SerialNumber));
             FileInfo fileInfo1 = new FileInfo(Assembly.GetEntryAssembly().Location);
