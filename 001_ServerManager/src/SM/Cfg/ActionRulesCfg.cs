@@ -1,9 +1,9 @@
 using System;
 using System.IO;
-using ServerManager.Lib.Actions;
 using ServerManager.Lib;
 
 // Version 2
+using ServerManager.Lib.Actions;
 namespace SM.Cfg
 {
 	public class ActionRulesCfg : BaseCfg

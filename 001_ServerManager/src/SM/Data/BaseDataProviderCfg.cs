@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ServerManagerCore.Lib.Reporting;
 using System.Data.Common;
 using SM.Data.SqlServer;
 using System.Management;

@@ -7,6 +7,7 @@ namespace SM.IO
   {
     ISM = 0,
     DM = 1,
-    LM = 2
+    LM = 2,
+    Unknown = 255
   }
 }

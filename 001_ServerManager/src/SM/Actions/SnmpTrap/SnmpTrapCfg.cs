@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ServerManager.Lib.Actions.SnmpTrap;
 
 namespace SM.Actions.SnmpTrap
 { 

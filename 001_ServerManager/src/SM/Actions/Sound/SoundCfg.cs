@@ -1,5 +1,4 @@
 using System;
-using ServerManager.Lib.Actions.Sound;
 using System.IO;
 namespace SM.Actions.Sound
 {

@@ -1,5 +1,4 @@
 using System;
-using ServerManager.Lib.Actions.StartProcess;
 using System.IO;
 using ServerManager.Lib;
 using SM.Security;

@@ -1,5 +1,4 @@
 using System;
-using ServerManager.Lib.Actions.Syslog;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Logging;
 using System.IO;

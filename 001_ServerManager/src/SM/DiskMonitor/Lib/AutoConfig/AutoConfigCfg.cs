@@ -2,7 +2,6 @@ using System.IO;
 using System.Collections.Generic;
 using SM.AutoConfig;
 using SM.Cfg;
-using SM.Communications;
 using SM.IO;
 
 namespace SM.DiskMonitor.Lib.AutoConfig

@@ -3,8 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using SM.Cfg;
-using SM.Ctrl;
-using SM.Templates;
 using SM.DiskMonitor.Lib.Reports;
 using SM.DiskMonitor.Lib.Reports.Disks;
 using SM.DiskMonitor.Lib.Reports.Dirs;

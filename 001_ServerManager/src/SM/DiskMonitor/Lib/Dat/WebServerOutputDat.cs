@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using SM.Cfg;
-using SM.Ctrl;
-using SM.Templates;
 using SM.DiskMonitor.Lib;
 using SM.Dat;
 using SM.IO;

@@ -9,12 +9,10 @@ using SM.Actions;
 using SM.Schedule;
 using SM.Dat;
 using SM.Cfg;
-using SM.Text;
 using SM.IO;
 using SM.Actions.Email;
 using SM.Actions.File;
 using SM.Actions.MessageBox;
-using SM.Actions.Dir;
 using SM.Actions.Sound;
 using SM.Actions.Syslog;
 using SM.Actions.TrayPopup;
@@ -23,7 +21,6 @@ using SM.Actions.StartProcess;
 using SM.Actions.EventLogEntry;
 using SM.Actions.SnmpTrap;
 using SM.LogManager.Lib.Actions.Database;
-using SM.EmailTemplates;
 
 using SystemEx = System;
 	

@@ -12,13 +12,10 @@ using SM.IO;
 using SM.LogManager.Lib.Filters;
 using SM.LogManager.Lib.Logs;
 using SM.LogManager.Lib.Consolidation;
-using SM.LogManager.Lib.Keywords;
-using SM.LogManager.Lib.EmailTemplates;
 using SM.LogManager.Lib.Logs.EventLogs.Templates;
 using SM.LogManager.Lib.Logs.Syslogs.Templates;
 using SM.LogManager.Lib.Logs.TextLogs.Templates;
 using SM.LogManager.Lib.Logs.TextLogDirectories.Templates;
-using SM.Text;
 
 using SystemEx = System;
 

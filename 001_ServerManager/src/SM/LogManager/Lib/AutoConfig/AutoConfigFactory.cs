@@ -11,9 +11,6 @@ using SM.IO;
 using SM.LogManager.Lib.Filters;
 using SM.LogManager.Lib.Logs;
 using SM.LogManager.Lib.Consolidation;
-using SM.LogManager.Lib.Keywords;
-using SM.LogManager.Lib.EmailTemplates;
-using SM.Text;
 
 using SystemEx = System;
 

@@ -7,9 +7,7 @@ using SM.LogManager.Lib.Dat;
 using SM.Cfg;
 using SM.Schedule;
 using SM.Actions;
-using SM.Text;
 using SM.IO;
-using SM.EmailTemplates;
 
 #endregion
 
