@@ -1,5 +1,4 @@
 using System;
-using SM.LogManager.Lib.Logs.Syslogs;
 using SM.IO;
 using ServerManager.Lib.Logging;
 
