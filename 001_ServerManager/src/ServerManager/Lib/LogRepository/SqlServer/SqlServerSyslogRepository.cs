@@ -374,7 +374,7 @@ namespace ServerManager.Lib.LogRepository.SqlServer
         public SyslogFacilitySummary GetFacilitySummary()
              {
 
-            string q = string.Format(SqlServerResources.QUERY_SYSLOG_PRIORITY_COUNT, table);
+            string q = string.Format(SqlServerResources.QUERY_SYSLOG_FACILITY_COUNT, table);
 
             DataTable dt = db.ExecuteQuery(q);
             return new SyslogFacilitySummary(dt);
