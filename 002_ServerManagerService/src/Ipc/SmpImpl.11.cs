@@ -18,7 +18,6 @@ using ServerManager.Lib.Logs.Processes;
 using ServerManager.Lib.Logs.Processes.Entries;
 using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.TextLogs.Entries;
-using ServerManager.Lib.Repository;
 using ServerManager.Lib.Stats.Resources;
 using System;
 using System.Collections.Generic;

@@ -48,7 +48,6 @@ using ServerManager.Lib.Email;
 using ServerManager.Lib.Snmp;
 using ServerManager.Lib.Logs.Linux;
 using ServerManager.Lib.Logs.Windows.Monitorings.Items.WindowsServer;
-using ServerManager.Lib.Logs.Snmp;
 using ServerManager.Lib.Templates.SnmpMonitors.Snmp;
 using ServerManager.Lib.Templates.LinuxMonitors.Apache.Apache;
 using ServerManager.Lib.Templates.LinuxMonitors.Mysql.Mysql;

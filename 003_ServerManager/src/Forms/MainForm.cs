@@ -43,7 +43,6 @@ using ServerManager.Lib.SysLogServer;
 using ServerManager.Lib.SysTrayIcon;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.TreeNodes;
-using ServerManager.Lib.Utils;
 using ServerManager.Lib.WizardSchedule;
 using ServerManager.Forms.Properties;
 

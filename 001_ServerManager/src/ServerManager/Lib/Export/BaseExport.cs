@@ -11,12 +11,9 @@ using ServerManager.Lib.Logs.Syslogs;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.LogRepository.AdoOleDb.Readers;
-using ServerManager.Lib.LogRepository.SyslogRepository;
-using ServerManager.Lib.LogRepository.TextLogRepository;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.TextLogs.Entries;
-using ServerManager.Lib.LogRepository.EventLogs;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Net;
 

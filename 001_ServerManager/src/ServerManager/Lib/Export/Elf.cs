@@ -6,7 +6,6 @@ using ServerManager.Lib.Views.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.IO;
 using System;
-using ServerManager.Lib.Impersonation;
 
 namespace ServerManager.Lib.Export
 {

@@ -6,12 +6,8 @@ using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Logs.Syslogs;
-using ServerManager.Lib.LogRepository.SyslogRepository;
-using ServerManager.Lib.LogRepository.EventLogs;
-using ServerManager.Lib.LogRepository.AdoOleDb;
 using ServerManager.Lib.LogRepository.AdoOleDb.Readers;
 using ServerManager.Lib.Logs.Syslogs.Entries;
-using ServerManager.Lib.LogRepository.TextLogRepository;
 using ServerManager.Lib.Logs.TextLogs;
 using ServerManager.Lib.LogRepository.AdoOleDb.Writers;
 using ServerManager.Lib.Actions;
@@ -20,7 +16,6 @@ using System.Data.Common;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.TextLogs.Entries;
-using ServerManager.Lib.WinApi;
 
 namespace ServerManager.Lib.Export {
     /// <summary>

@@ -13,7 +13,6 @@ using ServerManager.Lib;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.History;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Logger;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Monitors.ServerMonitors.Memory;
@@ -22,12 +21,8 @@ using ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter;
 using ServerManager.Lib.Monitors.ServerMonitors.Ping;
 using ServerManager.Lib.Monitors.WindowsMonitors.Service;
 using ServerManager.Lib.Notify.Smtp.Settings;
-using ServerManager.Lib.Reports.HostTask;
 using ServerManager.Lib.Reports.Monitor;
-using ServerManager.Lib.Reports.Schedule;
 using ServerManager.Lib.Reports.Summary;
-using ServerManager.Lib.Serialize;
-using ServerManager.Lib.Task;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
@@ -35,11 +30,9 @@ using ServerManager.Lib.Templates.ServerMonitors.Memory;
 using ServerManager.Lib.Templates.ServerMonitors.Cpu;
 using ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter;
 using ServerManager.Lib.Templates.ServerMonitors.Ping;
-using ServerManager.Lib.Templates.Tasks;
 using ServerManager.Lib.Templates.WindowsMonitors.Service;
 
 #endregion
-using ServerManager.Lib.Reports.Summary.Container;
 
 namespace ServerManager.Lib.Export
 {

@@ -8,7 +8,6 @@ using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Views.EventLogs;
 using ServerManager.Lib.Views.Syslogs;
-using ServerManager.Lib.Impersonation;
 
 namespace ServerManager.Lib.Export
 {

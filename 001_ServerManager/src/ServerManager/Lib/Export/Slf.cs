@@ -6,7 +6,6 @@ using ServerManager.Lib.Views.Syslogs;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.IO;
 using System;
-using ServerManager.Lib.Impersonation;
 
 namespace ServerManager.Lib.Export
 {

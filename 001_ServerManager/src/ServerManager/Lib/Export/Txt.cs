@@ -6,11 +6,8 @@ using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.LogRepository.AdoOleDb.Readers;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.TextLogs;
-using ServerManager.Lib.LogRepository.TextLogRepository;
 using ServerManager.Lib.Logs.TextLogs.Entries;
 using ServerManager.Lib.Logs.EventLogs.Entries;
-using ServerManager.Lib.LogRepository.EventLogs;
-using ServerManager.Lib.LogRepository.SyslogRepository;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 
 namespace ServerManager.Lib.Export {

@@ -8,7 +8,6 @@ using ServerManager.Lib;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Utils;
 
 namespace ServerManager.Lib.IO
 {

@@ -8,7 +8,6 @@ using ActiproSoftware.UIStudio.Bar;
 
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
-using ServerManager.Lib.DefaultsConfiguration;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.History;

@@ -3,10 +3,8 @@ using System.IO;
 
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
-using ServerManager.Lib.HostLookup;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logs.EventLogs;
-using ServerManager.Lib.Repository;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.EventLog;
 

@@ -4,7 +4,6 @@ using System.IO;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.HostLookup;
 using ServerManager.Lib.Logs;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Templates;

@@ -6,7 +6,6 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Utils;
 namespace ServerManager.Lib.LogRepository
 {
 	/// <summary>

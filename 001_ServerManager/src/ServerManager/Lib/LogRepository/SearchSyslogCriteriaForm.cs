@@ -13,11 +13,9 @@ using ServerManager.Lib.DirectoryServices.Filters;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Groups;
-using ServerManager.Lib.HeatMaps;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Repair;
 using ServerManager.Lib.TreeNodes;
 
 namespace ServerManager.Lib.LogRepository

@@ -9,8 +9,6 @@ using ActiproSoftware.UIStudio.TabbedMdi;
 using ServerManager.Lib;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logs;
-using ServerManager.Lib.Md5;
-using ServerManager.Lib.Repository;
 
 namespace ServerManager.Lib.LogRepository
 {

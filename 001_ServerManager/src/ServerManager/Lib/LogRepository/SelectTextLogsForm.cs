@@ -9,8 +9,6 @@ using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
-using ServerManager.Lib.Users;
-using ServerManager.Lib.Utils;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;

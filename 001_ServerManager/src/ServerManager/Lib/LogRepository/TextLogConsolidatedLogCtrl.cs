@@ -8,13 +8,10 @@ using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
-using ServerManager.Lib.Users;
-using ServerManager.Lib.Utils;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Views.TextLogs;
-using ServerManager.Lib.Imports;
 using ServerManager.Lib.Logs.TextLogs;
 using ServerManager.Lib.Utils.Net;
 

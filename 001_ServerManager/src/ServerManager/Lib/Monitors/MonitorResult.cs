@@ -7,7 +7,6 @@ using ServerManager.Lib.Properties;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Sound;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.OutputScheduling;
 using ServerManager.Lib.Formatting;

@@ -15,7 +15,6 @@ using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Reports;
-using ServerManager.Lib.Util;
 
 namespace ServerManager.Lib.Reports
 {

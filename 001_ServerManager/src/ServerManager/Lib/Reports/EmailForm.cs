@@ -18,7 +18,6 @@ namespace ServerManager.Lib.Reports
 	using ActiproSoftware.WinUICore;
 	using ServerManager.Lib.Logging;
 	using ServerManager.Lib.Net;
-	using ServerManager.Lib.Util;
 
 	/// <summary>
 	/// Use this dialog to email this report.

@@ -8,7 +8,6 @@ using ServerManager.Lib.Forms;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Util;
 
 namespace ServerManager.Lib.Reports
 {

@@ -1,10 +1,7 @@
 using System;
 
-using ServerManager.Lib.FileTransfer;
 using ServerManager.Lib.Scripting.Custom;
 using ServerManager.Lib.Win32;
-using ServerManager.Lib.Enterprise;
-using ServerManager.Lib.Gsx;
 using System.Drawing.PieChart;
 using ServerManager.Lib.Forms;
 

@@ -4,7 +4,6 @@ using System.DirectoryServices;
 using System.IO;
 
 using ServerManager.Lib.Collections;
-using ServerManager.Lib.Impersonation;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Logs.TextLogs.Entries;

@@ -4,7 +4,6 @@ using ServerManager.Lib.Filters;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
-using ServerManager.Lib.Logs.ManagerLogs;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,7 +1,6 @@
 #region Imports
 
 using System.Windows.Forms;
-using ServerManager.Lib.Logs.Csv;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Logs.Evt;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System;
 using System.Collections.Generic;
 using ServerManager.Lib.DateTimeRange;
-using ServerManager.Lib.Logs.Csv;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Forms;

@@ -10,11 +10,9 @@ using ServerManager.Lib.Collections.Generic;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.History;
-using ServerManager.Lib.Logs.Csv;
 using ServerManager.Lib.Logs.Evt;
 using ServerManager.Lib;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.History.Import;
 using Microsoft.Win32;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using ServerManager.Lib.Util;
 using System.IO;
 
 

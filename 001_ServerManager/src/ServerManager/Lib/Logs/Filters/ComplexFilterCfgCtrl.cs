@@ -15,7 +15,6 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Filters.Complex;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Hosts.Agents;
 using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Logs.Syslogs.Filters;
 using ServerManager.Lib.Logs.TextLogs.Filters;

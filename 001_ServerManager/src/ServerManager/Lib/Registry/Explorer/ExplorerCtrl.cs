@@ -12,7 +12,6 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Util;
 using ServerManager.Lib.TreeNodes;
 
 namespace ServerManager.Lib.Registry.Explorer

@@ -8,7 +8,6 @@ using ActiproSoftware.UIStudio.Bar;
 using ActiproSoftware.UIStudio.Dock;
 using BinaryComponents.SuperList;
 using BinaryComponents.SuperList.Sections;
-using ServerManager.Lib.Config;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Forms;
@@ -25,13 +24,8 @@ using ServerManager.Lib.Reports.LogMonitors;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard;
 using ServerManager.Lib.Schedules;
 using ServerManager.Lib.Sftp;
-using ServerManager.Lib.Smtp;
-using ServerManager.Lib.CsvExport;
 using ServerManager.Lib.Views.ConfigureDm.EventLogs;
-using ServerManager.Lib.Logs.Entries.EntryFormatters;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Ipc.Protocols.Smp.MessageHandler;
-using ServerManager.Lib.LogColor;
 
 namespace ServerManager.Lib.Views.EventLogs
 {

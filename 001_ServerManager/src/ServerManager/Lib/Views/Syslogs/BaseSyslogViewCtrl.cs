@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using ServerManager.Lib.Cursors;
 using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using BinaryComponents.SuperList;
@@ -14,20 +13,15 @@ using System.Linq;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Licensing;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Actions.Severity;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Query.Hardware;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs;
-using ServerManager.Lib.Views.Severity;
 using ActiproSoftware.UIStudio.Dock;
-using ServerManager.Lib.Dialogs;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Config.Query;
-using ServerManager.Lib.Progress;
 using ServerManager.Lib.Export;
-using ServerManager.Lib.Actions.Syslogs;
 
 namespace ServerManager.Lib.Views.Syslogs
 {

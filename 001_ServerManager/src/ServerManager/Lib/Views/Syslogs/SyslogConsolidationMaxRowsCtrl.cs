@@ -23,7 +23,6 @@ using ServerManager.Lib.Properties;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard;
 using ServerManager.Lib.Schedules;
-using ServerManager.Lib.Util;
 
 namespace ServerManager.Lib.Views.Syslogs {
 /// <summary>

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using BinaryComponents.SuperList;
 
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.RSDL;
 
 
 //--------------------------------------------------------------

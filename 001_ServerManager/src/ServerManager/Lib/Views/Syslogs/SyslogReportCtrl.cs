@@ -14,7 +14,6 @@ using BinaryComponents.SuperList;
 using BinaryComponents.SuperList.Sections;
 
 using ServerManager.Lib.Cfgs;
-using ServerManager.Lib.Cmn;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Formatting;

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using BinaryComponents.SuperList;
 
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.RSDL;
-using ServerManager.Lib.Sock;
 
 
 

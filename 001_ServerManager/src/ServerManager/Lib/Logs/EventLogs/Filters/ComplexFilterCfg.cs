@@ -10,7 +10,6 @@ using BinaryComponents.SuperList;
 
 using ServerManager.Lib.Logs.EventLogs.Entries.Security;
 
-using SM.LogManager.Lib.Filters.EventLog;
 
 namespace ServerManager.Lib.Logs.EventLogs.Filters
 {

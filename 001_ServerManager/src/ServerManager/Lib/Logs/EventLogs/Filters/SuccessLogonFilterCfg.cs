@@ -16,7 +16,6 @@ using ServerManager.Lib.Logs.EventLogs.Entries.Security;
 using ServerManager.Lib.Logs.EventLogs.Entries.Logon;
 using ServerManager.Lib.Reports.LogMonitors;
 
-using SM.LogManager.Lib.Filters.EventLog;
 
 namespace ServerManager.Lib.Logs.EventLogs.Filters
 {

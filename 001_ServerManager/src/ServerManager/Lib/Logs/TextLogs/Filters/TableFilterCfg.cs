@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using SM.LogManager.Lib.Filters.TextLog;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Logs.Filters;
 using ServerManager.Lib.Filters.Complex;

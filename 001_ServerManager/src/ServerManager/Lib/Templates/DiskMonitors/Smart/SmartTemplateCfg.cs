@@ -10,7 +10,6 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Users;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.Smart;

@@ -12,7 +12,6 @@ using ServerManager.Lib.Ipc.Protocols.Dap;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Config;
 using ServerManager.Lib.Config.File;
 using ServerManager.Lib.OperatingSystems.Mac;
 

@@ -6,7 +6,7 @@ using ServerManager.Lib.Logging;
 using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.Entries;
 
-namespace ServerManager.Lib.Logs.Syslogs
+namespace ServerManager.Lib.Logs.Syslogs.Entries
 {
     /// <summary>
     /// One syslog message: the sending host, facility and priority taken from its PRI part, the
