@@ -3,7 +3,7 @@
 compile onto the list, and builds again until what is left compiles. Prints the files that were not on the old
 list (a file that used to build must be mended, never put back on the list).
 Usage: python3 .ci/not-yet-built.py [project.csproj ...]   (default: the projects in build order)"""
-import os, re, subprocess, sys
+import glob, os, re, subprocess, sys
 
 ROOT = os.path.dirname(os.path.dirname(os.path.abspath(__file__)))
 ORDER = ["005_ZalroTro/ZalroTro.csproj", "004_DalleTra/DalleTra.csproj", "001_ServerManager/ServerManager.Lib.csproj",
@@ -17,6 +17,8 @@ def build(proj):
 
 def main(projs):
     subprocess.run(["dotnet", "restore", "ServerManager.sln", "-v:q"], cwd=ROOT, check=True)
+    for stub in sorted(glob.glob(os.path.join(ROOT, "stubs", "*", "*.csproj"))):  # the stand-ins the projects use
+        subprocess.run(["dotnet", "build", stub, "-nologo", "-v:q", "-clp:NoSummary"], cwd=ROOT, check=True)
     added = []
     for proj in projs:
         pdir = os.path.join(ROOT, os.path.dirname(proj))
