@@ -33,7 +33,8 @@ def main(projs):
             bad = {b for b in bad if not b.startswith("..") and not b.startswith("obj")}
             print(f"{proj}: {len(out)} out, {len(bad)} more fail, rc={rc}", flush=True)
             if not bad:
-                if rc != 0:
+                if rc != 0:  # an error no file is named for: leave the list as it was
+                    open(listfile, "w").write("".join(f + "\n" for f in sorted(old)))
                     print(log[-4000:])
                     sys.exit(1)
                 break
