@@ -2,8 +2,10 @@
 // and whose server cannot be had. The connection, command, adapter, transaction and exception the
 // callers use hand the SQL on to MariaDB through MySql.Data, with the session in MariaDB's Oracle
 // mode (sql_mode=ORACLE: VARCHAR2, NUMBER, sequences, ...). What that mode lacks is rewritten here:
-// ":name" parameters, to_date masks, the national types (nvarchar2, nchar, nclob become utf8mb4
-// varchar2, char, clob) and the data dictionary views user_tables, user_sequences and user_tab_columns. Error numbers of MariaDB are given their Oracle numbers where the callers test them.
+// ":name" parameters, to_date masks, to_char with one argument, the national types (nvarchar2,
+// nchar, nclob become utf8mb4 varchar2, char, clob) and the data dictionary views user_tables,
+// user_all_tables, all_tables (of the current database), user_sequences and user_tab_columns.
+// MariaDB's error numbers are given their Oracle numbers where the callers test them.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -391,17 +393,19 @@ namespace Oracle.DataAccess.Client
         private static readonly Dictionary<string, string> Dictionary = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
             { "user_tables", "(select upper(table_name) as table_name, table_rows as num_rows from information_schema.tables where table_schema = database() and table_type = 'BASE TABLE') user_tables" },
+            { "user_all_tables", "(select upper(table_name) as table_name, table_rows as num_rows from information_schema.tables where table_schema = database() and table_type = 'BASE TABLE') user_all_tables" },
+            { "all_tables", "(select upper(table_schema) as owner, upper(table_name) as table_name, table_rows as num_rows from information_schema.tables where table_schema = database() and table_type = 'BASE TABLE') all_tables" },
             { "user_sequences", "(select upper(table_name) as sequence_name from information_schema.tables where table_schema = database() and table_type = 'SEQUENCE') user_sequences" },
             { "user_tab_columns", "(select upper(table_name) as table_name, upper(column_name) as column_name, upper(data_type) as data_type, character_maximum_length as data_length, character_maximum_length as char_length from information_schema.columns where table_schema = database()) user_tab_columns" },
         };
 
         private static readonly Regex Token = new Regex(
-            @"'(?:[^']|'')*'|""[^""]*""|(?<dict>\b(?:user_tables|user_sequences|user_tab_columns)\b)|(?<ntype>\bn(?<type>varchar2|char|clob)\b(?<len>\s*\(\s*\d+\s*(?:char|byte)?\s*\))?)|(?<param>(?<![\w:]):(?<name>[A-Za-z_]\w*))|(?<todate>\bto_date\s*\(\s*(?<value>'(?:[^']|'')*')\s*,\s*(?<mask>'[^']*')\s*\))",
+            @"'(?:[^']|'')*'|""[^""]*""|(?<dict>\b(?:user_tables|user_all_tables|all_tables|user_sequences|user_tab_columns)\b(?!\s*\.))|(?<ntype>\bn(?<type>varchar2|char|clob)\b(?<len>\s*\(\s*\d+\s*(?:char|byte)?\s*\))?)|(?<param>(?<![\w:]):(?<name>[A-Za-z_]\w*))|(?<todate>\bto_date\s*\(\s*(?<value>'(?:[^']|'')*')\s*,\s*(?<mask>'[^']*')\s*\))",
             RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         internal static string ToMariaDb(string sql)
         {
-            return Token.Replace(sql, m =>
+            return Token.Replace(OneArgumentToChar(sql), m =>
             {
                 if (m.Groups["dict"].Success)
                     return Dictionary[m.Groups["dict"].Value];
@@ -413,6 +417,103 @@ namespace Oracle.DataAccess.Client
                     return string.Format("str_to_date({0}, '{1}')", m.Groups["value"].Value, ToMariaDbMask(m.Groups["mask"].Value.Trim('\'')));
                 return m.Value;
             });
+        }
+
+        /// <summary>
+        /// to_char(x) with one argument turns any value into text in Oracle; MariaDB's to_char takes
+        /// only dates, so it becomes cast(x as char). to_char(date, mask) stays.
+        /// </summary>
+        private static string OneArgumentToChar(string sql)
+        {
+            StringBuilder sb = new StringBuilder();
+            int i = 0;
+            while (i < sql.Length)
+            {
+                char ch = sql[i];
+                if (ch == '\'' || ch == '"')
+                {
+                    int end = SkipQuoted(sql, i);
+                    sb.Append(sql, i, end - i);
+                    i = end;
+                    continue;
+                }
+                Match m = ToChar.Match(sql, i);
+                if (m.Success && m.Index == i && (i == 0 || !IsWordChar(sql[i - 1])))
+                {
+                    int open = i + m.Length - 1;
+                    int close;
+                    bool comma;
+                    if (FindClose(sql, open, out close, out comma) && !comma)
+                    {
+                        sb.Append("cast(").Append(OneArgumentToChar(sql.Substring(open + 1, close - open - 1))).Append(" as char)");
+                        i = close + 1;
+                        continue;
+                    }
+                }
+                sb.Append(ch);
+                i++;
+            }
+            return sb.ToString();
+        }
+
+        private static readonly Regex ToChar = new Regex(@"\Gto_char\s*\(", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+
+        private static bool IsWordChar(char ch)
+        {
+            return char.IsLetterOrDigit(ch) || ch == '_' || ch == '.';
+        }
+
+        private static int SkipQuoted(string sql, int start)
+        {
+            char quote = sql[start];
+            int i = start + 1;
+            while (i < sql.Length)
+            {
+                if (sql[i] == quote)
+                {
+                    if (quote == '\'' && i + 1 < sql.Length && sql[i + 1] == '\'')
+                    {
+                        i += 2;
+                        continue;
+                    }
+                    return i + 1;
+                }
+                i++;
+            }
+            return sql.Length;
+        }
+
+        /// <summary>The parenthesis that closes the one at open, and whether a comma stands at its level.</summary>
+        private static bool FindClose(string sql, int open, out int close, out bool comma)
+        {
+            int depth = 0;
+            comma = false;
+            for (int i = open; i < sql.Length; i++)
+            {
+                char ch = sql[i];
+                if (ch == '\'' || ch == '"')
+                {
+                    i = SkipQuoted(sql, i) - 1;
+                }
+                else if (ch == '(')
+                {
+                    depth++;
+                }
+                else if (ch == ')')
+                {
+                    if (--depth == 0)
+                    {
+                        close = i;
+                        return true;
+                    }
+                }
+                else if (ch == ',' && depth == 1)
+                {
+                    comma = true;
+                }
+            }
+            close = -1;
+            return false;
         }
 
         /// <summary>An Oracle date mask (yyyy-mm-dd hh24:mi:ss ...) as a MariaDB str_to_date format.</summary>
