@@ -472,7 +472,7 @@ namespace Lextm.SharpSnmpLib.Messaging
                     }
                     catch (SocketException ex)
                     {
-                        if (ex.SocketErrorCode == SocketError.TimedOut)
+                        if (ex.SocketErrorCode == SocketError.TimedOut || ex.SocketErrorCode == SocketError.WouldBlock)
                             throw new TimeoutException(string.Format("No answer from {0} within {1} ms", receiver, timeout));
                         throw;
                     }
