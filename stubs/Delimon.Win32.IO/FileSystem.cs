@@ -68,10 +68,8 @@ namespace Delimon.Win32.IO
         public string Extension { get { return Info.Extension; } }
         public bool Exists { get { Info.Refresh(); return Info.Exists; } }
         public FileAttributes Attributes { get { return Info.Attributes; } set { Info.Attributes = value; } }
-        public DateTime CreationTime { get { return Info.CreationTime; } }
         public DateTime LastWriteTime { get { return Info.LastWriteTime; } }
         public DateTime LastAccessTime { get { return Info.LastAccessTime; } }
-        public void Refresh() { Info.Refresh(); }
         public override string ToString() { return FullName; }
     }
 
@@ -99,7 +97,6 @@ namespace Delimon.Win32.IO
 
         internal override global::System.IO.FileSystemInfo Info { get { return info; } }
 
-        public DirectoryInfo Parent { get { return info.Parent == null ? null : new DirectoryInfo(info.Parent); } }
         public FileInfo[] GetFiles() { return info.GetFiles().Select(f => new FileInfo(f)).ToArray(); }
         public DirectoryInfo[] GetDirectories() { return info.GetDirectories().Select(d => new DirectoryInfo(d)).ToArray(); }
     }

@@ -94,12 +94,8 @@ namespace Heijden.DNS
     {
         public readonly List<AnswerRR> Answers = new List<AnswerRR>();
 
-        /// <summary>The response code text; empty when there was no error.</summary>
-        public readonly string Error;
-
         internal Response(IDnsQueryResponse response)
         {
-            Error = response.HasError ? response.ErrorMessage : string.Empty;
             foreach (DnsResourceRecord rr in response.Answers)
                 Answers.Add(new AnswerRR(rr));
         }
@@ -107,20 +103,11 @@ namespace Heijden.DNS
 
     public class AnswerRR
     {
-        public readonly string NAME;
-        public readonly uint TTL;
         public readonly Record RECORD;
 
         internal AnswerRR(DnsResourceRecord rr)
         {
-            NAME = rr.DomainName.Value;
-            TTL = (uint)rr.InitialTimeToLive;
             RECORD = Record.From(rr);
-        }
-
-        public override string ToString()
-        {
-            return string.Format("{0} {1} {2}", NAME, TTL, RECORD);
         }
     }
 
@@ -131,8 +118,6 @@ namespace Heijden.DNS
         {
             ARecord a = rr as ARecord;
             if (a != null) return new RecordA(a.Address);
-            AaaaRecord aaaa = rr as AaaaRecord;
-            if (aaaa != null) return new RecordAAAA(aaaa.Address);
             return new RecordText(rr.RecordType.ToString(), rr.ToString());
         }
     }
@@ -142,15 +127,6 @@ namespace Heijden.DNS
         public readonly IPAddress Address;
 
         public RecordA(IPAddress address) { Address = address; }
-
-        public override string ToString() { return Address.ToString(); }
-    }
-
-    public class RecordAAAA : Record
-    {
-        public readonly IPAddress Address;
-
-        public RecordAAAA(IPAddress address) { Address = address; }
 
         public override string ToString() { return Address.ToString(); }
     }

@@ -419,7 +419,6 @@ namespace Lextm.SharpSnmpLib
         }
 
         public SnmpType TypeCode { get { return SnmpType.IPAddress; } }
-        public IPAddress ToIPAddress() { return address; }
         public byte[] ToBytes() { return Ber.Encode(TypeCode, address.GetAddressBytes()); }
         public override string ToString() { return address.ToString(); }
     }

@@ -265,13 +265,7 @@ namespace Lextm.SharpSnmpLib.Messaging
         {
         }
 
-        private TrapV1Pdu TrapPdu { get { return (TrapV1Pdu)Scope.Pdu; } }
-
-        public ObjectIdentifier Enterprise { get { return TrapPdu.Enterprise; } }
-        public IPAddress AgentAddress { get { return TrapPdu.AgentAddress.ToIPAddress(); } }
-        public int Generic { get { return TrapPdu.Generic.ToInt32(); } }
-        public int Specific { get { return TrapPdu.Specific.ToInt32(); } }
-        public uint TimeStamp { get { return TrapPdu.TimeStamp.ToUInt32(); } }
+        public ObjectIdentifier Enterprise { get { return ((TrapV1Pdu)Scope.Pdu).Enterprise; } }
     }
 
     /// <summary>
@@ -288,18 +282,14 @@ namespace Lextm.SharpSnmpLib.Messaging
         }
 
         public ObjectIdentifier Enterprise { get; private set; }
-        public uint TimeStamp { get; private set; }
 
         /// <summary>Takes sysUpTime.0 and snmpTrapOID.0 out of the bindings.</summary>
         internal void SplitStandardBindings()
         {
             ISnmpPdu pdu = Scope.Pdu;
             List<Variable> rest = new List<Variable>(pdu.Variables);
-            if (rest.Count > 0 && rest[0].Id.Equals(SysUpTime) && rest[0].Data is TimeTicks)
-            {
-                TimeStamp = ((TimeTicks)rest[0].Data).ToUInt32();
+            if (rest.Count > 0 && rest[0].Id.Equals(SysUpTime))
                 rest.RemoveAt(0);
-            }
             if (rest.Count > 0 && rest[0].Id.Equals(TrapOid) && rest[0].Data is ObjectIdentifier)
             {
                 Enterprise = (ObjectIdentifier)rest[0].Data;
@@ -560,12 +550,6 @@ namespace Lextm.SharpSnmpLib.Messaging
         {
             lock (bindings)
                 bindings.Add(endpoint);
-        }
-
-        public void ClearBindings()
-        {
-            lock (bindings)
-                bindings.Clear();
         }
 
         /// <summary>Raised on a listener thread for each message read; bad datagrams are dropped.</summary>

@@ -236,10 +236,6 @@ namespace Lextm.SharpSnmpLib.Pipeline
 
         public Listener Listener { get; private set; }
         public EngineGroup Group { get; private set; }
-        public bool Active { get { return Listener.Active; } }
-
-        /// <summary>Raised when a message fails the membership check or has no handler.</summary>
-        public event EventHandler<MessageReceivedEventArgs> MessageDropped;
 
         public void Start()
         {
@@ -251,15 +247,14 @@ namespace Lextm.SharpSnmpLib.Pipeline
             Listener.Stop();
         }
 
+        /// <summary>A message that fails the membership check or has no handler is dropped.</summary>
         private void OnMessage(object sender, MessageReceivedEventArgs e)
         {
-            IMessageHandler handler = null;
-            if (factory.MembershipProvider.AuthenticateRequest(e.Message))
-                handler = factory.HandlerFactory.GetHandler(e.Message);
+            if (!factory.MembershipProvider.AuthenticateRequest(e.Message))
+                return;
+            IMessageHandler handler = factory.HandlerFactory.GetHandler(e.Message);
             if (handler != null)
                 handler.Handle(e.Message, e.Sender, factory.Store);
-            else if (MessageDropped != null)
-                MessageDropped(this, e);
         }
 
         public void Dispose()

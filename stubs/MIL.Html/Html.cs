@@ -1,7 +1,6 @@
 // Stand-in for the MIL.Html parser, which no package registry serves here. Only the document,
 // node, element and attribute members the callers use; the parsing and writing are handed on to
 // HtmlAgilityPack.
-using System.Collections;
 using System.Collections.Generic;
 using Hap = HtmlAgilityPack;
 
@@ -62,11 +61,6 @@ namespace MIL.Html
             return new HtmlText(node);
         }
 
-        public string HTML
-        {
-            get { return Node.OuterHtml; }
-        }
-
         public override string ToString()
         {
             return Node.OuterHtml;
@@ -78,11 +72,6 @@ namespace MIL.Html
     {
         internal HtmlText(Hap.HtmlNode node) : base(node)
         {
-        }
-
-        public string Text
-        {
-            get { return Node.InnerText; }
         }
     }
 
@@ -117,11 +106,6 @@ namespace MIL.Html
             this.attribute = attribute;
         }
 
-        public string Name
-        {
-            get { return attribute.OriginalName; }
-        }
-
         public string Value
         {
             get { return attribute.Value; }
@@ -129,7 +113,7 @@ namespace MIL.Html
         }
     }
 
-    public class HtmlAttributeCollection : IEnumerable<HtmlAttribute>
+    public class HtmlAttributeCollection
     {
         private readonly Hap.HtmlNode node;
 
@@ -146,22 +130,6 @@ namespace MIL.Html
                 Hap.HtmlAttribute a = node.Attributes[name];
                 return a == null ? null : new HtmlAttribute(a);
             }
-        }
-
-        public int Count
-        {
-            get { return node.Attributes.Count; }
-        }
-
-        public IEnumerator<HtmlAttribute> GetEnumerator()
-        {
-            foreach (Hap.HtmlAttribute a in node.Attributes)
-                yield return new HtmlAttribute(a);
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 

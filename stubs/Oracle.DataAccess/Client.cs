@@ -21,10 +21,6 @@ namespace Oracle.DataAccess.Client
         private readonly MySqlConnection inner = new MySqlConnection();
         private string connectionString;
 
-        public OracleConnection()
-        {
-        }
-
         public OracleConnection(string connectionString)
         {
             ConnectionString = connectionString;
@@ -202,14 +198,6 @@ namespace Oracle.DataAccess.Client
         private OracleTransaction transaction;
         private string commandText;
 
-        public OracleCommand()
-        {
-        }
-
-        public OracleCommand(string commandText) : this(commandText, null)
-        {
-        }
-
         public OracleCommand(string commandText, OracleConnection connection)
         {
             CommandText = commandText;
@@ -322,18 +310,9 @@ namespace Oracle.DataAccess.Client
 
     public sealed class OracleDataAdapter : DbDataAdapter
     {
-        public OracleDataAdapter()
-        {
-        }
-
         public OracleDataAdapter(OracleCommand selectCommand)
         {
             SelectCommand = selectCommand;
-        }
-
-        public OracleDataAdapter(string selectCommandText, OracleConnection connection)
-        {
-            SelectCommand = new OracleCommand(selectCommandText, connection);
         }
     }
 
