@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using ServerManager.Lib.Dat;
+
+namespace ServerManager.Lib.Cfgs
+{
+    /// <summary>
+    /// A configuration stored in a Dat under a numeric id. The id is 0 until the Dat assigns one.
+    /// Written as a version byte and the id.
+    /// </summary>
+    [Serializable]
+    public abstract class BasePkIdCfg : BaseCfg
+    {
+        private const byte VERSION_1 = 1;
+
+        private uint id;
+
+        [NonSerialized]
+        protected Dats dats;
+
+        protected BasePkIdCfg(Dats dats)
+        {
+            this.dats = dats;
+        }
+
+        protected BasePkIdCfg(Dats dats, BinaryReader br)
+        {
+            this.dats = dats;
+            byte version = br.ReadByte();
+            if (version > VERSION_1 || version == 0)
+            {
+                throw new Exception("BasePkIdCfg: Invalid version");
+            }
+            id = br.ReadUInt32();
+        }
+
+        /// <summary>
+        /// With copy set, the result is a new object (id 0, new and dirty) to be added as one;
+        /// otherwise it is the same object again, with the same id.
+        /// </summary>
+        protected BasePkIdCfg(Dats dats, BasePkIdCfg cfg, bool copy) : base(cfg)
+        {
+            this.dats = dats;
+            if (copy)
+            {
+                isNew = true;
+                isDirty = true;
+            }
+            else
+            {
+                id = cfg.id;
+            }
+        }
+
+        public uint Id
+        {
+            get { return id; }
+            set { id = value; }
+        }
+
+        public virtual Dats Dats
+        {
+            get { return dats; }
+            set { dats = value; }
+        }
+
+        public override void SerializeOut(BinaryWriter bw)
+        {
+            bw.Write(VERSION_1);
+            bw.Write(id);
+        }
+    }
+}
