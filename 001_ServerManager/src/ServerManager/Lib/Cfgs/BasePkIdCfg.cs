@@ -13,7 +13,7 @@ namespace ServerManager.Lib.Cfgs
     {
         private const byte VERSION_1 = 1;
 
-        private uint id;
+        protected uint id;
 
         [NonSerialized]
         protected Dats dats;

@@ -10,10 +10,6 @@ using ServerManager.Lib.Forms;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
-using ActiproSoftware.UIStudio.Bar;
-using ActiproSoftware.UIStudio.Dock;
-using ActiproSoftware.UIStudio;
-using BinaryComponents.SuperList;
 using ServerManager.Lib.Security;
 using Ookii.Dialogs;
 #endregion

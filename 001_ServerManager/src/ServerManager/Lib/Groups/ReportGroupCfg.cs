@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using ServerManager.Lib.Reports;
+using ServerManager.Lib.Dat;
+
+namespace ServerManager.Lib.Groups
+{
+    /// <summary>
+    /// A Report group. Its children come from ReportGroupsDat by this group's id.
+    /// </summary>
+    public class ReportGroupCfg : BaseGroupCfg
+    {
+        #region CONSTRUCTORS
+        public ReportGroupCfg(Dats dats, String name) : base(dats, name) { }
+        public ReportGroupCfg(Dats dats, String name, ReportGroupCfg parent) : base(dats, name, parent) { }
+        public ReportGroupCfg(Dats dats, BinaryReader br) : base(dats, br) { }
+        public ReportGroupCfg(Dats dats, ReportGroupCfg cfg) : base(dats, cfg, false) { }
+        #endregion CONSTRUCTORS
+
+        public override List<BaseGroupCfg> Children { get { return dats.ReportGroupsDat.GetChildren(this.id); } }
+
+        /// <summary>
+        /// Collects the ReportCfgs in this group and in its immediate child groups, each once. Groups
+        /// deeper than one level are not visited.
+        /// </summary>
+        public List<ReportCfg> GetAssignedReportTree()
+        {
+            List<ReportCfg> results = dats.ReportsDat.GetItems(this);
+            foreach (ReportGroupCfg groupCfg in this.Children)
+            {
+                foreach (ReportCfg cfg in dats.ReportsDat.GetItems(groupCfg))
+                {
+                    if (!results.Contains(cfg)) { results.Add(cfg); }
+                }
+            }
+            return results;
+        }
+    }
+}
