@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using System.IO;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Reports;
 
 namespace ServerManager.Lib
 {

@@ -1,6 +1,6 @@
 using System;
 
-namespace ServerManager.Lib
+namespace ServerManager.Lib.Monitors
 {
     /// <summary>
     /// State of a monitor result. Stored as a byte (state files, history tables, IPC), and ranked by

@@ -1,6 +1,6 @@
 using System;
 
-namespace ServerManager.Lib
+namespace ServerManager.Lib.Reports
 {
     /// <summary>
     /// State of a report run. Stored as a byte; states from Trouble up are failures.

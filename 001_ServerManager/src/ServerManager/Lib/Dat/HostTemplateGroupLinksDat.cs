@@ -109,9 +109,7 @@ namespace ServerManager.Lib.Dat
             {
                 RemoveTemplateGroup(child, false);
             }
-            // Template group Ids are values in this table, yet this call uses the key-side
-            // remover.
-            RemoveKeyItem(templateGroupCfg.Id, false);
+            RemoveValueItem(templateGroupCfg.Id, false);
             if (save)
             {
                 Save();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Dat;
 
@@ -41,6 +42,46 @@ namespace ServerManager.Lib.Groups
                 }
             }
             return results;
+        }
+
+        public List<HostCfg> GetAssignedHostTree()
+        {
+            return GetAssignedHostTree(dats.HostsDat, dats.HostGroupsDat, dats.HostTemplateGroupLinksDat,
+                dats.HostGroupTemplateGroupLinksDat, dats.TemplateGroupsDat);
+        }
+
+        /// <summary>
+        /// The hosts this group and its immediate child groups are assigned to, directly or through
+        /// a host group (with that group's own host tree), each once; read from the given stores.
+        /// </summary>
+        public List<HostCfg> GetAssignedHostTree(HostsDat hostsDat, HostGroupsDat hostGroupsDat,
+            HostTemplateGroupLinksDat hostTemplateGroupLinksDat, HostGroupTemplateGroupLinksDat hostGroupTemplateGroupLinksDat,
+            TemplateGroupsDat templateGroupsDat)
+        {
+            List<HostCfg> results = new List<HostCfg>();
+            AddAssignedHosts(this, results, hostsDat, hostGroupsDat, hostTemplateGroupLinksDat, hostGroupTemplateGroupLinksDat);
+            foreach (TemplateGroupCfg child in templateGroupsDat.GetChildren(this.id))
+            {
+                AddAssignedHosts(child, results, hostsDat, hostGroupsDat, hostTemplateGroupLinksDat, hostGroupTemplateGroupLinksDat);
+            }
+            return results;
+        }
+
+        private static void AddAssignedHosts(TemplateGroupCfg groupCfg, List<HostCfg> results, HostsDat hostsDat,
+            HostGroupsDat hostGroupsDat, HostTemplateGroupLinksDat hostTemplateGroupLinksDat,
+            HostGroupTemplateGroupLinksDat hostGroupTemplateGroupLinksDat)
+        {
+            foreach (HostCfg hostCfg in hostTemplateGroupLinksDat.GetAssignedHosts(groupCfg, hostsDat))
+            {
+                if (!results.Contains(hostCfg)) { results.Add(hostCfg); }
+            }
+            foreach (HostGroupCfg hostGroupCfg in hostGroupTemplateGroupLinksDat.GetAssignedHostGroups(groupCfg, hostGroupsDat))
+            {
+                foreach (HostCfg hostCfg in hostGroupCfg.GetAssignedHostTree(hostsDat, hostGroupsDat))
+                {
+                    if (!results.Contains(hostCfg)) { results.Add(hostCfg); }
+                }
+            }
         }
     }
 }
