@@ -11,7 +11,6 @@ using System.Xml.Serialization;
 using ActiproSoftware.UIStudio.PropertyGrid;
 using ServerManager.Lib;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Xml;
 #endregion
 
 namespace ServerManager.Lib.Actions

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using ServerManager.Lib.Dat;
 using SM.Actions;
-using ServerManager.Lib.TemplatesAndLinks;
 
 namespace ServerManager.Lib.Actions
 {

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using ServerManager.Cfg;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Xml;
 #endregion
 
 namespace ServerManager.Lib.Actions

@@ -11,7 +11,6 @@ using BinaryComponents.SuperList;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Groups;
-using ServerManager.Lib.Xml;
 #endregion
 
 namespace ServerManager.Lib.Actions

@@ -6,7 +6,6 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Utilities;
 
 namespace ServerManager.Lib.AutoConfigs
 {

@@ -8,7 +8,6 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.DirectoryServices;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Utilities;
 
 namespace ServerManager.Lib.AutoConfigs
 {

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using BinaryComponents.SuperList;
 using BinaryComponents.SuperList.Sections;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Ipc.Client;

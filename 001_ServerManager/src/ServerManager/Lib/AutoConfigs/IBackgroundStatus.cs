@@ -1,10 +1,6 @@
-using ServerManager.Lib.Monitor;
 using SM;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Results;
-using ServerManager.Lib.TemplatesAndLinks;
-using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Schedules;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using ServerManager.Lib.Cfgs;
-using ServerManager.Lib.Io;
 using ServerManager.Lib.Ipc.Client;
 
 namespace ServerManager.Lib.Dat

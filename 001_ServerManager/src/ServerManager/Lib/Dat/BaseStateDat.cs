@@ -4,7 +4,6 @@ using System.IO;
 using ServerManager.Lib.IO;
 using System.Runtime.Remoting.Messaging;
 using System.Windows.Forms;
-using ServerManager.Lib.Threads;
 
 namespace ServerManager.Lib.Dat
 {

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Collections;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Templates;
 

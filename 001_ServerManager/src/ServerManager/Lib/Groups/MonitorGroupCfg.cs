@@ -6,7 +6,6 @@ using System.IO.Pipes;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
-using ServerManager.Lib.Collections;
 
 namespace ServerManager.Lib.Groups
 {

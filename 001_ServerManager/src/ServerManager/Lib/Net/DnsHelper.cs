@@ -10,7 +10,6 @@ using System.Net.NetworkInformation;
 
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Utility;
 using ServerManager.Lib.Wmi;
 
 namespace ServerManager.Lib.Net
