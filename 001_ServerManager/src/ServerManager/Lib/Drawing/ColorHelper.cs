@@ -1,7 +1,6 @@
 using System;
 using PieCategory = ZedGraph.PieItem;
 using BarCategory = ZedGraph.BarItem;
-using ServerManager.Lib.Graphing;
 
 namespace ServerManager.Lib.Drawing
 {

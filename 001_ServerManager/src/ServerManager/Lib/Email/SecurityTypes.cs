@@ -5,7 +5,7 @@ namespace ServerManager.Lib.Email
   /// </summary>
   public enum SecurityTypes : byte
   {
-    Default = 0,
+    None = 0,
     SSL = 1,
     TLS = 2
   }

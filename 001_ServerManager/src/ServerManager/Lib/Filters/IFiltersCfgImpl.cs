@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Schedules;
-using ServerManager.Lib.Sorting;
 using SM;
 using ServerManager.Lib.Filters.Complex;
-using ServerManager.Lib.Filters.FactoryDefined;
 
 namespace ServerManager.Lib.Filters
 {

@@ -1,7 +1,3 @@
-using SM;
-using System.Windows.Forms;
-using XmlAST;
-using ServerManager.Lib.Dat;
 
 namespace ServerManager.Lib.Formatting
 {
