@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using ServerManager.Lib.IO;
 
 namespace ServerManager.Lib.Dat
 {
@@ -10,6 +12,41 @@ namespace ServerManager.Lib.Dat
     {
         protected BaseHeaderDat()
         {
+        }
+
+        /// <summary>
+        /// Binds the store to its file and reads it. A missing or unreadable file is created anew
+        /// from the store's defaults (InitializeAndSave).
+        /// </summary>
+        protected void Open(string fileName, bool isNewFile)
+        {
+            this.fileName = fileName;
+            if (!isNewFile && File.Exists(fileName))
+            {
+                try
+                {
+                    using (FileStream fs = CBFile.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                    {
+                        SerializeIn(ReadHeader(fs));
+                    }
+                    isNew = false;
+                    return;
+                }
+                catch (Exception)
+                {
+                    // Unreadable: written again from the defaults below.
+                }
+            }
+            isNew = true;
+            InitializeAndSave();
+        }
+
+        /// <summary>
+        /// The version of a record received from the service, read before SerializeIn.
+        /// </summary>
+        protected void SetVersion(byte version)
+        {
+            this.version = version;
         }
     }
 }
