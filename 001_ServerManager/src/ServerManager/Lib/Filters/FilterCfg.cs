@@ -126,6 +126,14 @@ namespace ServerManager.Lib.Filters
             return name;
         }
 
+        /// <summary>
+        /// Saves this filter to an export file the user picks.
+        /// </summary>
+        public void Export()
+        {
+            FilterExportDat.Export(dats, new System.Collections.Generic.List<FilterCfg> { this }, name);
+        }
+
         #region kinds of filter
         private BaseFilterCfg CreateBaseCfg(FilterTypes type)
         {

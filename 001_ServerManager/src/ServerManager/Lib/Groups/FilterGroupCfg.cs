@@ -36,5 +36,14 @@ namespace ServerManager.Lib.Groups
             }
             return results;
         }
+
+        /// <summary>
+        /// Saves the filters of this group and its immediate child groups to an export file the
+        /// user picks.
+        /// </summary>
+        public void Export()
+        {
+            FilterExportDat.Export(dats, GetAssignedFilterTree(), Name);
+        }
     }
 }

@@ -1,4 +1,3 @@
-using ServerManager.Lib.CDYNEWS;
  
 namespace ServerManager.Lib.Actions.Sms
 {
