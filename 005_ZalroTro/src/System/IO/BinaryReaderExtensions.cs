@@ -1,6 +1,6 @@
 namespace System.IO
 {
-    internal static class BinaryReaderExtensions
+    public static class BinaryReaderExtensions
     {
         /// <summary>
         /// Reads the layout WriteStrings produces: an Int32 count, then that many strings.

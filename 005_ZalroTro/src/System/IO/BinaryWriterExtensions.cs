@@ -4,7 +4,7 @@ namespace System.IO
     /// Null-tolerant write helpers: each one writes a value the matching reader can consume, so a
     /// null never breaks the layout.
     /// </summary>
-    internal static class BinaryWriterExtensions
+    public static class BinaryWriterExtensions
     {
         /// <summary>
         /// BinaryWriter.Write(string) throws on null, so null is written as "" and reads back as

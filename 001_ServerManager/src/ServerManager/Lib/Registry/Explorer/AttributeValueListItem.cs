@@ -1,0 +1,25 @@
+namespace ServerManager.Lib.Registry.Explorer
+{
+	/// <summary>
+	/// One value of a registry key as a row of the explorer's value list.
+	/// </summary>
+	public class AttributeValueListItem
+	{
+		private readonly RegistryAttributeValue value;
+
+		public AttributeValueListItem(RegistryAttributeValue value)
+		{
+			this.value = value;
+		}
+
+		public RegistryAttributeValue Value
+		{
+			get { return value; }
+		}
+
+		public override string ToString()
+		{
+			return value.ToString();
+		}
+	}
+}
