@@ -1,3 +1,5 @@
+using ServerManager.Lib.Reports;
+
 namespace ServerManager.Lib.AutoConfigs
 {
 	partial class AutoConfigCfgCtrl

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+using ServerManager.Lib.Cfgs;
+
+namespace ServerManager.Lib.Schedules
+{
+	/// <summary>
+	/// Edits the enable/disable settings of one or more configurations: Enabled, Disabled (from
+	/// now until enabled again) and whether a disabled item re-enables itself. Where the
+	/// configurations differ, the box shows the indeterminate state and is left unchanged until
+	/// the user clicks it; a click sets all of them.
+	/// </summary>
+	[DefaultEvent("ValueChanged")]
+	public class EnableDisableCfgCtrl : UserControl
+	{
+		public event EventHandler ValueChanged;
+
+		private readonly CheckBox chkEnabled = new CheckBox();
+		private readonly CheckBox chkDisabled = new CheckBox();
+		private readonly CheckBox chkAutoReEnable = new CheckBox();
+		private readonly Label lblState = new Label();
+		private List<EnableDisableCfg> cfgs = new List<EnableDisableCfg>();
+		private bool populating;
+
+		public EnableDisableCfgCtrl()
+		{
+			this.SuspendLayout();
+			Setup(chkEnabled, "&Enabled", 0, 0);
+			Setup(chkDisabled, "&Disabled", 24, 1);
+			Setup(chkAutoReEnable, "&Re-enable automatically", 48, 2);
+			this.lblState.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+			this.lblState.Location = new Point(0, 72);
+			this.lblState.Size = new Size(336, 20);
+			this.Controls.Add(this.lblState);
+			this.chkEnabled.Click += delegate { Apply(chkEnabled, (c, v) => c.Enabled = v); };
+			this.chkDisabled.Click += delegate { Apply(chkDisabled, (c, v) => c.Disabled = v); };
+			this.chkAutoReEnable.Click += delegate { Apply(chkAutoReEnable, (c, v) => c.AutoReEnable = v); };
+			this.Name = "EnableDisableCfgCtrl";
+			this.Size = new Size(336, 96);
+			this.ResumeLayout(false);
+		}
+
+		private void Setup(CheckBox chk, string text, int top, int tabIndex)
+		{
+			chk.AutoCheck = false;
+			chk.AutoSize = true;
+			chk.Location = new Point(0, top);
+			chk.TabIndex = tabIndex;
+			chk.Text = text;
+			this.Controls.Add(chk);
+		}
+
+		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public List<EnableDisableCfg> Values
+		{
+			get { return cfgs; }
+			set
+			{
+				cfgs = value ?? new List<EnableDisableCfg>();
+				PopulateControls();
+			}
+		}
+
+		/// <summary>Checked or Unchecked when all the configurations agree, else Indeterminate.</summary>
+		[Browsable(false)]
+		public CheckState EnabledCheckState
+		{
+			get { return chkEnabled.CheckState; }
+		}
+
+		private static CheckState StateOf(IEnumerable<bool> values)
+		{
+			List<bool> distinct = values.Distinct().ToList();
+			if (distinct.Count != 1)
+				return distinct.Count == 0 ? CheckState.Unchecked : CheckState.Indeterminate;
+			return distinct[0] ? CheckState.Checked : CheckState.Unchecked;
+		}
+
+		private void PopulateControls()
+		{
+			populating = true;
+			try
+			{
+				chkEnabled.CheckState = StateOf(cfgs.Select(i => i.Enabled));
+				chkDisabled.CheckState = StateOf(cfgs.Select(i => i.Disabled));
+				chkAutoReEnable.CheckState = StateOf(cfgs.Select(i => i.AutoReEnable));
+				chkDisabled.Enabled = chkAutoReEnable.Enabled = chkEnabled.CheckState != CheckState.Unchecked;
+				lblState.Text = cfgs.Count == 1 ? cfgs[0].EnabledStateString : string.Empty;
+			}
+			finally
+			{
+				populating = false;
+			}
+		}
+
+		/// <summary>
+		/// A click turns an unchecked or indeterminate box on and a checked box off, for every
+		/// configuration.
+		/// </summary>
+		private void Apply(CheckBox chk, Action<EnableDisableCfg, bool> set)
+		{
+			if (populating)
+				return;
+			bool value = chk.CheckState != CheckState.Checked;
+			foreach (EnableDisableCfg cfg in cfgs)
+				set(cfg, value);
+			PopulateControls();
+			if (ValueChanged != null)
+				ValueChanged(this, EventArgs.Empty);
+		}
+	}
+}
