@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using ServerManager.Lib;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Xml;
 #endregion
 
 namespace ServerManager.Lib.Actions
