@@ -6,6 +6,7 @@ namespace ServerManager.Lib.Data
     using System.Windows.Forms;
     using ActiproSoftware.UIStudio.Bar;
     using BinaryComponents.SuperList;
+    using ListControl = BinaryComponents.SuperList.ListControl;
     using BinaryComponents.SuperList.Sections;
     using ServerManager.Lib.Forms;
     using ServerManager.Lib.IO;

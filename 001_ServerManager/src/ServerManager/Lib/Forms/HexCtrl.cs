@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Bar;
-using ToolBar = ActiproSoftware.UIStudio.Bar.ToolBar;
 
 namespace ServerManager.Lib.Forms
 {

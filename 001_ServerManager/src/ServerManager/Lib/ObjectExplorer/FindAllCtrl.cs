@@ -5,7 +5,6 @@ using System.Drawing;
 
 using BinaryComponents.SuperList;
 using BinaryComponents.SuperList.Sections;
-using BinaryComponents.Utility.Reflection;
 
 using ActiproSoftware.UIStudio.Bar;
 

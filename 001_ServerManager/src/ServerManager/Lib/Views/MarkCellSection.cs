@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using BinaryComponents.SuperList;
 using BinaryComponents.SuperList.Sections;
-using BinaryComponents.WinFormsUtility.DrawingUtil;
 using BinaryComponents.WinFormsUtility.Drawing;
 using ServerManager.Lib.Properties;
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 using BinaryComponents.SuperList;
 using BinaryComponents.SuperList.Sections;
-using BinaryComponents.WinFormsUtility.DrawingUtil;
 using BinaryComponents.WinFormsUtility.Drawing;
 
 namespace ServerManager.Lib.Views

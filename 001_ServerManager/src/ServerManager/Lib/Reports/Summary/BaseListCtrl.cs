@@ -5,6 +5,7 @@ namespace ServerManager.Lib.Reports.Summary
 	using System.Windows.Forms;
 	using ActiproSoftware.UIStudio.Bar;
 	using BinaryComponents.SuperList;
+	using ListControl = BinaryComponents.SuperList.ListControl;
 	using ServerManager.Lib.IO;
 	using ServerManager.Lib.Forms;
 	using ServerManager.Lib.Hosts;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using BinaryComponents.SuperList;
 using BinaryComponents.Utility.Collections;
-using BinaryComponents.SuperList.Renderers;
 using System.Windows.Forms.VisualStyles;
 using BinaryComponents.SuperList.Sections;
 using ServerManager.Lib.Reports.Monitor;

@@ -3,9 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using BinaryComponents.SuperList;
-using BinaryComponents.SuperList.Columns;
 using BinaryComponents.SuperList.Sections;
-using BinaryComponents.SuperList.Renderers;
 
 using ServerManager.Lib;
 using ServerManager.Lib.Views.Syslogs;

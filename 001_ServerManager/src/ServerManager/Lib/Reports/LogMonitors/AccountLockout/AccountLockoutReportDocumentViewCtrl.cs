@@ -14,7 +14,6 @@ using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountLockout;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs;
 using ServerManager.Lib.Windows.Security;
-using SuperList = BinaryComponents.SuperList.SuperList;
 
 namespace ServerManager.Lib.Reports.LogMonitors.AccountLockout
 {

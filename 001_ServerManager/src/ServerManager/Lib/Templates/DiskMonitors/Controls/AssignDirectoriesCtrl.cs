@@ -8,7 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using BinaryComponents.SuperList;
-using BinaryComponents.SuperList.ListControl;
+using static BinaryComponents.SuperList.ListControl;
 using ServerManager.Lib.CB;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;

@@ -7,7 +7,7 @@ using System.ComponentModel;
 
 using ServerManager.Lib;
 using ServerManager.Lib.Forms;
-using BinaryComponents.SuperList.ListControl;
+using static BinaryComponents.SuperList.ListControl;
 
 namespace ServerManager.Lib.Templates.DiskMonitors.Controls
 {

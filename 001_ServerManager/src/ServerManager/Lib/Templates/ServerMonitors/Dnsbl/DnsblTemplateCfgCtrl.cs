@@ -11,7 +11,7 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors.ServerMonitors.Ping;
 using ServerManager.Lib.Properties;
 using BinaryComponents.SuperList;
-using BinaryComponents.SuperList.ListControl;
+using static BinaryComponents.SuperList.ListControl;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Monitors.ServerMonitors.Dnsbl;
