@@ -1,8 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using XPTable.Models;
-using XPTable.Renderers;
 using ServerManager.Lib.SystemLib.OS.Storage;
 using ServerManager.Lib.Templates.DiskMonitors.Defrag;
 using ServerManager.Lib.Monitors.DiskMonitors.Defrag;

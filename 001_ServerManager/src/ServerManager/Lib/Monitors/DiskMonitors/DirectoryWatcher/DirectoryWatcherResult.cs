@@ -10,7 +10,6 @@ using ServerManager.Lib.Templates;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.Formatting;
-using XPTable.Models;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 {
