@@ -12,8 +12,8 @@ namespace BinaryComponents.SuperList
     public delegate object ColumnItemValueAccessorEx(Column column, object item);
     public delegate Color ColumnColorAccessor(object item);
 
-    public enum Alignment { Left, Center, Right, Near, Far, TopLeft, TopCenter, TopRight, BottomLeft, BottomCenter, BottomRight }
-    public enum VerticalAlignment { Top, Center, Bottom }
+    public enum Alignment { Left, Center, Right, Near, Far, NearCenter, FarCenter, MiddleLeft, MiddleCenter, MiddleRight, TopLeft, TopCenter, TopRight, TopNear, TopFar, BottomLeft, BottomCenter, BottomRight, BottomNear, BottomFar }
+    public enum VerticalAlignment { Top, Center, Bottom, Centered = Center }
 
     /// <summary>A column of the list: its header, how a cell's value is read, shown, sorted and grouped.</summary>
     public class Column
@@ -49,7 +49,7 @@ namespace BinaryComponents.SuperList
         public string Caption { get; set; }
         public object UserData { get; set; }
         public object Tag { get; set; }
-        public Image HeaderIcon { get; set; }
+        public Icon HeaderIcon { get; set; }
         public bool ShowHeaderText { get; set; }
         public bool ShowHeaderSortArrow { get; set; }
         public bool IsFixedWidth { get; set; }

@@ -212,6 +212,11 @@ namespace BinaryComponents.SuperList
         }
         public void AddItems(IEnumerable items) { this.AddItems(items, false); }
         public void AddItem(object item) { this.items.Add(item); }
+        public void AddItem(object item, bool synchronise)
+        {
+            this.items.Add(item);
+            if (synchronise) this.items.SynchroniseWithUINow();
+        }
         public void RemoveItems(IEnumerable items) { this.items.RemoveRange(items); }
         public void RemoveItem(object item) { this.items.Remove(item); }
         public void ClearItems()
@@ -259,18 +264,67 @@ namespace BinaryComponents.SuperList
                 this.vScroll.Value = Math.Min(MaxScroll(this.vScroll), r.Rectangle.Bottom - viewHeight);
         }
 
-        /// <summary>Sizes the columns that are not fixed so the shown columns fill the width.</summary>
-        public void SizeColumnsToFit()
+        /// <summary>Sizes the shown columns that are not fixed so the shown columns fill the width.</summary>
+        public void SizeColumnsToFit() { this.SizeColumnsToFit(new Column[0]); }
+
+        /// <summary>Sizes the given shown columns (all unfixed shown columns when none are given) so that the
+        /// shown columns fill the width, each keeping its share.</summary>
+        public void SizeColumnsToFit(params Column[] columnsToSize)
         {
             IList<Column> shown = this.columns.VisibleItems;
             if (shown.Count == 0) return;
+            List<Column> flex = new List<Column>();
+            foreach (Column c in shown)
+                if (columnsToSize != null && columnsToSize.Length > 0 ? Array.IndexOf(columnsToSize, c) >= 0 : !c.IsFixedWidth) flex.Add(c);
             int avail = this.Inner.Width - this.columns.GroupedItems.Count * this.IndentWidthPerGroup;
             int fixedWidth = 0, flexWidth = 0;
-            foreach (Column c in shown) if (c.IsFixedWidth) fixedWidth += c.Width; else flexWidth += c.Width;
+            foreach (Column c in shown) if (flex.Contains(c)) flexWidth += c.Width; else fixedWidth += c.Width;
             if (flexWidth <= 0 || avail - fixedWidth <= 0) return;
             double scale = (double)(avail - fixedWidth) / flexWidth;
-            foreach (Column c in shown) if (!c.IsFixedWidth) c.Width = Math.Max(20, (int)(c.Width * scale));
+            foreach (Column c in flex) c.Width = Math.Max(20, (int)(c.Width * scale));
             this.SetDirty();
+        }
+
+        /// <summary>The group a time falls in, counted back from today: Today, Yesterday, the weekday names of
+        /// this week, Last Week, the earlier weeks of this month, Last Month, then Older.</summary>
+        public object GroupByTime(DateTime time)
+        {
+            DateTime today = DateTime.Today, day = time.Date;
+            if (day > today) return "Future";
+            if (day == today) return "Today";
+            if (day == today.AddDays(-1)) return "Yesterday";
+            DateTime weekStart = today.AddDays(-(int)today.DayOfWeek);
+            if (day >= weekStart) return day.DayOfWeek.ToString();
+            if (day >= weekStart.AddDays(-7)) return "Last Week";
+            DateTime monthStart = new DateTime(today.Year, today.Month, 1);
+            if (day >= monthStart) return "Earlier This Month";
+            if (day >= monthStart.AddMonths(-1)) return "Last Month";
+            return "Older";
+        }
+
+        /// <summary>Puts the selected rows' shown cells on the clipboard, a line a row and tabs between cells;
+        /// with includeHeaders the column captions come first.</summary>
+        public void Copy() { this.Copy(false); }
+        public void Copy(bool includeHeaders)
+        {
+            this.EnsureLayout();
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            List<Column> shown = new List<Column>(this.columns.VisibleItems);
+            if (includeHeaders)
+            {
+                List<string> h = new List<string>();
+                foreach (Column c in shown) h.Add(c.Caption);
+                sb.AppendLine(string.Join("\t", h.ToArray()));
+            }
+            foreach (RowSection r in this.rows)
+            {
+                if (!r.IsSelected) continue;
+                if (r.RowIdentifier is ListSection.GroupRow) { sb.AppendLine(((ListSection.GroupRow)r.RowIdentifier).GroupValue + ""); continue; }
+                List<string> cells = new List<string>();
+                foreach (Column c in shown) cells.Add(c.GetFormattedValue(r.Item));
+                sb.AppendLine(string.Join("\t", cells.ToArray()));
+            }
+            if (sb.Length > 0) Clipboard.SetDataObject(sb.ToString(), true);
         }
 
         // ---- rows: sorting and grouping -----------------------------------------------------------------
@@ -697,7 +751,16 @@ namespace BinaryComponents.SuperList
 
         public void SerializeState(Stream stream)
         {
-            using (XmlWriter w = XmlWriter.Create(stream, new XmlWriterSettings { Indent = true }))
+            using (XmlWriter w = XmlWriter.Create(stream, new XmlWriterSettings { Indent = true })) this.WriteState(w);
+        }
+
+        public void SerializeState(TextWriter writer)
+        {
+            using (XmlWriter w = XmlWriter.Create(writer, new XmlWriterSettings { Indent = true, CloseOutput = false })) this.WriteState(w);
+        }
+
+        private void WriteState(XmlWriter w)
+        {
             {
                 w.WriteStartElement("ListControlState");
                 foreach (Column c in this.columns)
@@ -725,6 +788,18 @@ namespace BinaryComponents.SuperList
         {
             XmlDocument doc = new XmlDocument();
             doc.Load(stream);
+            this.ReadState(doc);
+        }
+
+        public void DeSerializeState(TextReader reader)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(reader);
+            this.ReadState(doc);
+        }
+
+        private void ReadState(XmlDocument doc)
+        {
             SortedDictionary<int, Column> visible = new SortedDictionary<int, Column>();
             SortedDictionary<int, Column> grouped = new SortedDictionary<int, Column>();
             foreach (XmlElement e in doc.SelectNodes("/ListControlState/Column"))

@@ -150,8 +150,9 @@ namespace BinaryComponents.SuperList.Sections
             int x = r.X + 4;
             if (this.Column.HeaderIcon != null)
             {
-                g.DrawImage(this.Column.HeaderIcon, x, r.Y + (r.Height - this.Column.HeaderIcon.Height) / 2, this.Column.HeaderIcon.Width, this.Column.HeaderIcon.Height);
-                x += this.Column.HeaderIcon.Width + 2;
+                int ih = Math.Min(16, Math.Min(this.Column.HeaderIcon.Height, r.Height));
+                g.DrawIcon(this.Column.HeaderIcon, new Rectangle(x, r.Y + (r.Height - ih) / 2, ih, ih));
+                x += ih + 2;
             }
             int arrow = this.Column.ShowHeaderSortArrow && this.Column.SortOrder != SortOrder.None ? 12 : 0;
             if (this.Column.ShowHeaderText)
@@ -388,12 +389,16 @@ namespace BinaryComponents.SuperList.Sections
             GdiPlusEx.Alignment a;
             switch (this.Column.Alignment)
             {
-                case Alignment.Center: case Alignment.TopCenter: case Alignment.BottomCenter: a = GdiPlusEx.Alignment.Center; break;
-                case Alignment.Right: case Alignment.Far: case Alignment.TopRight: case Alignment.BottomRight: a = GdiPlusEx.Alignment.Right; break;
+                case Alignment.Center: case Alignment.MiddleCenter: case Alignment.TopCenter: case Alignment.BottomCenter: a = GdiPlusEx.Alignment.Center; break;
+                case Alignment.Right: case Alignment.MiddleRight: case Alignment.Far: case Alignment.FarCenter: case Alignment.TopRight: case Alignment.TopFar: case Alignment.BottomRight: case Alignment.BottomFar: a = GdiPlusEx.Alignment.Right; break;
                 default: a = GdiPlusEx.Alignment.Left; break;
             }
             GdiPlusEx.VAlignment v = this.Column.VerticalAlignment == VerticalAlignment.Top ? GdiPlusEx.VAlignment.Top
                 : this.Column.VerticalAlignment == VerticalAlignment.Bottom ? GdiPlusEx.VAlignment.Bottom : GdiPlusEx.VAlignment.Center;
+            // The Top*/Bottom* alignments also place the text vertically.
+            string align = this.Column.Alignment.ToString();
+            if (align.StartsWith("Top")) v = GdiPlusEx.VAlignment.Top;
+            else if (align.StartsWith("Bottom")) v = GdiPlusEx.VAlignment.Bottom;
             GdiPlusEx.DrawString(gs.Graphics, this.Text, this.Host.Font, color, r, a, v,
                 this.Column.WrapText ? GdiPlusEx.TextSplitting.MultiLine : GdiPlusEx.TextSplitting.SingleLineEllipsis, GdiPlusEx.Ampersands.Display);
         }

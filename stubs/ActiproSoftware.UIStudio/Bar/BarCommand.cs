@@ -12,7 +12,12 @@ namespace ActiproSoftware.UIStudio.Bar
     public enum BarCommandLinkDisplayStyle { Default, ImageAndText, ShowOnlyImage, ShowOnlyText, GlyphAndLabel }
     public enum BarComboBoxCommandStyle { DropDown, DropDownList }
     public enum BarMergeAction { Add, MergeOnly, Remove, Replace }
-    public enum BarKeyboardConstants { None = 0, Shift = 1, Ctrl = 2, Alt = 4 }
+    /// <summary>Key values the designers pass to keyboard shortcuts.</summary>
+    public static class BarKeyboardConstants
+    {
+        /// <summary>Stands in the first-key place of a shortcut that has no chord key.</summary>
+        public const Keys Alt0 = Keys.None;
+    }
 
     public delegate void BarCommandLinkEventHandler(object sender, BarCommandLinkEventArgs e);
 
@@ -133,8 +138,13 @@ namespace ActiproSoftware.UIStudio.Bar
 
     public class BarPopupButtonCommand : BarCommand
     {
-        public BarPopupButtonCommand(string category, string name, string text, int imageIndex) : base(category, name, text, imageIndex) { }
-        public BarPopupButtonCommand(string category, string name) : base(category, name) { }
+        public BarPopupButtonCommand(string category, string name, string text, int imageIndex) : base(category, name, text, imageIndex)
+        {
+            this.DefaultCommandLinks = new BarCommandLinkCollection();
+        }
+        public BarPopupButtonCommand(string category, string name) : this(category, name, name, -1) { }
+        /// <summary>The links the command's popup shows when its link holds none of its own.</summary>
+        public BarCommandLinkCollection DefaultCommandLinks { get; private set; }
         internal override BarCommandLink CreateLink() { return new BarPopupButtonLink(this); }
     }
 

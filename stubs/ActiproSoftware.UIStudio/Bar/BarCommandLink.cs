@@ -182,7 +182,8 @@ namespace ActiproSoftware.UIStudio.Bar
             {
                 BarManager m = manager ?? this.Command.BarManager;
                 if (m != null) m.OnCommandPopup(new BarCommandLinkEventArgs(this));
-                BarManager.FillItems(item.DropDownItems, this.CommandLinks, m, true);
+                BarCommandLinkCollection links = this.CommandLinks.Count > 0 ? this.CommandLinks : ((BarPopupButtonCommand)this.Command).DefaultCommandLinks;
+                BarManager.FillItems(item.DropDownItems, links, m, true);
             };
             return item;
         }

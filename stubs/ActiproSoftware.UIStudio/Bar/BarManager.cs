@@ -78,6 +78,19 @@ namespace ActiproSoftware.UIStudio.Bar
         }
         public BarCommandLinkCollection CommandLinks { get; private set; }
         public BarManager BarManager { get { return this.barManager; } set { this.barManager = value; this.Rebuild(); } }
+        private BarRenderer barRenderer;
+        /// <summary>The bar renderer the toolbar draws with (shared with a bar manager's bars).</summary>
+        public new BarRenderer Renderer
+        {
+            get { return this.barRenderer; }
+            set
+            {
+                this.barRenderer = value;
+                if (value != null) base.Renderer = value.CreateToolStripRenderer();
+            }
+        }
+        /// <summary>Repaints the bar; the levels and types only say how much, and all of it is repainted.</summary>
+        public void Invalidate(ActiproSoftware.WinUICore.InvalidationLevels level, ActiproSoftware.WinUICore.InvalidationTypes types) { this.Invalidate(true); }
         internal void Rebuild() { BarManager.FillItems(this.Items, this.CommandLinks, this.barManager, false); }
     }
 

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace ActiproSoftware.UIStudio.Dock
 {
     public enum TabbedMdiWindowCloseReason { UserClosing, ParentClosing, ApplicationClosing, EnvironmentClosing, CloseAll, CloseAllButThis, Programmatic }
-    public enum ToolWindowState { Docked, AutoHidden, Floating, TabbedDocument }
+    public enum ToolWindowState { Docked, AutoHidden, Floating, TabbedDocument, Tabbed = TabbedDocument }
     public enum DocumentMdiStyle { Standard, TabbedMdi }
     public enum DockObjectType { DockingStrip, ToolWindow, ToolWindowContainer, TabbedMdiContainer }
     public enum DockOperationType { None, Left, Top, Right, Bottom, LeftSpan, TopSpan, RightSpan, BottomSpan, Fill }
@@ -300,6 +300,8 @@ namespace ActiproSoftware.UIStudio.Dock
         }
 
         public DockManager DockManager { get; set; }
+        /// <summary>The edge of the host the container is docked to.</summary>
+        public DockStyle RootDock { get { return this.Dock; } }
 
         /// <summary>The tool windows the container holds.</summary>
         public ToolWindow[] ToolWindows

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 namespace ActiproSoftware.Drawing
 {
     public enum WindowsColorSchemeType { Default, WindowsClassic, HomeStead, Metallic, NormalColor }
-    public enum BackgroundFillRotationType { None, RotateFlipZ, Rotate90, Rotate180, Rotate270 }
+    public enum BackgroundFillRotationType { None, RotateFlipZ, RotateFlipZ90, Rotate90, Rotate180, Rotate270 }
 
     /// <summary>A color at a position (0..1) along a gradient.</summary>
     public class LinearGradientColorPosition
@@ -26,7 +26,7 @@ namespace ActiproSoftware.Drawing
         public MultiColorLinearGradient(Color start, Color end) : this() { this.StartColor = start; this.EndColor = end; }
         public Color StartColor { get; set; }
         public Color EndColor { get; set; }
-        public float GradientAngle { get; set; }
+        public float Angle { get; set; }
         public BackgroundFillRotationType RotationType { get; set; }
         public LinearGradientColorPosition[] IntermediateColors { get; set; }
 
@@ -34,7 +34,7 @@ namespace ActiproSoftware.Drawing
         public void Draw(Graphics g, Rectangle bounds)
         {
             if (bounds.Width <= 0 || bounds.Height <= 0) return;
-            using (LinearGradientBrush b = new LinearGradientBrush(bounds, this.StartColor, this.EndColor, this.GradientAngle))
+            using (LinearGradientBrush b = new LinearGradientBrush(bounds, this.StartColor, this.EndColor, this.Angle))
             {
                 LinearGradientColorPosition[] mid = this.IntermediateColors ?? new LinearGradientColorPosition[0];
                 if (mid.Length > 0)

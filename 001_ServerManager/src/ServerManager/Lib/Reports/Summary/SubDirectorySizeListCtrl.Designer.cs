@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using BinaryComponents.SuperList;
+using Alignment = BinaryComponents.SuperList.Alignment;
 using BinaryComponents.SuperList.Sections;
 
 using ServerManager.Lib;
