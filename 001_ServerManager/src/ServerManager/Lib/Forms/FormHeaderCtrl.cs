@@ -2,8 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using ServerManager.Lib.MainForm;
-
 namespace ServerManager.Lib.Forms
 {
 	/// <summary>

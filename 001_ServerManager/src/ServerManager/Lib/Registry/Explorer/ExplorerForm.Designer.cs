@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace ServerManager.Lib.Registry.Explorer
 {
-	public partial class ExplorerForm : System.Windows.Forms.Form
+	public partial class ExplorerForm
 	{
 		
 		[DebuggerNonUserCode()]
