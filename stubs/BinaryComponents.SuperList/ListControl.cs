@@ -40,17 +40,22 @@ namespace BinaryComponents.SuperList
             if (--this.suspended == 0 && this.changed) { this.changed = false; this.OnDataChanged(); }
         }
 
+        private static RowIdentifier RowOf(object item) { return item as RowIdentifier ?? new ListSection.NonGroupRow(item); }
         public override void Add(RowIdentifier item) { if (item != null && !this.items.Contains(item)) base.Add(item); }
         /// <summary>Selects an item's row (or the row, when given one).</summary>
-        public void Add(object item) { this.Add(item as RowIdentifier ?? new ListSection.NonGroupRow(item)); }
+        public void Add(object item)
+        {
+            RowIdentifier row = RowOf(item);
+            if (!this.items.Contains(row)) base.Add(row);
+        }
         public void AddRange(object[] items)
         {
             this.Suspend();
             try { foreach (object o in items) this.Add(o); }
             finally { this.Resume(); }
         }
-        public bool Remove(object item) { return this.Remove(item as RowIdentifier ?? new ListSection.NonGroupRow(item)); }
-        public bool Contains(object item) { return this.Contains(item as RowIdentifier ?? new ListSection.NonGroupRow(item)); }
+        public bool Remove(object item) { return base.Remove(RowOf(item)); }
+        public bool Contains(object item) { return this.items.Contains(RowOf(item)); }
 
         /// <summary>Keeps only the rows the predicate accepts, raising one change.</summary>
         internal void RemoveWhere(Predicate<RowIdentifier> remove)

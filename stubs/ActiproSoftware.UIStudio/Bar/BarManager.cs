@@ -54,7 +54,7 @@ namespace ActiproSoftware.UIStudio.Bar
 
         internal void Refresh()
         {
-            if (this.strip != null) BarManager.FillItems(this.strip.Items, this.CommandLinks, this.BarManager, false);
+            if (this.strip != null) BarManager.FillItems(this.strip.Items, this.CommandLinks, this.BarManager, this is MenuBar);
         }
         public override string ToString() { return this.Text; }
     }
