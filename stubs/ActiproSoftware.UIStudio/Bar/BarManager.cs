@@ -213,9 +213,9 @@ namespace ActiproSoftware.UIStudio.Bar
             get { return this.host; }
             set
             {
-                if (this.host != null) this.host.ParentChanged -= this.Host_ParentChanged;
+                if (this.host != null) { this.host.ParentChanged -= this.Host_ParentChanged; this.host.HandleCreated -= this.Host_ParentChanged; }
                 this.host = value;
-                if (this.host != null) this.host.ParentChanged += this.Host_ParentChanged;
+                if (this.host != null) { this.host.ParentChanged += this.Host_ParentChanged; this.host.HandleCreated += this.Host_ParentChanged; }
                 this.HookKeys();
                 this.LayoutBars();
             }

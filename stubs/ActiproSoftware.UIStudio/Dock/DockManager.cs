@@ -42,6 +42,7 @@ namespace ActiproSoftware.UIStudio.Dock
         private DocumentWindow selectedDocument;
         private TabbedMdiWindow focusedWindow;
         private bool closingAll;
+        private bool addingTab;
 
         public DockManager()
         {
@@ -84,9 +85,9 @@ namespace ActiproSoftware.UIStudio.Dock
             get { return this.host; }
             set
             {
-                if (this.host != null) this.host.ParentChanged -= this.Host_ParentChanged;
+                if (this.host != null) { this.host.ParentChanged -= this.Host_ParentChanged; this.host.HandleCreated -= this.Host_ParentChanged; }
                 this.host = value;
-                if (value != null) value.ParentChanged += this.Host_ParentChanged;
+                if (value != null) { value.ParentChanged += this.Host_ParentChanged; value.HandleCreated += this.Host_ParentChanged; }
                 this.HookForm();
             }
         }
@@ -168,7 +169,12 @@ namespace ActiproSoftware.UIStudio.Dock
             dw.Dock = DockStyle.Fill;
             dw.page.Controls.Add(dw);
             this.UpdateTab(dw);
-            this.tabs.TabPages.Add(dw.page);
+            // The tab control selects a first page by itself; the selection events wait until the
+            // document's content is in place (Activate, or the next turn of the message loop).
+            this.addingTab = true;
+            try { this.tabs.TabPages.Add(dw.page); }
+            finally { this.addingTab = false; }
+            if (this.host.IsHandleCreated) this.host.BeginInvoke((MethodInvoker)delegate { if (this.tabs != null) this.OnTabSelected(); });
         }
 
         internal void UpdateTab(DocumentWindow dw)
@@ -190,6 +196,7 @@ namespace ActiproSoftware.UIStudio.Dock
 
         private void OnTabSelected()
         {
+            if (this.addingTab) return;
             DocumentWindow dw = this.tabs.SelectedTab != null ? this.tabs.SelectedTab.Tag as DocumentWindow : null;
             if (dw == this.selectedDocument) return;
             this.selectedDocument = dw;

@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using ActiproSoftware.UIStudio;
 using ActiproSoftware.UIStudio.Bar;
 using BinaryComponents.SuperList;
+using BinaryComponents.SuperList.Sections;
 using BinaryComponents.Utility.Collections;
 
 using ServerManager.Lib;
