@@ -1,5 +1,3 @@
-using Oracle.DataAccess;
-using Oracle.DataAccess.Client;
 
 namespace ServerManager.Lib.Data.Oracle
 {
