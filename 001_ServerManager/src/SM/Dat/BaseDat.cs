@@ -6,8 +6,8 @@ using SM.IO;
 namespace SM.Dat
 {
 	/// <summary>
-	/// Reads one configuration file of an older product. A file starts with its version byte and
-	/// its file type string; the subclass reads the fields that follow in SerializeIn.
+	/// Reads one configuration file of an older product. A file starts with its file type (32
+	/// characters) and its version byte; the subclass reads the fields that follow in SerializeIn.
 	/// </summary>
 	public abstract class BaseDat
 	{
@@ -82,8 +82,8 @@ namespace SM.Dat
 		protected void BeginReadTransaction()
 		{
 			br = new BinaryReader(CBFile.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+			fileType = new string(br.ReadChars(32));
 			version = br.ReadByte();
-			fileType = br.ReadString();
 		}
 
 		protected void ReleaseReadTransaction()
