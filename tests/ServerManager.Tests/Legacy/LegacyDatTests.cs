@@ -71,6 +71,50 @@ namespace ServerManager.Tests.Legacy
       Assert.Null(SM.ISM.Lib.Dat.GroupsDat.GetItem(4));
     }
 
+    // Base of an ISM monitor: name, host, enabled, group id, parent id, rule, retries, schedule
+    // (version 2: schedule string, exclusions), action ids.
+    private static void WriteMonitor(BinaryWriter bw, uint id, string type, string name, uint groupId, uint parentId)
+    {
+      bw.Write(id); bw.Write(type); bw.Write((byte)1);
+      bw.Write(name); bw.Write("web1"); bw.Write(true); bw.Write(groupId); bw.Write(parentId);
+      bw.Write((byte)0); bw.Write((byte)2);
+      bw.Write((byte)2); bw.Write("seconds=60"); bw.Write((byte)1); bw.Write((byte)0);
+      bw.Write((byte)1); bw.Write(7u);
+    }
+
+    [Fact]
+    public void IsmMonitorsJoinTheirGroupAndParent()
+    {
+      using (var bw = Create("groups.dat", "48AC4E17FB4041B28C2F2D4B7CB03646", 1))
+      {
+        bw.Write(1); bw.Write(3u); bw.Write("Web servers");
+      }
+      using (var bw = Create("monitors.dat", "9FCD8910CECD434899DC05365382956A", 1))
+      {
+        bw.Write(2);
+        WriteMonitor(bw, 1, "Ping", "Ping web1", 3, 0);
+        bw.Write(500);
+        WriteMonitor(bw, 2, "CPU", "CPU web1", 0, 1);
+        bw.Write(90); bw.Write(true); bw.Write(300);
+      }
+
+      SM.ISM.Lib.Dat.GroupsDat.Initialize(LegacyApplication.ISM);
+      SM.ISM.Lib.Dat.MonitorsDat.Initialize(LegacyApplication.ISM);
+
+      var monitors = SM.ISM.Lib.Dat.MonitorsDat.Items;
+      var cpu = Assert.IsType<SM.ISM.Lib.Monitors9.Cpu.CpuCfg>(monitors[0]);
+      var ping = Assert.IsType<SM.ISM.Lib.Monitors9.Ping.PingCfg>(monitors[1]);
+      Assert.True(ping.IsRoot && ping.IsParent);
+      Assert.Equal("Web servers", ping.GroupName);
+      Assert.Same(cpu, ping.Children[2]);
+      Assert.False(cpu.IsRoot);
+      Assert.Null(cpu.GroupCfg);
+      Assert.Equal(300, cpu.Period);
+      Assert.Equal(2, cpu.RetryCount);
+      Assert.Equal(60, cpu.GetScheduleToConvert().EveryXSeconds);
+      Assert.Equal(7u, cpu.ActionIds.Single());
+    }
+
     [Fact]
     public void UnknownActionTypeStopsTheRead()
     {
