@@ -11,7 +11,7 @@ using SM.Schedule;
 using SM.Dat;
 using SM.IO;
 
-using ServerManager.Lib.Templates.LogMonitors;
+using LogRepositoryRetentionPolicy = ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy;
 #endregion
 
 namespace SM.LogManager.Lib.Consolidation
