@@ -36,7 +36,6 @@ using SM.DiskMonitor.Lib.Reports.Dirs;
 using SM.DiskMonitor.Lib.Reports.DuplicateFiles;
 using SM.DiskMonitor.Lib.Reports.FileAccess;
 using SM.IO;
-using SM.DiskMonitor.Lib.Web;
 using ServerManager.Lib.Web;
 
 namespace ServerManager.Lib.Legacy.DM
