@@ -11,8 +11,6 @@ using Microsoft.Win32;
 using SM;
 using SM.IO;
 using SM.Dat;
-using SM.IO.Server;
-using SM.IO.Local;
 using SM.LogManager.Lib.Logs.TextLogDirectories;
 
 #endregion

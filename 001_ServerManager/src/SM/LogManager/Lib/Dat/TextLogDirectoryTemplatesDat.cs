@@ -12,8 +12,6 @@ using Microsoft.Win32;
 using SM;
 using SM.IO;
 using SM.Dat;
-using SM.IO.Server;
-using SM.IO.Local;
 using SM.LogManager.Lib.Logs;
 using SM.LogManager.Lib.Logs.TextLogDirectories;
 using Templates = SM.LogManager.Lib.Logs.TextLogDirectories.Templates;
