@@ -170,6 +170,28 @@ namespace ServerManager.Tests.Legacy
     }
 
     [Fact]
+    public void DatabaseProvidersLeaveOutTheFileSystemOnes()
+    {
+      using (var bw = Create("dataproviders.dat", "8F9D6D42699C49F8B4E29CF8F5BD3349", 1))
+      {
+        bw.Write(2);
+        bw.Write(1u); bw.Write("File System"); bw.Write((byte)0);
+        bw.Write("Files"); bw.Write(@"C:\Data"); bw.Write(false);
+        bw.Write(2u); bw.Write("SQL Server"); bw.Write((byte)0);           // version 0: no encrypt flag
+        bw.Write("History"); bw.Write("db1"); bw.Write("LM"); bw.Write(true);
+        bw.Write(string.Empty); bw.Write(string.Empty); bw.Write(15); bw.Write(30);
+      }
+
+      DataProvidersDat.Initialize(LegacyApplication.LM);
+
+      Assert.Equal(2, DataProvidersDat.Items.Count);
+      var sql = Assert.IsType<SM.Data.SqlServer.SqlServerDataProviderCfg>(DataProvidersDat.DatabaseItems.Single());
+      Assert.Equal("db1", sql.Host);
+      Assert.Equal(30, sql.CommandTimeout);
+      Assert.Equal("Files", DataProvidersDat.GetItem(1).Name);
+    }
+
+    [Fact]
     public void LmGroupsFindTheHostsGroupWhateverItsCase()
     {
       using (var bw = Create("groups.dat", "E223DF50D7264287BF16D0DAE96B7D98", 1))
