@@ -35,7 +35,7 @@ namespace SM.Dat
 		/// The folder that holds the configuration files of an older product. It defaults to the
 		/// product's folder under the common application data and can be set to another folder.
 		/// </summary>
-		public static string GetDirectory(LegacyApplication legacyApplication)
+		static string GetDirectory(LegacyApplication legacyApplication)
 		{
 			lock (directories)
 			{
@@ -62,11 +62,6 @@ namespace SM.Dat
 				case LegacyApplication.LM: return "Log Manager";
 				default: throw new NotImplementedException();
 			}
-		}
-
-		public string Path
-		{
-			get { return path; }
 		}
 
 		protected bool _IsNew
