@@ -16,6 +16,7 @@ using ServerManager.Lib.Templates;
 
 using SM.Data;
 using SM.IO;
+using BaseDataProviderCfg = SM.Data.BaseDataProviderCfg;
 
 namespace ServerManager.Lib.Legacy
 {

@@ -37,6 +37,8 @@ using SM.DiskMonitor.Lib.Reports.DuplicateFiles;
 using SM.DiskMonitor.Lib.Reports.FileAccess;
 using SM.IO;
 using ServerManager.Lib.Web;
+using AutoConfigCfg = ServerManager.Lib.AutoConfigs.AutoConfigCfg;
+using NetNameCfg = ServerManager.Lib.Templates.DiskMonitors.DiskSpace.NetNameCfg;
 
 namespace ServerManager.Lib.Legacy.DM
 {
