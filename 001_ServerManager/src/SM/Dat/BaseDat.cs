@@ -6,8 +6,8 @@ using SM.IO;
 namespace SM.Dat
 {
 	/// <summary>
-	/// Reads one configuration file of an older product. A file starts with its version byte and
-	/// its file type string; the subclass reads the fields that follow in SerializeIn.
+	/// Reads one configuration file of an older product. A file starts with its file type (32
+	/// characters) and its version byte; the subclass reads the fields that follow in SerializeIn.
 	/// </summary>
 	public abstract class BaseDat
 	{
@@ -35,7 +35,7 @@ namespace SM.Dat
 		/// The folder that holds the configuration files of an older product. It defaults to the
 		/// product's folder under the common application data and can be set to another folder.
 		/// </summary>
-		public static string GetDirectory(LegacyApplication legacyApplication)
+		static string GetDirectory(LegacyApplication legacyApplication)
 		{
 			lock (directories)
 			{
@@ -64,11 +64,6 @@ namespace SM.Dat
 			}
 		}
 
-		public string Path
-		{
-			get { return path; }
-		}
-
 		protected bool _IsNew
 		{
 			get { return isNew; }
@@ -82,8 +77,8 @@ namespace SM.Dat
 		protected void BeginReadTransaction()
 		{
 			br = new BinaryReader(CBFile.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+			fileType = new string(br.ReadChars(32));
 			version = br.ReadByte();
-			fileType = br.ReadString();
 		}
 
 		protected void ReleaseReadTransaction()
