@@ -32,7 +32,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		/// <summary>
 		/// A stream holding the header of a packet, positioned after it for the data to follow.
 		/// </summary>
-		protected MemoryStream GetMemoryStream(ushort command, ushort commandId)
+		public MemoryStream GetMemoryStream(ushort command, ushort commandId)
 		{
 			MemoryStream ms = new MemoryStream();
 			WriteHeader(ms, command, commandId);
@@ -42,7 +42,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		/// <summary>
 		/// A writer over a new packet whose header is already written.
 		/// </summary>
-		protected BinaryWriter GetBinaryWriter(ushort command, ushort commandId)
+		public BinaryWriter GetBinaryWriter(ushort command, ushort commandId)
 		{
 			return new BinaryWriter(GetMemoryStream(command, commandId), Encoding.UTF8);
 		}
