@@ -8,7 +8,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 	/// The top layer of the IPC stack (Server Manager Protocol). A packet starts with the version
 	/// byte, the 2-byte command and the 2-byte command id; the command's data follows.
 	/// </summary>
-	public abstract class BaseSmp
+	public abstract partial class BaseSmp
 	{
 		public const int HEADER_LEN = 5;
 
