@@ -9,7 +9,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Principal;
 using System.Threading;
-using SystemHelpers;
 
 namespace ServerManager.Service.Ipc
 {

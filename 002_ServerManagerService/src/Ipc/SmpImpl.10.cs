@@ -14,8 +14,6 @@ using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.Entries;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Logs.TextLogs.Entries;
-using ServerManager.Lib.Logs.Wmis.Entries;
-using ServerManager.Lib.Reports.Logs;
 using ServerManager.Lib.Reports.LogMonitors;
 using ServerManager.Lib.Views;
 using ServerManager.Lib.Views.Syslogs;
@@ -366,7 +364,7 @@ namespace ServerManager.Service.Ipc
 		}
 		private void SendConsolidatedSyslog(UInt16 commandId, SyslogOutputData outputData)
 		{
-			BinaryWriter bw = base.GetBinaryWriter((UInt16)SmpProtocol.SYS_CONSOLIDATED_SYSLOG_DATA_LOGS, commandId);
+			BinaryWriter bw = base.GetBinaryWriter((UInt16)ConsolidatedSyslogConstants.GET_EVENT_LOG, commandId);
 			outputData.SerializeOut(bw);
 			plp.Send((MemoryStream)bw.BaseStream);
 		}
@@ -530,7 +528,7 @@ namespace ServerManager.Service.Ipc
 		}
 		private void SendConsolidatedSyslog(UInt16 commandId, SyslogOutputMaxRowData outputData)
 		{
-			BinaryWriter bw = base.GetBinaryWriter((UInt16)SmpProtocol.SYS_MAX_ROW_CONSOLIDATED_SYSLOG_LOGS, commandId);
+			BinaryWriter bw = base.GetBinaryWriter((UInt16)ConsolidatedSyslogConstants.GET_EVENT_LOG_TOP, commandId);
 			outputData.SerializeOut(bw);
 			plp.Send((MemoryStream)bw.BaseStream);
 		}

@@ -1,25 +1,15 @@
 using ServerManager.Lib;
-using ServerManager.Lib.Ipc.DataProviders;
-using ServerManager.Lib.Ipc.DataProviders.SshProcesses;
 using ServerManager.Lib.Ipc.Protocols;
 using ServerManager.Lib.Ipc.Protocols.Plp;
-using ServerManager.Lib.Ipc.Protocols.Ptp;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Logs.Files;
-using ServerManager.Lib.Logs.BinaryLogs.Entries;
 using ServerManager.Lib.Logs.EventLogs;
-using ServerManager.Lib.Logs.EventLogs.AccountLockout;
-using ServerManager.Lib.Logs.EventLogs.AccountManagement;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountLockout;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountManagement;
-using ServerManager.Lib.Logs.Processes;
-using ServerManager.Lib.Logs.Processes.Entries;
 using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.TextLogs.Entries;
 using ServerManager.Lib.Repository;
-using ServerManager.Lib.Stats.Resources;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -27,12 +17,9 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using ServerManager.Lib.LogRepository;
-using ServerManager.Lib.LogRepository.Ssh;
 using ServerManager.Lib.Views.TextLogs;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Reports;
-using ServerManager.Lib.Reports.UsageMonitors;
-using ServerManager.Lib.Stats.Logs;
 using ServerManager.Lib.Views;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Reports.LogMonitors;
@@ -318,7 +305,7 @@ namespace ServerManager.Service.Ipc
 
         private void SendConsolidatedTextLog(ushort commandId, TextLogOutputData outputData)
         {
-            BinaryWriter bw = GetBinaryWriter((ushort)Cmd.GetConsolidatedTextLog, commandId);
+            BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedTextLogConstants.GET_EVENT_LOG, commandId);
             outputData.SerializeOut(bw);
             plp.Send((MemoryStream)bw.BaseStream);
         }
@@ -442,7 +429,7 @@ namespace ServerManager.Service.Ipc
 
         private void SendConsolidatedTextLog(ushort commandId, TextLogOutputMaxRowData outputData)
         {
-            BinaryWriter bw = GetBinaryWriter((ushort)Cmd.GetConsolidatedTextLogMaxRow, commandId);
+            BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedTextLogConstants.GET_EVENT_LOG_TOP, commandId);
             outputData.SerializeOut(bw);
             plp.Send((MemoryStream)bw.BaseStream);
         }

@@ -6,11 +6,9 @@ using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Ipc.Msgs;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logging.SyslogServerHelper;
-using ServerManager.Lib.Native;
 using ServerManager.Lib.Reports;
 using ServerManager.Service.Licensing;
 using ServerManager.Service.Properties;
@@ -23,8 +21,6 @@ using System.Security.Principal;
 using System.Threading;
 
 #region Backup Usings
-using ServerManager.Lib.Backup;
-using ServerManager.Lib.Result;
 using System.Security;
 using System.Security.Cryptography;
 #endregion
@@ -581,7 +577,7 @@ namespace ServerManager.Service.Ipc
         /// </summary>
         public void ClientStatus(Priority pri, string msg, ushort commandId)
         {
-            var putMsgBw = GetBinaryWriter((ushort)CommandMessages.Response.PutMessage, commandId);
+            var putMsgBw = GetBinaryWriter((ushort)SmpCommands.FunctionLogMessageReceived, commandId);
             FunctionLogMessage entry = new FunctionLogMessage(pri, msg);
             entry.SerializeOut(putMsgBw);
             plp.Send((MemoryStream)putMsgBw.BaseStream);
@@ -598,7 +594,7 @@ namespace ServerManager.Service.Ipc
         /// </summary>
         public void ResponseReceived(ushort commandId, string response)
         {
-            var putMsgBw = GetBinaryWriter((ushort)CommandMessages.Response.PutMessage, commandId);
+            var putMsgBw = GetBinaryWriter((ushort)SmpCommands.FunctionLogMessageReceived, commandId);
             FunctionLogMessage entry = new FunctionLogMessage(LogMessageTypes.Response, response);
             entry.SerializeOut(putMsgBw);
             plp.Send((MemoryStream)putMsgBw.BaseStream);
@@ -614,7 +610,7 @@ namespace ServerManager.Service.Ipc
         /// </summary>
         public void RequestSent(ushort commandId, string request)
         {
-            var putMsgBw = GetBinaryWriter((ushort)CommandMessages.Response.PutMessage, commandId);
+            var putMsgBw = GetBinaryWriter((ushort)SmpCommands.FunctionLogMessageReceived, commandId);
             FunctionLogMessage entry = new FunctionLogMessage(LogMessageTypes.Request, request);
             entry.SerializeOut(putMsgBw);
             plp.Send((MemoryStream)putMsgBw.BaseStream);
@@ -760,7 +756,7 @@ namespace ServerManager.Service.Ipc
                 {//send it regardless
                     // Pushed messages carry command id 0 because they answer no single request.
                     // The host id comes first, then a zero byte, then the entry.
-                    var putMsgBw = GetBinaryWriter((ushort)CommandMessages.Response.SyslogEntryReceived, (ushort)0);
+                    var putMsgBw = GetBinaryWriter((ushort)SmpCommands.RecvSyslogEntry, (ushort)0);
                     putMsgBw.Write(hostCfg.Id);
                     putMsgBw.Write((byte)0);
                     entry.SerializeOut(putMsgBw);
@@ -774,7 +770,7 @@ namespace ServerManager.Service.Ipc
                     {
                         if (v == hostCfg.Id)
                         {//is being watched
-                            var putMsgBw = GetBinaryWriter((ushort)CommandMessages.Response.SyslogEntryReceived, (ushort)0);
+                            var putMsgBw = GetBinaryWriter((ushort)SmpCommands.RecvSyslogEntry, (ushort)0);
                             putMsgBw.Write(v);
                             putMsgBw.Write((byte)0);
                             entry.SerializeOut(putMsgBw);

@@ -9,28 +9,13 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Monitors.EventLog;
-using ServerManager.Lib.Monitors.PingMonitor;
 using ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter;
-using ServerManager.Lib.Monitors.SslCertExpiration;
-using ServerManager.Lib.Monitors.WebSite;
-using ServerManager.Lib.Monitors.WindowsService;
 using ServerManager.Lib.Monitors.WindowsSslCertExpiration;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.Snmp;
-using ServerManager.Lib.Statuses;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize;
-using ServerManager.Service.Monitors;
-using ServerManager.Service.Monitors.Performance.Bitstream;
-using ServerManager.Service.Monitors.Performance.Csv;
-using ServerManager.Service.Monitors.Performance.Sql;
-using ServerManager.Service.Monitors.Syslog;
-using ServerManager.Service.Monitors.Tdds.Tdds;
-using ServerManager.Service.Monitors.Text;
-using ServerManager.Service.Monitors.Xml;
-using SystemHelpers;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -86,7 +71,7 @@ namespace ServerManager.Service.Ipc
 			{
 				if (isSubscribedToSnmpTraps)
 				{
-					var bw = GetBinaryWriter((ushort) 1937, (ushort) 0);
+					var bw = GetBinaryWriter((ushort) SmpCommands.SnmpTrapReceived, (ushort) 0);
 					bw.Write(hostCfg.Id);
 					bw.Write((byte) 0);
 					bw.WriteUInts(oid.ToNumerical());
@@ -105,7 +90,7 @@ namespace ServerManager.Service.Ipc
 					{
 						if (id == hostCfg.Id)
 						{
-							var bw = GetBinaryWriter((ushort) 1937, (ushort) 0);
+							var bw = GetBinaryWriter((ushort) SmpCommands.SnmpTrapReceived, (ushort) 0);
 							bw.Write(id);
 							bw.Write((byte) 0);
 							bw.WriteUInts(oid.ToNumerical());

@@ -3,7 +3,6 @@ using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Hosts.Connections;
 using ServerManager.Lib.History;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Ipc;
@@ -11,7 +10,6 @@ using ServerManager.Lib.Ipc.Protocols.Plp;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Monitors.Timed;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Templates;
 using System;
@@ -191,7 +189,7 @@ namespace ServerManager.Service.Ipc
 					}
 				}
 			}
-			BinaryWriter writer = GetBinaryWriter((ushort) CommandId.SetReport, 
+			BinaryWriter writer = GetBinaryWriter((ushort) ReportsConstants.SET_REPORT, 
 				this.commandId);
 			writer.Write(newReportCfg.Id);
 			this.plp.Send((MemoryStream) writer.BaseStream);
@@ -240,7 +238,7 @@ namespace ServerManager.Service.Ipc
 			{
 				dats.HostGroupReportLinksDat.Save();
 			}
-			plp.Send(GetMemoryStream((ushort) CommandId.SetReports, this.commandId));
+			plp.Send(GetMemoryStream((ushort) ReportsConstants.SET_REPORTS, this.commandId));
 			if (rDirty)
 			{
 				IpcServer.Instance.DatsChanged(IpcServer.Dats.ReportsDat);

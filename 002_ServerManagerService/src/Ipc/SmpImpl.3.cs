@@ -39,7 +39,7 @@ namespace ServerManager.Service.Ipc
 			try
 			{
 				BinaryWriter dr = GetBinaryWriter(
-					(ushort)Dat.CommandId.SmpFireDat);
+					(ushort)SmpCommands.RecvDat);
 				dat.SerializeToPacket(dr);
 				plp.Send((MemoryStream)dr.BaseStream);
 			}
@@ -57,7 +57,7 @@ namespace ServerManager.Service.Ipc
 			BaseStateDat stateDat)
 		{
 			BinaryWriter dr = GetBinaryWriter(
-				(ushort)Dat.CommandId.SmpStateDat, commandId);
+				(ushort)SmpCommands.RecvStateDat, commandId);
 			stateDat.SerializeToPacket(dr);
 			plp.Send((MemoryStream)dr.BaseStream);
 
@@ -86,7 +86,7 @@ namespace ServerManager.Service.Ipc
 		public override void Fire(MonitorStateUpdateData data)
 		{
 			BinaryWriter dr = GetBinaryWriter(
-				(ushort)Dat.CommandId.ServMgrMonitorStateUpdate);
+				(ushort)SmpCommands.MonitorStateChanged);
 			data.SerializeOut(dr);
 			plp.Send((System.IO.MemoryStream)dr.BaseStream);
 		}
@@ -118,7 +118,7 @@ namespace ServerManager.Service.Ipc
 		public override void Fire(BaseMonitorStateDat updatedState)
 		{
 			BinaryWriter dr = GetBinaryWriter(
-				(ushort)Dat.CommandId.ServMgrMonitorCompleteUpdate);
+				(ushort)SmpCommands.MonitorComplete);
 			((BaseDat)updatedState).SerializeToPacket(dr);
 			plp.Send((System.IO.MemoryStream)dr.BaseStream);
 		}
@@ -130,7 +130,7 @@ namespace ServerManager.Service.Ipc
 			Lib.BaseResult result)
 		{
 			BinaryWriter dr = GetBinaryWriter(
-				(ushort)Dat.CommandId.ServMgrAlertMgr);
+				(ushort)SmpCommands.ServerMonitorComplete);
 			((BaseDat)updatedState).SerializeToPacket(dr);
 			result.SerializeOut(dr);
 			plp.Send((System.IO.MemoryStream)dr.BaseStream);
@@ -144,7 +144,7 @@ namespace ServerManager.Service.Ipc
 			string message)
 		{
 			BinaryWriter dr = GetBinaryWriter(
-				(ushort)Dat.CommandId.ServMgrDeleteMonitorState);
+				(ushort)SmpCommands.MonitorLog);
 			// Field order (host id, template id, state byte, message) must match the client's
 			// reader.
 			dr.Write(hostCfg.Id);
@@ -161,7 +161,7 @@ namespace ServerManager.Service.Ipc
 			bool isRunning)
 		{
 			BinaryWriter dr = GetBinaryWriter(
-				(ushort)Dat.CommandId.ServMgrMonitorRunningState);
+				(ushort)SmpCommands.MonitorIsRunning);
 			// Same layout as the delete notice, except a running flag follows the state byte.
 			dr.Write(hostCfg.Id);
 			dr.Write(templateCfg.Id);

@@ -6,24 +6,20 @@ using System.Net;
 using System.ServiceProcess;
 using ServerManager.Lib;
 using ServerManager.Lib.Actions;
-using ServerManager.Lib.Actions.Notify;
 using ServerManager.Lib.Actions.Sound;
 using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Protocols.Smp;
-using ServerManager.Lib.Lmon;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.Templates;
-using ServerManager.Lib.TextObjects;
 using ServerManager.Lib.Wmi;
 using ServerManager.Lib.IO;
-using ServerManager.Service.Ipc.Plp;
 using WmiService = ServerManager.Lib.Wmi.WindowsService.Service;
 using WmiProcess = ServerManager.Lib.Wmi.Win32Process.Process;
 
@@ -32,7 +28,7 @@ namespace ServerManager.Service.Ipc {
         #region "AutoConfigs"
 
         public override void Fire(AutoConfigStateUpdateData data) {
-            BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_AUTO_CONFIG_STATE_UPDATE);
+            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.AutoConfigStateChanged);
             data.SerializeOut(bw);
             plp.Send((MemoryStream) bw.BaseStream);
         }
@@ -50,13 +46,13 @@ namespace ServerManager.Service.Ipc {
         }
 
         public override void Fire(AutoConfigStateDat updatedState) {
-            BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_AUTO_CONFIG_STATE_UPDATE2);
+            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.AutoConfigComplete);
             updatedState.SerializeToPacket(bw);
             plp.Send((MemoryStream) bw.BaseStream);
         }
 
         public override void Fire(AutoConfigCfg cfg, AutoConfigStates reportState, string message) {
-            BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_AUTO_CONFIG_COMPLETE);
+            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.AutoConfigLog);
             bw.Write(cfg.Id);
             bw.Write((byte) reportState);
             bw.Write(message);
@@ -151,7 +147,7 @@ namespace ServerManager.Service.Ipc {
         }
 
         public override void Fire(ReportStateUpdateData data) {
-            BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_REPORT_STATE_UPDATE);
+            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.ReportStateChanged);
             data.SerializeOut(bw);
             plp.Send((MemoryStream) bw.BaseStream);
         }
@@ -169,13 +165,13 @@ namespace ServerManager.Service.Ipc {
         }
 
         public override void Fire(ReportStateDat updatedState) {
-            BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_REPORT_STATE_UPDATE2);
+            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.ReportComplete);
             updatedState.SerializeToPacket(bw);
             plp.Send((MemoryStream) bw.BaseStream);
         }
 
         public override void Fire(ReportCfg cfg, ReportStates reportState, string message) {
-            BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_REPORT_COMPLETE);
+            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.ReportLog);
             bw.Write(cfg.Id);
             bw.Write((byte) reportState);
             bw.Write(message);
@@ -197,7 +193,7 @@ namespace ServerManager.Service.Ipc {
         /// follows. The layout is flag, count, then the items.
         /// </summary>
         public override void Fire(ReportCfg reportCfg, List<SummaryReportItem> srItems, bool serializeRuntimeVariables) {
-            BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_SUMMARY_REPORT_COMPLETE);
+            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvSummaryReportUpdated);
             bw.Write(reportCfg.Id);
             bw.Write(serializeRuntimeVariables);
             bw.Write(srItems.Count);
@@ -250,7 +246,7 @@ namespace ServerManager.Service.Ipc {
             IpcServer.Dats.CommonHtmlTemplatesDat.Save();
             // The defaults are saved before they are serialized, so the client receives exactly
             // what is now on disk.
-            BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_CREATE_HTML_TEMPLATES, (ushort) commandId);
+            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHtmlTemplatesReset, (ushort) commandId);
             IpcServer.Dats.CommonHtmlTemplatesDat.SerializeToPacket(bw);
             plp.Send((MemoryStream) bw.BaseStream);
         }
@@ -347,7 +343,7 @@ namespace ServerManager.Service.Ipc {
         }
 
         public override void Fire(BaseDesktopActionData data) {
-            BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_DESKTOP_SERVER_ACTION);
+            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvFireDesktopAction);
             data.SerializeOut(bw);
             plp.Send((MemoryStream) bw.BaseStream);
         }
@@ -591,7 +587,7 @@ namespace ServerManager.Service.Ipc {
                         }
                     }
                 } 
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_GLOBAL_STATE_SUCCESS, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvGlobalState, (ushort) commandId);
                 bw.Write((byte) state);
                 // BinaryWriter.Write(string) throws on null, so null is replaced with an empty
                 // string.
@@ -609,7 +605,7 @@ namespace ServerManager.Service.Ipc {
             try {
                 HostCfg hostCfg = GetHostCfg();
                 HostState state = hostCfg.GetMonitorState();
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_HOST_STATE_SUCCESS, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHostState, (ushort) commandId);
                 bw.Write((byte) state.MonitorState);
                 // Unlike the other replies, state.Message is written without a null check. A null
                 // message throws, and the request ends in SendError.
@@ -626,7 +622,7 @@ namespace ServerManager.Service.Ipc {
         void GetHostGroupStates() {
             try {
                 HostGroupCfg hostGroupCfg = GetHostGroupCfg();
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_HOST_GROUP_STATES_SUCCESS, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHostGroupListStates, (ushort) commandId);
                 List<HostCfg> machines = IpcServer.Dats.HostsDat.GetHostGroupItems(hostGroupCfg.Id);
                 bw.Write(machines.Count);
                 foreach(HostCfg host in machines) {
@@ -647,7 +643,7 @@ namespace ServerManager.Service.Ipc {
         public void GetTemplateGroupStates() {
             try {
                 TemplateGroupCfg templateGroupCfg = GetTemplateGroupCfg();
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_TEMPLATE_GROUP_STATES_SUCCESS, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvGroupListStates, (ushort) commandId);
                 List<HostCfg> hosts = IpcServer.Dats.HostTemplateGroupLinksDat.GetAssignedHosts(templateGroupCfg);
                 bw.Write(hosts.Count);
                 foreach (HostCfg host in hosts) {
@@ -671,7 +667,7 @@ namespace ServerManager.Service.Ipc {
                 // Assignments are loaded first so AssignedHostsCfgs reflects current data before
                 // it is counted.
                 templateCfg.LoadHostAssignments();
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_TEMPLATE_STATES_SUCCESS, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHostListStates, (ushort) commandId);
                 bw.Write(templateCfg.AssignedHostsCfgs.Count);
                 foreach (HostCfg host in templateCfg.AssignedHostsCfgs) {
                     HostState state = host.GetMonitorState();
@@ -691,7 +687,7 @@ namespace ServerManager.Service.Ipc {
         public void GetMonitorStates() {
             try {
                 HostCfg hostCfg = GetHostCfg();
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpProtocols.T_MONITOR_STATES_SUCCESS, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvMonitorListStates, (ushort) commandId);
                 List<TemplateCfg> templates = hostCfg.GetAssignedTemplateTree();
                 // The count is written first and one record follows per template, in the same
                 // order: id, state byte, message.

@@ -2,16 +2,13 @@ using Renci.SshNet;
 using ServerManager.Lib;
 using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.DisksBs;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Ipc.Protocols.Plp;
 using ServerManager.Lib.Ipc.Protocols.Smp;
-using ServerManager.Lib.LeveeBs;
 using ServerManager.Lib.Licensing;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.MicroTcBs;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Net;
 using ServerManager.Lib.RegistrationWS;
@@ -85,7 +82,7 @@ namespace ServerManager.Service.Ipc
         private void GetDats()
         {
             // This reply is built with command id 0, not the current request's commandId.
-            BinaryWriter bw = GetBinaryWriter(ResponseTypes.GetDats, 0);
+            BinaryWriter bw = GetBinaryWriter(DatConstants.GET_DATS, 0);
             List<BaseDat> baseDatList = new List<BaseDat>();
             foreach (DatFileTypes name in Enum.GetValues(typeof(DatFileTypes)))
             {
@@ -259,7 +256,7 @@ namespace ServerManager.Service.Ipc
 
         private void SendHistory(ushort commandId, List<BaseResult> results)
         {
-            BinaryWriter binaryWriter = GetBinaryWriter(ResponseTypes.GetHistory, commandId);
+            BinaryWriter binaryWriter = GetBinaryWriter(HistoryConstants.GET_HISTORY, commandId);
             binaryWriter.Write(results.Count);
             // The result type goes out once, as one byte taken from the first item, and applies to
             // every item that follows. An empty list is sent as a count of 0 with no type byte.
@@ -361,7 +358,7 @@ namespace ServerManager.Service.Ipc
 
         private void SendHistory(ushort commandId, List<BaseCollectionMonitorResultItem> results)
         {
-            BinaryWriter binaryWriter = GetBinaryWriter(ResponseTypes.GetCollectionHistory, commandId);
+            BinaryWriter binaryWriter = GetBinaryWriter(HistoryConstants.GET_DISK_HISTORY, commandId);
             binaryWriter.Write(results.Count);
             if (results.Count > 0)
             {
@@ -407,7 +404,7 @@ namespace ServerManager.Service.Ipc
                     // Clearing host history is also reported through Status with the requesting
                     // user's name. The auto-config and report clears below do not do this.
                     Status(Priority.Law, string.Format("{0} - History manually cleared by {1}", (object)new HostTemplateContainer(hostCfg, templateCfg), (object)userName));
-                    plp.Send(GetMemoryStream(ResponseTypes.ClearHistory, commandId));
+                    plp.Send(GetMemoryStream(HistoryConstants.CLEAR_HISTORY, commandId));
                 }
                 catch (Exception ex)
                 {
@@ -441,7 +438,7 @@ namespace ServerManager.Service.Ipc
                     AutoConfigCfg cfg = (AutoConfigCfg)objArray[0];
                     commandId = (ushort)objArray[1];
                     HistoryFactory.Create(cfg, (IStatus)this).Clear();
-                    plp.Send(GetMemoryStream(ResponseTypes.ClearHistory, commandId));
+                    plp.Send(GetMemoryStream(HistoryConstants.CLEAR_HISTORY, commandId));
                 }
                 catch (Exception ex)
                 {
@@ -475,7 +472,7 @@ namespace ServerManager.Service.Ipc
                     ReportCfg cfg = (ReportCfg)objArray[0];
                     commandId = (ushort)objArray[1];
                     HistoryFactory.Create(cfg, (IStatus)this).Clear();
-                    plp.Send(GetMemoryStream(ResponseTypes.ClearHistory, commandId));
+                    plp.Send(GetMemoryStream(HistoryConstants.CLEAR_HISTORY, commandId));
                 }
                 catch (Exception ex)
                 {
@@ -514,7 +511,7 @@ namespace ServerManager.Service.Ipc
 
         private void SendLocation(string location)
         {
-            BinaryWriter binaryWriter = GetBinaryWriter(ResponseTypes.GetHistoryLocation, commandId);
+            BinaryWriter binaryWriter = GetBinaryWriter(HistoryConstants.GET_HISTORY_LOCATION, commandId);
             // The location string is the whole reply payload.
             binaryWriter.Write(location);
             plp.Send((MemoryStream)binaryWriter.BaseStream);
@@ -581,7 +578,7 @@ namespace ServerManager.Service.Ipc
             // the RegisterLicense type with a leading byte 1 and a message, instead of a license.
             if (fileInfo1.LastWriteTime > license.ExpDate)
             {
-                BinaryWriter bw = GetBinaryWriter(ResponseTypes.RegisterLicense, commandId);
+                BinaryWriter bw = GetBinaryWriter(LicensingConstants.REGISTER_LICENSE, commandId);
                 bw.Write((byte)1);
                 bw.Write(string.Format("The {0} serial number expired on {1}.  This build was generated after this license expired.  In order to run this version of the software you must have a current maintenance contact.  Please renew your maintenance contract now.", (object)license.SerialNumber, (object)license.ExpDate));
                 plp.Send((MemoryStream)bw.BaseStream);
@@ -700,7 +697,7 @@ namespace ServerManager.Service.Ipc
             // also replies with the RegisterLicense type and byte 1.
             if (fileInfo.LastWriteTime.Ticks > license.DateExpires.Ticks)
             {
-                bw = GetBinaryWriter(ResponseTypes.RegisterLicense, commandId);
+                bw = GetBinaryWriter(LicensingConstants.REGISTER_LICENSE, commandId);
                 bw.Write((byte)1);
                 bw.Write(string.Format("The {0} key expired on {1}.  This build was generated after this license expired.  In order to run this version of the software you must have a current maintenance contact.  Please register your maintenance contract now.", (object)license.Key, (object)license.DateExpires));
             }
@@ -712,7 +709,7 @@ namespace ServerManager.Service.Ipc
                 // The instance returned by AddLicense is the one serialized back to the console,
                 // not the one built just above.
                 licenseXml = InstalledLicenses.AddLicense(licenseXml, true);
-                bw = GetBinaryWriter(ResponseTypes.InstallLicense, commandId);
+                bw = GetBinaryWriter((ushort)SmpCommands.RecvLicenseImported, commandId);
                 licenseXml.SerializeOut(bw);
             }
             plp.Send((MemoryStream)bw.BaseStream);
@@ -790,7 +787,7 @@ namespace ServerManager.Service.Ipc
         /// </summary>
         private void Logger_OnLogMessageReceived(LogMessage logMessage)
         {
-            BinaryWriter bw = GetBinaryWriter(ResponseTypes.NewLogMessage, 0);
+            BinaryWriter bw = GetBinaryWriter((ushort)SmpCommands.LogMessageReceived, 0);
             bw.Write((byte)(int)logMessage.Priority);
             bw.Write(logMessage.Message);
             plp.Send((MemoryStream)bw.BaseStream);

@@ -24,48 +24,21 @@ using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.Results;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Wmi;
-using ServerManager.Lib.Wmi.Win32OperatingSystem;
 using ServerManager.Lib.Wmi.Win32Process;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
-using ServerManager.Lib.Logs.Windows;
-using ServerManager.Lib.Logs.Windows.Parsers.WindowsServer;
-using ServerManager.Lib.Logs.Windows.Snapshot;
-using ServerManager.Lib.Logs.Windows.Monitorings;
-using ServerManager.Lib.Logs.Windows.Monitorings.Items;
 using ServerManager.Lib.Logs.Snmp.Monitorings.Items.GenericSnmp;
 using ServerManager.Lib.Registry;
 using ServerManager.Lib.Tests;
-using ServerManager.Lib.Templates.DiskMonitors.Disk;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
-using ServerManager.Lib.IO.Unix;
-using ServerManager.Lib.Api.Payloads;
-using ServerManager.Lib.Api.Payloads.Responses.Error;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Email;
 using ServerManager.Lib.Snmp;
-using ServerManager.Lib.Logs.Linux;
-using ServerManager.Lib.Logs.Windows.Monitorings.Items.WindowsServer;
 using ServerManager.Lib.Logs.Snmp;
-using ServerManager.Lib.Templates.SnmpMonitors.Snmp;
-using ServerManager.Lib.Templates.LinuxMonitors.Apache.Apache;
-using ServerManager.Lib.Templates.LinuxMonitors.Mysql.Mysql;
-using ServerManager.Lib.Templates.LinuxMonitors.Nginx.Nginx;
-using ServerManager.Lib.Templates.LinuxMonitors.Gpu.NvidiaSmi;
-using ServerManager.Lib.Templates.WindowsMonitors.HyperV;
-using ServerManager.Lib.Templates.SnmpMonitors.GenericSnmp;
-using ServerManager.Lib.Templates.WindowsMonitors.Iis;
-using ServerManager.Lib.Templates.WindowsMonitors.MsSql;
 using ServerManager.Lib.Reports.Summary;
-using ServerManager.Lib.Reports.Availability;
-using ServerManager.Lib.Templates.SnmpMonitors.SnmpModules.GeneralHostResourcesV1;
-using ServerManager.Lib.Templates.WindowsMonitors.Tasks;
 using Template_SnmpMibModule = ServerManager.Lib.Templates.SnmpMonitors.SnmpModules.SnmpMibModule;
-using ServerManager.Lib.Linux;
-using ServerManager.Lib.Linux.ProcessHelpers;
-using ServerManager.Lib.Templates.SnmpMonitors.Cisco;
 using static ServerManager.Lib.Templates.LinuxMonitors.Gpu.NvidiaSmi.NormalizedData;
 
 namespace ServerManager.Service.Ipc
@@ -162,7 +135,7 @@ namespace ServerManager.Service.Ipc
             // An unsolicited push with command 1905 and commandId 0, because it answers no
             // particular request. The payload is the host id, the log name, the Monitoring type
             // byte and then the entry.
-            BinaryWriter bw = GetBinaryWriter(1905, 0);
+            BinaryWriter bw = GetBinaryWriter((ushort)SmpCommands.RecvEventLogEntry, 0);
             bw.Write(hostCfg.Id);
             bw.Write(e.Log);
             bw.Write((byte)CBEventLogEntry.CBEventLogType.Monitoring);

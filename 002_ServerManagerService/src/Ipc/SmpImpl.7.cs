@@ -1,13 +1,11 @@
 using Renci.SshNet;
 using ServerManager.Lib;
 using ServerManager.Lib.Data;
-using ServerManager.Lib.Data.Providers;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Protocols;
 using ServerManager.Lib.Ipc.Protocols.Plp;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.IO.Compression;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs;
@@ -20,7 +18,6 @@ using ServerManager.Lib.Templates.LogMonitors.EventLog;
 using ServerManager.Lib.Templates.LogMonitors.EventLog.Consolidation;
 using ServerManager.Lib.Templates.LogMonitors.TextLog;
 using ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation;
-using ServerManager.Lib.Templates.SnmpMonitors;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -265,7 +262,7 @@ namespace ServerManager.Service.Ipc
                         this.ClientStatus(Priority.Error, ex.Message, rspCmdId);
                     }
 
-                    BinaryWriter bw = base.GetBinaryWriter(SendCommands.TestSftpClientCfg, rspCmdId);
+                    BinaryWriter bw = base.GetBinaryWriter(TestingConstants.TEST_SSH_COMMAND_REMOTE, rspCmdId);
 
                     bool success;
                     if (errorCount == 0)
@@ -414,7 +411,7 @@ namespace ServerManager.Service.Ipc
 
                     Dictionary<string, List<string>> eventLogs = RepositoryFactory.Create(dataProviderCfg).GetEventLogs();
 
-                    BinaryWriter bw = base.GetBinaryWriter(Commands.EventLogIndexRsp, rspCmdId);
+                    BinaryWriter bw = base.GetBinaryWriter(EventLogEntriesConstants.GET_EVENT_LOG_INDEX, rspCmdId);
                     // Layout: host count, then for each host its name, its log count and the log
                     // names.
                     bw.Write(eventLogs.Count);
@@ -479,7 +476,7 @@ namespace ServerManager.Service.Ipc
 
                     List<string> eventLogNames = RepositoryFactory.Create(dataProviderCfg).GetEventLogs(host);
 
-                    BinaryWriter bw = base.GetBinaryWriter(Commands.GetComputerEventLogsRsp, rspCmdId);
+                    BinaryWriter bw = base.GetBinaryWriter(EventLogEntriesConstants.GET_COMPUTER_EVENT_LOG_LIST, rspCmdId);
                     bw.Write(eventLogNames.Count);
 
                     foreach (string logName in eventLogNames)
@@ -532,7 +529,7 @@ namespace ServerManager.Service.Ipc
 
                     Dictionary<string, List<string>> textLogs = RepositoryFactory.Create(dataProviderCfg).GetTextLogs();
 
-                    BinaryWriter bw = base.GetBinaryWriter(Commands.TextLogIndexRsp, rspCmdId);
+                    BinaryWriter bw = base.GetBinaryWriter(TextLogEntriesConstants.GET_TEXT_LOG_INDEX, rspCmdId);
                     // Same layout as the event log index: host count, then per host its name, file
                     // count and file names.
                     bw.Write(textLogs.Count);
@@ -831,7 +828,7 @@ namespace ServerManager.Service.Ipc
                         }
                     }
 
-                    BinaryWriter bw = base.GetBinaryWriter(Commands.GetEventLogsEntryCountRsp, rspCmdId);
+                    BinaryWriter bw = base.GetBinaryWriter(ConsolidatedEventLogsSummaryConstants.GET_HOST_ENTRIES_COUNT, rspCmdId);
                     bw.Write(tuples.Count);
 
                     foreach (KeyValuePair<string, int> tuple in tuples)
@@ -911,7 +908,7 @@ namespace ServerManager.Service.Ipc
                         }
                     }
 
-                    BinaryWriter bw = base.GetBinaryWriter(Commands.GetEventLogsEntryCountRsp2, rspCmdId);
+                    BinaryWriter bw = base.GetBinaryWriter(ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_ENTRIES_COUNT, rspCmdId);
                     bw.Write(tuples.Count);
 
                     foreach (KeyValuePair<string, int> tuple in tuples)
@@ -985,7 +982,7 @@ namespace ServerManager.Service.Ipc
                     }
 
 
-                    BinaryWriter bw = base.GetBinaryWriter(Commands.EventLogSummaryRsp, rspCmdId);
+                    BinaryWriter bw = base.GetBinaryWriter(ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_SUMMARY, rspCmdId);
 
                     result.SerializeOut(bw);
 
@@ -1050,7 +1047,7 @@ namespace ServerManager.Service.Ipc
                         result = (dataProviderCfg == null ? EventLogRepositoryFactory.Create(IpcServer.Dats, host, logName) : EventLogRepositoryFactory.Create(host, logName, dataProviderCfg)).GetLevelSummary();
                     }
 
-                    BinaryWriter bw = base.GetBinaryWriter(Commands.EventLogLevelSummaryRsp, rspCmdId);
+                    BinaryWriter bw = base.GetBinaryWriter(ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_LEVEL_SUMMARY, rspCmdId);
                     result.SerializeOut(bw);
 
                     this.plp.Send(bw.BaseStream as MemoryStream);

@@ -5,13 +5,11 @@ using System.IO;
 using System.Net.Sockets;
 using System.Threading;
 using System.Management;
-using ServerManager.Lib.Os;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Data;
 using System.Linq;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Logs.EventLogs.Entries;
-using ServerManager.Lib.Ipc.Protocols.Lsvc;
 using ServerManager.Lib.Logs;
 using ServerManager.Lib.Logs.Entries;
 using ServerManager.Lib.Logs.EventLogs;
@@ -87,7 +85,7 @@ namespace ServerManager.Service.Ipc
 						sIds = (dataProvider == null ? EventLogRepositoryFactory.Create(IpcServer.Dats, hostName, logName) : EventLogRepositoryFactory.Create(hostName, logName, dataProvider)).GetTopEvents(dateTime0, dateTime1, maxCount);
 					}
 
-					BinaryWriter bw = GetBinaryWriter((ushort)Lib.Ipc.Protocols.Smp.Response.GetEventLogsEventSummary, cmdId);
+					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_EVENT_SUMMARY, cmdId);
 
 					// The reply is a count followed by that many serialized entries. The client
 					// reads them in this order.
@@ -152,7 +150,7 @@ namespace ServerManager.Service.Ipc
 					else
 						ditem = (dataProvider == null ? SyslogRepositoryFactory.Create(IpcServer.Dats, hostName) : SyslogRepositoryFactory.Create(hostName, dataProvider)).GetSummary();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)Lib.Ipc.Protocols.Smp.Response.GetSyslogSummary, cmdId);
+					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_SUMMARY, cmdId);
 
 					ditem.SerializeOut(bw);
 
@@ -196,7 +194,7 @@ namespace ServerManager.Service.Ipc
 
 					List<KeyValuePair<string, int>> ditems = RepositoryFactory.Create(dataProvider ?? this.IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetSyslogHostSummary();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)Lib.Ipc.Protocols.Smp.Response.GetSyslogsTotalEntryCount, cmdId);
+					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_ENTRIES_COUNT, cmdId);
 
 					// The reply is a count, then for each host its name followed by its entry
 					// count.
@@ -254,7 +252,7 @@ namespace ServerManager.Service.Ipc
 					else
 						ditem = (dataProvider == null ? SyslogRepositoryFactory.Create(IpcServer.Dats, hostName) : SyslogRepositoryFactory.Create(hostName, dataProvider)).GetFacilitySummary();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)Lib.Ipc.Protocols.Smp.Response.GetSyslogFacilitySummary, cmdId);
+					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_FACILITY_SUMMARY, cmdId);
 
 					ditem.SerializeOut(bw);
 
@@ -305,7 +303,7 @@ namespace ServerManager.Service.Ipc
 					else
 						ditem = (dataProvider == null ? SyslogRepositoryFactory.Create(IpcServer.Dats, hostName) : SyslogRepositoryFactory.Create(hostName, dataProvider)).GetPrioritySummary();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)Lib.Ipc.Protocols.Smp.Response.GetSyslogPrioritySummary, cmdId);
+					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_PRIORITY_SUMMARY, cmdId);
 
 					ditem.SerializeOut(bw);
 
@@ -365,7 +363,7 @@ namespace ServerManager.Service.Ipc
 					else
 						ditem = (dataProvider == null ? TextLogRepositoryFactory.Create(IpcServer.Dats, hostName, logName) : TextLogRepositoryFactory.Create(hostName, logName, dataProvider)).GetSummary();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)Lib.Ipc.Protocols.Smp.Response.GetTextLogSummary, cmdId);
+					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedTextLogsSummaryConstants.GET_TEXT_LOG_SUMMARY, cmdId);
 
 					ditem.SerializeOut(bw);
 
@@ -409,7 +407,7 @@ namespace ServerManager.Service.Ipc
 
 					List<KeyValuePair<string, int>> ditems = RepositoryFactory.Create(dataProvider ?? this.IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetAllTextLogEntryCounts();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)Lib.Ipc.Protocols.Smp.Response.GetTextLogsTotalEntryCount, cmdId);
+					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedTextLogsSummaryConstants.GET_TEXT_LOG_ENTRIES_COUNT, cmdId);
 
 					bw.Write(ditems.Count);
 					foreach (KeyValuePair<string, int> ditem in ditems)

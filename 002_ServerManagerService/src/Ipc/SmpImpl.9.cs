@@ -10,7 +10,6 @@ using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Ipc.Protocols.Plp;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.LogRepository.FileSystem;
-using ServerManager.Lib.Devices;
 using ServerManager.Lib.Views;
 using ServerManager.Lib.Views.EventLogs;
 using ServerManager.Lib.Views.Syslogs;
@@ -285,7 +284,7 @@ namespace ServerManager.Service.Ipc
         }
         private void SendConsolidatedEventLog(ushort commandId, EventLogOutputData outputData)
         {
-            BinaryWriter ms = GetBinaryWriter((ushort)Command.ClientConsolidatedEventLogReportCompletedMsg, commandId);
+            BinaryWriter ms = GetBinaryWriter((ushort)ConsolidatedEventLogConstants.GET_EVENT_LOG, commandId);
             outputData.SerializeOut(ms);
             this.plp.Send((MemoryStream)ms.BaseStream);
         }
@@ -425,7 +424,7 @@ namespace ServerManager.Service.Ipc
         }
         private void SendConsolidatedEventLog(ushort commandId, EventLogOutputMaxRowData outputData)
         {
-            BinaryWriter ms = GetBinaryWriter((ushort)Command.ClientConsolidatedEventLogMaxRowReportCompletedMsg, commandId);
+            BinaryWriter ms = GetBinaryWriter((ushort)ConsolidatedEventLogConstants.GET_EVENT_LOG_TOP, commandId);
             outputData.SerializeOut(ms);
             this.plp.Send((MemoryStream)ms.BaseStream);
         }

@@ -13,10 +13,6 @@ using System.Management;
 using ServerManager.Lib;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Dtos;
-using ServerManager.Lib.Dtos.Ipc;
-using ServerManager.Lib.Dtos.Ipc.WindowsEventLogs;
-using ServerManager.Lib.Dtos.Ipc.TextLogs;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Protocols.Smp;
@@ -29,17 +25,11 @@ using ServerManager.Lib.Reports;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.Security.Windows;
 using ServerManager.Lib.Templates;
-using ServerManager.Lib.DataProviders;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Security.WindowsEventLogs;
 using ServerManager.Lib.Security.Licenses;
 using ServerManager.Lib.Security.LocalAccountsAudit;
 using ServerManager.Lib.Security.DomainAccountsAudit;
-using ServerManager.Service.Wmi;
-using ServerManager.Service.Dal;
-using ServerManager.Service.Dal.Data;
-using ServerManager.Service.Dal.MySql;
-using ServerManager.Service.Dal.PostgreSql;
 
 namespace ServerManager.Service.Ipc
 {
@@ -301,6 +291,14 @@ namespace ServerManager.Service.Ipc
 		private BinaryWriter GetBinaryWriter()
 		{
 			return GetBinaryWriter(this.command, commandId);
+		}
+
+		/// <summary>
+		/// The reply to the current request that carries no data.
+		/// </summary>
+		private MemoryStream GetMemoryStream()
+		{
+			return GetMemoryStream(this.command, commandId);
 		}
 
 		/// <summary>

@@ -17,7 +17,6 @@ using System.Security.Cryptography;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
-using ServerManager.Lib.Syslog;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Reports;

@@ -34,7 +34,6 @@ using ServerManager.Lib.Reports.AccountLockout;
 using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.Smart;
 using ServerManager.Lib.Templates;
-using ServerManager.Lib.Templates.Monitors.PerformanceMonitor;
 using ServerManager.Lib.Templates.ServerMonitors.SnmpGet;
 using ServerManager.Lib.Logging.SyslogServer;
 using ServerManager.Lib.Licensing;

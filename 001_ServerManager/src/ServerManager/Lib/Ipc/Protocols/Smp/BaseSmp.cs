@@ -47,6 +47,14 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 			return new BinaryWriter(GetMemoryStream(command, commandId), Encoding.UTF8);
 		}
 
+		/// <summary>
+		/// A packet the service sends on its own (no request, command id 0).
+		/// </summary>
+		public BinaryWriter GetBinaryWriter(ushort command)
+		{
+			return GetBinaryWriter(command, 0);
+		}
+
 		public static void WriteHeader(Stream s, ushort command, ushort commandId)
 		{
 			s.WriteByte(SmpConstants.Version);
