@@ -8,7 +8,7 @@ using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logging.SyslogServer;
-using ServerManager.Lib.Logs.Syslogs;
+using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Net;
 using ServerManager.Lib.Templates;
 using ServerManager.Service.Ipc;
