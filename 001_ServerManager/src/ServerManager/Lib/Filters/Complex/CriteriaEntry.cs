@@ -1,6 +1,4 @@
 using System;
-using ServerManager.Lib.DateTimeRange;
-using ServerManager.Lib.ActiveDirectory;
 
 namespace ServerManager.Lib.Filters.Complex
 {

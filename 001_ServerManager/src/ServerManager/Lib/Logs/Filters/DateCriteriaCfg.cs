@@ -2,6 +2,7 @@ using System;
 using System.IO;
 
 using ServerManager.Lib.Cfgs;
+using ServerManager.Lib.DateTimeRange;
 using ServerManager.Lib.Logs.Entries;
 
 namespace ServerManager.Lib.Logs.Filters

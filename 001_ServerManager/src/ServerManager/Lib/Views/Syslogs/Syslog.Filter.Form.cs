@@ -270,7 +270,7 @@ namespace ServerManager.Lib.Views.Syslogs
 		private void AddCriteriaToCriteriaGroup(CriteriaGroup cg, bool assign, SyslogEntry entry)
 		{
 			// Look for and set negated criteria
-			if ((CriteriaVisibility)cbxVisibility.SelectedItem == CriteriaVisibility.Negated)
+			if ((CriteriaVisibility)cbxVisibility.SelectedItem == CriteriaVisibility.Exclude)
 				cg.Not = true;
 
 			// Otherwise process if this is an appended criteria and set the logical to OR

@@ -18,6 +18,11 @@ namespace ServerManager.Lib.Logs.TextLogs.Entries
         protected string fullName;
 
         /// <summary>
+        /// The message split into columns by the last Parse; null before.
+        /// </summary>
+        private string[] columns;
+
+        /// <summary>
         /// A line read now from a text log of host; line breaks at its end are removed.
         /// </summary>
         public TextLogEntry(string host, string message)
@@ -49,6 +54,55 @@ namespace ServerManager.Lib.Logs.TextLogs.Entries
         public string FullName
         {
             get { return this.fullName ?? this.DisplayHost; }
+        }
+
+        /// <summary>
+        /// Splits the message at the delimiter, given as the character(s) or as one of the words
+        /// COMMA, SEMICOLON, SPACE and TAB, for GetString and GetDecimal.
+        /// </summary>
+        public void Parse(string delimiter)
+        {
+            string delim = delimiter;
+            if (delim == "COMMA")
+            {
+                delim = ",";
+            }
+            else if (delim == "SEMICOLON")
+            {
+                delim = ";";
+            }
+            else if (delim == "SPACE")
+            {
+                delim = " ";
+            }
+            else if (delim == "TAB")
+            {
+                delim = "\t";
+            }
+
+            this.columns = (this.message ?? string.Empty).Split(new string[] { delim }, StringSplitOptions.None);
+        }
+
+        /// <summary>
+        /// The text of a parsed column; empty when the line has fewer columns.
+        /// </summary>
+        public string GetString(byte column)
+        {
+            if (this.columns == null || column >= this.columns.Length)
+            {
+                return string.Empty;
+            }
+
+            return this.columns[column];
+        }
+
+        /// <summary>
+        /// A parsed column as a number; 0 when it is missing or not a number.
+        /// </summary>
+        public decimal GetDecimal(byte column)
+        {
+            decimal d;
+            return decimal.TryParse(this.GetString(column), out d) ? d : 0m;
         }
 
         protected void ReadColumns(Func<int, object> col)
