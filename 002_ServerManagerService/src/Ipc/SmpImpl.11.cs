@@ -9,7 +9,6 @@ using ServerManager.Lib.Logs.EventLogs.Entries.AccountLockout;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountManagement;
 using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.TextLogs.Entries;
-using ServerManager.Lib.Repository;
 using System;
 using System.Collections.Generic;
 using System.Data;

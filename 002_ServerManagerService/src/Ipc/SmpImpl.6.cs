@@ -36,7 +36,6 @@ using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Email;
 using ServerManager.Lib.Snmp;
-using ServerManager.Lib.Logs.Snmp;
 using ServerManager.Lib.Reports.Summary;
 using Template_SnmpMibModule = ServerManager.Lib.Templates.SnmpMonitors.SnmpModules.SnmpMibModule;
 using static ServerManager.Lib.Templates.LinuxMonitors.Gpu.NvidiaSmi.NormalizedData;
