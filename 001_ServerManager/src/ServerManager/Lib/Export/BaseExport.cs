@@ -10,7 +10,6 @@ using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.Syslogs;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.Syslogs.Entries;
-using ServerManager.Lib.LogRepository.AdoOleDb.Readers;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.TextLogs.Entries;

@@ -14,7 +14,6 @@ using ServerManager.Lib.Logs.Syslogs;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Logs.TextLogs;
 using ServerManager.Lib.LogRepository;
-using ServerManager.Lib.LogRepository.AdoOleDb.Readers;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.TextLogs.Entries;
 

@@ -3,7 +3,6 @@ using System.IO;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.LogRepository;
-using ServerManager.Lib.LogRepository.AdoOleDb.Readers;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.TextLogs;
 using ServerManager.Lib.Logs.TextLogs.Entries;

@@ -811,6 +811,11 @@ namespace ServerManager.Lib.LogRepository.FileSystem
             }
         }
 
+        public void Delete(int id)
+        {
+            throw new NotSupportedException();
+        }
+
         /// <summary>
         /// Copies the whole file to a temp file and changes only the first entry that is equal and
         /// has an Id at least the caller's. Ids can shift after a truncate, so they serve only as a
