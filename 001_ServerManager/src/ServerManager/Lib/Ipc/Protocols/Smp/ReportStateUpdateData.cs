@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using ServerManager.Lib.Reports;
 
 namespace ServerManager.Lib.Ipc.Protocols.Smp
 {
