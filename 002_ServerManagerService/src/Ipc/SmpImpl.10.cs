@@ -8,7 +8,6 @@ using ServerManager.Lib.Dats;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Filters;
-using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.Entries;

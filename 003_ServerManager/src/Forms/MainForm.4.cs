@@ -12,7 +12,6 @@ using ServerManager.Lib.Forms;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Net;
-using ServerManager.Lib.Utilities;
 
 namespace ServerManager.Forms
 {

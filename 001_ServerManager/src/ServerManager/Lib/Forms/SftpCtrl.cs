@@ -14,7 +14,6 @@ using ServerManager.Lib.Properties;
 
 using Oracle.DataAccess.Client;
 using System.Data.SqlClient;
-using ServerManager.Lib.Utility;
 
 using Renci.SshNet;
 using Renci.SshNet.Sftp;

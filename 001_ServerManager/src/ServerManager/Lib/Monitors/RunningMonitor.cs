@@ -4,7 +4,6 @@ using System.IO;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Net;
-using ServerManager.Lib.Utility;
 using ServerManager.Lib.Properties;
 
 namespace ServerManager.Lib.Monitors

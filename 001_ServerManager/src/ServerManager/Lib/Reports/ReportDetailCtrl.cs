@@ -8,7 +8,6 @@ using BinaryComponents.SuperList;
 using BinaryComponents.SuperList.Sections;
 
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Ipc.Protocols.Smp;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.DirectoryServices;
 using System.IO;
 
-using ServerManager.Lib.Impersonation;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Logs.TextLogs.Entries;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 using ServerManager.Lib.Data.SqlServer;
-using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.ServerMonitors.Cpu;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Data.SqlServer;
-using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.ServerMonitors.Ping;

@@ -1,6 +1,5 @@
 using System.Data;
 using ServerManager.Lib.Data.SqlServer;
-using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.Smart;

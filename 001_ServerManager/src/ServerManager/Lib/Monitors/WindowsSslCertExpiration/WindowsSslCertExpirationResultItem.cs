@@ -3,7 +3,6 @@ using System.IO;
 using System.Data;
 using System.Security.Cryptography.X509Certificates;
 
-using ServerManager.Lib.Collections;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors.Results;
 using ServerManager.Lib.Logging;

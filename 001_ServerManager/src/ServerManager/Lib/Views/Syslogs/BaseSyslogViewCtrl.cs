@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using ServerManager.Lib.Cursors;
-using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using BinaryComponents.SuperList;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using ServerManager.Lib.Collections;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Views.TextLogs;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading;
-using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.History;

@@ -11,7 +11,6 @@ using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors.DiskMonitors;
 using ServerManager.Lib.Security;
-using ServerManager.Lib.Utility;
 
 #endregion
 

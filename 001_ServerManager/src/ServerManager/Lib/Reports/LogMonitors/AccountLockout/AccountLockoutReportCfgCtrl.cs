@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using ServerManager.Lib.Collections;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Forms;

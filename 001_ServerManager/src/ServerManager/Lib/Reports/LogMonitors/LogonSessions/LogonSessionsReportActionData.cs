@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using ServerManager.Lib.Actions;
-using ServerManager.Lib.Collections;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.IO;

@@ -13,7 +13,6 @@ using ServerManager.Lib.Reports.DiskMonitors.AccessPermissions;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Reports;
-using ServerManager.Lib.Utility;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Reports.LogMonitors;

@@ -7,7 +7,6 @@ using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.ServerMonitors.MySql;
-using ServerManager.Lib.Utility;
 using ServerManager.Lib.Logging;
 
 namespace ServerManager.Lib.Templates.ServerMonitors.MySql {
