@@ -55,7 +55,8 @@ namespace ServerManager.Lib.Threading
 
         /// <summary>
         /// Signals the thread and waits for it to end; a thread blocked in a wait is interrupted.
-        /// Called from the thread itself it only signals.
+        /// A thread that still does not end (blocked in a socket call) is left to finish on its own;
+        /// it is a background thread. Called from the thread itself it only signals.
         /// </summary>
         public virtual void Stop()
         {
@@ -68,7 +69,7 @@ namespace ServerManager.Lib.Threading
             if (!t.Join(1000))
             {
                 t.Interrupt();
-                t.Join();
+                t.Join(5000);
             }
         }
 
