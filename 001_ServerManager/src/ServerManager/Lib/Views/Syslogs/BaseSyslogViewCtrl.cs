@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using ServerManager.Lib.Exceptions;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using BinaryComponents.SuperList;
 using System.Collections.Generic;
