@@ -172,7 +172,22 @@ namespace ActiproSoftware.UIStudio.Bar
         public int Width { get { return this.width; } set { this.width = value; this.OnChanged(); } }
         public int DropDownWidth { get; set; }
         /// <summary>The text shown in the box (the selected item's text for a drop-down list).</summary>
-        public string ControlValue { get; set; }
+        public string ControlValue
+        {
+            get { return this.controlValue; }
+            set
+            {
+                this.controlValue = value;
+                // A value naming one of the items selects it; any other value is shown as typed text.
+                int i = -1;
+                for (int k = 0; k < this.Items.Count; k++) if (Convert.ToString(this.Items[k]) == value) { i = k; break; }
+                this.selectedIndex = i;
+                this.OnChanged();
+            }
+        }
+        private string controlValue;
+        /// <summary>Text the user typed: kept without refilling the box being typed in.</summary>
+        internal void SetTypedValue(string text) { this.controlValue = text; }
         public int SelectedIndex
         {
             get { return this.selectedIndex; }
@@ -181,7 +196,7 @@ namespace ActiproSoftware.UIStudio.Bar
                 if (value < -1 || value >= this.Items.Count) throw new ArgumentOutOfRangeException("value");
                 if (this.selectedIndex == value) return;
                 this.selectedIndex = value;
-                this.ControlValue = value >= 0 ? Convert.ToString(this.Items[value]) : null;
+                this.controlValue = value >= 0 ? Convert.ToString(this.Items[value]) : null;
                 this.OnChanged();
                 if (this.SelectedIndexChanged != null) this.SelectedIndexChanged(this, EventArgs.Empty);
             }

@@ -203,6 +203,8 @@ namespace ActiproSoftware.UIStudio.Bar
                 c.SelectedIndex = box.SelectedIndex;
                 this.PerformClick(manager);
             };
+            // Text typed into an editable box is the command's value too.
+            box.TextUpdate += delegate { if (box.Tag != null) c.SetTypedValue(box.Text); };
             return box;
         }
 
@@ -222,6 +224,7 @@ namespace ActiproSoftware.UIStudio.Bar
             box.Items.Clear();
             foreach (object o in c.Items) box.Items.Add(o);
             box.SelectedIndex = c.SelectedIndex;
+            if (c.SelectedIndex < 0 && box.DropDownStyle == ComboBoxStyle.DropDown) box.Text = c.ControlValue ?? string.Empty;
             box.Tag = tag ?? this;
         }
     }
