@@ -292,7 +292,7 @@ namespace BinaryComponents.SuperList
 
         /// <summary>The group a time falls in, counted back from today: Today, Yesterday, the weekday names of
         /// this week, Last Week, the earlier weeks of this month, Last Month, then Older.</summary>
-        public object GroupByTime(DateTime time)
+        public string GroupByTime(DateTime time)
         {
             DateTime today = DateTime.Today, day = time.Date;
             if (day > today) return "Future";

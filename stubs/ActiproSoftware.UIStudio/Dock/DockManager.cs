@@ -374,6 +374,8 @@ namespace ActiproSoftware.UIStudio.Dock
     {
         public ActiproSoftware.Drawing.MultiColorLinearGradient ToolWindowCaptionActiveBackgroundFill { get; set; }
         public ActiproSoftware.Drawing.MultiColorLinearGradient ToolWindowCaptionInactiveBackgroundFill { get; set; }
+        public ActiproSoftware.Drawing.MultiColorLinearGradient DockContainerTitleBarButtonHotBackgroundFill { get; set; }
+        public ActiproSoftware.Drawing.MultiColorLinearGradient DockContainerTitleBarButtonHotPressedBackgroundFill { get; set; }
     }
     public class VisualStudio2005DockRenderer : DockRenderer { }
     public class VisualStudio2002DockRenderer : DockRenderer { }
@@ -387,6 +389,8 @@ namespace ActiproSoftware.UIStudio.TabStrip
     {
         public ActiproSoftware.Drawing.MultiColorLinearGradient TabStripBackgroundFill { get; set; }
         public ActiproSoftware.Drawing.MultiColorLinearGradient TabSelectedBackgroundFill { get; set; }
+        public ActiproSoftware.Drawing.MultiColorLinearGradient TabStripButtonHotBackgroundFill { get; set; }
+        public ActiproSoftware.Drawing.MultiColorLinearGradient TabStripButtonHotPressedBackgroundFill { get; set; }
     }
     public class VisualStudio2005DocumentWindowTabStripRenderer : TabStripRenderer { }
     public class VisualStudio2005ToolWindowTabStripRenderer : TabStripRenderer { }
