@@ -69,6 +69,26 @@ namespace SM.Dat
 			}
 		}
 
+		public static bool ContainsItem(string name)
+		{
+			lock (synchObject)
+				return items.Values.Any(i => i.Name == name);
+		}
+
+		/// <summary>
+		/// Adds an action to the loaded set only; nothing is written back to the older product's
+		/// file. With assignId the action gets the next free id first.
+		/// </summary>
+		public static void AddItem(BaseActionCfg cfg, bool assignId)
+		{
+			lock (synchObject)
+			{
+				if (assignId)
+					cfg.Id = items.Count == 0 ? 1 : items.Keys.Max() + 1;
+				items.Add(cfg.Id, cfg);
+			}
+		}
+
 		protected override void SerializeIn()
 		{
 			try
