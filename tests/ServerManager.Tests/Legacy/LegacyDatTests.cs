@@ -192,6 +192,23 @@ namespace ServerManager.Tests.Legacy
     }
 
     [Fact]
+    public void DmGroupsFindTheHostsGroup()
+    {
+      using (var bw = Create("groups.dat", "B7D03FE6F77B416D921C6E3DCEC2BA12", 1))
+      {
+        bw.Write(2);
+        bw.Write("Servers"); bw.Write(1); bw.Write("FS1");
+        bw.Write("Archive"); bw.Write(1); bw.Write("FS2");
+      }
+
+      SM.DiskMonitor.Lib.Dat.GroupsDat.Initialize(LegacyApplication.DM);
+
+      Assert.Equal(new[] { "Archive", "Servers" }, SM.DiskMonitor.Lib.Dat.GroupsDat.Items.Select(g => g.Name));
+      Assert.Equal("Servers", SM.DiskMonitor.Lib.Dat.GroupsDat.GetHostGroup("fs1").Name);
+      Assert.Null(SM.DiskMonitor.Lib.Dat.GroupsDat.GetHostGroup("fs3"));
+    }
+
+    [Fact]
     public void LmGroupsFindTheHostsGroupWhateverItsCase()
     {
       using (var bw = Create("groups.dat", "E223DF50D7264287BF16D0DAE96B7D98", 1))
