@@ -7,9 +7,7 @@ using System.Windows.Forms;
 using AD = System.DirectoryServices;
 
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.DatabaseServices;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Win32;
 using ServerManager.Lib.Logging;
 
 

@@ -12,10 +12,6 @@ using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Properties;
 
-using Oracle.DataAccess.Client;
-using System.Data.SqlClient;
-using ServerManager.Lib.Utility;
-
 using Renci.SshNet;
 using Renci.SshNet.Sftp;
 
