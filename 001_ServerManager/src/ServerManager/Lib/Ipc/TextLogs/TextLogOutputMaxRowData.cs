@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.LogRepository;
+
+namespace ServerManager.Lib.Views.TextLogs
+{
+    /// <summary>
+    /// Response shaped like TextLogOutputData but built from row positions rather than page times.
+    /// Its stream body after the base part is laid out the same way.
+    /// </summary>
+    public class TextLogOutputMaxRowData : BaseOutputMaxRowData
+    {
+        public int TotalEntryCount;
+        public List<MyListItem> Items;
+        public RepositoryTextLogId RepLogId;
+
+        public TextLogOutputMaxRowData(RepositoryTextLogId repLogId, Cmds cmdResponse, int latestPosition, int oldestPosition, bool clear, bool autoAdvance, int totalEntryCount, List<MyListItem> items) : base(cmdResponse, latestPosition, oldestPosition, clear, autoAdvance)
+        {
+            RepLogId = repLogId;
+            TotalEntryCount = totalEntryCount;
+            Items = items;
+        }
+
+        public TextLogOutputMaxRowData(Exception ex) : base(ex)
+        {
+        }
+
+        public TextLogOutputMaxRowData(Dats dats, BinaryReader br) : base(br)
+        {
+            // A presence flag precedes RepLogId. When it is false the field stays null and items
+            // are built with null.
+            if (br.ReadBoolean())
+            {
+                RepLogId = new RepositoryTextLogId(dats, br);
+            }
+
+            TotalEntryCount = br.ReadInt32();
+
+            // Read the Itmes
+            int itemCount = br.ReadInt32();
+            if (itemCount > 0)
+            {
+                ServerManager.Lib.LogRepository.FileSystem.TLFVersion readTLFVersion = (ServerManager.Lib.LogRepository.FileSystem.TLFVersion)br.ReadByte();
+                Items = new List<MyListItem>();
+                for (int rowPosition = 0; rowPosition < itemCount; rowPosition++)
+                {
+                    Items.Add(new MyListItem (RepLogId, readTLFVersion, br));
+                }
+            }
+        }
+
+        public override void SerializeOut(System.IO.BinaryWriter bw)
+        {
+            base.SerializeOut(bw);
+
+            // Write the RepLogId:
+            if (RepLogId == null)
+            {
+                bw.Write(false);
+            }
+            else
+            {
+                bw.Write(true);
+                RepLogId.SerializeOut(bw);
+            }
+
+            bw.Write(TotalEntryCount);
+
+            // Write the Items:
+            if (Items == null)
+            {
+                // A null list writes only count 0, so the reader skips the version byte.
+                bw.Write((Int32)0);
+            }
+            else
+            {
+                bw.Write(Items.Count);
+                if (Items.Count > 0)
+                {
+                    bw.Write((byte)0); // MyListItem constructor version byte
+                }
+                foreach (MyListItem myListItem in Items)
+                {
+                    myListItem.SerializeOut(bw);
+                }
+            }
+        }
+    }
+}
