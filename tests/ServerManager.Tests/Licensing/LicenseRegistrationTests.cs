@@ -8,6 +8,7 @@ namespace ServerManager.Tests.Licensing
 {
   // Registering a licence key with the licence server (job: licensing), against a stand-in server
   // that turns every request down.
+  [Collection(LicensingCollection.Name)]
   public class LicenseRegistrationTests
   {
     private static IxteRoException Register(string refusal, out RefusingLicenseServer server)

@@ -8,6 +8,7 @@ using Xunit;
 namespace ServerManager.Tests.Licensing
 {
   // The rules a licence enforces: the 30-day, 50-node trial, and the node count a key allows.
+  [Collection(LicensingCollection.Name)]
   public class LicenseRulesTests
   {
     // A licence row as the licence database hands it to ITALicense (13 licence columns, then the

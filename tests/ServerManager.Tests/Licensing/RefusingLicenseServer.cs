@@ -8,6 +8,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Xunit;
 
 namespace ServerManager.Tests.Licensing
 {
@@ -85,5 +86,16 @@ namespace ServerManager.Tests.Licensing
     {
       listener.Stop();
     }
+  }
+}
+
+namespace ServerManager.Tests.Licensing
+{
+  // The licensing tests run alone, after the parallel ones: Mono's assembly loader has been seen to
+  // crash the test host when the licence client's assemblies load while other classes run.
+  [CollectionDefinition(Name, DisableParallelization = true)]
+  public class LicensingCollection
+  {
+    public const string Name = "Licensing";
   }
 }
