@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
+using ServerManager.Lib.Data.Oracle;
 using ServerManager.Lib.Data.SqlServer;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs;
