@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using ServerManager.Cfg;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Xml;
 #endregion
 
 namespace ServerManager.Lib.Actions
