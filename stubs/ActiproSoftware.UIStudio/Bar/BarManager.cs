@@ -54,7 +54,7 @@ namespace ActiproSoftware.UIStudio.Bar
 
         internal void Refresh()
         {
-            if (this.strip != null) BarManager.FillItems(this.strip.Items, this.CommandLinks, this.BarManager, false);
+            if (this.strip != null) BarManager.FillItems(this.strip.Items, this.CommandLinks, this.BarManager, this is MenuBar);
         }
         public override string ToString() { return this.Text; }
     }
@@ -213,9 +213,9 @@ namespace ActiproSoftware.UIStudio.Bar
             get { return this.host; }
             set
             {
-                if (this.host != null) this.host.ParentChanged -= this.Host_ParentChanged;
+                if (this.host != null) { this.host.ParentChanged -= this.Host_ParentChanged; this.host.HandleCreated -= this.Host_ParentChanged; }
                 this.host = value;
-                if (this.host != null) this.host.ParentChanged += this.Host_ParentChanged;
+                if (this.host != null) { this.host.ParentChanged += this.Host_ParentChanged; this.host.HandleCreated += this.Host_ParentChanged; }
                 this.HookKeys();
                 this.LayoutBars();
             }

@@ -8,7 +8,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 	/// The top layer of the IPC stack (Server Manager Protocol). A packet starts with the version
 	/// byte, the 2-byte command and the 2-byte command id; the command's data follows.
 	/// </summary>
-	public abstract class BaseSmp
+	public abstract partial class BaseSmp
 	{
 		public const int HEADER_LEN = 5;
 
@@ -32,7 +32,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		/// <summary>
 		/// A stream holding the header of a packet, positioned after it for the data to follow.
 		/// </summary>
-		protected MemoryStream GetMemoryStream(ushort command, ushort commandId)
+		public MemoryStream GetMemoryStream(ushort command, ushort commandId)
 		{
 			MemoryStream ms = new MemoryStream();
 			WriteHeader(ms, command, commandId);
@@ -42,9 +42,17 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		/// <summary>
 		/// A writer over a new packet whose header is already written.
 		/// </summary>
-		protected BinaryWriter GetBinaryWriter(ushort command, ushort commandId)
+		public BinaryWriter GetBinaryWriter(ushort command, ushort commandId)
 		{
 			return new BinaryWriter(GetMemoryStream(command, commandId), Encoding.UTF8);
+		}
+
+		/// <summary>
+		/// A packet the service sends on its own (no request, command id 0).
+		/// </summary>
+		public BinaryWriter GetBinaryWriter(ushort command)
+		{
+			return GetBinaryWriter(command, 0);
 		}
 
 		public static void WriteHeader(Stream s, ushort command, ushort commandId)
