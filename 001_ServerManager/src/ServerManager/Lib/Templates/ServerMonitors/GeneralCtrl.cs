@@ -246,7 +246,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors
             this.pnlErrorRate = new System.Windows.Forms.Panel();
             this.txtFailureRatePeriodValue = new ServerManager.Lib.Forms.CBTextBox();
             this.txtFailureRateThresholdValue = new ServerManager.Lib.Forms.CBTextBox();
-            this.generalScanCtrl = new ServerManager.Lib.Templates.ServerMonitors.GeneralScanCtrl();
+            this.generalScanCtrl = new ServerManager.Lib.Templates.GeneralScanCtrl();
             this.pnlErrorRate.SuspendLayout();
             this.SuspendLayout();
             // 

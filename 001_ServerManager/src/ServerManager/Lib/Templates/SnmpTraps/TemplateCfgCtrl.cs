@@ -328,7 +328,7 @@ namespace ServerManager.Lib.Templates.SnmpTraps
 			this.txtName = new ServerManager.Lib.Forms.CBTextBox();
 			this.tabCtrl = new System.Windows.Forms.TabControl();
 			this.tpGeneral = new System.Windows.Forms.TabPage();
-			this.generalCtrl = new ServerManager.Lib.Templates.SnmpTraps.GeneralRealTimeCtrl();
+			this.generalCtrl = new ServerManager.Lib.Templates.GeneralRealTimeCtrl();
 			this.tpFunction = new System.Windows.Forms.TabPage();
 			this.chkRecurse = new System.Windows.Forms.CheckBox();
 			this.tpActions = new System.Windows.Forms.TabPage();

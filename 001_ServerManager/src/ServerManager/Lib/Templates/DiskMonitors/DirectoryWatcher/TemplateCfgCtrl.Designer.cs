@@ -23,7 +23,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DirectoryWatcher
         {
             this.tabCtrl = new System.Windows.Forms.TabControl();
             this.tpGeneral = new System.Windows.Forms.TabPage();
-            this.generalCtrl = new ServerManager.Lib.Templates.DiskMonitors.DirectoryWatcher.GeneralRealTimeCtrl();
+            this.generalCtrl = new ServerManager.Lib.Templates.GeneralRealTimeCtrl();
             this.tpDirectories = new System.Windows.Forms.TabPage();
             this.directoriesCfgCtrl = new ServerManager.Lib.Templates.DiskMonitors.Controls.DirectoriesCfgCtrl();
             this.tpExclusions = new System.Windows.Forms.TabPage();

@@ -507,7 +507,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize
         {
             this.tabCtrl = new System.Windows.Forms.TabControl();
             this.tpGeneral = new System.Windows.Forms.TabPage();
-            this.generalCtrl = new ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize.GeneralScanCtrl();
+            this.generalCtrl = new ServerManager.Lib.Templates.GeneralScanCtrl();
             this.tpMasks = new System.Windows.Forms.TabPage();
             this.logsCfgCtrl = new ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize.AssignMasksCtrl();
             this.tpFunction = new System.Windows.Forms.TabPage();
