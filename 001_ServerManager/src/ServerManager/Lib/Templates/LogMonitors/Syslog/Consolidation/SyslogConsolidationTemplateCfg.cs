@@ -434,7 +434,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Consolidation {
             // TemplatesDat can be null while the data is still being loaded, in which case no
             // default policy is chosen.
             if (dats.TemplatesDat != null) {
-                foreach (TemplateCfg cfg in dats.TemplatesDat.GetItems(TemplateTypes.SyslogRetentionPolicy)) {
+                foreach (TemplateCfg cfg in dats.TemplatesDat.GetItems(TemplateTypes.LogRepositoryRetentionPolicy)) {
                     // A policy is skipped unless it is both enabled and not disabled; both flags
                     // are checked as they stand.
                     if (!cfg.EnableDisableCfg.Enabled) { continue; }//if
