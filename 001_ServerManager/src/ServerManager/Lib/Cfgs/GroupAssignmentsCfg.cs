@@ -62,6 +62,16 @@ namespace ServerManager.Lib.Cfgs
         }
 
         /// <summary>
+        /// Takes the object out of one group and puts it in another; false when it already was in
+        /// the target.
+        /// </summary>
+        public bool MoveGroup(uint fromGroupId, uint toGroupId)
+        {
+            RemoveId(fromGroupId);
+            return AddGroup(toGroupId);
+        }
+
+        /// <summary>
         /// Leaves the object in exactly the given groups.
         /// </summary>
         public void ReplaceGroups(List<BaseGroupCfg> groupCfgs)

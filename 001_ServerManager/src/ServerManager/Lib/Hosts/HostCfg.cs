@@ -5,6 +5,7 @@ using Microsoft.Win32;
 using System.IO;
 using System.Collections.Generic;
 
+using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Cryptography;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
