@@ -6,7 +6,6 @@ using ServerManager.Lib.Logging;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.LogRepository.Entities;
 using ServerManager.Lib.LogRepository.FileSystem;
-using ServerManager.Lib.LogRepository.Filters;
 
 namespace ServerManager.Lib.Data.FileSystem
 {
@@ -88,7 +87,7 @@ namespace ServerManager.Lib.Data.FileSystem
 		/// </summary>
 		/// <param name="dataProviderCfg">The containing data provider for this instance</param>
 		/// <param name="legacyCfg">The legacy data provider being converted</param>
-		public FileSystemDataProviderCfg(DataProviderCfg dataProviderCfg, ServerManager.Data.FileSystem.FileSystemDataProviderCfg legacyCfg)
+		public FileSystemDataProviderCfg(DataProviderCfg dataProviderCfg, SM.Data.FileSystem.FileSystemDataProviderCfg legacyCfg)
 			: this(dataProviderCfg)
 		{
 			// The defaults from this(dataProviderCfg) run first, with isNew and isDirty set. The
@@ -146,6 +145,8 @@ namespace ServerManager.Lib.Data.FileSystem
 		{
 			get { return DataProviderTypes.FileSystem; }
 		}
+
+		public override int CommandTimeout { get; set; }
 
 		#endregion Properties
 
