@@ -414,6 +414,14 @@ namespace ServerManager.Lib.Data.MySQL
         }
 
         /// <summary>
+        /// Escapes the value, then cuts it to the given number of single-byte characters.
+        /// </summary>
+        public string EscapeString(string val, int maxSingleByteCharacters)
+        {
+            return TruncateString(EscapeString(val), maxSingleByteCharacters);
+        }
+
+        /// <summary>
         /// Truncates the string to the specified number of (single-byte) 
         /// characters allocated.  (If multi-byte characters are present, 
         /// the resulting truncated string may be less than the number of 
