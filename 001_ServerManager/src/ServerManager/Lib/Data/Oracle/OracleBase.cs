@@ -481,6 +481,17 @@ namespace ServerManager.Lib.Data.Oracle
         }
 
         /// <summary>
+        /// Escapes the value, then cuts it to maxLength characters.
+        /// </summary>
+        public string EscapeString(string val, int maxLength)
+        {
+            val = EscapeString(val);
+            if (val != null && val.Length > maxLength)
+                val = Trim(val.Substring(0, maxLength));
+            return val;
+        }
+
+        /// <summary>
         /// The limit is 2000 characters when the config is Unicode and 4000 otherwise. A longer
         /// value is cut to the limit and then passed to Trim; for example, 5000 characters without
         /// Unicode keep the first 4000.
