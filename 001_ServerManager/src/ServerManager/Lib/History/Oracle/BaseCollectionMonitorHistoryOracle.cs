@@ -2,7 +2,7 @@ namespace ServerManager.Lib.History.Oracle
 {
 	using System;
 	using System.Collections.Generic;
-	using Oracle.DataAccess.Client;
+	using global::Oracle.DataAccess.Client;
 	using ServerManager.Lib.Data.Oracle;
 	using ServerManager.Lib.Logging;
 	using ServerManager.Lib.Monitors;
