@@ -1486,7 +1486,7 @@ namespace ServerManager.Lib.History
         //--------------------------------------------------------------------------------------------------
         #endregion
         //--------------------------------------------------------------------------------------------------
-        private static void DisplayError(Label lbl)
+        private static void DisplayError(System.Windows.Forms.Label lbl)
         {
             // A null label is allowed and ignored.
             if (lbl != null)
