@@ -10,16 +10,11 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Filters;
-using ServerManager.Lib.Agent;
-using ServerManager.Lib.User;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Schedules;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.History;
-using ServerManager.Lib.History.Status;
-using ServerManager.Lib.Metrics;
-using ServerManager.Lib.Services;
 using ServerManager.Lib.IO;
 
 namespace ServerManager.Lib.Reports
