@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.TreeNodes;
 
 namespace ServerManager.Lib.Cfgs
 {
@@ -62,6 +63,15 @@ namespace ServerManager.Lib.Cfgs
         {
             get { return dats; }
             set { dats = value; }
+        }
+
+        /// <summary>
+        /// The tree node that shows this configuration under parentTN. Templates, reports and auto
+        /// configurators, the ones the tree lists as children, make one; other kinds are not shown so.
+        /// </summary>
+        public virtual BaseTreeNode CreateTreeNode(IMainForm mainForm, BaseTreeNode parentTN)
+        {
+            throw new NotSupportedException(GetType().Name + " is not shown as a tree node.");
         }
 
         public override void SerializeOut(BinaryWriter bw)
