@@ -855,7 +855,7 @@ namespace ServerManager.Service.Ipc
 
         private void TestEmailServerCfg()
         {
-            EmailClientCfg emailClientCfg = new EmailClientCfg(br);
+            EmailClientCfg emailClientCfg = new EmailClientCfg(EmailDat.VERSION_4, br);
             String emailRecipient = br.ReadString();
 
             // Rejects null or empty input before validating the address format, so an empty

@@ -1,9 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 
+using ServerManager.Lib.IO;
 using ServerManager.Lib.Licensing;
+using ServerManager.Lib.Net;
+using ServerManager.Lib.RegistrationWS;
 using ServerManager.Lib.Logging;
 using Microsoft.Win32;
+using ZalroTro;
 
 namespace ServerManager.Service.Licensing
 {
@@ -58,6 +63,81 @@ namespace ServerManager.Service.Licensing
                 string.Format("Applying demo license.  Product: {0}  Available Hosts: {1}  Expiration Date: {2}",
                 license.ProductName, license.MaxInstanceNodeCount, license.DateExpires));
             Items.Add(license);
+        }
+
+        /// <summary>
+        /// Loads the licences in the licence folder: registered licence files are verified for
+        /// this machine, the others are read as imported licences of the older products. Without
+        /// any licence the trial applies, counted from the date stored at the first start; an
+        /// expired trial throws.
+        /// </summary>
+        public static void Initialize()
+        {
+            string hostName = string.Empty;
+            string ipAddress = string.Empty;
+            string mac = string.Empty;
+            List<string> macs = new List<string>();
+            DnsHelper.GetComputerInformation(ref hostName, ref ipAddress, ref mac, macs);
+            if (!macs.Contains(mac))
+            {
+                macs.Add(mac);
+            }
+
+            Items.Clear();
+            DirectoryInfo dirInfo = new DirectoryInfo(RenneNor.LicensePath);
+            if (dirInfo.Exists)
+            {
+                foreach (FileInfo fi in dirInfo.GetFiles("*.xml"))
+                {
+                    try
+                    {
+                        ITALicense license = DalleTra.Licensing.Verify(fi, hostName, ipAddress, macs);
+                        if (license != null)
+                        {
+                            AddLicense(new License(license), false);
+                            continue;
+                        }
+                        LegacyLicense legacyLicense = CBXSigClient.GetCustomerOrderLicenseInfo(fi,
+                            (ApplicationName[])Enum.GetValues(typeof(ApplicationName)));
+                        if (legacyLicense != null)
+                        {
+                            AddLicense(new License(fi.FullName, legacyLicense), false);
+                        }
+                    }
+                    catch (IxteRoException ex)
+                    {
+                        Status(Priority.Critical, string.Format("Invalid license.  File: {0}  Error: {1}", fi.Name, ex.Message));
+                        Program.WindowsService.SendInvalidRegistationEmail(ex);
+                    }
+                    catch (Exception ex)
+                    {
+                        Status(Priority.Warning, string.Format("Unable to load license.  File: {0}  Error: {1}", fi.Name, ex.Message));
+                    }
+                }
+            }
+
+            if (Items.Count == 0)
+            {
+                ApplyDemoLicense(GetInstallDate(), mac);
+            }
+        }
+
+        /// <summary>
+        /// The date the trial started, stored at the first start without a licence.
+        /// </summary>
+        private static DateTime GetInstallDate()
+        {
+            using (RegistryKey key = Registry.ClassesRoot.OpenSubKey(EVAL_KEY_PATH))
+            {
+                object value = key != null ? key.GetValue(KEY_VALUE) : null;
+                if (value != null)
+                {
+                    return new DateTime(Convert.ToInt64(value));
+                }
+            }
+            DateTime installDate = DateTime.Now;
+            StartEvaluation(installDate);
+            return installDate;
         }
 
         public static bool IsDemoExpired

@@ -88,6 +88,9 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		}
 	}
 
+	/// <summary>
+	/// Saves several templates, each with its host and host group assignments.
+	/// </summary>
 	public class SetTemplatesCommand : Command
 	{
 		readonly List<TemplateCfg> templateCfgs;
@@ -102,7 +105,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 			bw.Write(templateCfgs.Count);
 			foreach (TemplateCfg cfg in templateCfgs)
 			{
-				cfg.SerializeOut(bw);
+				cfg.SerializeToPacket(bw);
 			}
 		}
 	}
@@ -122,6 +125,9 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		}
 	}
 
+	/// <summary>
+	/// Saves several reports, each with its host and host group assignments.
+	/// </summary>
 	public class SetReportsCommand : Command
 	{
 		readonly List<ReportCfg> reportCfgs;
@@ -136,7 +142,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 			bw.Write(reportCfgs.Count);
 			foreach (ReportCfg cfg in reportCfgs)
 			{
-				cfg.SerializeOut(bw);
+				cfg.SerializeToPacket(bw);
 			}
 		}
 	}

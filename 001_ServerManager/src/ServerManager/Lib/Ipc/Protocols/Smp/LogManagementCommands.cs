@@ -846,7 +846,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		/// The file name sent is cfg.ToString(), so changing how that ToString formats its output
 		/// changes which file is requested.
 		/// </summary>
-		public GetHtmlTemplateFileCommand(ServerManager.Lib.Export.HtmlTemplateCfg cfg) : base(cfg.OverrideDefault, cfg.ToString(), 532) { }
+		public GetHtmlTemplateFileCommand(ServerManager.Lib.Export.HtmlTemplateCfg cfg) : base(cfg.OverrideDefault, cfg.ToString(), TextResourcesFilesConstants.GET_HTML_TEMPLATE_FILE) { }
 	}
 	#endregion
 }
