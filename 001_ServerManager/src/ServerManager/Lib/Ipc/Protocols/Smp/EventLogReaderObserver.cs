@@ -5,11 +5,16 @@ using ServerManager.Lib.Views.EventLogs;
 
 namespace ServerManager.Lib.Ipc.Protocols.Smp
 {
+    /// <summary>
+    /// The worst state over all enabled hosts, auto configs and reports, as the service ranks it
+    /// (a later member is worse). Running is the console's name for the state with nothing wrong.
+    /// </summary>
     public enum GlobalStates { 
-        OK, 
-        Warning, 
-        Critical, 
-        Error 
+        Ok, 
+        Signal, 
+        Alert, 
+        Rearm,
+        Running = Ok
     }
 
     public interface IEventLogReaderObserver : ILogMessageObserver

@@ -14,6 +14,15 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		}
 	}
 
+	public class GetLicensesCommand : Command
+	{
+		public License[] Licenses;
+
+		public GetLicensesCommand() : base( LicensingConstants.GET_LICENSES )
+		{
+		}
+	}
+
 	public class RegisterLicenseCommand : LicenseCommand
 	{
 		string key;

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-using ServerManager.Lib.Licensing;
-
 namespace ServerManager.Lib.Ipc.Protocols.Smp
 {
 	public class GetDataProviderStatsCommand : Command
@@ -9,15 +7,6 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		public List<DataProviderStats> Stats;
 
 		public GetDataProviderStatsCommand() : base(ConfigConstants.GET_DATA_PROVIDER_STATS)
-		{
-		}
-	}
-
-	public class GetLicensesCommand : Command
-	{
-		public License[] Licenses;
-
-		public GetLicensesCommand() : base(LicensingConstants.GET_LICENSES)
 		{
 		}
 	}
