@@ -66,7 +66,6 @@ namespace ServerManager.Lib.Reports
 			updatedCfg = null;
 			base.Initialize(dats, baseCfg);
 			this.cfg = (ReportCfg)baseCfg;
-			this.HelpTopic = CBHelpNavigator.HelpTopic(cfg.BaseCfg.Type);
             
 			SetTitle();
 		}
