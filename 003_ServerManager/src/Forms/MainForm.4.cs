@@ -2,7 +2,6 @@ using System.Security.Principal;
 using System.ServiceProcess;
 using System.Timers;
 using System.Windows.Forms;
-using ALRIRO.PracticeManager.UI.UserControls;
 using Ionic.Zip;
 using ServerManager.Lib;
 using ServerManager.Lib.Dat;

@@ -19,6 +19,19 @@ namespace ServerManager.Lib.SvImporter
 		SEMICOLON,
 		SPACE,
 	}
+	public enum ColumnTypes
+	{
+		/// The wizards list these names in order and map the chosen index back to the value;
+		/// NULL (index 0) leaves a column out of the import.
+		NULL,
+		HOST,
+		IP,
+		USER,
+		PASSWORD,
+		DOMAIN,
+		ALIAS,
+		SHARE,
+	}
 	public abstract class BaseImporterCfg
 	{
 		#region enum

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Xml.Schema;
 
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Site;
 
 namespace ServerManager.Lib.SvImporter
 {

@@ -6,7 +6,6 @@ using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.SshC;
 using ServerManager.Lib.SvImporter.DiskImporter;
 
 namespace ServerManager.Lib.SvImporter

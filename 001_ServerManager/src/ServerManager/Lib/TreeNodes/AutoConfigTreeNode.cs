@@ -10,7 +10,6 @@ using ServerManager.Lib.Groups;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Schedules;
-using ServerManager.Lib.Secured.Particular;
 
 namespace ServerManager.Lib.TreeNodes
 {

@@ -8,7 +8,6 @@ using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Wmi;
-using ServerManager.Lib.Wmi.Win32;
 
 namespace ServerManager.Lib.TreeNodes
 {

@@ -3,7 +3,6 @@ using ServerManager.Lib.Forms;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Secured.Particular;
 using ServerManager.Lib.Templates.LogMonitors.EventLog;
 using ServerManager.Lib.Views.EventLogs;
 using System;

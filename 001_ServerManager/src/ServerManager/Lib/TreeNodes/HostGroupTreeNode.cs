@@ -9,10 +9,8 @@ using ServerManager.Lib.Data;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Log;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Objs;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.Schedules;
@@ -80,6 +78,16 @@ namespace ServerManager.Lib.TreeNodes
             // Groups created through the base class never get a data provider, unlike the ones
             // built in RefreshGroups.
             return new HostGroupTreeNode(mainForm, (HostGroupCfg)groupCfg);
+        }
+
+        protected override BaseTreeNode CreateObjectTreeNode(IMainForm mainForm, BaseTreeNode sourceTN)
+        {
+            return new HostTreeNode(mainForm, ((HostTreeNode)sourceTN).Cfg, this);
+        }
+
+        protected override BaseTreeNode CreateObjectTreeNode(IMainForm mainForm, BasePkIdCfg cfg)
+        {
+            return new HostTreeNode(mainForm, (HostCfg)cfg, this);
         }
 
         protected override BaseGroupsDat GroupsDat { get { return cfg.Dats.HostGroupsDat; } }

@@ -21,6 +21,58 @@ namespace ServerManager.Lib.TreeNodes
         /// </summary>
         private const int DIRECTORY_RECURSED = 8;
 
+        /// <summary>
+        /// Positions of the images in the main form's tree view image list (MainForm's imgTvwNav);
+        /// the plain monitor, disk, share, files and log names are the OK images.
+        /// </summary>
+        public enum TreeViewIcons
+        {
+            FOLDER_CLOSED = 4,
+            HOST_DISABLED = 8,
+            HOST_INITIALIZED = 9,
+            MONITOR_HOST = 10,
+            HOST_CLEAR = 11,
+            HOST_WARNING = 12,
+            HOST_CRITICAL = 13,
+            HOST_ERROR = 14,
+            TYPE_FILTER = 20,
+            MONITOR_DISABLED = 40,
+            MONITOR_INITIALIZED = 41,
+            MONITOR = 42,
+            MONITOR_CLEAR = 43,
+            MONITOR_WARNING = 44,
+            MONITOR_CRITICAL = 45,
+            MONITOR_ERROR = 46,
+            MONITOR_DISK_DISABLED = 62,
+            MONITOR_DISK_INITIALIZED = 63,
+            MONITOR_DISK = 64,
+            MONITOR_DISK_CLEAR = 65,
+            MONITOR_DISK_WARNING = 66,
+            MONITOR_DISK_CRITICAL = 67,
+            MONITOR_DISK_ERROR = 68,
+            MONITOR_SHARE_DISABLED = 70,
+            MONITOR_SHARE_INITIALIZED = 71,
+            MONITOR_SHARE = 72,
+            MONITOR_SHARE_CLEAR = 73,
+            MONITOR_SHARE_WARNING = 74,
+            MONITOR_SHARE_CRITICAL = 75,
+            MONITOR_SHARE_ERROR = 76,
+            MONITOR_FILES_DISABLED = 78,
+            MONITOR_FILES_INITIALIZED = 79,
+            MONITOR_FILES = 80,
+            MONITOR_FILES_CLEAR = 81,
+            MONITOR_FILES_WARNING = 82,
+            MONITOR_FILES_CRITICAL = 83,
+            MONITOR_FILES_ERROR = 84,
+            MONITOR_LOG_DISABLED = 98,
+            MONITOR_LOG_INITIALIZED = 99,
+            MONITOR_LOG = 100,
+            MONITOR_LOG_CLEAR = 101,
+            MONITOR_LOG_WARNING = 102,
+            MONITOR_LOG_CRITICAL = 103,
+            MONITOR_LOG_ERROR = 104,
+        }
+
         #region Methods
         #region Image Indexes
         public static int GetImageIndex(MonitorStates state)
@@ -28,44 +80,44 @@ namespace ServerManager.Lib.TreeNodes
             switch (state)
             {
                 case MonitorStates.Initialized:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_INITIALIZED;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_INITIALIZED;
                 case MonitorStates.OK:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR;
                 case MonitorStates.Clear:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_CLEAR;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_CLEAR;
                 case MonitorStates.Warning:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_WARNING;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_WARNING;
                 case MonitorStates.Critical:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_CRITICAL;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_CRITICAL;
                 case MonitorStates.Disabled:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED;
                 case MonitorStates.Error:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_ERROR;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_ERROR;
             }
             // Any state not listed above, including Undefined, shows the plain OK monitor icon.
-            return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR;
+            return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR;
         }
         public static int GetHostImageIndex(MonitorStates state)
         {
             switch (state)
             {
                 case MonitorStates.Initialized:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.HOST_INITIALIZED;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.HOST_INITIALIZED;
                 case MonitorStates.OK:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_HOST;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_HOST;
                 case MonitorStates.Clear:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.HOST_CLEAR;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.HOST_CLEAR;
                 case MonitorStates.Warning:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.HOST_WARNING;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.HOST_WARNING;
                 case MonitorStates.Critical:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.HOST_CRITICAL;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.HOST_CRITICAL;
                 case MonitorStates.Disabled:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.HOST_DISABLED;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.HOST_DISABLED;
                 case MonitorStates.Error:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.HOST_ERROR;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.HOST_ERROR;
             }
             // Unlisted states fall back to the plain host icon.
-            return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_HOST;
+            return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_HOST;
         }
         public static Image GetHostMonitorImage(MonitorStates state)
         {
@@ -80,29 +132,29 @@ namespace ServerManager.Lib.TreeNodes
             switch (state)
             {
                 case MonitorStates.Disabled:
-                    if(!isDiskShare)return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_DISABLED;
-                    else return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_DISABLED;
+                    if(!isDiskShare)return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_DISABLED;
+                    else return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_DISABLED;
                 case MonitorStates.Initialized:
-                    if (!isDiskShare) return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_INITIALIZED;
-                    else return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_INITIALIZED;
+                    if (!isDiskShare) return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_INITIALIZED;
+                    else return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_INITIALIZED;
                 case MonitorStates.OK:
-                    if (!isDiskShare) return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISK;
-                    else return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE;
+                    if (!isDiskShare) return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK;
+                    else return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE;
                 case MonitorStates.Clear:
-                    if (!isDiskShare) return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_CLEAR;
-                    else return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_CLEAR;
+                    if (!isDiskShare) return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_CLEAR;
+                    else return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_CLEAR;
                 case MonitorStates.Warning:
-                    if (!isDiskShare) return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_WARNING;
-                    else return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_WARNING;
+                    if (!isDiskShare) return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_WARNING;
+                    else return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_WARNING;
                 case MonitorStates.Critical:
-                    if (!isDiskShare) return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_CRITICAL;
-                    else return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_CRITICAL;
+                    if (!isDiskShare) return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_CRITICAL;
+                    else return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_CRITICAL;
                 case MonitorStates.Error:
-                    if (!isDiskShare) return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_ERROR;
-                    else return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_ERROR;
+                    if (!isDiskShare) return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_ERROR;
+                    else return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_ERROR;
             }
-            if (!isDiskShare) return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_INITIALIZED;
-            else return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_INITIALIZED;
+            if (!isDiskShare) return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_INITIALIZED;
+            else return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_INITIALIZED;
         }
         public static int GetDirectoryImageIndex(MonitorStates state)
         {
@@ -114,28 +166,28 @@ namespace ServerManager.Lib.TreeNodes
             switch (state)
             {
                 case MonitorStates.Disabled:
-                    index = (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_DISABLED;
+                    index = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_DISABLED;
                     break;
                 case MonitorStates.Initialized:
-                    index = (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_INITIALIZED;
+                    index = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_INITIALIZED;
                     break;
                 case MonitorStates.OK:
-                    index = (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_FILES;
+                    index = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_FILES;
                     break;
                 case MonitorStates.Clear:
-                    index = (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_CLEAR;
+                    index = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_CLEAR;
                     break;
                 case MonitorStates.Warning:
-                    index = (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_WARNING;
+                    index = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_WARNING;
                     break;
                 case MonitorStates.Critical:
-                    index = (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_CRITICAL;
+                    index = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_CRITICAL;
                     break;
                 case MonitorStates.Error:
-                    index = (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_ERROR;
+                    index = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_ERROR;
                     break;
                 default:
-                    index = (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_INITIALIZED;
+                    index = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_FILES_INITIALIZED;
                     break;
             }
             // For example, a warning directory with recursed set returns MONITOR_FILES_WARNING
@@ -148,21 +200,21 @@ namespace ServerManager.Lib.TreeNodes
             switch (state)
             {
                 case MonitorStates.Disabled:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_DISABLED;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_DISABLED;
                 case MonitorStates.Initialized:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_INITIALIZED;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_INITIALIZED;
                 case MonitorStates.OK:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_LOG;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_LOG;
                 case MonitorStates.Clear:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_CLEAR;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_CLEAR;
                 case MonitorStates.Warning:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_WARNING;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_WARNING;
                 case MonitorStates.Critical:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_CRITICAL;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_CRITICAL;
                 case MonitorStates.Error:
-                    return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_ERROR;
+                    return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_ERROR;
             }
-            return (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_INITIALIZED;
+            return (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_LOG_INITIALIZED;
         }
         /// <summary>
         /// The isMsAppLog flag has no effect on the result.
@@ -324,21 +376,21 @@ namespace ServerManager.Lib.TreeNodes
             switch (state)
             {
                 case MonitorStates.Disabled:
-                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_DISABLED];
+                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_DISABLED];
                 case MonitorStates.Initialized:
-                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_INITIALIZED];
+                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_INITIALIZED];
                 case MonitorStates.OK:
-                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE];
+                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE];
                 case MonitorStates.Clear:
-                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_CLEAR];
+                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_CLEAR];
                 case MonitorStates.Warning:
-                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_WARNING];
+                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_WARNING];
                 case MonitorStates.Critical:
-                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_CRITICAL];
+                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_CRITICAL];
                 case MonitorStates.Error:
-                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_ERROR];
+                    return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE_ERROR];
             }
-            return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE];
+            return MainFormHelper.IMainForm.TreeViewImageList.Images[(int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_SHARE];
         }
         public static Image GetDirectoryMonitorImage(MonitorStates state)
         {

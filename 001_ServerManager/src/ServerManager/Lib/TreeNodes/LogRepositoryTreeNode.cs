@@ -8,29 +8,20 @@ using ServerManager.Lib.Ipc;
 using ActiproSoftware.UIStudio.Bar;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Logs.EventLogs.IpcStream;
-using ServerManager.Lib.Ipc.DataProcessors;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Monitors.LogMonitors.TextLogs;
 using ServerManager.Lib.Monitors.LogMonitors;
-using ServerManager.Lib.Profiles;
 using ServerManager.Lib.Drawing;
 using ServerManager.Lib.Views;
-using ServerManager.Lib.LogRepository.EventLog;
-using ServerManager.Lib.LogRepository.Syslog;
-using ServerManager.Lib.LogRepository.TextLog;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.EventLog;
 using ServerManager.Lib.Views.EventLogs;
 using ServerManager.Lib.Views.TextLogs;
 using ServerManager.Lib.Views.Syslogs;
 using ServerManager.Lib.Logs;
-using ServerManager.Lib.Scheduling;
 using ServerManager.Lib.Ipc.Protocols.Smp;
-using ServerManager.Lib.Templates.ProcessMonitors;
 
 namespace ServerManager.Lib.TreeNodes
 {

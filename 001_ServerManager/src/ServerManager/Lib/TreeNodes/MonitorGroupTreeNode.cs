@@ -30,6 +30,18 @@ namespace ServerManager.Lib.TreeNodes
         {
             return new MonitorGroupTreeNode(mainForm, (Groups.MonitorGroupCfg)groupCfg);
         }
+        protected override BaseTreeNode CreateObjectTreeNode(IMainForm mainForm, BaseTreeNode sourceTN)
+        {
+            return new MonitorTreeNode(mainForm, ((MonitorTreeNode)sourceTN).Container, this);
+        }
+        /// <summary>
+        /// A monitor group holds host/template containers, not stored items (ObjectDat is null),
+        /// so no node is made from a single cfg.
+        /// </summary>
+        protected override BaseTreeNode CreateObjectTreeNode(IMainForm mainForm, Cfgs.BasePkIdCfg cfg)
+        {
+            throw new NotSupportedException("A monitor group holds monitors, not configuration items.");
+        }
         protected override BaseGroupsDat GroupsDat { get { return cfg.Dats.MonitorGroupsDat; } }
         protected override BaseGroupAssignmentsDat ObjectDat { get { return null; } }
         protected override string NewObjectToolbarName { get { return null; } }

@@ -135,7 +135,7 @@ namespace ServerManager.Lib.TreeNodes
             // state, but the state is still recorded first.
             if (!container.TemplateCfg.EnableDisableCfg.Enabled || container.TemplateCfg.EnableDisableCfg.Disabled)
             {
-                SetImageAndToolTip((int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED, container.TemplateCfg.EnableDisableCfg.EnabledStateString);
+                SetImageAndToolTip((int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED, container.TemplateCfg.EnableDisableCfg.EnabledStateString);
                 return;
             }
             SetImageAndToolTip(ImageIndexHelper.GetImageIndex(container.TemplateCfg, this.lastknownState), e.Message);
@@ -145,7 +145,7 @@ namespace ServerManager.Lib.TreeNodes
             lastknownState = e.MonitorState;
             if (!container.TemplateCfg.EnableDisableCfg.Enabled || container.TemplateCfg.EnableDisableCfg.Disabled)
             {
-                SetImageAndToolTip((int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED, container.TemplateCfg.EnableDisableCfg.EnabledStateString);
+                SetImageAndToolTip((int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED, container.TemplateCfg.EnableDisableCfg.EnabledStateString);
                 return;
             }
             SetImageAndToolTip(ImageIndexHelper.GetImageIndex(container.TemplateCfg, e), e.Message);
@@ -157,7 +157,7 @@ namespace ServerManager.Lib.TreeNodes
             // A running monitor shows the executing icon even when it is disabled.
             if (!isRunning && (!container.TemplateCfg.EnableDisableCfg.Enabled || container.TemplateCfg.EnableDisableCfg.Disabled))
             {
-                SetImageAndToolTip((int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED, container.TemplateCfg.EnableDisableCfg.EnabledStateString);
+                SetImageAndToolTip((int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED, container.TemplateCfg.EnableDisableCfg.EnabledStateString);
                 return;
             }
             if (isRunning)
@@ -218,7 +218,7 @@ namespace ServerManager.Lib.TreeNodes
             if (!isRunning && (!container.TemplateCfg.EnableDisableCfg.Enabled || container.TemplateCfg.EnableDisableCfg.Disabled))
             {
                 this.lastknownState = MonitorStates.Disabled;
-                iImage = (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED;
+                iImage = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED;
                 msg = container.TemplateCfg.EnableDisableCfg.EnabledStateString;
             }
             else

@@ -28,6 +28,16 @@ namespace ServerManager.Lib.TreeNodes
             SelectedImageIndex = ImageIndex = 22;
         }
 
+        protected override BaseTreeNode CreateObjectTreeNode(IMainForm mainForm, BaseTreeNode sourceTN)
+        {
+            return new ReportTreeNode(mainForm, ((ReportTreeNode)sourceTN).Cfg, this);
+        }
+
+        protected override BaseTreeNode CreateObjectTreeNode(IMainForm mainForm, BasePkIdCfg cfg)
+        {
+            return new ReportTreeNode(mainForm, (ReportCfg)cfg, this);
+        }
+
         protected override BaseGroupTreeNode CreateObjectGroupTreeNode(IMainForm mainForm, BaseGroupCfg groupCfg)
         {
             return new ReportGroupTreeNode(mainForm, (ReportGroupCfg)groupCfg);

@@ -15,7 +15,7 @@ namespace ServerManager.Lib.TreeNodes
         public TemplatesTreeNode(Dats dats, IMainForm mainForm)
             : base(mainForm, (TemplateGroupCfg)dats.TemplateGroupsDat.GetItem(0))
         {
-            this.SelectedImageIndex = ImageIndex = (int)ServerManager.Lib.ImageIndexHelper.TreeViewIcons.FOLDER_CLOSED;
+            this.SelectedImageIndex = ImageIndex = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.FOLDER_CLOSED;
         }
         #endregion // Constructors
 

@@ -5,7 +5,6 @@ using ServerManager.Lib.Hosts;
 using System.Drawing;
 using ServerManager.Lib.SvImporter;
 using ServerManager.Lib.SvImporter.DiskImporter;
-using ServerManager.Lib.Graphing;
 using Ookii.Dialogs;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.IO;

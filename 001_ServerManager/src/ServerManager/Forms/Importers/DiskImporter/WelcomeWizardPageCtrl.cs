@@ -4,7 +4,6 @@ using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.SvImporter;
 using ServerManager.Lib.SvImporter.DiskImporter;
-using ServerManager.Lib.Graphing;
 using Ookii.Dialogs;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.IO;

@@ -6,25 +6,10 @@ using System.Drawing.Printing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
-using ServerManager.Lib.PagerDuty;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.EventLogs;
-using ServerManager.Lib.SNMP;
-using ServerManager.Lib.MIBs;
-using ServerManager.Lib.Options;
-using ServerManager.Lib.DataGatherers.Snmp;
-using ServerManager.Lib.Unix;
-using ServerManager.Lib.Computers;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Main;
-using ServerManager.Lib.DataGatherers;
-using ServerManager.Lib.IPSec;
-using ServerManager.Lib.PerformanceCounters;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Network;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.MYSQL;
-using ServerManager.Lib.Alerts;
 
 namespace ServerManager.Lib.SvImporter.HostImporter
 {
