@@ -1,11 +1,10 @@
-namespace ServerManager.Lib.TreeNodes {
-    using ServerManager.Lib.Cfgs;
+using ServerManager.Lib.Cfgs;
 
-    /// <summary>
-    /// A tree node that stands for one stored configuration item; RefreshChildren matches the
-    /// node to the item through BasePkIdCfg.
-    /// </summary>
-    public interface IBasePkIdCfgTreeNode {
-        BasePkIdCfg BasePkIdCfg { get; }
-    }
+namespace ServerManager.Lib.TreeNodes {
+	/// <summary>
+	/// A tree node that shows one stored configuration; RefreshChildren matches nodes to configurations by it.
+	/// </summary>
+	public interface IBasePkIdCfgTreeNode {
+		BasePkIdCfg BasePkIdCfg { get; }
+	}
 }

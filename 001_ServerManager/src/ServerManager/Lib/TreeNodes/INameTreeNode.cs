@@ -1,12 +1,11 @@
-namespace ServerManager.Lib.TreeNodes {
-    using System.Windows.Forms;
+using System.Windows.Forms;
 
-    /// <summary>
-    /// A tree node whose label the user may rename in the administration tree: the main form asks
-    /// SupportsLabelEdit before editing and hands the edited label to AfterLabelEdit.
-    /// </summary>
-    public interface INameTreeNode {
-        bool SupportsLabelEdit();
-        void AfterLabelEdit(NodeLabelEditEventArgs e);
-    }
+namespace ServerManager.Lib.TreeNodes {
+	/// <summary>
+	/// A tree node whose label is its object's name: renaming the label renames and saves the object.
+	/// </summary>
+	public interface INameTreeNode {
+		bool SupportsLabelEdit();
+		void AfterLabelEdit(NodeLabelEditEventArgs e);
+	}
 }
