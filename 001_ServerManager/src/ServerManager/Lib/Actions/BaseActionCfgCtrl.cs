@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Windows.Forms;
-using ServerManager.Cfg;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 #endregion

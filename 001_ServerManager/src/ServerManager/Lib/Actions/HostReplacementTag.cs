@@ -7,7 +7,6 @@ using BinaryComponents.SuperList;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Xml.Devices;
 #endregion
 
 namespace ServerManager.Lib.Actions

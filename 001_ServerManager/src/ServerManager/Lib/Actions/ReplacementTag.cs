@@ -45,8 +45,6 @@ using ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner;
 using ServerManager.Lib.Monitors.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher;
-using ServerManager.Lib.Reports.DiskMonitors.DiskSpace;
-using ServerManager.Lib.Reports.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Templates.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Monitors.DiskMonitors.Smart;

@@ -17,9 +17,6 @@ using ServerManager.Lib.Logging;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Schedules;
 using ServerManager.Lib.Security;
-using ServerManager.Lib.Vendors.Classic;
-using ServerManager.Lib.Vendors.Components;
-using ServerManager.Lib.Vendors.IControl;
 
 #endregion
 

@@ -719,7 +719,7 @@ namespace ServerManager.Lib.Dat
             catch (Exception e)
             {
                 // Only the message is logged; the stack trace is dropped.
-                Logger.Log(Priority.CRITICAL, string.Format("Unable to initialize {0}.  {1}", FileType, e.Message));
+                Logger.Log(Priority.Critical, string.Format("Unable to initialize {0}.  {1}", FileType, e.Message));
             }
         }
 

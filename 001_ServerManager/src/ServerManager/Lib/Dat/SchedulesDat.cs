@@ -422,7 +422,7 @@ namespace ServerManager.Lib.Dat
             catch (Exception e)
             {
 
-                Logger.Log(Priority.CRITICAL, String.Format("Unable to initialize {0}.  {1}", FileType, e.Message));
+                Logger.Log(Priority.Critical, String.Format("Unable to initialize {0}.  {1}", FileType, e.Message));
             }
         }
 

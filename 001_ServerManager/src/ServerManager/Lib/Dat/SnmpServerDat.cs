@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ServerManager.Lib.Ipc.Client;
 using System.IO;
-using ServerManager.Lib.Common;
 using ServerManager.Lib.Templates;
 
 namespace ServerManager.Lib.Dat

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.DirectoryServices.Filters;
+using ServerManager.Lib.Groups;
 using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Logs.EventLogs.Filters.AccountManagement.SecurityGroup;
 using ServerManager.Lib.Logs.TextLogs.Filters;

@@ -128,13 +128,9 @@ namespace ServerManager.Lib.Forms
 
         public void Status(Priority pri, string msg)
         {
-            // The status box always shows the latest message. Only priorities below Force are
-            // added to the list.
+            // The status box always shows the latest message, and the list keeps every message.
             lblStatus.Text = msg;
-
-            // Prevent forced message or below from being logged...
-            if (pri < Priority.Force)
-                lst.AppendStatus(pri, msg);
+            lst.AppendStatus(pri, msg);
         }
 
         #endregion

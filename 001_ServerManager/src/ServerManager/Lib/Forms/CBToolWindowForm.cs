@@ -136,7 +136,7 @@ namespace ServerManager.Lib.Forms
                 // added by SaveSetting or SaveSettings therefore do not survive a close.
                 using (XmlTextWriter tw = new XmlTextWriter(File.CreateText(this.SerializeFileName)))
                 {
-                    tw.Formatting = Formatting.Indented;
+                    tw.Formatting = System.Xml.Formatting.Indented;
 
                     #region Add Preference Section
 

@@ -1088,7 +1088,7 @@ namespace ServerManager.Lib.Hosts
 
         // ProductType values "ServerNT" and "LanmanNT" count as a server, compared without regard
         // to case. Any other value, or a missing key, gives false.
-        RegistryKey registryKey = Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Control\\ProductOptions");
+        RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Control\\ProductOptions");
         if (registryKey != null)
         {
           string str = (string)registryKey.GetValue("ProductType");
@@ -1211,7 +1211,7 @@ namespace ServerManager.Lib.Hosts
 
       foreach (Renci.SshNet.Common.AuthenticationPrompt prompt in e.Prompts)
       {
-        Logger.Log(Priority.Normal, "SFTP Prompt: " + prompt.Request);
+        Logger.Log(Priority.Info, "SFTP Prompt: " + prompt.Request);
 
         // Only the first prompt ending in "password: " gets an answer, matched without regard to
         // case. Any other prompts stay unanswered.

@@ -314,6 +314,52 @@ namespace ServerManager.Lib.IO
             }
             return zipFileName;
         }
+
+        /// <summary>
+        /// Zips fileName as entryName together with the images its HTML refers to (each under its
+        /// key, the path the page uses), deletes the original and returns the zip name. images may be null.
+        /// </summary>
+        public static string Compress(string fileName, string entryName, IDictionary<string, FileInfo> images)
+        {
+            string zipFileName = fileName + ".zip";
+            using (ZipFile zip = new ZipFile())
+            {
+                zip.AddEntry(entryName, File.ReadAllBytes(fileName));
+                if (images != null)
+                {
+                    foreach (KeyValuePair<string, FileInfo> image in images)
+                    {
+                        if (!zip.ContainsEntry(image.Key))
+                            zip.AddEntry(image.Key, File.ReadAllBytes(image.Value.FullName));
+                    }
+                }
+                zip.Save(zipFileName);
+            }
+            Delete(fileName);
+            return zipFileName;
+        }
+
+        /// <summary>
+        /// Zips the attachments, each under its EntryName, into outputFileName (".zip" is added
+        /// when missing; null gives a temporary file) and returns its name.
+        /// </summary>
+        public static string Compress(List<Email.FileAttachment> files, string outputFileName)
+        {
+            if (String.IsNullOrEmpty(outputFileName))
+                outputFileName = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string zipFileName = outputFileName.EndsWith(".zip", StringComparison.OrdinalIgnoreCase)
+                ? outputFileName : outputFileName + ".zip";
+            using (ZipFile zip = new ZipFile())
+            {
+                foreach (Email.FileAttachment file in files)
+                {
+                    if (!zip.ContainsEntry(file.EntryName))
+                        zip.AddEntry(file.EntryName, File.ReadAllBytes(file.FileInfo.FullName));
+                }
+                zip.Save(zipFileName);
+            }
+            return zipFileName;
+        }
         #endregion
 
         #region dialogs

@@ -7,6 +7,14 @@ namespace ServerManager.Lib.IO
     {
         OVERWRITE,
         BACKUP,
-        APPEND
+        APPEND,
+
+        // Other names the callers use for a plain overwrite (the save dialog has already asked
+        // before a file is replaced).
+        None = OVERWRITE,
+        Default = OVERWRITE,
+        DefaultOptions = OVERWRITE,
+        FileOnly = OVERWRITE,
+        PromptIfFileExists = OVERWRITE,
     }
 }

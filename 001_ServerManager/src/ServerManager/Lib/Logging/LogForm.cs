@@ -14,7 +14,6 @@ using ServerManager.Lib.Forms;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Net;
-using ServerManager.Lib.Net.Tcp;
 
 namespace ServerManager.Lib.Logging
 {

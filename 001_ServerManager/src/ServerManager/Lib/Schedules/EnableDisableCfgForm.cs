@@ -1,5 +1,6 @@
 namespace ServerManager.Lib.Schedules {
   using AutoConfigs;
+  using Cfgs;
   using Dat;
   using Forms;
   using Hosts;

@@ -649,7 +649,7 @@ namespace ServerManager.Lib.Schedules
 
                   // Flag that we are updating the Schedule Time
                   if (Logger.LogDebug)
-                     Logger.Log(Priority.VERBOSE,
+                     Logger.Log(Priority.Debug,
                         String.Format("FixedScheduleCfg {0} ({1})  Next Time: {2}",
                         templateCfg.Name, hostCfg.Host, nextDT));
                }
@@ -681,7 +681,7 @@ namespace ServerManager.Lib.Schedules
 
                     // Flag that we are updating the Schedule Time
                     if (Logger.LogDebug)
-                        Logger.Log(Priority.VERBOSE,
+                        Logger.Log(Priority.Debug,
                            String.Format("FixedScheduleCfg Auto Configurator ({0}) Next Time: {1}",
                            cfg.Name, nextDT));
                 }
@@ -710,7 +710,7 @@ namespace ServerManager.Lib.Schedules
 
                     // Flag that we are updating the Schedule Time
                     if (Logger.LogDebug)
-                        Logger.Log(Priority.VERBOSE,
+                        Logger.Log(Priority.Debug,
                            String.Format("FixedScheduleCfg Report ({0}) Next Time: {1}",
                            cfg.Name, nextDT));
                 }
@@ -751,7 +751,7 @@ namespace ServerManager.Lib.Schedules
                         // unadjusted time.
                         if (interval.Ticks == 0)
                         {
-                            Logger.Log(Priority.ERROR, "Unable to calculate interval");
+                            Logger.Log(Priority.Error, "Unable to calculate interval");
                             return baseDT;
                         }
                     }

@@ -265,7 +265,7 @@ namespace ServerManager.Lib.Web
           else
             proxy.Credentials = new NetworkCredential( user, pass, domain );
           WebRequest.DefaultWebProxy = proxy;
-          Logger.Log(Priority.Information, String.Format("Proxying all web requests through '{0}:{1}'.", host, port));
+          Logger.Log(Priority.Info, String.Format("Proxying all web requests through '{0}:{1}'.", host, port));
         }
         else 
         {

@@ -577,8 +577,8 @@ namespace ServerManager.Lib.Actions.MessageBox
         }
 
         /// <summary>
-        /// Used when SetIcon is false. Warnings get Exclamation, errors and timeouts get Hand, and
-        /// every other state gets Asterisk.
+        /// Used when SetIcon is false. Warnings get Exclamation, errors and critical states get
+        /// Hand, and every other state gets Asterisk.
         /// </summary>
         public static MessageBoxIcon Map(MonitorStates state)
         {
@@ -587,11 +587,9 @@ namespace ServerManager.Lib.Actions.MessageBox
                 case MonitorStates.Warning:
                     return MessageBoxIcon.Exclamation;
                 case MonitorStates.Error:
-                case MonitorStates.Timeout:
+                case MonitorStates.Critical:
                     return MessageBoxIcon.Hand;
-                case MonitorStates.Ok:
-                case MonitorStates.Testing:
-                case MonitorStates.Stopped:
+                case MonitorStates.OK:
                 default:
                     return MessageBoxIcon.Asterisk;
             }

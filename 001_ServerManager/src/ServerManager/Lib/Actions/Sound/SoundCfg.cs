@@ -7,7 +7,6 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Ipc.Protocols.Cmp.Ipc;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
