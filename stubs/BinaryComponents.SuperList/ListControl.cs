@@ -836,5 +836,13 @@ namespace BinaryComponents.SuperList
             foreach (XmlElement e in doc.SelectNodes("/ListControlState/Column")) if (e.GetAttribute("Name") == c.Name) return e;
             return null;
         }
+
+        /// <summary>Lays the header and rows out again now, for rows whose content changed size.</summary>
+        protected void LayoutSections()
+        {
+            this.dirty = true;
+            this.EnsureLayout();
+            this.Invalidate();
+        }
     }
 }

@@ -104,6 +104,15 @@ namespace ServerManager.Lib.Actions
             get { return baseCfg.Type; }
         }
 
+        /// <summary>
+        /// Two actions are equivalent when they are of the same type with the same settings,
+        /// whatever their names.
+        /// </summary>
+        public bool IsEquivelent(ActionCfg cfg)
+        {
+            return cfg != null && cfg.Type == Type && baseCfg.Equals(cfg.BaseCfg);
+        }
+
         public BaseActionCfg BaseCfg
         {
             get { return baseCfg; }

@@ -80,7 +80,7 @@ namespace ServerManager.Lib.AutoConfigs
 
         protected override bool OnF1Pressed()
         {
-            CBHelpNavigator.Show(HelpTopic.AUTO_CONFIG);
+            CBHelpNavigator.Show(HelpTopics.AUTO_CONFIGURATOR_PROPERTIES);
             return true;
         }
 
@@ -349,7 +349,7 @@ namespace ServerManager.Lib.AutoConfigs
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnApply);
             this.Detail = "Use the controls below to modify the Auto Configurator.";
-            this.HelpTopic = ServerManager.Lib.Properties.HelpTopic.AUTO_CONFIG;
+            this.HelpTopic = HelpTopics.AUTO_CONFIGURATOR_PROPERTIES;
             this.Image = global::ServerManager.Lib.Properties.Resources.auto_config;
             this.MinimumSize = new System.Drawing.Size(800, 600);
             this.Name = "AutoConfigCfgDocumentViewCtrl";

@@ -303,7 +303,7 @@ namespace ServerManager.Lib.AutoConfigs
 
         private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            CBHelpNavigator.Show(HelpTopic.AUTO_CONFIG);
+            CBHelpNavigator.Show(HelpTopics.AUTO_CONFIGURATOR_PROPERTIES);
         }
         #endregion Events
 

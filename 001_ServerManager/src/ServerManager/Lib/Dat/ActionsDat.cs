@@ -445,7 +445,6 @@ namespace ServerManager.Lib.Dat
                 ((EmailCfg)(actionCfg.BaseCfg)).EmailType = EmailTypes.Text;
                 SetAction(actionCfg);
 
-                AddAction(ActionTypes.ZipText, emailGroup);
                 actionCfg = new ActionCfg(dats, ActionTypes.Email, emailGroup.Id);
                 actionCfg.Name = actionCfg.BaseCfg.DefaultName + " (PDF)";
                 EmailCfg emailCfg = ((EmailCfg)(actionCfg.BaseCfg));
@@ -453,7 +452,6 @@ namespace ServerManager.Lib.Dat
                 emailCfg.FileType = FileTypes.PDF;
                 SetAction(actionCfg);
 
-                AddAction(ActionTypes.ZipText, emailGroup);
                 actionCfg = new ActionCfg(dats, ActionTypes.Email, securityGroup.Id);
                 actionCfg.Name = ACCOUNT_LOCKED_OUT_EMAIL;
                 ((EmailCfg)(actionCfg.BaseCfg)).Subject = "Account Locked Out:  {USER}";
@@ -470,14 +468,14 @@ namespace ServerManager.Lib.Dat
 
                 // A second call with the same name would return the existing action, so each
                 // save-to-file default needs its own name.
-                actionCfg = AddAction(ActionTypes.SaveToFile, saveToFileGroup, "Save to HTML File");
-                actionCfg = AddAction(ActionTypes.SaveToFile, saveToFileGroup, "Save to PDF File");
+                actionCfg = AddAction(ActionTypes.File, saveToFileGroup, "Save to HTML File");
+                actionCfg = AddAction(ActionTypes.File, saveToFileGroup, "Save to PDF File");
                 ((FileCfg)(actionCfg.BaseCfg)).SetDefaultPdfFileName();
-                actionCfg = AddAction(ActionTypes.SaveToFile, saveToFileGroup, "Append to CSV File");
+                actionCfg = AddAction(ActionTypes.File, saveToFileGroup, "Append to CSV File");
                 ((FileCfg)(actionCfg.BaseCfg)).SaveOptions = SaveOptions.APPEND;
                 ((FileCfg)(actionCfg.BaseCfg)).SetDefaultCsvFileName();
 
-                actionCfg = AddAction(ActionTypes.SaveToFile, saveToFileGroup, "Save to Text File");
+                actionCfg = AddAction(ActionTypes.File, saveToFileGroup, "Save to Text File");
                 ((FileCfg)(actionCfg.BaseCfg)).SetDefaultTxtFileName();
 
                 actionCfg = AddAction(ActionTypes.Syslog, logGroup, "Event Log to Syslog");
@@ -491,17 +489,14 @@ namespace ServerManager.Lib.Dat
                 syslogCfg.Priority = Priority.Info;
                 syslogCfg.Message = "<ITEM>{MESSAGE}</ITEM>";
 
-                actionCfg = AddAction(ActionTypes.EventLogEntry, logGroup, "Text Log to Application Event Log");
+                actionCfg = AddAction(ActionTypes.EventLog, logGroup, "Text Log to Application Event Log");
                 EventLogEntryCfg eventLogEntryCfg = ((EventLogEntryCfg)(actionCfg.BaseCfg));
                 eventLogEntryCfg.EntryType = EventLogEntryType.Information;
                 eventLogEntryCfg.Message = "<ITEM>{MESSAGE}</ITEM>";
 
                 AddAction(ActionTypes.Syslog, logGroup);
-                AddAction(ActionTypes.EventLogEntry, logGroup);
+                AddAction(ActionTypes.EventLog, logGroup);
 
-                AddAction(ActionTypes.SetInMemoryCredentials, miscGroup);
-                AddAction(ActionTypes.ResetInMemoryCredentials, miscGroup);
-                AddAction(ActionTypes.PowerShell, miscGroup);
 
                 // Groups are saved before actions so saved actions never reference unsaved groups.
                 dats.ActionGroupsDat.Save();

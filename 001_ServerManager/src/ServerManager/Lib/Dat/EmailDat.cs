@@ -202,7 +202,7 @@ namespace ServerManager.Lib.Dat
                     for (int i = 0; i < count; ++i)
                     {
                         String key = br.ReadString();
-                        DateTime time = br.ReadDateTime();
+                        DateTime time = new DateTime(br.ReadInt64());
                         lastUpgradeNags.Add(key, time);
                     }
                 }
@@ -222,7 +222,7 @@ namespace ServerManager.Lib.Dat
                 foreach (KeyValuePair<string, DateTime> pair in lastUpgradeNags)
                 {
                     bw.WriteString(pair.Key);
-                    bw.WriteDateTime(pair.Value);
+                    bw.Write(pair.Value.Ticks);
                 }
             }
         }

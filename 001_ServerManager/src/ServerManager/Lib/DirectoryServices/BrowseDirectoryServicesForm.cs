@@ -9,6 +9,7 @@ using AD = System.DirectoryServices;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Logging;
+using ServerManager.Lib.TreeNodes;
 
 
 namespace ServerManager.Lib.DirectoryServices {

@@ -233,7 +233,7 @@ namespace ServerManager.Lib.DirectoryServices
 
 		private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show((int)HelpTags.SearchForComputers);
+			CBHelpNavigator.Show(HelpTopics.SEARCH_FOR_COMPUTERS_DEVICES_AND_HOSTS);
 		}
 		#endregion
 

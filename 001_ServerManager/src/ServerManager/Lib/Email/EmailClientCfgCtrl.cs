@@ -235,11 +235,10 @@ namespace ServerManager.Lib.Email
                 return;
             try
             {
-                int value;
+                ushort value;
 
-                // Empty or non-numeric text fails here and leaves ThrottleCount unchanged. Any
-                // int, including 0 or negative, is accepted.
-                if (!int.TryParse(this.txtThrottleCount.Text, out value))
+                // Text that is not a whole number from 1 to 65535 leaves ThrottleCount unchanged.
+                if (!ushort.TryParse(this.txtThrottleCount.Text, out value) || value == 0)
                     throw new Exception(Properties.Resources.STR_USHORT_1_FF_ERROR);
                 this.cfg.ThrottleCount = value;
                 this.OnValueChanged();
@@ -257,11 +256,10 @@ namespace ServerManager.Lib.Email
                 return;
             try
             {
-                int value;
+                ushort value;
 
-                // Same rule as the count: any int parses, and failed text keeps the previous
-                // ThrottlePeriod.
-                if (!Int32.TryParse(this.txtThrottlePeriod.Text, out value))
+                // Same rule as the count: failed text keeps the previous ThrottlePeriod.
+                if (!ushort.TryParse(this.txtThrottlePeriod.Text, out value) || value == 0)
                     throw new Exception(Properties.Resources.STR_USHORT_1_FF_ERROR);
                 this.cfg.ThrottlePeriod = value;
                 this.OnValueChanged();

@@ -88,7 +88,7 @@ namespace ServerManager.Lib.Groups
 
 		private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show((int)HelpFile.Map.TemplateMgmt_AssignTemplateToGroup);
+			CBHelpNavigator.Show(HelpTopics.BATCH_ASSIGN_TEMPLATES_TO_A_GROUP);
 		}
 
 		private void btnOK_Click(object sender, EventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
@@ -47,6 +48,27 @@ namespace ServerManager.Lib.Groups
         public GroupAssignmentsCfg GroupAssignmentsCfg
         {
             get { return groupAssignmentsCfg; }
+        }
+
+        /// <summary>
+        /// The groups this configuration is assigned to, in assignment order; the root group (id 0)
+        /// and ids its groups store no longer holds are left out.
+        /// </summary>
+        public List<BaseGroupCfg> AssignedGroupCfgs
+        {
+            get
+            {
+                List<BaseGroupCfg> list = new List<BaseGroupCfg>();
+                if (datInstance == null)
+                    return list;
+                foreach (uint groupId in groupAssignmentsCfg.Ids)
+                {
+                    BaseGroupCfg groupCfg = groupId == 0 ? null : datInstance.GetItem(groupId);
+                    if (groupCfg != null)
+                        list.Add(groupCfg);
+                }
+                return list;
+            }
         }
 
         public override bool IsDirty

@@ -168,8 +168,8 @@ namespace ServerManager.Lib.Groups
 
 				foreach (HostTemplateContainer htc in dats.MonitorHierarchyLinksDat.GetAssignedMonitors(this))
 				{
-					IMonitorState imState = TemplateFactory.GetState(htc.HostCfg, htc.TemplateCfg);
-					if (imState.MonitorState < MonitorState.Triggered)
+					BaseMonitorStateDat imState = TemplateFactory.GetState(htc.HostCfg, htc.TemplateCfg);
+					if (imState.MonitorState < MonitorStates.Trigger)
 					{
 						return false;
 					}

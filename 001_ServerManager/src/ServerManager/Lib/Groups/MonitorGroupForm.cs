@@ -36,7 +36,7 @@ namespace ServerManager.Lib.Groups
 			this.dats = dats;
 
 			InitializeComponent();
-			hdr.HelpTopic = (int)HelpFile.Map.EditDeskMonitors_Add;
+			hdr.HelpTopic = HelpTopics.MONITOR_HIERARCHY;
 			
 			this.cfg = new MonitorGroupCfg(dats, string.Empty);
 			this.Text = "Create New Monitor Group";
@@ -62,7 +62,7 @@ namespace ServerManager.Lib.Groups
 			this.dats = dats;
 
 			InitializeComponent();
-			hdr.HelpTopic = (int)HelpFile.Map.EditDeskMonitors_Add;
+			hdr.HelpTopic = HelpTopics.MONITOR_HIERARCHY;
 
 			// Edits go to a separate instance, so Cancel leaves the passed cfg's drop flags as
 			// they were.
@@ -235,7 +235,7 @@ namespace ServerManager.Lib.Groups
 
 		private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show((int)HelpFile.Map.EditDeskMonitors_Add);
+			CBHelpNavigator.Show(HelpTopics.MONITOR_HIERARCHY);
 		}
 
 		private bool Save()

@@ -172,7 +172,7 @@ namespace ServerManager.Lib.Licensing
 
         private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            CBHelpNavigator.Show(HelpIndexes.PurchaseMaintenance);
+            CBHelpNavigator.Show(HelpTopics.LICENSING_AND_REGISTRATION);
         }
 
         #endregion Event Handlers

@@ -45,7 +45,7 @@ namespace ServerManager.Lib.Logging
 
 		private void Form_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show(CBHelpTopic.Server_Email_Log_File);
+			CBHelpNavigator.Show(HelpTopics.WINDOWS_SERVICE_LOG_FILE);
 		}
 
 		private void btnConfigSMTP_Click(object sender, EventArgs e)

@@ -325,5 +325,20 @@ namespace ServerManager.Lib.Templates
         {
             return Type.GetHashCode();
         }
+
+        /// <summary>True when the schedule is this template's schedule or its failure schedule.</summary>
+        public virtual bool References(ScheduleCfg scheduleCfg)
+        {
+            return schedulesCfg.ScheduleId == scheduleCfg.Id || schedulesCfg.FailureScheduleId == scheduleCfg.Id;
+        }
+
+        /// <summary>Clears the schedule where it is used (0: none), marking the settings dirty.</summary>
+        public virtual void RemoveReferences(ScheduleCfg scheduleCfg)
+        {
+            if (schedulesCfg.ScheduleId == scheduleCfg.Id)
+                schedulesCfg.ScheduleId = 0;
+            if (schedulesCfg.FailureScheduleId == scheduleCfg.Id)
+                schedulesCfg.FailureScheduleId = 0;
+        }
     }
 }

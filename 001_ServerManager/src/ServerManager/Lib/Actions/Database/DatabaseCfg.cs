@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using ServerManager.Lib;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Filters;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors.LogMonitors.EventLog;
 using ServerManager.Lib.Monitors.LogMonitors.Syslog;

@@ -153,7 +153,7 @@ namespace ServerManager.Lib.Actions.ManageService
                 {
                 HostCfg hostCfg;
                 ManagementScope scope;
-                Service service;
+                Wmi.WindowsService.Service service;
 
                 hostCfg = actionCfg.Dats.HostsDat.GetItem(hostId);
                 if (hostCfg == null)
@@ -161,7 +161,7 @@ namespace ServerManager.Lib.Actions.ManageService
 
                 scope = ServerManager.Lib.Wmi.WmiHelper.GetManagementScope(hostCfg);
                 scope.Connect();
-                service = new Service(scope, key);
+                service = new Wmi.WindowsService.Service(scope, key);
                 }
             }
 
@@ -258,7 +258,7 @@ namespace ServerManager.Lib.Actions.ManageService
             try
                 {
                 ManagementScope scope = ServerManager.Lib.Wmi.WmiHelper.GetManagementScope(hostCfg);
-                Service service = new Service(scope, key);
+                Wmi.WindowsService.Service service = new Wmi.WindowsService.Service(scope, key);
 
                 switch (function)
                     {
@@ -279,7 +279,7 @@ namespace ServerManager.Lib.Actions.ManageService
                             Thread.Sleep(100);
                             // A new Service object is built on each pass so that State is read
                             // fresh rather than from the first snapshot.
-                            service = new Service(scope, key);
+                            service = new Wmi.WindowsService.Service(scope, key);
                             }
 
                         service.StartService();

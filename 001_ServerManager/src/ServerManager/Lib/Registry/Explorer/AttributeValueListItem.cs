@@ -5,7 +5,7 @@ namespace ServerManager.Lib.Registry.Explorer
 	/// </summary>
 	public class AttributeValueListItem
 	{
-		private readonly RegistryAttributeValue value;
+		private RegistryAttributeValue value;
 
 		public AttributeValueListItem(RegistryAttributeValue value)
 		{
@@ -15,6 +15,7 @@ namespace ServerManager.Lib.Registry.Explorer
 		public RegistryAttributeValue Value
 		{
 			get { return value; }
+			set { this.value = value; }
 		}
 
 		public override string ToString()
