@@ -197,7 +197,7 @@ namespace ServerManager.Service
                     }
                 }
 
-                Logger.Log(Priority.SQL, "Initializing...");
+                Logger.Log(Priority.Notice, "Initializing...");
                 InitializeService();
 
                 // The task loop runs on its own thread, so OnStart returns promptly to the Service
@@ -208,7 +208,7 @@ namespace ServerManager.Service
                 // startTicks is set after the thread is started, so the thread may begin before
                 // this value is assigned.
                 this.startTicks = System.DateTime.Now.Ticks;
-                Logger.Log(Priority.SQL, "Service started");
+                Logger.Log(Priority.Notice, "Service started");
             }
             catch (Exception e)
             {
@@ -232,7 +232,7 @@ namespace ServerManager.Service
         {
             try
             {
-                Logger.Log(Priority.SQL, "Stopping...");
+                Logger.Log(Priority.Notice, "Stopping...");
                 this.bRun = false;
                 // Waits until the worker thread has finished PostStartInitialize and the first
                 // sleep, or has failed. If the thread never reaches that point, this loop never
@@ -253,7 +253,7 @@ namespace ServerManager.Service
                     Thread.Sleep(100);
                 }
 
-                Logger.Log(Priority.SQL, "Stopped " + ServiceName + " " + System.Windows.Forms.Application.ProductVersion);
+                Logger.Log(Priority.Notice, "Stopped " + ServiceName + " " + System.Windows.Forms.Application.ProductVersion);
 
                 // The logger is closed here, so any later logging, such as from a second OnStop
                 // call, happens after Close.
@@ -273,7 +273,7 @@ namespace ServerManager.Service
 
         protected override void  OnShutdown()
         {
-            Logger.Log(Priority.SQL, "The operating system is shutting down.");
+            Logger.Log(Priority.Notice, "The operating system is shutting down.");
             // The shutdown path uses the same blocking stop sequence as a normal stop.
             OnStop();
             base.OnShutdown();
@@ -341,7 +341,7 @@ namespace ServerManager.Service
                     // start.
                     if (iTruncateCounter >= TRUNCATE_COUNTER) //truncate log every 60 runs
                     {
-                        Logger.Log(Priority.Advanced, "Attempting to truncate service log file...");
+                        Logger.Log(Priority.Debug, "Attempting to truncate service log file...");
                         iTruncateCounter = 1;
                         Lib.Logging.Logger.TruncateLogFile();
                     }
@@ -426,7 +426,7 @@ namespace ServerManager.Service
             int hService = 0;
             try
             {
-                Logger.Log(Priority.SQL, "Installing the " + this.ServiceName + " service...");
+                Logger.Log(Priority.Notice, "Installing the " + this.ServiceName + " service...");
 
                 string InstallPath = Assembly.GetEntryAssembly().Location;
                 hSCManager = OpenSCManager(null, null, SC_MANAGER_CREATE_SERVICE);
@@ -447,7 +447,7 @@ namespace ServerManager.Service
                     string message = GetMessageWithException(lastError);
                     throw new Exception("Unable to create service. " + message);
                 }
-                Logger.Log(Priority.SQL, "Successfully installed the " + this.ServiceName + " service.");
+                Logger.Log(Priority.Notice, "Successfully installed the " + this.ServiceName + " service.");
             }
             finally
             {
@@ -477,7 +477,7 @@ namespace ServerManager.Service
             int hService = 0;
             try
             {
-                Logger.Log(Priority.SQL, "Uninstalling the " + this.ServiceName + " service.");
+                Logger.Log(Priority.Notice, "Uninstalling the " + this.ServiceName + " service.");
 
                 hSCManager = OpenSCManager(null, null, GENERIC_WRITE);
                 if (hSCManager == 0)
@@ -495,7 +495,7 @@ namespace ServerManager.Service
                 {
                     throw new Exception("Unable to delete service.");
                 }
-                Logger.Log(Priority.SQL, "Successfully uninstalled the " + this.ServiceName + " service.");
+                Logger.Log(Priority.Notice, "Successfully uninstalled the " + this.ServiceName + " service.");
             }
             finally
             {

@@ -278,7 +278,7 @@ namespace ServerManager.Service
               string txt = license.ReplaceTags(Properties.Resources.GraceNotice_txt, cnt, false);
               string html = license.ReplaceTags(Properties.Resources.GraceNotice_html, cnt, true);
 
-              this.Status(Priority.Audit, string.Format("[Licensing] License violation.\r\n{0}\r\n", txt));
+              this.Status(Priority.Notice, string.Format("[Licensing] License violation.\r\n{0}\r\n", txt));
 
               if (license.GracePeriodExpiration <= DateTime.Now)
               {
@@ -360,7 +360,7 @@ namespace ServerManager.Service
         msg.HtmlAttachment = new HtmlAttachment(args[2]);
         msg.SendMail(dats);
 
-        this.Status(Lib.Logging.Priority.Audit, string.Format("[Licensing] Sent license violation notification email to '{0}'.", dats.EmailDat.AdminEmail));
+        this.Status(Lib.Logging.Priority.Notice, string.Format("[Licensing] Sent license violation notification email to '{0}'.", dats.EmailDat.AdminEmail));
       }
       catch (Exception ex)
       {
@@ -478,7 +478,7 @@ namespace ServerManager.Service
 
         // The next reschedule time is computed from the daily reSchedule, which has no TimeOfDay
         // set in the constructor. Schedules, reports and auto configurators are then recalculated.
-        nextReScheduleTime = reSchedule.CalculateNextTime(now, now, false, false);
+        nextReScheduleTime = reSchedule.CalculateNextTime(now, now, false, false, false);
 
         UpdateMonitorSchedules(now);
         UpdateReportSchedules(now);
@@ -687,12 +687,12 @@ namespace ServerManager.Service
                 {
                   if (!executingMonitors.ContainsKey(monitor.HashCode))
                   {
-                    Status(Priority.Audit, string.Format("{0} - Unable to create monitor.  Template not licensed.", monitor.ToString()));
+                    Status(Priority.Notice, string.Format("{0} - Unable to create monitor.  Template not licensed.", monitor.ToString()));
                     continue;
                   }
                   else
                   {
-                    Status(Priority.Audit, string.Format("{0} - Shutting down monitor.  Template not licensed.", monitor.ToString()));
+                    Status(Priority.Notice, string.Format("{0} - Shutting down monitor.  Template not licensed.", monitor.ToString()));
                     executingMonitors[monitor.HashCode].SignalStop();
                     continue;
                   }
@@ -858,7 +858,7 @@ namespace ServerManager.Service
         {
           foreach (AutoConfigCfg cfg in kvp.Value)
           {
-            Status(Priority.Audit, string.Format("The '{0}' auto configurator does not have a schedule assigned.", cfg.Name));
+            Status(Priority.Notice, string.Format("The '{0}' auto configurator does not have a schedule assigned.", cfg.Name));
           }
         }
         else
@@ -902,7 +902,7 @@ namespace ServerManager.Service
             {
               string msg = string.Format("{0} state automatically cleared at {1}", state.AutoConfigState, now);
               state.ClearState(now, msg, this);
-              this.Status(Priority.Audit, msg);
+              this.Status(Priority.Notice, msg);
             }
 
             if (executingAutoConfigs.ContainsKey(cfg.Id))
@@ -913,7 +913,7 @@ namespace ServerManager.Service
             {
               Status(Priority.Debug, string.Format("Auto Configurator ({0}) - Queuing...", cfg.ToString()));
               executingAutoConfigs.Add(cfg.Id, cfg);
-              cfg.Initialize(this, now);
+              cfg.Initialize((IAutoConfigObserver)this, now);
               if (!System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(cfg.Execute)))
               {
                 executingAutoConfigs.Remove(cfg.Id);
@@ -936,7 +936,7 @@ namespace ServerManager.Service
 
         this.Status(Priority.Debug, string.Format("AutoConfig ({0}) - Queuing on demand request...", cfg.ToString()));
         executingAutoConfigs.Add(cfg.Id, cfg);
-        cfg.Initialize(this, DateTime.Now);
+        cfg.Initialize((IAutoConfigObserver)this, DateTime.Now);
         if (!System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(cfg.Execute)))
         {
           executingAutoConfigs.Remove(cfg.Id);
@@ -974,7 +974,7 @@ namespace ServerManager.Service
         {
           foreach (var report in kvp.Value)
           {
-            Status(Priority.Audit, string.Format("The '{0}' report does not have a schedule assigned.", report.Name));
+            Status(Priority.Notice, string.Format("The '{0}' report does not have a schedule assigned.", report.Name));
           }
         }
         else
@@ -1021,7 +1021,7 @@ namespace ServerManager.Service
             {
               string msg = string.Format("{0} state automatically cleared at {1}", state.ReportState, now);
               state.ClearState(now, msg, this);
-              this.Status(Priority.Audit, msg);
+              this.Status(Priority.Notice, msg);
             }
 
             if (executingReports.ContainsKey(cfg.Id))
@@ -1080,7 +1080,7 @@ namespace ServerManager.Service
       {
         // The next time is taken before truncating, so a failure cannot cause a retry on every
         // tick. The schedule runs daily at 01:00.
-        nextTruncateHistoryScheduleTime = truncateHistorySchedule.CalculateNextTime(now, now, false, false);
+        nextTruncateHistoryScheduleTime = truncateHistorySchedule.CalculateNextTime(now, now, false, false, false);
 
         foreach (var hc in dats.HostsDat.Items)
         {

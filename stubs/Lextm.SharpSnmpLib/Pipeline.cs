@@ -10,6 +10,21 @@ using Lextm.SharpSnmpLib.Messaging;
 
 namespace Lextm.SharpSnmpLib.Pipeline
 {
+    /// <summary>
+    /// One request as the engine handles it.
+    /// </summary>
+    public interface ISnmpContext
+    {
+    }
+
+    /// <summary>
+    /// Receives each request the engine has handled.
+    /// </summary>
+    public interface ILogger
+    {
+        void Log(ISnmpContext context);
+    }
+
     public interface IMembershipProvider
     {
         bool AuthenticateRequest(ISnmpMessage message);

@@ -109,7 +109,7 @@ namespace ServerManager.Service.Ipc
                         }
                         catch (Exception ex)
                         {
-                            Logger.Log(Priority.ERROR, string.Format("IPC Handler: {0}", ex.Message));
+                            Logger.Log(Priority.Error, string.Format("IPC Handler: {0}", ex.Message));
                             session = null;
                             inQueue.ReturnHandler(this);
                         }

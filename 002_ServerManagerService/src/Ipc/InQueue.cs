@@ -63,7 +63,7 @@ namespace ServerManager.Service.Ipc
 
         public override void Stop()
         {
-            Status(Priority.INFO, "Stopping...");
+            Status(Priority.Info, "Stopping...");
 
             lock (this)
             {
@@ -71,7 +71,7 @@ namespace ServerManager.Service.Ipc
             }
 
             base.Stop();
-            Status(Priority.INFO, "Stopped");
+            Status(Priority.Info, "Stopped");
         }
 
         protected override void Run()
@@ -112,7 +112,7 @@ namespace ServerManager.Service.Ipc
                             }
                             catch (Exception ex)
                             {
-                                Status(Priority.WARN, ex.Message);
+                                Status(Priority.Warning, ex.Message);
                                 lock (this)
                                 {
                                     sessions.Insert(0, session);
@@ -150,7 +150,7 @@ namespace ServerManager.Service.Ipc
                     }
                     catch (Exception ex)
                     {
-                        Status(Priority.ERROR, ex.Message);
+                        Status(Priority.Error, ex.Message);
                     }
                 }
 

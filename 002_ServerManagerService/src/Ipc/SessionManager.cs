@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Net;
 using ServerManager.Lib.Threading;

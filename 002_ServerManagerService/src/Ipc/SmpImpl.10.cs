@@ -4,7 +4,6 @@ using System.ServiceProcess;
 using System.Threading;
 using System.Collections.Generic;
 using ServerManager.Lib;
-using ServerManager.Lib.Dats;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Filters;
@@ -78,16 +77,16 @@ namespace ServerManager.Service.Ipc
 							// count includes every entry read from the window, before the
 							// priority, exclusion and filter rules are applied.
 							count++;
-							if ((d.ShowError && (entry.Priority == Priority.EMERGENCY
-								|| entry.Priority == Priority.ALERT 
-								|| entry.Priority == Priority.CRITICAL 
-								|| entry.Priority == Priority.ERROR
+							if ((d.ShowError && (entry.Priority == Priority.Emergency
+								|| entry.Priority == Priority.Alert 
+								|| entry.Priority == Priority.Critical 
+								|| entry.Priority == Priority.Error
 								)) ||
-								(d.ShowWarning && (entry.Priority == Priority.WARNING
-								|| entry.Priority == Priority.NOTICE
+								(d.ShowWarning && (entry.Priority == Priority.Warning
+								|| entry.Priority == Priority.Notice
 								)) ||
-								(d.ShowInfo && (entry.Priority == Priority.INFO
-								|| entry.Priority == Priority.DEBUG
+								(d.ShowInfo && (entry.Priority == Priority.Info
+								|| entry.Priority == Priority.Debug
 								))
 								)
 							{
@@ -106,7 +105,7 @@ namespace ServerManager.Service.Ipc
 										switch (d.FilterOption)
 										{
 											//  Filtered out entry.
-											case FilterOptionTypes.ASSIGN_FLAG:
+											case FilterOptionTypes.All:
 												// ASSIGN_FLAG keeps an entry only if every filter
 												// item accepts it. An item with no filterCfg accepts
 												// everything. The first item that rejects the entry
@@ -142,7 +141,7 @@ namespace ServerManager.Service.Ipc
 												break;
 
 											//  Replicate entry so that it is a match for each item.
-											case FilterOptionTypes.DUPLICATE:
+											case FilterOptionTypes.Any:
 												// DUPLICATE checks every item without stopping
 												// early. For items without a frequency rule, the
 												// Filtered flag lets the entry be added once at
@@ -177,7 +176,7 @@ namespace ServerManager.Service.Ipc
 												break;
 
 											//  Filter out entry before checking other items.
-											case FilterOptionTypes.KILL:
+											case FilterOptionTypes.None:
 												// KILL drops the entry as soon as any item matches
 												// it. Items with a null filterCfg never match here,
 												// unlike in the other two modes.
@@ -212,7 +211,7 @@ namespace ServerManager.Service.Ipc
 									commandId, 
 									new SyslogOutputData(
 										r, 
-										Cmds.PARTIAL, 
+										Cmds.READ_STATUS, 
 										dt2, 
 										dt1, 
 										d.MoveToPage, 
@@ -314,7 +313,7 @@ namespace ServerManager.Service.Ipc
 							commandId,
 							new SyslogOutputData(
 								r,
-								Cmds.PARTIAL,
+								Cmds.READ_STATUS,
 								dt2,
 								dt1,
 								d.MoveToPage,
@@ -342,7 +341,7 @@ namespace ServerManager.Service.Ipc
 					commandId,
 					new SyslogOutputData(
 						null,
-						Cmds.FINAL,
+						Cmds.READ_COMPLETE,
 						dt2,
 						dt1,
 						d.MoveToPage,
@@ -371,7 +370,7 @@ namespace ServerManager.Service.Ipc
 		{
 			if (Logger.LogDebug)
 			{
-				Status(Priority.DEBUG, "GetConsolidatedSyslogTop");
+				Status(Priority.Debug, "GetConsolidatedSyslogTop");
 			}
 			RepositorySyslogId r = new RepositorySyslogId(IpcServer.Dats, br);
 			SyslogInputData d = new SyslogInputData(IpcServer.Dats, br);
@@ -448,9 +447,9 @@ namespace ServerManager.Service.Ipc
 					foreach (SyslogEntry entry in entries)
 					{
 						if (
-							   (d.ShowInfo && (entry.Priority == Priority.DEBUG || entry.Priority == Priority.INFO))
-							|| (d.ShowCritical && (entry.Priority == Priority.EMERGENCY || entry.Priority == Priority.ALERT || entry.Priority == Priority.CRITICAL || entry.Priority == Priority.ERROR))
-							|| (d.ShowWarning && (entry.Priority == Priority.NOTICE || entry.Priority == Priority.WARNING))
+							   (d.ShowInfo && (entry.Priority == Priority.Debug || entry.Priority == Priority.Info))
+							|| (d.ShowCritical && (entry.Priority == Priority.Emergency || entry.Priority == Priority.Alert || entry.Priority == Priority.Critical || entry.Priority == Priority.Error))
+							|| (d.ShowWarning && (entry.Priority == Priority.Notice || entry.Priority == Priority.Warning))
 							)
 						{
 							if (d.DayTimeXCfg == null
@@ -476,7 +475,7 @@ namespace ServerManager.Service.Ipc
 									commandId, 
 									new SyslogOutputMaxRowData(
 										repLogId, 
-										Cmds.PARTIAL, 
+										Cmds.READ_STATUS, 
 										firstRow, 
 										firstRow + maxRow, 
 										clearBuffer,
@@ -500,7 +499,7 @@ namespace ServerManager.Service.Ipc
 						commandId, 
 						new SyslogOutputMaxRowData(
 							repLogId, 
-							Cmds.FINAL,
+							Cmds.READ_COMPLETE,
 							firstRow, 
 							firstRow + maxRow,
 							clearBuffer,
@@ -535,7 +534,7 @@ namespace ServerManager.Service.Ipc
 		{
 			if (Logger.LogDebug)
 			{
-				Status(Priority.DEBUG, "SetSyslogEntryFlag");
+				Status(Priority.Debug, "SetSyslogEntryFlag");
 			}
 
 			RepositorySyslogId repLogId = new RepositorySyslogId(IpcServer.Dats, br);
@@ -555,7 +554,7 @@ namespace ServerManager.Service.Ipc
 		{
 			if (Logger.LogDebug)
 			{
-				Status(Priority.DEBUG, "SetSyslogEntryNotes");
+				Status(Priority.Debug, "SetSyslogEntryNotes");
 			}
 
 			RepositorySyslogId repLogId = new RepositorySyslogId(IpcServer.Dats, br);
@@ -573,7 +572,7 @@ namespace ServerManager.Service.Ipc
 		{
 			if (ServerManager.Lib.Logging.Logger.LogDebug)
 			{
-				Status(Priority.DEBUG, "GetConsolidatedTextLog");
+				Status(Priority.Debug, "GetConsolidatedTextLog");
 			}
 			// The number of repositories is sent as a UInt16 and followed by that many ids.
 			UInt16 numRepLogIds = br.ReadUInt16();
@@ -674,7 +673,7 @@ namespace ServerManager.Service.Ipc
 									commandId, 
 									new ServerManager.Lib.Views.TextLogs.TextLogOutputData(
 										r, 
-										Cmds.PARTIAL, 
+										Cmds.READ_STATUS, 
 										dt2, 
 										dt1, 
 										d.MoveToPage, 
@@ -739,7 +738,7 @@ namespace ServerManager.Service.Ipc
 							commandId, 
 							new ServerManager.Lib.Views.TextLogs.TextLogOutputData(
 								r, 
-								Cmds.PARTIAL, 
+								Cmds.READ_STATUS, 
 								dt2, 
 								dt1, 
 								d.MoveToPage, 
@@ -765,7 +764,7 @@ namespace ServerManager.Service.Ipc
 					commandId, 
 					new ServerManager.Lib.Views.TextLogs.TextLogOutputData(
 						null, 
-						Cmds.FINAL, 
+						Cmds.READ_COMPLETE, 
 						dt2, 
 						dt1, 
 						d.MoveToPage, 
@@ -788,7 +787,7 @@ namespace ServerManager.Service.Ipc
 		{
 			if (ServerManager.Lib.Logging.Logger.LogDebug)
 			{
-				Status(Priority.DEBUG, "GetTextLogReport");
+				Status(Priority.Debug, "GetTextLogReport");
 			}
 			UInt16 numRepLogIds = br.ReadUInt16();
 			List<RepositoryTextLogId> repLogIds = new List<RepositoryTextLogId>();

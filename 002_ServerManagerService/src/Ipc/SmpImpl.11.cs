@@ -100,7 +100,7 @@ namespace ServerManager.Service.Ipc
                                         // first rule that fails to match, or whose frequency cache
                                         // holds the entry back, clears Filtered and stops the
                                         // loop.
-                                        case FilterOptionTypes.Exclude:
+                                        case FilterOptionTypes.All:
                                             {
                                                 foreach (ReportFilterItemCfg rfi in d.FilterItemCfgs)
                                                 {
@@ -142,7 +142,7 @@ namespace ServerManager.Service.Ipc
                                         // In Highlight mode every entry that a rule matches is
                                         // added once. Filtered marks it as added, so a second
                                         // matching rule does not add it again.
-                                        case FilterOptionTypes.Highlight:
+                                        case FilterOptionTypes.Any:
                                             {
                                                 foreach (ReportFilterItemCfg rfi in d.FilterItemCfgs)
                                                 {
@@ -179,7 +179,7 @@ namespace ServerManager.Service.Ipc
                                         // In Include mode Filtered is set when any rule matches,
                                         // and only entries no rule matched are added. Rules with a
                                         // null filter are skipped here, unlike in the other modes.
-                                        case FilterOptionTypes.Include:
+                                        case FilterOptionTypes.None:
                                             {
                                                 foreach (ReportFilterItemCfg rfi in d.FilterItemCfgs)
                                                 {
@@ -209,7 +209,7 @@ namespace ServerManager.Service.Ipc
                             // end.
                             if (textLogEntriesList.Count == 10000)
                             {
-                                SendConsolidatedTextLog(commandId, new TextLogOutputData(repLogId, Cmds.Continue, endTicks, startTicks, d.MoveToPage, -1, first, d.AutoAdvance, itemsRead, textLogEntriesList));
+                                SendConsolidatedTextLog(commandId, new TextLogOutputData(repLogId, Cmds.READ_STATUS, endTicks, startTicks, d.MoveToPage, -1, first, d.AutoAdvance, itemsRead, textLogEntriesList));
                                 first = false;
                                 textLogEntriesList = new List<MyListItem>();
                             }
@@ -281,7 +281,7 @@ namespace ServerManager.Service.Ipc
 
                     if (textLogEntriesList.Count > 0)
                     {
-                        SendConsolidatedTextLog(commandId, new TextLogOutputData(repLogId, Cmds.Continue, endTicks, startTicks, d.MoveToPage, maxMoveToPage, first, d.AutoAdvance, itemsRead, textLogEntriesList));
+                        SendConsolidatedTextLog(commandId, new TextLogOutputData(repLogId, Cmds.READ_STATUS, endTicks, startTicks, d.MoveToPage, maxMoveToPage, first, d.AutoAdvance, itemsRead, textLogEntriesList));
                         first = false;
                         textLogEntriesList = new List<MyListItem>();
                     }
@@ -294,7 +294,7 @@ namespace ServerManager.Service.Ipc
                 }
                 // The End message carries no log id and also holds any items still left in the
                 // list. `first` is still true if nothing was sent before it.
-                SendConsolidatedTextLog(commandId, new TextLogOutputData(null, Cmds.End, endTicks, startTicks, d.MoveToPage, maxMoveToPage, first, d.AutoAdvance, itemsRead, textLogEntriesList));
+                SendConsolidatedTextLog(commandId, new TextLogOutputData(null, Cmds.READ_COMPLETE, endTicks, startTicks, d.MoveToPage, maxMoveToPage, first, d.AutoAdvance, itemsRead, textLogEntriesList));
             }
             catch (Exception ex)
             {
@@ -313,7 +313,7 @@ namespace ServerManager.Service.Ipc
         {
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, "GetConsolidatedTextLogTop");
+                Status(Priority.Debug, "GetConsolidatedTextLogTop");
             }
             // The request is read from br on the IPC thread, before the work is queued. The worker
             // thread only receives the decoded objects together with commandId.
@@ -396,7 +396,7 @@ namespace ServerManager.Service.Ipc
                         // the current page plus the number of rows counted so far.
                         if (textLogEntriesList.Count == 10000)
                         {
-                            SendConsolidatedTextLog(commandId, new TextLogOutputMaxRowData(repLogId, Cmds.Continue, currentPage, currentPage + totalRecords, first, d.AutoAdvance, mostRecentRecord, textLogEntriesList));
+                            SendConsolidatedTextLog(commandId, new TextLogOutputMaxRowData(repLogId, Cmds.READ_STATUS, currentPage, currentPage + totalRecords, first, d.AutoAdvance, mostRecentRecord, textLogEntriesList));
                             first = false;
                             textLogEntriesList = new List<MyListItem>();
                         }
@@ -408,7 +408,7 @@ namespace ServerManager.Service.Ipc
                     {
                         totalRecords--;
                     }
-                    SendConsolidatedTextLog(commandId, new TextLogOutputMaxRowData(repLogId, Cmds.End, currentPage, currentPage + totalRecords, first, d.AutoAdvance, mostRecentRecord, textLogEntriesList));
+                    SendConsolidatedTextLog(commandId, new TextLogOutputMaxRowData(repLogId, Cmds.READ_COMPLETE, currentPage, currentPage + totalRecords, first, d.AutoAdvance, mostRecentRecord, textLogEntriesList));
                     first = false;
                     textLogEntriesList = new List<MyListItem>();
                 }
@@ -437,7 +437,7 @@ namespace ServerManager.Service.Ipc
         {
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, "SetTextLogEntryFlag");
+                Status(Priority.Debug, "SetTextLogEntryFlag");
             }
             RepositoryTextLogId repLogId = new RepositoryTextLogId(IpcServer.Dats, br);
             // The field order is log id, version byte, Int32 id, then the entry body. It has to
@@ -457,7 +457,7 @@ namespace ServerManager.Service.Ipc
         {
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, "SetTextLogEntryNotes");
+                Status(Priority.Debug, "SetTextLogEntryNotes");
             }
             RepositoryTextLogId repLogId = new RepositoryTextLogId(IpcServer.Dats, br);
             byte version = br.ReadByte();
@@ -473,7 +473,7 @@ namespace ServerManager.Service.Ipc
         {
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, "GetSecurityEventLogUsers");
+                Status(Priority.Debug, "GetSecurityEventLogUsers");
             }
             ReportCfg rc = new ReportCfg(IpcServer.Dats, br);
             ThreadPool.QueueUserWorkItem(new WaitCallback(GetSecurityEventLogUsers), new object[] { rc, command, commandId });
@@ -559,7 +559,7 @@ namespace ServerManager.Service.Ipc
                     command = (ushort)os[1];
                     commandId = (ushort)os[2];
 
-                    Status(Priority.Medium, String.Format("Executing report (verbose).  Report: {0}  User: {1}", rc.Name, userName));
+                    Status(Priority.Info, String.Format("Executing report (verbose).  Report: {0}  User: {1}", rc.Name, userName));
 
                     lock (executingReports)
                     {
@@ -613,7 +613,7 @@ namespace ServerManager.Service.Ipc
                     command = (ushort)os[1];
                     commandId = (ushort)os[2];
 
-                    Status(Priority.Medium, String.Format("Executing report (verbose).  Report: {0}  User: {1}", rc.Name, userName));
+                    Status(Priority.Info, String.Format("Executing report (verbose).  Report: {0}  User: {1}", rc.Name, userName));
 
                     lock (executingReports)
                     {
@@ -665,7 +665,7 @@ namespace ServerManager.Service.Ipc
                     command = (ushort)os[1];
                     commandId = (ushort)os[2];
 
-                    Status(Priority.Medium, String.Format("Executing report (verbose).  Report: {0}  User: {1}", rc.Name, userName));
+                    Status(Priority.Info, String.Format("Executing report (verbose).  Report: {0}  User: {1}", rc.Name, userName));
 
                     lock (executingReports)
                     {
@@ -677,12 +677,12 @@ namespace ServerManager.Service.Ipc
                         ale.Initialize(this, commandId);
                         AccountLockoutEntry[] ales = ale.GetEntries();
 
-                        // This reply is written with its own header of version and command bytes,
-                        // and holds no commandId. It is followed by a count and then the
-                        // serialized entries.
-                        BinaryWriter bw = GetBinaryWriter();
-                        bw.Write((byte)IpcVersion.V1);
-                        bw.Write((byte)Cmd.GetAccountLockoutEntries);
+                        // The entry version and the .elf version of the entries' event log
+                        // records come first, then a count and the serialized entries, as the
+                        // client's RecvAccountLockoutReport reads them.
+                        BinaryWriter bw = GetBinaryWriter(command, commandId);
+                        bw.Write(SmpConstants.AccountLockoutEntryVersion);
+                        bw.Write((byte)ServerManager.Lib.LogRepository.FileSystem.ELFVersion.Version_6);
                         bw.Write(ales.Length);
                         foreach (AccountLockoutEntry alee in ales)
                         {

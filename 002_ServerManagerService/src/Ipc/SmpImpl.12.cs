@@ -3,12 +3,13 @@ using Renci.SshNet;
 using Renci.SshNet.Sftp;
 using ServerManager.Lib;
 using ServerManager.Lib.Cfgs;
+using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Logging.SyslogServerHelper;
+using static ServerManager.Lib.Logging.SyslogServerHelper;
 using ServerManager.Lib.Reports;
 using ServerManager.Service.Licensing;
 using ServerManager.Service.Properties;
@@ -48,7 +49,7 @@ namespace ServerManager.Service.Ipc
                     cancelId = (ushort)args[2];
 
                     Status(
-                        Priority.VerboseDebug,
+                        Priority.Debug,
                         string.Format("Executing report (verbose).  Report: {0}  User: {1}", reportCfg.Name, userName));
 
                     // The report is registered under its cancel id while it runs so a cancel
@@ -64,12 +65,12 @@ namespace ServerManager.Service.Ipc
                         cfg.Initialize(this, cancelId);
                         var entries = cfg.GetEntries();
 
-                        // The response is the message type, then the array type, then an int count
-                        // followed by each entry. With 3 entries that is 2 bytes, a 4-byte count
-                        // of 3, then the three serialized entries.
-                        BinaryWriter bw = GetBinaryWriter();
-                        bw.Write((byte)Lib.Ipc.Protocols.Smp.MessageTypes.Response);
-                        bw.Write((byte)Lib.Ipc.Protocols.Smp.ResponseMessageTypes.MessageArray);
+                        // The response is the entry version, then the .elf version the entries'
+                        // event log records are written at, then an int count followed by each
+                        // entry, as the client's RecvAccountManagementReport reads them.
+                        BinaryWriter bw = GetBinaryWriter(commandId, cancelId);
+                        bw.Write(SmpConstants.AccountManagementEntryVersion);
+                        bw.Write((byte)ServerManager.Lib.LogRepository.FileSystem.ELFVersion.Version_6);
                         bw.Write(entries.Length);
                         foreach (var item in entries)
                             item.SerializeOut(bw);
@@ -127,7 +128,7 @@ namespace ServerManager.Service.Ipc
                     cancelId = (ushort)args[2];
 
                     Status(
-                        Priority.VerboseDebug,
+                        Priority.Debug,
                         string.Format("Executing report (verbose).  Report: {0}  User: {1}", reportCfg.Name, userName));
 
                     lock (executingReports)
@@ -138,9 +139,9 @@ namespace ServerManager.Service.Ipc
                         cfg.Initialize(this, cancelId);
                         var entries = cfg.GetEntries();
 
-                        BinaryWriter bw = GetBinaryWriter();
-                        bw.Write((byte)Lib.Ipc.Protocols.Smp.MessageTypes.Response);
-                        bw.Write((byte)Lib.Ipc.Protocols.Smp.ResponseMessageTypes.MessageArray);
+                        BinaryWriter bw = GetBinaryWriter(commandId, cancelId);
+                        bw.Write(SmpConstants.SecurityGroupManagementEntryVersion);
+                        bw.Write((byte)ServerManager.Lib.LogRepository.FileSystem.ELFVersion.Version_6);
                         bw.Write(entries.Length);
                         foreach (var item in entries)
                             item.SerializeOut(bw);
@@ -189,7 +190,7 @@ namespace ServerManager.Service.Ipc
                     cancelId = (ushort)args[2];
 
                     Status(
-                        Priority.VerboseDebug,
+                        Priority.Debug,
                         string.Format("Executing report (verbose).  Report: {0}  User: {1}", reportCfg.Name, userName));
 
                     lock (executingReports)
@@ -200,9 +201,9 @@ namespace ServerManager.Service.Ipc
                         cfg.Initialize(this, cancelId);
                         var entries = cfg.GetEntries();
 
-                        BinaryWriter bw = GetBinaryWriter();
-                        bw.Write((byte)Lib.Ipc.Protocols.Smp.MessageTypes.Response);
-                        bw.Write((byte)Lib.Ipc.Protocols.Smp.ResponseMessageTypes.MessageArray);
+                        BinaryWriter bw = GetBinaryWriter(commandId, cancelId);
+                        bw.Write(SmpConstants.NewAccountEntryVersion);
+                        bw.Write((byte)ServerManager.Lib.LogRepository.FileSystem.ELFVersion.Version_6);
                         bw.Write(entries.Length);
                         foreach (var item in entries)
                             item.SerializeOut(bw);
@@ -251,7 +252,7 @@ namespace ServerManager.Service.Ipc
                     cancelId = (ushort)args[2];
 
                     Status(
-                        Priority.VerboseDebug,
+                        Priority.Debug,
                         string.Format("Executing report (verbose).  Report: {0}  User: {1}", reportCfg.Name, userName));
 
                     lock (executingReports)
@@ -262,9 +263,9 @@ namespace ServerManager.Service.Ipc
                         cfg.Initialize(this, cancelId);
                         var entries = cfg.GetEntries();
 
-                        BinaryWriter bw = GetBinaryWriter();
-                        bw.Write((byte)Lib.Ipc.Protocols.Smp.MessageTypes.Response);
-                        bw.Write((byte)Lib.Ipc.Protocols.Smp.ResponseMessageTypes.MessageArray);
+                        BinaryWriter bw = GetBinaryWriter(commandId, cancelId);
+                        bw.Write(SmpConstants.LogonSessionEntryVersion);
+                        bw.Write((byte)ServerManager.Lib.LogRepository.FileSystem.ELFVersion.Version_6);
                         bw.Write(entries.Length);
                         foreach (var item in entries)
                             item.SerializeOut(bw);
@@ -313,7 +314,7 @@ namespace ServerManager.Service.Ipc
                     cancelId = (ushort)args[2];
 
                     Status(
-                        Priority.VerboseDebug,
+                        Priority.Debug,
                         string.Format("Executing report (verbose).  Report: {0}  User: {1}", reportCfg.Name, userName));
 
                     lock (executingReports)
@@ -324,9 +325,9 @@ namespace ServerManager.Service.Ipc
                         cfg.Initialize(this, cancelId);
                         var entries = cfg.GetEntries();
 
-                        BinaryWriter bw = GetBinaryWriter();
-                        bw.Write((byte)Lib.Ipc.Protocols.Smp.MessageTypes.Response);
-                        bw.Write((byte)Lib.Ipc.Protocols.Smp.ResponseMessageTypes.MessageArray);
+                        BinaryWriter bw = GetBinaryWriter(commandId, cancelId);
+                        bw.Write(SmpConstants.ObjectAccessEntryVersion);
+                        bw.Write((byte)ServerManager.Lib.LogRepository.FileSystem.ELFVersion.Version_6);
                         bw.Write(entries.Length);
                         foreach (var item in entries)
                             item.SerializeOut(bw);
@@ -377,7 +378,7 @@ namespace ServerManager.Service.Ipc
                     cancelId = (ushort)args[2];
 
                     Status(
-                        Priority.VerboseDebug,
+                        Priority.Debug,
                         string.Format("Executing report (verbose).  Report: {0}  User: {1}", reportCfg.Name, userName));
 
                     lock (executingReports)
@@ -388,7 +389,7 @@ namespace ServerManager.Service.Ipc
                         cfg.Initialize(this, cancelId);
                         var reportActionData = cfg.GetActionData();
 
-                        BinaryWriter bw = GetBinaryWriter();
+                        BinaryWriter bw = GetBinaryWriter(commandId, cancelId);
                         // A null or empty list is written as a count of 0 so the client can always
                         // read three counts in the same order.
                         if (reportActionData.DomainItems==null || reportActionData.DomainItems.Count<=0)
@@ -459,6 +460,16 @@ namespace ServerManager.Service.Ipc
                     throw new Exception(string.Format("Invalid host.  Command: {0}  HostID: {1}", command, hostId));
             }
             return hostCfg;
+        }
+
+        /// <summary>
+        /// Reads a host by name (as EventLogProperties and the event log property requests carry
+        /// it). A name not stored yet gives an unsaved HostCfg of that name.
+        /// </summary>
+        private HostCfg GetHostCfg(Dats dats, BinaryReader br)
+        {
+            string host = br.ReadString();
+            return dats.HostsDat.GetItem(host) ?? new HostCfg(dats, host);
         }
 
         /// <summary>
@@ -568,7 +579,7 @@ namespace ServerManager.Service.Ipc
 
         private void ClientStatus(ushort commandId, string msg)
         {
-            ClientStatus(Priority.VerboseDebug, msg, commandId);
+            ClientStatus(Priority.Debug, msg, commandId);
         }
 
         /// <summary>
@@ -589,13 +600,13 @@ namespace ServerManager.Service.Ipc
         }
 
         /// <summary>
-        /// Echoes a protocol response to the client as a log message of type Response, under the
+        /// Echoes a protocol response to the client as a log message of type RequestReceived, under the
         /// given command id.
         /// </summary>
         public void ResponseReceived(ushort commandId, string response)
         {
             var putMsgBw = GetBinaryWriter((ushort)SmpCommands.FunctionLogMessageReceived, commandId);
-            FunctionLogMessage entry = new FunctionLogMessage(LogMessageTypes.Response, response);
+            FunctionLogMessage entry = new FunctionLogMessage(LogMessageTypes.RequestReceived, response);
             entry.SerializeOut(putMsgBw);
             plp.Send((MemoryStream)putMsgBw.BaseStream);
         }
@@ -606,12 +617,12 @@ namespace ServerManager.Service.Ipc
         }
 
         /// <summary>
-        /// Echoes an outgoing protocol request to the client as a log message of type Request.
+        /// Echoes an outgoing protocol request to the client as a log message of type RequestSent.
         /// </summary>
         public void RequestSent(ushort commandId, string request)
         {
             var putMsgBw = GetBinaryWriter((ushort)SmpCommands.FunctionLogMessageReceived, commandId);
-            FunctionLogMessage entry = new FunctionLogMessage(LogMessageTypes.Request, request);
+            FunctionLogMessage entry = new FunctionLogMessage(LogMessageTypes.RequestSent, request);
             entry.SerializeOut(putMsgBw);
             plp.Send((MemoryStream)putMsgBw.BaseStream);
         }
@@ -631,7 +642,7 @@ namespace ServerManager.Service.Ipc
                     {
                         SubscribeToSyslogServer();
                         Status(
-                            Priority.Information,
+                            Priority.Info,
                             "Subscribed to all Syslog messages...");
                         isSubscribedToSyslog = true;
                     }
@@ -649,7 +660,7 @@ namespace ServerManager.Service.Ipc
                         SubscribeToSyslogServer();
                         syslogWatchers.Add(hostCfg.Id);
                         Status(
-                            Priority.Information,
+                            Priority.Info,
                             string.Format("Subscribed to '{0}\\Syslog' messages...", hostCfg.Host));
                     }
                     else
@@ -677,7 +688,7 @@ namespace ServerManager.Service.Ipc
                         UnSubscribeFromSyslogServer();
                         isSubscribedToSyslog = false;
                         Status(
-                            Priority.Information,
+                            Priority.Info,
                             "Unsubscribed from all Syslog messages.");
                     }
                     else
@@ -692,7 +703,7 @@ namespace ServerManager.Service.Ipc
                         syslogWatchers.Remove(hostCfg.Id);
                         UnSubscribeFromSyslogServer();
                         Status(
-                            Priority.Information,
+                            Priority.Info,
                             string.Format("Unsubscribed from '{0}\\Syslog' messages.", hostCfg.Host));
                     }
                     else
@@ -796,7 +807,7 @@ namespace ServerManager.Service.Ipc
                     {
                         SubscribeToSnmpServer();
                         Status(
-                            Priority.Information,
+                            Priority.Info,
                             "Subscribed to all SNMP traps...");
                         isSubscribedToSnmpTraps = true;
                     }
@@ -812,7 +823,7 @@ namespace ServerManager.Service.Ipc
                         SubscribeToSnmpServer();
                         snmpWatchers.Add(hostCfg.Id);
                         Status(
-                            Priority.Information,
+                            Priority.Info,
                             string.Format("Subscribed to '{0}\\SNMP' trap...", hostCfg.Host));
                     }
                     else
@@ -837,7 +848,7 @@ namespace ServerManager.Service.Ipc
                         UnSubscribeFromSnmpServer();
                         isSubscribedToSnmpTraps = false;
                         Status(
-                            Priority.Information,
+                            Priority.Info,
                             "Unsubscribed from all SNMP traps.");
                     }
                     else
@@ -852,7 +863,7 @@ namespace ServerManager.Service.Ipc
                         snmpWatchers.Remove(hostCfg.Id);
                         UnSubscribeFromSnmpServer();
                         Status(
-                            Priority.Information,
+                            Priority.Info,
                             string.Format("Unsubscribed from '{0}\\SNMP' traps.", hostCfg.Host));
                     }
                     else

@@ -195,7 +195,7 @@ namespace ServerManager.Service.Ipc
 					ulong length;
 					if (hostCfg.SftpClientCfg.Enabled)
 					{
-						SftpFile sftpFile;
+						ISftpFile sftpFile;
 						try
 						{
 							sftpFile = sftpClient.Get(file);
@@ -230,7 +230,7 @@ namespace ServerManager.Service.Ipc
 			{
 				if (impersonation != null)
 				{
-					impersonation.Disconnect();
+					impersonation.Dispose();
 				}
 
 				// ReSharper disable once UseNullPropagationWhenPossible

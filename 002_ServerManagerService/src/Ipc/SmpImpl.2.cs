@@ -58,7 +58,7 @@ namespace ServerManager.Service.Ipc
 						newTemplateCfg.EnableDisableCfg.Disabled))
 					{
 						string message = newTemplateCfg.EnableDisableCfg.EnabledStateString;
-						Status(Priority.Medium, string.Format("{0} {1}", newTemplateCfg, message));
+						Status(Priority.Info, string.Format("{0} {1}", newTemplateCfg, message));
 						foreach (HostCfg hostCfg in newTemplateCfg.GetAssignedHostTree())
 						{
 							this.SetEnabledState(hostCfg, newTemplateCfg,
@@ -75,7 +75,7 @@ namespace ServerManager.Service.Ipc
 						!newTemplateCfg.EnableDisableCfg.Disabled))
 					{
 						string message = "Enabled";
-						Status(Priority.Medium, string.Format("{0} {1}", newTemplateCfg, message));
+						Status(Priority.Info, string.Format("{0} {1}", newTemplateCfg, message));
 						foreach (HostCfg hostCfg in newTemplateCfg.GetAssignedHostTree())
 						{
 							this.SetEnabledState(hostCfg, newTemplateCfg,
@@ -182,7 +182,7 @@ namespace ServerManager.Service.Ipc
 					if (!newReportCfg.EnableDisableCfg.Enabled || (
 						newReportCfg.EnableDisableCfg.Disabled))
 					{
-						Status(Priority.Medium, string.Format("{0} {1}", newReportCfg, 
+						Status(Priority.Info, string.Format("{0} {1}", newReportCfg, 
 							newReportCfg.EnableDisableCfg.EnabledStateString));
 						HistoryFactory.Create(newReportCfg, this).Log(ReportStates.Unknown,
 							newReportCfg.EnableDisableCfg.EnabledStateString);
@@ -276,7 +276,7 @@ namespace ServerManager.Service.Ipc
 				// goes straight to Load.
 				switch (datFileType)
 				{
-					case DatFileTypes.Host:
+					case DatFileTypes.HostsDat:
 						HostsDat tmpHostsDat = new HostsDat(dats);
 						tmpHostsDat.Load(datCommandId, br, false);
 						IpcServer.Dats.CheckLicenses(tmpHostsDat, dats.TemplatesDat, dats.HostGroupsDat,
@@ -285,7 +285,7 @@ namespace ServerManager.Service.Ipc
 							dats.HostGroupTemplateLinksDat, dats.HostGroupTemplateGroupLinksDat);
 						br.BaseStream.Seek(datPosition, SeekOrigin.Begin);
 						break;
-					case DatFileTypes.Template:
+					case DatFileTypes.TemplatesDat:
 						TemplatesDat tmpTemplatesDat = new TemplatesDat(dats);
 						tmpTemplatesDat.Load(datCommandId, br, false);
 						IpcServer.Dats.CheckLicenses(dats.HostsDat, tmpTemplatesDat, dats.HostGroupsDat,
@@ -294,7 +294,7 @@ namespace ServerManager.Service.Ipc
 							dats.HostGroupTemplateLinksDat, dats.HostGroupTemplateGroupLinksDat);
 						br.BaseStream.Seek(datPosition, SeekOrigin.Begin);
 						break;
-					case DatFileTypes.HostGroup:
+					case DatFileTypes.HostGroupsDat:
 						HostGroupsDat tmpHostGroupsDat = new HostGroupsDat(dats);
 						tmpHostGroupsDat.Load(datCommandId, br, false);
 						IpcServer.Dats.CheckLicenses(dats.HostsDat, dats.TemplatesDat, tmpHostGroupsDat,
@@ -303,7 +303,7 @@ namespace ServerManager.Service.Ipc
 							dats.HostGroupTemplateLinksDat, dats.HostGroupTemplateGroupLinksDat);
 						br.BaseStream.Seek(datPosition, SeekOrigin.Begin);
 						break;
-					case DatFileTypes.TemplateGroup:
+					case DatFileTypes.TemplateGroupsDat:
 						TemplateGroupsDat tmpTemplateGroupsDat = new TemplateGroupsDat(dats);
 						tmpTemplateGroupsDat.Load(datCommandId, br, false);
 						IpcServer.Dats.CheckLicenses(dats.HostsDat, dats.TemplatesDat, dats.HostGroupsDat,
@@ -312,7 +312,7 @@ namespace ServerManager.Service.Ipc
 							dats.HostGroupTemplateLinksDat, dats.HostGroupTemplateGroupLinksDat);
 						br.BaseStream.Seek(datPosition, SeekOrigin.Begin);
 						break;
-					case DatFileTypes.HostTemplateLink:
+					case DatFileTypes.HostTemplateLinksDat:
 						HostTemplateLinksDat tmpHostTemplateLinksDat = new HostTemplateLinksDat(dats);
 						tmpHostTemplateLinksDat.Load(datCommandId, br, false);
 						IpcServer.Dats.CheckLicenses(dats.HostsDat, dats.TemplatesDat, dats.HostGroupsDat,
@@ -321,7 +321,7 @@ namespace ServerManager.Service.Ipc
 							dats.HostGroupTemplateGroupLinksDat);
 						br.BaseStream.Seek(datPosition, SeekOrigin.Begin);
 						break;
-					case DatFileTypes.HostTemplateGroupLink:
+					case DatFileTypes.HostTemplateGroupLinksDat:
 						HostTemplateGroupLinksDat tmpHostTemplateGroupLinksDat = new HostTemplateGroupLinksDat(
 							dats);
 						tmpHostTemplateGroupLinksDat.Load(datCommandId, br, false);
@@ -331,7 +331,7 @@ namespace ServerManager.Service.Ipc
 							dats.HostGroupTemplateLinksDat, dats.HostGroupTemplateGroupLinksDat);
 						br.BaseStream.Seek(datPosition, SeekOrigin.Begin);
 						break;
-					case DatFileTypes.HostGroupTemplateLink:
+					case DatFileTypes.HostGroupTemplateLinksDat:
 						HostGroupTemplateLinksDat tmpHostGroupTemplateLinksDat = new HostGroupTemplateLinksDat(
 							dats);
 						tmpHostGroupTemplateLinksDat.Load(datCommandId, br, false);
@@ -341,7 +341,7 @@ namespace ServerManager.Service.Ipc
 							tmpHostGroupTemplateLinksDat, dats.HostGroupTemplateGroupLinksDat);
 						br.BaseStream.Seek(datPosition, SeekOrigin.Begin);
 						break;
-					case DatFileTypes.HostGroupTemplateGroupLink:
+					case DatFileTypes.HostGroupTemplateGroupLinksDat:
 						HostGroupTemplateGroupLinksDat tmpHostGroupTemplateGroupLinksDat = 
 							new HostGroupTemplateGroupLinksDat(dats);
 						tmpHostGroupTemplateGroupLinksDat.Load(datCommandId, br, false);
@@ -357,16 +357,16 @@ namespace ServerManager.Service.Ipc
 				// switch never reads it for those types.
 				switch (datFileType)
 				{
-					case DatFileTypes.Host:
+					case DatFileTypes.HostsDat:
 						previousBaseCfgArray = dats.HostsDat.Items.ToArray();
 						break;
-					case DatFileTypes.Template:
+					case DatFileTypes.TemplatesDat:
 						previousBaseCfgArray = dats.TemplatesDat.Items.ToArray();
 						break;
-					case DatFileTypes.Config:
+					case DatFileTypes.AutoConfigsDat:
 						previousBaseCfgArray = dats.AutoConfigsDat.Items.ToArray();
 						break;
-					case DatFileTypes.Report:
+					case DatFileTypes.ReportsDat:
 						previousBaseCfgArray = dats.ReportsDat.Items.ToArray();
 						break;
 				}
@@ -378,21 +378,21 @@ namespace ServerManager.Service.Ipc
 				IpcServer.Instance.DatsChanged(baseDat);
 				switch (datFileType)
 				{
-					case DatFileTypes.Host:
+					case DatFileTypes.HostsDat:
                         // These casts work because each ToArray above produced an array of exactly
                         // this element type.
                         this.HouseKeep((HostCfg[]) previousBaseCfgArray);
 						break;
-					case DatFileTypes.Template:
+					case DatFileTypes.TemplatesDat:
                         this.HouseKeep((TemplateCfg[]) previousBaseCfgArray);
 						break;
-					case DatFileTypes.Config:
+					case DatFileTypes.AutoConfigsDat:
                         this.HouseKeep((AutoConfigCfg[]) previousBaseCfgArray);
 						break;
-					case DatFileTypes.Report:
+					case DatFileTypes.ReportsDat:
                         this.HouseKeep((ReportCfg[]) previousBaseCfgArray);
 						break;
-					case DatFileTypes.UdpSyslog:
+					case DatFileTypes.SyslogServerDat:
 						// A new syslog configuration does not pass through HouseKeep. The server's
 						// cache is flushed instead.
 						Program.WindowsService.UdpSyslogServer.FlushCache();
@@ -469,7 +469,7 @@ namespace ServerManager.Service.Ipc
 					if (!hostCfg.EnableDisableCfg.Enabled || (
 						hostCfg.EnableDisableCfg.Disabled))
 					{
-						Status(Priority.Medium, string.Format("{0} {1}", hostCfg,
+						Status(Priority.Info, string.Format("{0} {1}", hostCfg,
 							hostCfg.EnableDisableCfg.EnabledStateString));
 						foreach (TemplateCfg templateCfg in hostCfg.GetAssignedTemplateTree())
 						{
@@ -538,7 +538,7 @@ namespace ServerManager.Service.Ipc
 						cfg.EnableDisableCfg.Disabled))
 					{
 						string message = cfg.EnableDisableCfg.EnabledStateString;
-						Status(Priority.Medium, string.Format("{0} {1}", cfg, message));
+						Status(Priority.Info, string.Format("{0} {1}", cfg, message));
 						foreach (HostCfg hostCfg in cfg.GetAssignedHostTree())
 						{
 							this.SetEnabledState(hostCfg, cfg, MonitorStates.Unknown, message);
@@ -554,7 +554,7 @@ namespace ServerManager.Service.Ipc
 					if (cfg.EnableDisableCfg.Enabled && !cfg.EnableDisableCfg.Disabled)
 					{
 						string message = "Enabled";
-						Status(Priority.Medium, string.Format("{0} {1}", cfg, message));
+						Status(Priority.Info, string.Format("{0} {1}", cfg, message));
 						foreach (HostCfg hostCfg in cfg.GetAssignedHostTree())
 						{
 							this.SetEnabledState(hostCfg, cfg, MonitorStates.OK, message);
@@ -641,12 +641,12 @@ namespace ServerManager.Service.Ipc
 						cfg.EnableDisableCfg.Disabled))
 					{
 						string message = cfg.EnableDisableCfg.EnabledStateString;
-						Status(Priority.Medium, string.Format("{0} {1}", cfg,
+						Status(Priority.Info, string.Format("{0} {1}", cfg,
 							message));
-						HistoryFactory.Create(cfg, this).Log(AutoConfigStates.Unknown,
+						HistoryFactory.Create(cfg, this).Log(AutoConfigStates.Disabled,
 							message);
-						AutoConfigCompleteSubscriptions.Fire(cfg, AutoConfigStates.Unknown,
-							message);
+						AutoConfigStateSubscriptions.Fire(new AutoConfigStateUpdateData(cfg.Id,
+							AutoConfigStates.Disabled, message));
 					}
 				}
 			}
@@ -703,12 +703,12 @@ namespace ServerManager.Service.Ipc
 						cfg.EnableDisableCfg.Disabled))
 					{
 						string message = cfg.EnableDisableCfg.EnabledStateString;
-						Status(Priority.Medium, string.Format("{0} {1}", cfg,
+						Status(Priority.Info, string.Format("{0} {1}", cfg,
 							message));
 						HistoryFactory.Create(cfg, this).Log(ReportStates.Unknown,
 							message);
-						ReportCompleteSubscriptions.Fire(cfg, ReportStates.Unknown,
-							message);
+						ReportStateSubscriptions.Fire(new ReportStateUpdateData(cfg.Id,
+							ReportStates.Unknown, message));
 					}
 				}
 			}

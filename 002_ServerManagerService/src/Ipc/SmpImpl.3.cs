@@ -100,7 +100,7 @@ namespace ServerManager.Service.Ipc
 			// The subscription is keyed by host and template, so removing it needs the same pair
 			// read from the request.
 			MonitorCompleteSubscriptions.AddSubscription(hcfg, tcfg, this);
-			Status(Priority.Information,
+			Status(Priority.Info,
 				$"Subscribed to {hcfg} ({tcfg})");
 		}
 		private void UnSubscribeFromMonitor()
@@ -108,7 +108,7 @@ namespace ServerManager.Service.Ipc
 			HostCfg hcfg = GetHostCfg();
 			TemplateCfg tcfg = GetTemplateCfg();
 			MonitorCompleteSubscriptions.RemoveSubscription(hcfg, tcfg, this);
-			Status(Priority.Information,
+			Status(Priority.Info,
 				$"Unsubscribed from {hcfg} ({tcfg})");
 		}
 
@@ -175,7 +175,7 @@ namespace ServerManager.Service.Ipc
 		{
 			HostGroupCfg groupCfg = GetHostGroupCfg();
 
-			Status(Priority.Information, "Received CLEAR_HOST_GROUP_ALERTS request.  Group: " +
+			Status(Priority.Info, "Received CLEAR_HOST_GROUP_ALERTS request.  Group: " +
 				groupCfg.Name);
 
 			// Every host in the group tree is combined with every template assigned to it.
@@ -208,7 +208,7 @@ namespace ServerManager.Service.Ipc
 			// read before validation, so the packet is fully consumed even on an early return.
 			if (templateId == 0)
 			{
-				Status(Priority.Information, "Received CLEAR_ALERT request.  Host: " + hostCfg.Host);
+				Status(Priority.Info, "Received CLEAR_ALERT request.  Host: " + hostCfg.Host);
 
 				foreach (TemplateCfg templateCfg in hostCfg.GetAssignedTemplateTree())
 				{
@@ -225,7 +225,7 @@ namespace ServerManager.Service.Ipc
 					return;
 				}
 
-				Status(Priority.Information, "Received CLEAR_ALERT request.  Host: " + hostCfg.Host +
+				Status(Priority.Info, "Received CLEAR_ALERT request.  Host: " + hostCfg.Host +
 					"  Template: " + templateCfg.Name);
 
 				ClearAlert(hostCfg, templateCfg);
@@ -383,7 +383,7 @@ namespace ServerManager.Service.Ipc
 					// Text log templates are cleared by mask and file name. The cast assumes the
 					// state for this template type is a StateDat.
 					if (templateCfg.BaseCfg.Type ==
-						(ushort)Lib.ConstantsWorker.TemplateTypes.WindowsMonitorTextLog)
+						TemplateTypes.TextLogMonitor)
 					{
 						StateDat textLogState = (StateDat)state;
 						TextLogMonitorTemplateCfg textLogTemplateCfg = 
@@ -435,7 +435,7 @@ namespace ServerManager.Service.Ipc
 
 			TemplateCfg templateCfg = GetTemplateCfg();
 
-			Status(Priority.Information,
+			Status(Priority.Info,
 				"Queuing on demand request to execute monitor.  Host: " +
 				hostCfg.Name + "  Template: " + templateCfg.Name + "  User: " + userName);
 			Program.WindowsService.ExecuteMonitor(hostCfg, templateCfg);
@@ -455,7 +455,7 @@ namespace ServerManager.Service.Ipc
 
 				TemplateCfg templateCfg = GetTemplateCfg();
 
-				Status(Priority.Information,
+				Status(Priority.Info,
 					"Queuing on demand request to execute monitor.  Host: " +
 					hostCfg.Name + "  Template: " + templateCfg.Name + "  User: " + userName);
 				try
@@ -651,7 +651,7 @@ namespace ServerManager.Service.Ipc
 		private void ExecuteHostMonitorsV()
 		{
 			HostCfg hostCfg = GetHostCfg();
-			Status(Priority.Information,
+			Status(Priority.Info,
 				"Executing host monitors (verbose).  Host: " + hostCfg.Name + "  User: " + userName);
 			List <BaseMonitor> monitors = new List <BaseMonitor>();
 
@@ -673,7 +673,7 @@ namespace ServerManager.Service.Ipc
 		private void ExecuteHostGroupMonitorsV()
 		{
 			HostGroupCfg groupCfg = GetHostGroupCfg();
-			Status(Priority.Information,
+			Status(Priority.Info,
 				"Executing host group monitors (verbose).  Host Group: " + groupCfg.Name + "  User: " + userName);
 			List <BaseMonitor> monitors = new List <BaseMonitor>();
 
@@ -699,7 +699,7 @@ namespace ServerManager.Service.Ipc
 		private void ExecuteTemplateMonitorsV()
 		{
 			TemplateCfg templateCfg = GetTemplateCfg();
-			Status(Priority.Information,
+			Status(Priority.Info,
 				"Executing template monitors (verbose).  Template: " + templateCfg.Name +
 				"  User: " + userName);
 			List <BaseMonitor> monitors = new List <BaseMonitor>();
@@ -722,7 +722,7 @@ namespace ServerManager.Service.Ipc
 		private void ExecuteTemplateGroupMonitorsV()
 		{
 			TemplateGroupCfg groupCfg = GetTemplateGroupCfg();
-			Status(Priority.Information,
+			Status(Priority.Info,
 				"Executing template group monitors (verbose).  Template Group: " + 
 				groupCfg.Name + "  User: " + userName);
 			List <BaseMonitor> monitors = new List <BaseMonitor>();
@@ -777,7 +777,7 @@ namespace ServerManager.Service.Ipc
 							continue;
 						}
 
-						Status(Priority.Information,
+						Status(Priority.Info,
 							"Executing monitor (verbose).  Host: " + monitor.HostCfg.Name + 
 							"  Template: " + monitor.TemplateCfg.Name + "  User: " + userName);
 

@@ -36,13 +36,13 @@ namespace ServerManager.Service.Ipc {
         private void SubscribeToAutoConfig() {
             AutoConfigCfg cfg = GetAutoConfigCfg();
             AutoConfigCompleteSubscriptions.AddSubscription(cfg, this);
-            Status(Priority.DEBUG, $"Subscribed to {cfg}");
+            Status(Priority.Debug, $"Subscribed to {cfg}");
         }
 
         private void UnSubscribeFromAutoConfig() {
             AutoConfigCfg cfg = GetAutoConfigCfg();
             AutoConfigCompleteSubscriptions.RemoveSubscription(cfg, this);
-            Status(Priority.DEBUG, $"Unsubscribed from {cfg}");
+            Status(Priority.Debug, $"Unsubscribed from {cfg}");
         }
 
         public override void Fire(AutoConfigStateDat updatedState) {
@@ -66,8 +66,8 @@ namespace ServerManager.Service.Ipc {
         public void ClearAutoConfigAlert() {
             AutoConfigCfg cfg = GetAutoConfigCfg();
             AutoConfigStateDat state = SystemStatus.GetState(cfg);
-            if(state.AutoConfigState != AutoConfigStates.Alert) {
-                Status(Priority.WARN, $"Auto Configurator ({cfg.Name}) Received CLEAR_ALERT request.  Alert state not set.");
+            if(state.AutoConfigState != AutoConfigStates.Error) {
+                Status(Priority.Warning, $"Auto Configurator ({cfg.Name}) Received CLEAR_ALERT request.  Alert state not set.");
                 return;
             }
             DateTime now = DateTime.Now;
@@ -75,13 +75,13 @@ namespace ServerManager.Service.Ipc {
             // The same timestamp goes into the message and into the state so both agree.
             // Subscribers are then told the state is Ok.
             state.ClearState(now, message, this);
-            Status(Priority.WARN, $"{cfg.Name} - {message}");
-            AutoConfigStateSubscriptions.Fire(new AutoConfigStateUpdateData(cfg.Id, AutoConfigStates.Ok, message));
+            Status(Priority.Warning, $"{cfg.Name} - {message}");
+            AutoConfigStateSubscriptions.Fire(new AutoConfigStateUpdateData(cfg.Id, AutoConfigStates.Clear, message));
         }
 
         private void ExecuteAutoConfig() {
             AutoConfigCfg cfg = GetAutoConfigCfg();
-            Status(Priority.WARN, $"Queuing on demand request to execute auto configurator.  Auto Configurator: {cfg.Name}  User: {userName}");
+            Status(Priority.Warning, $"Queuing on demand request to execute auto configurator.  Auto Configurator: {cfg.Name}  User: {userName}");
             Program.WindowsService.ExecuteAutoConfig(cfg);
         }
 
@@ -116,7 +116,7 @@ namespace ServerManager.Service.Ipc {
                         executingAutoConfigurators.Add(packetId, cfg);
                     }
                     try {
-                        Status(Priority.DEBUG, $"Executing auto configurator (verbose).  Auto Configurator: {cfg.Name}  User: {userName}");
+                        Status(Priority.Debug, $"Executing auto configurator (verbose).  Auto Configurator: {cfg.Name}  User: {userName}");
                         cfg.Initialize(this, packetId);
                         cfg.Execute(null);
                     } finally {
@@ -138,12 +138,12 @@ namespace ServerManager.Service.Ipc {
         #region "Report"
         private void SubscribeToReportState() {
             ReportStateSubscriptions.AddSubscription(this);
-            Status(Priority.DEBUG2, "Subscribed to Report state updates");
+            Status(Priority.Debug, "Subscribed to Report state updates");
         }
 
         private void UnSubscribeFromReportState() {
             ReportStateSubscriptions.RemoveSubscription(this);
-            Status(Priority.DEBUG2, "Unsubscribed from Report state updates");
+            Status(Priority.Debug, "Unsubscribed from Report state updates");
         }
 
         public override void Fire(ReportStateUpdateData data) {
@@ -155,13 +155,13 @@ namespace ServerManager.Service.Ipc {
         private void SubscribeToReport() {
             ReportCfg cfg = GetReportCfg();
             ReportCompleteSubscriptions.AddSubscription(cfg, this);
-            Status(Priority.DEBUG, $"Subscribed to '{cfg}'");
+            Status(Priority.Debug, $"Subscribed to '{cfg}'");
         }
 
         private void UnSubscribeFromReport() {
             ReportCfg cfg = GetReportCfg();
             ReportCompleteSubscriptions.RemoveSubscription(cfg, this);
-            Status(Priority.DEBUG, $"Unsubscribed from '{cfg}'");
+            Status(Priority.Debug, $"Unsubscribed from '{cfg}'");
         }
 
         public override void Fire(ReportStateDat updatedState) {
@@ -180,12 +180,12 @@ namespace ServerManager.Service.Ipc {
 
         private void SubscribeToSummaryReport() {
             SummaryReportSubscriptions.AddSubscription(GetReportCfg(), this);
-            Status(Priority.DEBUG2, "Subscribed to summary report complete notifications");
+            Status(Priority.Debug, "Subscribed to summary report complete notifications");
         }
 
         private void UnSubscribeFromSummaryReport() {
             SummaryReportSubscriptions.RemoveSubscription(GetReportCfg(), this);
-            Status(Priority.DEBUG2, "Unsubscribed from summary report complete notifications");
+            Status(Priority.Debug, "Unsubscribed from summary report complete notifications");
         }
 
         /// <summary>
@@ -214,20 +214,20 @@ namespace ServerManager.Service.Ipc {
         public void ClearReportAlert() {
             ReportCfg cfg = GetReportCfg();
             ReportStateDat state = SystemStatus.GetState(cfg);
-            if (state.ReportState != ReportStates.Alert) {
-                Status(Priority.WARN, $"Report ({cfg.Name}) - Received CLEAR_ALERT request.  Alert state not set.");
+            if (state.ReportState != ReportStates.Error) {
+                Status(Priority.Warning, $"Report ({cfg.Name}) - Received CLEAR_ALERT request.  Alert state not set.");
                 return;
             }
             DateTime now = DateTime.Now;
             string message = $"{state.ReportState } alert manually cleared by {userName} at {now}";
             state.ClearState(now, message, this);
-            Status(Priority.WARN, $"{cfg.Name} - {message}");
-            ReportStateSubscriptions.Fire(new ReportStateUpdateData(cfg.Id, ReportStates.Ok, message));
+            Status(Priority.Warning, $"{cfg.Name} - {message}");
+            ReportStateSubscriptions.Fire(new ReportStateUpdateData(cfg.Id, ReportStates.Clear, message));
         }
 
         private void ExecuteReport() {
             ReportCfg cfg = GetReportCfg();
-            Status(Priority.WARN, $"Queuing on demand request to execute report.  Report: {cfg.Name}  User: {userName}");
+            Status(Priority.Warning, $"Queuing on demand request to execute report.  Report: {cfg.Name}  User: {userName}");
             Program.WindowsService.ExecuteReport(cfg);
         }
         #endregion // Reports
@@ -325,7 +325,7 @@ namespace ServerManager.Service.Ipc {
 
         private void SubscribeToDesktopAlerts() {
             ActionSubscriptions.AddSubscription(this);
-            Status(Priority.DEBUG2, "Subscribed to desktop alerts");
+            Status(Priority.Debug, "Subscribed to desktop alerts");
         }
 
         /// <summary>
@@ -339,7 +339,7 @@ namespace ServerManager.Service.Ipc {
 
         private void UnSubscribeFromDesktopAlerts() {
             ActionSubscriptions.RemoveSubscription(this);
-            Status(Priority.DEBUG2, "Unsubscribed from desktop alerts");
+            Status(Priority.Debug, "Unsubscribed from desktop alerts");
         }
 
         public override void Fire(BaseDesktopActionData data) {
@@ -536,13 +536,13 @@ namespace ServerManager.Service.Ipc {
                         if(hostState.MonitorState > MonitorStates.Unknown) {
                             errorCount += 1;
                             switch (hostState.MonitorState) {
-                                case MonitorStates.Signal:
+                                case MonitorStates.Warning:
                                     if(state == GlobalStates.Ok) {
                                         state = GlobalStates.Signal;
                                         message = hostState.Message;
                                     }
                                     break;
-                                case MonitorStates.Alert:
+                                case MonitorStates.Error:
                                     // The comparison stops a lower severity from overwriting a
                                     // higher one. A later item of equal severity does not replace
                                     // the stored message.
@@ -551,7 +551,7 @@ namespace ServerManager.Service.Ipc {
                                         message = hostState.Message;
                                     }
                                     break;
-                                case MonitorStates.Rearm:
+                                case MonitorStates.Critical:
                                     if(state <= GlobalStates.Alert) {
                                         state = GlobalStates.Rearm;
                                         message = hostState.Message;
@@ -564,7 +564,7 @@ namespace ServerManager.Service.Ipc {
                 foreach (AutoConfigCfg autoConfigCfg in IpcServer.Dats.AutoConfigsDat.Items) {
                     if(autoConfigCfg.EnableDisableCfg.Enabled) {
                         AutoConfigStateDat state1 = SystemStatus.GetState(autoConfigCfg);
-                        if(state1.AutoConfigState == AutoConfigStates.Alert) {
+                        if(state1.AutoConfigState == AutoConfigStates.Error) {
                             errorCount += 1;
                             if(state <= GlobalStates.Alert) {
                                 // An auto configurator in Alert raises the global state to Rearm,
@@ -578,7 +578,7 @@ namespace ServerManager.Service.Ipc {
                 foreach (ReportCfg reportCfg in IpcServer.Dats.ReportsDat.Items) {
                     if (reportCfg.EnableDisableCfg.Enabled) {
                         ReportStateDat state1 = SystemStatus.GetState(reportCfg);
-                        if (state1.ReportState == ReportStates.Alert) {
+                        if (state1.ReportState == ReportStates.Error) {
                             errorCount += 1;
                             if (state <= GlobalStates.Alert) {
                                 state = GlobalStates.Rearm;
@@ -612,7 +612,7 @@ namespace ServerManager.Service.Ipc {
                 bw.Write(state.Message);
                 plp.Send((MemoryStream) bw.BaseStream);
                 if (Logger.LogDebug) {
-                    Status(Priority.DEBUG, $"Sent HostState.  Host: {hostCfg.Host}");
+                    Status(Priority.Debug, $"Sent HostState.  Host: {hostCfg.Host}");
                 }
             } catch (Exception e) {
                 SendError(commandId, e);
@@ -633,7 +633,7 @@ namespace ServerManager.Service.Ipc {
                 }
                 plp.Send((MemoryStream) bw.BaseStream);
                 if (Logger.LogDebug) {
-                    Status(Priority.DEBUG, $"Sent host states.  Host Group: {hostGroupCfg.Name}");
+                    Status(Priority.Debug, $"Sent host states.  Host Group: {hostGroupCfg.Name}");
                 }
             } catch (Exception e) {
                 SendError(commandId, e);
@@ -654,7 +654,7 @@ namespace ServerManager.Service.Ipc {
                 }
                 plp.Send((MemoryStream) bw.BaseStream);
                 if (Logger.LogDebug) {
-                    Status(Priority.DEBUG, $"Sent host states.  Template Group: {templateGroupCfg.Name}");
+                    Status(Priority.Debug, $"Sent host states.  Template Group: {templateGroupCfg.Name}");
                 }
             } catch (Exception e) {
                 SendError(commandId, e);
@@ -677,7 +677,7 @@ namespace ServerManager.Service.Ipc {
                 }
                 plp.Send((MemoryStream) bw.BaseStream);
                 if (Logger.LogDebug) {
-                    Status(Priority.DEBUG, $"Sent host states.  Template: {templateCfg.Name}");
+                    Status(Priority.Debug, $"Sent host states.  Template: {templateCfg.Name}");
                 }
             } catch (Exception e) {
                 SendError(commandId, e);
@@ -715,7 +715,7 @@ namespace ServerManager.Service.Ipc {
                 }
                 plp.Send((MemoryStream) bw.BaseStream);
                 if (Logger.LogDebug) {
-                    Status(Priority.DEBUG, $"Sent monitor states.  Host: {hostCfg.Name}");
+                    Status(Priority.Debug, $"Sent monitor states.  Host: {hostCfg.Name}");
                 }
             } catch (Exception e) {
                 SendError(commandId, e);

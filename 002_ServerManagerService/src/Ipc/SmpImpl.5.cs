@@ -47,11 +47,11 @@ namespace ServerManager.Service.Ipc
                 DatFileTypes type = (DatFileTypes)br.ReadByte();
                 switch (type)
                 {
-                    case DatFileTypes.AutoConfigDat:
+                    case DatFileTypes.AutoConfigsDat:
                         AutoConfigCfg autoConfigCfg = GetAutoConfigCfg();
                         SendStateDat(commandId, SystemStatus.GetState(autoConfigCfg));
                         break;
-                    case DatFileTypes.ReportDat:
+                    case DatFileTypes.ReportsDat:
                         ReportCfg reportCfg = GetReportCfg();
                         SendStateDat(commandId, SystemStatus.GetState(reportCfg));
                         break;
@@ -89,7 +89,7 @@ namespace ServerManager.Service.Ipc
                 // Which dats are included depends on enum order. Only values declared before
                 // AutoConfigDat are sent, so a new enum member's position decides whether it is
                 // included.
-                if (name < DatFileTypes.AutoConfigDat)
+                if (name < DatFileTypes.AutoConfigsDat)
                     baseDatList.Add(IpcServer.Dats.GetBaseDat(name));
             }
             bw.Write(baseDatList.Count);
@@ -403,7 +403,7 @@ namespace ServerManager.Service.Ipc
                     HistoryFactory.Create(hostCfg, templateCfg, (IStatus)this).Clear();
                     // Clearing host history is also reported through Status with the requesting
                     // user's name. The auto-config and report clears below do not do this.
-                    Status(Priority.Law, string.Format("{0} - History manually cleared by {1}", (object)new HostTemplateContainer(hostCfg, templateCfg), (object)userName));
+                    Status(Priority.Notice, string.Format("{0} - History manually cleared by {1}", (object)new HostTemplateContainer(hostCfg, templateCfg), (object)userName));
                     plp.Send(GetMemoryStream(HistoryConstants.CLEAR_HISTORY, commandId));
                 }
                 catch (Exception ex)
@@ -609,7 +609,7 @@ namespace ServerManager.Service.Ipc
                     dats.TemplatesDat.SetItems((List<TemplateCfg>)dat1.Items, false);
                     // The dat is saved and the change broadcast only when SetItems left it dirty.
                     // If every item was already licensed, nothing is written.
-                    if (((BaseHeaderDat)dats.TemplatesDat).IsDirty)
+                    if (((BaseDat)dats.TemplatesDat).IsDirty)
                     {
                         ((BaseDat)dats.TemplatesDat).Save();
                         IpcServer.Instance.DatsChanged(IpcServer.Dats.TemplatesDat);
@@ -626,7 +626,7 @@ namespace ServerManager.Service.Ipc
                             report.EnableDisableCfg.Enabled = false;
                     }
                     dats.ReportsDat.SetItems((List<ReportCfg>)dat2.Items, false);
-                    if (((BaseHeaderDat)dats.ReportsDat).IsDirty)
+                    if (((BaseDat)dats.ReportsDat).IsDirty)
                     {
                         ((BaseDat)dats.ReportsDat).Save();
                         IpcServer.Instance.DatsChanged(IpcServer.Dats.ReportsDat);
@@ -672,7 +672,7 @@ namespace ServerManager.Service.Ipc
                 Logger.Log(Priority.Info, string.Format("[Licensing] License file '{0}' returned and updated.", (object)license.FileName));
             else
             {
-                Logger.Log(Priority.Law, string.Format("[Licensing] License file '{0}' returned and deleted.", (object)license.FileName));
+                Logger.Log(Priority.Notice, string.Format("[Licensing] License file '{0}' returned and deleted.", (object)license.FileName));
                 InstalledLicenses.Items.Remove(license);
                 Program.WindowsService.OnLicenseReturned();
             }

@@ -21,7 +21,6 @@ using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Monitors.Results;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Wmi;
 using ServerManager.Lib.Wmi.Win32Process;
@@ -29,16 +28,12 @@ using ServerManager.Lib.Templates;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
-using ServerManager.Lib.Logs.Snmp.Monitorings.Items.GenericSnmp;
 using ServerManager.Lib.Registry;
-using ServerManager.Lib.Tests;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Email;
 using ServerManager.Lib.Snmp;
 using ServerManager.Lib.Reports.Summary;
-using Template_SnmpMibModule = ServerManager.Lib.Templates.SnmpMonitors.SnmpModules.SnmpMibModule;
-using static ServerManager.Lib.Templates.LinuxMonitors.Gpu.NvidiaSmi.NormalizedData;
 
 namespace ServerManager.Service.Ipc
 {
@@ -116,7 +111,7 @@ namespace ServerManager.Service.Ipc
             String logName = br.ReadString();
             bool install = br.ReadBoolean();
 
-            Status(Priority.High, String.Format("Subscribing to the '{0}\\{1}' Event Log...", hostCfg.Host, logName));
+            Status(Priority.Notice, String.Format("Subscribing to the '{0}\\{1}' Event Log...", hostCfg.Host, logName));
 
             EventLogWatcher ew = new EventLogWatcher(hostCfg, logName, install, this);
             // The list is shared with unsubscribe requests and the event callbacks, so every
@@ -132,12 +127,12 @@ namespace ServerManager.Service.Ipc
         public void OnEventLogEntryReceived(HostCfg hostCfg, CBEventLogEntry e)
         {
             // An unsolicited push with command 1905 and commandId 0, because it answers no
-            // particular request. The payload is the host id, the log name, the Monitoring type
-            // byte and then the entry.
+            // particular request. The payload is the host id, the log name, the .elf version the
+            // entry is written at and then the entry, as the client's RecvEventLogEntry reads it.
             BinaryWriter bw = GetBinaryWriter((ushort)SmpCommands.RecvEventLogEntry, 0);
             bw.Write(hostCfg.Id);
             bw.Write(e.Log);
-            bw.Write((byte)CBEventLogEntry.CBEventLogType.Monitoring);
+            bw.Write((byte)ServerManager.Lib.LogRepository.FileSystem.ELFVersion.Version_6);
             e.SerializeOut(bw);
 
             plp.Send((MemoryStream)bw.BaseStream);
@@ -163,7 +158,7 @@ namespace ServerManager.Service.Ipc
                         ew.SignalClose();
                         eventLogWatchers.Remove(ew);
 
-                        Status(Priority.High, String.Format("Unsubscribed from the '{0}\\{1}' Event Log.", hostCfg.Host, logName));
+                        Status(Priority.Notice, String.Format("Unsubscribed from the '{0}\\{1}' Event Log.", hostCfg.Host, logName));
                     }
                 }
             }
@@ -176,7 +171,7 @@ namespace ServerManager.Service.Ipc
 
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, String.Format("CreateRegistryKey: {0}\\{1}", hostCfg, subKeyPath));
+                Status(Priority.Debug, String.Format("CreateRegistryKey: {0}\\{1}", hostCfg, subKeyPath));
             }
 
             RegistryHelper.CreateKey(Program.WindowsService.GetRootDefaultManagementScope(hostCfg), subKeyPath);
@@ -191,7 +186,7 @@ namespace ServerManager.Service.Ipc
 
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, String.Format("DeleteRegistryKey: {0}\\{1}", hostCfg, subKeyPath));
+                Status(Priority.Debug, String.Format("DeleteRegistryKey: {0}\\{1}", hostCfg, subKeyPath));
             }
 
             RegistryHelper.DeleteKey(Program.WindowsService.GetRootDefaultManagementScope(hostCfg), subKeyPath);
@@ -207,7 +202,7 @@ namespace ServerManager.Service.Ipc
 
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, String.Format("DeleteRegistryValues: {0}\\{1}", hostCfg, subKeyPath));
+                Status(Priority.Debug, String.Format("DeleteRegistryValues: {0}\\{1}", hostCfg, subKeyPath));
             }
 
             RegistryHelper.DeleteValues(Program.WindowsService.GetRootDefaultManagementScope(hostCfg), subKeyPath, valueNames);
@@ -222,7 +217,7 @@ namespace ServerManager.Service.Ipc
 
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, String.Format("GetRegistryKeys: {0}\\{1}", hostCfg, subKeyPath));
+                Status(Priority.Debug, String.Format("GetRegistryKeys: {0}\\{1}", hostCfg, subKeyPath));
             }
 
             String[] keys = RegistryHelper.EnumerateKeys(Program.WindowsService.GetRootDefaultManagementScope(hostCfg), subKeyPath);
@@ -240,7 +235,7 @@ namespace ServerManager.Service.Ipc
 
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, String.Format("GetRegistryKeyAttributes: {0}\\{1}", hostCfg, subKeyPath));
+                Status(Priority.Debug, String.Format("GetRegistryKeyAttributes: {0}\\{1}", hostCfg, subKeyPath));
             }
 
             RegistryAttribute[] attributes = RegistryHelper.EnumerateValues(Program.WindowsService.GetRootDefaultManagementScope(hostCfg), subKeyPath);
@@ -264,7 +259,7 @@ namespace ServerManager.Service.Ipc
 
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, String.Format("GetRegistryValue: {0}\\{1}\\{2}", hostCfg, keyPath, attribute.Name));
+                Status(Priority.Debug, String.Format("GetRegistryValue: {0}\\{1}\\{2}", hostCfg, keyPath, attribute.Name));
             }
 
             RegistryAttributeValue value = RegistryHelper.GetValue(Program.WindowsService.GetRootDefaultManagementScope(hostCfg), keyPath, attribute);
@@ -282,7 +277,7 @@ namespace ServerManager.Service.Ipc
 
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, String.Format("GetRegistryValues: {0}\\{1}", hostCfg, keyPath));
+                Status(Priority.Debug, String.Format("GetRegistryValues: {0}\\{1}", hostCfg, keyPath));
             }
 
             RegistryAttributeValue[] values = RegistryHelper.GetValues(Program.WindowsService.GetRootDefaultManagementScope(hostCfg), keyPath);
@@ -307,7 +302,7 @@ namespace ServerManager.Service.Ipc
 
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, String.Format("SetRegistryValue: {0}\\{1}\\{2}", hostCfg, keyPath, value.Attribute.Name));
+                Status(Priority.Debug, String.Format("SetRegistryValue: {0}\\{1}\\{2}", hostCfg, keyPath, value.Attribute.Name));
             }
 
             RegistryHelper.SetValue(Program.WindowsService.GetRootDefaultManagementScope(hostCfg), keyPath, value);
@@ -322,7 +317,7 @@ namespace ServerManager.Service.Ipc
 
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, String.Format("GetRegistryTree: {0}\\{1}", hostCfg, keyPath));
+                Status(Priority.Debug, String.Format("GetRegistryTree: {0}\\{1}", hostCfg, keyPath));
             }
 
             RegistryTree tree = RegistryHelper.GetRegistryTree(Program.WindowsService.GetRootDefaultManagementScope(hostCfg), keyPath);
@@ -343,7 +338,7 @@ namespace ServerManager.Service.Ipc
 
             if (Logger.LogDebug)
             {
-                Status(Priority.Low, String.Format("SearchRegistry: {0}\\{1}", hostCfg, rs.SearchInKeyPath));
+                Status(Priority.Debug, String.Format("SearchRegistry: {0}\\{1}", hostCfg, rs.SearchInKeyPath));
             }
 
             // The search can take long, so it runs off the request thread and replies later with
@@ -398,25 +393,25 @@ namespace ServerManager.Service.Ipc
         private void SubscribeToStats1()
         {
             statsWatcher.SubscribeToStats1();
-            Status(Priority.Low, "Client subscribed to dashboard stats.");
+            Status(Priority.Debug, "Client subscribed to dashboard stats.");
         }
 
         private void UnSubscribeFromStats1()
         {
             statsWatcher.UnSubscribeFromStats1();
-            Status(Priority.Low, "Client unsubscribed from dashboard stats.");
+            Status(Priority.Debug, "Client unsubscribed from dashboard stats.");
         }
 
         private void SubscribeToSyslogStats()
         {
             statsWatcher.SubscribeToSyslogStats();
-            Status(Priority.Low, "Client subscribed to Syslog server stats.");
+            Status(Priority.Debug, "Client subscribed to Syslog server stats.");
         }
 
         private void UnSubscribeFromSyslogStats()
         {
             statsWatcher.UnSubscribeFromSyslogStats();
-            Status(Priority.Low, "Client unsubscribed from Syslog server stats.");
+            Status(Priority.Debug, "Client unsubscribed from Syslog server stats.");
         }
 
         private void GetDataProviderStats()
@@ -468,25 +463,25 @@ namespace ServerManager.Service.Ipc
         private void SubscribeToRunningMonitorList()
         {
             statsWatcher.SubscribeToRunningMonitorList();
-            Status(Priority.Low, "Client subscribed to running monitor list.");
+            Status(Priority.Debug, "Client subscribed to running monitor list.");
         }
 
         private void UnSubscribeFromRunningMonitorList()
         {
             statsWatcher.UnSubscribeFromRunningMonitorList();
-            Status(Priority.Low, "Client unsubscribed from running monitor list.");
+            Status(Priority.Debug, "Client unsubscribed from running monitor list.");
         }
 
         private void SubscribeToRunningReportList()
         {
             statsWatcher.SubscribeToRunningReportList();
-            Status(Priority.Low, "Client subscribed to running report list.");
+            Status(Priority.Debug, "Client subscribed to running report list.");
         }
 
         private void UnSubscribeFromRunningReportList()
         {
             statsWatcher.UnSubscribeFromRunningReportList();
-            Status(Priority.Low, "Client unsubscribed from running report list.");
+            Status(Priority.Debug, "Client unsubscribed from running report list.");
         }
 
         private void GetRunningMonitorList()
@@ -730,11 +725,11 @@ namespace ServerManager.Service.Ipc
                     reportCfg.BaseCfg = errorReportCfg;
                     reportCfg.Name = "Error Report";
 
-                    ClientStatus(Priority.High, "Loading monitor results...", commandId);
+                    ClientStatus(Priority.Notice, "Loading monitor results...", commandId);
 
                     List<SummaryReportItem> srItems = errorReportCfg.GetCachedResults();
 
-                    ClientStatus(Priority.High, String.Format("Executing '{0}' triggered monitors...", srItems.Count), commandId);
+                    ClientStatus(Priority.Notice, String.Format("Executing '{0}' triggered monitors...", srItems.Count), commandId);
 
                     // A failure in one monitor is sent to the client as a status message and the
                     // loop goes on, so one bad monitor does not end the whole refresh.
@@ -744,7 +739,7 @@ namespace ServerManager.Service.Ipc
                         // cached Result.
                         if (!it.TemplateCfg.BaseCfg.SupportsReportExecution)
                         {
-                            ClientStatus(Priority.High, String.Format("Skipping '{0}'.  Template does not support on-demand execution.", it.Container), commandId);
+                            ClientStatus(Priority.Notice, String.Format("Skipping '{0}'.  Template does not support on-demand execution.", it.Container), commandId);
                             continue;
                         }
 
@@ -754,7 +749,7 @@ namespace ServerManager.Service.Ipc
                             monitor.UIMonitorObserver = this;
                             monitor.CommandId = commandId;
 
-                            ClientStatus(Priority.High, String.Format("Executing monitor (verbose).  Host: {0}  Template: {1}  User: {2}", monitor.HostCfg.Name, monitor.TemplateCfg.Name, userName), commandId);
+                            ClientStatus(Priority.Notice, String.Format("Executing monitor (verbose).  Host: {0}  Template: {1}  User: {2}", monitor.HostCfg.Name, monitor.TemplateCfg.Name, userName), commandId);
 
                             // Every monitor registers under the same commandId and removes itself
                             // in the finally, so at most one entry for this request exists at a
@@ -840,13 +835,13 @@ namespace ServerManager.Service.Ipc
 
         private void TestSnmpClientCfg()
         {
-            Status(Priority.High, "Testing SNMP client configuration...");
+            Status(Priority.Notice, "Testing SNMP client configuration...");
 
             HostCfg hostCfg = new HostCfg(IpcServer.Dats, br);
             // The text of the test result is both logged as a status and sent back as the reply.
             String s = SnmpHelper.Test(hostCfg);
 
-            Status(Priority.High, s);
+            Status(Priority.Notice, s);
 
             BinaryWriter bw = GetBinaryWriter();
             bw.Write(s);

@@ -14,6 +14,7 @@ using ServerManager.Lib.Net;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.Wmi;
 using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.ServerMonitors.SnmpGet;
 using ServerManager.Lib.Templates.LogMonitors.EventLog;
 using ServerManager.Lib.Templates.LogMonitors.EventLog.Consolidation;
 using ServerManager.Lib.Templates.LogMonitors.TextLog;
@@ -241,7 +242,7 @@ namespace ServerManager.Service.Ipc
 #pragma warning disable CS0618 // Type or member is obsolete
                             // Listing the current directory proves the session can do more than
                             // authenticate.
-                            IEnumerable<Renci.SshNet.Sftp.SftpFile> list = sftp.ListDirectory(".");
+                            IEnumerable<Renci.SshNet.Sftp.ISftpFile> list = sftp.ListDirectory(".");
 #pragma warning restore CS0618 // Type or member is obsolete
 
                             // The listing is enumerated twice here, once for the test and once for
@@ -340,34 +341,34 @@ namespace ServerManager.Service.Ipc
             {
                 case SnmpType.Integer32:
                     Integer32 int32 = (Integer32)data;
-                    bw.Write((byte)SnmpMonitorDataTypeOptions.Int32);
+                    bw.Write((byte)DataTypes.Int32);
                     bw.Write(int32.ToInt32());
                     break;
                 case SnmpType.Counter32:
                     Counter32 counter32 = (Counter32)data;
                     // Counter32 and Gauge32 are both unsigned 32-bit values and share one wire
                     // type.
-                    bw.Write((byte)SnmpMonitorDataTypeOptions.UInt32);
+                    bw.Write((byte)DataTypes.UInt32);
                     bw.Write(counter32.ToUInt32());
                     break;
                 case SnmpType.Gauge32:
                     Gauge32 gauge32 = (Gauge32)data;
-                    bw.Write((byte)SnmpMonitorDataTypeOptions.UInt32);
+                    bw.Write((byte)DataTypes.UInt32);
                     bw.Write(gauge32.ToUInt32());
                     break;
                 case SnmpType.Counter64:
                     Counter64 counter64 = (Counter64)data;
-                    bw.Write((byte)SnmpMonitorDataTypeOptions.UInt64);
+                    bw.Write((byte)DataTypes.UInt64);
                     bw.Write(counter64.ToUInt64());
                     break;
                 case SnmpType.OctetString:
                     OctetString octetString = (OctetString)data;
-                    bw.Write((byte)SnmpMonitorDataTypeOptions.String);
+                    bw.Write((byte)DataTypes.String);
                     bw.Write(octetString.ToString());
                     break;
                 case SnmpType.TimeTicks:
                     TimeTicks timeTicks = (TimeTicks)data;
-                    bw.Write((byte)SnmpMonitorDataTypeOptions.TimeSpan);
+                    bw.Write((byte)DataTypes.TimeSpan);
 
                     // TimeTicks count hundredths of a second; they are sent as .NET ticks of the
                     // converted span, so 100 TimeTicks become one second, 10,000,000 ticks.
@@ -689,7 +690,7 @@ namespace ServerManager.Service.Ipc
 
             // Only the primary data provider's deletions clear the matching monitoring states;
             // deleting from another provider leaves them as they are.
-            if (dataProviderCfg.Role == DataProviderRoles.Primary)
+            if (dataProviderCfg.Role == DataProviderRoles.LogRepository)
             {
                 HostCfg hostCfg = IpcServer.Dats.HostsDat.GetItem(host);
 
@@ -697,7 +698,7 @@ namespace ServerManager.Service.Ipc
                 // log is removed.
                 if (hostCfg != null)
                 {
-                    foreach (TemplateCfg template in hostCfg.GetAssignedTemplateCfgs(TemplateTypes.LogMonitorConsolidationEventLog))
+                    foreach (TemplateCfg template in hostCfg.GetAssignedTemplateCfgs(TemplateTypes.EventLogConsolidation))
                     {
                         EventLogConsolidationTemplateCfg eventLogCfg = (EventLogConsolidationTemplateCfg)template.BaseCfg;
 
@@ -707,7 +708,7 @@ namespace ServerManager.Service.Ipc
                             // the break stops scanning that template's remaining logs.
                             if (logCfg.Name == logName)
                             {
-                                Dat.SystemStatus.RemoveState(hostCfg, template);
+                                Lib.Dat.SystemStatus.RemoveState(hostCfg, template);
                                 break;
                             }
                         }
@@ -745,13 +746,13 @@ namespace ServerManager.Service.Ipc
             IRepositoryLog log = (IRepositoryLog)TextLogRepositoryFactory.Create(host, filePath, dataProviderCfg);
             log.Delete();
 
-            if (dataProviderCfg.Role == DataProviderRoles.Primary)
+            if (dataProviderCfg.Role == DataProviderRoles.LogRepository)
             {
                 HostCfg hostCfg = IpcServer.Dats.HostsDat.GetItem(host);
 
                 if (hostCfg != null)
                 {
-                    foreach (TemplateCfg template in hostCfg.GetAssignedTemplateCfgs(TemplateTypes.LogMonitorConsolidationTextLog))
+                    foreach (TemplateCfg template in hostCfg.GetAssignedTemplateCfgs(TemplateTypes.TextLogConsolidation))
                     {
                         TextLogConsolidationTemplateCfg textLogCfg = (TextLogConsolidationTemplateCfg)template.BaseCfg;
 
@@ -763,7 +764,7 @@ namespace ServerManager.Service.Ipc
                         {
                             // The state is cleared for the host, template, matching mask and this
                             // file only, so other files under the same mask keep theirs.
-                            Dat.SystemStatus.RemoveState(hostCfg, textLogCfg, currMask, filePath);
+                            Lib.Dat.SystemStatus.RemoveState(hostCfg, textLogCfg, currMask, filePath);
                         }
                     }
                 }
@@ -817,7 +818,7 @@ namespace ServerManager.Service.Ipc
                             }
                             catch (Exception ex)
                             {
-                                Logger.Log(Priority.Exception, string.Format("Unable to get Event Log host summary.  {0}", ex.Message));
+                                Logger.Log(Priority.Error, string.Format("Unable to get Event Log host summary.  {0}", ex.Message));
                             }
                         }
 
@@ -903,7 +904,7 @@ namespace ServerManager.Service.Ipc
                             }
                             catch (Exception ex)
                             {
-                                Logger.Log(Priority.Exception, string.Format("Unable to get Event Log host summary.  {0}", ex.Message));
+                                Logger.Log(Priority.Error, string.Format("Unable to get Event Log host summary.  {0}", ex.Message));
                             }
                         }
                     }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.Threading;
 using System.Management;
+using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Data;
 using System.Linq;
@@ -52,7 +53,7 @@ namespace ServerManager.Service.Ipc
 						// A null data provider falls back to the primary provider for listing the
 						// logs. Each log's repository is still created with the original, possibly
 						// null, provider.
-						foreach (KeyValuePair<string, List<string>> kvp in RepositoryFactory.Create(dataProvider ?? this.IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetEventLogs())
+						foreach (KeyValuePair<string, List<string>> kvp in RepositoryFactory.Create(dataProvider ?? IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetEventLogs())
 							foreach (string lgName in kvp.Value)
 							{
 								try
@@ -62,7 +63,7 @@ namespace ServerManager.Service.Ipc
 								}
 								catch (Exception ex)
 								{
-									ServerManager.Lib.Logging.Logger.Log(ServerManager.Lib.Logging.Priority.ERROR, string.Format("Unable to retrieve top events for '{0}\\{1}'.  {2}", kvp.Key, lgName, ex.Message));
+									ServerManager.Lib.Logging.Logger.Log(ServerManager.Lib.Logging.Priority.Error, string.Format("Unable to retrieve top events for '{0}\\{1}'.  {2}", kvp.Key, lgName, ex.Message));
 								}
 							}
 
@@ -117,7 +118,7 @@ namespace ServerManager.Service.Ipc
 		void GetSyslogSummary()
 		{
 			if (Logger.LogDebug)
-				Status(ServerManager.Lib.Logging.Priority.DebugLevel3, "GetSyslogSummary");
+				Status(ServerManager.Lib.Logging.Priority.Debug, "GetSyslogSummary");
 
 			ServerManager.Lib.Data.DataProviderCfg dataProvider = GetDataProviderCfg();
 			string hostName = br.ReadString();
@@ -146,7 +147,7 @@ namespace ServerManager.Service.Ipc
 					// An empty host name asks for the summary across all hosts in the store, not
 					// for one host.
 					if (string.IsNullOrEmpty(hostName))
-						ditem = RepositoryFactory.Create(dataProvider ?? this.IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetSyslogSummary();
+						ditem = RepositoryFactory.Create(dataProvider ?? IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetSyslogSummary();
 					else
 						ditem = (dataProvider == null ? SyslogRepositoryFactory.Create(IpcServer.Dats, hostName) : SyslogRepositoryFactory.Create(hostName, dataProvider)).GetSummary();
 
@@ -174,7 +175,7 @@ namespace ServerManager.Service.Ipc
 		void GetSyslogsTotalEntryCount()
 		{
 			if (Logger.LogDebug)
-				Status(ServerManager.Lib.Logging.Priority.DebugLevel3, "GetSyslogsTotalEntryCount");
+				Status(ServerManager.Lib.Logging.Priority.Debug, "GetSyslogsTotalEntryCount");
 
 			ServerManager.Lib.Data.DataProviderCfg dataProvider = GetDataProviderCfg();
 
@@ -192,7 +193,7 @@ namespace ServerManager.Service.Ipc
 				{
 					ServerManager.Lib.Data.DataProviderCfg dataProvider = (ServerManager.Lib.Data.DataProviderCfg)parray[1];
 
-					List<KeyValuePair<string, int>> ditems = RepositoryFactory.Create(dataProvider ?? this.IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetSyslogHostSummary();
+					List<KeyValuePair<string, int>> ditems = RepositoryFactory.Create(dataProvider ?? IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetSyslogHostSummary();
 
 					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_ENTRIES_COUNT, cmdId);
 
@@ -225,7 +226,7 @@ namespace ServerManager.Service.Ipc
 		void GetSyslogFacilitySummary()
 		{
 			if (Logger.LogDebug)
-				Status(ServerManager.Lib.Logging.Priority.DebugLevel3, "GetSyslogFacilitySummary");
+				Status(ServerManager.Lib.Logging.Priority.Debug, "GetSyslogFacilitySummary");
 
 			ServerManager.Lib.Data.DataProviderCfg dataProvider = GetDataProviderCfg();
 			string hostName = br.ReadString();
@@ -248,7 +249,7 @@ namespace ServerManager.Service.Ipc
 					SyslogFacilitySummary ditem;
 
 					if (string.IsNullOrEmpty(hostName))
-						ditem = RepositoryFactory.Create(dataProvider ?? this.IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetSyslogFacilitySummary();
+						ditem = RepositoryFactory.Create(dataProvider ?? IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetSyslogFacilitySummary();
 					else
 						ditem = (dataProvider == null ? SyslogRepositoryFactory.Create(IpcServer.Dats, hostName) : SyslogRepositoryFactory.Create(hostName, dataProvider)).GetFacilitySummary();
 
@@ -276,7 +277,7 @@ namespace ServerManager.Service.Ipc
 		void GetSyslogPrioritySummary()
 		{
 			if (Logger.LogDebug)
-				Status(ServerManager.Lib.Logging.Priority.DebugLevel3, "GetSyslogPrioritySummary");
+				Status(ServerManager.Lib.Logging.Priority.Debug, "GetSyslogPrioritySummary");
 
 			ServerManager.Lib.Data.DataProviderCfg dataProvider = GetDataProviderCfg();
 			string hostName = br.ReadString();
@@ -299,7 +300,7 @@ namespace ServerManager.Service.Ipc
 					SyslogPrioritySummary ditem;
 
 					if (string.IsNullOrEmpty(hostName))
-						ditem = RepositoryFactory.Create(dataProvider ?? this.IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetSyslogPrioritySummary();
+						ditem = RepositoryFactory.Create(dataProvider ?? IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetSyslogPrioritySummary();
 					else
 						ditem = (dataProvider == null ? SyslogRepositoryFactory.Create(IpcServer.Dats, hostName) : SyslogRepositoryFactory.Create(hostName, dataProvider)).GetPrioritySummary();
 
@@ -331,7 +332,7 @@ namespace ServerManager.Service.Ipc
 		void GetTextLogSummary()
 		{
 			if (Logger.LogDebug)
-				Status(ServerManager.Lib.Logging.Priority.DebugLevel3, "GetTextLogSummary");
+				Status(ServerManager.Lib.Logging.Priority.Debug, "GetTextLogSummary");
 
 			ServerManager.Lib.Data.DataProviderCfg dataProvider = GetDataProviderCfg();
 			string hostName = br.ReadString();
@@ -359,7 +360,7 @@ namespace ServerManager.Service.Ipc
 					// An empty host gives the store-wide summary and ignores logName. With a host
 					// given, logName selects the text log.
 					if (string.IsNullOrEmpty(hostName))
-						ditem = RepositoryFactory.Create(dataProvider ?? this.IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetTextLogSummary();
+						ditem = RepositoryFactory.Create(dataProvider ?? IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetTextLogSummary();
 					else
 						ditem = (dataProvider == null ? TextLogRepositoryFactory.Create(IpcServer.Dats, hostName, logName) : TextLogRepositoryFactory.Create(hostName, logName, dataProvider)).GetSummary();
 
@@ -387,7 +388,7 @@ namespace ServerManager.Service.Ipc
 		void GetTextLogsTotalEntryCount()
 		{
 			if (Logger.LogDebug)
-				Status(ServerManager.Lib.Logging.Priority.DebugLevel3, "GetTextLogsTotalEntryCount");
+				Status(ServerManager.Lib.Logging.Priority.Debug, "GetTextLogsTotalEntryCount");
 
 			ServerManager.Lib.Data.DataProviderCfg dataProvider = GetDataProviderCfg();
 
@@ -405,7 +406,7 @@ namespace ServerManager.Service.Ipc
 				{
 					ServerManager.Lib.Data.DataProviderCfg dataProvider = (ServerManager.Lib.Data.DataProviderCfg)parray[1];
 
-					List<KeyValuePair<string, int>> ditems = RepositoryFactory.Create(dataProvider ?? this.IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetAllTextLogEntryCounts();
+					List<KeyValuePair<string, int>> ditems = RepositoryFactory.Create(dataProvider ?? IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetAllTextLogEntryCounts();
 
 					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedTextLogsSummaryConstants.GET_TEXT_LOG_ENTRIES_COUNT, cmdId);
 
@@ -440,7 +441,7 @@ namespace ServerManager.Service.Ipc
 		void GetConsolidatedEventLog()
 		{
 			if (Logger.LogDebug)
-				Status(ServerManager.Lib.Logging.Priority.DebugLevel3, "GetConsolidatedEventLog");
+				Status(ServerManager.Lib.Logging.Priority.Debug, "GetConsolidatedEventLog");
 
 			// The request is read from br on the receiving thread before being queued, since br
 			// holds only the current message. The worker gets copies through the state array.
@@ -559,7 +560,7 @@ namespace ServerManager.Service.Ipc
 								// been read to the end.
 								if (items.Count == 10000)
 								{
-									SendConsolidatedEventLog(commandId, new ServerManager.Lib.Views.EventLogs.EventLogOutputData(repLogId, ServerManager.Lib.Views.Cmds.MoveTo, tMax, tMin, d.MoveToPage, -1, isFirst, d.AutoAdvance, processed, items));
+									SendConsolidatedEventLog(commandId, new ServerManager.Lib.Views.EventLogs.EventLogOutputData(repLogId, ServerManager.Lib.Views.Cmds.READ_STATUS, tMax, tMin, d.MoveToPage, -1, isFirst, d.AutoAdvance, processed, items));
 									isFirst = false;
 									items = new List<ServerManager.Lib.Views.EventLogs.MyListItem>();
 								}
@@ -623,7 +624,7 @@ namespace ServerManager.Service.Ipc
 					// when the read failed, so anything already collected is not lost.
 					if (items.Count > 0)
 					{
-						SendConsolidatedEventLog(commandId, new ServerManager.Lib.Views.EventLogs.EventLogOutputData(repLogId, ServerManager.Lib.Views.Cmds.MoveTo, tMax, tMin, d.MoveToPage, TotalPages, isFirst, d.AutoAdvance, processed, items));
+						SendConsolidatedEventLog(commandId, new ServerManager.Lib.Views.EventLogs.EventLogOutputData(repLogId, ServerManager.Lib.Views.Cmds.READ_STATUS, tMax, tMin, d.MoveToPage, TotalPages, isFirst, d.AutoAdvance, processed, items));
 						isFirst = false;
 						items = new List<ServerManager.Lib.Views.EventLogs.MyListItem>();
 					}
@@ -638,7 +639,7 @@ namespace ServerManager.Service.Ipc
 				// This final message is always sent, possibly with an empty item list, so the
 				// client can tell the read has ended. isFirst stays true only if no batch was sent
 				// before.
-				SendConsolidatedEventLog(commandId, new ServerManager.Lib.Views.EventLogs.EventLogOutputData(null, ServerManager.Lib.Views.Cmds.ReadFinished, tMax, tMin, d.MoveToPage, TotalPages, isFirst, d.AutoAdvance, processed, items));
+				SendConsolidatedEventLog(commandId, new ServerManager.Lib.Views.EventLogs.EventLogOutputData(null, ServerManager.Lib.Views.Cmds.READ_COMPLETE, tMax, tMin, d.MoveToPage, TotalPages, isFirst, d.AutoAdvance, processed, items));
 			}
 			catch (Exception ex)
 			{
@@ -653,7 +654,7 @@ namespace ServerManager.Service.Ipc
 		void GetEventLogReport()
 		{
 			if (Logger.LogDebug)
-				Status(ServerManager.Lib.Logging.Priority.DebugLevel3, "GetEventLogReport");
+				Status(ServerManager.Lib.Logging.Priority.Debug, "GetEventLogReport");
 
 			ushort logCnt = br.ReadUInt16();
 			List<ServerManager.Lib.LogRepository.RepositoryEventLogId> repLogIds = new List<ServerManager.Lib.LogRepository.RepositoryEventLogId>();

@@ -93,7 +93,7 @@ namespace ServerManager.Service.Ipc
                                     {
                                         switch (d.FilterOption)
                                         {
-                                            case FilterOptionTypes.Conditional:
+                                            case FilterOptionTypes.All:
                                                 // Conditional mode needs every rule to match, so the
                                                 // first rule that misses ends the loop and rejects
                                                 // the entry.
@@ -129,7 +129,7 @@ namespace ServerManager.Service.Ipc
                                                 if (entry.Filtered)
                                                     myEntries.Add(new EventLogListItem(entry));
                                                 break;
-                                            case FilterOptionTypes.Inclusive:
+                                            case FilterOptionTypes.Any:
                                                 // Inclusive mode keeps an entry if any rule matches.
                                                 // The Filtered flag stops an entry matched by
                                                 // several rules from being added twice.
@@ -163,7 +163,7 @@ namespace ServerManager.Service.Ipc
                                                     }
                                                 }
                                                 break;
-                                            case FilterOptionTypes.Exclusive:
+                                            case FilterOptionTypes.None:
                                                 // Exclusive mode drops an entry when any rule
                                                 // matches. Unlike the other modes, a rule without a
                                                 // filter matches nothing here.
@@ -189,7 +189,7 @@ namespace ServerManager.Service.Ipc
                                 if (myEntries.Count == 10000) // num items limit - to prevent response message larger than internal recv buffer size
                                 {
                                     SendConsolidatedEventLog(commandId,
-                                        new EventLogOutputData(repLogId, Cmds.ContinuedResult, nTicksEOD, nTicksBOD,
+                                        new EventLogOutputData(repLogId, Cmds.READ_STATUS, nTicksEOD, nTicksBOD,
                                         d.MoveToPage, -1, bFirst, d.AutoAdvance, totalRows, myEntries));
                                     bFirst = false;
                                     myEntries = new List<EventLogListItem>();
@@ -259,7 +259,7 @@ namespace ServerManager.Service.Ipc
                     if (myEntries.Count > 0)
                     {
                         SendConsolidatedEventLog(commandId,
-                            new EventLogOutputData(repLogId, Cmds.ContinuedResult, nTicksEOD, nTicksBOD,
+                            new EventLogOutputData(repLogId, Cmds.READ_STATUS, nTicksEOD, nTicksBOD,
                             d.MoveToPage, numPages, bFirst, d.AutoAdvance, totalRows, myEntries));
                         bFirst = false;
                         myEntries = new List<EventLogListItem>();
@@ -272,7 +272,7 @@ namespace ServerManager.Service.Ipc
 
                 // send status to client - sends empty list
                 SendConsolidatedEventLog(commandId,
-                    new EventLogOutputData(null, Cmds.CompletedResult, nTicksEOD, nTicksBOD,
+                    new EventLogOutputData(null, Cmds.READ_COMPLETE, nTicksEOD, nTicksBOD,
                     d.MoveToPage, numPages, bFirst, d.AutoAdvance, totalRows, myEntries));
             }
             catch (Exception ex)
@@ -291,7 +291,7 @@ namespace ServerManager.Service.Ipc
         private void GetConsolidatedEventLogTop()
         {
             if (Logger.LogDebug)
-                Status(Priority.DEBUG, "GetConsolidatedEventLogTop");
+                Status(Priority.Debug, "GetConsolidatedEventLogTop");
 
             // The parameters are read from br before the work is queued, so the worker thread
             // never reads from the shared reader.
@@ -389,7 +389,7 @@ namespace ServerManager.Service.Ipc
                             if (myEntries.Count == 10000) // num items limit - to prevent response message larger than internal recv buffer size
                             {
                                 SendConsolidatedEventLog(commandId,
-                                    new EventLogOutputMaxRowData(repLogId, Cmds.ContinuedResult, page, page + maxRow,
+                                    new EventLogOutputMaxRowData(repLogId, Cmds.READ_STATUS, page, page + maxRow,
                                         first, d.AutoAdvance, totalRows, myEntries));
                                 first = false;
                                 myEntries = new List<EventLogListItem>();
@@ -406,7 +406,7 @@ namespace ServerManager.Service.Ipc
                     // The final chunk is always sent, even when it is empty, because it carries
                     // the Completed marker.
                     SendConsolidatedEventLog(commandId,
-                        new EventLogOutputMaxRowData(repLogId, Cmds.CompletedResult, page, page + maxRow,
+                        new EventLogOutputMaxRowData(repLogId, Cmds.READ_COMPLETE, page, page + maxRow,
                             first, d.AutoAdvance, totalRows, myEntries));
                     first = false;
                     myEntries = new List<EventLogListItem>();
@@ -431,7 +431,7 @@ namespace ServerManager.Service.Ipc
         private void SetEventLogEntryFlag()
         {
             if (Logger.LogDebug)
-                Status(Priority.DEBUG, "SetEventLogEntryFlag");
+                Status(Priority.Debug, "SetEventLogEntryFlag");
 
             var repLogId = new RepositoryEventLogId(IpcServer.Dats, br);
             // The fields are read in the order the client writes them: log id, format version
@@ -451,7 +451,7 @@ namespace ServerManager.Service.Ipc
         private void SetEventLogEntryNotes()
         {
             if (Logger.LogDebug)
-                Status(Priority.DEBUG, "SetEventLogEntryNotes");
+                Status(Priority.Debug, "SetEventLogEntryNotes");
 
             var repLogId = new RepositoryEventLogId(IpcServer.Dats, br);
             ELFVersion version = (ELFVersion)br.ReadByte();
@@ -468,7 +468,7 @@ namespace ServerManager.Service.Ipc
         private void GetConsolidatedSyslog()
         {
             if (Logger.LogDebug)
-                Status(Priority.DEBUG, "GetConsolidatedSyslog");
+                Status(Priority.Debug, "GetConsolidatedSyslog");
 
             // A log count, then that many syslog ids. Zero logs still produces a Completed reply
             // with no entries.
@@ -544,9 +544,9 @@ namespace ServerManager.Service.Ipc
                             // Syslog priorities are grouped into three switches. DEBUG and
                             // INFORMATIONAL count as info, ERROR and above as critical, and
                             // WARNING and NOTICE as warning.
-                            if ((d.ShowInfo && (entry.Priority == Priority.DEBUG || entry.Priority == Priority.INFORMATIONAL)) ||
-                                (d.ShowCritical && (entry.Priority == Priority.CRITICAL || entry.Priority == Priority.EMERGENCY || entry.Priority == Priority.ALERT || entry.Priority == Priority.ERROR)) ||
-                                (d.ShowWarning && (entry.Priority == Priority.WARNING || entry.Priority == Priority.NOTICE)))
+                            if ((d.ShowInfo && (entry.Priority == Priority.Debug || entry.Priority == Priority.Info)) ||
+                                (d.ShowCritical && (entry.Priority == Priority.Critical || entry.Priority == Priority.Emergency || entry.Priority == Priority.Alert || entry.Priority == Priority.Error)) ||
+                                (d.ShowWarning && (entry.Priority == Priority.Warning || entry.Priority == Priority.Notice)))
                             {
                                 // filter dayview
                                 if (d.DayTimeXCfg == null || !d.DayTimeXCfg.IsMatch(entry.DateTime))
@@ -565,7 +565,7 @@ namespace ServerManager.Service.Ipc
                                 if (myEntries.Count == 10000) // num items limit - to prevent response message larger than internal recv buffer size
                                 {
                                     SendConsolidatedSyslog(commandId,
-                                        new SyslogOutputData(repLogId, Cmds.ContinuedResult, nTicksEOD, nTicksBOD,
+                                        new SyslogOutputData(repLogId, Cmds.READ_STATUS, nTicksEOD, nTicksBOD,
                                         d.MoveToPage, -1, first, d.AutoAdvance, totalRows, myEntries));
                                     first = false;
                                     myEntries = new List<SyslogListItem>();
@@ -610,7 +610,7 @@ namespace ServerManager.Service.Ipc
                     if (myEntries.Count > 0)
                     {
                         SendConsolidatedSyslog(commandId,
-                            new SyslogOutputData(repLogId, Cmds.ContinuedResult, nTicksEOD, nTicksBOD,
+                            new SyslogOutputData(repLogId, Cmds.READ_STATUS, nTicksEOD, nTicksBOD,
                             d.MoveToPage, numPages, first, d.AutoAdvance, totalRows, myEntries));
                         first = false;
                         myEntries = new List<SyslogListItem>();
@@ -621,7 +621,7 @@ namespace ServerManager.Service.Ipc
 
                 // send status to client - sends empty list
                 SendConsolidatedSyslog(commandId,
-                    new SyslogOutputData(null, Cmds.CompletedResult, nTicksEOD, nTicksBOD,
+                    new SyslogOutputData(null, Cmds.READ_COMPLETE, nTicksEOD, nTicksBOD,
                     d.MoveToPage, numPages, first, d.AutoAdvance, totalRows, myEntries));
             }
             catch (Exception ex)
@@ -632,7 +632,7 @@ namespace ServerManager.Service.Ipc
         private void GetSyslogReport()
         {
             if (Logger.LogDebug)
-                Status(Priority.DEBUG, "GetSyslogReport");
+                Status(Priority.Debug, "GetSyslogReport");
 
             // parameters
             ushort nLogs = br.ReadUInt16();

@@ -23,13 +23,8 @@ using ServerManager.Lib.Monitors;
 using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Security;
-using ServerManager.Lib.Security.Windows;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.History;
-using ServerManager.Lib.Security.WindowsEventLogs;
-using ServerManager.Lib.Security.Licenses;
-using ServerManager.Lib.Security.LocalAccountsAudit;
-using ServerManager.Lib.Security.DomainAccountsAudit;
 
 namespace ServerManager.Service.Ipc
 {
@@ -86,7 +81,7 @@ namespace ServerManager.Service.Ipc
 			if (principal.IsInRole(WindowsBuiltInRole.Administrator))
 			{
 				plp.Send(GetMemoryStream(SmpConstants.COMMAND_OK, 0));
-                Status(Priority.Informational, string.Format("Authenticated '{0}'.", userName));
+                Status(Priority.Info, string.Format("Authenticated '{0}'.", userName));
 			}
 			else
 			{
@@ -121,7 +116,7 @@ namespace ServerManager.Service.Ipc
 					plp.Send(GetMemoryStream(SmpConstants.COMMAND_OK, 0));
                     // The "(R)" suffix marks users admitted through local group membership rather
                     // than the role check.
-                    Status(Priority.Informational, string.Format("Authenticated '{0}' (R).", userName));
+                    Status(Priority.Info, string.Format("Authenticated '{0}' (R).", userName));
 				}
 			}
 		}
@@ -1304,13 +1299,13 @@ namespace ServerManager.Service.Ipc
 			{
 				if (!cfg.EnableDisableCfg.Enabled || cfg.EnableDisableCfg.Disabled)
 				{
-					Status(Priority.Informational, string.Format("{0} {1}", cfg.ToString(), cfg.EnableDisableCfg.EnabledStateString));
+					Status(Priority.Info, string.Format("{0} {1}", cfg.ToString(), cfg.EnableDisableCfg.EnabledStateString));
 
 					foreach (TemplateCfg template in cfg.GetAssignedTemplateTree())
 					{
 						// Each template in the host's assigned tree gets an Unassigned history
 						// entry, with the enabled-state text as the reason.
-						HistoryFactory.Create(cfg, template, this).Log(MonitorStates.Unassigned, cfg.EnableDisableCfg.EnabledStateString);
+						HistoryFactory.Create(cfg, template, this).Log(MonitorStates.Disabled, cfg.EnableDisableCfg.EnabledStateString);
 					}
 				}
 			}

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 
 using ServerManager.Lib.Threading;
+using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors.ServerMonitors.Cpu;
 using ServerManager.Lib.Monitors.ServerMonitors.Memory;
@@ -129,7 +130,7 @@ namespace ServerManager.Service.Ipc
                 {
                     // This depends on the order of MonitorStates values, where every state after
                     // Clear means the host is in alert.
-                    if (hostCfg.GetMonitorState().MonitorState > ServerManager.Lib.Statuses.MonitorStates.Clear)
+                    if (hostCfg.GetMonitorState().MonitorState > MonitorStates.Clear)
                     {
                         ++hostsInTriggerState;
                     }

@@ -59,7 +59,7 @@ namespace ServerManager.Service.Licensing
             {
                 throw new Exception("Demo license expired.  Shutting down...");
             }
-            Status(Priority.Information,
+            Status(Priority.Info,
                 string.Format("Applying demo license.  Product: {0}  Available Hosts: {1}  Expiration Date: {2}",
                 license.ProductName, license.MaxInstanceNodeCount, license.DateExpires));
             Items.Add(license);
@@ -216,7 +216,7 @@ namespace ServerManager.Service.Licensing
 
             }
 
-            Status(Priority.Information,
+            Status(Priority.Info,
                 string.Format("Applying...  Product: {0}  Key: {1}  Instance Max Node Count: {2}  Maximum Node Count: {3}  Expiration Date: {4}",
                 license.ProductName, license.Key, license.MaxInstanceNodeCount, license.MaxNodeCount, license.DateExpires));
             Items.Add(license);

@@ -43,7 +43,7 @@ namespace ServerManager.Service.Snmp
             {
                 engine.Stop();
                 isRunning = false;
-                Status(Priority.INFO, StatusString(false));
+                Status(Priority.Info, StatusString(false));
             }
         }
 
@@ -121,11 +121,11 @@ namespace ServerManager.Service.Snmp
                         engine.Start();
 
                         isRunning = true;
-                        Status(Priority.INFO, StatusString(true));
+                        Status(Priority.Info, StatusString(true));
                     }
                     catch (Exception ex)
                     {
-                        Status(Priority.ERROR, StatusString(ex));
+                        Status(Priority.Error, StatusString(ex));
                     }
                 }
             }
@@ -149,7 +149,7 @@ namespace ServerManager.Service.Snmp
 
             try
             {
-                Status(Priority.DEBUG, $"Trap received.  IP: {endPoint.Address}  OID: {oid}");
+                Status(Priority.Debug, $"Trap received.  IP: {endPoint.Address}  OID: {oid}");
 
                 stats.TrapReceiveCount++;
 
@@ -218,7 +218,7 @@ namespace ServerManager.Service.Snmp
             }
             catch (Exception ex)
             {
-                Status(Priority.ERROR, ex.Message);
+                Status(Priority.Error, ex.Message);
             }
         }
 
@@ -261,7 +261,7 @@ namespace ServerManager.Service.Snmp
                 return null;
             }
 
-            TemplateCfg templateCfg = hostCfg.GetActiveTemplateCfg(TemplateTypes.SNMP_TRAP);
+            TemplateCfg templateCfg = hostCfg.GetActiveTemplateCfg(TemplateTypes.SnmpTrap);
 
             if (templateCfg == null)
             {
@@ -275,7 +275,7 @@ namespace ServerManager.Service.Snmp
                 if (templateCfg == null)
                 {
                     templateCfg = new TemplateCfg(dats);
-                    TemplateFactory.CreateBaseCfg(TemplateTypes.SNMP_TRAP, templateCfg);
+                    TemplateFactory.CreateBaseCfg(TemplateTypes.SnmpTrap, templateCfg);
                     templateCfg.Name = "SNMP Traps";
                     dats.TemplatesDat.SetItem(templateCfg, true);
                     IpcServer.Instance.DatsChanged(dats.TemplatesDat);
@@ -325,7 +325,7 @@ namespace ServerManager.Service.Snmp
 
         public void Log(ISnmpContext context)
         {
-            Status(Priority.INFO, "Foobar");
+            Status(Priority.Info, "Foobar");
         }
     }
 }

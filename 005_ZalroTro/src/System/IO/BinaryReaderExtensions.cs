@@ -16,6 +16,21 @@ namespace System.IO
 
             return value;
         }
+
+        /// <summary>
+        /// Reads the layout WriteUInts produces: an Int32 count, then that many UInt32 values.
+        /// </summary>
+        public static uint[] ReadUInts(this BinaryReader br)
+        {
+            int len = br.ReadInt32();
+            uint[] value = new uint[len];
+            for (int i = 0; i < len; i++)
+            {
+                value[i] = br.ReadUInt32();
+            }
+
+            return value;
+        }
     }
 
 }

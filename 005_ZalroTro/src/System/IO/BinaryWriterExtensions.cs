@@ -54,5 +54,25 @@ namespace System.IO
                 bw.Write(value);
             }
         }
+
+        /// <summary>
+        /// Writes an Int32 count and then each value (an SNMP object identifier's numbers, say);
+        /// null is written as count 0.
+        /// </summary>
+        public static void WriteUInts(this BinaryWriter bw, uint[] value)
+        {
+            if (value == null)
+            {
+                bw.Write(0);
+            }
+            else
+            {
+                bw.Write(value.Length);
+                foreach (uint u in value)
+                {
+                    bw.Write(u);
+                }
+            }
+        }
     }
 }

@@ -24,8 +24,10 @@ namespace ServerManager.Lib.Dat
         bool saveAll = true;
         bool dnsLookup = true;
         Dictionary<string, string> mappings = new Dictionary<string, string>();
+        List<string> communities = new List<string>();
 
         byte VERSION_1 = 0x01;
+        byte VERSION_2 = 0x02;
 
         #region Constructors
 
@@ -52,6 +54,7 @@ namespace ServerManager.Lib.Dat
             {
                 this.mappings.Add(kp.Key, kp.Value);
             }
+            this.communities.AddRange(dat.communities);
         }
 
         #endregion
@@ -59,7 +62,7 @@ namespace ServerManager.Lib.Dat
 
         protected override byte Version
         {
-            get { return VERSION_1; }
+            get { return VERSION_2; }
         }
 
         public override DatFileTypes FileType
@@ -253,6 +256,15 @@ namespace ServerManager.Lib.Dat
             get { return mappings; }
         }
 
+        /// <summary>
+        /// The community names whose traps are accepted (from version 2 on); with none, the SNMP
+        /// server accepts "public".
+        /// </summary>
+        public List<string> Communities
+        {
+            get { return communities; }
+        }
+
         #endregion
         #region Serialization
 
@@ -283,6 +295,12 @@ namespace ServerManager.Lib.Dat
                         mappings.Add(oid, alias);
                     }
                 }
+
+                communities.Clear();
+                if (version >= VERSION_2)
+                {
+                    communities.AddRange(br.ReadStrings());
+                }
             }
         }
 
@@ -304,6 +322,8 @@ namespace ServerManager.Lib.Dat
                     bw.Write(kp.Key);
                     bw.Write(kp.Value);
                 }
+
+                bw.WriteStrings(communities.ToArray());
             }
         }
 

@@ -420,9 +420,9 @@ namespace ServerManager.Lib.Ipc
 					string.Format
 					(
 						"(OUT) PDU: {0:s} {1:s} {2:s}",
-						nlpHdr.ToHexString(),
-						plpHdr.ToHexString(),
-						ms.ToArray().ToHexString()
+						ByteHelper.ToHexString(nlpHdr),
+						ByteHelper.ToHexString(plpHdr),
+						ByteHelper.ToHexString(ms.ToArray())
 					)
 				);
 			}
@@ -432,7 +432,7 @@ namespace ServerManager.Lib.Ipc
 					string.Format
 					(
 						"(OUT) PDU: {0:s}",
-						nlpHdr.ToHexString()
+						ByteHelper.ToHexString(nlpHdr)
 					)
 				);
 			}
@@ -446,9 +446,9 @@ namespace ServerManager.Lib.Ipc
 					string.Format
 					(
 						"(OUT) PDU: {0:s} {1:s} {2:s}",
-						nlpHdr.ToHexString(),
-						plpHdr.ToHexString(),
-						payload.ToHexString()
+						ByteHelper.ToHexString(nlpHdr),
+						ByteHelper.ToHexString(plpHdr),
+						ByteHelper.ToHexString(payload)
 					)
 				);
 			}
@@ -458,7 +458,7 @@ namespace ServerManager.Lib.Ipc
 					string.Format
 					(
 						"(OUT) PDU: {0:s}",
-						nlpHdr.ToHexString()
+						ByteHelper.ToHexString(nlpHdr)
 					)
 				);
 			}
@@ -469,7 +469,7 @@ namespace ServerManager.Lib.Ipc
 			LogPacket(
 				string.Format(
 					"(IN)  PDU: {0:s}",
-					ms.ToArray().ToHexString()
+					ByteHelper.ToHexString(ms.ToArray())
 				)
 			);
 		}
@@ -486,7 +486,7 @@ namespace ServerManager.Lib.Ipc
 
 		void LogPacket( string msg )
 		{
-			Logger.Log( Priority.DeepDebug, string.Format( "IPC Session: (IP: {0:s} ID: {1:d}) {2:s}", ipAddress, connectionId, msg ), false );
+			Logger.Log( Priority.Debug, string.Format( "IPC Session: (IP: {0:s} ID: {1:d}) {2:s}", ipAddress, connectionId, msg ), false );
 		}
 	}
 	/// <summary>

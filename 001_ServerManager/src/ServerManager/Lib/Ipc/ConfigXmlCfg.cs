@@ -177,7 +177,7 @@ namespace ServerManager.Lib.Ipc
         {
             using (XmlTextWriter tw = new XmlTextWriter(RenneNor.CommonApplicationDataPath + @"\Config.xml", Encoding.UTF8))
             {
-                tw.Formatting = Formatting.Indented;
+                tw.Formatting = System.Xml.Formatting.Indented;
 
                 tw.WriteStartDocument();
                 tw.WriteStartElement("ApplicationSettings");

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Reports;
 using ServerManager.Lib.Templates;
 
 namespace ServerManager.Lib.Schedules
@@ -176,6 +178,62 @@ namespace ServerManager.Lib.Schedules
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The same for auto configurators, spread over the interval in list order.
+        /// </summary>
+        public void ReSchedule(DateTime baseTime, List<AutoConfigCfg> cfgs)
+        {
+            long slot = cfgs.Count == 0 ? 0 : Interval.Ticks / cfgs.Count;
+            for (int i = 0; i < cfgs.Count; i++)
+            {
+                AutoConfigStateDat stateDat = SystemStatus.GetState(cfgs[i]);
+                DateTime nextDT = NextTime(baseTime, stateDat.LastTimeExecutedDT, slot * i);
+                if (stateDat.NextTimeExecute != nextDT.Ticks)
+                {
+                    stateDat.SetNextTime(nextDT);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The same for reports, spread over the interval in list order.
+        /// </summary>
+        public void ReSchedule(DateTime baseTime, List<ReportCfg> cfgs)
+        {
+            long slot = cfgs.Count == 0 ? 0 : Interval.Ticks / cfgs.Count;
+            for (int i = 0; i < cfgs.Count; i++)
+            {
+                ReportStateDat stateDat = SystemStatus.GetState(cfgs[i]);
+                DateTime nextDT = NextTime(baseTime, stateDat.LastTimeExecutedDT, slot * i);
+                if (stateDat.NextTimeExecute != nextDT.Ticks)
+                {
+                    stateDat.SetNextTime(nextDT);
+                }
+            }
+        }
+
+        /// <summary>
+        /// One interval after the last run (now when that is past), or baseTime plus offset for
+        /// what never ran; exclusions skipped.
+        /// </summary>
+        private DateTime NextTime(DateTime baseTime, DateTime lastExecuted, long offset)
+        {
+            DateTime nextDT;
+            if (lastExecuted == DateTime.MinValue)
+            {
+                nextDT = new DateTime(baseTime.Ticks + offset);
+            }
+            else
+            {
+                nextDT = lastExecuted + Interval;
+                if (nextDT < baseTime)
+                {
+                    nextDT = baseTime;
+                }
+            }
+            return SkipExclusions(nextDT);
         }
 
         /// <summary>

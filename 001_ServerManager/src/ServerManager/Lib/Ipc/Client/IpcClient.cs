@@ -2449,8 +2449,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					observer.OnStatusReceived(msg);
 
 					switch (msg.CmdResponse) {
-						case Cmds.Error:
-						case Cmds.Complete:
+						case Cmds.ERROR:
+						case Cmds.READ_COMPLETE:
 							pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
@@ -2472,8 +2472,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					cmd.Observer.OnStatusReceived(msg);
 
 					switch (msg.CmdResponse) {
-						case Cmds.Error:
-						case Cmds.MaxRows:
+						case Cmds.ERROR:
+						case Cmds.READ_COMPLETE:
 							pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
@@ -2516,8 +2516,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					observer.OnStatusReceived(msg);
 
 					switch (msg.CmdResponse) {
-						case Cmds.Error:
-						case Cmds.Complete:
+						case Cmds.ERROR:
+						case Cmds.READ_COMPLETE:
 							pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
@@ -2539,8 +2539,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					cmd.Observer.OnStatusReceived(msg);
 
 					switch (msg.CmdResponse) {
-						case Cmds.Error:
-						case Cmds.MaxRows:
+						case Cmds.ERROR:
+						case Cmds.READ_COMPLETE:
 							pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
@@ -2583,8 +2583,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					observer.OnStatusReceived(msg);
 
 					switch(msg.CmdResponse) {
-						case Cmds.Error:
-						case Cmds.Complete:
+						case Cmds.ERROR:
+						case Cmds.READ_COMPLETE:
 							pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
@@ -2606,8 +2606,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					cmd.Observer.OnStatusReceived(msg);
 
 					switch (msg.CmdResponse) {
-						case Cmds.Error:
-						case Cmds.MaxRows:
+						case Cmds.ERROR:
+						case Cmds.READ_COMPLETE:
 							pendingResponses.Remove(cmd.CommandId);
 							break;
 					}

@@ -17,6 +17,7 @@ using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.Entries;
 using ServerManager.Lib.Logs.EventLogs;
+using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountLockout;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountManagement;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountManagement.SecurityGroupManagement;
@@ -953,8 +954,7 @@ namespace ServerManager.Lib.Ipc.Client
             HostCfg hostCfg;
             EventLogProperties properties;
 
-            // This overload resolves the host from the Dats object directly rather than through
-            // the command-tagged getter.
+            // The properties name their host by name rather than by id.
             hostCfg = GetHostCfg(this.Session.IpcClient.Dats, br);
             properties = new EventLogProperties(hostCfg, br);
 
@@ -1281,6 +1281,16 @@ namespace ServerManager.Lib.Ipc.Client
                 throw new Exception(String.Format("Invalid host.  Command: {0}  HostID: {1}", command, hostId));
 
             return host;
+        }
+
+        /// <summary>
+        /// Reads a host by name; a host the client's dats do not hold gives an unsaved HostCfg of
+        /// that name.
+        /// </summary>
+        HostCfg GetHostCfg(Dats dats, BinaryReader br)
+        {
+            string host = br.ReadString();
+            return dats.HostsDat.GetItem(host) ?? new HostCfg(dats, host);
         }
 
         TemplateCfg GetTemplateCfg(ushort command, BinaryReader br)
@@ -1974,38 +1984,36 @@ namespace ServerManager.Lib.Ipc.Client
         void RecvAccountLockout_AD_WMI_Report()
         {
             int count;
-            List<AccountLockoutReportItem> errors;
-            List<AccountLockoutReportItem> warnings;
-            List<AccountLockoutReportItem> alerts;
+            List<AccountLockoutReportItem> domainItems;
+            List<AccountLockoutReportItem> localItems;
+            List<AccountLockoutReportItem> errorItems;
 
 
-            // Errors
+            // The three lists come in the order the service writes them: the domain's items, the
+            // local items, then the items of hosts that could not be asked. Each has its own Int32
+            // count, and an empty list is just a count of 0.
             count = br.ReadInt32();
-            // The three lists come in a fixed order: errors, warnings, then alerts. Each has its
-            // own Int32 count, and an empty list is just a count of 0.
-            errors = new List<AccountLockoutReportItem>();
+            domainItems = new List<AccountLockoutReportItem>();
             for (int i = 0; i < count; i++)
             {
-                errors.Add(new AccountLockoutReportItem(this.Session.IpcClient.Dats, br));
+                domainItems.Add(new AccountLockoutReportItem(this.Session.IpcClient.Dats, br));
             }
 
-            // Warnings
             count = br.ReadInt32();
-            warnings = new List<AccountLockoutReportItem>();
+            localItems = new List<AccountLockoutReportItem>();
             for (int i = 0; i < count; i++)
             {
-                warnings.Add(new AccountLockoutReportItem(this.Session.IpcClient.Dats, br));
+                localItems.Add(new AccountLockoutReportItem(this.Session.IpcClient.Dats, br));
             }
 
-            // Alerts
             count = br.ReadInt32();
-            alerts = new List<AccountLockoutReportItem>();
+            errorItems = new List<AccountLockoutReportItem>();
             for (int i = 0; i < count; i++)
             {
-                alerts.Add(new AccountLockoutReportItem(this.Session.IpcClient.Dats, br));
+                errorItems.Add(new AccountLockoutReportItem(this.Session.IpcClient.Dats, br));
             }
 
-            this.Session.IpcClient.OnAccountLockoutP_AD_WMI_ReportReceived(commandId, errors, warnings, alerts);
+            this.Session.IpcClient.OnAccountLockoutP_AD_WMI_ReportReceived(commandId, domainItems, localItems, errorItems);
         }
 
         /// <summary>

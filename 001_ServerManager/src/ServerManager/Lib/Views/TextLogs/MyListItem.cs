@@ -1,4 +1,6 @@
+using System.IO;
 using ServerManager.Lib.LogRepository;
+using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.TextLogs.Entries;
 
 namespace ServerManager.Lib.Views.TextLogs
@@ -16,6 +18,31 @@ namespace ServerManager.Lib.Views.TextLogs
 			: base(entry)
 		{
 			this.textLogEntry = entry;
+		}
+
+		public IRepositoryTextLog RepLog;
+
+		public MyListItem(TextLogEntry entry, IRepositoryTextLog repLog)
+			: this(entry)
+		{
+			this.RepLog = repLog;
+		}
+
+		/// <summary>
+		/// Reads what SerializeOut wrote: the id (Int32), the entry, then the count (Int32).
+		/// </summary>
+		public MyListItem(RepositoryTextLogId repLogId, TLFVersion version, BinaryReader br)
+		{
+			this.RepLogId = repLogId;
+			int id = br.ReadInt32();
+			base.entry = this.textLogEntry = new TextLogEntry(version, br);
+			base.entry.Id = id;
+			base.entry.Count = br.ReadInt32();
+		}
+
+		public void SerializeOut(BinaryWriter bw)
+		{
+			this.textLogEntry.SerializeOutToPacket(bw);
 		}
 
 		public new TextLogEntry Entry

@@ -56,7 +56,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Plp
 		{
 			// Need at least a VERSION && an OPTION...
 
-			if( ms.GetAvailable() < VERSION_LENGTH + OPTION_LENGTH )
+			if( ms.Length - ms.Position < VERSION_LENGTH + OPTION_LENGTH )
 			{
 				throw new Exception( "(PLP) Invalid packet" );
 			}

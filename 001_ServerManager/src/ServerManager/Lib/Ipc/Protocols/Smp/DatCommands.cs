@@ -73,14 +73,14 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 
 	public class GetAutoConfigStateDatCommand : BaseGetStateDatCommand
 	{
-		public GetAutoConfigStateDatCommand(AutoConfigCfg cfg) : base(DatFileTypes.AutoConfigDat, cfg.Id)
+		public GetAutoConfigStateDatCommand(AutoConfigCfg cfg) : base(DatFileTypes.AutoConfigsDat, cfg.Id)
 		{
 		}
 	}
 
 	public class GetReportStateDatCommand : BaseGetStateDatCommand
 	{
-		public GetReportStateDatCommand(ReportCfg cfg) : base(DatFileTypes.ReportDat, cfg.Id)
+		public GetReportStateDatCommand(ReportCfg cfg) : base(DatFileTypes.ReportsDat, cfg.Id)
 		{
 		}
 	}

@@ -1,7 +1,11 @@
 using System.Collections.Generic;
 
 using ServerManager.Lib.Logging;
+using ServerManager.Lib.Logs.EventLogs.Entries.AccountLockout;
+using ServerManager.Lib.Logs.EventLogs.Entries.LogonSession;
+using ServerManager.Lib.Logs.EventLogs.Entries.ObjectAccess;
 using ServerManager.Lib.Reports;
+using ServerManager.Lib.Reports.AccountLockout;
 
 namespace ServerManager.Lib.Ipc.Protocols.Smp
 {

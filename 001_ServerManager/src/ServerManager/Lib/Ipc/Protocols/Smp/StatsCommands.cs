@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ServerManager.Lib.Data;
 
 namespace ServerManager.Lib.Ipc.Protocols.Smp
 {
