@@ -214,6 +214,19 @@ namespace ServerManager.Lib.Monitors
         }
 
         /// <summary>
+        /// Called on a running monitor just before a user clears its alert, and PostReset just
+        /// after; key names the item cleared, or is null for the whole template. Monitors that keep
+        /// alert state of their own override these.
+        /// </summary>
+        public virtual void PreReset(string key)
+        {
+        }
+
+        public virtual void PostReset(string key)
+        {
+        }
+
+        /// <summary>
         /// Clears only after cfg.Interval ticks have passed since actions last fired. For example,
         /// with an Interval of 3,000,000,000 ticks (5 minutes) and a fire at T, the first call at
         /// or after T + 5 min clears the state.
