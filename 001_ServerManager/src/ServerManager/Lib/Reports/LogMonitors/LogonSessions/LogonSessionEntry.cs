@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.EventLogs.Entries.Security;
 
@@ -95,5 +97,51 @@ namespace ServerManager.Lib.Logs.EventLogs.Entries.LogonSession
         }
 
         private readonly CBEventLogEntry logoff;
+
+        public const byte VERSION_1 = 1;
+
+        /// <summary>
+        /// Loads an entry written by SerializeOut: the logon event first, then the fields and the
+        /// logoff event when there is one.
+        /// </summary>
+        public LogonSessionEntry(byte version, ELFVersion elfVersion, BinaryReader br)
+            : base(ReadLogon(version, elfVersion, br))
+        {
+            UserName = br.ReadString();
+            Domain = br.ReadString();
+            LogonType = br.ReadInt32();
+            ClientWorkstation = br.ReadString();
+            ClientIP = br.ReadString();
+            ProcessName = br.ReadString();
+            if (br.ReadBoolean())
+            {
+                logoff = new CBEventLogEntry("Security", elfVersion, br);
+            }
+        }
+
+        private static CBEventLogEntry ReadLogon(byte version, ELFVersion elfVersion, BinaryReader br)
+        {
+            if (version > VERSION_1 || version == 0)
+            {
+                throw new Exception("LogonSessionEntry: Invalid version");
+            }
+            return new CBEventLogEntry("Security", elfVersion, br);
+        }
+
+        public void SerializeOut(BinaryWriter bw)
+        {
+            Entry.SerializeOut(bw);
+            bw.Write(UserName ?? string.Empty);
+            bw.Write(Domain ?? string.Empty);
+            bw.Write(LogonType);
+            bw.Write(ClientWorkstation ?? string.Empty);
+            bw.Write(ClientIP ?? string.Empty);
+            bw.Write(ProcessName ?? string.Empty);
+            bw.Write(logoff != null);
+            if (logoff != null)
+            {
+                logoff.SerializeOut(bw);
+            }
+        }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.EventLogs.Entries.Security;
 using ServerManager.Lib.Reports.DiskMonitors.AccessPermissions;
 using ServerManager.Lib.Reports.LogMonitors.ObjectAccess;
@@ -89,6 +91,46 @@ namespace ServerManager.Lib.Logs.EventLogs.Entries.ObjectAccess
         private static bool Same(string a, string b)
         {
             return string.Compare(a, b, StringComparison.OrdinalIgnoreCase) == 0;
+        }
+
+        public const byte VERSION_1 = 1;
+
+        /// <summary>
+        /// Loads an entry written by SerializeOut: the event first, then the fields.
+        /// </summary>
+        public ObjectAccessEntry(byte version, ELFVersion elfVersion, BinaryReader br)
+            : base(ReadEntry(version, elfVersion, br))
+        {
+            UserName = br.ReadString();
+            Domain = br.ReadString();
+            ObjectType = br.ReadString();
+            ObjectName = br.ReadString();
+            Process = br.ReadString();
+            Accesses = br.ReadString();
+            AccessMask = (AccessMask)br.ReadUInt32();
+            Count = br.ReadInt32();
+        }
+
+        private static CBEventLogEntry ReadEntry(byte version, ELFVersion elfVersion, BinaryReader br)
+        {
+            if (version > VERSION_1 || version == 0)
+            {
+                throw new Exception("ObjectAccessEntry: Invalid version");
+            }
+            return new CBEventLogEntry("Security", elfVersion, br);
+        }
+
+        public void SerializeOut(BinaryWriter bw)
+        {
+            Entry.SerializeOut(bw);
+            bw.Write(UserName ?? string.Empty);
+            bw.Write(Domain ?? string.Empty);
+            bw.Write(ObjectType ?? string.Empty);
+            bw.Write(ObjectName ?? string.Empty);
+            bw.Write(Process ?? string.Empty);
+            bw.Write(Accesses ?? string.Empty);
+            bw.Write((uint)AccessMask);
+            bw.Write(Count);
         }
 
         public override string ToString()
