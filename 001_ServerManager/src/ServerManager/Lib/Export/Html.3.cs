@@ -4,13 +4,9 @@ using System.Security.Cryptography.X509Certificates;
 using System.Collections.Generic;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard;
 using ServerManager.Lib.Reports.LogMonitors;
-using ServerManager.Lib.Templates.LogMonitors.EventLogs.Standard;
-using ServerManager.Lib.Reports.LogMonitors.TextDocument.Details;
-using ServerManager.Lib.Reports.LogMonitors.TextDocument.Grouping;
 using ServerManager.Lib.Monitors.LogMonitors;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates.LogMonitors;
-using ServerManager.Lib.Monitors.LogMonitors.TextDocuments.Groups;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Views.EventLogs;
@@ -333,6 +329,12 @@ namespace ServerManager.Lib.Export {
 					}
 				}
 			}
+
+			// The page's own header and footer are the text around its child section.
+			if (pageSection.Child != null) {
+				pageSection.HeaderValue = template.Substring(0, pageSection.Child.StartTagPos);
+				pageSection.FooterValue = template.Substring(pageSection.Child.EndTagPos);
+			}
 		}
 
 		/// <summary>
@@ -342,7 +344,7 @@ namespace ServerManager.Lib.Export {
 		/// <param name="section">The section to find.</param>
 		/// <param name="type">The section type.</param>
 		/// <returns></returns>
-		private HtmlSection GetSection(string parent, string section, SectionTagType type) {
+		internal static HtmlSection GetSection(string parent, string section, SectionTagType type) {
 			string beginSection = "<" + section + ">";
 			string endSection = "</" + section + ">";
 
@@ -459,12 +461,12 @@ namespace ServerManager.Lib.Export {
 						File.Copy(string.Format("{0}\\{1}", RenneNor.HtmlImagePath, file), fullPath, true);
 					}
 					else {
-						Logger.Log(Priority.NOTICE, "CopyReferencedFiles - Already Exists");
+						Logger.Log(Priority.Notice, "CopyReferencedFiles - Already Exists");
 					}
 				}
 			}
 			else {
-				Logger.Log(Priority.NOTICE, "CopyReferencedFiles - None");
+				Logger.Log(Priority.Notice, "CopyReferencedFiles - None");
 			}
 		}
 

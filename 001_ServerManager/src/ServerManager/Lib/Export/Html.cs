@@ -7,8 +7,6 @@ using System.IO;
 using sw=System.IO.StreamWriter;
 using sr=System.IO.StreamReader;
 
-using dats=ServerManager.Lib.EmbeddedResources;
-
 using ServerManager.Lib;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.History;
@@ -19,9 +17,6 @@ using ServerManager.Lib.Monitors.ServerMonitors.Memory;
 using ServerManager.Lib.Monitors.ServerMonitors.Cpu;
 using ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter;
 using ServerManager.Lib.Monitors.ServerMonitors.Ping;
-using ServerManager.Lib.Monitors.WindowsMonitors.Service;
-using ServerManager.Lib.Notify.Smtp.Settings;
-using ServerManager.Lib.Reports.Monitor;
 using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.DiskMonitors.DirectorySize;
@@ -30,7 +25,6 @@ using ServerManager.Lib.Templates.ServerMonitors.Memory;
 using ServerManager.Lib.Templates.ServerMonitors.Cpu;
 using ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter;
 using ServerManager.Lib.Templates.ServerMonitors.Ping;
-using ServerManager.Lib.Templates.WindowsMonitors.Service;
 
 #endregion
 
@@ -802,22 +796,22 @@ namespace ServerManager.Lib.Export
         // with no sorting, filtering or error split.
         default:
         {
-          SummaryReportItemHtml html=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.SummaryReportItem.FullPath);
+          SummaryReportItemHtml htmlGeneric=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.SummaryReportItem.FullPath);
           // The generic header's object column is labelled Host here too.
-          if(html.Header.Contains("{OBJECT}"))
+          if(htmlGeneric.Header.Contains("{OBJECT}"))
           {
-            html.Header=html.Header.Replace("{OBJECT}", "Host");
+            htmlGeneric.Header=htmlGeneric.Header.Replace("{OBJECT}", "Host");
           }
-          sw.WriteLine(html.Header);
+          sw.WriteLine(htmlGeneric.Header);
           foreach (SummaryReportItem item in summaryItems)
           {
-            string row=isOdd?html.OddEntrySection.Value:html.EvenEntrySection.Value;
+            string row=isOdd?htmlGeneric.OddEntrySection.Value:htmlGeneric.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(item.HostCfg, item.Result, row, true);
             row=AddMonitorStatusImage(row, item.Result.MonitorState);
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html.Footer);
+          sw.WriteLine(htmlGeneric.Footer);
           break;
         }
         #endregion
