@@ -157,5 +157,13 @@ namespace ServerManager.Lib.Forms
 			MainFormHelper.IMainForm.EnablePasteKeyboardShortCut(true);
 			MainFormHelper.IMainForm.EnableDeleteKeyboardShortCut(true);
 		}
+
+		/// <summary>
+		/// A message of the view (e.g. a failed read) goes to the program's log.
+		/// </summary>
+		public void Status(ServerManager.Lib.Logging.Priority pri, string msg)
+		{
+			ServerManager.Lib.Logging.Logger.Log(pri, msg);
+		}
 	}
 }

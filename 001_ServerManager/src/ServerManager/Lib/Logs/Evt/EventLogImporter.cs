@@ -14,7 +14,6 @@ using ServerManager.Lib.Logging;
 using ServerManager.Lib.Threading;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Reports;
 
 
 namespace ServerManager.Lib.Logs.Evt

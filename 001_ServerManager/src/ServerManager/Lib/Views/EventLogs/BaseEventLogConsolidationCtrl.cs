@@ -5,7 +5,7 @@ using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.EventLog.Consolidation;
-using ServerManager.Lib.DataProviders;
+using ServerManager.Lib.Data;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Hosts;
 

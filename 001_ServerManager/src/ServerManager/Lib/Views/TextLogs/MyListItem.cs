@@ -11,6 +11,8 @@ namespace ServerManager.Lib.Views.TextLogs
 	{
 		private TextLogEntry textLogEntry;
 		public RepositoryTextLogId RepLogId;
+		/// <summary>1-based position of the entry in the file it was read from.</summary>
+		public long EntryNumber;
 
 		public MyListItem(TextLogEntry entry)
 			: base(entry)
