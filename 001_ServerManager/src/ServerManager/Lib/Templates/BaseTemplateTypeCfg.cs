@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 using ServerManager.Lib.Actions;
@@ -7,6 +8,7 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.DirectoryServices;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Formatting;
+using ServerManager.Lib.Groups;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
@@ -26,6 +28,7 @@ namespace ServerManager.Lib.Templates
     public abstract class BaseTemplateTypeCfg : BaseCfg
     {
         const byte VERSION_1 = 1;
+        const ushort DEFAULT_RETAIN_HISTORY_DAYS = 30;
 
         protected TemplateCfg templateCfg;
         protected bool scan;
@@ -35,6 +38,7 @@ namespace ServerManager.Lib.Templates
         protected FkIdsCfg recoveryActionIdsCfg;
         protected FkIdsCfg completeActionIdsCfg;
         protected bool retainHistory;
+        protected ushort retainHistoryDays = DEFAULT_RETAIN_HISTORY_DAYS;
         protected bool onlyFireWhenSiblingsAreOK;
 
         protected BaseTemplateTypeCfg(TemplateCfg templateCfg)
@@ -58,6 +62,7 @@ namespace ServerManager.Lib.Templates
             recoveryActionIdsCfg = new FkIdsCfg(cfg.recoveryActionIdsCfg);
             completeActionIdsCfg = new FkIdsCfg(cfg.completeActionIdsCfg);
             retainHistory = cfg.retainHistory;
+            retainHistoryDays = cfg.retainHistoryDays;
             onlyFireWhenSiblingsAreOK = cfg.onlyFireWhenSiblingsAreOK;
         }
 
@@ -77,8 +82,134 @@ namespace ServerManager.Lib.Templates
             recoveryActionIdsCfg = new FkIdsCfg(br);
             completeActionIdsCfg = new FkIdsCfg(br);
             retainHistory = br.ReadBoolean();
+            retainHistoryDays = br.ReadUInt16();
             onlyFireWhenSiblingsAreOK = br.ReadBoolean();
         }
+
+        #region Legacy import
+
+        /// <summary>
+        /// An older product's scanning setting: its schedule becomes a schedule of this template
+        /// (an equivalent one that exists is reused) and its error actions the error actions.
+        /// </summary>
+        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, SM.Schedule.ScheduleCfg legacyScheduleCfg, SchedulesDat schedulesDat,
+            ScheduleGroupCfg scheduleGroupCfg, SM.Cfg.ErrorCfg legacyErrorCfg, Dictionary<uint, ActionCfg> actionMappings)
+            : this(templateCfg)
+        {
+            retainHistory = true;
+            scan = true;
+            schedulesCfg.ScheduleId = ImportSchedule(legacyScheduleCfg, schedulesDat, scheduleGroupCfg).Id;
+            errorActionsCfg = ImportErrorActions(legacyErrorCfg, actionMappings);
+        }
+
+        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, ushort maxHistoryDays, SM.Schedule.ScheduleCfg legacyScheduleCfg,
+            SM.Cfg.ErrorCfg legacyErrorCfg, SchedulesDat schedulesDat, ScheduleGroupCfg scheduleGroupCfg, Dictionary<uint, ActionCfg> actionMappings)
+            : this(templateCfg, legacyScheduleCfg, schedulesDat, scheduleGroupCfg, legacyErrorCfg, actionMappings)
+        {
+            retainHistoryDays = maxHistoryDays;
+        }
+
+        /// <summary>
+        /// As above; the actions the older setting ran when its work was done become the
+        /// completion actions.
+        /// </summary>
+        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, ushort maxHistoryDays, SM.Schedule.ScheduleCfg legacyScheduleCfg,
+            SM.DiskMonitor.Lib.ActionsCfg legacyActionsCfg, SM.Cfg.ErrorCfg legacyErrorCfg, SchedulesDat schedulesDat,
+            ScheduleGroupCfg scheduleGroupCfg, Dictionary<uint, ActionCfg> actionMappings)
+            : this(templateCfg, maxHistoryDays, legacyScheduleCfg, legacyErrorCfg, schedulesDat, scheduleGroupCfg, actionMappings)
+        {
+            AddMappedIds(completeActionIdsCfg, legacyActionsCfg.ActionIds, actionMappings);
+        }
+
+        /// <summary>
+        /// An older real-time setting: no schedule, only the error actions.
+        /// </summary>
+        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, ushort maxHistoryDays, SM.Cfg.ErrorCfg legacyErrorCfg, Dictionary<uint, ActionCfg> actionMappings)
+            : this(templateCfg)
+        {
+            retainHistory = true;
+            retainHistoryDays = maxHistoryDays;
+            errorActionsCfg = ImportErrorActions(legacyErrorCfg, actionMappings);
+        }
+
+        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, DayTimeXCfg dayTimeXCfg, SM.Cfg.ErrorCfg legacyErrorCfg, Dictionary<uint, ActionCfg> actionMappings)
+            : this(templateCfg)
+        {
+            retainHistory = true;
+            this.dayTimeXCfg = dayTimeXCfg;
+            errorActionsCfg = ImportErrorActions(legacyErrorCfg, actionMappings);
+        }
+
+        /// <summary>
+        /// An older log setting that either polled the file on a schedule or read it in real time
+        /// outside the excluded days and times.
+        /// </summary>
+        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, bool pollFile, SM.Schedule.ScheduleCfg legacyPollScheduleCfg,
+            SM.Schedule.DayTimeXCfg legacyDayTimeXCfg, SchedulesDat schedulesDat, ScheduleGroupCfg scheduleGroupCfg,
+            SM.Cfg.ErrorCfg legacyErrorCfg, Dictionary<uint, ActionCfg> actionMappings)
+            : this(templateCfg)
+        {
+            retainHistory = true;
+            scan = pollFile;
+            if (pollFile)
+                schedulesCfg.ScheduleId = ImportSchedule(legacyPollScheduleCfg, schedulesDat, scheduleGroupCfg).Id;
+            else if (legacyDayTimeXCfg != null)
+                dayTimeXCfg = new DayTimeXCfg(legacyDayTimeXCfg);
+            errorActionsCfg = ImportErrorActions(legacyErrorCfg, actionMappings);
+        }
+
+        /// <summary>
+        /// An older server monitor: its actions become the error actions, and the recovery
+        /// actions made from them the recovery actions.
+        /// </summary>
+        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, SM.ISM.Lib.Monitors9.BaseMonitorCfg9 legacyCfg, SchedulesDat schedulesDat,
+            ScheduleGroupCfg scheduleGroupCfg, Dictionary<uint, ActionCfg> triggerActionMappings, Dictionary<uint, ActionCfg> recoveryActionMappings)
+            : this(templateCfg)
+        {
+            retainHistory = true;
+            scan = true;
+            schedulesCfg.ScheduleId = ImportSchedule(legacyCfg.GetScheduleToConvert(), schedulesDat, scheduleGroupCfg).Id;
+            errorActionsCfg = new ActionsCfg(legacyCfg, triggerActionMappings);
+            AddMappedIds(recoveryActionIdsCfg, legacyCfg.ActionIds, recoveryActionMappings);
+        }
+
+        /// <summary>
+        /// The schedule made from an older one, or an equivalent one that exists already.
+        /// </summary>
+        protected ScheduleCfg ImportSchedule(SM.Schedule.ScheduleCfg legacyScheduleCfg, SchedulesDat schedulesDat, ScheduleGroupCfg scheduleGroupCfg)
+        {
+            ScheduleCfg scheduleCfg = new ScheduleCfg(Dats, scheduleGroupCfg, legacyScheduleCfg);
+            scheduleCfg.Name = schedulesDat.GetNextAvailableName(scheduleCfg.ConfigurationString());
+            ScheduleCfg equiv = schedulesDat.GetEquivelent(scheduleCfg);
+            if (equiv != null)
+                return equiv;
+            schedulesDat.SetItem(scheduleCfg, false);
+            return scheduleCfg;
+        }
+
+        /// <summary>
+        /// The error actions of an older setting; none where its error actions were off.
+        /// </summary>
+        protected static ActionsCfg ImportErrorActions(SM.Cfg.ErrorCfg legacyErrorCfg, Dictionary<uint, ActionCfg> actionMappings)
+        {
+            if (legacyErrorCfg == null || !legacyErrorCfg.Enabled)
+                return new ActionsCfg();
+            return new ActionsCfg(legacyErrorCfg.ActionsCfg, legacyErrorCfg.ActionRulesCfg, actionMappings);
+        }
+
+        /// <summary>
+        /// Adds the new ids of the older action ids that were imported; the others are dropped.
+        /// </summary>
+        protected static void AddMappedIds(FkIdsCfg idsCfg, IEnumerable<uint> legacyIds, Dictionary<uint, ActionCfg> actionMappings)
+        {
+            foreach (uint legacyId in legacyIds)
+            {
+                if (actionMappings.ContainsKey(legacyId))
+                    idsCfg.AddId(actionMappings[legacyId].Id);
+            }
+        }
+
+        #endregion
 
         public abstract TemplateTypes Type { get; }
 
@@ -168,6 +299,23 @@ namespace ServerManager.Lib.Templates
             set { if (retainHistory != value) { retainHistory = value; isDirty = true; } }
         }
 
+        /// <summary>
+        /// How many days of history the daily truncation keeps.
+        /// </summary>
+        public ushort RetainHistoryDays
+        {
+            get { return retainHistoryDays; }
+            set { if (retainHistoryDays != value) { retainHistoryDays = value; isDirty = true; } }
+        }
+
+        /// <summary>
+        /// History recorded before this time is deleted by the daily truncation.
+        /// </summary>
+        public DateTime OldestHistoryTime
+        {
+            get { return DateTime.Now.AddDays(-retainHistoryDays); }
+        }
+
         public bool OnlyFireWhenSiblingsAreOK
         {
             get { return onlyFireWhenSiblingsAreOK; }
@@ -191,6 +339,7 @@ namespace ServerManager.Lib.Templates
             recoveryActionIdsCfg = new FkIdsCfg();
             completeActionIdsCfg = new FkIdsCfg();
             retainHistory = true;
+            retainHistoryDays = DEFAULT_RETAIN_HISTORY_DAYS;
             onlyFireWhenSiblingsAreOK = false;
         }
 
@@ -204,6 +353,7 @@ namespace ServerManager.Lib.Templates
             recoveryActionIdsCfg.SerializeOut(bw);
             completeActionIdsCfg.SerializeOut(bw);
             bw.Write(retainHistory);
+            bw.Write(retainHistoryDays);
             bw.Write(onlyFireWhenSiblingsAreOK);
             isDirty = false;
             isNew = false;
@@ -314,7 +464,7 @@ namespace ServerManager.Lib.Templates
             BaseTemplateTypeCfg cfg = obj as BaseTemplateTypeCfg;
             if (cfg == null || cfg.Type != Type)
                 return false;
-            return scan == cfg.scan && retainHistory == cfg.retainHistory
+            return scan == cfg.scan && retainHistory == cfg.retainHistory && retainHistoryDays == cfg.retainHistoryDays
                 && onlyFireWhenSiblingsAreOK == cfg.onlyFireWhenSiblingsAreOK
                 && schedulesCfg.Equals(cfg.schedulesCfg) && dayTimeXCfg.Equals(cfg.dayTimeXCfg)
                 && errorActionsCfg.Equals(cfg.errorActionsCfg) && recoveryActionIdsCfg.Equals(cfg.recoveryActionIdsCfg)

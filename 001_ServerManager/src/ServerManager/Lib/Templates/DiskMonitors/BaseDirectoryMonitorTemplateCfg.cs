@@ -2,17 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
-using ServerManager.Lib.Common;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Desc;
 using ServerManager.Lib.Templates;
-using ServerManager.Lib.Versioning;
-using ServerManager.Lib.CustomDesigners;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Actions;
-using ServerManager.Lib.Forms.Nodes;
 
 namespace ServerManager.Lib.Templates.DiskMonitors
 {

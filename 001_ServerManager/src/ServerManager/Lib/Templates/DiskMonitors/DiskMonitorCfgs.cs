@@ -10,6 +10,7 @@ using ServerManager.Lib.Security;
 using ServerManager.Lib.Dat;
 using SM.DiskMonitor.Lib;
 using SM.DiskMonitor.Lib.Dirs;
+using HostCfg = ServerManager.Lib.Hosts.HostCfg;
 
 namespace ServerManager.Lib.Templates.DiskMonitors
 {

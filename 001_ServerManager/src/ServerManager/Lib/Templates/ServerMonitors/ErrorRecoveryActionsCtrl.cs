@@ -9,8 +9,6 @@ using ServerManager.Lib.Forms;
 using ServerManager.Lib;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Templates.FileExistsMonitors;
-using ServerManager.Lib.Discover.Algorithms;
 using ServerManager.Lib.Actions;
 
 namespace ServerManager.Lib.Templates.ServerMonitors
@@ -133,7 +131,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors
         private void InitializeComponent()
         {
             this.chkOnlyFireWhenSiblingsAreOK = new System.Windows.Forms.CheckBox();
-            this.recoveryActionIdsCtrl = new ServerManager.Lib.Templates.ServerMonitors.RecoveryActionIdsCtrl();
+            this.recoveryActionIdsCtrl = new ServerManager.Lib.Templates.RecoveryActionIdsCtrl();
             this.failureActionsCtrl = new ServerManager.Lib.Actions.ActionsCfgCtrl();
             this.lblCriticalActions = new System.Windows.Forms.Label();
             this.picCriticalActions = new System.Windows.Forms.PictureBox();

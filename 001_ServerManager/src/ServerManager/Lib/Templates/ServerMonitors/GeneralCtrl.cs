@@ -9,8 +9,6 @@ using ServerManager.Lib.Forms;
 using ServerManager.Lib;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Templates.FileExistsMonitors;
-using ServerManager.Lib.Discover.Algorithms;
 using ServerManager.Lib.Actions;
 
 namespace ServerManager.Lib.Templates.ServerMonitors

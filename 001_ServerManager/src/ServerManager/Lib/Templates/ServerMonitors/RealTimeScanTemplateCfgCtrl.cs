@@ -204,12 +204,12 @@ namespace ServerManager.Lib.Templates.ServerMonitors
         {
             this.tabCtrl = new System.Windows.Forms.TabControl();
             this.tpGeneral = new System.Windows.Forms.TabPage();
-            this.generalCtrl = new ServerManager.Lib.Templates.ServerMonitors.GeneralRealTimeScanCtrl();
+            this.generalCtrl = new ServerManager.Lib.Templates.GeneralRealTimeScanCtrl();
             this.tpMonitor = new System.Windows.Forms.TabPage();
             this.tpActions = new System.Windows.Forms.TabPage();
             this.failureRecoveryActionsCtrl = new ServerManager.Lib.Templates.ServerMonitors.ErrorRecoveryActionsCtrl();
             this.tpAdvanced = new System.Windows.Forms.TabPage();
-            this.advancedCtrl = new ServerManager.Lib.Templates.ServerMonitors.AdvancedCtrl();
+            this.advancedCtrl = new ServerManager.Lib.Templates.AdvancedCtrl();
             this.tabCtrl.SuspendLayout();
             this.tpGeneral.SuspendLayout();
             this.tpActions.SuspendLayout();

@@ -35,7 +35,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors
             this.tpActions = new System.Windows.Forms.TabPage();
             this.failureRecoveryActionsCtrl = new ServerManager.Lib.Templates.ServerMonitors.ErrorRecoveryActionsCtrl();
             this.tpAdvanced = new System.Windows.Forms.TabPage();
-            this.advancedCtrl = new ServerManager.Lib.Templates.ServerMonitors.AdvancedCtrl();
+            this.advancedCtrl = new ServerManager.Lib.Templates.AdvancedCtrl();
             this.tabCtrl.SuspendLayout();
             this.tpGeneral.SuspendLayout();
             this.tpActions.SuspendLayout();

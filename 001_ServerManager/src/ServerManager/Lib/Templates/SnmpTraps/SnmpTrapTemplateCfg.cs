@@ -8,13 +8,8 @@ using ServerManager.Lib.Forms;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.SnmpTraps;
-using ServerManager.Lib.Monitors.Alerts;
-using ServerManager.Lib.Credentials;
-using ServerManager.Lib.ExtendedCtrl;
 using ServerManager.Lib.Groups;
-using ServerManager.Lib.Global;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Contacts;
 using System.Linq;
 
 namespace ServerManager.Lib.Templates.SnmpTraps

@@ -8,7 +8,6 @@ using System.Linq;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Actions;
-using ServerManager.Lib.Credentials;
 
 namespace ServerManager.Lib.Templates.SnmpTraps
 {
@@ -340,7 +339,7 @@ namespace ServerManager.Lib.Templates.SnmpTraps
 			this.label1 = new System.Windows.Forms.Label();
 			this.errorActionsCtrl = new ServerManager.Lib.Actions.ActionsCfgCtrl();
 			this.tpAdvanced = new System.Windows.Forms.TabPage();
-			this.advancedCtrl = new ServerManager.Lib.Templates.SnmpTraps.AdvancedCtrl();
+			this.advancedCtrl = new ServerManager.Lib.Templates.AdvancedCtrl();
 			this.tabCtrl.SuspendLayout();
 			this.tpGeneral.SuspendLayout();
 			this.tpFunction.SuspendLayout();

@@ -17,6 +17,7 @@ using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.TempFiles;
 using ServerManager.Lib.Schedules;
 using ServerManager.Lib.Formatting;
+using HostCfg = ServerManager.Lib.Hosts.HostCfg;
 
 namespace ServerManager.Lib.Templates.TempFiles
 {

@@ -469,7 +469,7 @@ namespace ServerManager.Lib.Templates.WindowsSslCertExpiration
             this.errorActionsCtrl = new ServerManager.Lib.Actions.ActionsCfgCtrl();
             this.recoveryActionIdsCtrl = new RecoveryActionIdsCtrl();
             this.tpAdvanced = new System.Windows.Forms.TabPage();
-            this.advancedCtrl = new ServerManager.Lib.Templates.WindowsSslCertExpiration.AdvancedCtrl();
+            this.advancedCtrl = new ServerManager.Lib.Templates.AdvancedCtrl();
             this.tabCtrl.SuspendLayout();
             this.tpGeneral.SuspendLayout();
             this.tpFunction.SuspendLayout();

@@ -1,7 +1,4 @@
 using System;
-using ServerManager.Lib.DataFile;
-using ServerManager.Lib.Templates.WindowsSsl;
-using ServerManager.Lib.Probes;
 using ServerManager.Lib.Properties;
 
 namespace ServerManager.Lib.Templates.WindowsSslCertExpiration

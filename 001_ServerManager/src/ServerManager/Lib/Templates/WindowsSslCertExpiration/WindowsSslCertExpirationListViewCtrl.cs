@@ -10,7 +10,6 @@ using System.Web;
 using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.InvokeAsync;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 

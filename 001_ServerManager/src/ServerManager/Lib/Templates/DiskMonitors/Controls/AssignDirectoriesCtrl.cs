@@ -9,7 +9,6 @@ using System.Linq;
 using System.Windows.Forms;
 using BinaryComponents.SuperList;
 using static BinaryComponents.SuperList.ListControl;
-using ServerManager.Lib.CB;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;

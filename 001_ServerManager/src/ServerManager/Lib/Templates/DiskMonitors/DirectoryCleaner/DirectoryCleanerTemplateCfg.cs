@@ -1,11 +1,9 @@
-using SM.Base.Helpers;
 using SM.DiskMonitor.Lib.Dirs;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ServerManager.Lib.Actions;
-using ServerManager.Lib.Constants;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Forms;
@@ -16,6 +14,7 @@ using ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner;
 using ServerManager.Lib.Schedules;
 using ServerManager.Lib.TreeNodes;
 using DirectoryCleanerResult = ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner.DirectoryCleanerResult;
+using HostCfg = ServerManager.Lib.Hosts.HostCfg;
 
 namespace ServerManager.Lib.Templates.DiskMonitors.DirectoryCleaner
 {

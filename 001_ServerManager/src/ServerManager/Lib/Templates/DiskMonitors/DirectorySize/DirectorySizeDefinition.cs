@@ -1,5 +1,4 @@
 using System;
-using ServerManager.Lib.Items;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Dat;

@@ -16,6 +16,8 @@ using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.TreeNodes;
 using SM.DiskMonitor.Lib;
 using SM.DiskMonitor.Lib.Dirs;
+using HostCfg = ServerManager.Lib.Hosts.HostCfg;
+using ActionsCfg = ServerManager.Lib.Actions.ActionsCfg;
 
 namespace ServerManager.Lib.Templates.DiskMonitors.DirectorySize {
 	/// <summary>

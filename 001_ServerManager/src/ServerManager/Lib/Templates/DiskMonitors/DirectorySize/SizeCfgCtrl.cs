@@ -95,6 +95,23 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DirectorySize
     }
     #endregion Public Properties
 
+    /// <summary>
+    /// Sets the maximum threshold of every config to the value in the given unit.
+    /// </summary>
+    public void SetValues(SizeThresholdUnits units, ulong value)
+    {
+      foreach (var cfg in cfgs)
+      {
+        cfg.MaxUnits = units;
+        cfg.MaxThreshold = value;
+      }
+
+      initialized = false;
+      PopulateControls();
+      initialized = true;
+      OnValueChanged();
+    }
+
     #region Event Handlers
 
     private void chkMaxEnabled_CheckStateChanged(object sender, EventArgs e)

@@ -13,6 +13,7 @@ using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher;
 
 using SM.DiskMonitor.Lib.Dirs;
+using HostCfg = ServerManager.Lib.Hosts.HostCfg;
 
 namespace ServerManager.Lib.Templates.DiskMonitors.DirectoryWatcher
 {

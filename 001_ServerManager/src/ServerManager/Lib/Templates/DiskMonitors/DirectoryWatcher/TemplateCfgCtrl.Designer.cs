@@ -25,7 +25,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DirectoryWatcher
             this.tpGeneral = new System.Windows.Forms.TabPage();
             this.generalCtrl = new ServerManager.Lib.Templates.GeneralRealTimeCtrl();
             this.tpDirectories = new System.Windows.Forms.TabPage();
-            this.directoriesCfgCtrl = new ServerManager.Lib.Templates.DiskMonitors.Controls.DirectoriesCfgCtrl();
+            this.directoriesCfgCtrl = new ServerManager.Lib.Templates.DiskMonitors.Controls.AssignDirectoriesCtrl();
             this.tpExclusions = new System.Windows.Forms.TabPage();
             this.exclusionsCtrl = new ServerManager.Lib.Templates.DiskMonitors.Controls.ExclusionsCtrl();
             this.tpMonitor = new System.Windows.Forms.TabPage();
@@ -47,7 +47,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DirectoryWatcher
             this.errorActionsCtrl = new ServerManager.Lib.Actions.ActionsCfgCtrl();
             this.chkOnlyFireWhenSiblingsAreOK = new System.Windows.Forms.CheckBox();
             this.tpAdvanced = new System.Windows.Forms.TabPage();
-            this.advancedCtrl = new ServerManager.Lib.Templates.DiskMonitors.DirectoryWatcher.AdvancedCtrl();
+            this.advancedCtrl = new ServerManager.Lib.Templates.AdvancedCtrl();
             this.tabCtrl.SuspendLayout();
             this.tpGeneral.SuspendLayout();
             this.tpDirectories.SuspendLayout();
@@ -386,7 +386,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DirectoryWatcher
         private System.Windows.Forms.TabPage tpDirectories;
         private System.Windows.Forms.TabPage tpActions;
         private System.Windows.Forms.CheckBox chkOnlyFireWhenSiblingsAreOK;
-        private ServerManager.Lib.Templates.DiskMonitors.Controls.DirectoriesCfgCtrl directoriesCfgCtrl;
+        private ServerManager.Lib.Templates.DiskMonitors.Controls.AssignDirectoriesCtrl directoriesCfgCtrl;
         private System.Windows.Forms.Label lblXMaskHdr;
         private System.Windows.Forms.Label lblMaskHdr;
         private ServerManager.Lib.Templates.DiskMonitors.Controls.MasksCtrl xMasksCtrl;

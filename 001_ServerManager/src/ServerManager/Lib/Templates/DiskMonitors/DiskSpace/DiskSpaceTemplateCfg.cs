@@ -12,7 +12,6 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
-using ServerManager.Lib.Performance;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.TreeNodes;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using SM.DiskMonitor.Lib.Dirs;
-using SM.DiskMonitor.Lib.Xml;
 
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Dat;
@@ -13,6 +12,7 @@ using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.FileCount;
 using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Groups;
+using HostCfg = ServerManager.Lib.Hosts.HostCfg;
 
 namespace ServerManager.Lib.Templates.DiskMonitors.FileCount
 {

@@ -32,7 +32,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.FileCount
             this.tpGeneral = new System.Windows.Forms.TabPage();
             this.generalCtrl = new GeneralScanCtrl();
             this.tpDirectories = new System.Windows.Forms.TabPage();
-            this.directoriesCfgCtrl = new ServerManager.Lib.Templates.DiskMonitors.Controls.DirectoriesCfgCtrl();
+            this.directoriesCfgCtrl = new ServerManager.Lib.Templates.DiskMonitors.Controls.AssignDirectoriesCtrl();
             this.tpExclusions = new System.Windows.Forms.TabPage();
             this.exclusionsCtrl = new ServerManager.Lib.Templates.DiskMonitors.Controls.ExclusionsCtrl();
             this.tpMonitor = new System.Windows.Forms.TabPage();
@@ -431,7 +431,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.FileCount
         private Actions.ActionsCfgCtrl warningActionsCtrl;
         private CountCfgCtrl criticalSizeCtrl;
         private CountCfgCtrl warningSizeCtrl;
-        private ServerManager.Lib.Templates.DiskMonitors.Controls.DirectoriesCfgCtrl directoriesCfgCtrl;
+        private ServerManager.Lib.Templates.DiskMonitors.Controls.AssignDirectoriesCtrl directoriesCfgCtrl;
         private RecoveryActionIdsCtrl recoveryActionIdsCtrl;
         private System.Windows.Forms.TabPage tpExclusions;
         private ServerManager.Lib.Templates.DiskMonitors.Controls.ExclusionsCtrl exclusionsCtrl;

@@ -9,7 +9,6 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Actions;
-using velnoza.Extensions;
 using System.Text;
 
 namespace ServerManager.Lib.Templates.DiskMonitors.Smart

@@ -7,20 +7,12 @@ using System.Linq;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Schedules;
-using ServerManager.Lib.Configuration;
 using ServerManager.Lib.Actions;
-using ServerManager.Lib.Actions.Server;
-using ServerManager.Lib.Actions.LogFile;
 using ServerManager.Lib.Actions.Email;
-using ServerManager.Lib.Actions.SystemHealth;
-using ServerManager.Lib.Actions.Ping;
-using ServerManager.Lib.Actions.PerformanceCounter;
 
-using ServerManager.Shared.Communications.ClientServer;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.History;
-using Controls.Win.CBPopupHelpCtrl;
 using ServerManager.Lib.Formatting;
 
 namespace ServerManager.Lib.Templates.ServerMonitors.Cpu

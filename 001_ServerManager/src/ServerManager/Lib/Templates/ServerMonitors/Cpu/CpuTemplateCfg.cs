@@ -7,14 +7,11 @@ using SM.ISM.Lib.Dat;
 using SM.ISM.Lib.Monitors9;
 using SM.ISM.Lib.Monitors9.Cpu;
 using SM.Schedule;
-using SM.ISM.Lib.Monitors9.Disk;
 
-using ServerManager.Lib.Actions.Ping;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Monitors.ServerMonitors.Disk;
 using ServerManager.Lib.Actions;
 
 namespace ServerManager.Lib.Templates.ServerMonitors.Cpu

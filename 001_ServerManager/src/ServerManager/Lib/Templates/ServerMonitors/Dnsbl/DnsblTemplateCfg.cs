@@ -5,7 +5,6 @@ using System.Linq;
 using System.IO;
 using System.Windows.Forms;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Monitors.ServerMonitors.TCPPort;
 using ServerManager.Lib.Hosts;
 
 namespace ServerManager.Lib.Templates.ServerMonitors.Dnsbl

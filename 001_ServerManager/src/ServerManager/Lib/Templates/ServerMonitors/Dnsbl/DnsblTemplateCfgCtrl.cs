@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Monitors.ServerMonitors.SnmpBandwidth;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors.ServerMonitors.Ping;
 using ServerManager.Lib.Properties;

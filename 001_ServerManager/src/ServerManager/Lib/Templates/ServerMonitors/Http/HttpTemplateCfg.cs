@@ -4,7 +4,6 @@ using System.Net;
 
 using SM.ISM.Lib.Monitors9;
 using SM.ISM.Lib.Monitors9.Http;
-using SM.ISM.Lib.Monitors9.PortScan;
 using ServerManager.Lib.Cryptography;
 using ServerManager.Lib.Dat;
 using SM.ISM.Lib;

@@ -12,7 +12,6 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.ServerMonitors.MySql;
 
-using SM = ServerManager;
 #endregion
 
 namespace ServerManager.Lib.Templates.ServerMonitors.MySql

@@ -8,7 +8,6 @@ using System.Linq;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Monitors.ServerMonitors.Odbc;
 
-using SM = ServerManager;
 #endregion
 
 namespace ServerManager.Lib.Templates.ServerMonitors.Odbc
@@ -22,11 +21,11 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Odbc
 	{
 		#region Fields
 		System.ComponentModel.IContainer components;
-		private SM.Lib.Forms.CBTextBox txtConnectionString;
+		private ServerManager.Lib.Forms.CBTextBox txtConnectionString;
 		private System.Windows.Forms.Label lblSqlCommand;
-		private SM.Lib.Forms.CBTextBox txtSqlCommand;
-		private SM.Lib.Forms.CBTextBox txtCommandTimeout;
-		private SM.Lib.Forms.CBTextBox txtConnectionTimeout;
+		private ServerManager.Lib.Forms.CBTextBox txtSqlCommand;
+		private ServerManager.Lib.Forms.CBTextBox txtCommandTimeout;
+		private ServerManager.Lib.Forms.CBTextBox txtConnectionTimeout;
 		private System.Windows.Forms.Label lblDBCommandTO2;
 		private System.Windows.Forms.Label lblDBConnectionTO2;
 		private System.Windows.Forms.Button btnTest;
@@ -192,15 +191,15 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Odbc
 				SetWaitCursor();
 				// The host is this machine, so the check runs from here with the first config's
 				// settings.
-				SM.Lib.Hosts.HostCfg hostCfg = new SM.Lib.Hosts.HostCfg(dats, Environment.MachineName);
+				ServerManager.Lib.Hosts.HostCfg hostCfg = new ServerManager.Lib.Hosts.HostCfg(dats, Environment.MachineName);
 				TemplateCfg cfg = cfgs[0];
 				((OdbcTemplateCfg)cfg.BaseCfg).ValidateMonitor();
 				OdbcMonitor monitor = new OdbcMonitor(hostCfg, cfg, DateTime.Now, null);
-				SM.Lib.Monitors.MonitorResult monitorResult = monitor.Execute(false, false, false);
-				if (monitorResult.MonitorState == SM.Lib.Monitors.MonitorStates.OK)
-					Status(SM.Lib.Logging.Priority.Info, monitorResult.Message);
+				ServerManager.Lib.Monitors.MonitorResult monitorResult = monitor.Execute(false, false, false);
+				if (monitorResult.MonitorState == ServerManager.Lib.Monitors.MonitorStates.OK)
+					Status(ServerManager.Lib.Logging.Priority.Info, monitorResult.Message);
 				else
-					Status(SM.Lib.Logging.Priority.Alert, monitorResult.Message);
+					Status(ServerManager.Lib.Logging.Priority.Alert, monitorResult.Message);
 			}
 			catch (Exception ex)
 			{

@@ -1,5 +1,4 @@
 using System;
-using ServerManager.Lib.Templates.ServerMonitors.EventLog;
 using System.IO;
 using ServerManager.Lib.Templates.ServerMonitors;
 using ServerManager.Lib.History;

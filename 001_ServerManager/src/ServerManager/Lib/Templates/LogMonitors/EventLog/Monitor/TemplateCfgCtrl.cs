@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Sets;
 using ServerManager.Lib.Actions;
 using SM.LogManager.Lib.Logs;
 

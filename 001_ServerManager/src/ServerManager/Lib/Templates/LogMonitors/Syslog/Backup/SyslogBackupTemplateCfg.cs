@@ -9,20 +9,16 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Hosts.Ctrls.Common;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.LogMonitors.Syslog;
 using ServerManager.Lib.Monitors.LogMonitors.Syslog.Backup;
-using ServerManager.Lib.Monitors.Memory;
 using ServerManager.Lib.Schedules;
-using ServerManager.Lib.Schedules.Ctrls.Common;
 using ServerManager.Lib.TreeNodes;
 
 using SM.LogManager.Lib.Logs.Syslogs;
 using SM.LogManager.Lib.Logs.Syslogs.Templates;
 
-using CBScheduleCtrl;
 
 #endregion
 

@@ -509,7 +509,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize
             this.tpGeneral = new System.Windows.Forms.TabPage();
             this.generalCtrl = new ServerManager.Lib.Templates.GeneralScanCtrl();
             this.tpMasks = new System.Windows.Forms.TabPage();
-            this.logsCfgCtrl = new ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize.AssignMasksCtrl();
+            this.logsCfgCtrl = new ServerManager.Lib.Templates.LogMonitors.TextLog.AssignMasksCtrl();
             this.tpFunction = new System.Windows.Forms.TabPage();
             this.pnlLogItem = new System.Windows.Forms.Panel();
             this.btnLoadValues = new System.Windows.Forms.Button();
@@ -517,11 +517,11 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize
             this.lblCurrentSize = new System.Windows.Forms.Label();
             this.selectHostCtrl = new ServerManager.Lib.Hosts.SelectHostCtrl2();
             this.lblSize = new System.Windows.Forms.Label();
-            this.criticalSizeCtrl = new ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize.SizeCfgCtrl();
+            this.criticalSizeCtrl = new ServerManager.Lib.Templates.DiskMonitors.DirectorySize.SizeCfgCtrl();
             this.cbxMasks = new System.Windows.Forms.ComboBox();
             this.lblMasks = new System.Windows.Forms.Label();
             this.tpActions = new System.Windows.Forms.TabPage();
-            this.recoveryActionIdsCtrl = new ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize.RecoveryActionIdsCtrl();
+            this.recoveryActionIdsCtrl = new ServerManager.Lib.Templates.RecoveryActionIdsCtrl();
             this.chkOnlyFireWhenSiblingsAreOK = new System.Windows.Forms.CheckBox();
             this.triggerActionsCtrl = new ServerManager.Lib.Actions.ActionsCfgCtrl();
             this.label4 = new System.Windows.Forms.Label();
@@ -530,7 +530,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize
             this.label1 = new System.Windows.Forms.Label();
             this.errorActionsCtrl = new ServerManager.Lib.Actions.ActionsCfgCtrl();
             this.tpAdvanced = new System.Windows.Forms.TabPage();
-            this.advancedCtrl = new ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize.AdvancedCtrl();
+            this.advancedCtrl = new ServerManager.Lib.Templates.AdvancedCtrl();
             this.tabCtrl.SuspendLayout();
             this.tpGeneral.SuspendLayout();
             this.tpMasks.SuspendLayout();
@@ -850,7 +850,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize
         private System.Windows.Forms.PictureBox pictureBox2;
         private System.Windows.Forms.CheckBox chkOnlyFireWhenSiblingsAreOK;
         private Lib.Actions.ActionsCfgCtrl triggerActionsCtrl;
-        private SizeCfgCtrl criticalSizeCtrl;
+        private ServerManager.Lib.Templates.DiskMonitors.DirectorySize.SizeCfgCtrl criticalSizeCtrl;
         private RecoveryActionIdsCtrl recoveryActionIdsCtrl;
         private System.Windows.Forms.TabPage tpAdvanced;
         private AdvancedCtrl advancedCtrl;

@@ -6,8 +6,6 @@ using BinaryComponents.Utility.Collections;
 using ServerManager.Lib;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Templates;
-using ServerManager.Lib.Templates.AgentCollector;
-using ServerManager.Lib.Templates.ProcessMonitor.File;
 
 namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
 using System.IO;
-using SM.LogManager.Framework;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Filters;
