@@ -673,7 +673,7 @@ namespace ServerManager.Lib.Dat {
                 //  CPU
                 //
                 cfg = new TemplateCfg(dats);
-                TemplateFactory.CreateBaseCfg(TemplateTypes.CpuUtilization, cfg);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.Cpu, cfg);
                 cfg.Name = "CPU";
 
                 if(displayMessageActionCfg != null) {
@@ -696,7 +696,7 @@ namespace ServerManager.Lib.Dat {
                 //  Memory
                 //
                 cfg = new TemplateCfg(dats);
-                TemplateFactory.CreateBaseCfg(TemplateTypes.MemoryUtilization, cfg);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.Memory, cfg);
                 cfg.Name = "Memory";
 
                 if(displayMessageActionCfg != null) {
@@ -738,7 +738,7 @@ namespace ServerManager.Lib.Dat {
                 //  Delete Temporary Files
                 //
                 cfg = new TemplateCfg(dats);
-                TemplateFactory.CreateBaseCfg(TemplateTypes.DeleteTempFiles, cfg);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.TempFiles, cfg);
                 cfg.Name = "Delete Temporary Files";
                 cfg.AssignHost(localHost);
                 cfg.GroupAssignmentsCfg.MoveGroup(sampleGroupCfg.Id);
@@ -791,7 +791,7 @@ namespace ServerManager.Lib.Dat {
                 //  Defragment Disks
                 //
                 cfg = new TemplateCfg(dats);
-                TemplateFactory.CreateBaseCfg(TemplateTypes.DefragmentDisk, cfg);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.Defrag, cfg);
                 cfg.Name = "Defragment Disks";
                 cfg.GroupAssignmentsCfg.MoveGroup(sampleGroupCfg.Id);
 
@@ -801,7 +801,7 @@ namespace ServerManager.Lib.Dat {
                 //  Sync Clock
                 //
                 cfg = new TemplateCfg(dats);
-                TemplateFactory.CreateBaseCfg(TemplateTypes.SyncClock, cfg);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.Ntp, cfg);
                 cfg.Name = "Synchronize Clock";
 
                 if(displayMessageActionCfg != null) {
@@ -821,7 +821,7 @@ namespace ServerManager.Lib.Dat {
                 // Event Log File Backup
                 //
                 cfg = new TemplateCfg(dats);
-                TemplateFactory.CreateBaseCfg(TemplateTypes.EventLogFileBackup, cfg);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.EventLogBackup, cfg);
                 cfg.Name = "Event Log File Backup";
 
                 EventLogBackupTemplateCfg elfTemplateCfg = (EventLogBackupTemplateCfg)cfg.BaseCfg;
@@ -844,7 +844,7 @@ namespace ServerManager.Lib.Dat {
                 //                                   which references it
                 //
                 cfg = new TemplateCfg(dats);
-                TemplateFactory.CreateBaseCfg(TemplateTypes.LogRepositoryRetention, cfg);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.LogRepositoryRetentionPolicy, cfg);
                 cfg.Name = "Log Repository Retention Policy";
 
                 LogRepositoryRetentionPolicyTemplateCfg policyTemplateCfg = (LogRepositoryRetentionPolicyTemplateCfg)cfg.BaseCfg;
@@ -918,7 +918,7 @@ namespace ServerManager.Lib.Dat {
                 //  Account Lockout Monitor (Local Accounts)
                 //
                 cfg = new TemplateCfg(dats);
-                TemplateFactory.CreateBaseCfg(TemplateTypes.AccountLockoutMonitor, cfg);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.AccountLockout, cfg);
                 cfg.Name = "Account Lockout Monitor (Local Accounts)";
 
                 AccountLockoutTemplateCfg alTemplateCfg = (AccountLockoutTemplateCfg)cfg.BaseCfg;
@@ -938,7 +938,7 @@ namespace ServerManager.Lib.Dat {
                 //  Account Lockout Monitor (Domain Accounts)
                 //
                 cfg = new TemplateCfg(dats);
-                TemplateFactory.CreateBaseCfg(TemplateTypes.AccountLockoutMonitor, cfg);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.AccountLockout, cfg);
                 cfg.Name = "Account Lockout Monitor (Domain Accounts)";
 
                 alTemplateCfg = (AccountLockoutTemplateCfg)cfg.BaseCfg;

@@ -102,6 +102,20 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Templates.ServerMonitors.WindowsService.WindowsServiceTemplateCfg(templateCfg);
                 case TemplateTypes.WindowsSslCertExpiration:
                     return new ServerManager.Lib.Templates.WindowsSslCertExpiration.WindowsSslCertExpirationTemplateCfg(templateCfg);
+                case TemplateTypes.Email:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Email.EmailTemplateCfg(templateCfg);
+                case TemplateTypes.EventLogMonitor:
+                    return new ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor.EventLogMonitorTemplateCfg(templateCfg);
+                case TemplateTypes.Imap:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Imap.ImapTemplateCfg(templateCfg);
+                case TemplateTypes.LogRepositoryRetentionPolicy:
+                    return new ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy.LogRepositoryRetentionPolicyTemplateCfg(templateCfg);
+                case TemplateTypes.Odbc:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Odbc.OdbcTemplateCfg(templateCfg);
+                case TemplateTypes.Registry:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Registry.RegistryTemplateCfg(templateCfg);
+                case TemplateTypes.SyslogMonitor:
+                    return new ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor.SyslogMonitorTemplateCfg(templateCfg);
                 default:
                     throw new NotSupportedException(string.Format("Unknown template type {0}", templateType));
             }
@@ -184,6 +198,20 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Templates.ServerMonitors.WindowsService.WindowsServiceTemplateCfg(templateCfg, br);
                 case TemplateTypes.WindowsSslCertExpiration:
                     return new ServerManager.Lib.Templates.WindowsSslCertExpiration.WindowsSslCertExpirationTemplateCfg(templateCfg, br);
+                case TemplateTypes.Email:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Email.EmailTemplateCfg(templateCfg, br);
+                case TemplateTypes.EventLogMonitor:
+                    return new ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor.EventLogMonitorTemplateCfg(templateCfg, br);
+                case TemplateTypes.Imap:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Imap.ImapTemplateCfg(templateCfg, br);
+                case TemplateTypes.LogRepositoryRetentionPolicy:
+                    return new ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy.LogRepositoryRetentionPolicyTemplateCfg(templateCfg, br);
+                case TemplateTypes.Odbc:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Odbc.OdbcTemplateCfg(templateCfg, br);
+                case TemplateTypes.Registry:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Registry.RegistryTemplateCfg(templateCfg, br);
+                case TemplateTypes.SyslogMonitor:
+                    return new ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor.SyslogMonitorTemplateCfg(templateCfg, br);
                 default:
                     throw new NotSupportedException(string.Format("Unknown template type {0}", templateType));
             }
@@ -266,6 +294,20 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Templates.ServerMonitors.WindowsService.WindowsServiceTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.WindowsService.WindowsServiceTemplateCfg)cfg);
                 case TemplateTypes.WindowsSslCertExpiration:
                     return new ServerManager.Lib.Templates.WindowsSslCertExpiration.WindowsSslCertExpirationTemplateCfg(templateCfg, (ServerManager.Lib.Templates.WindowsSslCertExpiration.WindowsSslCertExpirationTemplateCfg)cfg);
+                case TemplateTypes.Email:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Email.EmailTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Email.EmailTemplateCfg)cfg);
+                case TemplateTypes.EventLogMonitor:
+                    return new ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor.EventLogMonitorTemplateCfg(templateCfg, (ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor.EventLogMonitorTemplateCfg)cfg);
+                case TemplateTypes.Imap:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Imap.ImapTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Imap.ImapTemplateCfg)cfg);
+                case TemplateTypes.LogRepositoryRetentionPolicy:
+                    return new ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy.LogRepositoryRetentionPolicyTemplateCfg(templateCfg, (ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy.LogRepositoryRetentionPolicyTemplateCfg)cfg);
+                case TemplateTypes.Odbc:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Odbc.OdbcTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Odbc.OdbcTemplateCfg)cfg);
+                case TemplateTypes.Registry:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Registry.RegistryTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Registry.RegistryTemplateCfg)cfg);
+                case TemplateTypes.SyslogMonitor:
+                    return new ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor.SyslogMonitorTemplateCfg(templateCfg, (ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor.SyslogMonitorTemplateCfg)cfg);
                 default:
                     throw new NotSupportedException(string.Format("Unknown template type {0}", cfg.Type));
             }

@@ -4,6 +4,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors
     using System.ComponentModel;
     using System.Linq;
     using System.Windows.Forms;
+    using ServerManager.Lib.Dat;
 
     public partial class TemplateCfgCtrl : BaseTemplateCfgCtrl
     {

@@ -185,8 +185,8 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Email
                         this.txtPort.Text = "25";
                         break;
                      
-                    case SecurityTypes.SSLTLS:
-                    case SecurityTypes.STARTTLS:
+                    case SecurityTypes.SSL:
+                    case SecurityTypes.TLS:
                         this.txtPort.Text = "465";
                         break;
                 }
