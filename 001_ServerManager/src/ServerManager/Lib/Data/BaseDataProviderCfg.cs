@@ -69,7 +69,7 @@ namespace ServerManager.Lib.Data
         }
 
         protected BaseDataProviderCfg(DataProviderCfg dataProviderCfg, BaseDataProviderCfg cfg, bool copy)
-            : base(cfg, copy)
+            : base(cfg)
         {
             this.dataProviderCfg = dataProviderCfg;
         }

@@ -29,17 +29,17 @@ namespace ServerManager.Lib.Data
         #region Construction
 
         /// <summary>
-        /// A new entry defaults to PostgreSQL, named from "New Data Provider" through
+        /// A new entry defaults to the file system, named from "New Data Provider" through
         /// GetNextAvailableName.
         /// </summary>
-        public DataProviderCfg(Dats dats) : this(dats, DataProviderTypes.PostgreSQL)
+        public DataProviderCfg(Dats dats) : this(dats, DataProviderTypes.FileSystem)
         {
             this.name = dats.DataProvidersDat.GetNextAvailableName("New Data Provider");
         }
         
         public DataProviderCfg(Dats dats, DataProviderTypes type) : base(dats)
         {
-            // baseCfg is still null here, so SetDefaultValues creates a PostgreSQL config. The
+            // baseCfg is still null here, so SetDefaultValues creates a file system config. The
             // next line replaces it with one for the requested type.
             SetDefaultValues();
             this.baseCfg = DataProviderFactory.CreateCfg(this, type);
@@ -82,7 +82,7 @@ namespace ServerManager.Lib.Data
 
         /// <summary>
         /// Converts a config from the SM.Data format. Chaining to this(dats) first builds a default
-        /// PostgreSQL config with a generated name; the name, role and baseCfg are then replaced.
+        /// file system config with a generated name; the name, role and baseCfg are then replaced.
         /// </summary>
         public DataProviderCfg(Dats dats, SM.Data.BaseDataProviderCfg legacyCfg, DataProviderRoles role) : this(dats)
         {
@@ -284,7 +284,7 @@ namespace ServerManager.Lib.Data
             else
             {
                 // Goes through the BaseCfg setter, so the entry is also marked dirty.
-                this.BaseCfg = DataProviderFactory.CreateCfg(this, DataProviderTypes.PostgreSQL);
+                this.BaseCfg = DataProviderFactory.CreateCfg(this, DataProviderTypes.FileSystem);
             }
         }
 

@@ -129,9 +129,9 @@ namespace ServerManager.Lib.Data
 
         private void cbxType_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            // ActionOutput is not offered for PostgreSQL. This part runs before the initialized
+            // ActionOutput is not offered for the file system. This part runs before the initialized
             // check, so the role list always matches the selected type.
-            if ((DataProviderTypes)cbxType.SelectedItem == DataProviderTypes.PostgreSQL)
+            if ((DataProviderTypes)cbxType.SelectedItem == DataProviderTypes.FileSystem)
             {
                 if (cbxRole.Items.Contains(DataProviderRoles.ActionOutput))
                     cbxRole.Items.Remove(DataProviderRoles.ActionOutput);

@@ -23,6 +23,16 @@ namespace ServerManager.Lib.Dat
 
         public DataProvidersDat(Dats dats) : base(dats, "dataproviders.dat") { }
 
+        /// <summary>
+        /// A copy to edit: the providers are copied, keeping their ids.
+        /// </summary>
+        public DataProvidersDat(DataProvidersDat dat) : base(dat)
+        {
+            evtExportEnabled = dat.evtExportEnabled;
+            foreach (DataProviderCfg cfg in dat.Items)
+                items.Add(cfg.Id, new DataProviderCfg(dats, cfg));
+        }
+
         protected override byte Version { get { return VERSION_1; } }
 
         public override DatFileTypes FileType { get { return DatFileTypes.DataProvidersDat; } }

@@ -34,6 +34,7 @@ using ServerManager.Lib.Monitors.ServerMonitors.SnmpGet;
 using ServerManager.Lib.Monitors.ServerMonitors;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Formatting;
+using DataPoint = ServerManager.Lib.Monitors.ServerMonitors.DataPoint;
 
 namespace ServerManager.Lib.History
 {

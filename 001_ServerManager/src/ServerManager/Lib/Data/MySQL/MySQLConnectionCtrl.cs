@@ -7,7 +7,6 @@ using Microsoft.Win32;
 
 using ServerManager.Lib.Cryptography;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Misc;
 
 using IOException=System.IO.IOException;
 

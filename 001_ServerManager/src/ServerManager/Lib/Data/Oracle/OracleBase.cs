@@ -273,7 +273,7 @@ namespace ServerManager.Lib.Data.Oracle
             if (val.Length > MAX_LM_USER_TABLE_NAME_LENGTH)
             {
                 string ret = val.Substring(0, MAX_LM_USER_TABLE_NAME_LENGTH);
-                Logger.Log(Priority.Warn, string.Format("Unable to create user table '{0}'.  Length exceeds {1}.  Name truncated to '{2}'.", val, MAX_LM_USER_TABLE_NAME_LENGTH, ret));
+                Logger.Log(Priority.Warning, string.Format("Unable to create user table '{0}'.  Length exceeds {1}.  Name truncated to '{2}'.", val, MAX_LM_USER_TABLE_NAME_LENGTH, ret));
                 return ret;
             }
             else

@@ -418,20 +418,20 @@ namespace ServerManager.Lib.Data.Oracle
             try
             {
                 observer.RequestSent(commandId, string.Format("Initializing '{0}' database ...", database));
-                // The role picks the table set to create. General and any unlisted role fall back
+                // The role picks the table set to create (log roles as for MySQL). Undefined and any unlisted role fall back
                 // to the base tables only.
                 switch (role)
                 {
                     case DataProviderRoles.History:
                         baseOracle = new HistoryRoleOracle(this);
                         break;
-                    case DataProviderRoles.Application:
-                    case DataProviderRoles.Intelligence:
-                    case DataProviderRoles.Enrichment:
-                    case DataProviderRoles.DataReplication:
+                    case DataProviderRoles.LogRepository:
+                    case DataProviderRoles.ArchiveLogRepository:
+                    case DataProviderRoles.AuxilaryLogRepository:
+                    case DataProviderRoles.ActionOutput:
                         baseOracle = new LMOracle(this);
                         break;
-                    case DataProviderRoles.General:
+                    case DataProviderRoles.Undefined:
                     default:
                         baseOracle = new OracleBase(this);
                         break;

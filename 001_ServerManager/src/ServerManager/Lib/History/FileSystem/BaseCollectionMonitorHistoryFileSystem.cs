@@ -77,8 +77,8 @@ namespace ServerManager.Lib.History.FileSystem {
 					BinaryReader br = new BinaryReader(fs, dataProviderCfg.Unicode ? Encoding.Unicode : Encoding.UTF8);
 					while (fs.Position < fs.Length) {
 						BaseCollectionMonitorResultItem item = (BaseCollectionMonitorResultItem)ReadResult(br);
-						// With hideInfoResults set, only states above Normal are kept.
-						if (!hideInfoResults || item.MonitorState > MonitorStates.Normal) {
+						// With hideInfoResults set, only states above OK are kept.
+						if (!hideInfoResults || item.MonitorState > MonitorStates.OK) {
 							if (string.Compare(item.Key, netName, true) == 0 || string.IsNullOrEmpty(item.Key)) {
 								list.Add(item);
 							}
