@@ -1,0 +1,26 @@
+using System.IO;
+
+namespace SM.LogManager.Lib.Logs.TextLogDirectories
+{
+	/// <summary>
+	/// A file mask of a watched directory (e.g. *.log): the mask, then the text log settings of
+	/// the files it matches.
+	/// </summary>
+	public class MaskCfg : BaseTextLogCfg
+	{
+		readonly string mask;
+
+		public MaskCfg(byte version, BinaryReader br) : this(version, br.ReadString(), br)
+		{
+		}
+
+		MaskCfg(byte version, string mask, BinaryReader br) : base(version, br, LogTypes.TEXT_LOG_DIRECTORIES)
+		{
+			this.mask = mask;
+		}
+
+		public string Mask { get { return mask; } }
+
+		public override string ToString() { return mask; }
+	}
+}
