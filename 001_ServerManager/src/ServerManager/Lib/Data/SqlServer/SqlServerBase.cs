@@ -10,9 +10,8 @@ using ServerManager.Lib.Logging;
 namespace ServerManager.Lib.Data.SqlServer
 {
     /// <summary>
-    /// A connection to a SQL Server database: the history, the log repository, the database action
-    /// and the SQL Server monitor run their statements through it. Like MySQLBase, a statement run
-    /// without an open connection opens one for itself and closes it again.
+    /// Connection and SQL helpers for a SQL Server database: the base of the SQL Server history
+    /// stores and log repository, and the SQL Server monitor's connection.
     /// </summary>
     public class SqlServerBase : DBBase
     {
@@ -20,40 +19,51 @@ namespace ServerManager.Lib.Data.SqlServer
         /// SQL Server limits identifiers to 128 characters; EscapeTableName truncates to this.
         /// </summary>
         const int MAX_TABLENAME_LENGTH = 128;
+        /// <summary>
+        /// Error code for "invalid object name" (the table does not exist).
+        /// </summary>
+        public const Int32 OBJECT_NOT_FOUND = 208;
 
         public const string DATE_TIME_FORMAT = "yyyy-MM-dd HH:mm:ss.fff";
-
-        /// <summary>Longest varchar value.</summary>
+        /// <summary>
+        /// Maximum length of a varchar value.
+        /// </summary>
         public const int MAX_STRING_LENGTH = 8000;
-
-        /// <summary>Longest nvarchar value.</summary>
+        /// <summary>
+        /// Maximum length of an nvarchar value.
+        /// </summary>
         public const int MAX_UNICODE_STRING_LENGTH = 4000;
+        /// <summary>
+        /// A SQL null, for values put into statement text.
+        /// </summary>
+        public const string NULL_VALUE = "null";
 
         SqlServerDataProviderCfg cfg;
         string instance;
         bool integratedSecurity;
         bool encrypt;
-        bool unicode;
         SqlConnection c;
         SqlTransaction t;
 
+        /// <summary>
+        /// Constructor
+        /// </summary>
         public SqlServerBase(SqlServerDataProviderCfg cfg)
         {
             // Only this constructor keeps the configuration; with the other one Cfg returns null.
             this.cfg = cfg;
             Host = cfg.Host;
             Database = cfg.Database;
-            integratedSecurity = cfg.IntegratedSecurity;
             Username = cfg.User;
             Password = cfg.Pswd;
+            integratedSecurity = cfg.IntegratedSecurity;
+            encrypt = cfg.Encrypt;
             connectionTimeout = cfg.ConnectionTimeout;
             commandTimeout = cfg.CommandTimeout;
-            encrypt = cfg.Encrypt;
-            unicode = cfg.Unicode;
         }
 
         /// <summary>
-        /// A connection to host\instance (host alone when no instance is given).
+        /// Constructor; an instance name, when given, is added to the host as host\instance.
         /// </summary>
         public SqlServerBase(string host, string instance, string database, bool integratedSecurity, string userName, string password, int connectionTimeout, int commandTimeout, bool encrypt)
         {
@@ -70,15 +80,23 @@ namespace ServerManager.Lib.Data.SqlServer
 
         public SqlServerDataProviderCfg Cfg { get { return cfg; } }
 
-        #region Connection
+        #region "Connection"
 
+        string DataSource
+        {
+            get { return string.IsNullOrEmpty(instance) ? Host : Host + "\\" + instance; }
+        }
+
+        /// <summary>
+        /// Create and open a database connection
+        /// </summary>
         public override void Open()
         {
             Open(GetConnectionString(false, true));
         }
 
         /// <summary>
-        /// Opens the server without naming a database, so the connection does not depend on the
+        /// Opens a connection without the Database setting, so it does not depend on the
         /// configured database existing.
         /// </summary>
         public void OpenRoot()
@@ -93,7 +111,7 @@ namespace ServerManager.Lib.Data.SqlServer
         }
 
         /// <summary>
-        /// The connection string; showUser gives the display form, with the password masked.
+        /// Gets the connection string; showUser asks for the display form, which masks the password.
         /// </summary>
         public string GetConnectionString(bool showUser)
         {
@@ -102,40 +120,39 @@ namespace ServerManager.Lib.Data.SqlServer
 
         string GetConnectionString(bool isForDisplay, bool connectToDatabase)
         {
-            StringBuilder sb = new StringBuilder();
-            sb.AppendFormat("Data Source={0};", string.IsNullOrEmpty(instance) ? Host : Host + "\\" + instance);
+            SqlConnectionStringBuilder sb = new SqlConnectionStringBuilder();
+            sb.DataSource = DataSource;
             if (connectToDatabase && !string.IsNullOrEmpty(Database))
-                sb.AppendFormat("Initial Catalog={0};", Database);
+                sb.InitialCatalog = Database;
             if (integratedSecurity)
-            {
-                sb.Append("Integrated Security=SSPI;");
-            }
+                sb.IntegratedSecurity = true;
             else
             {
-                string s = !isForDisplay ? Password : StringHelper.MaskString(Password);
-                sb.AppendFormat("User Id={0};Password={1};", Username, s);
+                sb.UserID = Username ?? string.Empty;
+                sb.Password = !isForDisplay ? (Password ?? string.Empty) : StringHelper.MaskString(Password);
             }
-            sb.AppendFormat("Connect Timeout={0}", connectionTimeout);
-            if (encrypt)
-                sb.Append(";Encrypt=True;TrustServerCertificate=True");
-            return sb.ToString();
+            sb.ConnectTimeout = connectionTimeout;
+            sb.Encrypt = encrypt;
+            return sb.ConnectionString;
         }
 
         /// <summary>
-        /// Where the connection goes, for messages.
+        /// Where the connection goes, for messages: server, database and how it signs in.
         /// </summary>
         public string ConnectionDisplayString
         {
             get
             {
-                string server = string.IsNullOrEmpty(instance) ? Host : Host + "\\" + instance;
-                return string.IsNullOrEmpty(Database) ? server : string.Format("{0}  Database: {1}", server, Database);
+                string s = string.IsNullOrEmpty(Database) ? string.Format("Host: {0}", DataSource) : string.Format("Host: {0}  Database: {1}", DataSource, Database);
+                return integratedSecurity ? s + "  (integrated security)" : s + string.Format("  Username: {0}", Username);
             }
         }
 
+        /// <summary>
+        /// Closes the connection; any uncommitted transaction is rolled back first.
+        /// </summary>
         public override void Close()
         {
-            // Any uncommitted transaction is rolled back before the connection is closed.
             Rollback();
 
             if (c != null)
@@ -145,13 +162,15 @@ namespace ServerManager.Lib.Data.SqlServer
             }
         }
 
+        /// <summary>
+        /// Tests the connection
+        /// </summary>
         public override void Test(UInt16 commandId, IClientObserver observer)
         {
             try
             {
-                observer.RequestSent(commandId, string.Format("Opening connection... Host: {0}  Database: {1}  Username: {2}", Host, Database, integratedSecurity ? "(integrated security)" : Username));
+                observer.RequestSent(commandId, string.Format("Opening connection... {0}", ConnectionDisplayString));
                 Open();
-                CheckConnection();
                 observer.RequestSent(commandId, "Successfully connected to database.");
             }
             finally
@@ -161,7 +180,7 @@ namespace ServerManager.Lib.Data.SqlServer
         }
 
         /// <summary>
-        /// Runs a trivial statement, so a connection that opened but cannot query fails here.
+        /// Checks that the open connection answers a query; throws when it does not.
         /// </summary>
         public void CheckConnection()
         {
@@ -170,10 +189,14 @@ namespace ServerManager.Lib.Data.SqlServer
 
         public bool IsOpen { get { return (c != null); } }
 
+        /// <summary>
+        /// Gets whether or not we are in a transaction
+        /// </summary>
         public bool IsTransacted { get { return (t != null); } }
 
         public override void BeginTransaction()
         {
+            // Opens on demand; the connection then stays open until Close.
             if (c == null) Open();
 
             t = c.BeginTransaction();
@@ -199,62 +222,92 @@ namespace ServerManager.Lib.Data.SqlServer
             }
         }
 
+        /// <summary>
+        /// Whether the configured database exists on the server (asked on the open connection).
+        /// </summary>
+        public bool DatabaseExists
+        {
+            get
+            {
+                DataTable dt = ExecuteQuery(BaseSqlServerResources.QUERY_DATABASE_EXISTS, new SqlParameter("@name", Database));
+                return dt.Rows.Count > 0;
+            }
+        }
+
         #endregion
+        #region "SQL Helper"
 
-        #region SQL helper
-
+        /// <summary>
+        /// Delete all records in table
+        /// </summary>
         public override void DeleteAllRecords(string table)
         {
             if (TableExists(table))
-                Execute(string.Format("DELETE FROM {0}", table));
-        }
-
-        public override void DropTable(string table)
-        {
-            Execute(string.Format("DROP TABLE {0}", table));
+                Execute(string.Format(BaseSqlServerResources.DELETE_ALL_RECORDS, table));
         }
 
         /// <summary>
-        /// Makes a plain identifier: "web-01.evt Security" becomes "web_01_evtSecurity", cut to
-        /// 128 characters.
+        /// Drops the specified table
+        /// </summary>
+        public override void DropTable(string table)
+        {
+            Execute(string.Format(BaseSqlServerResources.DROP_TABLE, table));
+        }
+
+        /// <summary>
+        /// Escapes the table name for SQL Server: "my table.v2" becomes "mytable_v2", cut to 128
+        /// characters.
         /// </summary>
         public override string EscapeTableName(string val)
         {
             val = val.Replace(" ", "");
-            StringBuilder sb = new StringBuilder(val.Length);
-            foreach (char ch in val)
-                sb.Append(char.IsLetterOrDigit(ch) || ch == '_' ? ch : '_');
-            val = sb.ToString();
+            val = val.Replace(".", "_");
             if (val.Length > MAX_TABLENAME_LENGTH)
                 val = val.Substring(0, MAX_TABLENAME_LENGTH);
 
             return val;
         }
 
+        /// <summary>
+        /// Tests to see if the table exists
+        /// </summary>
         public override bool TableExists(string table)
         {
-            DataTable dt = ExecuteQuery("SELECT COUNT(*) FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = @table",
-                new SqlParameter("@table", table));
-            return dt.Rows.Count > 0 && Convert.ToInt32(dt.Rows[0][0]) > 0;
+            DataTable dt = ExecuteQuery(BaseSqlServerResources.QUERY_TABLE_EXISTS, new SqlParameter("@table", table));
+            return dt.Rows.Count > 0;
         }
 
         /// <summary>
-        /// Whether the column is of the given data type (e.g. "varchar"), ignoring case.
+        /// Whether the column of the table has the given data type (e.g. "varchar").
         /// </summary>
         public bool IsColumnType(string type, string table, string column)
         {
-            DataTable dt = ExecuteQuery("SELECT DATA_TYPE FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME = @table AND COLUMN_NAME = @column",
-                new SqlParameter("@table", table), new SqlParameter("@column", column));
-            return dt.Rows.Count > 0 && string.Compare(type, Convert.ToString(dt.Rows[0][0]), true) == 0;
+            DataTable dt = ExecuteQuery(BaseSqlServerResources.QUERY_COLUMN_TYPE, new SqlParameter("@table", table), new SqlParameter("@column", column));
+            return dt.Rows.Count > 0 && string.Compare(GetString(dt.Rows[0], 0), type, true) == 0;
         }
 
+        SqlCommand CreateCommand(string sqlcmd, SqlParameter[] parameters)
+        {
+            SqlCommand cmd = new SqlCommand(sqlcmd, c);
+            cmd.CommandTimeout = commandTimeout;
+            if (t != null)
+                cmd.Transaction = t;
+            if (parameters != null)
+                cmd.Parameters.AddRange(parameters);
+            return cmd;
+        }
+
+        /// <summary>
+        /// Executes SQL. A connection opened here is closed here; an existing connection, and any
+        /// transaction on it, is left open.
+        /// </summary>
         public override void Execute(string sqlcmd)
         {
             ExecuteNonQuery(sqlcmd);
         }
 
         /// <summary>
-        /// Runs the statement and returns the number of rows it changed.
+        /// Executes a non query SQL and returns the no. of rows affected by the execution
         /// </summary>
         public int ExecuteNonQuery(string sqlcmd)
         {
@@ -266,11 +319,8 @@ namespace ServerManager.Lib.Data.SqlServer
                     Open();
                     opened = true;
                 }
-
-                using (SqlCommand cmd = CreateCommand(sqlcmd))
-                {
+                using (SqlCommand cmd = CreateCommand(sqlcmd, null))
                     return cmd.ExecuteNonQuery();
-                }
             }
             finally
             {
@@ -279,9 +329,12 @@ namespace ServerManager.Lib.Data.SqlServer
             }
         }
 
+        /// <summary>
+        /// Executes query
+        /// </summary>
         public override DataTable ExecuteQuery(string sqlcmd)
         {
-            return ExecuteQuery(sqlcmd, new SqlParameter[0]);
+            return ExecuteQuery(sqlcmd, null);
         }
 
         DataTable ExecuteQuery(string sqlcmd, params SqlParameter[] parameters)
@@ -294,16 +347,12 @@ namespace ServerManager.Lib.Data.SqlServer
                     Open();
                     opened = true;
                 }
-
-                using (SqlCommand cmd = CreateCommand(sqlcmd))
+                using (SqlCommand cmd = CreateCommand(sqlcmd, parameters))
+                using (SqlDataAdapter sda = new SqlDataAdapter(cmd))
                 {
-                    cmd.Parameters.AddRange(parameters);
-                    using (SqlDataAdapter sda = new SqlDataAdapter(cmd))
-                    {
-                        DataTable dt = new DataTable("tmp");
-                        sda.Fill(dt);
-                        return dt;
-                    }
+                    DataTable dt = new DataTable("tmp");
+                    sda.Fill(dt);
+                    return dt;
                 }
             }
             finally
@@ -314,120 +363,138 @@ namespace ServerManager.Lib.Data.SqlServer
         }
 
         /// <summary>
-        /// The first column of the first row as an int (an identity or a count), or -1 when the
-        /// statement returns no rows.
+        /// Executes SQL and returns the first column of the first row, or -1 when there are no rows
         /// </summary>
         public override int ExecuteQueryIdentity(string sqlcmd)
         {
-            int id = -1;
             DataTable dt = ExecuteQuery(sqlcmd);
             if (dt.Rows.Count > 0 && dt.Rows[0][0] != DBNull.Value)
-            {
-                id = Convert.ToInt32(dt.Rows[0][0]);
-            }
-            return id;
+                return Convert.ToInt32(dt.Rows[0][0]);
+            return -1;
         }
 
         /// <summary>
-        /// Uses the current connection as is, so Open must be called first and the reader consumed
-        /// before Close.
+        /// Executes data reader on the current connection: Open must be called first and the reader
+        /// consumed before Close.
         /// </summary>
         public override DbDataReader ExecuteReader(string sqlcmd)
         {
-            SqlCommand cmd = CreateCommand(sqlcmd);
+            SqlCommand cmd = CreateCommand(sqlcmd, null);
             return cmd.ExecuteReader();
         }
 
-        SqlCommand CreateCommand(string sqlcmd)
-        {
-            SqlCommand cmd = new SqlCommand(sqlcmd, c);
-            cmd.CommandTimeout = commandTimeout;
-            if (t != null)
-                cmd.Transaction = t;
-            return cmd;
-        }
-
         /// <summary>
-        /// A DateTime as a SQL Server date time string, without quotes.
+        /// Converts DateTime to a SQL Server date time string (without quotes).
         /// </summary>
         public static string FormatDateTime(DateTime dt)
         {
             return dt.ToString(DATE_TIME_FORMAT, CultureInfo.InvariantCulture);
         }
 
-        #endregion
+        /// <summary>
+        /// A quoted date time, or an unquoted SQL null for DateTime.MinValue in a nullable column.
+        /// </summary>
+        public string FormatDateTimeEx(DateTime val, bool nullable)
+        {
+            if ((val.Ticks == 0) && nullable)
+                return NULL_VALUE;
 
-        #region Formatting
+            return "'" + FormatDateTime(val) + "'";
+        }
+
+        #endregion
+        #region "Formatting"
 
         /// <summary>
-        /// Doubles single quotes (also the typographic ones, which SQL Server treats as quotes).
+        /// Escapes a string value for SQL Server (single quotes doubled; typographic quotes taken as
+        /// single quotes).
         /// </summary>
         public override string EscapeString(string val)
         {
             if (val == null || val.Length <= 0)
                 return val;
 
+            if (val.Contains("‘"))
+                val = val.Replace("‘", "'");
+            if (val.Contains("’"))
+                val = val.Replace("’", "'");
             if (val.Contains("'"))
                 val = val.Replace("'", "''");
-            if (val.Contains("‘"))
-                val = val.Replace("‘", "''");
-            if (val.Contains("’"))
-                val = val.Replace("’", "''");
 
             return val;
         }
 
         /// <summary>
-        /// The value escaped, cut to maxCharacters and quoted (N'...' for a Unicode database);
-        /// null and empty become an unquoted null.
+        /// Escapes the value, then cuts it to the given number of characters.
         /// </summary>
-        public string FormatString(string val, int maxCharacters)
+        public string EscapeString(string val, int maxCharacters)
         {
-            if (string.IsNullOrEmpty(val))
-                return "null";
-
-            val = EscapeString(val);
-            maxCharacters = Math.Min(maxCharacters, unicode ? MAX_UNICODE_STRING_LENGTH : MAX_STRING_LENGTH);
-            if (val.Length > maxCharacters)
-                val = Trim(val.Substring(0, maxCharacters));
-
-            return string.Format(unicode ? "N'{0}'" : "'{0}'", val);
-        }
-
-        #endregion
-
-        #region Utility
-
-        public int GetRecordCount(string table)
-        {
-            return ExecuteQueryIdentity(string.Format("SELECT COUNT(*) FROM {0}", table));
+            return TruncateString(EscapeString(val), maxCharacters);
         }
 
         /// <summary>
-        /// Bytes of data (element 0) and of indexes (element 1) of the table.
+        /// Cuts the string to maxCharacters (at most MAX_STRING_LENGTH), dropping a dangling half
+        /// of a doubled quote.
+        /// </summary>
+        public string TruncateString(string val, int maxCharacters)
+        {
+            if (val == null || val.Length <= 0)
+                return val;
+
+            maxCharacters = Math.Min(maxCharacters, MAX_STRING_LENGTH);
+
+            if (val.Length <= maxCharacters)
+                return val;
+
+            return Trim(val.Substring(0, maxCharacters));
+        }
+
+        /// <summary>
+        /// Puts single quotes around the string (N'...' for a Unicode database); null and empty
+        /// strings become an unquoted SQL null.
+        /// </summary>
+        public string ParameterizeString(string val)
+        {
+            if (string.IsNullOrEmpty(val))
+                return NULL_VALUE;
+            return string.Format((cfg != null && cfg.Unicode) ? "N'{0}'" : "'{0}'", val);
+        }
+
+        /// <summary>
+        /// Formats the string by escaping it, cutting it and putting single quotes around it
+        /// </summary>
+        public string FormatString(string val, int maxCharacters)
+        {
+            val = EscapeString(val);
+            val = TruncateString(val, maxCharacters);
+            return ParameterizeString(val);
+        }
+
+        #endregion
+        #region "Utility"
+
+        /// <summary>
+        /// Gets the record count for specified table
+        /// </summary>
+        public int GetRecordCount(string table)
+        {
+            return ExecuteQueryIdentity(string.Format(BaseSqlServerResources.QUERY_RECORD_COUNT, table));
+        }
+
+        /// <summary>
+        /// Gets the size of the table in bytes: data in element 0, indexes in element 1 (both 0 when
+        /// the table is not found).
         /// </summary>
         public UInt64[] GetTableSize(string table)
         {
             UInt64[] ary = new UInt64[2];
-            DataTable dt = ExecuteQuery("EXEC sp_spaceused @table", new SqlParameter("@table", table));
+            DataTable dt = ExecuteQuery(BaseSqlServerResources.QUERY_TABLE_SIZE, new SqlParameter("@table", table));
             if (dt.Rows.Count > 0)
             {
-                DataRow dr = dt.Rows[0];
-                ary[0] = ParseSize(Convert.ToString(dr["data"]));
-                ary[1] = ParseSize(Convert.ToString(dr["index_size"]));
+                ary[0] = (UInt64)GetLong(dt.Rows[0], 0);
+                ary[1] = (UInt64)GetLong(dt.Rows[0], 1);
             }
             return ary;
-        }
-
-        /// <summary>
-        /// sp_spaceused gives sizes as "1234 KB".
-        /// </summary>
-        static UInt64 ParseSize(string s)
-        {
-            UInt64 kb;
-            if (s != null && UInt64.TryParse(s.Replace("KB", "").Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out kb))
-                return kb * 1024;
-            return 0;
         }
 
         #endregion
