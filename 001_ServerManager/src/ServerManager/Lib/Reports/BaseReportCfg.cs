@@ -144,7 +144,7 @@ namespace ServerManager.Lib.Reports {
 
         try {
           Status(Priority.Info, "Executing...");
-          NotifyListeners(ReportStates.Executing, "Running...");
+          NotifyListeners(ReportStates.Running, "Running...");
 
           // Execute the report
           result = Execute();
@@ -163,7 +163,7 @@ namespace ServerManager.Lib.Reports {
           Status(Priority.Info, result.Message);
           reportState = SystemStatus.GetState(reportCfg);
           SaveState(reportState, result, false);
-          NotifyListeners(ReportStates.Completed, result.Message);
+          NotifyListeners(ReportStates.Idle, result.Message);
 
           if (observer != null) {
             observer.Complete(this.reportCfg);

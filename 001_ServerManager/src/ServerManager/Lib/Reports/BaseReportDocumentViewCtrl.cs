@@ -148,6 +148,13 @@ namespace ServerManager.Lib.Reports
 		{
 		}
 
+		/// <summary>
+		/// Like Export, does nothing here; the report views override it to mail their output.
+		/// </summary>
+		protected virtual void Email()
+		{
+		}
+
 		private void Options()
 		{
 			// Options and Refresh both rebuild from the current cfg, which also drops any pending

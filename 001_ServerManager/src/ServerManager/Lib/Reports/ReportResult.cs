@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Filters;
-using ServerManager.Lib.Globals;
 using ServerManager.Lib.Logging;
 
 namespace ServerManager.Lib.Reports {

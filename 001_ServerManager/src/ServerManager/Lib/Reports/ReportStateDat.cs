@@ -3,11 +3,7 @@ using System.IO;
 using ServerManager.Lib.Dat;
 using SM.LogManager.Lib.Reports;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Metrics;
-using ServerManager.Lib.Services.Collector;
-using ServerManager.Lib.Services.Collector.Status;
 using ServerManager.Lib.History;
-using ServerManager.Lib.History.Status;
 using ServerManager.Lib.Schedules;
 
 namespace ServerManager.Lib.Reports

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ServerManager.Lib.Ipc.Util;
 
 namespace ServerManager.Lib.Reports
 {

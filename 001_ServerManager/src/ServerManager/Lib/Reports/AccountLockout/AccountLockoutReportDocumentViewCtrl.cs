@@ -7,18 +7,12 @@ using ActiproSoftware.UIStudio.Bar;
 using ActiproSoftware.UIStudio.Dock;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Cfgs;
-using ServerManager.Lib.Comparers;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Db;
-using ServerManager.Lib.DevicesProcesses;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Helpers;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Sql;
 using ServerManager.Lib.Net;
-using ServerManager.Lib.Win32;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 
 namespace ServerManager.Lib.Reports.AccountLockout

@@ -2,13 +2,10 @@ using System.Collections.Generic;
 using Renci.SshNet;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.DevicesProcesses;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Db;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Win32;
 
 namespace ServerManager.Lib.Reports.AccountLockout
 {

@@ -5,16 +5,12 @@ using System.Windows.Forms;
 using BinaryComponents.SuperList.Sections;
 using BinaryComponents.Utility;
 
-using ServerManager.Lib.Files;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.History.ZedGraphExtensions.DataSets;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Monitors.ServerMonitors.Ping;
-using ServerManager.Lib.Printing.SummaryReports;
-using ServerManager.Lib.Reports.PassiveCheckIn;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.DiskMonitors.DirectorySize;
 using ServerManager.Lib.TreeNodes;

@@ -5,9 +5,7 @@ using System.Windows.Forms;
 
 using ActiproSoftware.UIStudio.Dock;
 
-using ServerManager.Lib.Docking;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Reports.FileConsolidation;
 
 namespace ServerManager.Lib.Reports.Summary {
   /// <summary>

@@ -13,7 +13,6 @@ using BinaryComponents.SuperList.Sections;
 using BinaryComponents.Utility.Collections;
 
 using ServerManager.Lib;
-using ServerManager.Lib.FileSystem;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;

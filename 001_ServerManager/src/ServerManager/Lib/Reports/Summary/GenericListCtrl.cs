@@ -5,7 +5,6 @@ using BinaryComponents.SuperList;
 using BinaryComponents.Utility.Collections;
 using System.Windows.Forms.VisualStyles;
 using BinaryComponents.SuperList.Sections;
-using ServerManager.Lib.Reports.Monitor;
 
 namespace ServerManager.Lib.Reports.Summary
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.History;
-using ServerManager.Lib.History.ZedGraphExtensions.DataSets;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.ServerMonitors.Ping;
@@ -15,7 +14,6 @@ using ServerManager.Lib.Templates.ServerMonitors.Ping;
 using ServerManager.Lib.TreeNodes;
 using BinaryComponents.Utility;
 using System.Windows.Forms.VisualStyles;
-using ServerManager.Lib.Docking;
 
 namespace ServerManager.Lib.Reports.Summary {
   /// <summary>

@@ -7,10 +7,8 @@ using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
 using ZedGraph;
 
-using ServerManager.Lib.Docking;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.History;
-using ServerManager.Lib.History.ZedGraphExtensions.DataSets;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.ServerMonitors.Ping;
 using ServerManager.Lib.Templates.ServerMonitors.Ping;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BinaryComponents.SuperList;
 using BinaryComponents.Utility.Collections;
 using System.Windows.Forms;
-using ServerManager.Lib.Monitors.LogMonitors.Smart;
 
 namespace ServerManager.Lib.Reports.Summary {
 	public class SmartGroupCtrl : BaseGroupCtrl {

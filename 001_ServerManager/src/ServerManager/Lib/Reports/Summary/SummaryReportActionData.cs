@@ -7,7 +7,6 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Templates.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Templates;
-using ServerManager.Lib.Reports.Monitor;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Formatting;

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.ServiceProcess;
 
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Ipc.Main;
 using ServerManager.Lib.Ipc.Protocols;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Subscriptions;
 
 namespace ServerManager.Lib.Reports.Summary {
     /// <summary>

@@ -31,11 +31,8 @@ using ServerManager.Lib.Templates.ServerMonitors.Memory;
 using ServerManager.Lib.Templates.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Schedules;
-using ServerManager.Lib.PerformanceData;
-using ServerManager.Lib.PerformanceData.Charts;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Converters;
 
 namespace ServerManager.Lib.Reports.Summary
 {

@@ -5,9 +5,7 @@ using ServerManager.Lib.Templates;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Formatting;
-using ServerManager.Lib.Tests;
 using ServerManager.Lib.Monitors.DiskMonitors.DirectorySize;
-using ServerManager.Lib.Monitors.DiskMonitors.FileConsolidation;
 
 namespace ServerManager.Lib.Reports.Summary
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using ServerManager.Lib.Addins;
 using ServerManager.Lib.Forms;
 
 namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using BinaryComponents.SuperList;
 using ServerManager.Lib.Actions;
-using ServerManager.Lib.Configuration;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Forms;

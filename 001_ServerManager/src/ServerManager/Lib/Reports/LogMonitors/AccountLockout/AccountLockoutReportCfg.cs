@@ -14,7 +14,6 @@ using ServerManager.Lib.Logs.EventLogs.Entries.AccountLockout;
 using ServerManager.Lib.Logs.EventLogs.Entries.Security;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs;
-using SM.LogManager.Lib.Reports.EventLogs;
 
 namespace ServerManager.Lib.Reports.LogMonitors.AccountLockout
 {

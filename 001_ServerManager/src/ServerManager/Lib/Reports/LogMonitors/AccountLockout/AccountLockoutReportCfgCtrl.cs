@@ -9,7 +9,6 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Search;
 
 
 namespace ServerManager.Lib.Reports.LogMonitors.AccountLockout

@@ -13,7 +13,6 @@ using ServerManager.Lib.IO;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountLockout;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs;
-using ServerManager.Lib.Windows.Security;
 
 namespace ServerManager.Lib.Reports.LogMonitors.AccountLockout
 {

@@ -3,10 +3,8 @@ using System.IO;
 using System.Text;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Export;
-using ServerManager.Lib.Ipc.Protocols.Core;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountManagement;
-using ServerManager.Lib.Actions.LogMonitors;
 
 namespace ServerManager.Lib.Reports.LogMonitors.AccountManagement
 {

@@ -11,7 +11,6 @@ using ServerManager.Lib.IO;
 using ServerManager.Lib.Logs;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountManagement;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs;
-using ServerManager.Lib.Reports.Monitors.Performance;
 
 namespace ServerManager.Lib.Reports.LogMonitors.AccountManagement
 {

@@ -3,7 +3,6 @@ using System.Net.NetworkInformation;
 
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logs.EventLogs.Entries.Security;
-using ServerManager.Lib.Logs.EventLogs.Entries.AccountManagement.UserManagement;
 using ServerManager.Lib.Logs.EventLogs.Entries.AccountManagement.SecurityGroupManagement;
 using ServerManager.Lib.Logging;
 

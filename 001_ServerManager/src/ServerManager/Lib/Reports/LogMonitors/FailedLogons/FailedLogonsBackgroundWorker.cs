@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 
 using ServerManager.Lib.Ipc.Protocols.Smp;
-using ServerManager.Lib.NamespaceDoc;
 
 namespace ServerManager.Lib.Reports.LogMonitors.FailedLogons
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using ServerManager.Lib;
-using ServerManager.Lib.Controls;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Properties;
 

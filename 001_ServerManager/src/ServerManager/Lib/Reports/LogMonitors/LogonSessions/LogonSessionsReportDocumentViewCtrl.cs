@@ -16,15 +16,8 @@ using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries.LogonSession;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs;
 using ServerManager.Lib.Reports.LogMonitors.LogonSessions;
-using ServerManager.Lib.SSH;
-using ServerManager.Lib.Strings;
-using ServerManager.Lib.UICtrls;
-using ServerManager.Lib.UICtrls.Properties;
-using ServerManager.Lib.Win32;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Hierarchy;
-using ServerManager.Lib.Reports.LogMonitors.FileLogs;
 
 #endregion
 

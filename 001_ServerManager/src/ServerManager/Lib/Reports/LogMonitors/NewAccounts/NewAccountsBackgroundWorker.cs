@@ -1,12 +1,10 @@
 using System.Windows.Forms;
 
 using ServerManager.Lib.Data;
-using ServerManager.Lib.Exceptions.LogRepository;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs.Entries.NewAccount;
 using ServerManager.Lib.LogRepository;
-using ServerManager.Lib.NamespaceDoc;
 
 namespace ServerManager.Lib.Reports.LogMonitors.NewAccounts
 {

@@ -4,7 +4,6 @@ using System.Text;
 
 using ServerManager.Lib.Export;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.NamespaceDoc;
 
 namespace ServerManager.Lib.Reports.LogMonitors.NewAccounts
 {

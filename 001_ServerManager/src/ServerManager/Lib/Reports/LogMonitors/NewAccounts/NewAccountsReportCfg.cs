@@ -7,7 +7,6 @@ using System.Windows.Forms;
 
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Configuration;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.LogRepository;

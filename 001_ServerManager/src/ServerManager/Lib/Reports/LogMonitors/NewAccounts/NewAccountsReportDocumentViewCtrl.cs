@@ -7,7 +7,6 @@ using ServerManager.Lib.Actions;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Exceptions.LogRepository;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
@@ -15,8 +14,6 @@ using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.EventLogs.Entries.Security;
 using ServerManager.Lib.Logs.EventLogs.Entries.NewAccount;
-using ServerManager.Lib.Logs.EventLogs.Sessions;
-using ServerManager.Lib.NamespaceDoc;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs;
 
 namespace ServerManager.Lib.Reports.LogMonitors.NewAccounts

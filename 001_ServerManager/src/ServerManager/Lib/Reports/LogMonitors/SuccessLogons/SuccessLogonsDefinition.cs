@@ -2,13 +2,11 @@ using System;
 
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Cfgs;
-using ServerManager.Lib.Configuration;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.NamespaceDoc;
 
 namespace ServerManager.Lib.Reports.LogMonitors.SuccessLogons
 {

@@ -7,7 +7,6 @@ using System.Data;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.NamespaceDoc;
 
 namespace ServerManager.Lib.Reports.LogMonitors.SuccessLogons
 {

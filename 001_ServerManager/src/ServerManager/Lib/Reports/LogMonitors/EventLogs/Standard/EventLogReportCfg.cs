@@ -10,7 +10,6 @@ using ServerManager.Lib.Logs;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Logs.EventLogs.Entries;
-using SM.LogManager.Lib.Reports.EventLogs;
 using ServerManager.Lib.Properties;
 
 namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard

@@ -8,7 +8,6 @@ using ServerManager.Lib.Filters;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Logs.Syslogs.Entries;
-using SM.LogManager.Lib.Reports.Syslogs;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.IO;
 using System.Linq;

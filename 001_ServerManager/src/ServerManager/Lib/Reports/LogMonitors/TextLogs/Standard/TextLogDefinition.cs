@@ -1,5 +1,4 @@
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.ReportService;
 
 namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 {
