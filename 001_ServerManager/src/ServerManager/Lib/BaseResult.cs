@@ -122,6 +122,14 @@ namespace ServerManager.Lib
             get { return message; }
         }
 
+        /// <summary>
+        /// The full message of one result; items of a collection prefix it with their key.
+        /// </summary>
+        public virtual string ItemMessage
+        {
+            get { return Message; }
+        }
+
         public virtual void SerializeOut(BinaryWriter bw)
         {
             bw.Write(startTime.Ticks);

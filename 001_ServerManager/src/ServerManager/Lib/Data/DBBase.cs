@@ -109,6 +109,7 @@ namespace ServerManager.Lib.Data
         public static ushort GetUShort(DataRow dr, int i) { return IsNull(dr[i]) ? (ushort)0 : Convert.ToUInt16(dr[i]); }
         public static ushort GetUShort(IDataRecord dr, int i) { return IsNull(dr[i]) ? (ushort)0 : Convert.ToUInt16(dr[i]); }
         public static long GetLong(DataRow dr, int i) { return IsNull(dr[i]) ? 0 : Convert.ToInt64(dr[i]); }
+        public static ulong GetUInt64(DataRow dr, int i) { return IsNull(dr[i]) ? 0 : Convert.ToUInt64(dr[i]); }
         public static byte GetByte(DataRow dr, int i) { return IsNull(dr[i]) ? (byte)0 : Convert.ToByte(dr[i]); }
         public static byte GetByte(IDataRecord dr, int i) { return IsNull(dr[i]) ? (byte)0 : Convert.ToByte(dr[i]); }
         public static float GetFloat(DataRow dr, int i) { return IsNull(dr[i]) ? 0f : Convert.ToSingle(dr[i]); }

@@ -398,5 +398,33 @@ namespace ServerManager.Lib.Monitors
 			}
 			return true;
 		}
+			/// <summary>
+		/// The plain-text alert of a collection result: a header with time, host and template,
+		/// then one status/key/message block per item (or the result message without items).
+		/// </summary>
+		protected string LongMessage(HostTemplateContainer container, string title)
+		{
+			StringBuilder sb = new StringBuilder(4096);
+			sb.Append("----------------------------------------\r\n");
+			sb.AppendFormat("{0}\r\n", items.Count == 0 ? MonitorState.ToString() + " Alert" : title);
+			sb.Append("----------------------------------------\r\n");
+			sb.AppendFormat("Time:      {0}\r\n", DateTime.Now.ToString());
+			sb.AppendFormat("Host:      {0}\r\n", container.HostCfg.LongDisplay);
+			sb.AppendFormat("Template:  {0}\r\n", container.TemplateCfg.Name);
+			if (items.Count == 0)
+			{
+				sb.Append(Message);
+				return sb.ToString();
+			}
+			sb.Append("----------------------------------------\r\n");
+			foreach (BaseCollectionMonitorResultItem item in items)
+			{
+				sb.AppendFormat("Status:    {0}\r\n", item.MonitorState);
+				sb.AppendFormat("Item:      {0}\r\n", item.Key);
+				sb.AppendFormat("Message:   {0}\r\n", item.Message);
+				sb.Append("----------------------------------------\r\n");
+			}
+			return sb.ToString();
+		}
 	}
 }

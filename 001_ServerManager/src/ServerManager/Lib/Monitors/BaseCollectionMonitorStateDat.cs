@@ -37,5 +37,14 @@ namespace ServerManager.Lib.Monitors
             BaseCollectionMonitorResult lastResult = result as BaseCollectionMonitorResult;
             return lastResult == null ? null : lastResult.GetResults(key);
         }
+
+        /// <summary>
+        /// The first item of the last result stored under key; null when there is none.
+        /// </summary>
+        public virtual MonitorResult GetLastItemResult(string key)
+        {
+            List<BaseCollectionMonitorResultItem> items = GetLastItemResults(key);
+            return items == null || items.Count == 0 ? null : items[0];
+        }
     }
 }

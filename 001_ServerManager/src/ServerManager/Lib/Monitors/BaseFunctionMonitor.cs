@@ -85,9 +85,9 @@ namespace ServerManager.Lib.Monitors
             SchedulesCfg schedulesCfg = templateCfg.BaseCfg.SchedulesCfg;
             if (schedulesCfg.FailureFrequencyEnabled && state.MonitorState >= MonitorStates.Warning)
             {
-                return SchedulesDat.GetItem(schedulesCfg.FailureScheduleId);
+                return Dats.SchedulesDat.GetItem(schedulesCfg.FailureScheduleId);
             }
-            return SchedulesDat.GetItem(schedulesCfg.ScheduleId);
+            return Dats.SchedulesDat.GetItem(schedulesCfg.ScheduleId);
         }
 
         public override void ClearMonitorState(DateTime now)

@@ -9,7 +9,6 @@ using System.Threading;
 using ServerManager.Lib;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Cfgs;
-using ServerManager.Lib.Dats;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
@@ -135,7 +134,7 @@ namespace ServerManager.Lib.Monitors
         {
             Status(Priority.Info, message);
             HistoryFactory.Create(this, this).Log(monitorState, message);
-            MonitorCompleteSubscriptions.Fire(HostCfg, TemplateCfg, MonitorStates.New, message);
+            MonitorCompleteSubscriptions.Fire(HostCfg, TemplateCfg, monitorState, message);
         }
         #endregion
 
@@ -186,11 +185,11 @@ namespace ServerManager.Lib.Monitors
                     if (schedulescfg.FailureFrequencyEnabled &&
                         state.MonitorState >= MonitorStates.Warning)
                     {
-                        schedulecfg = SchedulesDat.GetItem(schedulescfg.FailureScheduleId);
+                        schedulecfg = Dats.SchedulesDat.GetItem(schedulescfg.FailureScheduleId);
                     }
                     else
                     {
-                        schedulecfg = SchedulesDat.GetItem(schedulescfg.ScheduleId);
+                        schedulecfg = Dats.SchedulesDat.GetItem(schedulescfg.ScheduleId);
                     }
                     if (schedulecfg == null)
                     {
@@ -275,8 +274,8 @@ namespace ServerManager.Lib.Monitors
         /// </summary>
         public virtual void Refresh(DateTime now)
         {
-            HostCfg hostcfg = HostsDat.GetItem(hostCfg.Id);
-            TemplateCfg tmplctfg = TemplatesDat.GetItem(templateCfg.Id);
+            HostCfg hostcfg = Dats.HostsDat.GetItem(hostCfg.Id);
+            TemplateCfg tmplctfg = Dats.TemplatesDat.GetItem(templateCfg.Id);
             // Removal and disable checks signal a stop only when the thread is running. Otherwise
             // they just return, without re-initializing.
             if (hostcfg == null)
@@ -838,7 +837,7 @@ namespace ServerManager.Lib.Monitors
 
         protected void FireErrorActions(ActionData actionData)
         {
-            templateCfg.BaseCfg.ErrorActionsCfg.FireActions(actionData, Dats.Dats.CommonHtmlTemplatesDat.MonitorError, this);
+            templateCfg.BaseCfg.ErrorActionsCfg.FireActions(actionData, Dats.CommonHtmlTemplatesDat.MonitorError, this);
         }
 
         /// <summary>
@@ -852,7 +851,7 @@ namespace ServerManager.Lib.Monitors
                 try
                 {
                     actionData.ActionId = completeActionId;
-                    ActionCfg actionCfg = Dats.Dats.ActionsDat.GetItem(completeActionId);
+                    ActionCfg actionCfg = Dats.ActionsDat.GetItem(completeActionId);
                     if (actionCfg != null)
                     {
                         actionCfg.Execute(actionData, htmlTemplateCfg.FullPath, this);
@@ -875,10 +874,10 @@ namespace ServerManager.Lib.Monitors
                 try
                 {
                     actionData.ActionId = recoveryActionId;
-                    ActionCfg actionCfg = Dats.Dats.ActionsDat.GetItem(recoveryActionId);
+                    ActionCfg actionCfg = Dats.ActionsDat.GetItem(recoveryActionId);
                     if (actionCfg != null)
                     {
-                        actionCfg.Execute(actionData, Dats.Dats.CommonHtmlTemplatesDat.ServerMonitorRecovery.FullPath, this);
+                        actionCfg.Execute(actionData, Dats.CommonHtmlTemplatesDat.ServerMonitorRecovery.FullPath, this);
                     }
                 }
                 catch (Exception ex)
@@ -897,7 +896,7 @@ namespace ServerManager.Lib.Monitors
         public bool QueryFireTriggerActions()
         {
             bool ret = true;
-            List<MonitorGroupCfg> monitorGroupCfgs = Dats.Dats.MonitorHierarchyLinksDat.GetAssignedGroups(this);
+            List<MonitorGroupCfg> monitorGroupCfgs = Dats.MonitorHierarchyLinksDat.GetAssignedGroups(this);
             foreach (MonitorGroupCfg monitorGroupCfg in monitorGroupCfgs)
             {
                 MonitorGroupCfg parentCfg = monitorGroupCfg.ParentCfg;
@@ -905,7 +904,7 @@ namespace ServerManager.Lib.Monitors
                 {
                     if (parentCfg.DropTriggerActions)
                     {
-                        List<HostTemplateContainer> siblings = Dats.Dats.MonitorHierarchyLinksDat.GetAssignedMonitors(parentCfg);
+                        List<HostTemplateContainer> siblings = Dats.MonitorHierarchyLinksDat.GetAssignedMonitors(parentCfg);
                         if (siblings.Count == 0)
                         {
                             return true;

@@ -8,7 +8,6 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Storage;
 using ServerManager.Lib.Templates;
 
 namespace ServerManager.Lib.Monitors

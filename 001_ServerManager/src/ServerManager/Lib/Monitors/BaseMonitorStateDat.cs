@@ -7,7 +7,6 @@ using ServerManager.Lib.History;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Storage;
 using ServerManager.Lib.Templates;
 
 namespace ServerManager.Lib.Monitors

@@ -58,9 +58,9 @@ namespace ServerManager.Lib.Monitors
             SchedulesCfg schedulesCfg = templateCfg.BaseCfg.SchedulesCfg;
             if (schedulesCfg.FailureFrequencyEnabled && state.MonitorState >= MonitorStates.Warning)
             {
-                return SchedulesDat.GetItem(schedulesCfg.FailureScheduleId);
+                return Dats.SchedulesDat.GetItem(schedulesCfg.FailureScheduleId);
             }
-            return SchedulesDat.GetItem(schedulesCfg.ScheduleId);
+            return Dats.SchedulesDat.GetItem(schedulesCfg.ScheduleId);
         }
 
         public override void ClearMonitorState(DateTime now)
@@ -147,6 +147,63 @@ namespace ServerManager.Lib.Monitors
             }
             return result;
         }
+
+        #region Dedicated thread
+        /// <summary>
+        /// An event seen by a monitor's own subscription thread (process or service watchers) is
+        /// a failure: it is saved and acted on like the result of a scheduled run.
+        /// </summary>
+        protected void HandleDedicatedThreadException(Exception ex)
+        {
+            HandleDedicatedThreadResult(MonitorStates.Error, ex, null);
+        }
+
+        /// <summary>
+        /// An event seen by the subscription thread that means the watched object is as wanted:
+        /// an OK result with the given message, which fires recovery actions after a failure.
+        /// </summary>
+        protected void HandleDedicatedThreadRecovery(string message)
+        {
+            HandleDedicatedThreadResult(MonitorStates.OK, null, message);
+        }
+
+        private void HandleDedicatedThreadResult(MonitorStates monitorState, Exception ex, string message)
+        {
+            if (signalStop) return;
+            try
+            {
+                startTime = DateTime.Now;
+                MonitorResult result = templateCfg.BaseCfg.CreateResult();
+                result.StartTime = startTime;
+                if (ex != null)
+                {
+                    result.Exception = ex;
+                    Status(Priority.Alert, ex.Message);
+                }
+                else
+                {
+                    result.Message = message;
+                    Status(Priority.Info, message);
+                }
+                result.MonitorState = monitorState;
+                result.EndTime = DateTime.Now;
+                MonitorStateSubscriptions.Fire(hostCfg, templateCfg, result.MonitorState, false);
+                if (result.MonitorState == MonitorStates.OK)
+                {
+                    OnSuccess(result, false);
+                }
+                else
+                {
+                    OnFailure(result, false);
+                }
+                NotifyListeners(state, result);
+            }
+            catch (Exception e)
+            {
+                Logger.LogUnhandledException(e);
+            }
+        }
+        #endregion
 
         #region Failure rate
         /// <summary>

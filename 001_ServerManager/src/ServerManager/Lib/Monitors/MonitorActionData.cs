@@ -45,8 +45,6 @@ namespace ServerManager.Lib.Monitors
 			switch (MonitorState)
 			{
 				case MonitorStates.Error:
-				case MonitorStates.ErrorAccumulation:
-				case MonitorStates.ErrorSilence:
 					this.shortMessage = result.TriggerMessage;
 					break;
 				default:
@@ -87,8 +85,6 @@ namespace ServerManager.Lib.Monitors
 				switch (MonitorState)
 				{
 					case MonitorStates.Error:
-					case MonitorStates.ErrorAccumulation:
-					case MonitorStates.ErrorSilence:
 						return shortMessage;
 					default:
 						return null;

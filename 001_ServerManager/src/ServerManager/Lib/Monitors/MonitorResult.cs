@@ -8,7 +8,6 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.OutputScheduling;
 using ServerManager.Lib.Formatting;
 
 namespace ServerManager.Lib.Monitors

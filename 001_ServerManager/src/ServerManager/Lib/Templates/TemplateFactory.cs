@@ -320,6 +320,20 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Reports.ReportResult(br);
                 case ResultTypes.Monitor:
                     return new MonitorResult(br);
+                case ResultTypes.Defrag:
+                    return new ServerManager.Lib.Monitors.DiskMonitors.Defrag.DefragResult(br);
+                case ResultTypes.DiskSpace:
+                    return new ServerManager.Lib.Monitors.DiskMonitors.DiskSpace.DiskSpaceResult(br);
+                case ResultTypes.FileCount:
+                    return new ServerManager.Lib.Monitors.DiskMonitors.FileCount.FileCountResult(br);
+                case ResultTypes.Smart:
+                    return new ServerManager.Lib.Monitors.DiskMonitors.Smart.SmartResult(br);
+                case ResultTypes.Ping:
+                    return new ServerManager.Lib.Monitors.ServerMonitors.Ping.PingResult(br);
+                case ResultTypes.EventLogMonitor:
+                    return new ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor.EventLogMonitorResult(br);
+                case ResultTypes.SyslogMonitor:
+                    return new ServerManager.Lib.Monitors.LogMonitors.Syslog.Monitor.SyslogMonitorResult(br);
                 case ResultTypes.DefragItem:
                     return new ServerManager.Lib.Monitors.DiskMonitors.Defrag.DefragResultItem(br);
                 case ResultTypes.DirectoryCleaner:

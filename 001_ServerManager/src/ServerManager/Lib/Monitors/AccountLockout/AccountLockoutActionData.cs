@@ -5,10 +5,7 @@ using System.IO;
 
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Export;
-using ServerManager.Lib.Gui.Controls.Helpers;
-using ServerManager.Lib.Monitors.OverTime;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Gui;
 
 namespace ServerManager.Lib.Monitors.AccountLockout
 {

@@ -13,7 +13,6 @@ using ServerManager.Lib.Security;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.DigitalSignatureExpiration;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Dats;
 using ServerManager.Lib.History;
 
 namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration

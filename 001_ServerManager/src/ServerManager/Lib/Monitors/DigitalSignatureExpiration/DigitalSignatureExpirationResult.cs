@@ -8,13 +8,10 @@ using System.Data;
 using System.Security.Cryptography.X509Certificates;
 
 using ServerManager.Lib;
-using ServerManager.Lib.Datums;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Reports;
-using ServerManager.Lib.WindowsNT.Win32;
-using ServerManager.Lib.Tasks;
 using ServerManager.Lib.IO;
 
 namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration

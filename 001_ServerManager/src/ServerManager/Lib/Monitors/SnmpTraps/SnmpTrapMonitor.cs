@@ -6,7 +6,6 @@ using ServerManager.Lib.Actions;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Diag;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;

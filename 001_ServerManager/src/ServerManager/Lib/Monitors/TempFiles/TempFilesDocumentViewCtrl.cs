@@ -3,17 +3,14 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using ServerManager.Lib.Cfgs;
-using ServerManager.Lib.Dats;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors.DiskMonitors.Explorer.Recursion.TempFiles;
 using ServerManager.Lib.Export.Html;
 using ServerManager.Lib.Ipc;
-using ServerManager.Lib.Ipc.Protocols.Smp.Client;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ActiproSoftware.UIStudio.Bar;
-using ServerManager.Lib.Controls.Grid;
 
 namespace ServerManager.Lib.Monitors.TempFiles
 {

@@ -11,7 +11,6 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
-using ServerManager.Lib.Profiler;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.TempFiles;

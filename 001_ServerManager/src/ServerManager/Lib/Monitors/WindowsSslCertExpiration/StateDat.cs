@@ -10,7 +10,6 @@ using ServerManager.Lib.IO;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Actions;
-using ServerManager.Lib.Monitors.DiskMonitors.Templates;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Ipc.Protocols.Smp;

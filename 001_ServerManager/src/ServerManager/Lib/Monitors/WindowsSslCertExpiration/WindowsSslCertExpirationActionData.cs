@@ -6,8 +6,6 @@ using ServerManager.Lib.Actions;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.Controls;
-using ServerManager.Lib.Monitors.DiskMonitors.Templates;
 using ServerManager.Lib.TreeNodes;
 
 namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration

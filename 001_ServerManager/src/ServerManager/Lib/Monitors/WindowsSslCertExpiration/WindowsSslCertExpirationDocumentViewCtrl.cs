@@ -7,17 +7,12 @@ using ServerManager.Lib.Templates;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Threading;
 using ServerManager.Lib.Ipc.Protocols.Smp;
-using ServerManager.Lib.Actions.EmailActions;
-using ServerManager.Lib.Actions.LogFileActions;
-using ServerManager.Lib.Actions.ExecuteActions;
-using ServerManager.Lib.Actions.SnmpTrapActions;
 using ActiproSoftware.UIStudio.Bar;
 using ActiproSoftware.UIStudio.Dock;
 using BinaryComponents.SuperList;
 using System.Security.Cryptography.X509Certificates;
 using ServerManager.Lib.Templates.WindowsSslCertExpiration;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Templates.Ping;
 
 namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration {
 	public partial class WindowsSslCertExpirationDocumentViewCtrl : BaseMonitorDocumentViewCtrl {

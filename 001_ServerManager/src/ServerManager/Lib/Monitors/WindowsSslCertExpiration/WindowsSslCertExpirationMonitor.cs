@@ -1,9 +1,5 @@
 using System;
 using System.Security.Cryptography.X509Certificates;
-using ServerManager.Lib.Actions.EmailActions;
-using ServerManager.Lib.Actions.ExecuteActions;
-using ServerManager.Lib.Actions.LogFileActions;
-using ServerManager.Lib.Actions.SnmpTrapActions;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;

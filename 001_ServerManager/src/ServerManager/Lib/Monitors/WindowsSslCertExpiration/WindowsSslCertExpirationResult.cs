@@ -6,7 +6,6 @@ using System.Security.Cryptography.X509Certificates;
 using ServerManager.Lib;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Formatting;
-using ServerManager.Lib.Monitors.DiskMonitors.Templates;
 
 namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration
 {

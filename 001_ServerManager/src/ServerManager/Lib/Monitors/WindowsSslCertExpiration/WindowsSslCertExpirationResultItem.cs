@@ -4,7 +4,6 @@ using System.Data;
 using System.Security.Cryptography.X509Certificates;
 
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Monitors.Results;
 using ServerManager.Lib.Logging;
 
 namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using ServerManager.Lib.Actions;
-using ServerManager.Lib.DriveList;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.Defrag;

@@ -1,10 +1,8 @@
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using ServerManager.Lib.SystemLib.OS.Storage;
 using ServerManager.Lib.Templates.DiskMonitors.Defrag;
 using ServerManager.Lib.Monitors.DiskMonitors.Defrag;
-using ServerManager.Lib.ServerObjects;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Ipc.Protocols.Smp;

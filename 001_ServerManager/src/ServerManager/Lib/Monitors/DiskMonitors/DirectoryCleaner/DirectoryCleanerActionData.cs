@@ -6,8 +6,6 @@ using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Subscription.Actions.Monitors;
-using ServerManager.Lib.Subscription.Template.Monitors;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner

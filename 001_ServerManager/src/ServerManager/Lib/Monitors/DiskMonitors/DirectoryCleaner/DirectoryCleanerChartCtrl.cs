@@ -8,7 +8,6 @@ using ServerManager.Lib.DateTimeRange;
 using ZedGraph;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Diagnostics;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner
 {

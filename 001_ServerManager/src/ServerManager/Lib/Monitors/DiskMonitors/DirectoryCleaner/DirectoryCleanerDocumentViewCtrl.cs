@@ -8,14 +8,10 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors.DiskMonitors.Explorer;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.EventArgs;
 using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes;
-using ServerManager.Lib.Subscription.Template.Monitors;
-using ServerManager.Lib.Diagnostics;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Views;
-using ServerManager.Lib.Web.IpcClient;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner
 {

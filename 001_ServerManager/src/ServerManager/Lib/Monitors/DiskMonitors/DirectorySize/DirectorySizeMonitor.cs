@@ -10,9 +10,7 @@ using ServerManager.Lib.Templates.DiskMonitors;
 using ServerManager.Lib.Templates.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Monitors.FileMonitors.FileSize;
 using ServerManager.Lib.Formatting;
-using ServerManager.Lib.Monitors.DiskMonitors.MountedDrive;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Properties;
 

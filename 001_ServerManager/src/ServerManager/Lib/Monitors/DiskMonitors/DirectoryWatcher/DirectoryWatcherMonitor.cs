@@ -8,7 +8,6 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.History;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Notification;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.Templates;

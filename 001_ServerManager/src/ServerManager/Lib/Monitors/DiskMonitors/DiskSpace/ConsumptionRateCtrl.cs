@@ -9,7 +9,6 @@ using ServerManager.Lib.Templates;
 using ServerManager.Lib.History;
 using ServerManager.Lib.DateTimeRange;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Language.Reporting;
 using ServerManager.Lib.Reports.Summary;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.DiskSpace

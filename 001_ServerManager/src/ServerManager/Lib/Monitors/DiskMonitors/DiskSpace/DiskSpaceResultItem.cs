@@ -4,11 +4,9 @@ using System.Data;
 
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Data;
-using ServerManager.Lib.Diagnostics;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Reports.Summary;
-using ServerManager.Lib.Language.Reporting;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.DiskSpace
 {

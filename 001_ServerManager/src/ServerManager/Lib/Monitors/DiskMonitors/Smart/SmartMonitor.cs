@@ -3,22 +3,18 @@ using System.ServiceProcess;
 using System.Management;
 using ServerManager.Lib;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.ServerObjects;
 using ServerManager.Lib.Smart;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.SystemLib.Event;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.DiskMonitors.Smart;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.Smart;
-using ServerManager.Lib.PowerActions;
 using ServerManager.Lib.Web;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Ipc.Protocols.Smp;
-using ServerManager.Lib.Dats;
 using ServerManager.Lib.Security;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.Smart

@@ -5,7 +5,6 @@ using ServerManager.Lib.History;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.ServerObjects;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Monitors.DiskMonitors.Smart;
 using ServerManager.Lib.Ipc.Protocols.Smp;

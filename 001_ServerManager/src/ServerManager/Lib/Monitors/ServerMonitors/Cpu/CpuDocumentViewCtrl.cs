@@ -5,16 +5,12 @@ using System.Management;
 using System.ComponentModel;
 using System.Windows.Forms;
 using ServerManager.Lib.Monitors.ServerMonitors.Cpu;
-using ServerManager.Lib.GUI.Dat;
 using ServerManager.Lib.Threading;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Dat;
-using ServerManager.Properties;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Wmi;
-using ServerManager.Lib.Helpers;
-using ServerManager.Lib.Forms.Helpers;
 using ServerManager.Lib.Logging;
 
 

@@ -5,10 +5,8 @@ using Delimon.Win32.IO;
 using System.Management;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Cpu;
 using ServerManager.Lib.Wmi;
 using System.Linq;
-using ServerManager.Lib.Monitors.ServerMonitors.Summary;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Templates.ServerMonitors.Cpu;
 

@@ -8,7 +8,6 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors.ServerMonitors.Cpu;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Wmi;
-using ServerManager.Lib.Monitors.Async;
 
 namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
 {	

@@ -5,9 +5,7 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Templates.ServerMonitors.Dns;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Ipc.Protocols.Smp;
-using ServerManager.Lib.Confirm;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Monitors.Async;
 
 namespace ServerManager.Lib.Monitors.ServerMonitors.Dns
 {

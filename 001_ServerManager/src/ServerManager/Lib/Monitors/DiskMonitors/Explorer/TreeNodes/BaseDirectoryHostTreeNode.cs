@@ -3,7 +3,6 @@ using System.IO;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Monitors.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.State;
 using ServerManager.Lib.Monitors.LogMonitors.FileConsolidation;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.Templates;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.State;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.DiskMonitors;

@@ -4,7 +4,6 @@ using System.Linq;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.State;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 

@@ -1,4 +1,3 @@
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.State;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
 {

@@ -1,7 +1,6 @@
 using System.IO;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.State;
 using ServerManager.Lib.Templates.DiskMonitors;
 using ServerManager.Lib.Templates.DiskMonitors.DirectorySize;
 using ServerManager.Lib.TreeNodes;

@@ -1,6 +1,5 @@
 using System.IO;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.State;
 using ServerManager.Lib.Templates.DiskMonitors.DirectoryWatcher;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes

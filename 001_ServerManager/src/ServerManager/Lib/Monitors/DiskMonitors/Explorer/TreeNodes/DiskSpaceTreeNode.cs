@@ -1,5 +1,4 @@
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.State;
 using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Formatting;

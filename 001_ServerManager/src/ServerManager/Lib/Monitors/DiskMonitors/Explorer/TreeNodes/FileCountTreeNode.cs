@@ -1,6 +1,5 @@
 using System.IO;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.State;
 using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Templates.DiskMonitors.FileCount;
 using ServerManager.Lib.Formatting;

@@ -7,14 +7,9 @@ using System.Windows.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.Controls;
-using ServerManager.Lib.Monitors.DiskMonitors.Results;
-using ServerManager.Lib.Monitors.DiskMonitors.Templates;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Reports.DiskMonitors;
 using ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles;
-using ServerManager.Lib.Reports.Ftps;
-using ServerManager.Lib.Reports.LogFileEngine.LogFileAnalysis;
 using ServerManager.Lib.TreeNodes;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes

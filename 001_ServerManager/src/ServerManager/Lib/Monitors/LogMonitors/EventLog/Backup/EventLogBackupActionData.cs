@@ -8,7 +8,6 @@ using ServerManager.Lib.Actions;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Ipc.Protocols.Culture;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Templates;
 

@@ -19,18 +19,14 @@ using ServerManager.Lib.Logs;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.Explorer;
-using ServerManager.Lib.Monitors.DiskMonitors.Explorer.Snmp;
 using ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes;
-using ServerManager.Lib.Monitors.DiskMonitors.Usage;
 using ServerManager.Lib.Schedules;
-using ServerManager.Lib.ShellCommands;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Wmi;
 
 using ServerManager.Lib.Templates.LogMonitors.EventLog.Backup;
 
-using ServerManager.Lib.Ipc.Protocols.Culture;
 using ServerManager.Lib.Monitors.LogMonitors.EventLog.Consolidation;
 using ServerManager.Lib.History;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Io.Logging;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Dat.Trigger;
 using ServerManager.Lib.Filters;
-using ServerManager.Lib.Filters.DataSourcing;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Templates;

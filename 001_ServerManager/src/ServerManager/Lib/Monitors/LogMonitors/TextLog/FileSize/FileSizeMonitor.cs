@@ -8,9 +8,7 @@ using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Properties;
-using ServerManager.Lib.Reports.Mail;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Misc;
 using ServerManager.Lib.Templates.DiskMonitors;
 using ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize;
 

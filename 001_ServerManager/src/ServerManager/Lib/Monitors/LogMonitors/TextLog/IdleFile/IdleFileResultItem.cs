@@ -3,7 +3,6 @@ using System.IO;
 using System.Data;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Db;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;

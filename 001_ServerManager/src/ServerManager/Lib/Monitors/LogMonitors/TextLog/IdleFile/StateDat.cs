@@ -6,7 +6,6 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Ipc.Protocols.Smp;
-using ServerManager.Lib.Monitors.OperatingSystems.Unix;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.TextLog.IdleFile;
 
