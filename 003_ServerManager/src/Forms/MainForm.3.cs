@@ -308,8 +308,16 @@ namespace ServerManager.Forms
             htn.ShowMaintenanceRenewalForm();
         }
 
+        private UpdateService updateService;
+
         private void CheckforUpdate()
         {
+            // The versions list names each product by an element; the product name without
+            // blanks is this program's.
+            if (updateService == null)
+            {
+                updateService = new UpdateService(this, Application.ProductName.Replace(" ", ""));
+            }
             updateService.Start(true, this);
         }
 
@@ -432,6 +440,8 @@ namespace ServerManager.Forms
 
             UpdateServiceToolbarButtons();
         }
+
+        private BackgroundWorker stopServiceThread;
 
         public void StopService()
         {

@@ -204,7 +204,7 @@ namespace ServerManager.Forms
 
                 // The layouts are written only when the form is not already being disposed, so a
                 // teardown does not overwrite the user's saved toolbar and dock arrangement.
-                if (!(isDisposing))
+                if (!(Disposing))
                 {
                     barManager.SaveBarLayoutToFile(RenneNor.UserApplicationDataPath + "\\Toolbar4.xml", false);
                     dockManager.SaveToolWindowLayoutToFile(RenneNor.UserApplicationDataPath + "\\DockManager2.xml");

@@ -80,9 +80,9 @@ namespace ServerManager.Forms
 		{
 			InitializeComponent();
 
-			cbxAutoAdvanceOption.Items.Add(new AutoAdvaceOptionItem(AutoAdvanceOptions.None));
-			cbxAutoAdvanceOption.Items.Add(new AutoAdvaceOptionItem(AutoAdvanceOptions.PrevDay));
-			cbxAutoAdvanceOption.Items.Add(new AutoAdvaceOptionItem(AutoAdvanceOptions.NextDay));
+			cbxAutoAdvanceOption.Items.Add(new AutoAdvaceOptionItem(AutoAdvanceOptions.Ask));
+			cbxAutoAdvanceOption.Items.Add(new AutoAdvaceOptionItem(AutoAdvanceOptions.Advance));
+			cbxAutoAdvanceOption.Items.Add(new AutoAdvaceOptionItem(AutoAdvanceOptions.DoNotAdvance));
 		}
 
 		public OptionsForm(Dats dats, int selectedIndex) : this()
@@ -150,7 +150,7 @@ namespace ServerManager.Forms
 
 				numPageSize.Value = 1 ;
 
-				cbxAutoAdvanceOption.SelectedIndex = (int) AutoAdvanceOptions.None ;
+				cbxAutoAdvanceOption.SelectedIndex = (int) AutoAdvanceOptions.Ask ;
 
 				chkColorLogNames.Checked = true ;
 
@@ -174,7 +174,7 @@ namespace ServerManager.Forms
 
 		private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show(HelpTopic.Options) ;
+			CBHelpNavigator.Show(CBHelpNavigator.HelpTopic.Options) ;
 		}
 
 		//------------------------ Implementation -----------------------

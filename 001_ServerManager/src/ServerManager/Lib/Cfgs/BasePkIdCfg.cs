@@ -16,17 +16,25 @@ namespace ServerManager.Lib.Cfgs
 
         protected uint id;
 
+        /// <summary>
+        /// The id of the client's connection (IpcClient.Id) the configuration was read through; kept
+        /// when the configuration is copied to the clipboard, so a paste can tell its server.
+        /// </summary>
+        private uint ipcServerCfgId;
+
         [NonSerialized]
         protected Dats dats;
 
         protected BasePkIdCfg(Dats dats)
         {
             this.dats = dats;
+            SetIpcServerCfgId();
         }
 
         protected BasePkIdCfg(Dats dats, BinaryReader br)
         {
             this.dats = dats;
+            SetIpcServerCfgId();
             byte version = br.ReadByte();
             if (version > VERSION_1 || version == 0)
             {
@@ -42,6 +50,7 @@ namespace ServerManager.Lib.Cfgs
         protected BasePkIdCfg(Dats dats, BasePkIdCfg cfg, bool copy) : base(cfg)
         {
             this.dats = dats;
+            SetIpcServerCfgId();
             if (copy)
             {
                 isNew = true;
@@ -62,7 +71,33 @@ namespace ServerManager.Lib.Cfgs
         public virtual Dats Dats
         {
             get { return dats; }
-            set { dats = value; }
+            set
+            {
+                dats = value;
+                SetIpcServerCfgId();
+            }
+        }
+
+        private void SetIpcServerCfgId()
+        {
+            if (dats != null && dats.IpcClient != null)
+            {
+                ipcServerCfgId = dats.IpcClient.Id;
+            }
+        }
+
+        public uint IpcServerCfgId
+        {
+            get { return ipcServerCfgId; }
+        }
+
+        /// <summary>
+        /// Key of the document view that shows this configuration's properties: one per kind, id
+        /// and server.
+        /// </summary>
+        public string PropertiesDocumentViewKey
+        {
+            get { return string.Format("P{0}{1}_{2}", GetType().Name, id, ipcServerCfgId); }
         }
 
         /// <summary>

@@ -33,7 +33,8 @@ namespace ServerManager.Lib.Forms
 			Reports_SuccessLogons_Configuration,
 			Reports_Syslog_Configuration,
 			Reports_TextLog_Configuration,
-			Templates_AllTemplates_TemplateType_Summary_Configuration
+			Templates_AllTemplates_TemplateType_Summary_Configuration,
+			Options
 		}
 
 		/// <summary>Help units outside the main topics.</summary>

@@ -265,5 +265,11 @@ namespace ServerManager.Lib.Ipc
                 throw new Exception("Please specify a port between 1 and 65535.");
         }
 		#endregion
+	
+		/// <summary>Key of this server's dashboard document view.</summary>
+		public string DashboardDocumentViewKey
+		{
+			get { return string.Format("Dashboard{0}", id); }
+		}
 	}
 }

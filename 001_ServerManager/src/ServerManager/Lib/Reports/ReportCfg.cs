@@ -878,5 +878,11 @@ namespace ServerManager.Lib.Reports
             }
             return false;
         }
+    
+        /// <summary>Key of the document view that shows this report's results.</summary>
+        public string ExplorerDocumentViewKey
+        {
+            get { return string.Format("E{0}_{1}", id, IpcServerCfgId); }
+        }
     }
 }
