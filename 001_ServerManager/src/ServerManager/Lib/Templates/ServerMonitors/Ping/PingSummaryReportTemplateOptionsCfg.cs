@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using ServerManager.Lib.Templates.ServerMonitors;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Reports.Summary;
@@ -7,8 +8,7 @@ using ServerManager.Lib.Reports.Summary;
 namespace ServerManager.Lib.Templates.ServerMonitors.Ping
 {
 	/// <summary>
-	/// Ping summary report options: whether to chart the round trip times, and over which dates. The
-	/// date criteria are kept only while the chart is shown.
+	/// Ping summary report options. The date criteria are kept only while the chart is shown.
 	/// </summary>
 	[Serializable]
 	public class PingSummaryReportTemplateOptionsCfg : BaseSummaryReportTemplateOptionsCfg
