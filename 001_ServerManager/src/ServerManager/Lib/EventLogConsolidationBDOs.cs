@@ -206,7 +206,6 @@ namespace ServerManager.Lib
       {
         switch (groupBy)
         {
-          case GroupBys.None:
           case GroupBys.Host:
             // The column order must match the table header set up by the caller for these
             // groupings.

@@ -98,7 +98,7 @@ namespace ServerManager.Lib.Actions
 
 		protected override bool OnF1Pressed()
 		{
-			CBHelpNavigator.Show(HelpTopics.ActionConfig);
+			CBHelpNavigator.Show(HelpTopics.ACTION_PROPERTIES);
 			return true;
 		}
 
@@ -266,7 +266,7 @@ namespace ServerManager.Lib.Actions
 			this.Controls.Add(this.ctrl);
 			this.Controls.Add(this.btnApply);
 			this.Detail = "Use the controls below to modify the action, alert or notification.";
-			this.HelpTopic = HelpTopics.ActionConfig;
+			this.HelpTopic = HelpTopics.ACTION_PROPERTIES;
 			this.Image = global::ServerManager.Lib.Properties.Resources.action;
 			this.MinimumSize = new System.Drawing.Size(480, 480);
 			this.Name = "ActionPropertiesDocumentViewCtrl";

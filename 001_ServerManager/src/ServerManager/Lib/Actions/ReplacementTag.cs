@@ -560,10 +560,10 @@ namespace ServerManager.Lib.Actions
 				else
 					buf = buf.Replace(MESSAGE, item.Message);
 
-			// The trigger message is shown only when the state is above Normal; otherwise
+			// The trigger message is shown only when the state is above OK; otherwise
 			// String.Replace with a null value removes the tag, leaving nothing in its place.
 			if(buf.Contains(TRIGGER_MESSAGE))
-				if(item.MonitorState > MonitorState.Normal)
+				if(item.MonitorState > MonitorStates.OK)
 					if(escapeForHtml)
 						buf = buf.Replace(TRIGGER_MESSAGE, Html.Escape(item.TriggerMessage));
 					else

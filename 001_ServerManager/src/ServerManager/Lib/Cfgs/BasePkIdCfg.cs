@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.Serialization;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.TreeNodes;
 
@@ -25,8 +24,6 @@ namespace ServerManager.Lib.Cfgs
 
         [NonSerialized]
         protected Dats dats;
-
-        private uint ipcServerCfgId;
 
         protected BasePkIdCfg(Dats dats)
         {
@@ -69,22 +66,6 @@ namespace ServerManager.Lib.Cfgs
         {
             get { return id; }
             set { id = value; }
-        }
-
-        /// <summary>
-        /// The id of the server (IPC connection) whose Dats hold this configuration. A copy on the
-        /// clipboard keeps the id it was copied with, so a paste can tell whether it came from the
-        /// same server.
-        /// </summary>
-        public uint IpcServerCfgId
-        {
-            get { return dats != null && dats.IpcClient != null ? dats.IpcClient.Id : ipcServerCfgId; }
-        }
-
-        [OnSerializing]
-        private void OnSerializing(StreamingContext context)
-        {
-            ipcServerCfgId = IpcServerCfgId;
         }
 
         public virtual Dats Dats

@@ -52,7 +52,7 @@ namespace ServerManager.Lib.DirectoryServices
 			lstHosts.SmallImageList = MainFormHelper.IMainForm.TreeViewImageList;
 
 			cbxFilters.Initialize(dats);
-			cbxFilters.FilterTypes = new ServerManager.Lib.Filters.FilterTypes[] { ServerManager.Lib.Filters.FilterTypes.DirectoryService };
+			cbxFilters.FilterTypes = new ServerManager.Lib.Filters.FilterTypes[] { ServerManager.Lib.Filters.FilterTypes.ActiveDirectory };
 
 			cbxType.SelectedIndex = 0;
 
@@ -439,7 +439,7 @@ namespace ServerManager.Lib.DirectoryServices
 			{
 				Host = host;
 				Text = host;
-				this.ImageIndex = (int)MainFormHelper.Icons.ComputerUnknown;
+				this.ImageIndex = Images.COMPUTER;
 			}
 		}
         #endregion

@@ -161,7 +161,7 @@ namespace ServerManager.Lib.Schedules {
     }
 
     private void Form_HelpRequested(object sender, HelpEventArgs hlpevent) {
-      CBHelpNavigator.Show(CBHelpNavigator.Helps.EnableDisableDlg);
+      CBHelpNavigator.Show(HelpTopics.ENABLE_AND_DISABLE_OBJECTS);
     }
 
     private void PopulateComboBox() {

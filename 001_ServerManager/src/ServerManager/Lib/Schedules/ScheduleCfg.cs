@@ -371,6 +371,22 @@ namespace ServerManager.Lib.Schedules
       Rename(dats.SchedulesDat.Items.ToArray(), newName);
     }
 
+    /// <summary>
+    /// Takes the new name unless it is empty or another of the schedules already has it (case
+    /// ignored).
+    /// </summary>
+    private void Rename(ScheduleCfg[] scheduleCfgs, string newName)
+    {
+      if (String.IsNullOrEmpty(newName))
+        throw new Exception("Please enter a name.");
+      foreach (ScheduleCfg cfg in scheduleCfgs)
+      {
+        if (cfg.Id != id && String.Compare(cfg.Name, newName, true) == 0)
+          throw new Exception(String.Format(Properties.Resources.STR_SCHEDULE_NAME_INUSE_ERROR, newName));
+      }
+      Name = newName;
+    }
+
     #endregion
 
     #region ViewProperties

@@ -177,7 +177,7 @@ namespace ServerManager.Lib.Actions.Sound
          // fileName is a bare name, resolved against SoundDataPath.
          String fn = SoundDataPath + "\\" + fileName;
 
-         if (!File.Exists(fn))
+         if (!System.IO.File.Exists(fn))
             throw new Exception(String.Format("File '{0}' not found.", fn));
       }
 
