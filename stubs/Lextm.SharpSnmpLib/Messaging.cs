@@ -281,6 +281,18 @@ namespace Lextm.SharpSnmpLib.Messaging
         {
         }
 
+        /// <summary>
+        /// A v2c trap to send: sysUpTime.0 (time, in hundredths of a second) and snmpTrapOID.0
+        /// (enterprise) go on the wire before the variables.
+        /// </summary>
+        public TrapV2Message(int requestId, VersionCode version, OctetString community, ObjectIdentifier enterprise, uint time, IList<Variable> variables)
+        {
+            List<Variable> all = new List<Variable> { new Variable(SysUpTime, new TimeTicks(time)), new Variable(TrapOid, enterprise) };
+            all.AddRange(variables);
+            Init(version, community, new SnmpPdu(SnmpType.TrapV2Pdu, requestId, 0, 0, all));
+            Enterprise = enterprise;
+        }
+
         public ObjectIdentifier Enterprise { get; private set; }
 
         /// <summary>Takes sysUpTime.0 and snmpTrapOID.0 out of the bindings.</summary>
@@ -513,6 +525,16 @@ namespace Lextm.SharpSnmpLib.Messaging
             if (pdu.ErrorStatus.ToInt32() != 0)
                 throw new SnmpException(string.Format("Error in response: {0} (index {1})", pdu.ErrorStatus.ToErrorCode(), pdu.ErrorIndex));
             return pdu.Variables;
+        }
+
+        /// <summary>Sends a v2c trap over UDP; a trap gets no answer.</summary>
+        public static void SendTrapV2(int requestId, VersionCode version, IPEndPoint receiver, OctetString community, ObjectIdentifier enterprise, uint timestamp, IList<Variable> variables)
+        {
+            byte[] bytes = new TrapV2Message(requestId, version, community, enterprise, timestamp, variables).ToBytes();
+            using (UdpClient udp = new UdpClient(receiver.AddressFamily))
+            {
+                udp.Send(bytes, bytes.Length, receiver);
+            }
         }
 
         public static Discovery GetNextDiscovery(SnmpType type)
