@@ -47,11 +47,11 @@ namespace ServerManager.Service.Ipc
                 DatFileTypes type = (DatFileTypes)br.ReadByte();
                 switch (type)
                 {
-                    case DatFileTypes.AutoConfigsDat:
+                    case DatFileTypes.AutoConfigsStateDat:
                         AutoConfigCfg autoConfigCfg = GetAutoConfigCfg();
                         SendStateDat(commandId, SystemStatus.GetState(autoConfigCfg));
                         break;
-                    case DatFileTypes.ReportsDat:
+                    case DatFileTypes.ReportStateDat:
                         ReportCfg reportCfg = GetReportCfg();
                         SendStateDat(commandId, SystemStatus.GetState(reportCfg));
                         break;
@@ -86,15 +86,14 @@ namespace ServerManager.Service.Ipc
             List<BaseDat> baseDatList = new List<BaseDat>();
             foreach (DatFileTypes name in Enum.GetValues(typeof(DatFileTypes)))
             {
-                // Which dats are included depends on enum order. Only values declared before
-                // AutoConfigDat are sent, so a new enum member's position decides whether it is
-                // included.
-                if (name < DatFileTypes.AutoConfigsDat)
+                // Only the configuration files are sent: their codes lie below
+                // AutoConfigsStateDat, where the state files begin.
+                if (name < DatFileTypes.AutoConfigsStateDat)
                     baseDatList.Add(IpcServer.Dats.GetBaseDat(name));
             }
             bw.Write(baseDatList.Count);
             foreach (BaseDat baseDat in baseDatList)
-                ((BaseHeaderDat)baseDat).SerializeToPacket(bw);
+                baseDat.SerializeToPacket(bw);
             plp.Send((MemoryStream)bw.BaseStream);
         }
 

@@ -73,14 +73,14 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 
 	public class GetAutoConfigStateDatCommand : BaseGetStateDatCommand
 	{
-		public GetAutoConfigStateDatCommand(AutoConfigCfg cfg) : base(DatFileTypes.AutoConfigsDat, cfg.Id)
+		public GetAutoConfigStateDatCommand(AutoConfigCfg cfg) : base(DatFileTypes.AutoConfigsStateDat, cfg.Id)
 		{
 		}
 	}
 
 	public class GetReportStateDatCommand : BaseGetStateDatCommand
 	{
-		public GetReportStateDatCommand(ReportCfg cfg) : base(DatFileTypes.ReportsDat, cfg.Id)
+		public GetReportStateDatCommand(ReportCfg cfg) : base(DatFileTypes.ReportStateDat, cfg.Id)
 		{
 		}
 	}
