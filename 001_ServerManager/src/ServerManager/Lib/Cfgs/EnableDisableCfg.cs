@@ -6,17 +6,20 @@ namespace ServerManager.Lib.Cfgs
     /// <summary>
     /// Whether an object (host, template, report, auto-config) is enabled, and whether it is for the
     /// moment disabled: since when, and whether it is enabled again by itself. Written as a version
-    /// byte, Enabled, Disabled, the disabled time ticks and AutoReEnable.
+    /// byte, Enabled, Disabled, the disabled time ticks, AutoReEnable and (from version 2) after
+    /// how long, in ticks.
     /// </summary>
     [Serializable]
     public class EnableDisableCfg : BaseCfg
     {
         private const byte VERSION_1 = 1;
+        private const byte VERSION_2 = 2;
 
         private bool enabled = true;
         private bool disabled;
         private DateTime disabledTime = DateTime.MinValue;
         private bool autoReEnable = true;
+        private long autoReEnableInterval = TimeSpan.TicksPerDay;
         private string ownerName;
 
         public EnableDisableCfg()
@@ -29,13 +32,14 @@ namespace ServerManager.Lib.Cfgs
             disabled = cfg.disabled;
             disabledTime = cfg.disabledTime;
             autoReEnable = cfg.autoReEnable;
+            autoReEnableInterval = cfg.autoReEnableInterval;
             ownerName = cfg.ownerName;
         }
 
         public EnableDisableCfg(BinaryReader br)
         {
             byte version = br.ReadByte();
-            if (version > VERSION_1 || version == 0)
+            if (version > VERSION_2 || version == 0)
             {
                 throw new Exception("EnableDisableCfg: Invalid version");
             }
@@ -44,6 +48,10 @@ namespace ServerManager.Lib.Cfgs
             disabled = br.ReadBoolean();
             disabledTime = new DateTime(br.ReadInt64());
             autoReEnable = br.ReadBoolean();
+            if (version >= VERSION_2)
+            {
+                autoReEnableInterval = br.ReadInt64();
+            }
         }
 
         public bool Enabled
@@ -81,6 +89,15 @@ namespace ServerManager.Lib.Cfgs
         }
 
         /// <summary>
+        /// How long after DisabledTime the item enables itself again, in ticks (a day unless set).
+        /// </summary>
+        public long AutoReEnableInterval
+        {
+            get { return autoReEnableInterval; }
+            set { if (autoReEnableInterval != value) { autoReEnableInterval = value; isDirty = true; } }
+        }
+
+        /// <summary>
         /// Name of the object this belongs to, for messages. Not stored.
         /// </summary>
         public string OwnerName
@@ -107,11 +124,12 @@ namespace ServerManager.Lib.Cfgs
 
         public override void SerializeOut(BinaryWriter bw)
         {
-            bw.Write(VERSION_1);
+            bw.Write(VERSION_2);
             bw.Write(enabled);
             bw.Write(disabled);
             bw.Write(disabledTime.Ticks);
             bw.Write(autoReEnable);
+            bw.Write(autoReEnableInterval);
             isDirty = false;
             isNew = false;
         }
@@ -120,7 +138,8 @@ namespace ServerManager.Lib.Cfgs
         {
             EnableDisableCfg cfg = obj as EnableDisableCfg;
             return cfg != null && cfg.enabled == enabled && cfg.disabled == disabled &&
-                cfg.disabledTime == disabledTime && cfg.autoReEnable == autoReEnable;
+                cfg.disabledTime == disabledTime && cfg.autoReEnable == autoReEnable &&
+                cfg.autoReEnableInterval == autoReEnableInterval;
         }
 
         public override int GetHashCode()

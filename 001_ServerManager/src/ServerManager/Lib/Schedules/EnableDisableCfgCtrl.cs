@@ -23,7 +23,13 @@ namespace ServerManager.Lib.Schedules
 		private readonly CheckBox chkEnabled = new CheckBox();
 		private readonly CheckBox chkDisabled = new CheckBox();
 		private readonly CheckBox chkAutoReEnable = new CheckBox();
+		private readonly NumericUpDown nudReEnable = new NumericUpDown();
+		private readonly ComboBox cbxReEnableUnits = new ComboBox();
 		private readonly Label lblState = new Label();
+
+		// The units the re-enable period is shown in, with their length in ticks.
+		private static readonly string[] unitNames = { "Minutes", "Hours", "Days", "Weeks" };
+		private static readonly long[] unitTicks = { TimeSpan.TicksPerMinute, TimeSpan.TicksPerHour, TimeSpan.TicksPerDay, 7 * TimeSpan.TicksPerDay };
 		private List<EnableDisableCfg> cfgs = new List<EnableDisableCfg>();
 		private bool populating;
 
@@ -33,6 +39,21 @@ namespace ServerManager.Lib.Schedules
 			Setup(chkEnabled, "&Enabled", 0, 0);
 			Setup(chkDisabled, "&Disabled", 24, 1);
 			Setup(chkAutoReEnable, "&Re-enable automatically", 48, 2);
+			// After how long a disabled item re-enables itself.
+			this.nudReEnable.Location = new Point(180, 46);
+			this.nudReEnable.Size = new Size(56, 20);
+			this.nudReEnable.Minimum = 1;
+			this.nudReEnable.Maximum = ushort.MaxValue;
+			this.nudReEnable.TabIndex = 3;
+			this.cbxReEnableUnits.DropDownStyle = ComboBoxStyle.DropDownList;
+			this.cbxReEnableUnits.Location = new Point(240, 46);
+			this.cbxReEnableUnits.Size = new Size(90, 21);
+			this.cbxReEnableUnits.TabIndex = 4;
+			this.cbxReEnableUnits.Items.AddRange(unitNames);
+			this.Controls.Add(this.nudReEnable);
+			this.Controls.Add(this.cbxReEnableUnits);
+			this.nudReEnable.ValueChanged += delegate { ApplyInterval(); };
+			this.cbxReEnableUnits.SelectedIndexChanged += delegate { ApplyInterval(); };
 			this.lblState.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			this.lblState.Location = new Point(0, 72);
 			this.lblState.Size = new Size(336, 20);
@@ -91,12 +112,36 @@ namespace ServerManager.Lib.Schedules
 				chkDisabled.CheckState = StateOf(cfgs.Select(i => i.Disabled));
 				chkAutoReEnable.CheckState = StateOf(cfgs.Select(i => i.AutoReEnable));
 				chkDisabled.Enabled = chkAutoReEnable.Enabled = chkEnabled.CheckState != CheckState.Unchecked;
+				// The period shows, in the largest unit that divides it, when all agree on it.
+				List<long> intervals = cfgs.Select(i => i.AutoReEnableInterval).Distinct().ToList();
+				int unit = -1;
+				if (intervals.Count == 1 && intervals[0] > 0)
+				{
+					unit = Array.FindLastIndex(unitTicks, t => intervals[0] % t == 0);
+					nudReEnable.Value = Math.Min(nudReEnable.Maximum, Math.Max(nudReEnable.Minimum, intervals[0] / unitTicks[Math.Max(unit, 0)]));
+				}
+				cbxReEnableUnits.SelectedIndex = unit;
+				nudReEnable.Enabled = cbxReEnableUnits.Enabled = chkAutoReEnable.Enabled && chkAutoReEnable.CheckState != CheckState.Unchecked;
 				lblState.Text = cfgs.Count == 1 ? cfgs[0].EnabledStateString : string.Empty;
 			}
 			finally
 			{
 				populating = false;
 			}
+		}
+
+		/// <summary>
+		/// Sets the re-enable period of every configuration from the count and the unit.
+		/// </summary>
+		private void ApplyInterval()
+		{
+			if (populating || cbxReEnableUnits.SelectedIndex < 0)
+				return;
+			long interval = (long)nudReEnable.Value * unitTicks[cbxReEnableUnits.SelectedIndex];
+			foreach (EnableDisableCfg cfg in cfgs)
+				cfg.AutoReEnableInterval = interval;
+			if (ValueChanged != null)
+				ValueChanged(this, EventArgs.Empty);
 		}
 
 		/// <summary>
