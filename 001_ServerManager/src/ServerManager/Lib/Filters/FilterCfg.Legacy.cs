@@ -21,7 +21,7 @@ namespace ServerManager.Lib.Filters
             else if (legacyCfg is SM.LogManager.Lib.Filters.EventLog.SuccessLogonFilterCfg)
                 baseCfg = new SuccessLogonFilterCfg(this, (SM.LogManager.Lib.Filters.EventLog.SuccessLogonFilterCfg)legacyCfg);
             else if (legacyCfg is SM.LogManager.Lib.Filters.EventLog.ComplexFilterCfg)
-                baseCfg = new ComplexFilterCfg(this, (SM.LogManager.Lib.Filters.EventLog.ComplexFilterCfg)legacyCfg);
+                baseCfg = new Logs.EventLogs.Filters.ComplexFilterCfg(this, (SM.LogManager.Lib.Filters.EventLog.ComplexFilterCfg)legacyCfg);
             else if (legacyCfg is SM.LogManager.Lib.Filters.TextLog.TableFilterCfg)
                 baseCfg = new TableFilterCfg(this, (SM.LogManager.Lib.Filters.TextLog.TableFilterCfg)legacyCfg);
             else

@@ -144,7 +144,11 @@ namespace ServerManager.Lib.Filters
                 case FilterTypes.EventLogSimple:
                     return new SimpleFilterCfg(this);
                 case FilterTypes.EventLogComplex:
-                    return new ComplexFilterCfg(this);
+                    return new Logs.EventLogs.Filters.ComplexFilterCfg(this);
+                case FilterTypes.Syslog:
+                    return new Logs.Syslogs.Filters.ComplexFilterCfg(this);
+                case FilterTypes.TextLog:
+                    return new Logs.TextLogs.Filters.ComplexFilterCfg(this);
                 case FilterTypes.EventLogSuccessLogon:
                     return new SuccessLogonFilterCfg(this);
                 case FilterTypes.EventLogAccountManagementSecurityGroup:
@@ -165,7 +169,11 @@ namespace ServerManager.Lib.Filters
                 case FilterTypes.EventLogSimple:
                     return new SimpleFilterCfg(this, br);
                 case FilterTypes.EventLogComplex:
-                    return new ComplexFilterCfg(this, br);
+                    return new Logs.EventLogs.Filters.ComplexFilterCfg(this, br);
+                case FilterTypes.Syslog:
+                    return new Logs.Syslogs.Filters.ComplexFilterCfg(this, br);
+                case FilterTypes.TextLog:
+                    return new Logs.TextLogs.Filters.ComplexFilterCfg(this, br);
                 case FilterTypes.EventLogSuccessLogon:
                     return new SuccessLogonFilterCfg(this, br);
                 case FilterTypes.EventLogAccountManagementSecurityGroup:
@@ -186,7 +194,11 @@ namespace ServerManager.Lib.Filters
                 case FilterTypes.EventLogSimple:
                     return new SimpleFilterCfg(this, (SimpleFilterCfg)src, copy);
                 case FilterTypes.EventLogComplex:
-                    return new ComplexFilterCfg(this, (ComplexFilterCfg)src, copy);
+                    return new Logs.EventLogs.Filters.ComplexFilterCfg(this, (Logs.EventLogs.Filters.ComplexFilterCfg)src, copy);
+                case FilterTypes.Syslog:
+                    return new Logs.Syslogs.Filters.ComplexFilterCfg(this, (Logs.Syslogs.Filters.ComplexFilterCfg)src, copy);
+                case FilterTypes.TextLog:
+                    return new Logs.TextLogs.Filters.ComplexFilterCfg(this, (Logs.TextLogs.Filters.ComplexFilterCfg)src, copy);
                 case FilterTypes.EventLogSuccessLogon:
                     return new SuccessLogonFilterCfg(this, (SuccessLogonFilterCfg)src, copy);
                 case FilterTypes.EventLogAccountManagementSecurityGroup:

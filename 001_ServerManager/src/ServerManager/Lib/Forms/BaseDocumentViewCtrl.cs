@@ -159,6 +159,25 @@ namespace ServerManager.Lib.Forms
 		}
 
 		/// <summary>
+		/// Reloads what the view shows; autoRefresh is set when a timer asks rather than the user.
+		/// A view with nothing to reload keeps this base, which does nothing.
+		/// </summary>
+		public virtual void RefreshView(bool autoRefresh)
+		{
+		}
+
+		/// <summary>
+		/// Set once the view is being disposed, so late worker callbacks leave its controls alone.
+		/// </summary>
+		protected bool isDisposing;
+
+		protected override void Dispose(bool disposing)
+		{
+			isDisposing = true;
+			base.Dispose(disposing);
+		}
+
+		/// <summary>
 		/// A message of the view (e.g. a failed read) goes to the program's log.
 		/// </summary>
 		public void Status(ServerManager.Lib.Logging.Priority pri, string msg)

@@ -235,14 +235,14 @@ namespace ServerManager.Lib.Views
                             // Only CSV uses the encoding choice. HTML and PDF take the template,
                             // and the other types take neither.
                             case FileTypes.CSV:
-                                FileExportFactory.Export(attachFile, SaveOptions.DefaultOptions, this.actionData, this.rdoUtf8.Checked, this);
+                                FileExportFactory.Export(attachFile, SaveOptions.OVERWRITE, this.actionData, this.rdoUtf8.Checked, this);
                                 break;
                             case FileTypes.HTML:
                             case FileTypes.PDF:
-                                FileExportFactory.Export(attachFile, SaveOptions.DefaultOptions, this.actionData, templateFile, this);
+                                FileExportFactory.Export(attachFile, SaveOptions.OVERWRITE, this.actionData, templateFile, this);
                                 break;
                             default:
-                                FileExportFactory.Export(attachFile, SaveOptions.DefaultOptions, this.actionData, (object) null, this);
+                                FileExportFactory.Export(attachFile, SaveOptions.OVERWRITE, this.actionData, (object) null, this);
                                 break;
                         }
 
@@ -270,7 +270,7 @@ namespace ServerManager.Lib.Views
                         // Set only for the embedded body; attachment exports do not set it.
                         html.EnforceMaxEntryCount = true;
 
-                        html.Export(SaveOptions.DefaultOptions, this.actionData, templateFile);
+                        html.Export(SaveOptions.OVERWRITE, this.actionData, templateFile);
 
                         smtpMail.Filename = attachFile;
                     }

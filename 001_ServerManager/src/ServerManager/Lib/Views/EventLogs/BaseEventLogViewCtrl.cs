@@ -302,7 +302,7 @@ namespace ServerManager.Lib.Views.EventLogs
                     ad.ToTicks = order.First().TimeGenerated;
                     ad.FromTicks = order.Last().TimeGenerated;
                 }
-                FileExportFactory.Export(path, SaveOptions.PromptIfFileExists, ad, xml, this);
+                FileExportFactory.Export(path, SaveOptions.OVERWRITE, ad, xml, this);
 
                 if (DialogResult.Yes == CBMessageBox.AskYesQuestion("Would you like to open\r\n" + path + "?"))
                 {
@@ -432,7 +432,7 @@ namespace ServerManager.Lib.Views.EventLogs
                 ad.ToTicks = order.First().TimeGenerated;
                 ad.FromTicks = order.Last().TimeGenerated;
             }
-            FileExportFactory.Export(path, SaveOptions.PromptIfFileExists, ad, xml, this);
+            FileExportFactory.Export(path, SaveOptions.OVERWRITE, ad, xml, this);
 
             Process.Start(path);
         }

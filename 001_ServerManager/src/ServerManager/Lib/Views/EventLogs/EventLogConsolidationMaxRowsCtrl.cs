@@ -1187,7 +1187,7 @@ namespace ServerManager.Lib.Views.EventLogs
             // With the Default option the user is asked once. The answer stays in
             // autoAdvanceOption for the life of this control and is not written to
             // UserPreferencesDat here.
-            if (AutoAdvanceOptions.Default == autoAdvanceOption)
+            if (AutoAdvanceOptions.Ask == autoAdvanceOption)
             {
                 AskAutoAdvanceForm askAutoAdvanceForm = new AskAutoAdvanceForm();
                 if (IsFilterApplied)

@@ -275,7 +275,7 @@ namespace ServerManager.Lib.Views.Syslogs
 					data.FromTicks = entries.Last().DateTime.Ticks;
 				}
 
-				FileExportFactory.Export(fileName, SaveOptions.None, data, template, this);
+				FileExportFactory.Export(fileName, SaveOptions.OVERWRITE, data, template, this);
 
 				if (DialogResult.Yes == CBMessageBox.AskYesQuestion("Would you like to open\r\n" + fileName + "?"))
 					Process.Start(fileName);
@@ -404,7 +404,7 @@ namespace ServerManager.Lib.Views.Syslogs
 				data.FromTicks = lstEntries.Last().DateTime.Ticks;
 			}
 
-			FileExportFactory.Export(file, SaveOptions.None, data, template, this);
+			FileExportFactory.Export(file, SaveOptions.OVERWRITE, data, template, this);
 
 			// Opens the generated page in the default handler for .html, from which the user
 			// prints.

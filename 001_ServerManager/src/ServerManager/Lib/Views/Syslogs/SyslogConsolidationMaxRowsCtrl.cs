@@ -869,9 +869,9 @@ public class SyslogConsolidationMaxRowsCtrl : BaseSyslogViewCtrl, ISyslogReaderC
 	}
 
 	private void Advance() {
-		// Asks only while the option is Undefined. The answer is kept in this field for the rest
+		// Asks only while the option is Ask. The answer is kept in this field for the rest
 		// of this tab's life.
-		if (autoAdvanceOption==AutoAdvanceOptions.Undefined) {
+		if (autoAdvanceOption==AutoAdvanceOptions.Ask) {
 			AskAutoAdvanceForm advanceForm=new AskAutoAdvanceForm();
 			if (!IsFilterApplied) {
 				advanceForm.Message="The first page does not contain any entries.  Would you like to continue searching older pages for entries?";

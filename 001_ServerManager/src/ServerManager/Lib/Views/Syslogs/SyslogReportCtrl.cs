@@ -1000,9 +1000,9 @@ namespace ServerManager.Lib.Views.Syslogs {
     }
 
     private void Advance() {
-      // The user's answer replaces AskOption in the field, so later empty pages in this control
+      // The user's answer replaces Ask in the field, so later empty pages in this control
       // follow it without asking again. It is not written back to user preferences here.
-      if (this.autoAdvanceOption == AutoAdvanceOptions.AskOption) {
+      if (this.autoAdvanceOption == AutoAdvanceOptions.Ask) {
         AskAutoAdvanceForm yesNoCmndAutoAdvForm = new AskAutoAdvanceForm();
         if (!IsFilterApplied) {
           yesNoCmndAutoAdvForm.Message = "The first page does not contain any entries.  Would you like to continue searching older pages for entries?";

@@ -347,7 +347,7 @@ namespace ServerManager.Lib.Views.TextLogs
                     data.ToTicks = entries.Last().DateTime.Ticks;
                 }
 
-				ServerManager.Lib.Export.FileExportFactory.Export(fileName, SaveOptions.Default, data, templateData, this);
+				ServerManager.Lib.Export.FileExportFactory.Export(fileName, SaveOptions.OVERWRITE, data, templateData, this);
 
 				if (DialogResult.Yes == CBMessageBox.AskYesQuestion("Would you like to open" + "\r\n" + fileName + "?"))
 				{
@@ -448,7 +448,7 @@ namespace ServerManager.Lib.Views.TextLogs
                 data.ToTicks = rows.Last().DateTime.Ticks;
             }
 
-			ServerManager.Lib.Export.FileExportFactory.Export(fileName, SaveOptions.Default, data, templateData, this);
+			ServerManager.Lib.Export.FileExportFactory.Export(fileName, SaveOptions.OVERWRITE, data, templateData, this);
 			
 			System.Diagnostics.Process.Start(fileName);
         }
@@ -507,6 +507,15 @@ namespace ServerManager.Lib.Views.TextLogs
 
             new EmailLogsForm(dats, data, selectedEntries).ShowDialog(this);
         }
+
+		/// <summary>
+		/// The default layout: flag, mark, date and time and entry columns, grouped by host, then
+		/// log.
+		/// </summary>
+		protected void InitializeList()
+		{
+			ClearItems(null);
+		}
 
 		/// <summary>
 		/// Switches the column layout to match the filter: per-field columns for CSV filters,

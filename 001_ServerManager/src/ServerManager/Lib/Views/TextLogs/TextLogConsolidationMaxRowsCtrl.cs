@@ -57,6 +57,14 @@ namespace ServerManager.Lib.Views.TextLogs
 
 		RepositoryTextLogId repLogId;
 
+		FilterCfg selectedFilterCfg;
+
+		/// <summary>A CSV filter shows one column per field instead of the saved layout.</summary>
+		bool IsCsvView
+		{
+			get { return (selectedFilterCfg != null) && (selectedFilterCfg.Type == FilterTypes.CSV); }
+		}
+
 		///<summary></summary>
 		public TextLogConsolidationMaxRowsCtrl()
 		{			
@@ -736,13 +744,13 @@ namespace ServerManager.Lib.Views.TextLogs
 		private void Advance()
 		{
 			//Ask user what to do
-			if(autoAdvanceOption==AutoAdvanceOptions.AlwaysAsk)
+			if(autoAdvanceOption==AutoAdvanceOptions.Ask)
 			{
 				//Display ask auto advance form
 				AskAutoAdvanceForm form=new AskAutoAdvanceForm();
 				if(IsFilterApplied) form.Message="The first page does not contain any entries that match the current filter.  Would you like to continue searching older pages for entries?";
 				else form.Message="The first page does not contain any entries.  Would you like to continue searching older pages for entries?";
-				// The answer replaces AlwaysAsk for the rest of this view's life, so the question
+				// The answer replaces Ask for the rest of this view's life, so the question
 				// is asked at most once per view.
 				if(DialogResult.Yes==form.ShowDialog(this)) autoAdvanceOption=AutoAdvanceOptions.Advance;
 				else autoAdvanceOption=AutoAdvanceOptions.DoNotAdvance;
