@@ -13,7 +13,6 @@ using ServerManager.Lib.Templates;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Views.TextLogs;
 using ServerManager.Lib.Logs.TextLogs;
-using ServerManager.Lib.Utils.Net;
 
 namespace ServerManager.Lib.LogRepository
 {

@@ -1,7 +1,5 @@
 using System;
 
-using ServerManager.Lib.Scripting.Custom;
-using ServerManager.Lib.Win32;
 using System.Drawing.PieChart;
 using ServerManager.Lib.Forms;
 

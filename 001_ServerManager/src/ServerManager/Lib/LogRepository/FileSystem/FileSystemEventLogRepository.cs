@@ -1051,7 +1051,7 @@ namespace ServerManager.Lib.LogRepository.FileSystem
             }
             catch ( AbandonedMutexException e )
             {
-                Logger.Log(Priority.Warn, string.Format( "[File System Event Log Repository] {0}\r\nStacktrace:\r\n{1}", e.Message, e.StackTrace ));
+                Logger.Log(Priority.Warning, string.Format( "[File System Event Log Repository] {0}\r\nStacktrace:\r\n{1}", e.Message, e.StackTrace ));
             }
 		}
 

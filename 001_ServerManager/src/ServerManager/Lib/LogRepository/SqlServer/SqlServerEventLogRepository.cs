@@ -200,7 +200,7 @@ namespace ServerManager.Lib.LogRepository.SqlServer
                             catch (SqlException e3)
                             { 
                                
-                                    Logger.Log(Priority.ERROR,
+                                    Logger.Log(Priority.Error,
                                         String.Format("{0} - Unable to write entry.  Error: {1}", FullName, e3.Message));
                             }
                         }

@@ -8,7 +8,6 @@ using ServerManager.Lib.DateTimeRange;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Collections.Generic;
 using ServerManager.Lib.Data;
 
 

@@ -6,7 +6,6 @@ using ServerManager.Lib.Forms;
 using System.Drawing;
 using System.IO;
 using ServerManager.Lib.Filters;
-using ServerManager.Lib.Collections.Generic;
 using ServerManager.Lib.Security;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.History;

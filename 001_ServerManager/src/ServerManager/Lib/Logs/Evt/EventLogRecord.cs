@@ -96,6 +96,33 @@ namespace ServerManager.Lib.Logs.Evt
         /// Writes only the fixed SIZE bytes, in declaration order. The four ushort fields take 2
         /// bytes each, so changing a field's type shifts every offset after it.
         /// </summary>
+        public EventLogRecord()
+        {
+        }
+
+        /// <summary>
+        /// Reads the fixed part of a record in the order SerializeOut writes it.
+        /// </summary>
+        public EventLogRecord(BinaryReader br)
+        {
+            this.Length = br.ReadUInt32();
+            this.Reserved = br.ReadUInt32();
+            this.RecordNumber = br.ReadUInt32();
+            this.TimeGenerated = br.ReadUInt32();
+            this.TimeWritten = br.ReadUInt32();
+            this.EventID = br.ReadUInt32();
+            this.EventType = br.ReadUInt16();
+            this.NumStrings = br.ReadUInt16();
+            this.EventCategory = br.ReadUInt16();
+            this.ReservedFlags = br.ReadUInt16();
+            this.ClosingRecordNumber = br.ReadUInt32();
+            this.StringOffset = br.ReadUInt32();
+            this.UserSidLength = br.ReadUInt32();
+            this.UserSidOffset = br.ReadUInt32();
+            this.DataLength = br.ReadUInt32();
+            this.DataOffset = br.ReadUInt32();
+        }
+
         public void SerializeOut(BinaryWriter bw)
         {
             bw.Write(this.Length);

@@ -20,7 +20,6 @@ using ServerManager.Lib.Logs.Syslogs.Filters;
 using ServerManager.Lib.Logs.TextLogs.Filters;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Schedules;
-using ServerManager.Lib.Services;
 
 #endregion
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
@@ -18,7 +19,7 @@ using BinaryComponents.SuperList.Sections;
 
 namespace ServerManager.Lib.Views.EventLogs
 {
-    public class BaseEventLogViewCtrl : BaseDocumentViewCtrl, IEventLogCtrl
+    public class BaseEventLogViewCtrl : BaseDocumentViewCtrl, IEventLogCtrl, IStatus
     {
         private ListControl lst;
 

@@ -1131,7 +1131,7 @@ namespace ServerManager.Lib.Views.EventLogs
         {
             if (((BarButtonCommand)ctrlBarManager.Commands["View.HideDuplicates"]).Checked)
             {
-                this.Collapse(CollapseOrderTypes.Descending);
+                this.Collapse(CollapseOrderTypes.Latest);
             }
             else
             {
@@ -1656,7 +1656,7 @@ namespace ServerManager.Lib.Views.EventLogs
                 // instead of being added directly.
                 if (((BarButtonCommand)ctrlBarManager.Commands["View.HideDuplicates"]).Checked)
                 {
-                    this.Collapse(CollapseOrderTypes.Descending, d.Items);
+                    this.Collapse(CollapseOrderTypes.Latest, d.Items);
                 }
                 else
                 {

@@ -24,7 +24,6 @@ using ServerManager.Lib.Reports.LogMonitors;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard;
 using ServerManager.Lib.Schedules;
 using ServerManager.Lib.Sftp;
-using ServerManager.Lib.Views.ConfigureDm.EventLogs;
 using ServerManager.Lib.Properties;
 
 namespace ServerManager.Lib.Views.EventLogs
@@ -1034,7 +1033,7 @@ namespace ServerManager.Lib.Views.EventLogs
 		{
 			if (((BarButtonCommand)ctrlBarManager.Commands["View.HideDuplicates"]).Checked)
 			{
-                Collapse(CollapseOrderTypes.Desc);
+                Collapse(CollapseOrderTypes.Latest);
 			}
 			else
 			{
@@ -1418,6 +1417,12 @@ namespace ServerManager.Lib.Views.EventLogs
             tsReadStatus.Text = msg;
         }
 
+        public void ReadStatus(EventLogOutputData d)
+        {
+            // This view takes only max-row replies.
+            throw new NotSupportedException();
+        }
+
         public void ReadStatus(EventLogOutputMaxRowData d)
         {
             switch (d.CmdResponse)
@@ -1479,7 +1484,7 @@ namespace ServerManager.Lib.Views.EventLogs
             {
                 if (((BarButtonCommand)ctrlBarManager.Commands["View.HideDuplicates"]).Checked)
                 {
-                    Collapse(CollapseOrderTypes.Desc, d.Items);
+                    Collapse(CollapseOrderTypes.Latest, d.Items);
                 }
                 else
                 {

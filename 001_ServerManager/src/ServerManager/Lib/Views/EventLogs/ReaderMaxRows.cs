@@ -108,10 +108,10 @@ namespace ServerManager.Lib.Views.EventLogs
               d = pendingCmds.Dequeue();
             }
 
-            // Only READ_PAGE is handled; other commands are dequeued and dropped.
+            // Only READ is handled; other commands are dequeued and dropped.
             switch (d.Cmd)
             {
-              case Cmds.READ_PAGE:
+              case Cmds.READ:
                 this.ReadPage(d);
                 break;
             }
@@ -156,7 +156,7 @@ namespace ServerManager.Lib.Views.EventLogs
           {
             case Cmds.READ_STATUS:
             case Cmds.READ_COMPLETE:
-            case Cmds.READ_ERROR:
+            case Cmds.ERROR:
               this.owner.ReadStatus(d);
               break;
           }

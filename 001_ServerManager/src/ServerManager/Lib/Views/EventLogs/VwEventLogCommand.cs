@@ -414,7 +414,7 @@ namespace ServerManager.Lib.Views.EventLogs
 
                         switch (cmd)
                         {
-                            case Cmds.READ_PAGE:
+                            case Cmds.READ:
                                 {
                                     this.ReadPage(d);
 
@@ -451,7 +451,6 @@ namespace ServerManager.Lib.Views.EventLogs
                     // ignored.
                     switch (d.CmdResponse)
                     {
-                        case Cmds.ADD_LOG:
                         case Cmds.READ_STATUS:
                         case Cmds.READ_COMPLETE:
                             {

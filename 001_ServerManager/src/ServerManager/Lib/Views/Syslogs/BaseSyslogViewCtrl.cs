@@ -6,20 +6,16 @@ using System.Windows.Forms.VisualStyles;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using BinaryComponents.SuperList;
 using System.Collections.Generic;
-using ServerManager.Lib.Config.Syslog;
-using ServerManager.Lib.Config.Filter;
 using System.Linq;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Licensing;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
-using ServerManager.Lib.Query.Hardware;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs;
 using ActiproSoftware.UIStudio.Dock;
 using ServerManager.Lib.IO;
-using ServerManager.Lib.Config.Query;
 using ServerManager.Lib.Export;
 
 namespace ServerManager.Lib.Views.Syslogs
@@ -28,7 +24,7 @@ namespace ServerManager.Lib.Views.Syslogs
 	/// Base view over a list of syslog entries; subclasses supply the header values (hosts, name,
 	/// filter, time range) used by export, e-mail and print.
 	/// </summary>
-	public class BaseSyslogViewCtrl : BaseDocumentViewCtrl, ISyslogCtrl
+	public class BaseSyslogViewCtrl : BaseDocumentViewCtrl, ISyslogCtrl, IStatus
 	{
 		private ListControl lst;
 
@@ -38,10 +34,10 @@ namespace ServerManager.Lib.Views.Syslogs
 		{
 			HelpTopic = HelpNavigator.SRM_VIEW_SYSLOG_CONTENT;
 
-			// Sorts on the raw count while the cell shows DisplayCount; the export and print
+			// Sorts on the raw count while the cell shows DisplayFrequencyCount; the export and print
 			// templates switch to the hide-duplicates layout only when this column is in the list.
 			frequencyColumn = new Column("frequency", string.Empty, 20, item => ((MyListItem)item).Entry.Count);
-			frequencyColumn.ColumnItemFormattedAccessor = item => ((MyListItem)item).Entry.DisplayCount;
+			frequencyColumn.ColumnItemFormattedAccessor = item => ((MyListItem)item).DisplayFrequencyCount;
 			frequencyColumn.ShowHeaderSortArrow = false;
 			frequencyColumn.HeaderIcon = Resources.frequency;
 		}

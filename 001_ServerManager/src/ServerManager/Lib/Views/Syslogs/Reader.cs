@@ -94,7 +94,7 @@ namespace ServerManager.Lib.Views.Syslogs {
             }
 
             switch (d.Cmd) {
-              case Cmds.POPULATE:
+              case Cmds.READ:
                 ReadPage(d);
                 break;
             }
@@ -121,7 +121,7 @@ namespace ServerManager.Lib.Views.Syslogs {
           switch (d.CmdResponse) {
             case Cmds.READ_COMPLETE:
             case Cmds.READ_STATUS:
-            case Cmds.READ_ERROR:
+            case Cmds.ERROR:
               owner.ReadStatus(d);
               break;
           }

@@ -221,7 +221,6 @@ namespace ServerManager.Lib.Views.Syslogs
 					// Get the event
 					switch (resMaxRows.CmdResponse)
 					{
-						case Cmds.READ_COUNT:
 						case Cmds.READ_STATUS:
 						case Cmds.READ_COMPLETE:
 						{

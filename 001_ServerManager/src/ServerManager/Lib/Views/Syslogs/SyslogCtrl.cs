@@ -17,7 +17,6 @@ using ServerManager.Lib.IO;
 using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.Entries;
-using ServerManager.Lib.Logs.ServerLogs.Xml;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Properties;
 

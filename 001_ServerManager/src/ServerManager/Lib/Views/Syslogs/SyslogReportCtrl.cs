@@ -1037,7 +1037,7 @@ namespace ServerManager.Lib.Views.Syslogs {
       DateTime dt2 = new DateTime(this.pageOldestDT);
       // A range shorter than one day shows a single date. Otherwise the range is shown with the
       // latest date first.
-      if (dt1.Ticks - dt2.Ticks < DateTime.TicksPerDay) {
+      if (dt1.Ticks - dt2.Ticks < TimeSpan.TicksPerDay) {
         this.lblPage.Text = string.Format(
           "Page: {0} of {1}    Date: {2}    Entries: {3}",
           currentPage,
@@ -1233,6 +1233,10 @@ namespace ServerManager.Lib.Views.Syslogs {
     }
     public void UpdateStatus(string msg) {
       this.tsReadStatus.Text = msg;
+    }
+    public void ReadStatus(SyslogOutputMaxRowData d) {
+      // This view reads whole days, never max-row pages.
+      throw new NotSupportedException();
     }
     public void ReadStatus(SyslogOutputData d) {
       switch (d.CmdResponse) {

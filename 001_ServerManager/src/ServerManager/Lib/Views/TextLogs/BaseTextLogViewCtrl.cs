@@ -19,7 +19,7 @@ using ServerManager.Lib.Export;
 
 namespace ServerManager.Lib.Views.TextLogs
 {
-	public class BaseTextLogViewCtrl : BaseDocumentViewCtrl, ITextLogCtrl
+	public class BaseTextLogViewCtrl : BaseDocumentViewCtrl, ITextLogCtrl, IStatus
 	{
 		#region Fields (8) 
 

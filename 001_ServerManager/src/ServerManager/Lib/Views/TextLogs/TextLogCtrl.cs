@@ -1277,11 +1277,11 @@ namespace ServerManager.Lib.Views.TextLogs
           TableColumnDataTypes t = c.DataType;
           switch(t)
           {
-            case TableColumnDataTypes.NUMBER:
+            case TableColumnDataTypes.Decimal:
               MyListItem myListItem = (MyListItem)item;
               return myListItem.Entry.GetDecimal(c.Index);
 
-            case TableColumnDataTypes.STRING:
+            case TableColumnDataTypes.String:
             default:
               myListItem = (MyListItem)item;
               return myListItem.Entry.GetString(c.Index);

@@ -55,6 +55,16 @@ namespace ServerManager.Lib.Logs.EventLogs.Entries
             this.timeGenerated = DateTime.Now.Ticks;
         }
 
+        /// <summary>
+        /// An entry read from a saved log file; the caller fills in the other fields.
+        /// </summary>
+        public CBEventLogEntry(string log, string host, DateTime timeGenerated)
+            : this(log)
+        {
+            this.host = host;
+            this.timeGenerated = timeGenerated.Ticks;
+        }
+
         public CBEventLogEntry(string log, ELFVersion version, BinaryReader br)
             : this(log)
         {
