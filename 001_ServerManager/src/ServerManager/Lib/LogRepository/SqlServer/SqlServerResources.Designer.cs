@@ -19,6 +19,17 @@ namespace ServerManager.Lib.LogRepository.SqlServer {
         internal SqlServerResources() {
         }
         
+        // Column names of the log repository tables, as the statements below name them.
+        internal const string FIELD_HOST = "host";
+        internal const string FIELD_LOG = "log";
+        internal const string FIELD_FULL_PATH = "full_path";
+        internal const string FIELD_TABLE_NAME = "table_name";
+        internal const string FIELD_SOURCE = "source";
+        internal const string FIELD_CATEGORY = "category";
+        internal const string FIELD_MESSAGE = "message";
+        internal const string FIELD_USER = "user";
+        internal const string FIELD_NOTES = "notes";
+        
         /// <summary>
         ///   Returns the cached ResourceManager instance used by this class.
         /// </summary>
