@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Windows.Forms;
 
 namespace ServerManager.Lib.Filters
 {
@@ -10,7 +9,7 @@ namespace ServerManager.Lib.Filters
 	/// can enable its Apply button). LoadSettings and SaveSettings keep a panel's own layout, for
 	/// the panels that have one.
 	/// </summary>
-	public class BaseFilterCfgCtrl : UserControl
+	public class BaseFilterCfgCtrl : ServerManager.Lib.Forms.CBCtrl
 	{
 		private BaseFilterCfg value;
 
