@@ -39,7 +39,7 @@ namespace ServerManager.Lib.Views.Syslogs {
     /// <summary>
     /// The list is kept as given, and every store in it is closed when the worker ends.
     /// </summary>
-    public Reader(SyslogConsolidationCtrl owner, List<IRepositorySyslog> repLogs) {
+    public Reader(ISyslogReaderCtrl owner, List<IRepositorySyslog> repLogs) {
       this.owner = owner;
       this.repLogs = repLogs;
       Initialize();

@@ -1560,10 +1560,8 @@ namespace ServerManager.Lib.Views.TextLogs
     private void SelectItem(object itm)
     {
       this.lst.Focus();
-      this.lst.SelectedItems.Clear();
-      this.lst.FocusedItem = itm;
-      this.lst.SelectedItems.Add(itm);
-      this.lst.EnsureVisible(itm);
+      // Selects only this row, focuses it and scrolls it into view.
+      this.lst.SelectItem(itm);
     }
 
     /// <summary>
