@@ -132,11 +132,11 @@ namespace ServerManager.Lib.Templates
             errorActionsCfg = ImportErrorActions(legacyErrorCfg, actionMappings);
         }
 
-        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, DayTimeXCfg dayTimeXCfg, SM.Cfg.ErrorCfg legacyErrorCfg, Dictionary<uint, ActionCfg> actionMappings)
+        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, SM.Schedule.DayTimeXCfg legacyDayTimeXCfg, SM.Cfg.ErrorCfg legacyErrorCfg, Dictionary<uint, ActionCfg> actionMappings)
             : this(templateCfg)
         {
             retainHistory = true;
-            this.dayTimeXCfg = dayTimeXCfg;
+            this.dayTimeXCfg = new DayTimeXCfg(legacyDayTimeXCfg);
             errorActionsCfg = ImportErrorActions(legacyErrorCfg, actionMappings);
         }
 

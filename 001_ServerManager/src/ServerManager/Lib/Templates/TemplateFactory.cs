@@ -116,6 +116,24 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Templates.ServerMonitors.Registry.RegistryTemplateCfg(templateCfg);
                 case TemplateTypes.SyslogMonitor:
                     return new ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor.SyslogMonitorTemplateCfg(templateCfg);
+                case TemplateTypes.Memory:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Memory.MemoryTemplateCfg(templateCfg);
+                case TemplateTypes.Oracle:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Oracle.OracleTemplateCfg(templateCfg);
+                case TemplateTypes.Ping:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Ping.PingTemplateCfg(templateCfg);
+                case TemplateTypes.Process:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Process.ProcessTemplateCfg(templateCfg);
+                case TemplateTypes.Smtp:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Smtp.SmtpTemplateCfg(templateCfg);
+                case TemplateTypes.SqlServer:
+                    return new ServerManager.Lib.Templates.ServerMonitors.SqlServer.SqlServerTemplateCfg(templateCfg);
+                case TemplateTypes.SslCertExpiration:
+                    return new ServerManager.Lib.Templates.ServerMonitors.SslCertExpiration.SslCertExpirationTemplateCfg(templateCfg);
+                case TemplateTypes.Tcp:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Tcp.TcpTemplateCfg(templateCfg);
+                case TemplateTypes.Throughput:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Throughput.ThroughputTemplateCfg(templateCfg);
                 default:
                     throw new NotSupportedException(string.Format("Unknown template type {0}", templateType));
             }
@@ -212,6 +230,24 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Templates.ServerMonitors.Registry.RegistryTemplateCfg(templateCfg, br);
                 case TemplateTypes.SyslogMonitor:
                     return new ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor.SyslogMonitorTemplateCfg(templateCfg, br);
+                case TemplateTypes.Memory:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Memory.MemoryTemplateCfg(templateCfg, br);
+                case TemplateTypes.Oracle:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Oracle.OracleTemplateCfg(templateCfg, br);
+                case TemplateTypes.Ping:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Ping.PingTemplateCfg(templateCfg, br);
+                case TemplateTypes.Process:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Process.ProcessTemplateCfg(templateCfg, br);
+                case TemplateTypes.Smtp:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Smtp.SmtpTemplateCfg(templateCfg, br);
+                case TemplateTypes.SqlServer:
+                    return new ServerManager.Lib.Templates.ServerMonitors.SqlServer.SqlServerTemplateCfg(templateCfg, br);
+                case TemplateTypes.SslCertExpiration:
+                    return new ServerManager.Lib.Templates.ServerMonitors.SslCertExpiration.SslCertExpirationTemplateCfg(templateCfg, br);
+                case TemplateTypes.Tcp:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Tcp.TcpTemplateCfg(templateCfg, br);
+                case TemplateTypes.Throughput:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Throughput.ThroughputTemplateCfg(templateCfg, br);
                 default:
                     throw new NotSupportedException(string.Format("Unknown template type {0}", templateType));
             }
@@ -308,6 +344,24 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Templates.ServerMonitors.Registry.RegistryTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Registry.RegistryTemplateCfg)cfg);
                 case TemplateTypes.SyslogMonitor:
                     return new ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor.SyslogMonitorTemplateCfg(templateCfg, (ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor.SyslogMonitorTemplateCfg)cfg);
+                case TemplateTypes.Memory:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Memory.MemoryTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Memory.MemoryTemplateCfg)cfg);
+                case TemplateTypes.Oracle:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Oracle.OracleTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Oracle.OracleTemplateCfg)cfg);
+                case TemplateTypes.Ping:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Ping.PingTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Ping.PingTemplateCfg)cfg);
+                case TemplateTypes.Process:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Process.ProcessTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Process.ProcessTemplateCfg)cfg);
+                case TemplateTypes.Smtp:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Smtp.SmtpTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Smtp.SmtpTemplateCfg)cfg);
+                case TemplateTypes.SqlServer:
+                    return new ServerManager.Lib.Templates.ServerMonitors.SqlServer.SqlServerTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.SqlServer.SqlServerTemplateCfg)cfg);
+                case TemplateTypes.SslCertExpiration:
+                    return new ServerManager.Lib.Templates.ServerMonitors.SslCertExpiration.SslCertExpirationTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.SslCertExpiration.SslCertExpirationTemplateCfg)cfg);
+                case TemplateTypes.Tcp:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Tcp.TcpTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Tcp.TcpTemplateCfg)cfg);
+                case TemplateTypes.Throughput:
+                    return new ServerManager.Lib.Templates.ServerMonitors.Throughput.ThroughputTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Throughput.ThroughputTemplateCfg)cfg);
                 default:
                     throw new NotSupportedException(string.Format("Unknown template type {0}", cfg.Type));
             }
