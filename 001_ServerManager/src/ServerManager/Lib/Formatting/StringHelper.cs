@@ -26,7 +26,7 @@ namespace ServerManager.Lib.Formatting {
 		/// Lists at most ten items, each indented two spaces, and marks the cut with a "  ..."
 		/// line. SFTP files show their full path. A null or empty sequence yields a "(NONE)" line.
 		/// </summary>
-		public static string ToListString(IEnumerable<object> objects)
+		public static string ToListString(this IEnumerable<object> objects)
 		{
 			if(objects == null || System.Linq.Enumerable.Count( objects ) == 0)
 			{

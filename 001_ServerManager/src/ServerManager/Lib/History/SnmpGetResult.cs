@@ -16,6 +16,8 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.SnmpGet
 
 		public SnmpGetResult(BaseResult result) : base(result) { }
 
+		public SnmpGetResult() : base() { }
+
 		public override MonitorResult CreateCopy()
 		{
 			return new SnmpGetResult(this);

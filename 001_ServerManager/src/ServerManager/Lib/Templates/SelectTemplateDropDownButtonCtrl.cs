@@ -35,7 +35,7 @@ namespace ServerManager.Lib.Templates
         this.TreeView.ImageList = MainFormHelper.IMainForm.TreeViewImageList;
       // Rebuilt on every drop-down so that groups and templates reflect current data.
       this.TreeView.Nodes.Clear();
-      TemplatesTreeNode templatesTreeNode = new TemplatesTreeNode(this.dats, (BaseTreeNode) null);
+      TemplatesTreeNode templatesTreeNode = new TemplatesTreeNode(this.dats, MainFormHelper.IMainForm);
       this.TreeView.Nodes.Add((System.Windows.Forms.TreeNode) templatesTreeNode);
       // Parent id 0 stands for the top level.
       this.PopulateNodes(0U, templatesTreeNode.Nodes);

@@ -625,7 +625,7 @@ namespace ServerManager.Lib.Templates.DigitalSignatureExpiration
                 {
                     foreach (MaskCfg maskCfg in maskCfgs)
                     {
-                        string[] matchingFiles = maskCfg.GetMatchingFiles(hostCfg, true);
+                        var matchingFiles = maskCfg.GetMatchingFiles(hostCfg, true);
                         foreach (string matchingFile in matchingFiles)
                         {
                             if (matchingFile == fileName)

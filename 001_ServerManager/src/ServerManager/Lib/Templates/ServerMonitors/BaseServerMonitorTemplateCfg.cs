@@ -172,7 +172,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors
                             {
                                 // Range schedules are checked against the interval of their
                                 // fixed-schedule equivalent.
-                                checkTimeSpan = scfg.RangeCfg.GetFixedScheduleCfg().Interval;
+                                checkTimeSpan = scfg.RangeCfg.Interval;
                             }
                             break;
 

@@ -374,7 +374,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation
 		//--------------------------------------------------------------------------
 		public IEntryPatternCfg GetIEntryPatternCfg( HostCfg hostCfg, string fileName )
 		{
-			return GetMaskFromFileName( hostCfg, fileName );
+			return (IEntryPatternCfg)GetMaskFromFileName( hostCfg, fileName );
 		}
 		//--------------------------------------------------------------------------
 		public IMaskCfg	GetMaskFromFileName( HostCfg hostCfg, string fileName )
