@@ -481,7 +481,7 @@ namespace ServerManager.Lib.Templates
                 case ResultTypes.EventLogConsolidation:
                     return new ServerManager.Lib.Monitors.LogMonitors.EventLog.Consolidation.EventLogConsolidationResult(br);
                 case ResultTypes.EventLogConsolidationItem:
-                    return new ServerManager.Lib.EventLogConsolidationResultItem(br);
+                    return new ServerManager.Lib.Monitors.LogMonitors.EventLog.Consolidation.EventLogConsolidationResultItem(br);
                 case ResultTypes.EventLogBackup:
                     return new ServerManager.Lib.Monitors.LogMonitors.EventLog.Backup.EventLogBackupResult(br);
                 case ResultTypes.EventLogBackupItem:

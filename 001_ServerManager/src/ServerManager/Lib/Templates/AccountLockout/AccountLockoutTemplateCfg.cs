@@ -385,7 +385,7 @@ namespace ServerManager.Lib.Templates.AccountLockout {
 		
 		public override int HelpTopic { 
 			get { 
-				return (int)ServerManager.Properties.HelpTopics.AccountLockout;
+				return ServerManager.Lib.Forms.HelpTopics.TEMPLATE_ACCOUNT_LOCKOUT;
 			}
 		}
     }

@@ -303,7 +303,7 @@ namespace ServerManager.Lib.Templates.LogMonitors
 
         private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            Forms.CBHelpNavigator.Show(Forms.CBHelpNavigator.Helpers.FilterActionsAssignmentCfg);
+            Forms.CBHelpNavigator.Show(Forms.HelpTopics.FILTER_ASSIGN);
         }
 
         #region IActionsCfgImpl members

@@ -2,7 +2,6 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Cpu
 {
     using ServerManager.Lib;
     using ServerManager.Lib.Actions;
-    using ServerManager.Lib.Configuration;
     using ServerManager.Lib.Dat;
     using ServerManager.Lib.Forms;
     using ServerManager.Lib.Hosts;
@@ -10,7 +9,6 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Cpu
     using ServerManager.Lib.Monitors;
     using ServerManager.Lib.Monitors.ServerMonitors.Cpu;
     using ServerManager.Lib.Properties;
-    using ServerManager.Lib.Services;
     using ServerManager.Lib.Snmp;
     using System;
     using System.Collections.Generic;

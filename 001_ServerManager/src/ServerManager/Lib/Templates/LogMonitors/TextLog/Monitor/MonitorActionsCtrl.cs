@@ -40,7 +40,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor
             // This call is required by the Windows.Forms Designer.
             InitializeComponent();
 
-            ((SectionContainerControl) this.lst).SectionFactory = new MyListSectionFactory();
+            this.lst.SectionFactory = new MyListSectionFactory();
 
             this.checkClm = new BinaryComponents.SuperList.Column("check", string.Empty, 20, new ColumnItemValueAccessor(delegate(object item) { return ((MyListItem) item).CheckState; }));
             this.checkClm.IsFixedWidth = true;
