@@ -442,6 +442,45 @@ namespace ServerManager.Lib.Templates
             return ReadResult(br);
         }
 
+        /// <summary>
+        /// Whether a monitor's dedicated thread should stop now: a scanning template keeps one only
+        /// while its current schedule runs every few seconds; a real-time one stops inside its
+        /// day/time exclusions.
+        /// </summary>
+        public virtual MonitorThreadStates PendingDedicatedThreadExecution(MonitorStates monitorState, DateTime now)
+        {
+            if (scan)
+            {
+                ScheduleCfg scheduleCfg = schedulesCfg.GetCurrentScheduleCfg(monitorState);
+                if (scheduleCfg == null || scheduleCfg.Type != ScheduleTypes.Fixed || scheduleCfg.FixedCfg.FrequencyType != FrequencyTypes.Seconds)
+                    return MonitorThreadStates.SHUTDOWN_PER_SCHEDULE;
+                return MonitorThreadStates.Clear;
+            }
+            return dayTimeXCfg.Contains(now) ? MonitorThreadStates.SHUTDOWN_PER_EXCLUSION : MonitorThreadStates.Clear;
+        }
+
+        /// <summary>
+        /// The next run after one that started at startTime, by the schedule for the state (the
+        /// failure schedule while failing, where set). An every-X-seconds schedule also sets the
+        /// dedicated thread's interval. Without a schedule the monitor does not run again.
+        /// </summary>
+        public virtual DateTime CalculateNextTime(MonitorStates monitorState, DateTime startTime, ref long intervalTicks)
+        {
+            ScheduleCfg scheduleCfg = schedulesCfg.GetCurrentScheduleCfg(monitorState);
+            if (scheduleCfg == null)
+                return DateTime.MaxValue;
+
+            if (scheduleCfg.Type == ScheduleTypes.Range)
+                return scheduleCfg.RangeCfg.SkipExclusions(startTime + scheduleCfg.RangeCfg.Interval);
+
+            FixedScheduleCfg fixedCfg = scheduleCfg.FixedCfg;
+            if (fixedCfg.FrequencyType == FrequencyTypes.Immediately)
+                return startTime;
+            if (fixedCfg.FrequencyType == FrequencyTypes.Seconds)
+                intervalTicks = fixedCfg.EveryXSeconds * TimeSpan.TicksPerSecond;
+            return fixedCfg.CalculateNextTime(startTime, startTime, false, false, false);
+        }
+
         public virtual BaseDocumentViewCtrl CreateMonitorDetailCtrl()
         {
             return null;

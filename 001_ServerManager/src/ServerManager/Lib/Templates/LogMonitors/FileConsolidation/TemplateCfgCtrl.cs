@@ -15,7 +15,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.FileConsolidation
         public TemplateCfgCtrl()
             : base(false)
         {
-            directoriesCtrl.View = Views.Template;
+            directoriesCtrl.View = ServerManager.Lib.Templates.DiskMonitors.Controls.Views.Template;
             directoriesCtrl.ValueChanged += OnValueChanged;
             directoriesCtrl.AssignHostClicked += AssignClicked;
             exclusionsCtrl.ValueChanged += OnValueChanged;

@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
+using ServerManager.Lib.Actions;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Monitors;
@@ -55,6 +57,32 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Backup
             for (ushort i = 0; i < count; i++)
                 this.logCfgs.Add(new LogCfg(br));
             this.ignoreLogNotFoundErrors = br.ReadBoolean();
+        }
+
+        /// <summary>
+        /// An older event log setting that backed up or cleared its log with its consolidation: its
+        /// consolidation schedule, error actions and log.
+        /// </summary>
+        public EventLogBackupTemplateCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.EventLogs.LogCfg legacyCfg, SchedulesDat schedulesDat,
+            ScheduleGroupCfg scheduleGroupCfg, Dictionary<uint, ActionCfg> actionMappings)
+            : base(templateCfg, legacyCfg.ConsolidationCfg.ScheduleCfg, schedulesDat, scheduleGroupCfg, legacyCfg.ErrorCfg, actionMappings)
+        {
+            AddLegacyLog(legacyCfg.Name, legacyCfg);
+        }
+
+        public EventLogBackupTemplateCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.EventLogs.Templates.LogTemplateCfg legacyCfg, SchedulesDat schedulesDat,
+            ScheduleGroupCfg scheduleGroupCfg, Dictionary<uint, ActionCfg> actionMappings)
+            : base(templateCfg, legacyCfg.ConsolidationCfg.ScheduleCfg, schedulesDat, scheduleGroupCfg, legacyCfg.ErrorCfg, actionMappings)
+        {
+            AddLegacyLog(legacyCfg.Log, legacyCfg);
+        }
+
+        private void AddLegacyLog(string name, SM.LogManager.Lib.Logs.EventLogs.BaseLogCfg legacyCfg)
+        {
+            LogCfg logCfg = new LogCfg(name, legacyCfg.IsMSAppLog);
+            logCfg.Backup = legacyCfg.EvtBackUpCfg.Backup;
+            logCfg.Clear = legacyCfg.EvtBackUpCfg.Clear;
+            this.logCfgs.Add(logCfg);
         }
 
         public override TemplateTypes Type
@@ -298,6 +326,16 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Backup
             signCertificatePassword = sign ? br.ReadString() : String.Empty;
             targetDeleteFiles = br.ReadBoolean();
             targetMaxDays = br.ReadUInt16();
+        }
+
+        public string Key
+        {
+            get { return name; }
+        }
+
+        public string Caption
+        {
+            get { return name; }
         }
 
         public string Name

@@ -8,6 +8,7 @@ using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Forms;
+using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor;
@@ -56,6 +57,24 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor
             for (ushort i = 0; i < count; i++)
                 this.logCfgs.Add(new LogCfg(templateCfg.Dats, br));
             this.ignoreLogNotFoundErrors = br.ReadBoolean();
+        }
+
+        /// <summary>
+        /// An older event log setting that polled the log or read it in real time: its log, with
+        /// the filter/action assignments whose filter and action were imported.
+        /// </summary>
+        public EventLogMonitorTemplateCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.EventLogs.LogCfg legacyCfg, SchedulesDat schedulesDat,
+            ScheduleGroupCfg scheduleGroupCfg, Dictionary<uint, FilterCfg> filterMappings, Dictionary<uint, ActionCfg> actionMappings)
+            : base(templateCfg, legacyCfg.PollEnabled, legacyCfg.RealTimeScheduleCfg, legacyCfg.RealTimeScheduleCfg.DayTimeXCfg, schedulesDat, scheduleGroupCfg, legacyCfg.ErrorCfg, actionMappings)
+        {
+            this.logCfgs.Add(new LogCfg(templateCfg.Dats, legacyCfg.Name, legacyCfg, filterMappings, actionMappings));
+        }
+
+        public EventLogMonitorTemplateCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.EventLogs.Templates.LogTemplateCfg legacyCfg, SchedulesDat schedulesDat,
+            ScheduleGroupCfg scheduleGroupCfg, Dictionary<uint, FilterCfg> filterMappings, Dictionary<uint, ActionCfg> actionMappings)
+            : base(templateCfg, legacyCfg.PollEnabled, legacyCfg.RealTimeScheduleCfg, legacyCfg.RealTimeScheduleCfg.DayTimeXCfg, schedulesDat, scheduleGroupCfg, legacyCfg.ErrorCfg, actionMappings)
+        {
+            this.logCfgs.Add(new LogCfg(templateCfg.Dats, legacyCfg.Log, legacyCfg, filterMappings, actionMappings));
         }
 
         public override TemplateTypes Type
@@ -278,6 +297,30 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor
             byte count = br.ReadByte();
             for (byte i = 0; i < count; i++)
                 this.faaCfgCollection.add(new EventLogFilterActionAssignmentCfg(dats, br));
+        }
+
+        /// <summary>
+        /// The log of an older event log setting; an assignment whose filter or action was not
+        /// imported is dropped.
+        /// </summary>
+        public LogCfg(Dats dats, string name, SM.LogManager.Lib.Logs.EventLogs.BaseLogCfg legacyCfg, Dictionary<uint, FilterCfg> filterMappings, Dictionary<uint, ActionCfg> actionMappings)
+            : this(dats, name, legacyCfg.IsMSAppLog)
+        {
+            foreach (SM.LogManager.Lib.Logs.RealTimeFACfg faCfg in legacyCfg.ConsolidationCfg.FAAssignmentCfg.FACfgs)
+            {
+                if (actionMappings.ContainsKey(faCfg.ActionId) && filterMappings.ContainsKey(faCfg.FilterId))
+                    this.faaCfgCollection.add(new EventLogFilterActionAssignmentCfg(actionMappings[faCfg.ActionId], filterMappings[faCfg.FilterId], faCfg));
+            }
+        }
+
+        public string Key
+        {
+            get { return name; }
+        }
+
+        public string Caption
+        {
+            get { return name; }
         }
 
         public string Name

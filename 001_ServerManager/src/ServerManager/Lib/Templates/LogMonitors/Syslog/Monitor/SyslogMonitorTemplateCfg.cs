@@ -54,6 +54,21 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
                 this.faaCfgCollection.add(new SyslogFilterActionAssignmentCfg(templateCfg.Dats, br));
         }
 
+        /// <summary>
+        /// An older syslog setting: its day/time exclusions, error actions, and the filter/action
+        /// assignments whose filter and action were imported.
+        /// </summary>
+        public SyslogMonitorTemplateCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.Syslogs.BaseLogCfg legacyCfg,
+            Dictionary<uint, FilterCfg> filterMappings, Dictionary<uint, ActionCfg> actionMappings)
+            : base(templateCfg, legacyCfg.ScheduleCfg.DayTimeXCfg, legacyCfg.ErrorCfg, actionMappings)
+        {
+            foreach (SM.LogManager.Lib.Logs.RealTimeFACfg faCfg in legacyCfg.FAAssignmentCfg.FACfgs)
+            {
+                if (actionMappings.ContainsKey(faCfg.ActionId) && filterMappings.ContainsKey(faCfg.FilterId))
+                    this.faaCfgCollection.add(new SyslogFilterActionAssignmentCfg(actionMappings[faCfg.ActionId], filterMappings[faCfg.FilterId], faCfg));
+            }
+        }
+
         public override TemplateTypes Type
         {
             get { return TemplateTypes.SyslogMonitor; }
