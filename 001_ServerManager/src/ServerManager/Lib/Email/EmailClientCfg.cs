@@ -223,5 +223,21 @@ namespace ServerManager.Lib.Email
         {
             return base.GetHashCode();
         }
+
+        /// <summary>
+        /// The mail server settings of an older product; user and password only when it signed in.
+        /// </summary>
+        public EmailClientCfg(SM.EMail.EmailServerCfg legacyCfg)
+        {
+            host = legacyCfg.Host;
+            port = (ushort)legacyCfg.Port;
+            if (legacyCfg.Authenticate)
+            {
+                user = legacyCfg.User;
+                pswd = legacyCfg.Pswd;
+            }
+            fromName = legacyCfg.FromName;
+            fromAddr = legacyCfg.FromAddr;
+        }
     }
 }

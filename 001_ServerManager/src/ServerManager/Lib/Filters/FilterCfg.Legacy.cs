@@ -30,5 +30,19 @@ namespace ServerManager.Lib.Filters
             isNew = true;
             isDirty = true;
         }
+
+        /// <summary>
+        /// Import of a directory (Active Directory) filter of the older products.
+        /// </summary>
+        public FilterCfg(Dats dats, FilterGroupCfg filterGroupCfg, SM.DirectoryServices.Filters.FilterCfg legacyCfg)
+            : base(dats, dats.FilterGroupsDat, filterGroupCfg == null ? 0 : filterGroupCfg.Id)
+        {
+            name = legacyCfg.Name;
+            description = legacyCfg.Description;
+            baseCfg = new ServerManager.Lib.DirectoryServices.Filters.DirectoryServiceFilterCfg(this, legacyCfg);
+
+            isNew = true;
+            isDirty = true;
+        }
     }
 }

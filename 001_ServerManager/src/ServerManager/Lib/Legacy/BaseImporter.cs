@@ -265,7 +265,7 @@ namespace ServerManager.Lib.Legacy
                 // Only the first legacy database entry is imported; any others are ignored. An
                 // empty list returns earlier without logging.
                 BaseDataProviderCfg legacyProviderCfg   = providerCfgs[0];
-                DataProviderCfg providerCfg             = new DataProviderCfg(dats, legacyProviderCfg, DataProviderRoles.Stored);
+                DataProviderCfg providerCfg             = new DataProviderCfg(dats, legacyProviderCfg, DataProviderRoles.History);
 
                 switch (legacyApplication)
                 {

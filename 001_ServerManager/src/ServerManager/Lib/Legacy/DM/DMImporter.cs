@@ -729,8 +729,8 @@ namespace ServerManager.Lib.Legacy.DM
                     else if ((fileAccessReportCfg = reportCfg as FileAccessReportCfg) != null)
                     {
                         BaseDirectoriesReportCfg baseDirectoriesReportCfg;
-                        // Any type other than RecentlyAccessedFiles is treated as least accessed.
-                        if (fileAccessReportCfg.FileAccessReportType == FileAccessReportTypes.RecentlyAccessedFiles)
+                        // ACTIVE (recently accessed files) is the one type; any other is treated as least accessed.
+                        if (fileAccessReportCfg.FileAccessReportType == FileAccessReportTypes.ACTIVE)
                         {
                             RecentlyAccessedFilesReportCfg recentlyAccessedFilesReportCfg = new RecentlyAccessedFilesReportCfg(newReportCfg);
                             // Max holds a file count for recent access but a number of idle days

@@ -42,7 +42,7 @@ namespace ServerManager.Lib.Legacy.DM
 			InitializeComponent();
 
 			titleCtrl.DetailText = Resources.STR_UPGRADE_DM_DETAIL;
-			titleCtrl.HelpTopic = HelpTopics.UPGRADE_DM;
+			titleCtrl.HelpTopic = HelpTopics.UPGRADE_FROM_DISK_MONITOR;
 
 			RtfHelper.LoadRtfCtrlFromResource( rtf, Resources.RTF_UPGRADE_DM );
 
@@ -274,7 +274,7 @@ namespace ServerManager.Lib.Legacy.DM
 
 		private void DmUpgradeForm_HelpRequested( object sender, HelpEventArgs hlpevent )
 		{
-			CBHelpNavigator.Show( HelpTopics.UPGRADE_DM );
+			CBHelpNavigator.Show( HelpTopics.UPGRADE_FROM_DISK_MONITOR );
 		}
 
 		private void chkDontAskAgain_CheckedChanged(object sender, EventArgs e)

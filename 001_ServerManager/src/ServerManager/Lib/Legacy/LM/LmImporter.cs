@@ -23,7 +23,6 @@ using SM.LogManager.Lib.Logs.TextLogs;
 using SM.LogManager.Lib.Logs.TextLogs.Templates;
 using SM.LogManager.Lib.Reports;
 using SM.LogManager.Lib.Reports.EventLogs;
-using SM.LogManager.Lib.Reports.EventLogs.Standard;
 using SM.LogManager.Lib.Reports.Syslogs;
 using SM.LogManager.Lib.Reports.TextLogs;
 using ServerManager.Lib.Actions;
@@ -305,22 +304,22 @@ namespace ServerManager.Lib.Legacy.LM
                 foreach (var cfg in SM.Dat.DataProvidersDat.Items)
                 {
                     // The primary check comes first, so a provider that matches both primary and
-                    // archive gets the primary config role.
+                    // archive gets the log repository role.
                     if (cfg == SM.LogManager.Lib.Dat.RepositoriesDat.PrimaryDataProviderCfg)
                     {
-                        ImportDataProvider(SM.LogManager.Lib.Dat.RepositoriesDat.PrimaryDataProviderCfg, DataProviderRoles.PrimaryConfigRepository);
+                        ImportDataProvider(SM.LogManager.Lib.Dat.RepositoriesDat.PrimaryDataProviderCfg, DataProviderRoles.LogRepository);
                     }
                     else if (cfg == SM.LogManager.Lib.Dat.RepositoriesDat.ArchiveDataProviderCfg)
                     {
-                        ImportDataProvider(SM.LogManager.Lib.Dat.RepositoriesDat.ArchiveDataProviderCfg, DataProviderRoles.PrimaryLogRepository);
+                        ImportDataProvider(SM.LogManager.Lib.Dat.RepositoriesDat.ArchiveDataProviderCfg, DataProviderRoles.ArchiveLogRepository);
                     }
                     else if (SM.LogManager.Lib.Dat.RepositoriesDat.AuxiliaryDataProviderCfgs.Contains(cfg))
                     {
-                        ImportDataProvider(cfg, DataProviderRoles.SecondaryLogRepository);
+                        ImportDataProvider(cfg, DataProviderRoles.AuxilaryLogRepository);
                     }
                     else
                     {
-                        ImportDataProvider(cfg, DataProviderRoles.Unknown);
+                        ImportDataProvider(cfg, DataProviderRoles.Undefined);
                     }
                 }
 

@@ -25,7 +25,7 @@ namespace ServerManager.Lib.Legacy.LM
 			InitializeComponent();
 
 			this.titleCtrl.DetailText = Resources.STR_UPGRADE_LM_DETAIL;
-			this.titleCtrl.HelpTopic = CBHelpNavigator.Topic.UpgradeLm;
+			this.titleCtrl.HelpTopic = HelpTopics.UPGRADE_FROM_LOG_MANAGER;
 
 			RtfHelper.LoadRtfCtrlFromResource(this.rtf, Resources.RTF_UPGRADE_LM);
 			// Must follow InitializeComponent because the event is wired there; when this changes
@@ -35,7 +35,7 @@ namespace ServerManager.Lib.Legacy.LM
 
 		private void LmUpgradeForm_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show(CBHelpNavigator.Topic.UpgradeLm);
+			CBHelpNavigator.Show(HelpTopics.UPGRADE_FROM_LOG_MANAGER);
 		}
 
 		private void chkDontAskAgain_CheckedChanged(object sender, EventArgs e)
