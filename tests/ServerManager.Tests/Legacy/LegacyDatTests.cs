@@ -242,5 +242,56 @@ namespace ServerManager.Tests.Legacy
       Assert.Equal((ushort)2000, SM.LogManager.Lib.Dat.SyslogServerDat.TcpPort);
       Assert.True(SM.LogManager.Lib.Dat.SyslogServerDat.DnsLookup);
     }
+
+    // filters.dat, version 2: id, type, subtype, then the filter: version, name, its settings.
+    private BinaryWriter CreateFilters(int count)
+    {
+      var bw = Create("filters.dat", "92C97271B77943269ACC05AC62BDB81E", 2);
+      bw.Write(count);
+      return bw;
+    }
+
+    [Fact]
+    public void LmFiltersAreReadByTheirType()
+    {
+      using (var bw = CreateFilters(2))
+      {
+        bw.Write(4u); bw.Write((byte)0); bw.Write((byte)0);          // EVENT_LOG_SIMPLE
+        bw.Write((byte)1); bw.Write("Errors");
+        bw.Write(1);
+        bw.Write("WEB*"); bw.Write("System"); bw.Write((byte)1); bw.Write((byte)1); bw.Write("disk");
+        bw.Write(false); bw.Write(false); bw.Write("*"); bw.Write("*"); bw.Write("*"); bw.Write("7"); bw.Write((byte)0);
+        bw.Write(9u); bw.Write((byte)6); bw.Write((byte)0);          // EVENT_LOG_SUCCESS_LOGON
+        bw.Write((byte)1); bw.Write("Admins");
+        bw.Write(5u); bw.Write("admin*"); bw.Write("PC*"); bw.Write(true); bw.Write((byte)10); bw.Write("User");
+      }
+
+      SM.LogManager.Lib.Dat.FiltersDat.Initialize(LegacyApplication.LM);
+
+      Assert.Equal(new[] { "Admins", "Errors" }, SM.LogManager.Lib.Dat.FiltersDat.Items.Select(f => f.Name));
+      var simple = Assert.IsType<SM.LogManager.Lib.Filters.EventLog.SimpleFilterCfg>(SM.LogManager.Lib.Dat.FiltersDat.GetItem(4));
+      var criterion = simple.Criteria.Single();
+      Assert.Equal("System", criterion.Log);
+      Assert.Equal(ServerManager.Lib.Logs.Filters.CriteriaVisibility.Exclude, criterion.Visibility);
+      Assert.Equal("7", criterion.Event);
+      var logon = Assert.IsType<SM.LogManager.Lib.Filters.EventLog.SuccessLogonFilterCfg>(SM.LogManager.Lib.Dat.FiltersDat.GetItem(9));
+      Assert.Equal(9u, logon.Id);
+      Assert.Equal("PC*", logon.ClientWorkstation);
+      Assert.True(logon.LogonTypeIsValid);
+      Assert.Equal((byte)10, logon.LogonType);
+      Assert.Equal("User", logon.GroupBy);
+    }
+
+    [Fact]
+    public void LmFilterOfAKindThatCannotBeReadStopsTheRead()
+    {
+      using (var bw = CreateFilters(1))
+      {
+        bw.Write(2u); bw.Write((byte)2); bw.Write((byte)0);          // EVENT_LOG_FAILED_LOGON
+        bw.Write((byte)1); bw.Write("Failed");
+      }
+
+      Assert.Throws<NotSupportedException>(() => SM.LogManager.Lib.Dat.FiltersDat.Initialize(LegacyApplication.LM));
+    }
   }
 }

@@ -104,7 +104,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
         }
 
         public EventLogReportCfg(ReportCfg reportCfg,
-            StandardReportCfg cfg,
+            SM.LogManager.Lib.Reports.EventLogs.StandardReportCfg cfg,
             HostsDat hostsDat,
             HostGroupsDat hostGroupsDat,
             HostGroupReportLinksDat hostGroupReportLinksDat,
@@ -133,7 +133,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
         }
 
         public EventLogReportCfg(ReportCfg reportCfg,
-            FrequencyReportCfg cfg,
+            SM.LogManager.Lib.Reports.EventLogs.FrequencyReportCfg cfg,
             HostsDat hostsDat,
             HostGroupsDat hostGroupsDat,
             HostGroupReportLinksDat hostGroupReportLinksDat,

@@ -91,7 +91,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard
         /// mapped through the supplied tables, and ids with no mapping are dropped without any
         /// message.
         /// </summary>
-        public SyslogReportCfg(ReportCfg reportCfg, StandardReportCfg cfg, HostsDat hostsDat,
+        public SyslogReportCfg(ReportCfg reportCfg, SM.LogManager.Lib.Reports.Syslogs.StandardReportCfg cfg, HostsDat hostsDat,
             HostGroupsDat hostGroupsDat, HostGroupReportLinksDat hostGroupReportLinksDat, HostReportLinksDat hostReportLinksDat,
             Dictionary<uint, DataProviderCfg> dataProviderMappings, Dictionary<uint, FilterCfg> filterMappings,
             Dictionary<uint, ActionCfg> actionMappings)
@@ -113,7 +113,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard
         /// Converts a frequency report configuration. Every mapped filter becomes an item with its
         /// frequency rule switched on and copied from the old settings.
         /// </summary>
-        public SyslogReportCfg(ReportCfg reportCfg, FrequencyReportCfg cfg, HostsDat hostsDat, 
+        public SyslogReportCfg(ReportCfg reportCfg, SM.LogManager.Lib.Reports.Syslogs.FrequencyReportCfg cfg, HostsDat hostsDat, 
             HostGroupsDat hostGroupsDat, HostGroupReportLinksDat hostGroupReportLinksDat, HostReportLinksDat hostReportLinksDat,
             Dictionary<uint, DataProviderCfg> dataProviderMappings, Dictionary<uint, FilterCfg> filterMappings,
             Dictionary<uint, ActionCfg> actionMappings)
