@@ -63,7 +63,7 @@ namespace ServerManager.Lib.Formatting
         /// Add row to table.
         /// </summary>
         /// <param name="columnItems">Collection of row items.</param>
-        public void AddRow(string[] columnItems)
+        public void AddRow(params string[] columnItems)
         {
             for (int i = 0; i < columnItems.Length; i++)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Windows.Forms;
 
@@ -8,6 +9,9 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.DirectoryServices;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.LogRepository;
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.Logs.EventLogs.Entries;
+using ServerManager.Lib.Logs.EventLogs.Entries.Logon;
 
 namespace ServerManager.Lib.Reports.LogMonitors {
 
@@ -257,6 +261,88 @@ namespace ServerManager.Lib.Reports.LogMonitors {
 			bool userValid = DirectoryServicesHelper.IsUserAccount( reportCfg.Dats, userName);
 			userHash.Add( userName, userValid);
 			return userValid;
+		}
+
+		#endregion
+
+		#region Logon tables
+
+		/// <summary>
+		/// Reads the given events of every Security log of the report in its date range, leaves
+		/// out the times the day and time filter matches, and hands each entry on. A log that
+		/// cannot be read is reported and skipped; a stop request ends the run.
+		/// </summary>
+		protected void ForEachSecurityEntry(IEnumerable<int> eventIds, Action<CBEventLogEntry> handle) {
+			List<int> ids = new List<int>(eventIds);
+			foreach (RepositoryEventLogId repLogId in GetRepLogIds()) {
+				if (signalStop) {
+					throw new Exception(CANCELED_MSG);
+				}
+				try {
+					Status(Priority.Info, string.Format("Querying the log repository for logon events...  Computer: {0}", repLogId.Host));
+					IRepositoryEventLog log = EventLogRepositoryFactory.Create(repLogId.Host, repLogId.Log, repLogId.DataProviderCfg);
+					List<CBEventLogEntry> entries = log.GetEntries(ids, dateCriteriaCfg.After, dateCriteriaCfg.Before);
+					Status(Priority.Info, string.Format("Query complete.  Parsing messages...  Computer: {0}  Entries: {1}", repLogId.Host, entries.Count));
+					foreach (CBEventLogEntry entry in entries) {
+						if (signalStop) {
+							throw new Exception(CANCELED_MSG);
+						}
+						if (!dayTimeXCfg.IsMatch(entry.DateTime)) {
+							handle(entry);
+						}
+					}
+				} catch (Exception e) {
+					if (signalStop) {
+						throw;
+					}
+					Status(Priority.Error, e.Message);
+				}
+			}
+		}
+
+		/// <summary>
+		/// A table of logon events. Counted tables hold one row per host, event, user,
+		/// workstation and detail with the number of events; the others one row per event.
+		/// </summary>
+		protected static DataTable CreateLogonTable(string tableName, bool showCount) {
+			DataTable table = new DataTable(tableName);
+			if (showCount) {
+				table.Columns.Add("Count", typeof(int));
+			} else {
+				table.Columns.Add("Date/Time", typeof(DateTime));
+			}
+			table.Columns.Add("Host", typeof(string));
+			table.Columns.Add("Event", typeof(int));
+			table.Columns.Add("User", typeof(string));
+			table.Columns.Add("Domain", typeof(string));
+			table.Columns.Add("Workstation", typeof(string));
+			table.Columns.Add("Source Address", typeof(string));
+			table.Columns.Add("Logon Type", typeof(string));
+			table.Columns.Add("Detail", typeof(string));
+			return table;
+		}
+
+		protected static void AddLogonRow(DataTable table, bool showCount, CBEventLogEntry entry, string user, string domain,
+			string workstation, string address, int logonType, string detail) {
+			string type = logonType > 0 ? LogonTypeDescription.GetShortDescription(logonType) : string.Empty;
+			object[] values = { entry.DisplayHost, entry.EventId, user ?? string.Empty, domain ?? string.Empty,
+				workstation ?? string.Empty, address ?? string.Empty, type, detail ?? string.Empty };
+			if (showCount) {
+				foreach (DataRow row in table.Rows) {
+					bool same = true;
+					for (int i = 0; i < values.Length && same; i++) {
+						same = string.Equals(row[i + 1].ToString(), values[i].ToString(), StringComparison.OrdinalIgnoreCase);
+					}
+					if (same) {
+						row[0] = (int)row[0] + 1;
+						return;
+					}
+				}
+			}
+			object[] cells = new object[values.Length + 1];
+			cells[0] = showCount ? (object)1 : entry.DateTime;
+			values.CopyTo(cells, 1);
+			table.Rows.Add(cells);
 		}
 
 		#endregion

@@ -129,7 +129,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 
         public override ReportTypes Type => ReportTypes.TextLog;
 
-        public override ReportService.IReportDefinition Definition => new TextLogDefinition();
+        public override IReportDefinition Definition => new TextLogDefinition();
 
         public override bool IsDirty
         {
