@@ -10,13 +10,17 @@ using ServerManager.Lib.IO;
 namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 {
     /// <summary>
-    /// Carries the result rows to actions, mail and export. Items must be assigned before Message
-    /// or Export runs; text and CSV list the rows in Items order under the report's column headers.
+    /// Carries the access permission rows to actions. Items must be assigned before Message or Export
+    /// runs; text and CSV list the rows in Items order.
     /// </summary>
     public class AccessPermissionsReportActionData : BaseDirectoriesReportActionData
     {
         public AccessPermissionsReportCfg AccessPermissionsReportCfg;
         public List<AccessPermissionsReportItem> Items;
+
+        /// <summary>The path and user filters of the list the rows were taken from; empty when none.</summary>
+        public string PathFilter = string.Empty;
+        public string UserFilter = string.Empty;
 
         public AccessPermissionsReportActionData(AccessPermissionsReportCfg cfg)
             : base(cfg)
@@ -29,24 +33,26 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
             get
             {
                 StringBuilder buf = new StringBuilder();
+
                 buf.AppendLine("EvriVio Server Manager - Access Permissions");
                 buf.AppendLine("Time:   " + DateTime.Now.ToString());
                 buf.AppendLine("Report: " + AccessPermissionsReportCfg.ReportCfg.Name);
+
                 AppendPathsTxtHeader(buf);
+
                 buf.AppendLine();
 
                 AsciiTable t = new AsciiTable();
-                foreach (string h in Headers)
+                foreach (string h in AccessPermissionsReportCfg.ColumnHeaders)
                 {
                     t.AddColumn(h);
                 }
-                if (Items != null)
+
+                foreach (AccessPermissionsReportItem i in Items)
                 {
-                    foreach (AccessPermissionsReportItem i in Items)
-                    {
-                        t.AddRow(Row(i));
-                    }
+                    t.AddRow(i.Columns);
                 }
+
                 buf.AppendLine(t.Generate());
                 return buf.ToString();
             }
@@ -56,50 +62,34 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
         {
             using (StreamWriter sw = csv.GetStreamWriter(unicode, saveOptions))
             {
-                // The header block goes only into an empty stream, so appending adds rows only.
+                // The header block is written only to an empty stream, so appending adds rows only.
                 if (sw.BaseStream.Length == 0)
                 {
                     sw.WriteLine("EvriVio Server Manager - Access Permissions");
                     sw.WriteLine("Time," + DateTime.Now.ToString());
-                    sw.WriteLine("Report," + CsvHelper.Escape(AccessPermissionsReportCfg.ReportCfg.Name));
+                    sw.WriteLine("Report," + AccessPermissionsReportCfg.ReportCfg.Name);
+
                     AppendPathCsvHeader(sw);
                     sw.WriteLine();
-                    sw.WriteLine(string.Join(",", Headers.ToArray()));
+                    sw.WriteLine(string.Join(",", AccessPermissionsReportCfg.ColumnHeaders.ToArray()));
                 }
-                if (Items != null)
+
+                foreach (AccessPermissionsReportItem i in Items)
                 {
-                    foreach (AccessPermissionsReportItem i in Items)
+                    List<string> cells = new List<string>();
+                    foreach (string c in i.Columns)
                     {
-                        List<string> cells = new List<string>();
-                        foreach (string c in Row(i))
-                        {
-                            cells.Add(CsvHelper.Escape(c ?? string.Empty));
-                        }
-                        sw.WriteLine(string.Join(",", cells.ToArray()));
+                        cells.Add(CsvHelper.Escape(c));
                     }
+                    sw.WriteLine(string.Join(",", cells.ToArray()));
                 }
             }
-        }
-
-        public override void Export(Html html)
-        {
-            html.Export(this);
         }
 
         public override string ReplaceTags(string buf)
         {
             TextMessageParser p = new TextMessageParser(buf);
             return p.ReplaceTags(this);
-        }
-
-        private List<string> Headers
-        {
-            get { return AccessPermissionsReportCfg.ColumnHeaders; }
-        }
-
-        private static string[] Row(AccessPermissionsReportItem item)
-        {
-            return item.Columns;
         }
     }
 }

@@ -10,11 +10,13 @@ using ServerManager.Lib.IO;
 namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
 {
     /// <summary>
-    /// Carries the result rows to actions, mail and export. Items must be assigned before Message
-    /// or Export runs; text and CSV list the rows in Items order under the report's column headers.
+    /// Carries the duplicate file rows to actions. Items must be assigned before Message or Export
+    /// runs; text and CSV list the rows in Items order.
     /// </summary>
     public class DuplicateFilesReportActionData : BaseDirectoriesReportActionData
     {
+        private static readonly string[] COLUMN_HEADERS = { "Name", "Path", "Count", "Size", "Modified" };
+
         public DuplicateFilesReportCfg DuplicateFilesReportCfg;
         public List<DuplicateFilesReportItem> Items;
 
@@ -24,29 +26,44 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
             this.DuplicateFilesReportCfg = cfg;
         }
 
+        /// <summary>Blank cells as in the HTML rows: a count of one or less, an unknown size, no date.</summary>
+        private static string[] GetColumns(DuplicateFilesReportItem i)
+        {
+            return new string[]
+            {
+                i.FileName,
+                i.Path,
+                i.Count > 1 ? i.Count.ToString() : string.Empty,
+                i.Size == UInt64.MaxValue ? string.Empty : i.Size.ToString("N0"),
+                i.ModifiedDate.Ticks == 0 ? string.Empty : i.ModifiedDate.ToString(),
+            };
+        }
+
         public override string Message
         {
             get
             {
                 StringBuilder buf = new StringBuilder();
+
                 buf.AppendLine("EvriVio Server Manager - Duplicate Files");
                 buf.AppendLine("Time:   " + DateTime.Now.ToString());
                 buf.AppendLine("Report: " + DuplicateFilesReportCfg.ReportCfg.Name);
+
                 AppendPathsTxtHeader(buf);
+
                 buf.AppendLine();
 
                 AsciiTable t = new AsciiTable();
-                foreach (string h in Headers)
+                foreach (string h in COLUMN_HEADERS)
                 {
                     t.AddColumn(h);
                 }
-                if (Items != null)
+
+                foreach (DuplicateFilesReportItem i in Items)
                 {
-                    foreach (DuplicateFilesReportItem i in Items)
-                    {
-                        t.AddRow(Row(i));
-                    }
+                    t.AddRow(GetColumns(i));
                 }
+
                 buf.AppendLine(t.Generate());
                 return buf.ToString();
             }
@@ -56,27 +73,26 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
         {
             using (StreamWriter sw = csv.GetStreamWriter(unicode, saveOptions))
             {
-                // The header block goes only into an empty stream, so appending adds rows only.
+                // The header block is written only to an empty stream, so appending adds rows only.
                 if (sw.BaseStream.Length == 0)
                 {
                     sw.WriteLine("EvriVio Server Manager - Duplicate Files");
                     sw.WriteLine("Time," + DateTime.Now.ToString());
-                    sw.WriteLine("Report," + CsvHelper.Escape(DuplicateFilesReportCfg.ReportCfg.Name));
+                    sw.WriteLine("Report," + DuplicateFilesReportCfg.ReportCfg.Name);
+
                     AppendPathCsvHeader(sw);
                     sw.WriteLine();
-                    sw.WriteLine(string.Join(",", Headers.ToArray()));
+                    sw.WriteLine(string.Join(",", COLUMN_HEADERS));
                 }
-                if (Items != null)
+
+                foreach (DuplicateFilesReportItem i in Items)
                 {
-                    foreach (DuplicateFilesReportItem i in Items)
+                    List<string> cells = new List<string>();
+                    foreach (string c in GetColumns(i))
                     {
-                        List<string> cells = new List<string>();
-                        foreach (string c in Row(i))
-                        {
-                            cells.Add(CsvHelper.Escape(c ?? string.Empty));
-                        }
-                        sw.WriteLine(string.Join(",", cells.ToArray()));
+                        cells.Add(CsvHelper.Escape(c));
                     }
+                    sw.WriteLine(string.Join(",", cells.ToArray()));
                 }
             }
         }
@@ -90,25 +106,6 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
         {
             TextMessageParser p = new TextMessageParser(buf);
             return p.ReplaceTags(this);
-        }
-
-        private List<string> Headers
-        {
-            get { return new List<string> { "File", "Path", "Count", "Size", "Date Modified" }; }
-        }
-
-        /// <summary>
-        /// A group header carries the count (and name or size); a file row its path and date.
-        /// </summary>
-        private static string[] Row(DuplicateFilesReportItem item)
-        {
-            return new string[] {
-                item.FileName ?? string.Empty,
-                item.Path ?? string.Empty,
-                item.CountString,
-                item.SizeString,
-                item.ModifiedDate.Ticks == 0 ? string.Empty : item.ModifiedDate.ToString()
-            };
         }
     }
 }

@@ -1,17 +1,18 @@
+using ServerManager.Lib.Export;
+using ServerManager.Lib.Actions;
+using ServerManager.Lib.Formatting;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using ServerManager.Lib.Actions;
-using ServerManager.Lib.Export;
-using ServerManager.Lib.Formatting;
+using ServerManager.Lib.Logging;
 using ServerManager.Lib.IO;
 
 namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
 {
     /// <summary>
-    /// Carries the result rows to actions, mail and export. Items must be assigned before Message
-    /// or Export runs; text and CSV list the rows in Items order under the report's column headers.
+    /// Carries the result rows to actions. Items must be assigned before Message or Export runs,
+    /// and text and CSV list rows in Items order.
     /// </summary>
     public class LargestFilesReportActionData : BaseDirectoriesReportActionData
     {
@@ -29,24 +30,28 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
             get
             {
                 StringBuilder buf = new StringBuilder();
+
                 buf.AppendLine("EvriVio Server Manager - Largest Files");
                 buf.AppendLine("Time:   " + DateTime.Now.ToString());
                 buf.AppendLine("Report: " + LargestFilesReportCfg.ReportCfg.Name);
+
                 AppendPathsTxtHeader(buf);
+
                 buf.AppendLine();
 
                 AsciiTable t = new AsciiTable();
-                foreach (string h in Headers)
+                foreach (string h in LargestFilesReportCfg.ColumnHeaders)
                 {
                     t.AddColumn(h);
                 }
-                if (Items != null)
+
+                // Rows pair with ColumnHeaders by position, so an item's Columns must list values
+                // in the same order.
+                foreach (LargestFilesReportItem i in Items)
                 {
-                    foreach (LargestFilesReportItem i in Items)
-                    {
-                        t.AddRow(Row(i));
-                    }
+                    t.AddRow(i.Columns);
                 }
+
                 buf.AppendLine(t.Generate());
                 return buf.ToString();
             }
@@ -54,29 +59,46 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
 
         public override void Export(bool unicode, SaveOptions saveOptions, Csv csv)
         {
+            DateTime now = DateTime.Now;
+
             using (StreamWriter sw = csv.GetStreamWriter(unicode, saveOptions))
             {
-                // The header block goes only into an empty stream, so appending adds rows only.
+                // The header block is written only to an empty stream, so appending to an existing
+                // file adds data rows without a second header.
                 if (sw.BaseStream.Length == 0)
                 {
                     sw.WriteLine("EvriVio Server Manager - Largest Files");
                     sw.WriteLine("Time," + DateTime.Now.ToString());
-                    sw.WriteLine("Report," + CsvHelper.Escape(LargestFilesReportCfg.ReportCfg.Name));
+                    sw.WriteLine("Report," + LargestFilesReportCfg.ReportCfg.Name);
+
                     AppendPathCsvHeader(sw);
                     sw.WriteLine();
-                    sw.WriteLine(string.Join(",", Headers.ToArray()));
-                }
-                if (Items != null)
-                {
-                    foreach (LargestFilesReportItem i in Items)
+
+                    string buf = null;
+                    foreach (string h in LargestFilesReportCfg.ColumnHeaders)
                     {
-                        List<string> cells = new List<string>();
-                        foreach (string c in Row(i))
-                        {
-                            cells.Add(CsvHelper.Escape(c ?? string.Empty));
-                        }
-                        sw.WriteLine(string.Join(",", cells.ToArray()));
+                        if (buf == null)
+                            buf = h;
+                        else
+                            buf += "," + h;
                     }
+
+                    // Header names go out unescaped. Only cell values pass through
+                    // CsvHelper.Escape.
+                    sw.WriteLine(buf);
+                }
+
+                foreach (LargestFilesReportItem i in Items)
+                {
+                    string buf = null;
+                    foreach (string c in i.Columns)
+                    {
+                        if (buf == null)
+                            buf = CsvHelper.Escape(c);
+                        else
+                            buf += "," + CsvHelper.Escape(c);
+                    }
+                    sw.WriteLine(buf);
                 }
             }
         }
@@ -90,16 +112,6 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
         {
             TextMessageParser p = new TextMessageParser(buf);
             return p.ReplaceTags(this);
-        }
-
-        private List<string> Headers
-        {
-            get { return LargestFilesReportCfg.ColumnHeaders; }
-        }
-
-        private static string[] Row(LargestFilesReportItem item)
-        {
-            return item.Columns;
         }
     }
 }
