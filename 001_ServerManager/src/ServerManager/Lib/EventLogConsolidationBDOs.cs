@@ -14,6 +14,7 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
+using ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Reports.Summary;
@@ -206,7 +207,6 @@ namespace ServerManager.Lib
       {
         switch (groupBy)
         {
-          case GroupBys.None:
           case GroupBys.Host:
             // The column order must match the table header set up by the caller for these
             // groupings.

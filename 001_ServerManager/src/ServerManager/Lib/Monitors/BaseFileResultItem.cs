@@ -58,6 +58,14 @@ namespace ServerManager.Lib.Monitors
 
         public BaseFileResultItem(BaseCollectionMonitorResult result) : base(result) { }
 
+        /// <summary>
+        /// The log the item stands for: its file, or the mask while no file is known.
+        /// </summary>
+        public string LogId
+        {
+            get { return string.IsNullOrEmpty(FileName) ? Key : FileName; }
+        }
+
         public override void SerializeOut(BinaryWriter bw)
         {
             base.SerializeOut(bw);

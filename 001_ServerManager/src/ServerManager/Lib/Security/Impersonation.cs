@@ -41,5 +41,13 @@ namespace ServerManager.Lib.Security
         public void Dispose()
         {
         }
+
+        /// <summary>
+        /// Ends the impersonation, as Dispose does.
+        /// </summary>
+        public void Disconnect()
+        {
+            Dispose();
+        }
     }
 }

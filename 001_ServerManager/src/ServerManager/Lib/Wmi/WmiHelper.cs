@@ -121,7 +121,7 @@ namespace ServerManager.Lib.Wmi
 		{
 			if (Logger.LogDebug)
 			{
-				Logger.Log(Priority.Debug5, string.Format("WMI Query:  Path={0}, Query={1}", ms.Path, query));
+				Logger.Log(Priority.Debug, string.Format("WMI Query:  Path={0}, Query={1}", ms.Path, query));
 			}
 			SelectQuery query2 = new SelectQuery(query);
 			ManagementObjectCollection result;
@@ -143,7 +143,7 @@ namespace ServerManager.Lib.Wmi
 		{
 			if (Logger.LogDebug)
 			{
-				Logger.Log(Priority.Debug5, string.Format("WMI Query:  Path={0}, Query={1}", ms.Path, query));
+				Logger.Log(Priority.Debug, string.Format("WMI Query:  Path={0}, Query={1}", ms.Path, query));
 			}
 			SelectQuery query2 = new SelectQuery(query);
 			ManagementObjectCollection.ManagementObjectEnumerator result;

@@ -52,8 +52,8 @@ namespace ServerManager.Lib.Monitors.AccountLockout
         {
             switch (state.MonitorState)
             {
-                case MonitorStates.Triggered:
-                case MonitorStates.TriggeredWhileDisabled:
+                case MonitorStates.Trigger:
+                case MonitorStates.PrevTrigger:
                     ClearMonitorState(typeCfg.TriggerActionsCfg.ActionRulesCfg, state, now);
                     break;
 
@@ -739,7 +739,7 @@ namespace ServerManager.Lib.Monitors.AccountLockout
                     BaseCollectionMonitorResultItem currentItem = items[i];
 
                     // include Critical or Error states
-                    if (currentItem.MonitorState > MonitorStates.Alert)
+                    if (currentItem.MonitorState > MonitorStates.Warning)
                     {
                         if (sb.Length > 0) { sb.AppendLine(); }
                         string itemMessage = currentItem.Message;

@@ -58,7 +58,7 @@ namespace ServerManager.Lib.Monitors.AccountLockout
                     // modified while the new one is built.
                     AccountLockoutResultItem newItem = new AccountLockoutResultItem(currItem);
 
-                    if (currItem.MonitorState > MonitorStates.Ok)
+                    if (currItem.MonitorState > MonitorStates.OK)
                     {
                         if (String.IsNullOrEmpty(user) || newItem.Key == user)
                         {

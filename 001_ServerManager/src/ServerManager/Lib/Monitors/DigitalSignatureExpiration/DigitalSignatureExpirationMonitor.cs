@@ -530,12 +530,12 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
 
         private void FireWarningActions(DigitalSignatureExpirationActionData actionData)
         {
-            typeCfg.WarningActionsCfg.FireActions(actionData, CommonHtmlTemplatesDat.WindowsSslCertificateExpirationWarning, this);
+            typeCfg.WarningActionsCfg.FireActions(actionData, Dats.CommonHtmlTemplatesDat.WindowsSslCertificateExpirationWarning, this);
         }
 
         private void FireCriticalActions(DigitalSignatureExpirationActionData actionData)
         {
-            typeCfg.CriticalActionsCfg.FireActions(actionData, CommonHtmlTemplatesDat.WindowsSslCertificateExpirationCritical, this);
+            typeCfg.CriticalActionsCfg.FireActions(actionData, Dats.CommonHtmlTemplatesDat.WindowsSslCertificateExpirationCritical, this);
         }
 
         #endregion

@@ -25,7 +25,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors
 		private MonitorDetailCtrl generalCtrl;
 		private System.Windows.Forms.TabPage tpUptime;
 		private System.Windows.Forms.Button btnRefreshUptime;
-		private ServerManager.Lib.Monitors.ServerMonitors.UpTimeCtrl uptimeCtrl;
+		private ServerManager.Lib.Monitors.UpTimeCtrl uptimeCtrl;
 
 		public ServerMonitorDocumentViewCtrl()
 		{
@@ -175,10 +175,10 @@ namespace ServerManager.Lib.Monitors.ServerMonitors
 		{
 			this.tabControl = new System.Windows.Forms.TabControl();
 			this.tpGeneral = new System.Windows.Forms.TabPage();
-			this.generalCtrl = new ServerManager.Lib.Monitors.ServerMonitors.MonitorDetailCtrl();
+			this.generalCtrl = new ServerManager.Lib.Monitors.MonitorDetailCtrl();
 			this.tpUptime = new System.Windows.Forms.TabPage();
 			this.btnRefreshUptime = new System.Windows.Forms.Button();
-			this.uptimeCtrl = new ServerManager.Lib.Monitors.ServerMonitors.UpTimeCtrl();
+			this.uptimeCtrl = new ServerManager.Lib.Monitors.UpTimeCtrl();
 			this.tabControl.SuspendLayout();
 			this.tpGeneral.SuspendLayout();
 			this.tpUptime.SuspendLayout();

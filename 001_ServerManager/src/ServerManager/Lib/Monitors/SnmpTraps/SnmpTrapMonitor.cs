@@ -10,7 +10,7 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Snmp;
-using ServerManager.Lib.Snmp.SnmpServerHelper;
+using OnTrapReceived = ServerManager.Lib.Snmp.SnmpServerHelper.OnTrapReceived;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.SnmpTraps;
 
@@ -80,7 +80,7 @@ namespace ServerManager.Lib.Monitors.SnmpTraps
             base.SignalStop();
             if (onTrapReceived != null)
             {
-                ISnmpServer.OnSnmpTrapReceived -= onTrapReceived;
+                SnmpServerHelper.ISnmpServer.OnSnmpTrapReceived -= onTrapReceived;
                 onTrapReceived = null;
             }
             Status(Priority.Info, "Shutdown");
@@ -93,7 +93,7 @@ namespace ServerManager.Lib.Monitors.SnmpTraps
             // SignalStop detaches this same stored delegate, so subscribe through the field rather
             // than a fresh delegate.
             onTrapReceived += new OnTrapReceived(OnTrapReceived);
-            ISnmpServer.OnSnmpTrapReceived += onTrapReceived;
+            SnmpServerHelper.ISnmpServer.OnSnmpTrapReceived += onTrapReceived;
             isRunning = true;
             SnmpTrapResult r = new SnmpTrapResult();
             r.MonitorState = MonitorStates.OK;
@@ -101,6 +101,18 @@ namespace ServerManager.Lib.Monitors.SnmpTraps
             r.EndTime = r.StartTime = DateTime.Now;
             SaveState(typeState, r, false, false);
             NotifyListeners(typeState);
+        }
+
+        /// <summary>
+        /// Traps arrive through the trap server's event; running the monitor now only reports the
+        /// state the traps left.
+        /// </summary>
+        public override MonitorResult Execute(object e, bool saveStateAndFireActions, bool updateNextTime)
+        {
+            bool synchronousCall = !(e is bool) || (bool)e;
+            MonitorResult r = typeState.Result;
+            if (synchronousCall && saveStateAndFireActions) observer.Complete(this);
+            return r;
         }
 
         public void OnTrapV1Received(HostCfg sender, Lextm.SharpSnmpLib.Pipeline.TrapV1MessageReceivedEventArgs e)

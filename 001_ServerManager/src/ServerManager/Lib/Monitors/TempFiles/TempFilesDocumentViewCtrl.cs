@@ -7,7 +7,6 @@ using ServerManager.Lib.Export;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors.DiskMonitors.Explorer.Recursion.TempFiles;
-using ServerManager.Lib.Export.Html;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ActiproSoftware.UIStudio.Bar;

@@ -57,7 +57,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Defrag
 					DefragResultItem newItemResult = new DefragResultItem(itemResult);
 					itemResults.Add(newItemResult);
 
-					if (newItemResult.MonitorState > MonitorStates.Ok)
+					if (newItemResult.MonitorState > MonitorStates.OK)
 					{
 						if (String.IsNullOrEmpty(netName) || newItemResult.Key == netName)
 						{

@@ -195,8 +195,8 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner
         {
             switch (groupBy)
             {
-                case Reports.Summary.GroupBys.Hosts:
-                case Reports.Summary.GroupBys.Templates:
+                case Reports.Summary.GroupBys.Host:
+                case Reports.Summary.GroupBys.Template:
                     tbl.AddRow(MonitorState.ToString(), hostCfg.LongDisplay, Key, NumberOfFilesDeletedString, SizeOfFilesDeletedString, TriggerMessage, StartTimeString);
                     break;
 

@@ -28,12 +28,12 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
             this.explorerCtrl = new ServerManager.Lib.Monitors.DiskMonitors.Explorer.ExplorerCtrl();
             this.tabCtrl = new System.Windows.Forms.TabControl();
             this.tpGeneral = new System.Windows.Forms.TabPage();
-            this.generalCtrl = new ServerManager.Lib.MonitorDetailCtrl();
+            this.generalCtrl = new ServerManager.Lib.Monitors.MonitorDetailCtrl();
             this.tpExplorer = new System.Windows.Forms.TabPage();
             this.tpChart = new System.Windows.Forms.TabPage();
             this.lblConsumptionRateItem = new System.Windows.Forms.Label();
             this.cbxConsumptionRateItem = new System.Windows.Forms.ComboBox();
-            this.consumptionRateCtrl = new ServerManager.Lib.ConsumptionRateCtrl();
+            this.consumptionRateCtrl = new ConsumptionRateCtrl();
             this.tabCtrl.SuspendLayout();
             this.tpGeneral.SuspendLayout();
             this.tpExplorer.SuspendLayout();

@@ -208,7 +208,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
                         // Compares the MonitorStates values as integers. Items at WARNING or below
                         // get no block, so an alert may list none if the overall state was raised
                         // by something else.
-                        if ((int)item.MonitorState > (int)MonitorStates.WARNING)
+                        if ((int)item.MonitorState > (int)MonitorStates.Warning)
                         {
                             AsciiTable tbl = new AsciiTable();
                             tbl.ShowHeader = false;

@@ -444,7 +444,6 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
             // groupings fall back to the result-level layout.
             switch (groupBy)
             {
-                case GroupBys.All:
                 case GroupBys.Host:
                     tbl.AddRow(this.MonitorState.ToString(), hostCfg.LongDisplay,
                         this.Key, this.DirectorySizeString,

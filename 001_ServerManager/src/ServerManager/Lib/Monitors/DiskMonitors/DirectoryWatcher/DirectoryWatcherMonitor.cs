@@ -162,6 +162,23 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 
 		#endregion
 
+		#region Execute
+
+		/// <summary>
+		/// The watcher reacts to file system events; running it now re-synchronizes its watchers
+		/// with the configured directories and returns the result they keep in the state.
+		/// </summary>
+		public override MonitorResult Execute(object e, bool saveStateAndFireActions, bool updateNextTime)
+		{
+			bool synchronousCall = !(e is bool) || (bool)e;
+			SynchronizeSubscriptions(null);
+			MonitorResult r = state.Result;
+			if (synchronousCall && saveStateAndFireActions) observer.Complete(this);
+			return r;
+		}
+
+		#endregion
+
 		#region Event Handlers
 
 		/// <summary>

@@ -165,7 +165,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 			}
 		}
 
-		public override string SummaryMessage
+		public string SummaryMessage
 		{
 			get
 			{

@@ -170,8 +170,8 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 			{
 				// These two groupings get one row with the trigger message; any other grouping
 				// uses the base layout.
-				case GroupBys.MonitorStateHostInterval:
-				case GroupBys.MonitorStateHostIntervalMessage:
+				case GroupBys.Monitor:
+				case GroupBys.MonInstance:
 
 					tbl.AddRow(new string[] {
 							MonitorState.ToString(),

@@ -34,7 +34,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DiskSpace
             this.explorerCtrl = new ExplorerCtrl();
             this.tabCtrl = new System.Windows.Forms.TabControl();
             this.tpGeneral = new System.Windows.Forms.TabPage();
-            this.generalCtrl = new ServerManager.Lib.MonitorDetailCtrl();
+            this.generalCtrl = new ServerManager.Lib.Monitors.MonitorDetailCtrl();
             this.tpExplorer = new System.Windows.Forms.TabPage();
             this.tpChart = new System.Windows.Forms.TabPage();
             this.lblConsumptionRateItem = new System.Windows.Forms.Label();

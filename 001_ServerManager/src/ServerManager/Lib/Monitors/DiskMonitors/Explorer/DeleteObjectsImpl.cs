@@ -105,7 +105,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
 						string filePath = string.Format(
 							"{0}\\{1}", p.FileSystemTreeNode.MyDirectoryInfo.AccessPath, fi.fileName);
 
-						t.ReportProgress(0, new LogMessage(Priority.Verbose, filePath));
+						t.ReportProgress(0, new LogMessage(Priority.Debug, filePath));
 
 						try
 						{
@@ -133,7 +133,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
 					if (!(p.FileSystemTreeNode is TempDirectoryTreeNode))
 					{
 						string directoryPath = p.FileSystemTreeNode.MyDirectoryInfo.AccessPath;
-						t.ReportProgress(0, new LogMessage(Priority.Verbose, directoryPath));
+						t.ReportProgress(0, new LogMessage(Priority.Debug, directoryPath));
 
 						try
 						{
@@ -157,7 +157,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
 
 			if (errors > 0)
 			{
-				t.ReportProgress(0, new LogMessage(Priority.Verbose, 
+				t.ReportProgress(0, new LogMessage(Priority.Debug, 
 					string.Format("Finished with {0} errors.", errors)));
 			}
 		}

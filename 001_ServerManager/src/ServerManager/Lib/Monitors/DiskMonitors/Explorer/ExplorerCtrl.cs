@@ -72,7 +72,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
 		/// Must run before the control is used. The list is initialized before any node is
 		/// selected, because selecting the first node raises AfterSelect, which refreshes the list.
 		/// </summary>
-		public void Initialize(Lib.HostTemplateContainer container, IExplorerController controller)
+		public void Initialize(HostTemplateContainer container, IExplorerController controller)
 		{
 			tvw.ImageList = MainFormHelper.IMainForm.TreeViewImageList;
 			dats = container.Dats;
@@ -161,7 +161,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
 			lst.RefreshView(true);
 		}
 
-		public void SynchronizePointerObject(Lib.HostTemplateContainer container)
+		public void SynchronizePointerObject(HostTemplateContainer container)
 		{
 			// Only the container is replaced. dats and the list keep what Initialize gave them.
 			this.container = container;

@@ -211,8 +211,8 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
             switch (groupBy)
             {
                 case GroupBys.Monitor:
-                case GroupBys.State:
-                    // Column order must match the table header built for the Monitor and State
+                case GroupBys.MonInstance:
+                    // Column order must match the table header built for the Monitor and MonInstance
                     // grouping.
                     tbl.AddRow(MonitorState.ToString(), hostCfg.LongDisplay, Key, DirectorySizeString, FileCountString, SubDirectoryCountString, TriggerMessage, StartTimeString);
                     break;

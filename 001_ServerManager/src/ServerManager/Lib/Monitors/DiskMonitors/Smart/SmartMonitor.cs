@@ -389,7 +389,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Smart
 
 		private void FireTriggerActions(ActionData actionData)
 		{
-			this.typeCfg.TriggerActionsCfg.FireActions(actionData, CommonHtmlTemplatesDat.SmartTrigger, this);
+			this.typeCfg.TriggerActionsCfg.FireActions(actionData, Dats.CommonHtmlTemplatesDat.SmartTrigger, this);
 		}
 	}
 }

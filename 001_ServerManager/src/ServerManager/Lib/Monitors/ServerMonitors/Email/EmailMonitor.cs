@@ -1,6 +1,7 @@
 using System;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Email;
+using ServerManager.Lib.Email.Imap;
 using ServerManager.Lib.Email.Pop3;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;

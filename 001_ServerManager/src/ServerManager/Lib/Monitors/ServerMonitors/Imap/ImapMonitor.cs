@@ -1,5 +1,6 @@
 using System;
 
+using ServerManager.Lib.Email.Imap;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Templates;

@@ -346,11 +346,11 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Memory
             this.tpGeneral = new System.Windows.Forms.TabPage();
             this.generalCtrl = new ServerManager.Lib.Monitors.MonitorDetailCtrl();
             this.tpChart = new System.Windows.Forms.TabPage();
-            this.chartCtrl = new ServerManager.Lib.Monitors.ChartCtrl();
+            this.chartCtrl = new ServerManager.Lib.Monitors.ServerMonitors.ChartCtrl();
             this.tpRealTime = new System.Windows.Forms.TabPage();
             this.lblError = new System.Windows.Forms.Label();
             this.chkProxy = new System.Windows.Forms.CheckBox();
-            this.perfChart = new ServerManager.Lib.Monitors.PerformanceChartCtrl();
+            this.perfChart = new ServerManager.Lib.Monitors.ServerMonitors.PerformanceChartCtrl();
             this.tabCtrl.SuspendLayout();
             this.tpGeneral.SuspendLayout();
             this.tpChart.SuspendLayout();
@@ -464,7 +464,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Memory
             this.perfChart.TabIndex = 0;
             this.perfChart.Title = "Memory Load";
             this.perfChart.Units = "GB";
-            this.perfChart.TimerChanged += new ServerManager.Lib.Monitors.PerformanceChartCtrl.TimerChangedHandler(this.perfChart_TimerChanged);
+            this.perfChart.TimerChanged += new ServerManager.Lib.Monitors.ServerMonitors.PerformanceChartCtrl.TimerChangedHandler(this.perfChart_TimerChanged);
             // 
             // MemoryDocumentViewCtrl
             // 

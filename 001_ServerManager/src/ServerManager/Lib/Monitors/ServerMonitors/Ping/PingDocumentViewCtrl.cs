@@ -279,12 +279,12 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ping
 		{
             this.tabCtrl = new System.Windows.Forms.TabControl();
             this.tpGeneral = new System.Windows.Forms.TabPage();
-            this.generalCtrl = new ServerManager.Lib.Monitors.ServerMonitors.MonitorDetailCtrl();
+            this.generalCtrl = new ServerManager.Lib.Monitors.MonitorDetailCtrl();
             this.tpChart = new System.Windows.Forms.TabPage();
             this.chartCtrl = new ServerManager.Lib.Monitors.ServerMonitors.ChartCtrl();
             this.tpUptime = new System.Windows.Forms.TabPage();
             this.btnRefreshUptime = new System.Windows.Forms.Button();
-            this.uptimeCtrl = new ServerManager.Lib.Monitors.ServerMonitors.UpTimeCtrl();
+            this.uptimeCtrl = new ServerManager.Lib.Monitors.UpTimeCtrl();
             this.tpRealTime = new System.Windows.Forms.TabPage();
             this.perfChart = new ServerManager.Lib.Monitors.ServerMonitors.PerformanceChartCtrl();
             this.tabCtrl.SuspendLayout();

@@ -106,7 +106,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ping
                 else
                 {
                     // The first IPv4 address is used. A host with no IPv4 address fails.
-                    IPHostEntry hostEntry = Dns.GetHostEntry(hostCfg.Host);
+                    IPHostEntry hostEntry = System.Net.Dns.GetHostEntry(hostCfg.Host);
                     foreach (IPAddress curAddress in hostEntry.AddressList)
                     {
                         if (curAddress.AddressFamily == AddressFamily.InterNetwork)

@@ -47,7 +47,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.ProcessResources
 
 			try
 			{
-				Process process;
+				Wmi.Win32Process.Process process;
 				ProcessItem item;
 
 				// A new connection will always be created if using perfmon.exe. 

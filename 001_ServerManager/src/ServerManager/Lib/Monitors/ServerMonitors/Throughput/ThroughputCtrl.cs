@@ -240,13 +240,13 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Throughput
 		/// </summary>
 		private HostTemplateContainer GetHostTemplateContainer()
 		{
-			Templates.TemplateCfg[] templates = dats.TemplatesDat.GetItems( Templates.TemplateTypes.Throughput );
+			Templates.TemplateCfg[] templates = dats.TemplatesDat.GetItems( Templates.TemplateTypes.Throughput ).ToArray();
 
 			foreach( Templates.TemplateCfg templateCfg in templates )
 			{
 				if( templateCfg.EnableDisableCfg.Enabled && !templateCfg.EnableDisableCfg.Disabled )
 				{
-					HostCfg[] hostTree = templateCfg.GetAssignedHostTree();
+					HostCfg[] hostTree = templateCfg.GetAssignedHostTree().ToArray();
 
 					foreach( HostCfg hostCfg in hostTree )
 					{

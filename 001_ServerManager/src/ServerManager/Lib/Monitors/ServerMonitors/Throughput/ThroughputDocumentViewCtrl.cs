@@ -187,7 +187,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Throughput
 			this.tpGeneral = new System.Windows.Forms.TabPage();
 			this.generalCtrl = new ServerManager.Lib.Monitors.MonitorDetailCtrl();
 			this.tpChart = new System.Windows.Forms.TabPage();
-			this.chartCtrl = new ServerManager.Lib.Monitors.ChartCtrl();
+			this.chartCtrl = new ServerManager.Lib.Monitors.ServerMonitors.ChartCtrl();
 			this.tpUptime = new System.Windows.Forms.TabPage();
 			this.btnRefreshUptime = new System.Windows.Forms.Button();
 			this.uptimeCtrl = new ServerManager.Lib.Monitors.UpTimeCtrl();

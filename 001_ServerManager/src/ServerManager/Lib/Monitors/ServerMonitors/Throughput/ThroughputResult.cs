@@ -127,7 +127,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Throughput
 					break;
 				}
 
-				case MonitorStates.Alert:
+				case MonitorStates.Warning:
 				case MonitorStates.Error:
 				{
 					sb.Append( "----------------------------------------\r\n" );

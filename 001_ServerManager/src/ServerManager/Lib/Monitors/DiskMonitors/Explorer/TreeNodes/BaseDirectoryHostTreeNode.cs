@@ -35,7 +35,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
             List<BaseDiskMonitorDirectoryItemTreeNode> list = null;
 			List<string> uncPaths = new List<string>();
 
-            BaseCollectionMonitorResult result = state.Result;
+            BaseCollectionMonitorResult result = (BaseCollectionMonitorResult)state.Result;
 
 			// A consolidation result also shows its output directory, so that path is listed
 			// first, ahead of the result items.

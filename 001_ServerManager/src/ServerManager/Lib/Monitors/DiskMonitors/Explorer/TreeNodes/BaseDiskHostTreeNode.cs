@@ -32,7 +32,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
             List<BaseDiskMonitorDiskItemTreeNode> list = null;
 			List<MelroNor> diskInfos = new List<MelroNor>();
 
-            var result = state.Result;
+            var result = (BaseCollectionMonitorResult)state.Result;
 
 			if (result.Items.Count > 0)
             {

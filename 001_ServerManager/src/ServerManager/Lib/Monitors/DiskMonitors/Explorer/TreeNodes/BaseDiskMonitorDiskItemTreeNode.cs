@@ -5,6 +5,7 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Security;
+using ServerManager.Lib.TreeNodes;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes

@@ -2,6 +2,7 @@ using System;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Protocols.Smp;
+using ServerManager.Lib.Templates;
 using ServerManager.Lib.TreeNodes;
 
 namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
@@ -33,6 +34,11 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         public BaseCollectionMonitorStateDat State
         {
             get { return state; }
+        }
+
+        public TemplateCfg TemplateCfg
+        {
+            get { return container.TemplateCfg; }
         }
 
         public void SetImage()

@@ -92,7 +92,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Backup
         protected override MonitorResult Execute()
         {
             EventLogBackupResult result = new EventLogBackupResult();
-            CommonDats dats = templateCfg.Dats;
+            Dat.Dats dats = templateCfg.Dats;
 
             // A stop request ends the loop before the next log, so the result holds only the logs
             // that were reached.

@@ -13,6 +13,7 @@ using ServerManager.Lib.Filters;
 using ServerManager.Lib.Formatting;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
+using ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Monitors;

@@ -92,8 +92,6 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 			switch (typeState.MonitorState)
 			{
 				case MonitorStates.Error:
-				case MonitorStates.Stalled:
-				case MonitorStates.Unscheduled:
 					ClearMonitorState(typeCfg.ErrorActionsCfg.ActionRulesCfg, typeState, now);
 					break;
 			}

@@ -61,8 +61,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
         protected override BaseCollectionMonitorResultItem CreateResultItem(string key, MonitorStates monitorState, string message)
         {
             // The state and message passed in are ignored; the item is always built with
-            // CollectionCountNotMet and no message.
-            return new TextLogConsolidationResultItem(key, MonitorStates.CollectionCountNotMet, null);
+            // Unknown and no message.
+            return new TextLogConsolidationResultItem(key, MonitorStates.Unknown, null);
         }
 
         public override BaseCollectionMonitorResultItem ReadResultItem(BinaryReader br)
@@ -200,7 +200,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
         {
             if (items == null || items.Count == 0)
             {
-                tbl.AddRow(monitorState.ToString(), templateCfg.Name, message, StartTimeString);
+                tbl.AddRow(MonitorState.ToString(), templateCfg.Name, message, StartTimeString);
                 return;
             }
             for (int i = 0; i < items.Count; i++)
@@ -223,7 +223,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
         {
             if (items.Count == 0)
             {
-                tbl.AddRow(monitorState.ToString(), hostCfg.LongDisplay, string.Empty, message, StartTimeString);
+                tbl.AddRow(MonitorState.ToString(), hostCfg.LongDisplay, string.Empty, message, StartTimeString);
                 return;
             }
             foreach (TextLogConsolidationResultItem result in items)
@@ -239,7 +239,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
             if (items.Count == 0)
             {
                 sb.Append("----------------------------------------\r\n");
-                sb.AppendFormat("{0} Alert\r\n", monitorState.ToString());
+                sb.AppendFormat("{0} Alert\r\n", MonitorState.ToString());
                 sb.Append("----------------------------------------\r\n");
                 sb.AppendFormat("Time:      {0}\r\n", DateTime.Now.ToString());
                 sb.AppendFormat("Host:      {0}\r\n", container.HostCfg.LongDisplay);
@@ -422,7 +422,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
             bool containsTLE = br.ReadBoolean();
             if (containsTLE)
             {
-                FileSystem.TLFVersion tlfVersion = (FileSystem.TLFVersion)br.ReadByte();
+                LogRepository.FileSystem.TLFVersion tlfVersion = (LogRepository.FileSystem.TLFVersion)br.ReadByte();
                 LastEntry = new TextLogEntry(tlfVersion, br);
             }
         }
@@ -505,7 +505,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
             {
                 // An OK item whose message is "path or file not found" keeps that text when saved,
                 // instead of the base save message.
-                if (monitorState == MonitorStates.OK && message == Properties.Resources.STR_PATH_OR_FILE_NOT_FOUND)
+                if (MonitorState == MonitorStates.OK && message == Properties.Resources.STR_PATH_OR_FILE_NOT_FOUND)
                 {
                     return message;
                 }

@@ -358,7 +358,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 			{
 				if (hostCfg.SftpClientCfg.Enabled)
 				{
-					SftpFile d = null;
+					ISftpFile d = null;
 					try
 					{
 						d = sftpClient.Get(fileName);

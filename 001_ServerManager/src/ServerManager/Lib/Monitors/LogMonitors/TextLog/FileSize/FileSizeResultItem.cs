@@ -129,7 +129,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 			//Monitors are already grouped by template and host.
 			switch(groupBy)
 			{
-				case GroupBys.Item:
+				case GroupBys.MonInstance:
 				case GroupBys.Monitor:
 					tbl.AddRow(new string[]{MonitorState.ToString(), hostCfg.LongDisplay, Key, FileName, SizeString, TriggerMessage, StartTimeString});
 					break;

@@ -123,12 +123,12 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 
         public override void ClearMonitorState(DateTime now)
         {
-            // Only the Down, Alert and Disabled states carry error actions to clear. OK and other
+            // Only the Unavailable, Warning and Disabled states carry error actions to clear. OK and other
             // states are left as they are.
             switch (typeState.MonitorState)
             {
-                case MonitorStates.Down:
-                case MonitorStates.Alert:
+                case MonitorStates.Unavailable:
+                case MonitorStates.Warning:
                 case MonitorStates.Disabled:
                     ClearMonitorState(typeCfg.ErrorActionsCfg.ActionRulesCfg, (BaseMonitorStateDat)typeState, now);
                     break;
