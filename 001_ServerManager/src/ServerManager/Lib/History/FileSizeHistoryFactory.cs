@@ -18,6 +18,21 @@ namespace ServerManager.Lib.History
 	/// </summary>
 	public static class FileSizeHistoryFactory
 	{
+		/// <summary>
+		/// Uses the history provider of the container's configuration; throws when none is
+		/// configured.
+		/// </summary>
+		public static ICollectionMonitorHistory Create(HostTemplateContainer container, IStatus observer)
+		{
+			DataProviderCfg historyConfig = container.Dats.DataProvidersDat.HistoryCfg;
+			if (historyConfig == null)
+			{
+				throw new System.Exception("No history data provider configured.");
+			}
+
+			return Create(historyConfig, container, observer);
+		}
+
 		public static ICollectionMonitorHistory Create(DataProviderCfg cfg, HostTemplateContainer container, IStatus observer)
 		{
 			switch (cfg.Type)

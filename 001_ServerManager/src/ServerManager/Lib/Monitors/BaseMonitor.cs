@@ -485,7 +485,7 @@ namespace ServerManager.Lib.Monitors
                         {
                             switch (scheduleCfg.FixedCfg.FrequencyType)
                             {
-                                case FixedFrequencyTypes.EveryXSecconds:
+                                case FrequencyTypes.Seconds:
                                     {
                                         // Seconds to ticks: 30 seconds gives 30 * 10,000,000 =
                                         // 300,000,000 ticks.

@@ -47,6 +47,22 @@ namespace ServerManager.Lib.Threading
             return next > now - intervalTicks ? next : now;
         }
 
+        /// <summary>
+        /// As above, with the interval read again at every step, so a change made while waiting
+        /// (a monitor's next schedule) takes effect at once.
+        /// </summary>
+        public static long Sleep(long baseTicks, ref long intervalTicks, ref bool signalClose)
+        {
+            long next = baseTicks + intervalTicks;
+            while (!signalClose && DateTime.Now.Ticks < next)
+            {
+                Thread.Sleep(StepMs(next));
+                next = baseTicks + intervalTicks;
+            }
+            long now = DateTime.Now.Ticks;
+            return next > now - intervalTicks ? next : now;
+        }
+
         private static int StepMs(long untilTicks)
         {
             long ms = (untilTicks - DateTime.Now.Ticks) / TimeSpan.TicksPerMillisecond;

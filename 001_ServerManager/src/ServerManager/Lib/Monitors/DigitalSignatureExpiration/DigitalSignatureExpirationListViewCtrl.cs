@@ -174,7 +174,7 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
 
         BarCommandLink GetBarButtonLink(string key)
         {
-            return new BarButtonLink((BarButtonCommand)this.MainFormHelper.IMainForm.BarManager.Commands[key]);
+            return new BarButtonLink((BarButtonCommand)MainFormHelper.IMainForm.BarManager.Commands[key]);
         }
 
         List<BarCommandLink> GetPopupButtons()
@@ -188,9 +188,9 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
             popupMenu.CommandLinks.AddRange(this.GetPopupButtons().ToArray());
             // The popup is registered with the bar manager only while it is shown. Show blocks, so
             // it is removed again straight after it closes.
-            this.MainFormHelper.IMainForm.BarManager.PopupMenus.Add(popupMenu);
+            MainFormHelper.IMainForm.BarManager.PopupMenus.Add(popupMenu);
             popupMenu.Show(this, MousePosition, false);
-            this.MainFormHelper.IMainForm.BarManager.PopupMenus.Remove(popupMenu);
+            MainFormHelper.IMainForm.BarManager.PopupMenus.Remove(popupMenu);
         }
 
         void ViewProperties()

@@ -461,7 +461,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 				// before being placed inside the quoted values.
 				string eventQuery = "Select * from __InstanceCreationEvent within 1 Where TargetInstance ISA 'Win32_NTLogEvent' and ";
 
-				if (typeCfg.LogCfgs.Length == 1)
+				if (typeCfg.LogCfgs.Count == 1)
 				{
 					eventQuery += string.Format("TargetInstance.LogFile = '{0}'", WmiHelper.Escape(typeCfg.LogCfgs[0].ToString()));
 				}
@@ -469,7 +469,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 				{
 					eventQuery += "(";
 
-					for (int i = 0; i < typeCfg.LogCfgs.Length; i++)
+					for (int i = 0; i < typeCfg.LogCfgs.Count; i++)
 					{
 						if (i == 0)
 							eventQuery += string.Format("TargetInstance.LogFile = '{0}'", WmiHelper.Escape(typeCfg.LogCfgs[i].ToString()));
