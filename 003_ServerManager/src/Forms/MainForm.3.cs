@@ -752,17 +752,17 @@ namespace ServerManager.Forms
                         // extraction stops unless the result still lies inside that folder. An
                         // entry such as "..\x.log" resolves to the parent folder and is refused
                         // before anything is written.
-                        var targetPath = Path.GetFullPath(Path.Combine(di.FullName, zip.Entries[0].FileName));
+                        var targetPath = Path.GetFullPath(Path.Combine(di.FullName, zip[0].FileName));
                         if (!targetPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
                         {
-                            throw new Exception(string.Format("Zip entry '{0}' is outside the target folder.", zip.Entries[0].FileName));
+                            throw new Exception(string.Format("Zip entry '{0}' is outside the target folder.", zip[0].FileName));
                         }
 
                         // This overwrites any file of the same name next to the zip. The extracted
                         // file is then opened through the same dispatch, so a zip holding one
                         // .cbx, .signed or .zip file is unwrapped again.
-                        zip.Entries[0].Extract(di.FullName, true);
-                        fileName = string.Format("{0}\\{1}", di.FullName, zip.Entries[0].FileName);
+                        zip[0].Extract(di.FullName, Ionic.Zip.ExtractExistingFileAction.OverwriteSilently);
+                        fileName = string.Format("{0}\\{1}", di.FullName, zip[0].FileName);
                         return Open(dats, fileName, true);
                     }
                     else
@@ -820,7 +820,7 @@ namespace ServerManager.Forms
         {
             // This uses GetCurrentDats() rather than the dats argument. Filters may come from a
             // different set than the one the view is initialised with.
-            SelectFiltersForm sff = new SelectFiltersForm(GetCurrentDats(), true);
+            ServerManager.Lib.Views.EventLogs.SelectFiltersForm sff = new ServerManager.Lib.Views.EventLogs.SelectFiltersForm(GetCurrentDats(), true);
             if (DialogResult.OK != sff.ShowDialog(this))
             {
                 return;

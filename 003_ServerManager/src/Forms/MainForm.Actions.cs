@@ -16,6 +16,7 @@ using ServerManager.Lib.Views;
 using ServerManager.Lib.Views.EventLogs;
 using ServerManager.Lib.Views.Syslogs;
 using ServerManager.Lib.Views.TextLogs;
+using EmailLogsForm = ServerManager.Lib.LogRepository.EmailLogsForm;
 
 using ServerManager.Forms.Properties;
 
@@ -260,13 +261,13 @@ namespace ServerManager.Forms
                     #endregion
 
                     #region Syslog Devices
-                    case LogType.SyslogDevice:
+                    case LogType.Syslog:
                         SyslogConsolidationCtrl.Merge(this.GetCurrentDats(), this);
                         break;
                     #endregion
 
                     #region Text Log Files
-                    case LogType.TextLogFile:
+                    case LogType.TextLog:
                         TextLogConsolidationCtrl.Merge(this.GetCurrentDats(), this);
                         break;
                     #endregion
@@ -311,7 +312,7 @@ namespace ServerManager.Forms
                     #endregion
 
                     #region Syslog Messages
-                    case LogType.SyslogDevice:
+                    case LogType.Syslog:
                         // get syslogs to export
                         SelectSyslogsForm syslogForm        = new SelectSyslogsForm(dats, false);
                         if(DialogResult.OK != syslogForm.ShowDialog(this))
@@ -332,7 +333,7 @@ namespace ServerManager.Forms
                     #endregion
 
                     #region Text Log Files
-                    case LogType.TextLogFile:
+                    case LogType.TextLog:
                         // get text logs to export
                         SelectTextLogsForm textLogForm      = new SelectTextLogsForm(dats);
                         if(DialogResult.OK == textLogForm.ShowDialog(this))
@@ -388,7 +389,7 @@ namespace ServerManager.Forms
                     #endregion
 
                     #region Syslog Messages
-                    case LogType.SyslogDevice:
+                    case LogType.Syslog:
                         // get syslogs to email
                         SelectSyslogsForm syslogForm        = new SelectSyslogsForm(dats, false);
                         if(DialogResult.OK != syslogForm.ShowDialog(this))
@@ -409,7 +410,7 @@ namespace ServerManager.Forms
                     #endregion
 
                     #region Text Log Files
-                    case LogType.TextLogFile:
+                    case LogType.TextLog:
                         // get text logs to email
                         SelectTextLogsForm textLogForm      = new SelectTextLogsForm(dats);
                         if(DialogResult.OK == textLogForm.ShowDialog(this))

@@ -45,21 +45,21 @@ namespace ServerManager.Forms
 
 			if(node1 is LogRepositoryTreeNode && node2 is LogRepositoryTreeNode)
 			{
-				// A MainRole node sorts first even against another MainRole node; unlisted role
+				// The main log repository sorts first even against another main one; unlisted role
 				// pairs fall through to the text comparison.
 				DataProviderRoles role1 = ((LogRepositoryTreeNode) node1).Cfg.Role;
 				DataProviderRoles role2 = ((LogRepositoryTreeNode) node2).Cfg.Role;
 
 				switch(role1)
 				{
-					case DataProviderRoles.MainRole:
+					case DataProviderRoles.LogRepository:
 						return -1;
-					case DataProviderRoles.TempPrimary:
-						if(role2 == DataProviderRoles.MainRole) return 1;
-						if(role2 == DataProviderRoles.WriteSecondary) return -1;
+					case DataProviderRoles.ArchiveLogRepository:
+						if(role2 == DataProviderRoles.LogRepository) return 1;
+						if(role2 == DataProviderRoles.AuxilaryLogRepository) return -1;
 						break;
-					case DataProviderRoles.WriteSecondary:
-						if(role2 == DataProviderRoles.MainRole || role2 == DataProviderRoles.TempPrimary) return 1;
+					case DataProviderRoles.AuxilaryLogRepository:
+						if(role2 == DataProviderRoles.LogRepository || role2 == DataProviderRoles.ArchiveLogRepository) return 1;
 						break;
 				}
 			}

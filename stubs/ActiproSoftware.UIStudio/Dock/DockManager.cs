@@ -394,4 +394,6 @@ namespace ActiproSoftware.UIStudio.TabStrip
     }
     public class VisualStudio2005DocumentWindowTabStripRenderer : TabStripRenderer { }
     public class VisualStudio2005ToolWindowTabStripRenderer : TabStripRenderer { }
+    public class VisualStudio2002DocumentWindowTabStripRenderer : TabStripRenderer { }
+    public class VisualStudio2002ToolWindowTabStripRenderer : TabStripRenderer { }
 }

@@ -145,5 +145,20 @@ namespace ServerManager.Lib.Actions
         {
             return name;
         }
+    
+        /// <summary>
+        /// Shows the action's properties in a document view, reusing the open one.
+        /// </summary>
+        public void ViewProperties()
+        {
+            string key = PropertiesDocumentViewKey;
+            var view = MainFormHelper.IMainForm.GetDocumentView(key, true) as ActionPropertiesDocumentViewCtrl;
+            if (view == null)
+            {
+                view = new ActionPropertiesDocumentViewCtrl();
+                MainFormHelper.IMainForm.AddDocumentView(key, name, Properties.Resources.action, view);
+                view.Initialize(dats, this);
+            }
+        }
     }
 }

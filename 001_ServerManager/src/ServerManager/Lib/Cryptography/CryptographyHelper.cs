@@ -12,7 +12,7 @@ namespace ServerManager.Lib.Cryptography
     /// </summary>
     public static class CryptographyHelper
     {
-        private const string ENCRYPTED_EXTENSION = ".encrypted";
+        private const string ENCRYPTED_EXTENSION = ".cbx";
         private const int SALT_SIZE = 16;
         private const int ITERATIONS = 1000;
         private static readonly byte[] SettingsSalt = Encoding.ASCII.GetBytes("ServerManager.Lib.Cfgs");
@@ -87,6 +87,36 @@ namespace ServerManager.Lib.Cryptography
                 }
             }
             return encryptedFileName;
+        }
+    
+        /// <summary>
+        /// Writes the decrypted contents of a file made by Encrypt(fileName, key) into
+        /// outputDirectory, under its name without the encrypted extension, and returns that name.
+        /// A wrong key fails with the decryptor's error.
+        /// </summary>
+        public static string Decrypt(string encryptedFileName, string key, string outputDirectory)
+        {
+            string name = Path.GetFileName(encryptedFileName);
+            if (name.EndsWith(ENCRYPTED_EXTENSION, StringComparison.OrdinalIgnoreCase))
+            {
+                name = name.Substring(0, name.Length - ENCRYPTED_EXTENSION.Length);
+            }
+            string outputFileName = Path.Combine(outputDirectory, name);
+            using (FileStream input = new FileStream(encryptedFileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                byte[] salt = new byte[SALT_SIZE];
+                if (input.Read(salt, 0, SALT_SIZE) != SALT_SIZE)
+                {
+                    throw new Exception(string.Format("'{0}' is not an encrypted file.", encryptedFileName));
+                }
+                using (SymmetricAlgorithm alg = CreateAlgorithm(key, salt))
+                using (CryptoStream cs = new CryptoStream(input, alg.CreateDecryptor(), CryptoStreamMode.Read))
+                using (FileStream output = new FileStream(outputFileName, FileMode.Create, FileAccess.Write))
+                {
+                    cs.CopyTo(output);
+                }
+            }
+            return outputFileName;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Groups;
 using ServerManager.Lib.DirectoryServices.Filters;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Logs.EventLogs.Filters;
@@ -199,5 +200,20 @@ namespace ServerManager.Lib.Filters
             }
         }
         #endregion
+    
+        /// <summary>
+        /// Shows the filter's properties in a document view, reusing the open one.
+        /// </summary>
+        public void ViewProperties()
+        {
+            string key = PropertiesDocumentViewKey;
+            var view = MainFormHelper.IMainForm.GetDocumentView(key, true) as FilterPropertiesDocumentViewCtrl;
+            if (view == null)
+            {
+                view = new FilterPropertiesDocumentViewCtrl();
+                MainFormHelper.IMainForm.AddDocumentView(key, name, Properties.Resources.filter, view);
+                view.Initialize(dats, this);
+            }
+        }
     }
 }

@@ -121,6 +121,12 @@ namespace ServerManager.Lib.Forms
 		{
 		}
 
+		/// <summary>Called after the host/template pair the view shows was saved again.</summary>
+		public virtual void SynchronizePointerObject(HostTemplateContainer container)
+		{
+			SynchronizePointerObject();
+		}
+
 		/// <summary>Returns true when the view handled the main bar's command.</summary>
 		public virtual bool MainBarManager_CommandClick(object sender, BarCommandLinkEventArgs e)
 		{

@@ -49,6 +49,14 @@ namespace ServerManager.Lib.Groups
             get { return groupAssignmentsCfg; }
         }
 
+        /// <summary>
+        /// The groups this configuration sits in, as found in its groups store.
+        /// </summary>
+        public System.Collections.Generic.List<BaseGroupCfg> AssignedGroupCfgs
+        {
+            get { return datInstance.GetItems(groupAssignmentsCfg.Ids); }
+        }
+
         public override bool IsDirty
         {
             get { return base.IsDirty || groupAssignmentsCfg.IsDirty; }

@@ -40,11 +40,14 @@ namespace ServerManager.Lib.StartupWizard
             this.htmlViewer.SetDocumentText(Properties.Resources.startup_wizard_archive_log_repository);
 
             this.dataCtrl.Initialize(dats);
-            DataProviderCfg dataProviderCfg = new DataProviderCfg(dats,
-                                                                  dats.DataProvidersDat.ArchiveDataProviderCfg);
             // With no archive provider configured, the page starts from the primary provider's
             // settings in the archive role, so the form is prefilled.
-            if (dataProviderCfg.Type == DataProviderTypes.NonSpecific)
+            DataProviderCfg dataProviderCfg;
+            if (dats.DataProvidersDat.ArchiveDataProviderCfg != null)
+            {
+                dataProviderCfg = new DataProviderCfg(dats, dats.DataProvidersDat.ArchiveDataProviderCfg);
+            }
+            else
             {
                 dataProviderCfg = new DataProviderCfg(dats,
                                                       dats.DataProvidersDat.PrimaryDataProviderCfg,

@@ -6,7 +6,6 @@ using ServerManager.Lib.Data;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.TreeNodes;
-using ServerManager.Lib.Data.SqlServer;
 
 namespace ServerManager.Lib.StartupWizard
 {
@@ -40,17 +39,18 @@ namespace ServerManager.Lib.StartupWizard
             this.htmlViewer.SetDocumentText(Properties.Resources.startup_wizard_history_repository);
 
             this.dataCtrl.Initialize(dats);
-            DataProviderCfg dataProviderCfg = new DataProviderCfg(dats,
-                                                                  dats.DataProvidersDat.HistoryCfg);
-            // With no history provider configured, a SQL Server config in the history role becomes
-            // the base of the existing config. Unlike the archive page, this one does not fall
-            // back to the primary provider.
-            if (dataProviderCfg.Type == DataProviderTypes.NonSpecific)
+            // With no history provider configured, the page starts from a SQL Server config in the
+            // history role. Unlike the archive page, this one does not fall back to the primary
+            // provider.
+            DataProviderCfg dataProviderCfg;
+            if (dats.DataProvidersDat.HistoryCfg != null)
             {
-                DataProviderCfg dpc = new DataProviderCfg(dats,
-                                                          DataProviderTypes.SqlServer);
-                dpc.SetRole(DataProviderRoles.History);
-                dataProviderCfg.BaseCfg = new SqlServerDataProviderCfg(dpc);
+                dataProviderCfg = new DataProviderCfg(dats, dats.DataProvidersDat.HistoryCfg);
+            }
+            else
+            {
+                dataProviderCfg = new DataProviderCfg(dats, DataProviderTypes.SqlServer);
+                dataProviderCfg.SetRole(DataProviderRoles.History);
             }
             this.dataCtrl.Value = dataProviderCfg;
         }

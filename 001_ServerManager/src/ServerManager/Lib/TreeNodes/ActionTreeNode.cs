@@ -77,7 +77,7 @@ namespace ServerManager.Lib.TreeNodes
 		{
 			// Edits a copy and saves it through ActionsDat. The tree text is then updated by
 			// SynchronizePointerObject, not here.
-			ActionCfg actionCfg = new ActionCfg(this.cfg);
+			ActionCfg actionCfg = new ActionCfg(cfg.Dats, this.cfg);
 			actionCfg.Name = e.Label;
 			cfg.Dats.ActionsDat.SetItem(actionCfg, true);
 		}

@@ -175,7 +175,7 @@ namespace ServerManager.Lib.TreeNodes
                     if (itemTNs == null)
                         itemTNs = new List<BaseCollectionMonitorItemTreeNode>();
 
-                    itemTNs.Add(new DirectoryMonitorItemTreeNode(mainForm, container, state, new DirectoryMonitorKeyCaptionPair(dir)));
+                    itemTNs.Add(new DirectoryMonitorItemTreeNode(mainForm, container, (BaseCollectionMonitorStateDat)state, new DirectoryMonitorKeyCaptionPair(dir)));
                 }
             }
 
@@ -301,7 +301,7 @@ namespace ServerManager.Lib.TreeNodes
                     if (itemTNs == null)
                         itemTNs = new List<BaseCollectionMonitorItemTreeNode>();
 
-                    itemTNs.Add(new DiskMonitorItemTreeNode(mainForm, container, state, share));
+                    itemTNs.Add(new DiskMonitorItemTreeNode(mainForm, container, (BaseCollectionMonitorStateDat)state, share));
                 }
             }
 

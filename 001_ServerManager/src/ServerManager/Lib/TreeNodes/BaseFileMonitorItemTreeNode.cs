@@ -38,7 +38,7 @@ namespace ServerManager.Lib.TreeNodes
 		/// <summary>
 		/// The summary is looked up by this node's Key, which is the mask name. No recorded result
 		/// shows as Initialized, and the message becomes the tooltip only for states above
-		/// NewState.
+		/// OK.
 		/// </summary>
 		protected override MonitorStates GetSavedMonitorState(BaseCollectionMonitorStateDat state, ref string tooltip)
 		{
@@ -47,7 +47,7 @@ namespace ServerManager.Lib.TreeNodes
 				return MonitorStates.Initialized;
 			else
 			{
-				if (mr.MonitorState > MonitorStates.NewState)
+				if (mr.MonitorState > MonitorStates.OK)
 					tooltip = mr.Message;
 				return mr.MonitorState;
 			}

@@ -91,7 +91,7 @@ namespace ServerManager.Lib.TreeNodes
 				return MonitorStates.Initialized;
 			else
 			{
-				if (mr.MonitorState > MonitorStates.NewState)
+				if (mr.MonitorState > MonitorStates.OK)
 					tooltip = mr.Message;
 				return mr.MonitorState;
 			}

@@ -52,7 +52,7 @@ namespace ServerManager.Lib.TreeNodes
 					{
 						if (item.Name == bctn.Key)
 						{
-							bctn.RefreshChildren(this.state);
+							bctn.RefreshChildren((BaseCollectionMonitorStateDat)this.state);
 							exists = true;
 							break;
 						}
@@ -101,7 +101,7 @@ namespace ServerManager.Lib.TreeNodes
 					BaseCollectionMonitorItemTreeNode bctn = o as BaseCollectionMonitorItemTreeNode;
 					if (bctn != null)
 					{
-						bctn.RefreshChildren(this.state);
+						bctn.RefreshChildren((BaseCollectionMonitorStateDat)this.state);
 					}
 				}
 			}
@@ -113,7 +113,7 @@ namespace ServerManager.Lib.TreeNodes
 		/// </summary>
 		public virtual BaseCollectionMonitorItemTreeNode CreateItemTreeNode(IMaskCfg maskCfg)
 		{
-			return new BaseFileMonitorItemTreeNode(this.mainForm , this.container, this.state, maskCfg);
+			return new BaseFileMonitorItemTreeNode(this.mainForm , this.container, (BaseCollectionMonitorStateDat)this.state, maskCfg);
 		}
 	}
 }

@@ -42,7 +42,7 @@ namespace ServerManager.Lib.TreeNodes
         {
             this.cfg                = cfg           ;
             this.SelectedImageIndex =
-            this.ImageIndex         = (int)Img.ConfiguratorsGroupClosed;
+            this.ImageIndex         = (int)ImageIndexes.FOLDER;
 
             this.Text           = cfg.Name;
 
@@ -291,7 +291,7 @@ namespace ServerManager.Lib.TreeNodes
             : base(mainForm, (AutoConfigGroupCfg) dats.AutoConfigGroupsDat.GetItem(0))
         {
             this.SelectedImageIndex =
-            this.ImageIndex         = (int)Img.AutoConfigs;
+            this.ImageIndex         = (int)ImageIndexes.AUTO_CONFIGS;
         }
 
         public override 
@@ -313,7 +313,7 @@ namespace ServerManager.Lib.TreeNodes
             : base(mainForm, cfg)
         {
             this.SelectedImageIndex =
-            this.ImageIndex         = (int)Img.AutoConfigGroup;
+            this.ImageIndex         = (int)ImageIndexes.AUTO_CONFIG_GROUP;
         }
 
         public

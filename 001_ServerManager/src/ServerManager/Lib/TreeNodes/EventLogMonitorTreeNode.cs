@@ -79,7 +79,7 @@ namespace ServerManager.Lib.TreeNodes
                     if (itemTNs == null)
                         itemTNs = new List<BaseCollectionMonitorItemTreeNode>();
 
-                    var nodeItem = new EventLogMonitorItemTreeNode(mainForm, container, state, eventLog);
+                    var nodeItem = new EventLogMonitorItemTreeNode(mainForm, container, (BaseCollectionMonitorStateDat)state, eventLog);
 
                     itemTNs.Add(nodeItem);
                 }

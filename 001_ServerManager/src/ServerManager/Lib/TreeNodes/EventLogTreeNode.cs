@@ -28,7 +28,7 @@ namespace ServerManager.Lib.TreeNodes
 			Text = repLog.Log;
 			
 			ImageIndex =
-			SelectedImageIndex = (int)Lib.MainFormHelper.Images.Syslog;
+			SelectedImageIndex = (int)ImageIndexes.LOG;
 		}
 
 		//--------------------------------------------------------------------

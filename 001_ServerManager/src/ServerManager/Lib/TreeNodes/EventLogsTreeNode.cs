@@ -26,7 +26,7 @@ namespace ServerManager.Lib.TreeNodes
 			Text = EVENT_LOGS;
 			
 			ImageIndex =
-			SelectedImageIndex = (int)Lib.MainFormHelper.Images.LogsFolder2;
+			SelectedImageIndex = (int)ImageIndexes.FOLDER;
 		}
 
 		//--------------------------------------------------------------------

@@ -183,7 +183,7 @@ namespace ServerManager.Lib.TreeNodes
                 FilterCfg filterCfg1 = new FilterCfg(dats, filterTreeNode.Cfg, true);
                 filterCfg1.GroupAssignmentsCfg.MoveGroup(0U, cfg.Id);
                 FilterCfg filterCfg2 = filterCfg1;
-                dats.FiltersDat.SetItem((IPkIdCfg)filterCfg2, true);
+                dats.FiltersDat.SetItem(filterCfg2, true);
                 if (Expanded)
                     return;
                 Expand();
@@ -208,7 +208,7 @@ namespace ServerManager.Lib.TreeNodes
                 FilterCfg filterCfg1 = new FilterCfg(dats, filterTreeNode.Cfg, true);
                 filterCfg1.GroupAssignmentsCfg.MoveGroup(0U, cfg.Id);
                 FilterCfg filterCfg2 = filterCfg1;
-                dats.FiltersDat.SetItem((IPkIdCfg)filterCfg2, true);
+                dats.FiltersDat.SetItem(filterCfg2, true);
                 if (Expanded)
                     return;
                 Expand();

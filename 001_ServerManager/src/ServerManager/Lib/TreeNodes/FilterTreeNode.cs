@@ -208,7 +208,7 @@ namespace ServerManager.Lib.TreeNodes
         private void SetImage()
         {
             // The filter type is read but not used; every filter gets the same icon.
-            FilterType t = cfg.Type;
+            FilterTypes t = cfg.Type;
             int imageIndex = (int)ServerManager.Lib.TreeNodes.ImageIndexHelper.TreeViewIcons.TYPE_FILTER;
             // ImageIndex and SelectedImageIndex are kept equal, so the icon does not change when
             // the node is selected.

@@ -100,7 +100,7 @@ namespace ServerManager.Lib.TreeNodes {
             // Nodes from another data set cannot be linked here, so the drop is handed to the
             // parent as a move.
             if (srcTN.Dats.Id != dats.Id) {
-                Parent.Move(srcTN);
+                ((BaseTreeNode)Parent).Move(srcTN);
             }
             else {
                 TemplateTreeNode templateTN = srcTN as TemplateTreeNode;
@@ -137,13 +137,13 @@ namespace ServerManager.Lib.TreeNodes {
                 }
 
                 // Node types this host cannot link are passed up the tree.
-                Parent.Link(srcTN);
+                ((BaseTreeNode)Parent).Link(srcTN);
             }
         }
 
         public override void Move(BaseTreeNode srcTN) {
             if (srcTN.Dats.Id != dats.Id) {
-                Parent.Move(srcTN);
+                ((BaseTreeNode)Parent).Move(srcTN);
             }
             else {
                 // The old host is null when the dragged node did not sit directly under a host,
@@ -181,7 +181,7 @@ namespace ServerManager.Lib.TreeNodes {
                     return;
                 }
 
-                Parent.Move(srcTN);
+                ((BaseTreeNode)Parent).Move(srcTN);
             }
         }
 

@@ -224,20 +224,14 @@ namespace ServerManager.Lib.TreeNodes
             return ImageIndexHelper.GetLogImageIndex(state);
         }
         /// <summary>
-        /// File and directory template types use directory icons; disk, share and DFS types all use
-        /// share icons, because true is passed for isDiskShare.
+        /// The temporary files template uses directory icons; other types the plain state icons.
         /// </summary>
         public static int GetImageIndex(TemplateTypes type, MonitorStates state)
         {
             switch (type)
             {
                 case TemplateTypes.TempFiles:
-                case TemplateTypes.TempDirectoriesFiles:
                     return GetDirectoryImageIndex(state);
-                case TemplateTypes.TempLogicalDisks:
-                case TemplateTypes.TempWmiShares:
-                case TemplateTypes.TempDfsFiles:
-                    return GetDiskImageIndex(state, true);
                 default:
                     return GetImageIndex(state);
             }

@@ -867,7 +867,7 @@ namespace ServerManager.Lib.TreeNodes {
 					}
 				}
 			} catch(Exception e) {
-				Logging.Logger.Log(Logging.Priority.ERROR, string.Format("AutoConfigStateUpdatedDelegateImpl: {0}", e.Message));
+				Logging.Logger.Log(Logging.Priority.Error, string.Format("AutoConfigStateUpdatedDelegateImpl: {0}", e.Message));
 			}
 		}
 		private void RefreshAutoConfigs() {
@@ -1041,7 +1041,7 @@ namespace ServerManager.Lib.TreeNodes {
 					monitorDocumentView.OnMonitorStateUpdated(e);
 				} 
 			} catch(Exception ex) {
-				Logging.Logger.Log(Logging.Priority.ERROR, string.Format("OnMonitorStateChanged: {0}", ex.Message));
+				Logging.Logger.Log(Logging.Priority.Error, string.Format("OnMonitorStateChanged: {0}", ex.Message));
 			}
 		}
 		void ipcClient_OnMonitorIsRunningChanged(object sender, HostCfg hostCfg, TemplateCfg templateCfg, Lib.Monitors.MonitorStates monitorState, bool isRunning) {
@@ -1061,7 +1061,7 @@ namespace ServerManager.Lib.TreeNodes {
 					monitorDocumentView.OnIsRunningUpdated(monitorState, isRunning);
 				}
 			} catch(Exception ex) {
-				Logging.Logger.Log(Logging.Priority.ERROR, string.Format("OnMonitorStateChanged: {0}", ex.Message));
+				Logging.Logger.Log(Logging.Priority.Error, string.Format("OnMonitorStateChanged: {0}", ex.Message));
 			}
 		}
 		private void RefreshMonitors() {
@@ -1117,7 +1117,7 @@ namespace ServerManager.Lib.TreeNodes {
 					}
 				}
 			} catch(Exception e) {
-				Logging.Logger.Log(Logging.Priority.ERROR, string.Format("ReportStateUpdatedDelegateImpl: {0}", e.Message));	
+				Logging.Logger.Log(Logging.Priority.Error, string.Format("ReportStateUpdatedDelegateImpl: {0}", e.Message));	
 			}
 		}
 		/// <summary>

@@ -16,7 +16,7 @@ namespace ServerManager.Lib.TreeNodes
 		{
 			// Root of all repository nodes; the empty placeholder gives it an expand marker before
 			// any children are loaded.
-			SelectedImageIndex = ImageIndex = (int)MainFormHelper.Images.LogInstances4;
+			SelectedImageIndex = ImageIndex = (int)ImageIndexes.LOG_REPOSITORIES;
 			Text = "Log Repositories";
 			// No placeholder without a main form, so such a tree shows no expand marker until
 			// children are added.
@@ -59,6 +59,14 @@ namespace ServerManager.Lib.TreeNodes
 		}
 
 		//--------------------------------------------------------------------
+		/// <summary>
+		/// Like the other folder nodes, this node stands for its own type.
+		/// </summary>
+		public override bool IsRepresentativeOf(object obj)
+		{
+			return obj as Type == typeof(LogRepositoriesTreeNode);
+		}
+
 		public override bool SupportsLabelEdit()
 		{
 			return false;

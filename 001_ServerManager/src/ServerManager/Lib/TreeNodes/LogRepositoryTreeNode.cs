@@ -661,7 +661,7 @@ namespace ServerManager.Lib.TreeNodes
 
         /// <summary>
         /// No stored result means Initialized. The tooltip is overwritten only for states ordered
-        /// above Good; otherwise the caller's value is left as is.
+        /// above OK; otherwise the caller's value is left as is.
         /// </summary>
         protected virtual MonitorStates GetSavedMonitorState(BaseCollectionMonitorStateDat state, ref string tooltip)
         {
@@ -670,7 +670,7 @@ namespace ServerManager.Lib.TreeNodes
             {
                 return MonitorStates.Initialized;
             }
-            if (result.MonitorState > MonitorStates.Good)
+            if (result.MonitorState > MonitorStates.OK)
             {
                 tooltip = result.Message;
             }
@@ -750,14 +750,14 @@ namespace ServerManager.Lib.TreeNodes
         }
 
         /// <summary>
-        /// Clear Alert is offered only for Hostdown, Warning and Critical. This depends on
+        /// Clear Alert is offered only for Unavailable, Warning and Critical. This depends on
         /// monitorState having been set by SetImage.
         /// </summary>
         protected bool ShowClearAlertCommand()
         {
             switch (monitorState)
             {
-                case MonitorStates.Hostdown:
+                case MonitorStates.Unavailable:
                 case MonitorStates.Warning:
                 case MonitorStates.Critical:
                     return true;

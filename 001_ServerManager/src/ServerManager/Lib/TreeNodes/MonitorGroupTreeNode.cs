@@ -22,7 +22,7 @@ namespace ServerManager.Lib.TreeNodes
         public MonitorGroupTreeNode(IMainForm mainForm, Groups.MonitorGroupCfg cfg)
             : base(mainForm, cfg)
         {
-            SelectedImageIndex = ImageIndex = (int)IPCServerTreeNodeImages.MonitorGroup;
+            SelectedImageIndex = ImageIndex = (int)ImageIndexes.MONITOR_GROUP;
         }
 
         // OVERRIDES

@@ -224,9 +224,9 @@ namespace ServerManager.Lib.TreeNodes
             else
             {
                 // A saved state is fetched from the IPC client only when a refresh is asked for or
-                // the state is Undefined; otherwise the cached state and the current tooltip are
+                // the state is still Initialized; otherwise the cached state and the current tooltip are
                 // reused.
-                if (refresh || this.lastknownState == MonitorStates.Undefined)
+                if (refresh || this.lastknownState == MonitorStates.Initialized)
                 {
                     string tooltip = string.Empty;
                     this.lastknownState = this.GetSavedMonitorState(ref tooltip);

@@ -500,7 +500,7 @@ namespace ServerManager.Lib.TreeNodes
                         // The copy is assigned only to this group, not to the source report's
                         // groups.
                         cfg2.GroupAssignmentsCfg.MoveGroup(cfg.Id);
-                        dats.ReportsDat.SetItem((IPkIdCfg)cfg2, true);
+                        dats.ReportsDat.SetItem(cfg2, true);
                         if (dats.HostReportLinksDat.ContainsHosts(cfg1))
                         {
                             // Declining here keeps the report copy, which has already been saved,
@@ -517,7 +517,7 @@ namespace ServerManager.Lib.TreeNodes
                         // is saved.
                         if (!cfg1.IsDirty)
                             return;
-                        dats.ReportsDat.SetItem((IPkIdCfg)cfg1, true);
+                        dats.ReportsDat.SetItem(cfg1, true);
                     }
                 }
             }

@@ -26,7 +26,7 @@ namespace ServerManager.Lib.TreeNodes
 			Text = "Syslog";
 			
 			ImageIndex =
-			SelectedImageIndex = (int)Lib.MainFormHelper.Images.Syslog;
+			SelectedImageIndex = (int)ImageIndexes.LOG;
 		}
 
 		//--------------------------------------------------------------------

@@ -11,7 +11,7 @@ namespace ServerManager.Lib.TreeNodes
 
 		public override BaseCollectionMonitorItemTreeNode CreateItemTreeNode(IMaskCfg maskCfg)
 		{
-			return new TextLogMonitorItemTreeNode(mainForm , this.container, this.state, maskCfg);
+			return new TextLogMonitorItemTreeNode(mainForm , this.container, (BaseCollectionMonitorStateDat)this.state, maskCfg);
 		}
 	}
 

@@ -33,7 +33,7 @@ namespace ServerManager.Lib.TreeNodes
             // The node text is the log name, which IsRepresentativeOf and the parent's refresh use
             // to match nodes.
             Text = repLog.Log;
-            ImageIndex = SelectedImageIndex = (int)LogRepositoryImages.TextLog;
+            ImageIndex = SelectedImageIndex = (int)ImageIndexes.LOG;
         }
 
         // METHODS

@@ -31,7 +31,7 @@ namespace ServerManager.Lib.TreeNodes
             this.dataProviderCfg = dataProviderCfg;
             this.host = host;
             this.Text = TEXT;
-            ImageIndex = SelectedImageIndex = (int)LogRepositoryImages.TextLogFolder;
+            ImageIndex = SelectedImageIndex = (int)ImageIndexes.FOLDER;
         }
 
         // METHODS

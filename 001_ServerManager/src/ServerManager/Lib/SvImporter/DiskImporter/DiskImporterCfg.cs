@@ -266,9 +266,9 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 					{
 						foreach (HostGroupCfg group in items)
 						{
-							// AddId returns true only for a newly added group, so only real
+							// AddGroup returns true only for a newly added group, so only real
 							// changes count as an update.
-							if (hostCfg.GroupAssignmentsCfg.AddId(group.Id))
+							if (hostCfg.GroupAssignmentsCfg.AddGroup(group.Id))
 							{
 								flag = true;
 								this.observer.Status(Priority.Info, string.Format("Assigned.  Host: {0}  Host Group: {1}", hostCfg.Host, group.Name));

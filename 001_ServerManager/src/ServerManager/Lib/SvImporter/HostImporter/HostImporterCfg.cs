@@ -209,7 +209,7 @@ namespace ServerManager.Lib.SvImporter.HostImporter
 					{
 						foreach (HostGroupCfg g in hostGroupCfgs)
 						{
-							if (hostCfg.GroupAssignmentsCfg.AddId(g.Id))
+							if (hostCfg.GroupAssignmentsCfg.AddGroup(g.Id))
 							{
 								updated = true;
 								observer.Status(Priority.Info, string.Format("Assigned.  Host: {0}  Host Group: {1}", hostCfg.Host, g.Name));

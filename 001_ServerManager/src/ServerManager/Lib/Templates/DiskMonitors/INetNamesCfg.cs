@@ -30,5 +30,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors
         void ClearExclusions();
 
         bool IgnoreNetNameNotFoundErrors { get; set; }
+
+        bool ScanAllDiskShares { get; set; }
     }
 }
