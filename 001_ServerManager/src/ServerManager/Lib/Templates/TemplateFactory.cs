@@ -134,6 +134,8 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Templates.ServerMonitors.Tcp.TcpTemplateCfg(templateCfg);
                 case TemplateTypes.Throughput:
                     return new ServerManager.Lib.Templates.ServerMonitors.Throughput.ThroughputTemplateCfg(templateCfg);
+                case TemplateTypes.EventLogBackup:
+                    return new ServerManager.Lib.Templates.LogMonitors.EventLog.Backup.EventLogBackupTemplateCfg(templateCfg);
                 default:
                     throw new NotSupportedException(string.Format("Unknown template type {0}", templateType));
             }
@@ -248,6 +250,8 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Templates.ServerMonitors.Tcp.TcpTemplateCfg(templateCfg, br);
                 case TemplateTypes.Throughput:
                     return new ServerManager.Lib.Templates.ServerMonitors.Throughput.ThroughputTemplateCfg(templateCfg, br);
+                case TemplateTypes.EventLogBackup:
+                    return new ServerManager.Lib.Templates.LogMonitors.EventLog.Backup.EventLogBackupTemplateCfg(templateCfg, br);
                 default:
                     throw new NotSupportedException(string.Format("Unknown template type {0}", templateType));
             }
@@ -362,6 +366,8 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Templates.ServerMonitors.Tcp.TcpTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Tcp.TcpTemplateCfg)cfg);
                 case TemplateTypes.Throughput:
                     return new ServerManager.Lib.Templates.ServerMonitors.Throughput.ThroughputTemplateCfg(templateCfg, (ServerManager.Lib.Templates.ServerMonitors.Throughput.ThroughputTemplateCfg)cfg);
+                case TemplateTypes.EventLogBackup:
+                    return new ServerManager.Lib.Templates.LogMonitors.EventLog.Backup.EventLogBackupTemplateCfg(templateCfg, (ServerManager.Lib.Templates.LogMonitors.EventLog.Backup.EventLogBackupTemplateCfg)cfg);
                 default:
                     throw new NotSupportedException(string.Format("Unknown template type {0}", cfg.Type));
             }
