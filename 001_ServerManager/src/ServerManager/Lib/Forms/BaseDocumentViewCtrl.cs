@@ -121,6 +121,12 @@ namespace ServerManager.Lib.Forms
 		{
 		}
 
+		/// <summary>Called after the host/template pair the view shows was saved again.</summary>
+		public virtual void SynchronizePointerObject(HostTemplateContainer container)
+		{
+			SynchronizePointerObject();
+		}
+
 		/// <summary>Returns true when the view handled the main bar's command.</summary>
 		public virtual bool MainBarManager_CommandClick(object sender, BarCommandLinkEventArgs e)
 		{
@@ -156,6 +162,25 @@ namespace ServerManager.Lib.Forms
 			MainFormHelper.IMainForm.EnableCopyKeyboardShortCut(true);
 			MainFormHelper.IMainForm.EnablePasteKeyboardShortCut(true);
 			MainFormHelper.IMainForm.EnableDeleteKeyboardShortCut(true);
+		}
+
+		/// <summary>
+		/// Reloads what the view shows; autoRefresh is set when a timer asks rather than the user.
+		/// A view with nothing to reload keeps this base, which does nothing.
+		/// </summary>
+		public virtual void RefreshView(bool autoRefresh)
+		{
+		}
+
+		/// <summary>
+		/// Set once the view is being disposed, so late worker callbacks leave its controls alone.
+		/// </summary>
+		protected bool isDisposing;
+
+		protected override void Dispose(bool disposing)
+		{
+			isDisposing = true;
+			base.Dispose(disposing);
 		}
 
 		/// <summary>

@@ -1000,9 +1000,9 @@ namespace ServerManager.Lib.Views.Syslogs {
     }
 
     private void Advance() {
-      // The user's answer replaces AskOption in the field, so later empty pages in this control
+      // The user's answer replaces Ask in the field, so later empty pages in this control
       // follow it without asking again. It is not written back to user preferences here.
-      if (this.autoAdvanceOption == AutoAdvanceOptions.AskOption) {
+      if (this.autoAdvanceOption == AutoAdvanceOptions.Ask) {
         AskAutoAdvanceForm yesNoCmndAutoAdvForm = new AskAutoAdvanceForm();
         if (!IsFilterApplied) {
           yesNoCmndAutoAdvForm.Message = "The first page does not contain any entries.  Would you like to continue searching older pages for entries?";
@@ -1037,7 +1037,7 @@ namespace ServerManager.Lib.Views.Syslogs {
       DateTime dt2 = new DateTime(this.pageOldestDT);
       // A range shorter than one day shows a single date. Otherwise the range is shown with the
       // latest date first.
-      if (dt1.Ticks - dt2.Ticks < DateTime.TicksPerDay) {
+      if (dt1.Ticks - dt2.Ticks < TimeSpan.TicksPerDay) {
         this.lblPage.Text = string.Format(
           "Page: {0} of {1}    Date: {2}    Entries: {3}",
           currentPage,
@@ -1233,6 +1233,10 @@ namespace ServerManager.Lib.Views.Syslogs {
     }
     public void UpdateStatus(string msg) {
       this.tsReadStatus.Text = msg;
+    }
+    public void ReadStatus(SyslogOutputMaxRowData d) {
+      // This view reads whole days, never max-row pages.
+      throw new NotSupportedException();
     }
     public void ReadStatus(SyslogOutputData d) {
       switch (d.CmdResponse) {

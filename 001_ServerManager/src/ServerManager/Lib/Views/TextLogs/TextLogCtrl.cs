@@ -1277,11 +1277,11 @@ namespace ServerManager.Lib.Views.TextLogs
           TableColumnDataTypes t = c.DataType;
           switch(t)
           {
-            case TableColumnDataTypes.NUMBER:
+            case TableColumnDataTypes.Decimal:
               MyListItem myListItem = (MyListItem)item;
               return myListItem.Entry.GetDecimal(c.Index);
 
-            case TableColumnDataTypes.STRING:
+            case TableColumnDataTypes.String:
             default:
               myListItem = (MyListItem)item;
               return myListItem.Entry.GetString(c.Index);
@@ -1560,10 +1560,8 @@ namespace ServerManager.Lib.Views.TextLogs
     private void SelectItem(object itm)
     {
       this.lst.Focus();
-      this.lst.SelectedItems.Clear();
-      this.lst.FocusedItem = itm;
-      this.lst.SelectedItems.Add(itm);
-      this.lst.EnsureVisible(itm);
+      // Selects only this row, focuses it and scrolls it into view.
+      this.lst.SelectItem(itm);
     }
 
     /// <summary>
