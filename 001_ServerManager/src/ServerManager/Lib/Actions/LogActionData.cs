@@ -42,6 +42,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors
         {
             return new TextMessageParser(buf).ReplaceTags(this);
         }
+
+        public override void Export(ServerManager.Lib.Export.Html html)
+        {
+            html.Export(this);
+        }
     }
 }
 
@@ -67,6 +72,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors.Syslog
         public override string ReplaceTags(string buf)
         {
             return new TextMessageParser(buf).ReplaceTags(this);
+        }
+
+        public override void Export(ServerManager.Lib.Export.Html html)
+        {
+            html.Export(this);
         }
     }
 
@@ -106,6 +116,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog
         public override string ReplaceTags(string buf)
         {
             return new TextMessageParser(buf).ReplaceTags(this);
+        }
+
+        public override void Export(ServerManager.Lib.Export.Html html)
+        {
+            html.Export(this);
         }
     }
 
@@ -147,6 +162,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog
         public override string ReplaceTags(string buf)
         {
             return new TextMessageParser(buf).ReplaceTags(this);
+        }
+
+        public override void Export(ServerManager.Lib.Export.Html html)
+        {
+            html.Export(this);
         }
     }
 

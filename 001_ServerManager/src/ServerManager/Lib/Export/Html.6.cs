@@ -21,6 +21,7 @@ using ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner;
 using ServerManager.Lib.Monitors.DiskMonitors.DirectorySize;
 using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Monitors.DiskMonitors.FileCount;
+using ServerManager.Lib.Monitors.LogMonitors;
 using ServerManager.Lib.Monitors.LogMonitors.EventLog.Backup;
 using ServerManager.Lib.Monitors.LogMonitors.EventLog.Consolidation;
 using ServerManager.Lib.Monitors.LogMonitors.FileConsolidation;
@@ -255,6 +256,41 @@ namespace ServerManager.Lib.Export
             pageSection.HeaderValue = AddReportStatusImage(ReplacementTag.ReplaceTags(ad, pageSection.HeaderValue, true));
             WriteHeader();
             WriteSummaryReportEntries(ad);
+            WriteFooter(ad);
+        }
+
+        /// <summary>
+        /// A log monitor alert: the page header with the alert's tags, then the entries the filter
+        /// matched, grouped as the template says.
+        /// </summary>
+        public void Export(Monitors.LogMonitors.EventLog.EventLogActionData ad)
+        {
+            pageSection.HeaderValue = AddLogMonitorStatusImage(ReplacementTag.ReplaceTags(ad, pageSection.HeaderValue, true), ad.MonitorState);
+            Export(ad.Entries);
+            WriteFooter(ad);
+        }
+
+        public void Export(Monitors.LogMonitors.Syslog.SyslogActionData ad)
+        {
+            pageSection.HeaderValue = AddLogMonitorStatusImage(ReplacementTag.ReplaceTags(ad, pageSection.HeaderValue, true), ad.MonitorState);
+            Export(ad.Entries);
+            WriteFooter(ad);
+        }
+
+        public void Export(Monitors.LogMonitors.TextLog.TextLogActionData ad)
+        {
+            pageSection.HeaderValue = AddLogMonitorStatusImage(ReplacementTag.ReplaceTags(ad, pageSection.HeaderValue, true), ad.MonitorState);
+            Export(ad.Entries);
+            WriteFooter(ad);
+        }
+
+        /// <summary>
+        /// Fewer entries than expected matched within the period: the page only.
+        /// </summary>
+        public void Export(EntryNotFoundActionData ad)
+        {
+            pageSection.HeaderValue = AddLogMonitorStatusImage(ReplacementTag.ReplaceTags(ad, pageSection.HeaderValue, true), ad.MonitorState);
+            WriteHeader();
             WriteFooter(ad);
         }
 
