@@ -110,6 +110,14 @@ namespace ServerManager.Lib.Export
             this.dats = dats;
         }
 
+        /// <summary>
+        /// The text with &amp;, &lt;, &gt; and quotes written as HTML entities; null stays null.
+        /// </summary>
+        public static string Escape(string text)
+        {
+            return text == null ? null : System.Net.WebUtility.HtmlEncode(text);
+        }
+
         #region Entry points
 
         /// <summary>
