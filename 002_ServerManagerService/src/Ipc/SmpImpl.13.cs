@@ -195,7 +195,7 @@ namespace ServerManager.Service.Ipc
 					ulong length;
 					if (hostCfg.SftpClientCfg.Enabled)
 					{
-						ISftpFile sftpFile;
+						SftpFile sftpFile;
 						try
 						{
 							sftpFile = sftpClient.Get(file);

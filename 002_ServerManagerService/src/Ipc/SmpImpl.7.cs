@@ -242,7 +242,7 @@ namespace ServerManager.Service.Ipc
 #pragma warning disable CS0618 // Type or member is obsolete
                             // Listing the current directory proves the session can do more than
                             // authenticate.
-                            IEnumerable<Renci.SshNet.Sftp.ISftpFile> list = sftp.ListDirectory(".");
+                            IEnumerable<Renci.SshNet.Sftp.SftpFile> list = sftp.ListDirectory(".");
 #pragma warning restore CS0618 // Type or member is obsolete
 
                             // The listing is enumerated twice here, once for the test and once for
