@@ -831,6 +831,18 @@ namespace BinaryComponents.SuperList
             this.SetDirty();
         }
 
+        /// <summary>Height that shows the header and every row without a vertical scroll bar.</summary>
+        public int IdealHeight
+        {
+            get
+            {
+                this.EnsureLayout();
+                int height = this.HeaderHeight + this.contentHeight + (this.borderStyle != BorderStyle.None ? 2 : 0);
+                if (this.contentWidth > this.ClientRectangle.Width) height += this.hScroll.Height;
+                return height;
+            }
+        }
+
         private XmlElement FindInFile(XmlDocument doc, Column c)
         {
             foreach (XmlElement e in doc.SelectNodes("/ListControlState/Column")) if (e.GetAttribute("Name") == c.Name) return e;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Hosts;
 
 namespace ServerManager.Lib.Groups
 {
@@ -32,6 +33,27 @@ namespace ServerManager.Lib.Groups
                 foreach (ReportCfg cfg in dats.ReportsDat.GetItems(groupCfg))
                 {
                     if (!results.Contains(cfg)) { results.Add(cfg); }
+                }
+            }
+            return results;
+        }
+
+        /// <summary>
+        /// The hosts this report group is assigned to, directly or through a host group (with that
+        /// group's own host tree), each once.
+        /// </summary>
+        public List<HostCfg> GetAssignedHostTree()
+        {
+            List<HostCfg> results = new List<HostCfg>();
+            foreach (HostCfg hostCfg in dats.HostReportGroupLinksDat.GetAssignedHosts(this))
+            {
+                if (!results.Contains(hostCfg)) { results.Add(hostCfg); }
+            }
+            foreach (HostGroupCfg hostGroupCfg in dats.HostGroupReportGroupLinksDat.GetAssignedHostGroups(this))
+            {
+                foreach (HostCfg hostCfg in hostGroupCfg.GetAssignedHostTree())
+                {
+                    if (!results.Contains(hostCfg)) { results.Add(hostCfg); }
                 }
             }
             return results;

@@ -22,7 +22,7 @@ namespace ServerManager.Lib.Reports
 	///  Default implementation of the view control for report cfgs.
 	/// Implements basic menu items to allow printing, emailing and save as in common formats
 	/// </summary>
-	public partial class BaseReportDocumentViewCtrl : BaseDocumentViewCtrl
+	public partial class BaseReportDocumentViewCtrl : BaseDocumentViewCtrl, IStatus
 	{
 		protected ReportCfg cfg;
 		/// <summary>
@@ -153,6 +153,14 @@ namespace ServerManager.Lib.Reports
 		/// </summary>
 		protected virtual void Email()
 		{
+		}
+
+		/// <summary>
+		/// Messages of an export started from the view go to the client's log under the report's name.
+		/// </summary>
+		public void Status(Priority pri, string msg)
+		{
+			Logger.Log(pri, string.Format("[Report: {0}] {1}", cfg != null ? cfg.Name : Title, msg));
 		}
 
 		private void Options()

@@ -563,7 +563,7 @@ namespace ServerManager.Lib.Reports
                     switch (type)
                     {
                         case ActionTypes.Email:
-                        case ActionTypes.ServerManagerMessageBox:
+                        case ActionTypes.MessageBox:
                         case ActionTypes.File:
                             hasEmail = true;
                             break;

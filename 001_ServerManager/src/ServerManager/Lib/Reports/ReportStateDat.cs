@@ -42,7 +42,7 @@ namespace ServerManager.Lib.Reports
             }
             catch (Exception ex)
             {
-                Logger.Log(Priority.ERROR, string.Format("Unable to read packet.  Error: {0}", ex.Message));
+                Logger.Log(Priority.Error, string.Format("Unable to read packet.  Error: {0}", ex.Message));
             }
         }
 

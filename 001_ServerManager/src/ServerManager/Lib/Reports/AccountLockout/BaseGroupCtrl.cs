@@ -76,6 +76,19 @@ namespace ServerManager.Lib.Reports.AccountLockout
         public virtual void SynchronizePointerObject()
         {
         }
+
+        /// <summary>
+        /// Copy puts the group's caption on the clipboard; other commands are left to the list.
+        /// </summary>
+        public virtual bool CommandClick(ActiproSoftware.UIStudio.Bar.BarCommandLinkEventArgs e)
+        {
+            if (e.Command.FullName == "Edit.Copy" && !string.IsNullOrEmpty(this.Text))
+            {
+                Clipboard.SetText(this.Text);
+                return true;
+            }
+            return false;
+        }
         #endregion
 
         #region private 

@@ -40,10 +40,10 @@ namespace ServerManager.Lib.Reports.LogMonitors
 
         public static string GetDescriptionFromTableName(string tableName)
         {
-            FailedLogonReportTypes type;
-            if (Enum.TryParse(tableName, false, out type) && type != FailedLogonReportTypes.All)
+            // Only the members' names count; a number is a success logon table (an event id).
+            if (tableName != null && tableName != "All" && Enum.IsDefined(typeof(FailedLogonReportTypes), tableName))
             {
-                return GetDescription((uint)type);
+                return GetDescription((uint)(FailedLogonReportTypes)Enum.Parse(typeof(FailedLogonReportTypes), tableName));
             }
             return SuccessLogonReportTypesDescription.GetDescriptionFromTableName(tableName);
         }

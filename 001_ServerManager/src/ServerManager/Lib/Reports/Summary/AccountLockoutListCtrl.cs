@@ -111,7 +111,7 @@ namespace ServerManager.Lib.Reports.Summary
         {
             MyListItem li = (MyListItem)item;
             MonitorStates state = li.ResultItem.MonitorState;
-            if (state >= MonitorStates.Informational && state <= MonitorStates.Critical)
+            if (state >= MonitorStates.Information && state <= MonitorStates.Critical)
             {
                 return li;
             }

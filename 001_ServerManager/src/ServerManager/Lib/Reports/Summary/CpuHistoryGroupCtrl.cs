@@ -36,7 +36,7 @@ namespace ServerManager.Lib.Reports.Summary
         MonitorStates state = sortedItem.Result.MonitorState;
         // States below Ok, and Error itself, go into the shared error list. Every other state gets
         // its own chart.
-        if ((state < MonitorStates.Ok) || (state == MonitorStates.Error))
+        if ((state < MonitorStates.OK) || (state == MonitorStates.Error))
           invalidSortedItems.Add(sortedItem);
         else
           validSortedItems.Add(sortedItem);

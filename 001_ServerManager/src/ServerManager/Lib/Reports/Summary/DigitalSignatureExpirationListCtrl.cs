@@ -150,7 +150,7 @@ namespace ServerManager.Lib.Reports.Summary
     {
       MyListItem myListItem = (MyListItem)item;
       MonitorStates state = myListItem.ResultItem.MonitorState;
-      if ((state >= MonitorStates.Ok) && (state <= MonitorStates.Error))
+      if ((state >= MonitorStates.OK) && (state <= MonitorStates.Error))
         return myListItem;
       return null;
     }
@@ -211,7 +211,7 @@ namespace ServerManager.Lib.Reports.Summary
         imageIndex = ServerManager.Lib.TreeNodes.ImageIndexHelper.GetImageIndex(resultItem.MonitorState);
         monitorState = resultItem.MonitorState;
         // The message is shown only for states above Ok.
-        message = resultItem.MonitorState <= MonitorStates.Ok ? null : resultItem.Message;
+        message = resultItem.MonitorState <= MonitorStates.OK ? null : resultItem.Message;
       }
 
       /// <summary>

@@ -440,7 +440,7 @@ namespace ServerManager.Lib.Reports.Summary
 		private bool ShowClearAlert()
 		{
 			// Only states above Informational have an alert to clear.
-			if (this.itemResult.MonitorState > MonitorStates.Informational)
+			if (this.itemResult.MonitorState > MonitorStates.Information)
 				return true;
 			else
 				return false;

@@ -139,7 +139,7 @@ namespace ServerManager.Lib.Reports.Summary
 			switch(myItem.ItemResult.MonitorState)
 			{
 				case MonitorStates.OK:
-				case MonitorStates.Info:
+				case MonitorStates.Information:
 				case MonitorStates.Warning:
 				case MonitorStates.Critical:
 					return myItem;

@@ -62,7 +62,7 @@ namespace ServerManager.Lib.Reports.Summary {
             switch (monitorState) {
             case MonitorStates.Disabled:
             case MonitorStates.Error:
-            case MonitorStates.Normal:
+            case MonitorStates.OK:
             case MonitorStates.Warning:
                 return lItem;
             }

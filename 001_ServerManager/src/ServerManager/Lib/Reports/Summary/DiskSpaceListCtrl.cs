@@ -291,7 +291,7 @@ namespace ServerManager.Lib.Reports.Summary
 			switch (ms)
 			{
 				case MonitorStates.Information:
-				case MonitorStates.Success:
+				case MonitorStates.OK:
 				case MonitorStates.Warning:
 				case MonitorStates.Critical:
 				{

@@ -81,7 +81,7 @@ namespace ServerManager.Lib.Reports.Summary {
 				this.monitorState = this.itemResult.MonitorState;
 				// The message is shown only for states ranked above Ok; otherwise the column is
 				// cleared.
-				this.message = (this.itemResult.MonitorState > MonitorStates.Ok) ? this.itemResult.Message : null;
+				this.message = (this.itemResult.MonitorState > MonitorStates.OK) ? this.itemResult.Message : null;
 			}
 
 			/// <summary>

@@ -155,7 +155,7 @@ namespace ServerManager.Lib.Reports.Summary {
             // Throws if the item is not a MyListItem.
             MyListItem myItem = (MyListItem)item;
             switch (myItem.ItemResult.MonitorState) {
-                case MonitorStates.Normal:
+                case MonitorStates.OK:
                 case MonitorStates.Warning:
                 case MonitorStates.Alarm:
                 case MonitorStates.Critical:
@@ -259,7 +259,7 @@ namespace ServerManager.Lib.Reports.Summary {
                 this.imageIndex			= ImageIndexHelper.GetDirectoryImageIndex(itemResult.MonitorState);
                 this.monitorState		= itemResult.MonitorState;
                 // Messages are only shown for states ranked above Normal.
-                this.message			= (itemResult.MonitorState <= MonitorStates.Normal) ? null : itemResult.Message;
+                this.message			= (itemResult.MonitorState <= MonitorStates.OK) ? null : itemResult.Message;
             }
 
             /// <summary>

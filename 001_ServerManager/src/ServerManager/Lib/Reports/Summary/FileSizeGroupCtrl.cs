@@ -237,7 +237,7 @@ namespace ServerManager.Lib.Reports.Summary
 					monitorState = itemResult.MonitorState;
 
 					// Only states above Success show a message.
-					if (itemResult.MonitorState > MonitorStates.Success)
+					if (itemResult.MonitorState > MonitorStates.OK)
 						message = itemResult.Message;
 					else
 						message = null;
@@ -281,7 +281,7 @@ namespace ServerManager.Lib.Reports.Summary
 
 			//never take into account the file size if it was disabled during execution
 			MonitorStates state = listItem.ItemResult.MonitorState;
-			if (state >= MonitorStates.Success && state < MonitorStates.Error)
+			if (state >= MonitorStates.OK && state < MonitorStates.Error)
 				return listItem;
 
 			return null;

@@ -158,7 +158,7 @@ namespace ServerManager.Lib.Reports.Summary
             Monitors.MonitorStates state = thisItem.Result.MonitorState;
             switch (state)
             {
-                case Monitors.MonitorStates.Ok:
+                case Monitors.MonitorStates.OK:
                 case Monitors.MonitorStates.Acknowledged:
                 case Monitors.MonitorStates.Critical:
                 case Monitors.MonitorStates.Warning:

@@ -157,7 +157,7 @@ namespace ServerManager.Lib.Reports.Summary {
                 this.imageIndex			= ImageIndexHelper.GetDiskImageIndex(itemResult.MonitorState, isDiskShare);
                 this.monitorState		= itemResult.MonitorState;
                 // Messages are only shown for states ranked above Normal.
-                this.message			= (itemResult.MonitorState <= MonitorStates.Normal) ? null : itemResult.Message;
+                this.message			= (itemResult.MonitorState <= MonitorStates.OK) ? null : itemResult.Message;
 
             }
             

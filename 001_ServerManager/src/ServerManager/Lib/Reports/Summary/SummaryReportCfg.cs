@@ -33,6 +33,7 @@ using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Schedules;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Logging;
+using ServerManager.Lib.Formatting;
 
 namespace ServerManager.Lib.Reports.Summary
 {
@@ -316,8 +317,11 @@ namespace ServerManager.Lib.Reports.Summary
 
 		public void AssignTemplateCfg(TemplateCfg templateCfg)
 		{
-			if (templatesCfg.AddId(templateCfg.Id))
+			if (!templatesCfg.ContainsId(templateCfg.Id))
+			{
+				templatesCfg.AddId(templateCfg.Id);
 				isDirty = true;
+			}
 		}
 
 		/// <summary>
@@ -762,7 +766,7 @@ namespace ServerManager.Lib.Reports.Summary
 			switch (options.SortBy)
 			{
 				case CpuSummarySortableColumns.Name:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						sortedItems = sortedItems.OrderBy(i => i.HostCfg.ShortDisplay).ToList();
 					else
 						sortedItems = sortedItems.OrderByDescending(i => i.HostCfg.ShortDisplay).ToList();
@@ -771,14 +775,14 @@ namespace ServerManager.Lib.Reports.Summary
 				// PercentFree reuses the load value with the direction reversed. An ascending free
 				// sort is a descending load sort, so a load of 90 comes before a load of 10.
 				case CpuSummarySortableColumns.PercentFree:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						sortedItems = sortedItems.OrderByDescending(i => ((CpuResult)i.Result).AverageLoad).ToList();
 					else
 						sortedItems = sortedItems.OrderBy(i => ((CpuResult)i.Result).AverageLoad).ToList();
 					break;
 
 				case CpuSummarySortableColumns.PercentUsed:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						sortedItems = sortedItems.OrderBy(i => ((CpuResult)i.Result).AverageLoad).ToList();
 					else
 						sortedItems = sortedItems.OrderByDescending(i => ((CpuResult)i.Result).AverageLoad).ToList();
@@ -808,7 +812,7 @@ namespace ServerManager.Lib.Reports.Summary
 			switch (options.SortBy)
 			{
 				case MemorySummarySortableColumns.Name:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						sortedItems = sortedItems.OrderBy(i => i.HostCfg.ShortDisplay).ToList();
 					else
 						sortedItems = sortedItems.OrderByDescending(i => i.HostCfg.ShortDisplay).ToList();
@@ -817,14 +821,14 @@ namespace ServerManager.Lib.Reports.Summary
 				// As with CPU, the free-percentage order is the used order reversed, since only
 				// Load is stored.
 				case MemorySummarySortableColumns.PercentFree:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						sortedItems = sortedItems.OrderByDescending(i => ((MemoryResult)i.Result).Load).ToList();
 					else
 						sortedItems = sortedItems.OrderBy(i => ((MemoryResult)i.Result).Load).ToList();
 					break;
 					
 				case MemorySummarySortableColumns.PercentUsed:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						sortedItems = sortedItems.OrderBy(i => ((MemoryResult)i.Result).Load).ToList();
 					else
 						sortedItems = sortedItems.OrderByDescending(i => ((MemoryResult)i.Result).Load).ToList();
@@ -1019,28 +1023,28 @@ namespace ServerManager.Lib.Reports.Summary
 				// The secondary key is the same as the primary one, so Path order is set by Key
 				// alone.
 				case DirectorySummarySortableColumns.Path:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						items = items.OrderBy(i => i.DirectorySizeItemResult.Key).ThenBy(i => i.DirectorySizeItemResult.Key).ToList();
 					else
 						items = items.OrderByDescending(i => i.DirectorySizeItemResult.Key).ThenByDescending(i => i.DirectorySizeItemResult.Key).ToList();
 					break;
 
 				case DirectorySummarySortableColumns.Size:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						items = items.OrderBy(i => i.DirectorySizeItemResult.DirectorySize).ToList();
 					else
 						items = items.OrderByDescending(i => i.DirectorySizeItemResult.DirectorySize).ToList();
 					break;
 
 				case DirectorySummarySortableColumns.FileCount:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						items = items.OrderBy(i => i.DirectorySizeItemResult.FileCount).ToList();
 					else
 						items = items.OrderByDescending(i => i.DirectorySizeItemResult.FileCount).ToList();
 					break;
 
 				case DirectorySummarySortableColumns.SubDirectoryCount:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						items = items.OrderBy(i => i.DirectorySizeItemResult.SubDirectoryCount).ToList();
 					else
 						items = items.OrderByDescending(i => i.DirectorySizeItemResult.SubDirectoryCount).ToList();
@@ -1097,7 +1101,7 @@ namespace ServerManager.Lib.Reports.Summary
 			switch (options.SortBy)
 			{
 				case DiskSummarySortableColumns.Path:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						items =
 							items.OrderBy(i => i.SummaryReportItem.HostCfg.ShortDisplay).
 							ThenBy(i => i.DiskSpaceItemResult.Key).ToList();
@@ -1108,35 +1112,35 @@ namespace ServerManager.Lib.Reports.Summary
 					break;
 
 				case DiskSummarySortableColumns.Free:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						items = items.OrderBy(i => i.DiskSpaceItemResult.FreeSpace).ToList();
 					else
 						items = items.OrderByDescending(i => i.DiskSpaceItemResult.FreeSpace).ToList();
 					break;
 
 				case DiskSummarySortableColumns.PercentFree:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						items = items.OrderBy(i => i.DiskSpaceItemResult.PercentFree).ToList();
 					else
 						items = items.OrderByDescending(i => i.DiskSpaceItemResult.PercentFree).ToList();
 					break;
 
 				case DiskSummarySortableColumns.Used:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						items = items.OrderBy(i => i.DiskSpaceItemResult.UsedSpace).ToList();
 					else
 						items = items.OrderByDescending(i => i.DiskSpaceItemResult.UsedSpace).ToList();
 					break;
 
 				case DiskSummarySortableColumns.PercentUsed:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						items = items.OrderBy(i => i.DiskSpaceItemResult.PercentUsed).ToList();
 					else
 						items = items.OrderByDescending(i => i.DiskSpaceItemResult.PercentUsed).ToList();
 					break;
 
 				case DiskSummarySortableColumns.Capacity:
-					if (options.SortOrder == ListSortDirection.Ascending)
+					if (options.SortOrder == SortOrders.Ascending)
 						items = items.OrderBy(i => i.DiskSpaceItemResult.Size).ToList();
 					else
 						items = items.OrderByDescending(i => i.DiskSpaceItemResult.Size).ToList();

@@ -163,7 +163,7 @@ namespace ServerManager.Lib.Reports.Summary
 
                     // This relies on the MonitorStates order. Only states ordered after Ok show
                     // the result message, and Ok or earlier states show none.
-                    message = (resultItem.MonitorState > MonitorStates.Ok ? resultItem.Message : null);
+                    message = (resultItem.MonitorState > MonitorStates.OK ? resultItem.Message : null);
                 }
             }
 
@@ -249,7 +249,7 @@ namespace ServerManager.Lib.Reports.Summary
             MonitorStates state = thisItem.ResultItem.MonitorState;
             switch (state)
             {
-                case MonitorStates.Ok:
+                case MonitorStates.OK:
                 case MonitorStates.Acknowledged:
                 case MonitorStates.Critical:
                 case MonitorStates.Warning:

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 {
@@ -29,5 +30,22 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
         GenericExecute = 0x20000000,
         GenericWrite = 0x40000000,
         GenericRead = 0x80000000
+    }
+
+    public static class AccessMaskExtensions
+    {
+        /// <summary>The single rights set in the mask, in the order of their values.</summary>
+        public static AccessMask[] GetFlags(this AccessMask mask)
+        {
+            List<AccessMask> flags = new List<AccessMask>();
+            foreach (AccessMask flag in Enum.GetValues(typeof(AccessMask)))
+            {
+                if ((mask & flag) == flag)
+                {
+                    flags.Add(flag);
+                }
+            }
+            return flags.ToArray();
+        }
     }
 }

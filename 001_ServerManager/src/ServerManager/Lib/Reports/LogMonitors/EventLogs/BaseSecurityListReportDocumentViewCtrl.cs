@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using BinaryComponents.SuperList;
+using ServerManager.Lib.Logs.EventLogs.Entries;
 
 namespace ServerManager.Lib.Reports.LogMonitors.EventLogs
 {
@@ -52,6 +53,13 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs
                 this.lst.SerializeState(this.CtrlFileName);
             }
             base.OnHandleDestroyed(e);
+        }
+
+        /// <summary>Group caption of an event log row's time, for a column's GroupItemAccessor.</summary>
+        protected object GroupByTime(object item)
+        {
+            IEventLogEntry entry = item as IEventLogEntry;
+            return GroupByTime(entry != null && entry.Entry != null ? entry.Entry.DateTime : default(DateTime));
         }
 
         /// <summary>Group caption of a time: Today, Yesterday, This Week ... Older, or Never.</summary>

@@ -215,7 +215,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.AccountManagement.SecurityGroupM
             {
                 // An ordinal, case-sensitive compare against ALL; a member literally named ALL
                 // would show every entry.
-                if (string.Compare(memberName, BaseReportDocumentViewCtrl.ALL) == 0)
+                if (string.Compare(memberName, ALL) == 0)
                 {
                     this.Lst.AddItems(worker.Entries, true);
                 }
