@@ -185,5 +185,23 @@ namespace ServerManager.Lib.Forms
             }
         }
         #endregion
+
+        /// <summary>The deepest child control that has the focus; null when none of them has it.</summary>
+        public Control GetFocusedControl()
+        {
+            Control focused = null;
+            Control parent = this;
+            while (parent != null)
+            {
+                Control next = null;
+                foreach (Control c in parent.Controls)
+                {
+                    if (c.ContainsFocus) { next = c; break; }
+                }
+                focused = next ?? focused;
+                parent = next;
+            }
+            return focused;
+        }
     }
 }
