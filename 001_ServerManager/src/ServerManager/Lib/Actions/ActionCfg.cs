@@ -104,6 +104,15 @@ namespace ServerManager.Lib.Actions
             get { return baseCfg.Type; }
         }
 
+        /// <summary>
+        /// Two actions are equivalent when they are of the same type with the same settings,
+        /// whatever their names.
+        /// </summary>
+        public bool IsEquivelent(ActionCfg cfg)
+        {
+            return cfg != null && cfg.Type == Type && baseCfg.Equals(cfg.BaseCfg);
+        }
+
         public BaseActionCfg BaseCfg
         {
             get { return baseCfg; }
@@ -144,6 +153,21 @@ namespace ServerManager.Lib.Actions
         public override string ToString()
         {
             return name;
+        }
+    
+        /// <summary>
+        /// Shows the action's properties in a document view, reusing the open one.
+        /// </summary>
+        public void ViewProperties()
+        {
+            string key = PropertiesDocumentViewKey;
+            var view = MainFormHelper.IMainForm.GetDocumentView(key, true) as ActionPropertiesDocumentViewCtrl;
+            if (view == null)
+            {
+                view = new ActionPropertiesDocumentViewCtrl();
+                MainFormHelper.IMainForm.AddDocumentView(key, name, Properties.Resources.action, view);
+                view.Initialize(dats, this);
+            }
         }
     }
 }

@@ -132,11 +132,11 @@ namespace ServerManager.Lib.Templates
             errorActionsCfg = ImportErrorActions(legacyErrorCfg, actionMappings);
         }
 
-        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, DayTimeXCfg dayTimeXCfg, SM.Cfg.ErrorCfg legacyErrorCfg, Dictionary<uint, ActionCfg> actionMappings)
+        protected BaseTemplateTypeCfg(TemplateCfg templateCfg, SM.Schedule.DayTimeXCfg legacyDayTimeXCfg, SM.Cfg.ErrorCfg legacyErrorCfg, Dictionary<uint, ActionCfg> actionMappings)
             : this(templateCfg)
         {
             retainHistory = true;
-            this.dayTimeXCfg = dayTimeXCfg;
+            this.dayTimeXCfg = new DayTimeXCfg(legacyDayTimeXCfg);
             errorActionsCfg = ImportErrorActions(legacyErrorCfg, actionMappings);
         }
 
@@ -442,6 +442,45 @@ namespace ServerManager.Lib.Templates
             return ReadResult(br);
         }
 
+        /// <summary>
+        /// Whether a monitor's dedicated thread should stop now: a scanning template keeps one only
+        /// while its current schedule runs every few seconds; a real-time one stops inside its
+        /// day/time exclusions.
+        /// </summary>
+        public virtual MonitorThreadStates PendingDedicatedThreadExecution(MonitorStates monitorState, DateTime now)
+        {
+            if (scan)
+            {
+                ScheduleCfg scheduleCfg = schedulesCfg.GetCurrentScheduleCfg(monitorState);
+                if (scheduleCfg == null || scheduleCfg.Type != ScheduleTypes.Fixed || scheduleCfg.FixedCfg.FrequencyType != FrequencyTypes.Seconds)
+                    return MonitorThreadStates.SHUTDOWN_PER_SCHEDULE;
+                return MonitorThreadStates.Clear;
+            }
+            return dayTimeXCfg.Contains(now) ? MonitorThreadStates.SHUTDOWN_PER_EXCLUSION : MonitorThreadStates.Clear;
+        }
+
+        /// <summary>
+        /// The next run after one that started at startTime, by the schedule for the state (the
+        /// failure schedule while failing, where set). An every-X-seconds schedule also sets the
+        /// dedicated thread's interval. Without a schedule the monitor does not run again.
+        /// </summary>
+        public virtual DateTime CalculateNextTime(MonitorStates monitorState, DateTime startTime, ref long intervalTicks)
+        {
+            ScheduleCfg scheduleCfg = schedulesCfg.GetCurrentScheduleCfg(monitorState);
+            if (scheduleCfg == null)
+                return DateTime.MaxValue;
+
+            if (scheduleCfg.Type == ScheduleTypes.Range)
+                return scheduleCfg.RangeCfg.SkipExclusions(startTime + scheduleCfg.RangeCfg.Interval);
+
+            FixedScheduleCfg fixedCfg = scheduleCfg.FixedCfg;
+            if (fixedCfg.FrequencyType == FrequencyTypes.Immediately)
+                return startTime;
+            if (fixedCfg.FrequencyType == FrequencyTypes.Seconds)
+                intervalTicks = fixedCfg.EveryXSeconds * TimeSpan.TicksPerSecond;
+            return fixedCfg.CalculateNextTime(startTime, startTime, false, false, false);
+        }
+
         public virtual BaseDocumentViewCtrl CreateMonitorDetailCtrl()
         {
             return null;
@@ -474,6 +513,21 @@ namespace ServerManager.Lib.Templates
         public override int GetHashCode()
         {
             return Type.GetHashCode();
+        }
+
+        /// <summary>True when the schedule is this template's schedule or its failure schedule.</summary>
+        public virtual bool References(ScheduleCfg scheduleCfg)
+        {
+            return schedulesCfg.ScheduleId == scheduleCfg.Id || schedulesCfg.FailureScheduleId == scheduleCfg.Id;
+        }
+
+        /// <summary>Clears the schedule where it is used (0: none), marking the settings dirty.</summary>
+        public virtual void RemoveReferences(ScheduleCfg scheduleCfg)
+        {
+            if (schedulesCfg.ScheduleId == scheduleCfg.Id)
+                schedulesCfg.ScheduleId = 0;
+            if (schedulesCfg.FailureScheduleId == scheduleCfg.Id)
+                schedulesCfg.FailureScheduleId = 0;
         }
     }
 }

@@ -105,7 +105,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
         }
 
         public EventLogReportCfg(ReportCfg reportCfg,
-            StandardReportCfg cfg,
+            SM.LogManager.Lib.Reports.EventLogs.StandardReportCfg cfg,
             HostsDat hostsDat,
             HostGroupsDat hostGroupsDat,
             HostGroupReportLinksDat hostGroupReportLinksDat,
@@ -134,7 +134,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
         }
 
         public EventLogReportCfg(ReportCfg reportCfg,
-            FrequencyReportCfg cfg,
+            SM.LogManager.Lib.Reports.EventLogs.FrequencyReportCfg cfg,
             HostsDat hostsDat,
             HostGroupsDat hostGroupsDat,
             HostGroupReportLinksDat hostGroupReportLinksDat,
