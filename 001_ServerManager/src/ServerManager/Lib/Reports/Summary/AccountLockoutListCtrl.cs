@@ -63,7 +63,7 @@ namespace ServerManager.Lib.Reports.Summary
             // instance.
             switch (cfg.GroupBy)
             {
-                case GroupBys.None:
+                case GroupBys.Host:
                     clms = new Column[] {
                             this.imgClm, 
                             this.stateColumn, 
@@ -73,7 +73,7 @@ namespace ServerManager.Lib.Reports.Summary
                         };
                     break;
                 case GroupBys.Template:
-                case GroupBys.Template_Instance:
+                case GroupBys.TemplateType:
                     clms = new Column[] {
                             this.imgClm, 
                             this.stateColumn, 

@@ -105,8 +105,8 @@ namespace ServerManager.Lib.Reports.Summary
     {
       switch (cfg.GroupBy)
       {
-        case GroupBys.ByHost:
-        case GroupBys.ByTemplate:
+        case GroupBys.Host:
+        case GroupBys.Template:
           // The host column is included only for these two groupings. Every other grouping gets
           // the same columns without it.
           Columns.AddRange(new Column[] { imgClm, stateColumn, hostColumn, nameClm, extDateClm, gaugeClm, messageClm, timeColumn });
