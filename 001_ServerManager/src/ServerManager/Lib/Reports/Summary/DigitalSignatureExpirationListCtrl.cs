@@ -105,8 +105,8 @@ namespace ServerManager.Lib.Reports.Summary
     {
       switch (cfg.GroupBy)
       {
-        case GroupBys.ByHost:
-        case GroupBys.ByTemplate:
+        case GroupBys.Host:
+        case GroupBys.Template:
           // The host column is included only for these two groupings. Every other grouping gets
           // the same columns without it.
           Columns.AddRange(new Column[] { imgClm, stateColumn, hostColumn, nameClm, extDateClm, gaugeClm, messageClm, timeColumn });
@@ -150,7 +150,7 @@ namespace ServerManager.Lib.Reports.Summary
     {
       MyListItem myListItem = (MyListItem)item;
       MonitorStates state = myListItem.ResultItem.MonitorState;
-      if ((state >= MonitorStates.Ok) && (state <= MonitorStates.Error))
+      if ((state >= MonitorStates.OK) && (state <= MonitorStates.Error))
         return myListItem;
       return null;
     }
@@ -211,7 +211,7 @@ namespace ServerManager.Lib.Reports.Summary
         imageIndex = ServerManager.Lib.TreeNodes.ImageIndexHelper.GetImageIndex(resultItem.MonitorState);
         monitorState = resultItem.MonitorState;
         // The message is shown only for states above Ok.
-        message = resultItem.MonitorState <= MonitorStates.Ok ? null : resultItem.Message;
+        message = resultItem.MonitorState <= MonitorStates.OK ? null : resultItem.Message;
       }
 
       /// <summary>
