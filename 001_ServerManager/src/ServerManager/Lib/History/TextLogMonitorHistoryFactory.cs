@@ -18,6 +18,17 @@ namespace ServerManager.Lib.History
 	/// </summary>
 	public static class TextLogMonitorHistoryFactory
 	{
+		/// <summary>
+		/// Uses the history provider of the container's configuration; throws when none is configured.
+		/// </summary>
+		public static ICollectionMonitorHistory Create(HostTemplateContainer container, IStatus observer)
+		{
+			var cfg = container.Dats.DataProvidersDat.HistoryCfg;
+			if (cfg == null)
+				throw new Exception("No history data provider configured.");
+			return Create(cfg, container, observer);
+		}
+
 		public static ICollectionMonitorHistory Create(DataProviderCfg cfg, HostTemplateContainer container, IStatus observer)
 		{
 			switch (cfg.Type)

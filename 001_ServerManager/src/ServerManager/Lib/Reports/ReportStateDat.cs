@@ -188,7 +188,7 @@ namespace ServerManager.Lib.Reports
                 result.Message = message;
 
                 this.Close();
-                HistoryCfg historyCfg = HistoryFactory.Create(reportCfg, observer);
+                IHistory historyCfg = HistoryFactory.Create(reportCfg, observer);
                 historyCfg.Log(ReportStates.Clear, message);
             }
         }

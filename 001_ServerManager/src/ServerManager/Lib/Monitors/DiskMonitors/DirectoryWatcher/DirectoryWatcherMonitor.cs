@@ -700,7 +700,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 					DirectoryWatcherResult saveResult = (DirectoryWatcherResult)result;
 					if (saveResult.ItemResult != null)
 					{
-						IDirectoryWatcherHistoryFactory historyFactory = DirectoryWatcherHistoryFactory.Create(this, this);
+						ICollectionMonitorHistory historyFactory = DirectoryWatcherHistoryFactory.Create(this, this);
 						historyFactory.Append(saveResult.ItemResult);
 						state.LastHistoryResult = new DirectoryWatcherResultItem(saveResult.ItemResult);
 					}
@@ -728,7 +728,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 						}
 						else
 						{
-							IDirectoryWatcherHistoryFactory historyFactory = DirectoryWatcherHistoryFactory.Create(this, this);
+							ICollectionMonitorHistory historyFactory = DirectoryWatcherHistoryFactory.Create(this, this);
 							historyFactory.Append(saveResult);
 						}
 						state.LastHistoryResult = saveResult;
