@@ -19,14 +19,18 @@ namespace ServerManager.Lib.History
 	public static class TextLogMonitorHistoryFactory
 	{
 		/// <summary>
-		/// Uses the history provider of the container's configuration; throws when none is configured.
+		/// Uses the history provider of the container's configuration; throws when none is
+		/// configured.
 		/// </summary>
 		public static ICollectionMonitorHistory Create(HostTemplateContainer container, IStatus observer)
 		{
-			var cfg = container.Dats.DataProvidersDat.HistoryCfg;
-			if (cfg == null)
-				throw new Exception("No history data provider configured.");
-			return Create(cfg, container, observer);
+			DataProviderCfg historyConfig = container.Dats.DataProvidersDat.HistoryCfg;
+			if (historyConfig == null)
+			{
+				throw new System.Exception("No history data provider configured.");
+			}
+
+			return Create(historyConfig, container, observer);
 		}
 
 		public static ICollectionMonitorHistory Create(DataProviderCfg cfg, HostTemplateContainer container, IStatus observer)
