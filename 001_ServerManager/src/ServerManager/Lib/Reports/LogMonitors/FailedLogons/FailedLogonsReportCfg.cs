@@ -53,6 +53,18 @@ namespace ServerManager.Lib.Reports.LogMonitors.FailedLogons
             this.showCount = cfg.showCount;
         }
 
+        /// <summary>
+        /// Import of the older product's report.
+        /// </summary>
+        public FailedLogonsReportCfg(ReportCfg reportCfg, SM.LogManager.Lib.Reports.EventLogs.FailedLogonReportCfg cfg, Dat.HostsDat hostsDat, Dat.HostGroupsDat hostGroupsDat,
+            Dat.HostGroupReportLinksDat hostGroupReportLinksDat, Dat.HostReportLinksDat hostReportLinksDat, Dictionary<uint, Data.DataProviderCfg> dataProviderMappings)
+            : base(reportCfg, cfg, hostsDat, hostGroupsDat, hostGroupReportLinksDat, hostReportLinksDat, dataProviderMappings)
+        {
+            // The older report's tables are not these tables, so every table is built.
+            this.types = (uint)FailedLogonReportTypes.All;
+            this.showCount = true;
+        }
+
         public FailedLogonsReportCfg(ReportCfg reportCfg, BinaryReader br)
             : base(reportCfg, br)
         {

@@ -45,6 +45,18 @@ namespace ServerManager.Lib.Reports.LogMonitors.SuccessLogons
             this.showCount = cfg.showCount;
         }
 
+        /// <summary>
+        /// Import of the older product's report.
+        /// </summary>
+        public SuccessLogonsReportCfg(ReportCfg reportCfg, SM.LogManager.Lib.Reports.EventLogs.SuccessLogonReportCfg cfg, Dat.HostsDat hostsDat, Dat.HostGroupsDat hostGroupsDat,
+            Dat.HostGroupReportLinksDat hostGroupReportLinksDat, Dat.HostReportLinksDat hostReportLinksDat, Dictionary<uint, Data.DataProviderCfg> dataProviderMappings)
+            : base(reportCfg, cfg, hostsDat, hostGroupsDat, hostGroupReportLinksDat, hostReportLinksDat, dataProviderMappings)
+        {
+            // The older report's table flags are the same SuccessLogonReportTypes bits.
+            this.types = cfg.Types;
+            this.showCount = true;
+        }
+
         public SuccessLogonsReportCfg(ReportCfg reportCfg, BinaryReader br)
             : base(reportCfg, br)
         {
