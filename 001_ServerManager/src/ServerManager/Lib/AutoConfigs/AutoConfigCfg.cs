@@ -1139,7 +1139,7 @@ namespace ServerManager.Lib.AutoConfigs
 					state = SystemStatus.GetState(this);
 					SaveState(state, result, false);
 
-					NotifyListeners(AutoConfigStates.Complete, result.Message);
+					NotifyListeners(AutoConfigStates.Idle, result.Message);
 
 					// kick the scheduler so it can calculate the next start time (requires threading)
 					if (observer != null)
@@ -1494,7 +1494,7 @@ namespace ServerManager.Lib.AutoConfigs
 				// first, then added to the real one.
 				var templateGroupLinksToCheck = new HostTemplateGroupLinksDat(Dats);
 				var templateGroupCfgsToAssign = dats.TemplateGroupsDat.GetItems(templateGroupsCfg.Ids);
-				foreach (var templateGroupCfg in templateGroupCfgsToAssign)
+				foreach (TemplateGroupCfg templateGroupCfg in templateGroupCfgsToAssign)
 				{
 					templateGroupLinksToCheck.AddItem(hostCfg, templateGroupCfg, false);
 				}
@@ -1503,7 +1503,7 @@ namespace ServerManager.Lib.AutoConfigs
 					dats.HostGroupTemplateLinksDat, dats.HostGroupTemplateGroupLinksDat);
 
 				// assign host to template group(s)
-				foreach (var templateGroupCfg in templateGroupCfgsToAssign)
+				foreach (TemplateGroupCfg templateGroupCfg in templateGroupCfgsToAssign)
 				{
 					if (dats.HostTemplateGroupLinksDat.AddItem(hostCfg, templateGroupCfg, false))
 					{
@@ -1534,7 +1534,7 @@ namespace ServerManager.Lib.AutoConfigs
 
 				// assign host to report group(s)
 				var reportGroupCfgsToAssign = dats.ReportGroupsDat.GetItems(reportGroupsCfg.Ids);
-				foreach (var reportGroupCfg in reportGroupCfgsToAssign)
+				foreach (ReportGroupCfg reportGroupCfg in reportGroupCfgsToAssign)
 				{
 					if (dats.HostReportGroupLinksDat.AddItem(hostCfg, reportGroupCfg, false))
 					{

@@ -52,13 +52,16 @@ namespace ServerManager.Lib.Cfgs
         /// <summary>
         /// An id already in the list is not added twice.
         /// </summary>
-        public void AddId(uint id)
+        /// <summary>True when the id was added, false when it was already there.</summary>
+        public bool AddId(uint id)
         {
             if (!ids.Contains(id))
             {
                 ids.Add(id);
                 isDirty = true;
+                return true;
             }
+            return false;
         }
 
         public void RemoveId(uint id)

@@ -237,6 +237,27 @@ namespace ServerManager.Lib.Schedules
         }
 
         /// <summary>
+        /// The fixed schedule that repeats at this range's frequency, for the checks that need an
+        /// interval between two runs.
+        /// </summary>
+        public FixedScheduleCfg GetFixedScheduleCfg()
+        {
+            FixedScheduleCfg cfg = new FixedScheduleCfg();
+            cfg.FrequencyType = frequencyType;
+            cfg.EveryXMinutes = everyXMinutes;
+            cfg.EveryXHours = everyXHours;
+            return cfg;
+        }
+
+        /// <summary>
+        /// The run after one that started at startTime: one interval later, exclusions skipped.
+        /// </summary>
+        public DateTime CalculateNextTime(DateTime startTime)
+        {
+            return SkipExclusions(startTime + Interval);
+        }
+
+        /// <summary>
         /// The first minute at or after dt that no exclusion contains (at most a week on).
         /// </summary>
         public DateTime SkipExclusions(DateTime dt)

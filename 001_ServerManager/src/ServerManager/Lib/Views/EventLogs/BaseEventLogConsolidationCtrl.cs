@@ -7,6 +7,7 @@ using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.EventLog.Consolidation;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Properties;
+using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 
 

@@ -6,6 +6,7 @@ using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.TextLog;
 using ServerManager.Lib.Properties;
+using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 
 namespace ServerManager.Lib.Views.TextLogs
