@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Groups;
 using ServerManager.Lib.DirectoryServices.Filters;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Logs.EventLogs.Filters;
@@ -145,7 +146,11 @@ namespace ServerManager.Lib.Filters
                 case FilterTypes.EventLogSimple:
                     return new SimpleFilterCfg(this);
                 case FilterTypes.EventLogComplex:
-                    return new ComplexFilterCfg(this);
+                    return new Logs.EventLogs.Filters.ComplexFilterCfg(this);
+                case FilterTypes.Syslog:
+                    return new Logs.Syslogs.Filters.ComplexFilterCfg(this);
+                case FilterTypes.TextLog:
+                    return new Logs.TextLogs.Filters.ComplexFilterCfg(this);
                 case FilterTypes.EventLogSuccessLogon:
                     return new SuccessLogonFilterCfg(this);
                 case FilterTypes.EventLogAccountManagementSecurityGroup:
@@ -166,7 +171,11 @@ namespace ServerManager.Lib.Filters
                 case FilterTypes.EventLogSimple:
                     return new SimpleFilterCfg(this, br);
                 case FilterTypes.EventLogComplex:
-                    return new ComplexFilterCfg(this, br);
+                    return new Logs.EventLogs.Filters.ComplexFilterCfg(this, br);
+                case FilterTypes.Syslog:
+                    return new Logs.Syslogs.Filters.ComplexFilterCfg(this, br);
+                case FilterTypes.TextLog:
+                    return new Logs.TextLogs.Filters.ComplexFilterCfg(this, br);
                 case FilterTypes.EventLogSuccessLogon:
                     return new SuccessLogonFilterCfg(this, br);
                 case FilterTypes.EventLogAccountManagementSecurityGroup:
@@ -187,7 +196,11 @@ namespace ServerManager.Lib.Filters
                 case FilterTypes.EventLogSimple:
                     return new SimpleFilterCfg(this, (SimpleFilterCfg)src, copy);
                 case FilterTypes.EventLogComplex:
-                    return new ComplexFilterCfg(this, (ComplexFilterCfg)src, copy);
+                    return new Logs.EventLogs.Filters.ComplexFilterCfg(this, (Logs.EventLogs.Filters.ComplexFilterCfg)src, copy);
+                case FilterTypes.Syslog:
+                    return new Logs.Syslogs.Filters.ComplexFilterCfg(this, (Logs.Syslogs.Filters.ComplexFilterCfg)src, copy);
+                case FilterTypes.TextLog:
+                    return new Logs.TextLogs.Filters.ComplexFilterCfg(this, (Logs.TextLogs.Filters.ComplexFilterCfg)src, copy);
                 case FilterTypes.EventLogSuccessLogon:
                     return new SuccessLogonFilterCfg(this, (SuccessLogonFilterCfg)src, copy);
                 case FilterTypes.EventLogAccountManagementSecurityGroup:
@@ -199,5 +212,20 @@ namespace ServerManager.Lib.Filters
             }
         }
         #endregion
+    
+        /// <summary>
+        /// Shows the filter's properties in a document view, reusing the open one.
+        /// </summary>
+        public void ViewProperties()
+        {
+            string key = PropertiesDocumentViewKey;
+            var view = MainFormHelper.IMainForm.GetDocumentView(key, true) as FilterPropertiesDocumentViewCtrl;
+            if (view == null)
+            {
+                view = new FilterPropertiesDocumentViewCtrl();
+                MainFormHelper.IMainForm.AddDocumentView(key, name, Properties.Resources.filter, view);
+                view.Initialize(dats, this);
+            }
+        }
     }
 }

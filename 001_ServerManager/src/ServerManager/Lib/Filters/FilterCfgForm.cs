@@ -1,153 +1,123 @@
 using System;
-using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.DirectoryServices.Filters;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Logs.EventLogs.Filters.AccountManagement.SecurityGroup;
 using ServerManager.Lib.Logs.Filters;
-using ServerManager.Lib.Logs.TextLogs.Filters;
 
 namespace ServerManager.Lib.Filters
 {
     /// <summary>
-    /// The filter properties dialog: the name and description, and below them the editor of the
-    /// filter's kind. Given a filter it edits a copy of it; otherwise it makes a new filter in the
-    /// given group, of one of the given kinds (all kinds when none are given). OK stores the filter
-    /// in the FiltersDat; Value is then the stored filter.
+    /// Dialog that edits one filter: a new one (its type picked from the given types, in a group)
+    /// or a copy of an existing one. The type's settings are edited by the type's own control.
+    /// OK validates and stores the filter; Value is then the stored filter.
     /// </summary>
-    public class FilterCfgForm : Form
+    public class FilterCfgForm : CBForm
     {
+        /// <summary>The types whose settings FilterCfg can hold.</summary>
+        private static readonly FilterTypes[] SupportedTypes =
+        {
+            FilterTypes.ActiveDirectory,
+            FilterTypes.EventLogSimple,
+            FilterTypes.EventLogComplex,
+            FilterTypes.EventLogSuccessLogon,
+            FilterTypes.EventLogAccountManagementSecurityGroup,
+            FilterTypes.CSV
+        };
+
         private readonly Dats dats;
         private readonly uint groupId;
-        private readonly bool isNew;
-        private readonly ComboBox cbxType = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
-        private readonly TextBox txtName = new TextBox();
-        private readonly TextBox txtDescription = new TextBox();
-        private readonly Panel pnl = new Panel();
-        private BaseFilterCfgCtrl cfgCtrl;
         private FilterCfg cfg;
+        private BaseFilterCfgCtrl editor;
 
-        public FilterCfgForm(Dats dats, FilterCfg filterCfg)
-            : this(dats, filterCfg, null, 0)
-        {
-        }
-
-        public FilterCfgForm(Dats dats, uint groupId)
-            : this(dats, null, null, groupId)
+        public FilterCfgForm(Dats dats, uint groupId) : this(dats, SupportedTypes, groupId)
         {
         }
 
         public FilterCfgForm(Dats dats, FilterTypes[] filterTypes, uint groupId)
-            : this(dats, null, filterTypes, groupId)
-        {
-        }
-
-        private FilterCfgForm(Dats dats, FilterCfg filterCfg, FilterTypes[] filterTypes, uint groupId)
         {
             this.dats = dats;
             this.groupId = groupId;
-            this.isNew = filterCfg == null;
-
-            Text = isNew ? "New Filter" : "Filter Properties";
-            MinimizeBox = false;
-            ShowInTaskbar = false;
-            StartPosition = FormStartPosition.CenterParent;
-            ClientSize = new Size(560, 520);
-
-            AddRow("&Type:", cbxType, 12);
-            AddRow("&Name:", txtName, 40);
-            AddRow("&Description:", txtDescription, 68);
-            pnl.SetBounds(12, 100, 536, 376);
-            pnl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            Button btnOK = new Button { Text = "OK", Size = new Size(75, 23), Location = new Point(392, 486), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
-            Button btnCancel = new Button { Text = "Cancel", Size = new Size(75, 23), Location = new Point(473, 486), Anchor = AnchorStyles.Bottom | AnchorStyles.Right, DialogResult = DialogResult.Cancel };
-            btnOK.Click += btnOK_Click;
-            CancelButton = btnCancel;
-            Controls.AddRange(new Control[] { pnl, btnOK, btnCancel });
-
-            if (filterTypes == null || filterTypes.Length == 0)
-                filterTypes = (FilterTypes[])Enum.GetValues(typeof(FilterTypes));
-            foreach (FilterTypes type in filterTypes)
-                cbxType.Items.Add(type);
-            cbxType.Enabled = isNew && cbxType.Items.Count > 1;
-
-            txtName.TextChanged += (s, e) => { if (cfg != null) cfg.Name = txtName.Text; };
-            txtDescription.TextChanged += (s, e) => { if (cfg != null) cfg.Description = txtDescription.Text; };
-
-            if (isNew)
+            InitializeComponent();
+            FilterTypes[] types = (filterTypes == null || filterTypes.Length == 0 ? SupportedTypes : filterTypes)
+                .Where(t => SupportedTypes.Contains(t)).ToArray();
+            cbxType.Items.AddRange(types.Cast<object>().ToArray());
+            Text = "New Filter";
+            if (cbxType.Items.Count > 0)
             {
-                cbxType.SelectedIndexChanged += cbxType_SelectedIndexChanged;
                 cbxType.SelectedIndex = 0;
-            }
-            else
-            {
-                cfg = new FilterCfg(dats, filterCfg, false);
-                cbxType.Items.Clear();
-                cbxType.Items.Add(cfg.Type);
-                cbxType.SelectedIndex = 0;
-                ShowCfg();
             }
         }
 
-        /// <summary>The stored filter once the dialog returned OK.</summary>
-        public FilterCfg Value
+        public FilterCfgForm(Dats dats, FilterCfg filterCfg)
         {
-            get { return cfg; }
+            this.dats = dats;
+            InitializeComponent();
+            cfg = filterCfg.IsNew ? filterCfg : new FilterCfg(dats, filterCfg, false);
+            cbxType.Items.Add(cfg.Type);
+            cbxType.SelectedIndex = 0;
+            cbxType.Enabled = false;
+            txtName.Text = cfg.Name;
+            Text = cfg.IsNew ? "New Filter" : "Filter Properties - " + cfg.Name;
+            ShowEditor();
         }
 
-        /// <summary>The editor of each kind of filter; a kind without one cannot be edited here.</summary>
-        private static BaseFilterCfgCtrl CreateCfgCtrl(FilterTypes type)
+        /// <summary>The stored filter, once OK was pressed.</summary>
+        public FilterCfg Value { get; private set; }
+
+        internal static BaseFilterCfgCtrl CreateEditor(FilterTypes type)
         {
             switch (type)
             {
                 case FilterTypes.ActiveDirectory:
-                    return new DirectoryServices.Filters.FilterCfgCtrl();
+                    return new FilterCfgCtrl();
                 case FilterTypes.EventLogSimple:
                     return new SimpleFilterCfgCtrl();
                 case FilterTypes.EventLogComplex:
-                case FilterTypes.Syslog:
                     return new ComplexFilterCfgCtrl();
                 case FilterTypes.EventLogSuccessLogon:
                     return new SuccessLogonFilterCfgCtrl();
                 case FilterTypes.EventLogAccountManagementSecurityGroup:
                     return new AccountManagementSecurityGroupFilterCfgCtrl();
-                case FilterTypes.TextLog:
-                case FilterTypes.CSV:
-                    return new TextLogComplexFilterCfgCtrl();
                 default:
-                    throw new NotSupportedException(String.Format("Filters of the type {0} have no editor.", type));
+                    return null;
+            }
+        }
+
+        private void ShowEditor()
+        {
+            pnl.Controls.Clear();
+            if (editor != null)
+            {
+                editor.Dispose();
+            }
+            editor = CreateEditor(cfg.Type);
+            if (editor != null)
+            {
+                editor.Dock = DockStyle.Fill;
+                pnl.Controls.Add(editor);
+                editor.Value = cfg.BaseCfg;
             }
         }
 
         private void cbxType_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (!cbxType.Enabled || cbxType.SelectedItem == null)
+            {
+                return;
+            }
             try
             {
                 cfg = new FilterCfg(dats, (FilterTypes)cbxType.SelectedItem, groupId);
-                cfg.BaseCfg.SetDefaultValues();
-                ShowCfg();
+                ShowEditor();
             }
             catch (Exception ex)
             {
                 CBMessageBox.Show(ex);
             }
-        }
-
-        private void ShowCfg()
-        {
-            txtName.Text = cfg.Name;
-            txtDescription.Text = cfg.Description;
-            if (cfgCtrl != null)
-            {
-                pnl.Controls.Remove(cfgCtrl);
-                cfgCtrl.Dispose();
-                cfgCtrl = null;
-            }
-            cfgCtrl = CreateCfgCtrl(cfg.Type);
-            cfgCtrl.Dock = DockStyle.Fill;
-            pnl.Controls.Add(cfgCtrl);
-            cfgCtrl.Value = cfg.BaseCfg;
         }
 
         private void btnOK_Click(object sender, EventArgs e)
@@ -155,31 +125,129 @@ namespace ServerManager.Lib.Filters
             try
             {
                 if (cfg == null)
-                    throw new Exception("Please choose the type of the filter.");
-                if (String.IsNullOrEmpty(cfg.Name))
                 {
-                    txtName.Focus();
-                    throw new Exception("Please enter a name for the filter.");
+                    throw new Exception("Please select the type of filter.");
                 }
-                // A new filter never takes the place of a stored one of the same name.
-                if (isNew && dats.FiltersDat.Contains(cfg.Name))
-                    throw new Exception(String.Format(Properties.Resources.STR_FILTER_NAME_INUSE_ERROR, cfg.Name));
+                SetWaitCursor();
+                cfg.Name = txtName.Text.Trim();
+                if (editor != null)
+                {
+                    editor.SaveSettings();
+                }
                 cfg.ValidateConfiguration();
                 dats.FiltersDat.SetItem(cfg, true);
+                Value = cfg;
                 DialogResult = DialogResult.OK;
             }
             catch (Exception ex)
             {
                 CBMessageBox.Show(ex);
             }
+            finally
+            {
+                SetDefaultCursor();
+            }
         }
 
-        private void AddRow(string label, Control ctrl, int y)
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
         {
-            Controls.Add(new Label { Text = label, Location = new Point(12, y + 3), AutoSize = true });
-            ctrl.SetBounds(100, y, 448, 21);
-            ctrl.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            Controls.Add(ctrl);
+            this.lblName = new System.Windows.Forms.Label();
+            this.txtName = new System.Windows.Forms.TextBox();
+            this.lblType = new System.Windows.Forms.Label();
+            this.cbxType = new System.Windows.Forms.ComboBox();
+            this.pnl = new System.Windows.Forms.Panel();
+            this.btnOK = new System.Windows.Forms.Button();
+            this.btnCancel = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            // 
+            // lblName
+            // 
+            this.lblName.AutoSize = true;
+            this.lblName.Location = new System.Drawing.Point(8, 12);
+            this.lblName.Name = "lblName";
+            this.lblName.Text = "Name:";
+            // 
+            // txtName
+            // 
+            this.txtName.Location = new System.Drawing.Point(64, 8);
+            this.txtName.Name = "txtName";
+            this.txtName.Size = new System.Drawing.Size(256, 20);
+            this.txtName.TabIndex = 0;
+            // 
+            // lblType
+            // 
+            this.lblType.AutoSize = true;
+            this.lblType.Location = new System.Drawing.Point(336, 12);
+            this.lblType.Name = "lblType";
+            this.lblType.Text = "Type:";
+            // 
+            // cbxType
+            // 
+            this.cbxType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbxType.Location = new System.Drawing.Point(376, 8);
+            this.cbxType.Name = "cbxType";
+            this.cbxType.Size = new System.Drawing.Size(264, 21);
+            this.cbxType.TabIndex = 1;
+            this.cbxType.SelectedIndexChanged += new System.EventHandler(this.cbxType_SelectedIndexChanged);
+            // 
+            // pnl
+            // 
+            this.pnl.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.pnl.Location = new System.Drawing.Point(8, 40);
+            this.pnl.Name = "pnl";
+            this.pnl.Size = new System.Drawing.Size(640, 448);
+            this.pnl.TabIndex = 2;
+            // 
+            // btnOK
+            // 
+            this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnOK.Location = new System.Drawing.Point(480, 496);
+            this.btnOK.Name = "btnOK";
+            this.btnOK.Size = new System.Drawing.Size(80, 24);
+            this.btnOK.TabIndex = 3;
+            this.btnOK.Text = "OK";
+            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
+            // 
+            // btnCancel
+            // 
+            this.btnCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnCancel.Location = new System.Drawing.Point(568, 496);
+            this.btnCancel.Name = "btnCancel";
+            this.btnCancel.Size = new System.Drawing.Size(80, 24);
+            this.btnCancel.TabIndex = 4;
+            this.btnCancel.Text = "Cancel";
+            // 
+            // FilterCfgForm
+            // 
+            this.AcceptButton = this.btnOK;
+            this.CancelButton = this.btnCancel;
+            this.ClientSize = new System.Drawing.Size(656, 528);
+            this.Controls.Add(this.lblName);
+            this.Controls.Add(this.txtName);
+            this.Controls.Add(this.lblType);
+            this.Controls.Add(this.cbxType);
+            this.Controls.Add(this.pnl);
+            this.Controls.Add(this.btnOK);
+            this.Controls.Add(this.btnCancel);
+            this.MinimizeBox = false;
+            this.Name = "FilterCfgForm";
+            this.ShowInTaskbar = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
+
+        private Label lblName;
+        private TextBox txtName;
+        private Label lblType;
+        private ComboBox cbxType;
+        private Panel pnl;
+        private Button btnOK;
+        private Button btnCancel;
+
+        #endregion
     }
 }

@@ -1,86 +1,109 @@
 using System;
 using System.Windows.Forms;
+using ActiproSoftware.UIStudio.Dock;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Logging;
 
 namespace ServerManager.Lib.Forms
 {
     /// <summary>
-    /// The "Service Output" tool window: the service's log messages as they arrive, for the
-    /// service the window was opened for. The client subscribes to the service log while the
-    /// window is open.
+    /// Tool window that shows the service's log output as it arrives ("Service Output"). It
+    /// subscribes to the service's logger while open and unsubscribes when closed; the newest
+    /// lines are kept, up to MaxLines.
     /// </summary>
     public class LoggerCtrl : BaseToolWindowCtrl
     {
-        private readonly StatusCtrl lst = new StatusCtrl();
-        private IpcClient ipcClient;
+        private const int MaxLines = 5000;
+        private readonly ListBox lst = new ListBox();
+        private Dats dats;
 
         public LoggerCtrl()
         {
             lst.Dock = DockStyle.Fill;
+            lst.IntegralHeight = false;
+            lst.HorizontalScrollbar = true;
+            lst.SelectionMode = SelectionMode.MultiExtended;
+            lst.Font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 8.25f);
+            lst.KeyDown += lst_KeyDown;
             Controls.Add(lst);
         }
 
         public void Initialize(Dats dats)
         {
-            Attach(dats.IpcClient);
+            this.dats = dats;
+            dats.IpcClient.OnLogMessageReceived += IpcClient_OnLogMessageReceived;
+            dats.IpcClient.SubscribeToLogger();
         }
 
-        /// <summary>Shows the window for the service of dats, switching to it when it was another's.</summary>
+        /// <summary>
+        /// Shows the window again for dats; a different connection replaces the subscription.
+        /// </summary>
         public void Activate(Dats dats)
         {
-            if (dats.IpcClient != ipcClient)
+            if (this.dats != dats)
             {
-                Detach();
-                Attach(dats.IpcClient);
+                Unsubscribe();
+                Initialize(dats);
             }
             if (tw != null)
-                tw.Activate(true);
-        }
-
-        private void Attach(IpcClient client)
-        {
-            ipcClient = client;
-            if (ipcClient == null)
-                return;
-            ipcClient.OnLogMessageReceived += ipcClient_OnLogMessageReceived;
-            ipcClient.SubscribeToLogger();
-        }
-
-        private void Detach()
-        {
-            if (ipcClient == null)
-                return;
-            ipcClient.OnLogMessageReceived -= ipcClient_OnLogMessageReceived;
-            try
             {
-                ipcClient.UnSubscribeFromLogger();
+                tw.Activate();
             }
-            catch (Exception ex)
-            {
-                Logger.Log(Priority.Error, String.Format("Unable to stop watching the service log.  {0}", ex.Message));
-            }
-            ipcClient = null;
         }
 
-        private void ipcClient_OnLogMessageReceived(object sender, LogMessage logMessage)
+        private void Unsubscribe()
         {
-            if (IsDisposed)
-                return;
-            if (InvokeRequired)
+            if (dats != null && dats.IpcClient != null)
             {
-                BeginInvoke(new IpcClient.OnLogMessageReceivedHandler(ipcClient_OnLogMessageReceived), sender, logMessage);
+                dats.IpcClient.OnLogMessageReceived -= IpcClient_OnLogMessageReceived;
+                try
+                {
+                    dats.IpcClient.UnSubscribeFromLogger();
+                }
+                catch (Exception ex)
+                {
+                    Logger.Log(Priority.Warning, ex.Message);
+                }
+            }
+        }
+
+        private void IpcClient_OnLogMessageReceived(object sender, LogMessage logMessage)
+        {
+            if (IsDisposed || !IsHandleCreated)
+            {
                 return;
             }
-            lst.AppendStatus(logMessage.Priority, logMessage.Message);
+            BeginInvoke(new MethodInvoker(delegate
+            {
+                lst.BeginUpdate();
+                lst.Items.Add(string.Format("{0:G}  {1,-9} {2}", logMessage.DateTime, logMessage.Priority, logMessage.Message));
+                while (lst.Items.Count > MaxLines)
+                {
+                    lst.Items.RemoveAt(0);
+                }
+                lst.TopIndex = lst.Items.Count - 1;
+                lst.EndUpdate();
+            }));
         }
 
-        protected override void Dispose(bool disposing)
+        private void lst_KeyDown(object sender, KeyEventArgs e)
         {
-            if (disposing)
-                Detach();
-            base.Dispose(disposing);
+            if (e.KeyData == (Keys.Control | Keys.C) && lst.SelectedItems.Count > 0)
+            {
+                var text = new System.Text.StringBuilder();
+                foreach (object line in lst.SelectedItems)
+                {
+                    text.AppendLine(line.ToString());
+                }
+                Clipboard.SetText(text.ToString());
+                e.Handled = true;
+            }
+        }
+
+        public override void Close(TabbedMdiWindowClosingEventArgs e)
+        {
+            Unsubscribe();
+            base.Close(e);
         }
     }
 }

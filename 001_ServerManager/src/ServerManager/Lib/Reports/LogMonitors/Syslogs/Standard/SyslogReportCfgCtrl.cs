@@ -154,7 +154,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard
 
         private void OnHostTemplateAssignmentsChanged(object sender, EventArgs e)
         {
-            OnHostTemplateAssignmentsChanged();
+            OnHostReportAssignmentsChanged();
         }
 
         /// <summary>
