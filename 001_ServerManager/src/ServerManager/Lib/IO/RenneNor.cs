@@ -18,6 +18,23 @@ namespace ServerManager.Lib.IO
 {
 	public static class RenneNor
 	{
+		/// <summary>
+		/// The files (not directories) of an SFTP directory whose names match a mask of * and ?
+		/// wildcards, compared without regard to case.
+		/// </summary>
+		public static Renci.SshNet.Sftp.SftpFile[] GetFiles(this Renci.SshNet.SftpClient sftpClient, string directory, string fileMask)
+		{
+			string pattern = "^" + System.Text.RegularExpressions.Regex.Escape(fileMask).Replace(@"\*", ".*").Replace(@"\?", ".") + "$";
+			System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(pattern, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+			System.Collections.Generic.List<Renci.SshNet.Sftp.SftpFile> files = new System.Collections.Generic.List<Renci.SshNet.Sftp.SftpFile>();
+			foreach (Renci.SshNet.Sftp.SftpFile file in sftpClient.ListDirectory(directory))
+			{
+				if (!file.IsDirectory && regex.IsMatch(file.Name))
+					files.Add(file);
+			}
+			return files.ToArray();
+		}
+
 		private static string commonApplicationDataPath;
 		private static string userApplicationDataPath;
 		private static string legacyCommonApplicationDataPath;
