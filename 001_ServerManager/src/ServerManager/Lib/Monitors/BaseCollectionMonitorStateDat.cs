@@ -46,5 +46,27 @@ namespace ServerManager.Lib.Monitors
             List<BaseCollectionMonitorResultItem> items = GetLastItemResults(key);
             return items == null || items.Count == 0 ? null : items[0];
         }
+
+        /// <summary>
+        /// The most severe of the last results stored under key (a mask stands for several files);
+        /// null when there is none.
+        /// </summary>
+        public MonitorResult GetLastItemResultSummary(string key)
+        {
+            List<BaseCollectionMonitorResultItem> items = GetLastItemResults(key);
+            if (items == null || items.Count == 0)
+            {
+                return null;
+            }
+            BaseCollectionMonitorResultItem worst = items[0];
+            foreach (BaseCollectionMonitorResultItem item in items)
+            {
+                if (item.MonitorState > worst.MonitorState)
+                {
+                    worst = item;
+                }
+            }
+            return worst;
+        }
     }
 }

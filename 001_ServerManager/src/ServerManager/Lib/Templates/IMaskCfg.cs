@@ -9,7 +9,7 @@ namespace ServerManager.Lib.Templates
     /// <summary>
     /// A file mask (a path, possibly with wildcards) of a log template.
     /// </summary>
-    public interface IMaskCfg
+    public interface IMaskCfg : IKeyCaptionPair
     {
         string Name { get; }
 

@@ -25,7 +25,7 @@ namespace ServerManager.Lib.TreeNodes
         {
             int imageIndex = ImageIndex;
             string toolTip = null;
-            BaseTemplateCfg templateCfg = container.TemplateCfg.BaseCfg;
+            BaseTemplateTypeCfg templateCfg = container.TemplateCfg.BaseCfg;
             if (!templateCfg.TemplateCfg.EnableDisableCfg.Enabled || templateCfg.TemplateCfg.EnableDisableCfg.Disabled)
             {
                 imageIndex = 62;
@@ -72,7 +72,7 @@ namespace ServerManager.Lib.TreeNodes
         {
             int imageIndex = ImageIndex;
             string toolTip = null;
-            BaseTemplateCfg templateCfg = container.TemplateCfg.BaseCfg;
+            BaseTemplateTypeCfg templateCfg = container.TemplateCfg.BaseCfg;
             if (!templateCfg.TemplateCfg.EnableDisableCfg.Enabled || templateCfg.TemplateCfg.EnableDisableCfg.Disabled)
             {
                 imageIndex = 78;

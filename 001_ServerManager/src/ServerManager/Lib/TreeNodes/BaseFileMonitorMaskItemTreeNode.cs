@@ -60,7 +60,7 @@ namespace ServerManager.Lib.TreeNodes
 			int arcImageIndex = this.ImageIndex;
 			string tooltip = null;
 
-			BaseTemplateCfg btCfg = this.container.TemplateCfg.BaseCfg;
+			BaseTemplateTypeCfg btCfg = this.container.TemplateCfg.BaseCfg;
 
 			// Check if the template is enabled
 			if (!btCfg.TemplateCfg.EnableDisableCfg.Enabled || btCfg.TemplateCfg.EnableDisableCfg.Disabled)

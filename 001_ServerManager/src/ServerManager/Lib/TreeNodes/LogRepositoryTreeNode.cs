@@ -1004,7 +1004,7 @@ namespace ServerManager.Lib.TreeNodes
             int imageIndex = this.ImageIndex;
             string tooltip = null;
 
-            BaseTemplateCfg cfg = container.TemplateCfg.BaseCfg;
+            BaseTemplateTypeCfg cfg = container.TemplateCfg.BaseCfg;
             // The item counts as disabled when it is not enabled or is explicitly disabled. It
             // then gets image 98 and a tooltip that explains the enable state.
             if (!cfg.TemplateCfg.EnableDisableCfg.Enabled || cfg.TemplateCfg.EnableDisableCfg.Disabled)

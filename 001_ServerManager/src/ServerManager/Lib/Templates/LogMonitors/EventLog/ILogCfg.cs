@@ -4,7 +4,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog
     /// One log of an event log template: a Windows event log, or an applications and services
     /// log (IsMsAppLog) read through the event log API.
     /// </summary>
-    public interface ILogCfg
+    public interface ILogCfg : IKeyCaptionPair
     {
         string Name { get; }
 

@@ -233,7 +233,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor
     /// One log of an event log monitor and the filter/action assignments applied to its entries.
     /// </summary>
     [Serializable]
-    public class LogCfg : BaseCfg, ILogCfg
+    public class LogCfg : BaseCfg, ILogCfg, IKeyCaptionPair
     {
         private const byte VERSION_1 = 1;
 
@@ -380,5 +380,17 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor
         {
             return base.GetHashCode();
         }
+
+        #region IKeyCaptionPair
+        public string Key
+        {
+            get { return name; }
+        }
+
+        public string Caption
+        {
+            get { return name; }
+        }
+        #endregion
     }
 }
