@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
@@ -6,135 +7,116 @@ using ServerManager.Lib.Forms;
 namespace ServerManager.Lib.Actions
 {
     /// <summary>
-    /// Dialog that edits one action, a new one (in a group) or a copy of an existing one. OK
-    /// validates and stores it; Value is then the stored action.
+    /// The action properties dialog. Given an action it edits a copy of it; given a group id it
+    /// makes a new action in that group, whose type is picked at the top. OK validates the action
+    /// and stores it in the ActionsDat; Value is then the stored action.
     /// </summary>
-    public class ActionCfgForm : CBForm
+    public class ActionCfgForm : Form
     {
         private readonly Dats dats;
+        private readonly uint groupId;
+        private readonly bool isNew;
+        private readonly ComboBox cbxType = new ComboBox();
+        private readonly ActionCtrl actionCtrl = new ActionCtrl();
+        private ActionCfg cfg;
 
-        public ActionCfgForm(Dats dats, uint groupId)
-            : this(dats, new ActionCfg(dats, ActionTypes.Email, groupId))
+        /// <summary>Edits the action; a null action makes a new one in the root group.</summary>
+        public ActionCfgForm(Dats dats, ActionCfg actionCfg)
+            : this(dats, actionCfg, 0)
         {
         }
 
-        /// <summary>
-        /// A null action starts a new one at the top level.
-        /// </summary>
-        public ActionCfgForm(Dats dats, ActionCfg actionCfg)
+        /// <summary>Makes a new action in the group (0: the root group).</summary>
+        public ActionCfgForm(Dats dats, uint groupId)
+            : this(dats, null, groupId)
+        {
+        }
+
+        private ActionCfgForm(Dats dats, ActionCfg actionCfg, uint groupId)
         {
             this.dats = dats;
-            InitializeComponent();
-            ctrl.Initialize(dats);
-            ctrl.Value = actionCfg == null ? new ActionCfg(dats) : actionCfg.IsNew ? actionCfg : new ActionCfg(dats, actionCfg, false);
-            Text = ctrl.Value.IsNew ? "New Action" : "Action Properties - " + ctrl.Value.Name;
+            this.groupId = groupId;
+            this.isNew = actionCfg == null;
+
+            Text = isNew ? "New Action" : "Action Properties";
+            FormBorderStyle = FormBorderStyle.Sizable;
+            MinimizeBox = false;
+            ShowInTaskbar = false;
+            StartPosition = FormStartPosition.CenterParent;
+            ClientSize = new Size(472, 452);
+
+            Label lblType = new Label { Text = "&Type:", Location = new Point(12, 16), AutoSize = true };
+            cbxType.DropDownStyle = ComboBoxStyle.DropDownList;
+            cbxType.SetBounds(76, 12, 384, 21);
+            cbxType.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            foreach (ActionTypes type in Enum.GetValues(typeof(ActionTypes)))
+                cbxType.Items.Add(type);
+            cbxType.Enabled = isNew;
+
+            actionCtrl.SetBounds(12, 44, 448, 360);
+            actionCtrl.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            actionCtrl.Initialize(dats);
+
+            Button btnOK = new Button { Text = "OK", Size = new Size(75, 23), Location = new Point(304, 418), Anchor = AnchorStyles.Bottom | AnchorStyles.Right };
+            Button btnCancel = new Button { Text = "Cancel", Size = new Size(75, 23), Location = new Point(385, 418), Anchor = AnchorStyles.Bottom | AnchorStyles.Right, DialogResult = DialogResult.Cancel };
+            btnOK.Click += btnOK_Click;
+            CancelButton = btnCancel;
+            Controls.AddRange(new Control[] { lblType, cbxType, actionCtrl, btnOK, btnCancel });
+
+            if (isNew)
+            {
+                cbxType.SelectedIndexChanged += cbxType_SelectedIndexChanged;
+                cbxType.SelectedItem = ActionTypes.Email;
+            }
+            else
+            {
+                cfg = new ActionCfg(dats, actionCfg, false);
+                cbxType.SelectedItem = cfg.Type;
+                actionCtrl.Value = cfg;
+            }
         }
 
-        /// <summary>The stored action, once OK was pressed.</summary>
-        public ActionCfg Value { get; private set; }
+        /// <summary>The stored action once the dialog returned OK.</summary>
+        public ActionCfg Value
+        {
+            get { return cfg; }
+        }
+
+        /// <summary>A new action of the chosen type, with that type's default name (made unique) and settings.</summary>
+        private void cbxType_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                if (cbxType.SelectedItem == null)
+                    return;
+                cfg = new ActionCfg(dats, (ActionTypes)cbxType.SelectedItem, groupId);
+                if (dats.ActionsDat.Contains(cfg.Name))
+                    cfg.Name = dats.ActionsDat.GetNextAvailableName(cfg.Name);
+                actionCtrl.Value = cfg;
+            }
+            catch (Exception ex)
+            {
+                CBMessageBox.Show(ex);
+            }
+        }
 
         private void btnOK_Click(object sender, EventArgs e)
         {
             try
             {
-                SetWaitCursor();
-                ctrl.ValidateConfiguration();
-                dats.ActionsDat.SetItem(ctrl.Value, true);
-                Value = ctrl.Value;
+                actionCtrl.ValidateConfiguration();
+                if (String.IsNullOrEmpty(cfg.Name))
+                    throw new Exception("Please enter a name for the action.");
+                // A new action never takes the place of a stored one of the same name.
+                if (isNew && dats.ActionsDat.Contains(cfg.Name))
+                    throw new Exception(String.Format(Properties.Resources.STR_ACTION_NAME_INUSE_ERROR, cfg.Name));
+                dats.ActionsDat.SetItem(cfg, true);
                 DialogResult = DialogResult.OK;
             }
             catch (Exception ex)
             {
                 CBMessageBox.Show(ex);
             }
-            finally
-            {
-                SetDefaultCursor();
-            }
         }
-
-        private void btnTest_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                ctrl.ValidateConfiguration();
-                CBMessageBox.ShowInformation(ctrl.Value.Test());
-            }
-            catch (Exception ex)
-            {
-                CBMessageBox.Show(ex);
-            }
-        }
-
-        #region Windows Form Designer generated code
-
-        private void InitializeComponent()
-        {
-            this.ctrl = new ServerManager.Lib.Actions.ActionCtrl();
-            this.btnTest = new System.Windows.Forms.Button();
-            this.btnOK = new System.Windows.Forms.Button();
-            this.btnCancel = new System.Windows.Forms.Button();
-            this.SuspendLayout();
-            // 
-            // ctrl
-            // 
-            this.ctrl.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
-            this.ctrl.Location = new System.Drawing.Point(8, 8);
-            this.ctrl.Name = "ctrl";
-            this.ctrl.Size = new System.Drawing.Size(640, 480);
-            this.ctrl.TabIndex = 0;
-            // 
-            // btnTest
-            // 
-            this.btnTest.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.btnTest.Location = new System.Drawing.Point(8, 496);
-            this.btnTest.Name = "btnTest";
-            this.btnTest.Size = new System.Drawing.Size(80, 24);
-            this.btnTest.TabIndex = 1;
-            this.btnTest.Text = "&Test";
-            this.btnTest.Click += new System.EventHandler(this.btnTest_Click);
-            // 
-            // btnOK
-            // 
-            this.btnOK.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnOK.Location = new System.Drawing.Point(480, 496);
-            this.btnOK.Name = "btnOK";
-            this.btnOK.Size = new System.Drawing.Size(80, 24);
-            this.btnOK.TabIndex = 2;
-            this.btnOK.Text = "OK";
-            this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
-            // 
-            // btnCancel
-            // 
-            this.btnCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnCancel.Location = new System.Drawing.Point(568, 496);
-            this.btnCancel.Name = "btnCancel";
-            this.btnCancel.Size = new System.Drawing.Size(80, 24);
-            this.btnCancel.TabIndex = 3;
-            this.btnCancel.Text = "Cancel";
-            // 
-            // ActionCfgForm
-            // 
-            this.AcceptButton = this.btnOK;
-            this.CancelButton = this.btnCancel;
-            this.ClientSize = new System.Drawing.Size(656, 528);
-            this.Controls.Add(this.ctrl);
-            this.Controls.Add(this.btnTest);
-            this.Controls.Add(this.btnOK);
-            this.Controls.Add(this.btnCancel);
-            this.MinimizeBox = false;
-            this.Name = "ActionCfgForm";
-            this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            this.ResumeLayout(false);
-        }
-
-        private ActionCtrl ctrl;
-        private Button btnTest;
-        private Button btnOK;
-        private Button btnCancel;
-
-        #endregion
     }
 }

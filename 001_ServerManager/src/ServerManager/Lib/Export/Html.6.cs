@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.AutoConfigs;
@@ -108,14 +107,6 @@ namespace ServerManager.Lib.Export
             : base(fileName, observer)
         {
             this.dats = dats;
-        }
-
-        /// <summary>
-        /// Text for an HTML page: null stays null.
-        /// </summary>
-        public static string Escape(string s)
-        {
-            return s == null ? null : WebUtility.HtmlEncode(s);
         }
 
         #region Entry points

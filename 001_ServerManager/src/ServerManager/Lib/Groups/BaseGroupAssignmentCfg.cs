@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
@@ -50,11 +51,24 @@ namespace ServerManager.Lib.Groups
         }
 
         /// <summary>
-        /// The groups this configuration sits in, as found in its groups store.
+        /// The groups this configuration is assigned to, in assignment order; the root group (id 0)
+        /// and ids its groups store no longer holds are left out.
         /// </summary>
-        public System.Collections.Generic.List<BaseGroupCfg> AssignedGroupCfgs
+        public List<BaseGroupCfg> AssignedGroupCfgs
         {
-            get { return datInstance.GetItems(groupAssignmentsCfg.Ids); }
+            get
+            {
+                List<BaseGroupCfg> list = new List<BaseGroupCfg>();
+                if (datInstance == null)
+                    return list;
+                foreach (uint groupId in groupAssignmentsCfg.Ids)
+                {
+                    BaseGroupCfg groupCfg = groupId == 0 ? null : datInstance.GetItem(groupId);
+                    if (groupCfg != null)
+                        list.Add(groupCfg);
+                }
+                return list;
+            }
         }
 
         public override bool IsDirty

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
@@ -18,7 +19,7 @@ using BinaryComponents.SuperList.Sections;
 
 namespace ServerManager.Lib.Views.EventLogs
 {
-    public class BaseEventLogViewCtrl : BaseDocumentViewCtrl, IEventLogCtrl
+    public class BaseEventLogViewCtrl : BaseDocumentViewCtrl, IEventLogCtrl, IStatus
     {
         private ListControl lst;
 
@@ -302,7 +303,7 @@ namespace ServerManager.Lib.Views.EventLogs
                     ad.ToTicks = order.First().TimeGenerated;
                     ad.FromTicks = order.Last().TimeGenerated;
                 }
-                FileExportFactory.Export(path, SaveOptions.PromptIfFileExists, ad, xml, this);
+                FileExportFactory.Export(path, SaveOptions.OVERWRITE, ad, xml, this);
 
                 if (DialogResult.Yes == CBMessageBox.AskYesQuestion("Would you like to open\r\n" + path + "?"))
                 {
@@ -432,7 +433,7 @@ namespace ServerManager.Lib.Views.EventLogs
                 ad.ToTicks = order.First().TimeGenerated;
                 ad.FromTicks = order.Last().TimeGenerated;
             }
-            FileExportFactory.Export(path, SaveOptions.PromptIfFileExists, ad, xml, this);
+            FileExportFactory.Export(path, SaveOptions.OVERWRITE, ad, xml, this);
 
             Process.Start(path);
         }
