@@ -35,6 +35,15 @@ namespace ServerManager.Lib.Dat
             }
         }
 
+        /// <summary>Loads the store at start-up, as the client's other per-user stores are.</summary>
+        public static void CreateInstance()
+        {
+            lock (instanceLock)
+            {
+                instance = new MaintenanceDat();
+            }
+        }
+
         protected override byte Version
         {
             get { return VERSION_1; }
