@@ -68,7 +68,7 @@ namespace ServerManager.Lib.Filters
         /// <summary>The stored filter, once OK was pressed.</summary>
         public FilterCfg Value { get; private set; }
 
-        internal static BaseFilterCfgCtrl CreateEditor(FilterTypes type)
+        private static BaseFilterCfgCtrl CreateEditor(FilterTypes type)
         {
             switch (type)
             {

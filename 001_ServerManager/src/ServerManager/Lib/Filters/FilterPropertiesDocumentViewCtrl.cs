@@ -47,7 +47,7 @@ namespace ServerManager.Lib.Filters
                     pnl.Controls.Remove(editor);
                     editor.Dispose();
                 }
-                editor = FilterCfgForm.CreateEditor(cfg.Type);
+                editor = CreateEditor(cfg.Type);
                 if (editor != null)
                 {
                     editor.Dock = DockStyle.Fill;
@@ -60,6 +60,26 @@ namespace ServerManager.Lib.Filters
             finally
             {
                 populating = false;
+            }
+        }
+
+        /// <summary>The control that edits the settings of a filter type; null for types without one.</summary>
+        private static BaseFilterCfgCtrl CreateEditor(FilterTypes type)
+        {
+            switch (type)
+            {
+                case FilterTypes.ActiveDirectory:
+                    return new DirectoryServices.Filters.FilterCfgCtrl();
+                case FilterTypes.EventLogSimple:
+                    return new Logs.EventLogs.Filters.SimpleFilterCfgCtrl();
+                case FilterTypes.EventLogComplex:
+                    return new ComplexFilterCfgCtrl();
+                case FilterTypes.EventLogSuccessLogon:
+                    return new Logs.EventLogs.Filters.SuccessLogonFilterCfgCtrl();
+                case FilterTypes.EventLogAccountManagementSecurityGroup:
+                    return new Logs.EventLogs.Filters.AccountManagement.SecurityGroup.AccountManagementSecurityGroupFilterCfgCtrl();
+                default:
+                    return null;
             }
         }
 
