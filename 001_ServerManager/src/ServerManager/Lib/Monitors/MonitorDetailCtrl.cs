@@ -271,7 +271,7 @@ namespace ServerManager.Lib.Monitors
             try
             {
                 // Execute Monitor
-                new BackgroundStatusForm(
+                new FunctionObserverForm(
                     new MonitorBackgroundWorker(container.HostCfg, container.TemplateCfg))
                     .ShowDialog(MainFormHelper.IMainForm.ApplicationMainForm);
             }
