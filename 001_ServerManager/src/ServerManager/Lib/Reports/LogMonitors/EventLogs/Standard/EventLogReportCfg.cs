@@ -10,6 +10,7 @@ using ServerManager.Lib.Logs;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Logs.EventLogs.Entries;
+using SM.LogManager.Lib.Reports.EventLogs;
 using ServerManager.Lib.Properties;
 
 namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
@@ -104,7 +105,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
         }
 
         public EventLogReportCfg(ReportCfg reportCfg,
-            StandardReportCfg cfg,
+            SM.LogManager.Lib.Reports.EventLogs.StandardReportCfg cfg,
             HostsDat hostsDat,
             HostGroupsDat hostGroupsDat,
             HostGroupReportLinksDat hostGroupReportLinksDat,
@@ -133,7 +134,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
         }
 
         public EventLogReportCfg(ReportCfg reportCfg,
-            FrequencyReportCfg cfg,
+            SM.LogManager.Lib.Reports.EventLogs.FrequencyReportCfg cfg,
             HostsDat hostsDat,
             HostGroupsDat hostGroupsDat,
             HostGroupReportLinksDat hostGroupReportLinksDat,
