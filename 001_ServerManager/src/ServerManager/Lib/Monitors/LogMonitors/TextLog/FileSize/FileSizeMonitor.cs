@@ -298,7 +298,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 						this.maskCfg = maskCfg;
 
 						//Determine Matching Set of Files
-						string[] files = hostCfg.SftpClientCfg.Enabled ? 
+						System.Collections.Generic.List<string> files = hostCfg.SftpClientCfg.Enabled ? 
 							maskCfg.GetMatchingFiles(sftpClient, typeCfg.IgnoreFileNotFoundErrors) :
 							maskCfg.GetMatchingFiles(hostCfg, typeCfg.IgnoreFileNotFoundErrors);
 
@@ -358,7 +358,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 			{
 				if (hostCfg.SftpClientCfg.Enabled)
 				{
-					ISftpFile d = null;
+					SftpFile d = null;
 					try
 					{
 						d = sftpClient.Get(fileName);

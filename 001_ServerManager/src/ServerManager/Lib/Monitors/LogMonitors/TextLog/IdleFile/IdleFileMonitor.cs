@@ -431,7 +431,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.IdleFile
             {
                 if( hostCfg.SftpClientCfg.Enabled == true )
                 {
-                    Renci.SshNet.Sftp.ISftpFile ftpFile = null;
+                    Renci.SshNet.Sftp.SftpFile ftpFile = null;
 
                     // When not-found errors are ignored, a missing remote file leaves Size at 0
                     // and LastModifiedDT at its default. Two missing runs in a row then compare
