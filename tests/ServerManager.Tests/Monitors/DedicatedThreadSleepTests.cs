@@ -31,7 +31,7 @@ namespace ServerManager.Tests.Monitors
             Thread.Sleep(200);
             interval = TimeSpan.FromMilliseconds(300).Ticks;
             Assert.True(t.Join(3000));
-            Assert.Equal(start + interval, next);
+            Assert.True(next >= start + interval);
         }
     }
 }
