@@ -818,11 +818,5 @@ namespace ServerManager.Lib.Export
       }
     }
     #endregion
-  
-    /// <summary>The text with &amp;, &lt;, &gt; and quotes written as HTML entities; null stays null.</summary>
-    public static string Escape(string text)
-    {
-      return text == null ? null : System.Net.WebUtility.HtmlEncode(text);
-    }
   }
 }
