@@ -312,6 +312,17 @@ namespace ServerManager.Lib.Reports
 				CBMessageBox.Show(ex);
 			}
 		}
+
+		/// <summary>
+		/// Turns the main window's copy, paste and delete shortcuts on or off; a view that handles
+		/// them itself turns them back on when it gains focus (the base view turns them off).
+		/// </summary>
+		protected void EnableShortCutKeys(bool enable)
+		{
+			MainFormHelper.IMainForm.EnableCopyKeyboardShortCut(enable);
+			MainFormHelper.IMainForm.EnablePasteKeyboardShortCut(enable);
+			MainFormHelper.IMainForm.EnableDeleteKeyboardShortCut(enable);
+		}
 	}
 
 }

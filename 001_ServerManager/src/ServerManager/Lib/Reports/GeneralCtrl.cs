@@ -243,7 +243,7 @@ namespace ServerManager.Lib.Reports
       CBControl.SetTextBox( cfgs.Select( i => i.Name ).ToList(), txtName );
       CBControl.SetTextBox( cfgs.Select( i => i.Description ).ToList(), txtDescription );
 
-      IEnumerable<ServerManager.Lib.Schedules.EnableDisableCfg> enableDisableCfgs = cfgs.Select( i => i.EnableDisableCfg );
+      IEnumerable<ServerManager.Lib.Cfgs.EnableDisableCfg> enableDisableCfgs = cfgs.Select( i => i.EnableDisableCfg );
       enableDisableCfgCtrl.Values = enableDisableCfgs.ToList();
       pnlSchedule.Enabled = enableDisableCfgCtrl.EnabledCheckState != System.Windows.Forms.CheckState.Unchecked;
 

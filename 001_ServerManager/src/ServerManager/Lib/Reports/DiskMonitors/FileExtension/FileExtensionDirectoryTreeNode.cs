@@ -15,7 +15,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.FileExtension
     public FileExtensionDirectoryTreeNode(FileExtensionReportItem myDirInfo)
     {
       MyDirInfo = myDirInfo;
-      ImageIndex = SelectedImageIndex = (int)Icons.Folder;
+      ImageIndex = SelectedImageIndex = (int)ServerManager.Lib.TreeNodes.ImageIndexes.FOLDER;
       Text = myDirInfo.Name;
     }
 

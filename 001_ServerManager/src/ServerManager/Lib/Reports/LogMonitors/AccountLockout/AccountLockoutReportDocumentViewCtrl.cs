@@ -27,7 +27,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.AccountLockout
 
         public AccountLockoutReportDocumentViewCtrl()
         {
-            HelpTopic = Help.Topic.LogMonitorsAccountLockoutReport;
+            HelpTopic = HelpTopics.ACCOUNT_LOCKOUT_EVENT_LOG_REPORTS;
             Image = Properties.Resources.audit_failure;
 
             // Routes the "locked" column to LockedCellSection; every other column gets a plain

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Export;
+using ServerManager.Lib.Forms;
 using ServerManager.Lib.Ipc.Protocols;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logs;
@@ -36,7 +37,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.AccountManagement
             //
             // Help Topic
             //
-            HelpTopic = Dats.HelpTopics.ACCOUNT_MANAGEMENT_LOG_REPORTS;
+            HelpTopic = HelpTopics.ACCOUNT_MANAGEMENT_REPORTS;
 
             //
             // Initialize Users

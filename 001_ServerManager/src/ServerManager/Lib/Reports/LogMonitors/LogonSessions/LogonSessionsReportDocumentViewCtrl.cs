@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Collections.Generic;
 using System.Linq;
-using CBPopupHelpCtrl;
 using BinaryComponents.SuperList;
 using Delimon.Win32.IO;
 using Renci.SshNet;

@@ -58,6 +58,32 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs
             }
         }
 
+        /// <summary>
+        /// Imports a text log report of the old log manager: the date range and day and time
+        /// filter are copied, and each old host ("web01" or "3\web01", the provider prefix is
+        /// dropped) is linked to the report, created in the host store when it is new. The old
+        /// report names no logs, so no text logs are selected yet.
+        /// </summary>
+        protected BaseTextLogReportCfg(ReportCfg reportCfg, SM.LogManager.Lib.Reports.TextLogs.BaseTextLogReportCfg cfg,
+            ServerManager.Lib.Dat.HostsDat hostsDat, ServerManager.Lib.Dat.HostReportLinksDat hostReportLinksDat,
+            Dictionary<uint, Data.DataProviderCfg> dataProviderMappings)
+            : base(reportCfg)
+        {
+            this.dateCriteriaCfg = new DateCriteriaCfg(cfg.DateCriteriaCfg);
+            this.dayTimeXCfg = new DayTimeXCfg(cfg.DayTimeXCfg);
+            foreach (string host in cfg.Hosts)
+            {
+                string h = host.Contains("\\") ? host.Split('\\')[1] : host;
+                Hosts.HostCfg hostCfg = hostsDat.GetItem(h);
+                if (hostCfg == null)
+                {
+                    hostCfg = new Hosts.HostCfg(reportCfg.Dats, h);
+                    hostsDat.SetItem(hostCfg, false);
+                }
+                hostReportLinksDat.AddItem(hostCfg, reportCfg, false);
+            }
+        }
+
         public override bool IsDirty
         {
             get { return base.IsDirty || this.dateCriteriaCfg.IsDirty || this.dayTimeXCfg.IsDirty || isDirty; }
