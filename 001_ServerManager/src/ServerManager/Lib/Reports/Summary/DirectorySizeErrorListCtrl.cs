@@ -163,7 +163,7 @@ namespace ServerManager.Lib.Reports.Summary {
       protected override void SetCells() {
         // Disabled templates are shown as not monitored
         if(!srItem.TemplateCfg.EnableDisableCfg.Enabled || srItem.TemplateCfg.EnableDisableCfg.Disabled) {
-          imageIndex = (int)images.NotMonitored;
+          imageIndex = ImageIndexHelper.GetDiskImageIndex(MonitorStates.Disabled, false);
           monitorState = MonitorStates.Disabled;
           message = srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
           return;

@@ -271,7 +271,7 @@ namespace ServerManager.Lib.Reports.Summary
 			{
 				if(!this.srItem.TemplateCfg.EnableDisableCfg.Enabled || this.srItem.TemplateCfg.EnableDisableCfg.Disabled)
 				{
-					this.imageIndex = (int)ServerImageIndexes.Disabled;
+					this.imageIndex = ImageIndexHelper.GetDirectoryImageIndex(MonitorStates.Disabled);
 					this.monitorState = MonitorStates.Disabled;
 					this.message = this.srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
 					return;

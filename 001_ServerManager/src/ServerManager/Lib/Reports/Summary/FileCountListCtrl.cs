@@ -246,7 +246,7 @@ namespace ServerManager.Lib.Reports.Summary {
                 // A disabled template overrides the per-directory result: the row shows the
                 // disabled icon and the enable-state text.
                 if (!srItem.TemplateCfg.EnableDisableCfg.Enabled || srItem.TemplateCfg.EnableDisableCfg.Disabled) {
-                    this.imageIndex = (int)TreeViewImageIndexes.DiskFileCountDisabled;
+                    this.imageIndex = ImageIndexHelper.GetDirectoryImageIndex(MonitorStates.Disabled);
                     this.monitorState = MonitorStates.Disabled;
                     this.message = srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
                     return;

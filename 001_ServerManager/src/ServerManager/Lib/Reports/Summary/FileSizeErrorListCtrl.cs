@@ -51,7 +51,7 @@ namespace ServerManager.Lib.Reports.Summary
 				// the template's enabled-state text.
 				if ((!this.srItem.TemplateCfg.EnableDisableCfg.Enabled) || (this.srItem.TemplateCfg.EnableDisableCfg.Disabled))
 				{
-					this.imageIndex = (int)MIIndexes.MIIndex_TemplateDisabled;
+					this.imageIndex = TreeNodes.ImageIndexHelper.GetImageIndex(MonitorStates.Disabled);
 					this.monitorState = MonitorStates.Disabled;
 					this.message = this.srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
 					return;

@@ -141,7 +141,7 @@ namespace ServerManager.Lib.Reports.Summary {
                 // A disabled template overrides the disk result with the disabled icon and the
                 // enable-state text.
                 if (!srItem.TemplateCfg.EnableDisableCfg.Enabled || srItem.TemplateCfg.EnableDisableCfg.Disabled) {
-                    this.imageIndex = (int)TreeViewImageIndexes.DiskPerfDisabled;
+                    this.imageIndex = ImageIndexHelper.GetDiskImageIndex(MonitorStates.Disabled, false);
                     this.monitorState = MonitorStates.Disabled;
                     this.message = srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
                     return;
