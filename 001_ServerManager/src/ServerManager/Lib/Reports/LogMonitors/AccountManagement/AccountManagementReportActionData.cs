@@ -88,8 +88,8 @@ namespace ServerManager.Lib.Reports.LogMonitors.AccountManagement
                 {
                     foreach (AccountManagementEntry e in Entries)
                     {
-                        // The false argument passed to ToCsv here is kept as it stands.
-                        e.Entry.ToCsv(sw, false);
+                        // The false argument passed here is kept as it stands.
+                        csv.WriteEntry(sw, e.Entry, false);
                     }
                 }
                 sw.WriteLine();

@@ -90,7 +90,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.NewAccounts
                     {
                         // Only the underlying event is written, not the parsed new and caller
                         // account fields shown in the list view.
-                        netItem.Entry.ToCsv(writer, false);
+                        csv.WriteEntry(writer, netItem.Entry, false);
                     }
                 }
                 writer.WriteLine();

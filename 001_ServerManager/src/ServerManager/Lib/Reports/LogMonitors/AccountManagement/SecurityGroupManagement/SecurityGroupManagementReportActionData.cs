@@ -96,8 +96,8 @@ namespace ServerManager.Lib.Reports.LogMonitors.AccountManagement.SecurityGroupM
 				{
 					foreach (SecurityGroupManagementEntry entry in Entries)
 					{
-						// The false argument is passed to ToCsv unchanged for every row.
-						entry.Entry.ToCsv(sw, false);
+						// The false argument is passed unchanged for every row.
+						csv.WriteEntry(sw, entry.Entry, false);
 					}
 				}
 

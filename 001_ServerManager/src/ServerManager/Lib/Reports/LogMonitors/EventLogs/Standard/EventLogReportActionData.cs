@@ -109,7 +109,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
                 {
                     foreach (CBEventLogEntry entry in Entries)
                     {
-                        entry.ToCsv(writer, showCount);
+                        csv.WriteEntry(writer, entry, showCount);
                     }
                 }
 

@@ -143,7 +143,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 				{
 					foreach (TextLogEntry entry in Entries)
 					{
-						entry.ToCsv(sw, showCount);
+						csv.WriteEntry(sw, entry, showCount);
 					}
 				}
 
