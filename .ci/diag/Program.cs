@@ -6,7 +6,7 @@ using Microsoft.CodeAnalysis.CSharp;
 var parsed = args.Select(a => a.Split('@')).Select(a => CSharpCommandLineParser.Default.Parse(
     CSharpCommandLineParser.SplitCommandLineIntoArguments(File.ReadAllText(a[0]), true), a[1], null)).ToList();
 var cl = parsed[0];
-var srcs = parsed.SelectMany(p => p.SourceFiles.Select(f => f.Path)).Distinct().ToList();
+var srcs = parsed.SelectMany(p => p.SourceFiles.Select(f => Path.GetFullPath(f.Path))).Distinct().ToList();
 var trees = srcs.AsParallel().Select(f => CSharpSyntaxTree.ParseText(File.ReadAllText(f), cl.ParseOptions, f)).ToList();
 var own = new HashSet<string>(new[] { "ServerManager.Lib.dll", "ServerManagerService.dll", "ServerManagerService.exe" });
 var refs = parsed.SelectMany(p => p.MetadataReferences.Select(r => r.Reference)).Where(r => !own.Contains(Path.GetFileName(r)))
