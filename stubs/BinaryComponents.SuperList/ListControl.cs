@@ -850,7 +850,7 @@ namespace BinaryComponents.SuperList
         }
 
         /// <summary>Lays the header and rows out again now, for rows whose content changed size.</summary>
-        protected void LayoutSections()
+        public void LayoutSections()
         {
             this.dirty = true;
             this.EnsureLayout();

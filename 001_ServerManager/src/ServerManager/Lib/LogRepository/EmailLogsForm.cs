@@ -28,7 +28,7 @@ namespace ServerManager.Lib.LogRepository {
 				} else {
 					this.Text = item.DataProviderName + @"\" + item.FullName;
 				}
-				this.ImageIndex = (int) IconIndex.LogFile;
+				this.ImageIndex = (int) TreeNodes.ImageIndexes.LOG;
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace ServerManager.Lib.LogRepository {
 
 		#region Form event handlers
 		private void Form_HelpRequested(object sender, HelpEventArgs hlpevent) {
-			CBHelpNavigator.Show(HelpId.EmailConsolidatedLogs);
+			CBHelpNavigator.Show(HelpTopics.EMAIL_LOGS);
 		}
 		#endregion
 

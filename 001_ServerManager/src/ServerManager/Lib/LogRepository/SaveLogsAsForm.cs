@@ -119,7 +119,7 @@ namespace ServerManager.Lib.LogRepository
 
 		private void SaveLogsAsForm_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show(HelpPages.SaveLogAsPage);
+			CBHelpNavigator.Show(HelpTopics.EXPORT_LOGS);
 		}
 
 		#endregion // Constructors
@@ -391,7 +391,7 @@ namespace ServerManager.Lib.LogRepository
 				else {
 					this.Text = item.DataProviderName + "\\" + item.FullName;
 				}
-				ImageIndex = (int)Images.Log;
+				ImageIndex = (int)TreeNodes.ImageIndexes.LOG;
 			}
 		}
 	}

@@ -475,7 +475,7 @@ namespace ServerManager.Lib.LogRepository {
 			public MyListItem(RepositoryEventLogId repLog) {
 				Value = repLog;
 				Text = repLog.FullName;
-				ImageIndex = (int)ServerManager.Lib.Resources.Images.EVTLOG;
+				ImageIndex = (int)TreeNodes.ImageIndexes.LOG;
 			}
 		}
 	}

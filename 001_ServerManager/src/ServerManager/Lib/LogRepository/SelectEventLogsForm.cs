@@ -248,7 +248,7 @@ namespace ServerManager.Lib.LogRepository
 
         private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            CBHelpNavigator.Show(CB.HelpTopics.BrowsingLogsMultiple);
+            CBHelpNavigator.Show(HelpTopics.SELECT_MULTIPLE_LOGS);
         }
 
         /// <summary>

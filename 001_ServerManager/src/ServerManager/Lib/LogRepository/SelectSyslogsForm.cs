@@ -168,7 +168,7 @@ namespace ServerManager.Lib.LogRepository
 
 		private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show(CHMTOPICS.Selecting_Multiple_Syslogs);
+			CBHelpNavigator.Show(HelpTopics.SELECT_MULTIPLE_LOGS);
 		}
 
 		/// <summary>

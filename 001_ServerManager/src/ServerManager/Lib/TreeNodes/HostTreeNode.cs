@@ -12,6 +12,7 @@ namespace ServerManager.Lib.TreeNodes {
     using ServerManager.Lib.Hosts;
     using ServerManager.Lib.LogRepository;
     using ServerManager.Lib.Monitors;
+    using ServerManager.Lib.Monitors.DiskMonitors.Explorer.Recursion.TempFiles;
     using ServerManager.Lib.Registry.Explorer;
     using ServerManager.Lib.Reports;
     using ServerManager.Lib.Reports.Summary;

@@ -44,7 +44,7 @@ namespace ServerManager.Lib.Views
 
     private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
     {
-      ServerManager.Lib.Forms.CBHelpNavigator.Show(HelpPage.report_New);
+      ServerManager.Lib.Forms.CBHelpNavigator.Show(CBHelpNavigator.HelpTopic.Dialogs_NewReport);
     }
 
     protected override void Dispose( bool disposing )

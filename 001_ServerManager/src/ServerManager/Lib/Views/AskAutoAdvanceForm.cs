@@ -61,7 +61,7 @@ namespace ServerManager.Lib.Views
 
     private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
     {
-      ServerManager.Lib.Forms.CBHelpNavigator.Show(HelpPage.events_AutoAdvanceToContinue);
+      ServerManager.Lib.Forms.CBHelpNavigator.Show(HelpTopics.LOG_VIEWERS);
     }
     protected override void Dispose( bool disposing )
     {

@@ -62,7 +62,7 @@ namespace ServerManager.Lib.Reports.Summary
 
 			timeColumn = new Column("time", "Time", 150, delegate(object item)
 			{
-				// States other than OK, Warning, Error, NoData and Unknown show an empty time
+				// States other than OK, Warning, Error, Unavailable and Unknown show an empty time
 				// instead of Time.
 				BaseListItem bli = GetValidListItem(item);
 				if (bli == null) return string.Empty;
@@ -257,7 +257,7 @@ namespace ServerManager.Lib.Reports.Summary
 				case MonitorStates.OK:
 				case MonitorStates.Warning:
 				case MonitorStates.Error:
-				case MonitorStates.NoData:
+				case MonitorStates.Unavailable:
 				case MonitorStates.Unknown:
 					return i;
 			}

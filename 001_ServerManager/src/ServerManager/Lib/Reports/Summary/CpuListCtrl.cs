@@ -177,7 +177,7 @@ namespace ServerManager.Lib.Reports.Summary
 		}
 		
 		/// <summary>
-		/// Returns the item only for Alert_Acknowledged, Alert_Latched, Alert_Normal or Error, and
+		/// Returns the item only for OK, Warning, Critical or Error, and
 		/// null for any other state. The cast throws if item is not a MyListItem.
 		/// </summary>
 		public static MyListItem GetValidListItem(object item)
@@ -186,9 +186,9 @@ namespace ServerManager.Lib.Reports.Summary
 			MonitorStates state = myListItem.Result.MonitorState;
 			switch (state)
 			{
-				case MonitorStates.Alert_Acknowledged:
-				case MonitorStates.Alert_Latched:
-				case MonitorStates.Alert_Normal:
+				case MonitorStates.OK:
+				case MonitorStates.Warning:
+				case MonitorStates.Critical:
 				case MonitorStates.Error:
 					return myListItem;
 				default:

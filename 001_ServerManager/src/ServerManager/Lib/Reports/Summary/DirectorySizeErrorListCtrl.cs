@@ -92,8 +92,8 @@ namespace ServerManager.Lib.Reports.Summary {
       switch(state) {
         case MonitorStates.Error:
         case MonitorStates.Disabled:
-        case MonitorStates.NotReported:
-        case MonitorStates.Paused:
+        case MonitorStates.Initialized:
+        case MonitorStates.Clear:
           return myItem;
       }
 

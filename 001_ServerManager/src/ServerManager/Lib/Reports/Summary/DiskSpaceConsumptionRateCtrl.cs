@@ -231,7 +231,7 @@ namespace ServerManager.Lib.Reports.Summary {
 		}
 
 		private bool ShowClearAlert() {
-			return (this.itemResult.MonitorState > MonitorStates.OkAlert);
+			return (this.itemResult.MonitorState > MonitorStates.Information);
 		}
 
 		private void ViewMonitorDetail() {

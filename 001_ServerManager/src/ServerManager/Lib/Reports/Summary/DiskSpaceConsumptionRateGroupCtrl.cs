@@ -26,7 +26,7 @@ namespace ServerManager.Lib.Reports.Summary {
             foreach (DiskSpaceSortContainer sortedResult in sortedResults) {
                 Monitors.MonitorStates monitorState = sortedResult.DiskSpaceItemResult.MonitorState;
                 if (monitorState == Monitors.MonitorStates.Disabled
-                    || monitorState == Monitors.MonitorStates.Pending
+                    || monitorState == Monitors.MonitorStates.Initialized
                     || monitorState == Monitors.MonitorStates.Error) {
                     error.Add(sortedResult);
                 } else {

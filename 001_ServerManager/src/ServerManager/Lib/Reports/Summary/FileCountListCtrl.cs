@@ -54,7 +54,7 @@ namespace ServerManager.Lib.Reports.Summary {
                                                 75,
                                                 delegate(object item) { return ((MyListItem)item).ItemResult.DirectorySize; }
                                                 );
-            // Rows whose state is not Normal, Warning, Alarm or Critical show an empty cell rather
+            // Rows whose state is not OK, Information, Warning or Critical show an empty cell rather
             // than a stale or meaningless size.
             this.sizeColumn.ColumnItemFormattedAccessor = delegate(object item) {
                                                             MyListItem myItem = GetValidListItem(item);
@@ -157,7 +157,7 @@ namespace ServerManager.Lib.Reports.Summary {
             switch (myItem.ItemResult.MonitorState) {
                 case MonitorStates.OK:
                 case MonitorStates.Warning:
-                case MonitorStates.Alarm:
+                case MonitorStates.Information:
                 case MonitorStates.Critical:
                     return myItem;
                 default:

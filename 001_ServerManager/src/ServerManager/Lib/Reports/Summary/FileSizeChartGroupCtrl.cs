@@ -35,7 +35,7 @@ namespace ServerManager.Lib.Reports.Summary
 				switch (itemResultState)
 				{
 					case MonitorStates.Disabled:
-					case MonitorStates.NotMonitored:
+					case MonitorStates.Initialized:
 					case MonitorStates.Error:
 						errorResults.Add(sortedResult);
 						break;

@@ -29,7 +29,7 @@ namespace ServerManager.Lib.Reports.Summary
                 switch (state)
                 {
                     case Monitors.MonitorStates.Unknown:
-                    case Monitors.MonitorStates.UpError:
+                    case Monitors.MonitorStates.Unavailable:
                     case Monitors.MonitorStates.Error:
                         errorResults.Add(sri);
                         break;

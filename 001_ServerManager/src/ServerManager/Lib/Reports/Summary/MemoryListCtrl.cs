@@ -149,7 +149,7 @@ namespace ServerManager.Lib.Reports.Summary
         }
 
         /// <summary>
-        /// Only Ok, Acknowledged, Critical and Warning count as valid, and every other state
+        /// Only OK, Information, Critical and Warning count as valid, and every other state
         /// returns null. The item must be a MyListItem, or the cast throws.
         /// </summary>
         public static MyListItem GetValidListItem(object item)
@@ -159,7 +159,7 @@ namespace ServerManager.Lib.Reports.Summary
             switch (state)
             {
                 case Monitors.MonitorStates.OK:
-                case Monitors.MonitorStates.Acknowledged:
+                case Monitors.MonitorStates.Information:
                 case Monitors.MonitorStates.Critical:
                 case Monitors.MonitorStates.Warning:
                     return thisItem;

@@ -299,11 +299,11 @@ namespace ServerManager.Lib.Reports.Summary
             List<SummaryReportItem> srErrItems = new List<SummaryReportItem>();
             foreach (SummaryReportItem sri in items)
             {
-                // Unscheduled, disabled and errored monitors get no chart. They share a single
+                // Not yet run, disabled and errored monitors get no chart. They share a single
                 // list at the top.
                 switch (sri.Result.MonitorState)
                 {
-                    case MonitorStates.Unscheduled:
+                    case MonitorStates.Initialized:
                     case MonitorStates.Disabled:
                     case MonitorStates.Error:
                         srErrItems.Add(sri);

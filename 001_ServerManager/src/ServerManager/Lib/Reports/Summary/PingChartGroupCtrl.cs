@@ -48,8 +48,8 @@ namespace ServerManager.Lib.Reports.Summary {
       List<SummaryReportItem> errItems = new List<SummaryReportItem>();
       foreach(SummaryReportItem item in items) {
         MonitorStates state = item.Result.MonitorState;
-        // None, NotReported and Error go to the shared list; every other state gets a chart.
-        if(state == MonitorStates.None || state == MonitorStates.NotReported || state == MonitorStates.Error)
+        // Initialized, Clear and Error go to the shared list; every other state gets a chart.
+        if(state == MonitorStates.Initialized || state == MonitorStates.Clear || state == MonitorStates.Error)
           errItems.Add(item);
         else
           okItems.Add(item);

@@ -240,7 +240,7 @@ namespace ServerManager.Lib.Reports.Summary
         }
 
         /// <summary>
-        /// Only Ok, Acknowledged, Critical and Warning return the item, and other states return
+        /// Only OK, Information, Critical and Warning return the item, and other states return
         /// null. A non-MyListItem argument throws on the cast.
         /// </summary>
         public static MyListItem GetValidListItem(object item)
@@ -250,7 +250,7 @@ namespace ServerManager.Lib.Reports.Summary
             switch (state)
             {
                 case MonitorStates.OK:
-                case MonitorStates.Acknowledged:
+                case MonitorStates.Information:
                 case MonitorStates.Critical:
                 case MonitorStates.Warning:
                     return thisItem;

@@ -27,7 +27,7 @@ namespace ServerManager.Lib.Views.EventLogs
         protected Column frequencyColumn;
         public BaseEventLogViewCtrl()
         {
-            HelpTopic = HelpTopics.TOOLS_EVENT_LOG_VIEWER;
+            HelpTopic = HelpTopics.EVENT_LOG_VIEWER;
 
             // The count and frequency columns are created here but not added to the list. Collapse
             // inserts the count column, and the export checks use whether these columns are
@@ -605,7 +605,7 @@ namespace ServerManager.Lib.Views.EventLogs
 
         protected override bool OnF1Pressed()
         {
-            CBHelpNavigator.Show(HelpTopics.TOOLS_EVENT_LOG_VIEWER);
+            CBHelpNavigator.Show(HelpTopics.EVENT_LOG_VIEWER);
             return true;
         }
     }

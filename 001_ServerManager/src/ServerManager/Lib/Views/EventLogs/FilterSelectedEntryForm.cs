@@ -236,7 +236,7 @@ namespace ServerManager.Lib.Views.EventLogs
 
 		private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show(HelpIndexes.EventViewer_Filter);
+			CBHelpNavigator.Show(HelpTopics.FILTER_ADD);
 		}
 
 		#endregion

@@ -32,7 +32,7 @@ namespace ServerManager.Lib.Views.Syslogs
 
 		public BaseSyslogViewCtrl()
 		{
-			HelpTopic = HelpNavigator.SRM_VIEW_SYSLOG_CONTENT;
+			HelpTopic = HelpTopics.SYSLOG_VIEWER;
 
 			// Sorts on the raw count while the cell shows DisplayFrequencyCount; the export and print
 			// templates switch to the hide-duplicates layout only when this column is in the list.
@@ -409,7 +409,7 @@ namespace ServerManager.Lib.Views.Syslogs
 
 		protected override bool OnF1Pressed()
 		{
-			CBHelpNavigator.Show(HelpNavigator.SRM_VIEW_SYSLOG_CONTENT);
+			CBHelpNavigator.Show(HelpTopics.SYSLOG_VIEWER);
 			return true;
 		}
 	}

@@ -69,7 +69,7 @@ namespace ServerManager.Lib.Views.Syslogs {
     }
 
     private void Form_HelpRequested(object sender, HelpEventArgs hlpevent) {
-      CBHelpNavigator.Show(CBHelpNavigator.HelpEntries.GreenButtonFilter);
+      CBHelpNavigator.Show(HelpTopics.SYSLOG_VIEWER);
     }
 
     protected override void Dispose(bool disposing) {

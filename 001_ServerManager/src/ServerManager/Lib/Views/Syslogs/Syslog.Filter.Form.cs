@@ -320,7 +320,7 @@ namespace ServerManager.Lib.Views.Syslogs
 		private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
 			// Display help
-			CBHelpNavigator.Show(ServerManager.Lib.HelpNavigator.ID.ViewSysLogFilterSelectedEntries);
+			CBHelpNavigator.Show(HelpTopics.FILTER_ADD);
 		}
 
 
