@@ -15,7 +15,7 @@ namespace ServerManager.Lib.Filters
     /// or a copy of an existing one. The type's settings are edited by the type's own control.
     /// OK validates and stores the filter; Value is then the stored filter.
     /// </summary>
-    public class FilterCfgForm : CBForm
+    public class FilterCfgForm : CBForm, IFilterCtrl
     {
         /// <summary>The types whose settings FilterCfg can hold.</summary>
         private static readonly FilterTypes[] SupportedTypes =
@@ -25,6 +25,8 @@ namespace ServerManager.Lib.Filters
             FilterTypes.EventLogComplex,
             FilterTypes.EventLogSuccessLogon,
             FilterTypes.EventLogAccountManagementSecurityGroup,
+            FilterTypes.Syslog,
+            FilterTypes.TextLog,
             FilterTypes.CSV
         };
 
@@ -68,6 +70,13 @@ namespace ServerManager.Lib.Filters
         /// <summary>The stored filter, once OK was pressed.</summary>
         public FilterCfg Value { get; private set; }
 
+        /// <summary>The filter being edited; setting it shows the editor of its kind.</summary>
+        FilterCfg IFilterCtrl.Value
+        {
+            get { return cfg; }
+            set { cfg = value; ShowEditor(); }
+        }
+
         private static BaseFilterCfgCtrl CreateEditor(FilterTypes type)
         {
             switch (type)
@@ -77,7 +86,11 @@ namespace ServerManager.Lib.Filters
                 case FilterTypes.EventLogSimple:
                     return new SimpleFilterCfgCtrl();
                 case FilterTypes.EventLogComplex:
+                case FilterTypes.Syslog:
+                case FilterTypes.TextLog:
                     return new ComplexFilterCfgCtrl();
+                case FilterTypes.CSV:
+                    return new Logs.TextLogs.Filters.TextLogComplexFilterCfgCtrl();
                 case FilterTypes.EventLogSuccessLogon:
                     return new SuccessLogonFilterCfgCtrl();
                 case FilterTypes.EventLogAccountManagementSecurityGroup:

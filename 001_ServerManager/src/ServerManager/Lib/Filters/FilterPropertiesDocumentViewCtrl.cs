@@ -10,7 +10,7 @@ namespace ServerManager.Lib.Filters
     /// <summary>
     /// Document view that edits one filter: its name and the settings of its type.
     /// </summary>
-    public class FilterPropertiesDocumentViewCtrl : BasePropertiesDocumentViewCtrl
+    public class FilterPropertiesDocumentViewCtrl : BasePropertiesDocumentViewCtrl, IFilterCtrl
     {
         private readonly Panel pnl = new Panel();
         private readonly TextBox txtName = new TextBox();
@@ -63,6 +63,13 @@ namespace ServerManager.Lib.Filters
             }
         }
 
+        /// <summary>The filter shown; setting it shows that filter with the editor of its kind.</summary>
+        public FilterCfg Value
+        {
+            get { return this.value; }
+            set { Bind(value); }
+        }
+
         /// <summary>The control that edits the settings of a filter type; null for types without one.</summary>
         private static BaseFilterCfgCtrl CreateEditor(FilterTypes type)
         {
@@ -73,7 +80,11 @@ namespace ServerManager.Lib.Filters
                 case FilterTypes.EventLogSimple:
                     return new Logs.EventLogs.Filters.SimpleFilterCfgCtrl();
                 case FilterTypes.EventLogComplex:
+                case FilterTypes.Syslog:
+                case FilterTypes.TextLog:
                     return new ComplexFilterCfgCtrl();
+                case FilterTypes.CSV:
+                    return new Logs.TextLogs.Filters.TextLogComplexFilterCfgCtrl();
                 case FilterTypes.EventLogSuccessLogon:
                     return new Logs.EventLogs.Filters.SuccessLogonFilterCfgCtrl();
                 case FilterTypes.EventLogAccountManagementSecurityGroup:

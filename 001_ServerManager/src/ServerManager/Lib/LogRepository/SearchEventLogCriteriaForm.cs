@@ -49,7 +49,7 @@ namespace ServerManager.Lib.LogRepository {
 			lstResults.SmallImageList = MainFormHelper.IMainForm.TreeViewImageList;
 
 			cbxFilters.Initialize(dats);
-			cbxFilters.FilterTypes = new FilterTypes[] { FilterTypes.Computer };
+			cbxFilters.FilterTypes = new FilterTypes[] { FilterTypes.ActiveDirectory };
 			cbxType.SelectedIndex = 0;
 
 			t = new BackgroundWorker();

@@ -70,7 +70,7 @@ namespace ServerManager.Lib.LogRepository
             // Populate and initialize the combo box.
             cbxFilters.Initialize(dats);
 
-            cbxFilters.FilterTypes = new FilterTypes[1] { FilterTypes.DirectoryService };
+            cbxFilters.FilterTypes = new FilterTypes[1] { FilterTypes.ActiveDirectory };
 
             // Index 0 is "Any", which maps to SV_TYPE_ALL and skips the type test.
             cbxType.SelectedIndex = 0;

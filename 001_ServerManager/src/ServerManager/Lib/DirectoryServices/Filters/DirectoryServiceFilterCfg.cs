@@ -63,7 +63,7 @@ namespace ServerManager.Lib.DirectoryServices.Filters
 		{
 			// The legacy group replaces the one SetDefaultValues made, and isNew and isDirty stay
 			// true, so the upgraded filter is saved again.
-			group = legacyCfg.Group;
+			group = (CriteriaGroup)legacyCfg.Group;
 		}
 
 		public override FilterTypes Type

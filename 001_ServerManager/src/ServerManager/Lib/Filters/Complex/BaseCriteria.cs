@@ -106,6 +106,48 @@ namespace ServerManager.Lib.Filters.Complex
             }
         }
 
+        /// <summary>
+        /// Wraps this node in a new group: a start node takes its place in the parent and an end
+        /// node follows it. A group start moves in together with its end node.
+        /// </summary>
+        public void InsertGroup()
+        {
+            int index = this.sequence;
+            BaseCriteriaGroup p = this.parent;
+
+            if (this is BaseCriteriaGroup)
+            {
+                BaseCriteriaGroup endOfThis = p.Children[this.sequence + 1] as BaseCriteriaGroup;
+                if (endOfThis != null)
+                {
+                    p.RemoveChild(this);
+
+                    BaseCriteriaGroup outer = CreateCriteriaGroup(p, false);
+                    BaseCriteriaGroup outerEnd = CreateCriteriaGroup(p, true);
+
+                    outer.AddChild(this);
+                    this.parent = outer;
+                    outer.InsertChild(this.sequence, endOfThis);
+                    endOfThis.Parent = outer;
+
+                    p.InsertChild(--index, outer);
+                    p.InsertChild(++index, outerEnd);
+                }
+                return;
+            }
+
+            p.RemoveChild(this);
+
+            BaseCriteriaGroup group = CreateCriteriaGroup(p, false);
+            BaseCriteriaGroup endOfGroup = CreateCriteriaGroup(p, true);
+
+            group.AddChild(this);
+            this.parent = group;
+
+            p.InsertChild(--index, group);
+            p.InsertChild(++index, endOfGroup);
+        }
+
         public virtual void SerializeOut(BinaryWriter bw)
         {
             bw.Write(VERSION_1);

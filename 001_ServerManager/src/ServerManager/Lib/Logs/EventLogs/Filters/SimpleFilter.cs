@@ -413,6 +413,22 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
             }
         }
         
+        /// <summary>
+        /// The view or dialog that shows this editor.
+        /// </summary>
+        private IFilterCtrl FilterCtrl
+        {
+            get
+            {
+                Control host = this.Parent;
+                while (host != null && !(host is IFilterCtrl))
+                {
+                    host = host.Parent;
+                }
+                return (IFilterCtrl)host;
+            }
+        }
+
         private void lst_RowFocusChanged(object sender, BinaryComponents.SuperList.ListControl.RowFocusChangedEventArgs eventArgs)
         {
             try

@@ -337,7 +337,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters {
       /// "(\Aa$|\Ab.*)". An empty piece, such as the one after a trailing comma, becomes "\A$" and
       /// matches only empty text.
       /// </summary>
-      private string CreateRegEx(string[] vals) {
+      internal static string CreateRegEx(string[] vals) {
          StringBuilder regEx = new StringBuilder();
          if (vals != null && vals.Length > 0) {
             regEx.Append("(");
@@ -351,7 +351,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters {
          }
          return regEx.ToString();
       }
-      private string ConvertToRegEx(string mask) {
+      private static string ConvertToRegEx(string mask) {
          // Backslashes must be escaped first; otherwise the backslashes added by the later escapes
          // would themselves be doubled. '*' and '?' are left alone so they can act as wildcards
          // below.
