@@ -1,0 +1,55 @@
+// Part of the WMI stand-in (Wmi.cs): the classes it answers for this machine, read from what Mono and Linux give.
+using System.Collections.Generic;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+
+namespace System.Management
+{
+    internal static class LocalClasses
+    {
+        internal static bool IsAnswered(string className)
+        {
+            return string.Equals(className, "Win32_NetworkAdapterConfiguration", StringComparison.OrdinalIgnoreCase);
+        }
+
+        internal static IEnumerable<Dictionary<string, object>> GetInstances(string className)
+        {
+            return NetworkAdapterConfigurations();
+        }
+
+        /// <summary>
+        /// One per network interface other than loopback: IPEnabled when it is up with an IPv4 or IPv6 address, the
+        /// MAC as "00:1A:2B:3C:4D:5E", the addresses IPv4 first.
+        /// </summary>
+        private static IEnumerable<Dictionary<string, object>> NetworkAdapterConfigurations()
+        {
+            int index = 0;
+            foreach (NetworkInterface ni in NetworkInterface.GetAllNetworkInterfaces())
+            {
+                if (ni.NetworkInterfaceType == NetworkInterfaceType.Loopback)
+                    continue;
+
+                List<string> addresses = new List<string>();
+                foreach (UnicastIPAddressInformation ua in ni.GetIPProperties().UnicastAddresses)
+                {
+                    if (ua.Address.AddressFamily == AddressFamily.InterNetwork)
+                        addresses.Insert(0, ua.Address.ToString());
+                    else if (ua.Address.AddressFamily == AddressFamily.InterNetworkV6)
+                        addresses.Add(ua.Address.ToString());
+                }
+
+                byte[] mac = ni.GetPhysicalAddress().GetAddressBytes();
+                bool enabled = ni.OperationalStatus == OperationalStatus.Up && addresses.Count > 0;
+                Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+                values["Index"] = (uint)index++;
+                values["Description"] = ni.Description;
+                values["DNSHostName"] = enabled ? Dns.GetHostName() : null;
+                values["IPAddress"] = enabled ? addresses.ToArray() : null;
+                values["IPEnabled"] = enabled;
+                values["MACAddress"] = mac.Length == 0 ? null : BitConverter.ToString(mac).Replace('-', ':');
+                yield return values;
+            }
+        }
+    }
+}
