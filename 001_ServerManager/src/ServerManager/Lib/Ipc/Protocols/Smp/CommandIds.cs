@@ -23,8 +23,10 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		IMPORT_DM_LICENSE = LicensingConstants.IMPORT_DM,
 		IMPORT_ISM_LICENSE = LicensingConstants.IMPORT_ISM,
 		IMPORT_LM_LICENSE = LicensingConstants.IMPORT_LM,
+		// The GUI client makes itself known by asking for the configuration: the service answers with every Dat
+		// (GET_DATS, command id 0), which IpcClient.Open waits for.
+		CLIENT_TYPE_GUI = DatConstants.GET_DATS,
 
-		CLIENT_TYPE_GUI = 0x0E80,
 		DAT_INIT_COMPLETE = 0x0E81,
 		UPDATE_HTML_FILES = 0x0E82,
 		UNSUBSCRIBE_FROM_RUNNING_MONITOR_LIST = 0x0E83,
