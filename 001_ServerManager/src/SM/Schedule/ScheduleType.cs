@@ -1,15 +1,17 @@
 namespace SM.Schedule
 {
   /// <summary>
-  /// How often a schedule repeats.
+  /// How often a schedule repeats. The numbers are those of FrequencyTypes, which the new
+  /// schedules take from them by value.
   /// </summary>
   public enum ScheduleType : int
   {
-    seconds = 0,
-    minutes = 1,
-    hourly = 2,
-    daily = 3,
-    weekly = 4,
-    monthly = 5
+    immediately = 0,
+    seconds = 1,
+    minutes = 2,
+    hourly = 3,
+    daily = 4,
+    weekly = 5,
+    monthly = 6
   }
 }

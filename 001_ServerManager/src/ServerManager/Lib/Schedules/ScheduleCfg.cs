@@ -181,7 +181,7 @@ namespace ServerManager.Lib.Schedules
             rangeCfg = new ScheduleRangeCfg(dats, legacyScheduleCfg);
             return;
           }
-        case SM.Schedule.ScheduleType.hours:
+        case SM.Schedule.ScheduleType.hourly:
         case SM.Schedule.ScheduleType.weekly:
           type = ScheduleTypes.Range;
           rangeCfg = new ScheduleRangeCfg(dats, legacyScheduleCfg);

@@ -124,7 +124,7 @@ namespace ServerManager.Lib.Logs.EventLogs
 
             // The log types offered are the subkey names under the local machine's Eventlog
             // service key. If that key cannot be opened, only the unspecified option is listed.
-            using (RegistryKey k = Registry.LocalMachine.OpenSubKey("System\\CurrentControlSet\\Services\\Eventlog"))
+            using (RegistryKey k = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("System\\CurrentControlSet\\Services\\Eventlog"))
             {
                 if (k != null)
                 {

@@ -35,7 +35,7 @@ namespace ServerManager.Lib.Views.EventLogs
 			cbx.Items.Add(NONE);
 			cbx.SelectedIndex = 0;
 
-			using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"System\CurrentControlSet\Services\Eventlog"))
+			using (RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"System\CurrentControlSet\Services\Eventlog"))
 			{
 				if (key != null)
 				{

@@ -86,7 +86,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
                         // A file that vanished between listing and checking is not counted.
                         myDirInfo.FileCount++;
 
-                        myDirInfo.Size += FileInfoExtension.GetSizeOnDisk(fi, blockSize);
+                        myDirInfo.Size += fi.GetSizeOnDisk(blockSize);
                     }
                     catch (Exception e)
                     {
