@@ -1,5 +1,3 @@
-using ServerManager.Lib.Reports;
-
 namespace ServerManager.Lib.AutoConfigs
 {
 	partial class AutoConfigCfgCtrl
