@@ -97,11 +97,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog
     /// </summary>
     public class EventLogActionData : MonitorActionData
     {
-        public Templates.LogMonitors.EventLog.Monitor.LogCfg LogCfg;
+        public Templates.LogMonitors.EventLog.ILogCfg LogCfg;
         public FilterCfg FilterCfg;
         public CBEventLogEntry[] Entries;
 
-        public EventLogActionData(HostTemplateContainer container, Templates.LogMonitors.EventLog.Monitor.LogCfg logCfg,
+        public EventLogActionData(HostTemplateContainer container, Templates.LogMonitors.EventLog.ILogCfg logCfg,
             BaseFilterActionAssignmentCfg faaCfg, List<CBEventLogEntry> entries)
             : base(container)
         {

@@ -18,6 +18,7 @@ using ServerManager.Lib.Logs;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Schedules;
+using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.LogRepository.FileSystem;
 
 namespace ServerManager.Lib.Views.EventLogs
@@ -49,7 +50,7 @@ namespace ServerManager.Lib.Views.EventLogs
         private int pageSize = 10000;
         
         private ReaderMaxRows r;
-        private FileSystemEventLogRepository repLog;
+        private IRepositoryEventLog repLog;
 
         #region BaseCtrl event handling
 
@@ -221,9 +222,17 @@ namespace ServerManager.Lib.Views.EventLogs
         /// </summary>
         public void SetCfg(FileSystemEventLogRepository repLog)
         {
+            this.SetCfg(repLog, repLog.FullPath);
+        }
+
+        /// <summary>
+        /// The same first read over any event log repository, e.g. an .evtx/.evt parser.
+        /// </summary>
+        protected void SetCfg(IRepositoryEventLog repLog, string fullPath)
+        {
             this.repLog = repLog;
             this.Title = string.Format("{0} (Top 10000 Log Entries)", repLog.FullName);
-            this.Detail = string.Format("File:  {0}", repLog.FullPath);
+            this.Detail = string.Format("File:  {0}", fullPath);
             this.ResetPaging();
             r = new ReaderMaxRows(this, repLog);
 
@@ -255,6 +264,32 @@ namespace ServerManager.Lib.Views.EventLogs
 
 
             r.PostCommand(inputData);
+        }
+
+        /// <summary>
+        /// Reopening the same file in its window: the running read stops and the levels and filter
+        /// are stored as Initialize stores them; the next SetCfg reads with them.
+        /// </summary>
+        public void ReApplyFilters(bool showInfo, bool showWarning, bool showError, bool showAuditSuccess, bool showAuditFailure, FilterCfg filterCfg)
+        {
+            this.initialized = false;
+            if (r != null)
+            {
+                r.Close();
+                r = null;
+            }
+            lc.Active = false;
+
+            this.SelectFilter(filterCfg == null ? null : filterCfg.Name);
+            this.selectedFilterCfg = ((BarComboBoxCommand)ctrlBarManager.Commands["Filter.SelectedFilter"]).SelectedItem as FilterCfg;
+
+            this.ShowInfo = showInfo;
+            this.ShowWarning = showWarning;
+            this.ShowError = showError;
+            this.ShowAuditSuccess = showAuditSuccess;
+            this.ShowAuditFailure = showAuditFailure;
+
+            this.initialized = true;
         }
 
         /// <summary>

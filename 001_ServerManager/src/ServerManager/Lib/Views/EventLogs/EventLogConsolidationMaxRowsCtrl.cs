@@ -1518,7 +1518,7 @@ namespace ServerManager.Lib.Views.EventLogs
                     ReportCfg reportCfg = new ReportCfg(dats);
                     reportCfg.Name = addViewForm.ViewName;
 
-                    BaseMonitorTypeCfg baseMonitorTypeCfg = new EventLogReportCfg(reportCfg);
+                    BaseReportCfg baseMonitorTypeCfg = new EventLogReportCfg(reportCfg);
                     reportCfg.BaseCfg = baseMonitorTypeCfg;
                     // The new report starts disabled. Only this log and the selected filter are
                     // stored, not the level buttons.

@@ -369,9 +369,9 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 		private List<ActionImpl> actionImpls = new List<ActionImpl>();
 		private object synchObject = new object();
 
-		private LogCfg logCfg;
+		private ILogCfg logCfg;
 
-		public FilterImpl(Dat.Dats dats, HostTemplateContainer container, LogCfg logCfg, FilterCfg filterCfg, IStatus observer)
+		public FilterImpl(Dat.Dats dats, HostTemplateContainer container, ILogCfg logCfg, FilterCfg filterCfg, IStatus observer)
 		{
 			this.dats = dats;
 			this.container = container;
@@ -385,7 +385,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 			get { return this.container; }
 		}
 
-		public LogCfg LogCfg
+		public ILogCfg LogCfg
 		{
 			get { return this.logCfg; }
 		}
@@ -450,7 +450,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 			}
 		}
 
-		public void SynchronizeObjectPointer(HostTemplateContainer container, LogCfg logCfg, EventLogFilterActionAssignmentCfg newFaaCfg)
+		public void SynchronizeObjectPointer(HostTemplateContainer container, ILogCfg logCfg, EventLogFilterActionAssignmentCfg newFaaCfg)
 		{
 			lock (synchObject)
 			{

@@ -423,17 +423,5 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor
         {
             return base.GetHashCode();
         }
-
-        #region IKeyCaptionPair
-        public string Key
-        {
-            get { return name; }
-        }
-
-        public string Caption
-        {
-            get { return name; }
-        }
-        #endregion
     }
 }
