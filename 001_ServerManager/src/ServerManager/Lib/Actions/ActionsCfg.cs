@@ -99,7 +99,7 @@ namespace ServerManager.Lib.Actions
             }
          }
 
-         this.actionRulesCfg = new ActionRulesCfg(legacyCfg);
+         // ISM 9 monitors had no action rules: the defaults of this() stand.
       }
 
       public ActionsCfg(SM.LogManager.Lib.Logs.IdleFileCfg legacyIdleFileCfg, Dictionary<uint, ActionCfg> actionMappings) : this()

@@ -159,6 +159,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog
                 maskCfg == null ? null : maskCfg.Name, FilterCfg == null ? null : FilterCfg.Name);
         }
 
+        public string FileNamesString
+        {
+            get { return string.Join(", ", FileNames.ToArray()); }
+        }
+
         public override string ReplaceTags(string buf)
         {
             return new TextMessageParser(buf).ReplaceTags(this);

@@ -19,9 +19,9 @@ namespace ServerManager.Lib.Export
             get
             {
                 return new string[] {
-					ActionData.HOST,
-					ActionData.IPv4,
-					ActionData.IPv6,
+					HostReplacementTag.HOST,
+					HostReplacementTag.IPv4,
+					HostReplacementTag.IPv6,
 					LOG,
 					DATE,
 					TIME,

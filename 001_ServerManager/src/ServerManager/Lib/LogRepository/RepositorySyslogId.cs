@@ -136,7 +136,7 @@ namespace ServerManager.Lib.LogRepository
 
             TemplateCfg templateCfg = Dats.TemplatesDat.GetItem(
                 hostCfg,
-                TemplateTypes.SyslogLogConsolidation);
+                TemplateTypes.SyslogConsolidation);
 
             if (templateCfg == null)
             {
@@ -157,7 +157,7 @@ namespace ServerManager.Lib.LogRepository
 
             TemplateCfg templateCfg = Dats.TemplatesDat.GetItem(
                 hostCfg,
-                TemplateTypes.SyslogLogConsolidation);
+                TemplateTypes.SyslogConsolidation);
 
             if (templateCfg == null)
             {

@@ -95,9 +95,9 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
         // The count is cast to UInt16, so a list longer than 65,535 entries would write a wrapped
         // count.
         bw.Write((UInt16)LastEntries.Count);
-        // Entries are always written with the Longhorn format, and the reading constructor passes
-        // this byte back to each entry.
-        bw.Write((Byte)(ELFVersion.Longhorn));
+        // Entries are always written in the current (Version_6) format, and the reading constructor
+        // passes this byte back to each entry.
+        bw.Write((Byte)(ELFVersion.Version_6));
         foreach (CBEventLogEntry entry in LastEntries)
           entry.SerializeOut(bw);
       }

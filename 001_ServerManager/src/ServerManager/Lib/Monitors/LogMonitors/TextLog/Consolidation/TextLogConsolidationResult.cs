@@ -454,6 +454,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
 
         public TextLogConsolidationResultItem(BaseCollectionMonitorResult result) : base(result) { }
 
+        /// <summary>
+        /// The short name of the file, without its directory.
+        /// </summary>
+        public string Name { get { return Path.GetFileName(FileName ?? string.Empty); } }
+
         public override MonitorResult CreateCopy() { return new TextLogConsolidationResultItem(this); }
         public override ResultTypes Type { get { return ResultTypes.TextLogConsolidationItem; } }
 
