@@ -231,6 +231,12 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
                     resultItem.PendingSingleLineData = lastItem.PendingSingleLineData;
                     resultItem.LastEntry = lastItem.LastEntry;
                 }
+                else if (maskCfg.ReadMethod == ReadMethods.EOF)
+                {
+                    // A file first seen in EOF mode is only skipped to its end; later reads pick
+                    // up the text written after that.
+                    lastKnownLength = sr.BaseStream.Length;
+                }
 
                 if (sr.BaseStream.Length < lastKnownLength)
                 {
