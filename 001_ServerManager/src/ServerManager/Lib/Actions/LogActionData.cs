@@ -97,11 +97,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog
     /// </summary>
     public class EventLogActionData : MonitorActionData
     {
-        public Templates.LogMonitors.EventLog.Monitor.LogCfg LogCfg;
+        public Templates.LogMonitors.EventLog.ILogCfg LogCfg;
         public FilterCfg FilterCfg;
         public CBEventLogEntry[] Entries;
 
-        public EventLogActionData(HostTemplateContainer container, Templates.LogMonitors.EventLog.Monitor.LogCfg logCfg,
+        public EventLogActionData(HostTemplateContainer container, Templates.LogMonitors.EventLog.ILogCfg logCfg,
             BaseFilterActionAssignmentCfg faaCfg, List<CBEventLogEntry> entries)
             : base(container)
         {
@@ -157,6 +157,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog
             Entries = entries == null ? new TextLogEntry[0] : entries.ToArray();
             shortMessage = String.Format("{0} entries of '{1}' matched '{2}'.", Entries.Length,
                 maskCfg == null ? null : maskCfg.Name, FilterCfg == null ? null : FilterCfg.Name);
+        }
+
+        public string FileNamesString
+        {
+            get { return string.Join(", ", FileNames.ToArray()); }
         }
 
         public override string ReplaceTags(string buf)
