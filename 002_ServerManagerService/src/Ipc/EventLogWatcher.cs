@@ -17,7 +17,9 @@ namespace ServerManager.Service.Ipc
         private string logName;
         private bool isMsAppLog;
         private ManagementEventWatcher watcher;
-        private System.Diagnostics.Eventing.Reader.EventLogWatcher eventLogWatcher;
+        // The Eventing.Reader watcher, held by its interface: a field of that type would keep this class (and the
+        // SmpImpl that lists watchers) from loading where the runtime has no Eventing.Reader (Mono).
+        private IDisposable eventLogWatcher;
         private int currentId = 1;
         private SmpImpl smpImpl;
 
@@ -38,9 +40,10 @@ namespace ServerManager.Service.Ipc
                 System.Diagnostics.Eventing.Reader.EventLogQuery eventLogQuery = new EventLogQuery(logName, PathType.LogName, xml);
                 eventLogQuery.Session = eventLogSession;
                 
-                eventLogWatcher = new System.Diagnostics.Eventing.Reader.EventLogWatcher(eventLogQuery);
-                eventLogWatcher.EventRecordWritten += watcher_EventRecordWritten;
-                eventLogWatcher.Enabled = true;
+                var msAppLogWatcher = new System.Diagnostics.Eventing.Reader.EventLogWatcher(eventLogQuery);
+                msAppLogWatcher.EventRecordWritten += watcher_EventRecordWritten;
+                msAppLogWatcher.Enabled = true;
+                eventLogWatcher = msAppLogWatcher;
             }
             else
             {
@@ -145,7 +148,7 @@ namespace ServerManager.Service.Ipc
 
                 if (eventLogWatcher != null)
                 {
-                    eventLogWatcher.Enabled = false;
+                    eventLogWatcher.Dispose();
                 }
             }
             catch (Exception)

@@ -259,8 +259,9 @@ namespace ServerManager.Service.Ipc
             {
                 if (failureTime.Ticks + RECONNECT_TIMEOUT <= DateTime.Now.Ticks)
                 {
+                    // No receive timeout on the listener: Windows does not apply it to Accept, Linux would make Accept
+                    // fail every second. Stop closes the socket, which ends a waiting Accept.
                     server = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                    server.ReceiveTimeout = SOCKET_TIMEOUT;
                     server.SendTimeout = SOCKET_TIMEOUT;
 					server.NoDelay = true;
 
