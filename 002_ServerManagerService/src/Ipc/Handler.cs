@@ -27,6 +27,18 @@ namespace ServerManager.Service.Ipc
             }
         }
 
+        /// <summary>
+        /// Wakes Run from its wait, so that stopping the pool does not wait a second for each handler.
+        /// </summary>
+        public override void SignalClose()
+        {
+            base.SignalClose();
+            lock (this)
+            {
+                Monitor.PulseAll(this);
+            }
+        }
+
         protected override void Run()
         {
             try

@@ -144,6 +144,8 @@ namespace ServerManager.Lib.Monitors
             catch (Exception ex)
             {
                 Logger.LogUnhandledException(ex);
+                // The run has ended all the same: the service waits for every monitor's Complete before it stops.
+                if (synchronousCall && saveStateAndFireActions) observer.Complete(this);
             }
             return result;
         }
