@@ -16,7 +16,9 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		SUBSCRIBE_TO_RUNNING_MONITOR_LIST = MonitorsConstants.LIST_RUNNING_MONITORS,
 		SUBSCRIBE_TO_RUNNING_REPORT_LIST = ReportsConstants.LIST_RUNNING_REPORTS,
 		SUBSCRIBE_TO_AUTO_CONFIG_DAT = AutoConfigsConstants.SUBSCRIBE_AUTO_CONFIG_STATE,
-		SUBSCRIBE_TO_SUMMARY_REPORT = SummaryReportConstants.SUBSCRIBE,
+		// Sent bare at connect, before the per-report subscriptions (as SUBSCRIBE_TO_AUTO_CONFIG_DAT before the auto
+		// configurators'): the report state updates. SummaryReportConstants.SUBSCRIBE names one report.
+		SUBSCRIBE_TO_SUMMARY_REPORT = ReportsConstants.SUBSCRIBE_REPORT_STATE,
 		RESET_HTML_TEMPLATES = DatConstants.RESET_HTML_TEMPLATES,
 		FLUSH_SYSLOG_CACHE = SyslogsConstants.FLUSH_SYSLOG_CACHE,
 		FLSH_SNP_CCH = SnmpConstants.FLUSH_SNMP_CACHE,
