@@ -28,8 +28,10 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		// The GUI client makes itself known by asking for the configuration: the service answers with every Dat
 		// (GET_DATS, command id 0), which IpcClient.Open waits for.
 		CLIENT_TYPE_GUI = DatConstants.GET_DATS,
+		// Sent once the Dats are in, before the per-monitor subscriptions (as the auto configurators' and reports' state
+		// subscriptions before theirs): from then on the service sends the monitor state updates.
+		DAT_INIT_COMPLETE = MonitorsConstants.SUBSCRIBE_MONITOR_STATE,
 
-		DAT_INIT_COMPLETE = 0x0E81,
 		UPDATE_HTML_FILES = 0x0E82,
 		UNSUBSCRIBE_FROM_RUNNING_MONITOR_LIST = 0x0E83,
 		UNSUBSCRIBE_FROM_RUNNING_REPORT_LIST = 0x0E84,
