@@ -1,0 +1,66 @@
+using System.IO;
+using System.Linq;
+using ServerManager.Lib.Actions;
+using ServerManager.Lib.Actions.File;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Groups;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.IO;
+using ServerManager.Lib.Schedules;
+using Xunit;
+
+namespace ServerManager.Tests.Core
+{
+    /// <summary>
+    /// The service's configuration stores (Dats over the common data folder): what one run saves,
+    /// the next run reads (jobs 22, 23, 25, 26, 27).
+    /// </summary>
+    public class ConfigurationDatsTests
+    {
+        [Fact]
+        public void HostsGroupsActionsAndSchedules_AreReadBackAsSaved()
+        {
+            using (new CoreDataFolder())
+            {
+                Dats dats = new Dats();
+                HostGroupCfg group = new HostGroupCfg(dats, "Web servers");
+                dats.HostGroupsDat.SetItem(group, true);
+
+                HostCfg host = new HostCfg(dats, "web01");
+                host.User = "admin";
+                host.Pswd = "p4ss";
+                host.Domain = "CORP";
+                host.GroupAssignmentsCfg.AddGroup(group.Id);
+                dats.HostsDat.SetItem(host, true);
+
+                ActionCfg action = new ActionCfg(dats, ActionTypes.File, 0);
+                action.Name = "To file";
+                ((FileCfg)action.BaseCfg).FileName = "/tmp/alerts.txt";
+                ((FileCfg)action.BaseCfg).SaveOptions = SaveOptions.APPEND;
+                dats.ActionsDat.SetItem(action, true);
+
+                ScheduleCfg schedule = new ScheduleCfg(dats);
+                schedule.Name = "Every 7 minutes";
+                schedule.FixedCfg.FrequencyType = FrequencyTypes.Minutes;
+                schedule.FixedCfg.EveryXMinutes = 7;
+                dats.SchedulesDat.SetItem(schedule, true);
+
+                Dats read = new Dats();
+                HostCfg readHost = read.HostsDat.GetItem("web01");
+                Assert.Equal("admin", readHost.User);
+                Assert.Equal("p4ss", readHost.Pswd);
+                Assert.Equal("CORP", readHost.Domain);
+                Assert.Equal("Web servers", readHost.AssignedGroupCfgs.Single().Name);
+                Assert.Equal(new[] { "web01" }, read.HostsDat.GetHostGroupItems(group.Id).Select(h => h.Host));
+
+                FileCfg readFile = (FileCfg)read.ActionsDat.GetItem("To file").BaseCfg;
+                Assert.Equal("/tmp/alerts.txt", readFile.FileName);
+                Assert.Equal(SaveOptions.APPEND, readFile.SaveOptions);
+
+                FixedScheduleCfg readSchedule = read.SchedulesDat.GetItem("Every 7 minutes").FixedCfg;
+                Assert.Equal(FrequencyTypes.Minutes, readSchedule.FrequencyType);
+                Assert.Equal(7, readSchedule.EveryXMinutes);
+            }
+        }
+    }
+}

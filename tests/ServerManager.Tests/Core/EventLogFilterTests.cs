@@ -1,0 +1,110 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Filters;
+using ServerManager.Lib.Logs.Entries;
+using ServerManager.Lib.Logs.EventLogs.Entries;
+using ServerManager.Lib.Logs.EventLogs.Filters;
+using ServerManager.Lib.Logs.Filters;
+using Xunit;
+
+namespace ServerManager.Tests.Core
+{
+    /// <summary>
+    /// Event log filters (job 28): which entries a simple filter lets through, the same after it is
+    /// converted to a complex filter, and after it is exported and imported.
+    /// </summary>
+    public class EventLogFilterTests
+    {
+        private static CBEventLogEntry Entry(string host, EventLogEntryType level, string source, uint eventId, string message, EntryFlags flag = EntryFlags.None)
+        {
+            return new CBEventLogEntry("System", host, message) { Level = level, Source = source, EventIdentifier = eventId, Flag = flag };
+        }
+
+        // Matched by the filter below: disk errors, or logon events whose text says "logon", but
+        // never from a test host or when flagged.
+        private static readonly CBEventLogEntry[] Matching =
+        {
+            Entry("web01", EventLogEntryType.Error, "Disk", 7, "Bad block"),
+            Entry("web01", EventLogEntryType.Error, "disk.sys", 11, "Controller error"),
+            Entry("dc1", EventLogEntryType.SuccessAudit, "Security", 4624, "An account LOGON succeeded"),
+            Entry("dc1", EventLogEntryType.FailureAudit, "Security", 4625, "logon failure"),
+        };
+
+        private static readonly CBEventLogEntry[] NotMatching =
+        {
+            Entry("web01", EventLogEntryType.Warning, "Disk", 7, "Bad block"),           // level
+            Entry("web01", EventLogEntryType.Error, "Ntfs", 55, "Bad block"),            // source
+            Entry("dc1", EventLogEntryType.SuccessAudit, "Security", 4634, "logoff"),    // event id and text
+            Entry("dc1", EventLogEntryType.SuccessAudit, "Security", 4626, "logon"),     // event id range
+            Entry("testweb", EventLogEntryType.Error, "Disk", 7, "Bad block"),           // excluded host
+            Entry("web01", EventLogEntryType.Error, "Disk", 7, "Bad block", EntryFlags.Flag), // excluded flag
+        };
+
+        private static FilterCfg NewSimpleFilter(Dats dats)
+        {
+            FilterCfg filterCfg = new FilterCfg(dats, FilterTypes.EventLogSimple, 0) { Name = "Disk and logons" };
+            SimpleFilterCfg simple = (SimpleFilterCfg)filterCfg.BaseCfg;
+            simple.AddItem(new SimpleFilterCriteriaCfg(new SimpleFilterCriteriaCfg
+            {
+                EventLogEntryTypes = EventLogEntryType.Error, Source = "disk*",
+            }));
+            simple.AddItem(new SimpleFilterCriteriaCfg(new SimpleFilterCriteriaCfg
+            {
+                Event = "4624-4625", Message = "logon",
+            }));
+            simple.AddItem(new SimpleFilterCriteriaCfg(new SimpleFilterCriteriaCfg
+            {
+                Visibility = CriteriaVisibility.Exclude, Host = "test*",
+            }));
+            simple.AddItem(new SimpleFilterCriteriaCfg(new SimpleFilterCriteriaCfg
+            {
+                Visibility = CriteriaVisibility.Exclude, Flag = CriteriaFlag.Flagged,
+            }));
+            dats.FiltersDat.SetItem(filterCfg, true);
+            return filterCfg;
+        }
+
+        private static void AssertMatches(BaseFilterCfg filter)
+        {
+            Assert.All(Matching, e => Assert.True(filter.IsMatch(e), e.Host + " " + e.Source + " " + e.EventId));
+            Assert.All(NotMatching, e => Assert.False(filter.IsMatch(e), e.Host + " " + e.Source + " " + e.EventId));
+        }
+
+        [Fact]
+        public void SimpleFilter_ConvertedToComplex_MatchesTheSameEntries()
+        {
+            using (new CoreDataFolder())
+            {
+                Dats dats = new Dats();
+                FilterCfg filterCfg = NewSimpleFilter(dats);
+                AssertMatches(filterCfg.BaseCfg);
+
+                FilterConverter.ConvertSimpleFilterToComplexFilter((SimpleFilterCfg)filterCfg.BaseCfg);
+
+                FilterCfg stored = new Dats().FiltersDat.GetItem("Disk and logons");
+                Assert.Equal(FilterTypes.EventLogComplex, stored.Type);
+                AssertMatches(stored.BaseCfg);
+            }
+        }
+
+        [Fact]
+        public void ExportedFilter_ImportsWithItsCriteria()
+        {
+            using (CoreDataFolder folder = new CoreDataFolder())
+            {
+                Dats dats = new Dats();
+                FilterCfg filterCfg = NewSimpleFilter(dats);
+                string exportFile = Path.Combine(folder.Path, "export.dat");
+                new FilterExportDat(dats, new[] { filterCfg }.ToList(), exportFile).Save();
+                dats.FiltersDat.DeleteItem(filterCfg.Id, true);
+
+                new FilterExportDat(dats, exportFile).Import(null);
+
+                FilterCfg imported = new Dats().FiltersDat.GetItem("Disk and logons");
+                AssertMatches(imported.BaseCfg);
+            }
+        }
+    }
+}
