@@ -6,6 +6,7 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
+using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Schedules;
 using Xunit;
 
@@ -60,6 +61,23 @@ namespace ServerManager.Tests.Core
                 FixedScheduleCfg readSchedule = read.SchedulesDat.GetItem("Every 7 minutes").FixedCfg;
                 Assert.Equal(FrequencyTypes.Minutes, readSchedule.FrequencyType);
                 Assert.Equal(7, readSchedule.EveryXMinutes);
+            }
+        }
+
+        // The client's saved service connections (job 15): what one start saves the next reads.
+        [Fact]
+        public void ServiceConnections_AreReadBackAsSaved()
+        {
+            using (new CoreDataFolder())
+            {
+                IpcServersDat.CreateInstance();
+                IpcServerCfg cfg = new IpcServerCfg { Name = "Office", Host = "srv1", Port = 7000, User = "ops", Pswd = "pw", Encrypt = true, EncryptKey = "k3y" };
+                IpcServersDat.Instance.SetItems(new[] { cfg }.ToList(), true);
+
+                IpcServersDat.CreateInstance();
+                IpcServerCfg read = IpcServersDat.GetItem(cfg.Id);
+                Assert.Equal("Office srv1 7000 ops pw k3y", string.Join(" ", read.Name, read.Host, read.Port, read.User, read.Pswd, read.EncryptKey));
+                Assert.True(IpcServersDat.Contains("OFFICE"));
             }
         }
     }
