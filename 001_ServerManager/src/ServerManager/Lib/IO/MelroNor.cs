@@ -48,13 +48,40 @@ namespace ServerManager.Lib.IO
 		/// SetLastError is needed for Marshal.GetLastWin32Error to return this call's error.
 		/// </summary>
 		[DllImport("kernel32.dll", EntryPoint = "GetDiskFreeSpaceExA", SetLastError = true)]
-		static extern int GetDiskFreeSpaceEx(string lpDirectoryName
+		static extern int GetDiskFreeSpaceExA(string lpDirectoryName
 			, out ulong lpFreeBytesAvailableToCaller
 			, out ulong lpTotalNumberOfBytes
 			, out ulong lpTotalNumberOfFreeBytes);
-		
+
+		/// <summary>
+		/// Stand-in where kernel32 is missing (Mono off Windows): the volume that holds the path
+		/// answers through DriveInfo, and the volume name and flags stay empty.
+		/// </summary>
+		static int GetDiskFreeSpaceEx(string path, out ulong available, out ulong total, out ulong free) {
+			try {
+				return GetDiskFreeSpaceExA(path, out available, out total, out free);
+			} catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException) {
+				DriveInfo drive = new DriveInfo(Path.GetFullPath(path));
+				available = (ulong)drive.AvailableFreeSpace;
+				total = (ulong)drive.TotalSize;
+				free = (ulong)drive.TotalFreeSpace;
+				return 1;
+			}
+		}
+
+		static long GetVolumeInformation(string PathName, StringBuilder VolumeNameBuffer, uint VolumeNameSize,
+			ref uint VolumeSerialNumber, ref uint MaximumComponentLength, ref uint FileSystemFlags,
+			StringBuilder FileSystemNameBuffer, uint FileSystemNameSize) {
+			try {
+				return GetVolumeInformationA(PathName, VolumeNameBuffer, VolumeNameSize, ref VolumeSerialNumber,
+					ref MaximumComponentLength, ref FileSystemFlags, FileSystemNameBuffer, FileSystemNameSize);
+			} catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException) {
+				return 0;
+			}
+		}
+
 		[DllImport("kernel32.dll", EntryPoint = "GetVolumeInformation")]
-		static extern long GetVolumeInformation(string PathName, StringBuilder VolumeNameBuffer, uint VolumeNameSize,
+		static extern long GetVolumeInformationA(string PathName, StringBuilder VolumeNameBuffer, uint VolumeNameSize,
 			ref uint VolumeSerialNumber, ref uint MaximumComponentLength, ref uint FileSystemFlags,
 			StringBuilder FileSystemNameBuffer, uint FileSystemNameSize);
 

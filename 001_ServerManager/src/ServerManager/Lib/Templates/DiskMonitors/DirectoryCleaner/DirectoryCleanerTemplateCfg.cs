@@ -26,6 +26,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DirectoryCleaner
 	    public DirectoryCleanerTemplateCfg(TemplateCfg templateCfg) :
 			base(templateCfg)
 		{
+			SetDefaultValues();
 		}
 
 		/// <summary>

@@ -48,6 +48,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DirectorySize {
 
         public DirectorySizeTemplateCfg(TemplateCfg templateCfg)
 			: base(templateCfg) {
+			SetDefaultValues();
 		}
 
         public DirectorySizeTemplateCfg(TemplateCfg templateCfg, DirectorySizeTemplateCfg cfg)

@@ -39,6 +39,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DirectoryWatcher
 
         public DirectoryWatcherTemplateCfg(TemplateCfg templateCfg) : base(templateCfg)
         {
+            SetDefaultValues();
         }
 
         /// <summary>

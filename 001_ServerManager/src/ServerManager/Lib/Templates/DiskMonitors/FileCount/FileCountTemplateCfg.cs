@@ -43,7 +43,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.FileCount
     private ActionsCfg criticalActionsCfg;
     private bool calculateSizeOnDisk;
 
-    public FileCountTemplateCfg(TemplateCfg templateCfg) : base(templateCfg) { }
+    public FileCountTemplateCfg(TemplateCfg templateCfg) : base(templateCfg) { SetDefaultValues(); }
 
     public FileCountTemplateCfg(TemplateCfg templateCfg, FileCountTemplateCfg cfg) : base(templateCfg, cfg)
     {

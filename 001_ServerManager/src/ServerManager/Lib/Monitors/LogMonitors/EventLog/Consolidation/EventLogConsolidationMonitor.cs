@@ -36,7 +36,9 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Consolidation
     public class EventLogConsolidationMonitor : BaseFunctionMonitor, IStatus
     {
         private EventLogConsolidationTemplateCfg typeCfg;
-        private EventLogReader reader;
+        // Typed by its interface: a field of the reader's own type keeps the class from loading where
+        // the runtime has no System.Diagnostics.Eventing.Reader (Mono).
+        private IDisposable reader;
         private ManagementScope ms;
         private ManagementObjectCollection.ManagementObjectEnumerator mgmtObjEnumerator;
         private IEnumerator drsEnumerator;
@@ -534,7 +536,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Consolidation
                 EventLogQuery eventLogQuery = new EventLogQuery(logCfg.Name, PathType.LogName, xPathQuery);
                 eventLogQuery.Session = eventLogSession;
                 reader = new EventLogReader(eventLogQuery);
-                reader.BatchSize = Dats.WmiDat.BlockSize;
+                ((EventLogReader)reader).BatchSize = Dats.WmiDat.BlockSize;
 
                 // Unsorted mode keeps the reader open and GetNextEntry reads from it live.
                 if (!sortEntries) return;
@@ -550,7 +552,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Consolidation
                     int outputCount = 0;
                     int sortingCount = 0;
 
-                    EventRecord record = reader.ReadEvent();
+                    EventRecord record = ((EventLogReader)reader).ReadEvent();
 
                     while (record != null)
                     {
@@ -575,7 +577,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Consolidation
                         }
 
                         if (signalStop) return;
-                        record = reader.ReadEvent();
+                        record = ((EventLogReader)reader).ReadEvent();
                     }
 
                     if (dt.Rows.Count > 1)
@@ -708,7 +710,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Consolidation
 
             if (reader != null)
             {
-                EventRecord rec = reader.ReadEvent();
+                EventRecord rec = ((EventLogReader)reader).ReadEvent();
 
                 if (rec != null)
                 {

@@ -35,7 +35,9 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 		string wmiCmd;
 		EventLogMonitorResultItem lastResultItem;
 		int sortedCount;
-		EventLogReader reader;
+		// Typed by its interface: a field of the reader's own type keeps the class from loading where
+		// the runtime has no System.Diagnostics.Eventing.Reader (Mono).
+		IDisposable reader;
 		ManagementObjectCollection.ManagementObjectEnumerator mgmtObjEnumerator;
 		IEnumerator drsEnumerator;
 		bool isSecurityLog;
@@ -732,7 +734,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 				eventsQuery.Session = session;
 
 				reader = new EventLogReader(eventsQuery);
-				reader.BatchSize = Dats.WmiDat.BlockSize;
+				((EventLogReader)reader).BatchSize = Dats.WmiDat.BlockSize;
 
 				try
 				{
@@ -749,7 +751,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 					int entriesDownloaded = 0;
 					int itemsDownloaded = 0;
 
-					for (EventRecord entry = reader.ReadEvent(); entry != null; entry = reader.ReadEvent())
+					for (EventRecord entry = ((EventLogReader)reader).ReadEvent(); entry != null; entry = ((EventLogReader)reader).ReadEvent())
 					{
 						CBEventLogEntry nextEntry = new CBEventLogEntry(entry, false);
 
@@ -885,7 +887,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 
 			if (this.reader != null)
 			{
-				EventRecord entry = this.reader.ReadEvent();
+				EventRecord entry = ((EventLogReader)this.reader).ReadEvent();
 
 				if (entry != null)
 					result = new CBEventLogEntry(entry, false);

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.IO;
+using ServerManager.Lib.Templates;
+
+namespace ServerManager.Tests.Monitors
+{
+    /// <summary>
+    /// The service's stores (Dats) in a temp folder: RenneNor's data folders are pointed there
+    /// before the stores open their files. MONO_IOMAP=all maps backslashes but keeps a drive letter,
+    /// so the working directory is the temp folder while a test runs: "C:\x" is then Dir/C:/x.
+    /// </summary>
+    internal sealed class TempDats : IDisposable
+    {
+        public readonly string Dir;
+        public readonly Dats Dats;
+        private readonly string oldCurrentDirectory = Environment.CurrentDirectory;
+
+        public TempDats()
+        {
+            Dir = Path.Combine(Path.GetTempPath(), "smtest-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(Dir, "State"));
+            foreach (string f in new[] { "commonApplicationDataPath", "userApplicationDataPath", "legacyCommonApplicationDataPath", "legacyUserApplicationDataPath" })
+                typeof(RenneNor).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Dir);
+            Environment.CurrentDirectory = Dir;
+            Dats = new Dats();
+        }
+
+        /// <summary>A new directory on drive C: (see above); returns its Windows path.</summary>
+        public string NewDirectory(string name)
+        {
+            Directory.CreateDirectory(Path.Combine(Dir, "C:", name));
+            return @"C:\" + name;
+        }
+
+        public HostCfg AddHost()
+        {
+            HostCfg host = new HostCfg(Dats, Dns.GetHostName());
+            Dats.HostsDat.SetItem(host, true);
+            return host;
+        }
+
+        public TemplateCfg AddTemplate(HostCfg host, TemplateTypes type)
+        {
+            TemplateCfg t = new TemplateCfg(Dats);
+            t.Name = type + "-" + Guid.NewGuid().ToString("N");
+            TemplateFactory.CreateBaseCfg(type, t);
+            Dats.TemplatesDat.SetItem(t, true);
+            if (host != null)
+                Dats.HostTemplateLinksDat.AddItem(host, t, true);
+            return t;
+        }
+
+        /// <summary>A File action that writes the alert as text to a file in the temp folder.</summary>
+        public ServerManager.Lib.Actions.ActionCfg AddFileAction(string fileName)
+        {
+            var action = new ServerManager.Lib.Actions.ActionCfg(Dats, ServerManager.Lib.Actions.ActionTypes.File, 0);
+            ((ServerManager.Lib.Actions.File.FileCfg)action.BaseCfg).FileName = Path.Combine(Dir, fileName);
+            Dats.ActionsDat.SetItem(action, true);
+            return action;
+        }
+
+        /// <summary>What a monitor reports, as the client's observer receives it.</summary>
+        public sealed class Messages : ServerManager.Lib.Logging.IClientObserver
+        {
+            public readonly System.Collections.Generic.List<string> Lines = new System.Collections.Generic.List<string>();
+            public void Status(ServerManager.Lib.Logging.Priority pri, string msg) { lock (Lines) Lines.Add(msg); }
+            public void ClientStatus(ServerManager.Lib.Logging.Priority pri, string msg, ushort commandId) { Status(pri, msg); }
+            public void ResponseReceived(ushort commandId, string response) { }
+            public void RequestSent(ushort commandId, string request) { }
+            public override string ToString() { lock (Lines) return string.Join("\n", Lines); }
+        }
+
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = oldCurrentDirectory;
+            try { Directory.Delete(Dir, true); } catch (Exception) { }
+        }
+    }
+}

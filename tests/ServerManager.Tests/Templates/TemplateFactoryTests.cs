@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Templates;
+using ServerManager.Tests.Monitors;
+using Xunit;
+
+namespace ServerManager.Tests.Templates
+{
+    public class TemplateFactoryTests
+    {
+        // Every monitor type a template can hold (FileSizeMonitor is the licence list's name of FileSize).
+        public static IEnumerable<object[]> Types()
+        {
+            return Enum.GetValues(typeof(TemplateTypes)).Cast<TemplateTypes>()
+                .Where(t => t != TemplateTypes.None && t != TemplateTypes.All && t != TemplateTypes.FileSizeMonitor)
+                .Select(t => new object[] { t });
+        }
+
+        private static byte[] Write(TemplateCfg cfg)
+        {
+            MemoryStream ms = new MemoryStream();
+            cfg.SerializeOut(new BinaryWriter(ms));
+            return ms.ToArray();
+        }
+
+        // Job 24: a new template of each type is saved with its own writer and read back by the
+        // factory as the same type with the same settings (written again, the bytes are equal).
+        // Job 3: the factory then makes that type's monitor for a host.
+        [Theory]
+        [MemberData(nameof(Types))]
+        public void NewTemplate_RoundTripsAndMakesItsMonitor(TemplateTypes type)
+        {
+            using (TempDats t = new TempDats())
+            {
+                HostCfg host = t.AddHost();
+                TemplateCfg cfg = t.AddTemplate(host, type);
+                byte[] written = Write(cfg);
+
+                TemplateCfg read = new TemplateCfg(t.Dats, new BinaryReader(new MemoryStream(written)));
+
+                Assert.Equal(type, read.BaseCfg.Type);
+                Assert.Equal(written, Write(read));
+
+                BaseMonitor monitor = TemplateFactory.CreateMonitor(host, cfg, DateTime.Now, null);
+                Assert.Equal(type, monitor.Type);
+                Assert.Same(cfg, monitor.TemplateCfg);
+            }
+        }
+    }
+}
