@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Export;
+using ServerManager.Lib.IO;
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.LogRepository.FileSystem;
+using ServerManager.Lib.Logs.EventLogs.Entries;
+using ServerManager.Lib.Logs.Syslogs.Entries;
+using ServerManager.Lib.Views.EventLogs;
+using ServerManager.Lib.Views.Syslogs;
+using Xunit;
+
+namespace ServerManager.Tests.Logs
+{
+  // A log view's "Save As" (job 43): the entries shown go to the file type its extension names; the
+  // .slf/.elf files the views write are opened again by the same repository classes (job 45).
+  public class LogExportTests : IDisposable
+  {
+    private readonly string dir = Path.Combine(Path.GetTempPath(), "lx-" + Guid.NewGuid().ToString("N"));
+    private readonly Dats dats;
+
+    public LogExportTests()
+    {
+      Directory.CreateDirectory(dir);
+      dats = FileSystemRepositoryTests.NewDats(dir);
+    }
+
+    public void Dispose()
+    {
+      Directory.Delete(dir, true);
+    }
+
+    private SyslogViewerActionData SyslogView()
+    {
+      return new SyslogViewerActionData(dats)
+      {
+        Host = "10.1.1.1", Name = "10.1.1.1\\Syslog", Filter = "All",
+        Entries = new[] { FileSystemRepositoryTests.Entry("<34>su: login failed", 1),
+                          FileSystemRepositoryTests.Entry("<14>disk & fan ok", 0) }
+      };
+    }
+
+    [Theory]
+    [InlineData("csv", "su: login failed")]
+    [InlineData("txt", "su: login failed")]
+    [InlineData("html", "disk &amp; fan ok")]
+    [InlineData("pdf", "su: login failed")]
+    public void SyslogViewIsWrittenInTheFormatOfTheExtension(string ext, string expected)
+    {
+      string template = ext == "html" || ext == "pdf"
+        ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HtmlTemplates", "syslog-view.html") : null;
+      string file = FileExportFactory.Export(Path.Combine(dir, "view." + ext), SaveOptions.OVERWRITE, SyslogView(), template, null);
+
+      string text = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(file));
+      Assert.Contains(expected, text);
+      if (ext == "csv")
+        Assert.Contains("Date,Time,Computer,Log,Priority,Facility,Message", text);
+      if (ext == "pdf")
+        Assert.StartsWith("%PDF", text);
+    }
+
+    [Fact]
+    public void SavedSlfOpensWithItsEntries()
+    {
+      string file = FileExportFactory.Export(Path.Combine(dir, "view.slf"), SaveOptions.OVERWRITE, SyslogView(), null, null);
+
+      var rep = new FileSystemSyslogRepository(dats, file);
+      rep.Open();
+      var read = new List<SyslogEntry>();
+      for (SyslogEntry e = rep.GetNext(); e != null; e = rep.GetNext())
+        read.Add(e);
+      rep.Close();
+
+      Assert.Equal(new[] { "su: login failed", "disk & fan ok" }, read.ConvertAll(e => e.Message));
+      Assert.Equal(FileSystemRepositoryTests.Day1.AddDays(1), read[0].DateTime);
+      Assert.Equal(Facility.Auth, read[0].Facility);
+    }
+
+    [Fact]
+    public void SavedElfOpensWithItsEntries()
+    {
+      var entry = new CBEventLogEntry("System", "web1", "bad block")
+      {
+        Level = System.Diagnostics.EventLogEntryType.Error, Source = "Disk", Category = "None", EventIdentifier = 7,
+        User = "N/A", TimeGenerated = FileSystemRepositoryTests.Day1.Ticks
+      };
+      var data = new EventLogViewerActionData(dats) { Entries = new[] { entry } };
+      string file = FileExportFactory.Export(Path.Combine(dir, "view.elf"), SaveOptions.OVERWRITE, data, null, null);
+
+      var rep = new FileSystemEventLogRepository(dats, file);
+      rep.Open();
+      CBEventLogEntry read = rep.GetNext();
+      Assert.Null(rep.GetNext());
+      rep.Close();
+
+      Assert.Equal("bad block", read.Message);
+      Assert.Equal("Disk", read.Source);
+      Assert.Equal(7u, read.EventIdentifier);
+      Assert.Equal(System.Diagnostics.EventLogEntryType.Error, read.Level);
+      Assert.Equal(FileSystemRepositoryTests.Day1, read.DateTime);
+    }
+  }
+}
