@@ -1,14 +1,17 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.LogRepository;
+using ServerManager.Lib.Reports;
+using ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard;
 
 namespace ServerManager.Lib.Views.EventLogs
 {
     /// <summary>
     /// Opens the EventLog consolidation views: one log, or the logs the user picks to merge (each
-    /// picked log opens in its own view).
+    /// picked logs open together in one report view).
     /// </summary>
     public static class EventLogConsolidationCtrl
     {
@@ -37,9 +40,21 @@ namespace ServerManager.Lib.Views.EventLogs
 
         public static void Merge(Dats dats, List<RepositoryEventLogId> repLogs, IWin32Window owner)
         {
-            foreach (RepositoryEventLogId repLog in repLogs)
+            if (repLogs.Count == 1)
             {
-                Open(dats, repLog, owner);
+                Open(dats, repLogs[0], owner);
+                return;
+            }
+            // Several logs open in one view: an unsaved report over all of them, whose list holds
+            // the entries of every log. The same selection brings its view forward again.
+            ReportCfg cfg = new ReportCfg(dats) { Name = "Merged Event Logs" };
+            cfg.BaseCfg = new EventLogReportCfg(cfg) { RepLogIds = repLogs };
+            string key = "Merge:" + string.Join(";", repLogs.Select(i => i.FullName));
+            if (MainFormHelper.IMainForm.GetDocumentView(key, true) == null)
+            {
+                var view = new EventLogReportCtrl();
+                MainFormHelper.IMainForm.AddDocumentView(key, cfg.Name, Properties.Resources.report, view, true);
+                view.Initialize(dats, cfg);
             }
         }
     }
