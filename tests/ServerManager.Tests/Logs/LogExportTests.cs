@@ -25,7 +25,7 @@ namespace ServerManager.Tests.Logs
     public LogExportTests()
     {
       Directory.CreateDirectory(dir);
-      dats = FileSystemRepositoryTests.NewDats(dir);
+      dats = LogRepositoryTests.NewDats(dir);
     }
 
     public void Dispose()
@@ -38,8 +38,8 @@ namespace ServerManager.Tests.Logs
       return new SyslogViewerActionData(dats)
       {
         Host = "10.1.1.1", Name = "10.1.1.1\\Syslog", Filter = "All",
-        Entries = new[] { FileSystemRepositoryTests.Entry("<34>su: login failed", 1),
-                          FileSystemRepositoryTests.Entry("<14>disk & fan ok", 0) }
+        Entries = new[] { LogRepositoryTests.Entry("<34>su: login failed", 1),
+                          LogRepositoryTests.Entry("<14>disk & fan ok", 0) }
       };
     }
 
@@ -75,7 +75,7 @@ namespace ServerManager.Tests.Logs
       rep.Close();
 
       Assert.Equal(new[] { "su: login failed", "disk & fan ok" }, read.ConvertAll(e => e.Message));
-      Assert.Equal(FileSystemRepositoryTests.Day1.AddDays(1), read[0].DateTime);
+      Assert.Equal(LogRepositoryTests.Day1.AddDays(1), read[0].DateTime);
       Assert.Equal(Facility.Auth, read[0].Facility);
     }
 
@@ -85,7 +85,7 @@ namespace ServerManager.Tests.Logs
       var entry = new CBEventLogEntry("System", "web1", "bad block")
       {
         Level = System.Diagnostics.EventLogEntryType.Error, Source = "Disk", Category = "None", EventIdentifier = 7,
-        User = "N/A", TimeGenerated = FileSystemRepositoryTests.Day1.Ticks
+        User = "N/A", TimeGenerated = LogRepositoryTests.Day1.Ticks
       };
       var data = new EventLogViewerActionData(dats) { Entries = new[] { entry } };
       string file = FileExportFactory.Export(Path.Combine(dir, "view.elf"), SaveOptions.OVERWRITE, data, null, null);
@@ -100,7 +100,7 @@ namespace ServerManager.Tests.Logs
       Assert.Equal("Disk", read.Source);
       Assert.Equal(7u, read.EventIdentifier);
       Assert.Equal(System.Diagnostics.EventLogEntryType.Error, read.Level);
-      Assert.Equal(FileSystemRepositoryTests.Day1, read.DateTime);
+      Assert.Equal(LogRepositoryTests.Day1, read.DateTime);
     }
   }
 }

@@ -4,6 +4,7 @@ using System.IO;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.FileSystem;
+using ServerManager.Lib.Data.MySQL;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Filters.Complex;
 using ServerManager.Lib.Ipc.Client;
@@ -12,19 +13,21 @@ using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Logs.Filters;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Logs.Syslogs.Filters;
+using MySql.Data.MySqlClient;
 using Xunit;
 
 namespace ServerManager.Tests.Logs
 {
-  // Consolidated syslog entries kept in the file system log repository, read back and truncated through
-  // a stored filter (job 12; the consolidation monitor writes, the views and reports read).
-  public class FileSystemRepositoryTests : IDisposable
+  // Consolidated syslog entries kept in the log repository (file system, or MySQL on the MariaDB that .ci/run
+  // starts), read back and truncated through a stored filter (job 12; the consolidation monitor writes, the views
+  // and reports read).
+  public class LogRepositoryTests : IDisposable
   {
     internal static readonly DateTime Day1 = new DateTime(2024, 3, 1, 8, 0, 0);
     private readonly string dir = Path.Combine(Path.GetTempPath(), "lr-" + Guid.NewGuid().ToString("N"));
     private readonly Dats dats;
 
-    public FileSystemRepositoryTests()
+    public LogRepositoryTests()
     {
       Directory.CreateDirectory(dir);
       dats = NewDats(dir);
@@ -33,6 +36,51 @@ namespace ServerManager.Tests.Logs
     public void Dispose()
     {
       Directory.Delete(dir, true);
+      if (database != null)
+        using (var c = new MySqlConnection(ConnectionString))
+        {
+          c.Open();
+          new MySqlCommand("DROP DATABASE IF EXISTS " + database, c).ExecuteNonQuery();
+        }
+    }
+
+    private string database;
+
+    private static string Env(string name, string dflt)
+    {
+      return Environment.GetEnvironmentVariable(name) ?? dflt;
+    }
+
+    private static string ConnectionString
+    {
+      get { return string.Format("Server={0};Port={1};User Id={2};Password={3}", Env("SM_TEST_MYSQL_HOST", "127.0.0.1"),
+                                 Env("SM_TEST_MYSQL_PORT", "3306"), Env("SM_TEST_MYSQL_USER", "smtest"), Env("SM_TEST_MYSQL_PASSWORD", "smtest")); }
+    }
+
+    private class Observer : IClientObserver
+    {
+      public void Status(Priority pri, string msg) { }
+      public void ResponseReceived(ushort commandId, string response) { }
+      public void RequestSent(ushort commandId, string request) { }
+      public void ClientStatus(Priority pri, string msg, ushort commandId) { }
+    }
+
+    // The primary log repository becomes a new MySQL database, initialized as the client's "Initialize" does.
+    private void UseMySql(string provider)
+    {
+      if (provider != "MySql")
+        return;
+      database = "sm_logs_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+      var dp = new DataProviderCfg(dats, DataProviderTypes.MySQL);
+      dp.SetRole(DataProviderRoles.LogRepository);
+      var cfg = (MySQLDataProviderCfg)dp.BaseCfg;
+      cfg.Host = Env("SM_TEST_MYSQL_HOST", "127.0.0.1") + ":" + Env("SM_TEST_MYSQL_PORT", "3306");
+      cfg.Database = database;
+      cfg.User = Env("SM_TEST_MYSQL_USER", "smtest");
+      cfg.Pswd = Env("SM_TEST_MYSQL_PASSWORD", "smtest");
+      dats.DataProvidersDat.DeleteItem(dats.DataProvidersDat.PrimaryDataProviderCfg.Name, false);
+      dats.DataProvidersDat.SetItem(dp, false);
+      cfg.Initialize(DataProviderRoles.LogRepository, 1, new Observer());
     }
 
     // Stores that read no files, with a file system repository in the given folder as the primary.
@@ -81,9 +129,11 @@ namespace ServerManager.Tests.Logs
       return list;
     }
 
-    [Fact]
-    public void StoredEntriesAreReadBackThroughAFilter()
+    [Theory]
+    [InlineData("FileSystem")]
+    public void StoredEntriesAreReadBackThroughAFilter(string provider)
     {
+      UseMySql(provider);
       Store(Entry("<34>su: login failed", 0), Entry("<14>all well", 1));
       Store(Entry("<38>sshd: accepted", 2));   // a second session appends
 
@@ -107,15 +157,18 @@ namespace ServerManager.Tests.Logs
       Assert.Equal(2, start);
     }
 
-    [Fact]
-    public void TruncateDeletesOnlyOlderEntriesThatMatchTheFilter()
+    [Theory]
+    [InlineData("FileSystem")]
+    public void TruncateDeletesOnlyOlderEntriesThatMatchTheFilter(string provider)
     {
+      UseMySql(provider);
       Store(Entry("<34>old auth", 0), Entry("<14>old user", 0), Entry("<34>new auth", 2));
 
       IRepositorySyslog rep = SyslogRepositoryFactory.Create(dats, "10.1.1.1");
       Assert.Equal(1, rep.Truncate(AuthFilter(), Day1.AddDays(1)));
 
-      Assert.Equal(new[] { "old user", "new auth" }, ReadAll(rep).ConvertAll(e => e.Message));
+      Assert.Equal(new[] { "old user", "new auth" },
+                   ReadAll(SyslogRepositoryFactory.Create(dats, "10.1.1.1")).ConvertAll(e => e.Message));
     }
   }
 }
