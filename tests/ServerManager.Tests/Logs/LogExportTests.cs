@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using ServerManager.Lib.Cryptography;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.IO;
@@ -62,10 +63,20 @@ namespace ServerManager.Tests.Logs
         Assert.StartsWith("%PDF", text);
     }
 
-    [Fact]
-    public void SavedSlfOpensWithItsEntries()
+    // A backup's encrypted copy (job 47): extracted with its key into another folder, it opens as the .slf it was.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void SavedSlfOpensWithItsEntries(bool encrypted)
     {
       string file = FileExportFactory.Export(Path.Combine(dir, "view.slf"), SaveOptions.OVERWRITE, SyslogView(), null, null);
+      if (encrypted)
+      {
+        string cbx = CryptographyHelper.Encrypt(file, "s3cret key");
+        Directory.CreateDirectory(Path.Combine(dir, "out"));
+        file = CryptographyHelper.Decrypt(cbx, "s3cret key", Path.Combine(dir, "out"));
+        Assert.Equal(Path.Combine(dir, "out", "view.slf"), file);
+      }
 
       var rep = new FileSystemSyslogRepository(dats, file);
       rep.Open();
