@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Reflection;
+using ServerManager.Lib.Actions;
+using ServerManager.Lib.Actions.File;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.IO;
+using ServerManager.Lib.Reports;
+
+namespace ServerManager.Tests.Reports
+{
+  // A local configuration (the service's Dats) kept in a temp folder: the common data folder is pointed there.
+  public sealed class ReportTestData : IDisposable
+  {
+    public readonly string Dir = Path.Combine(Path.GetTempPath(), "smrep-" + Guid.NewGuid().ToString("N"));
+    public readonly Dats Dats;
+
+    public ReportTestData()
+    {
+      Directory.CreateDirectory(Path.Combine(Dir, "State"));
+      RenneNor.Initialize();
+      typeof(RenneNor).GetField("commonApplicationDataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Dir);
+      typeof(RenneNor).GetField("userApplicationDataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Dir);
+      Dats = new Dats();
+      // The default templates sit beside the entry program, which a test host has not: the report
+      // templates are taken from the data folder's own template folder instead.
+      var templates = (System.Collections.IDictionary)typeof(CommonHtmlTemplatesDat)
+        .GetField("templates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Dats.CommonHtmlTemplatesDat);
+      foreach (ServerManager.Lib.Export.HtmlTemplateCfg t in templates.Values)
+      {
+        t.OverrideDefault = true;
+        t.OverriddenValue = t.DefaultValue;
+      }
+    }
+
+    public ReportCfg NewReport(ReportTypes type)
+    {
+      var cfg = new ReportCfg(Dats);
+      ReportFactory.CreateBaseCfg(type, cfg);
+      return cfg;
+    }
+
+    // A File action that writes the report to <Dir>/out/<file>.
+    public ActionCfg FileAction(string file)
+    {
+      var a = new ActionCfg(Dats, ActionTypes.File, 0);
+      ((FileCfg)a.BaseCfg).FileName = Path.Combine(Dir, "out", file);
+      Dats.ActionsDat.SetItem(a, true);
+      return a;
+    }
+
+    public void Dispose()
+    {
+      try { Directory.Delete(Dir, true); } catch (IOException) { }
+    }
+  }
+}
+
+namespace ServerManager.Tests.Reports
+{
+  // Collects what a report tells its observer.
+  public sealed class StatusLog : ServerManager.Lib.Logging.IStatus
+  {
+    public readonly System.Text.StringBuilder Text = new System.Text.StringBuilder();
+    public void Status(ServerManager.Lib.Logging.Priority pri, string msg) { lock (Text) Text.AppendLine(pri + ": " + msg); }
+    public override string ToString() { return Text.ToString(); }
+  }
+}
