@@ -44,6 +44,7 @@ namespace ServerManager.Tests.Reports
     public ActionCfg FileAction(string file)
     {
       var a = new ActionCfg(Dats, ActionTypes.File, 0);
+      a.Name = file;
       ((FileCfg)a.BaseCfg).FileName = Path.Combine(Dir, "out", file);
       Dats.ActionsDat.SetItem(a, true);
       return a;

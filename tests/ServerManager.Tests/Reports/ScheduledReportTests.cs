@@ -1,0 +1,81 @@
+using System.IO;
+using System.Linq;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Data.FileSystem;
+using ServerManager.Lib.History;
+using ServerManager.Lib.Ipc;
+using ServerManager.Lib.Reports;
+using ServerManager.Lib.Reports.DiskMonitors;
+using Xunit;
+
+namespace ServerManager.Tests.Reports
+{
+  // Scheduled reports (job 9): the service queues BaseReportCfg.Execute(object) for a due report; the run is
+  // saved to the report's state and history, and a failed run fires the report's error actions.
+  public class ScheduledReportTests
+  {
+    private sealed class Observer : IReportObserver
+    {
+      public ReportCfg Completed;
+      public void Complete(ReportCfg reportCfg) { Completed = reportCfg; }
+    }
+
+    private static ReportCfg Run(ReportTestData data, string parentDirectory)
+    {
+      var history = new DataProviderCfg(data.Dats, DataProviderTypes.FileSystem);
+      history.SetRole(DataProviderRoles.History);
+      ((FileSystemDataProviderCfg)history.BaseCfg).Path = Path.Combine(data.Dir, "History");
+      Directory.CreateDirectory(Path.Combine(data.Dir, "History"));
+      data.Dats.DataProvidersDat.SetItem(history, true);
+
+      var report = data.NewReport(ReportTypes.LargestFiles);
+      var dirs = ((BaseDirectoriesReportCfg)report.BaseCfg).DirectoriesCfg;
+      dirs.MonitorSubDirectories = true;
+      dirs.ParentDirectory = parentDirectory;
+      report.CompleteActionIdsCfg.AddId(data.FileAction("done.csv").Id);
+      report.ErrorActionsCfg.ActionIdsCfg.AddId(data.FileAction("error.txt").Id);
+      data.Dats.ReportsDat.SetItem(report, true);
+
+      var observer = new Observer();
+      report.BaseCfg.Initialize(observer, System.DateTime.Now);
+      report.BaseCfg.Execute(null);
+      Assert.Same(report, observer.Completed);
+      return report;
+    }
+
+    [Fact]
+    public void ReportRunIsSavedToStateAndHistory()
+    {
+      using (var data = new ReportTestData())
+      {
+        string tree = Path.Combine(data.Dir, "tree");
+        Directory.CreateDirectory(Path.Combine(tree, "a"));
+        File.WriteAllBytes(Path.Combine(tree, "a", "big.bin"), new byte[20000]);
+
+        var report = Run(data, tree);
+
+        Assert.Contains("big.bin", File.ReadAllText(Path.Combine(data.Dir, "out", "done.csv")));
+        Assert.False(File.Exists(Path.Combine(data.Dir, "out", "error.txt")));
+        Assert.Equal(ReportStates.Idle, SystemStatus.GetState(report).ReportState);
+        var saved = HistoryFactory.Create(report, null).GetHistory().Single();
+        Assert.Equal(ReportStates.Idle, saved.ReportState);
+      }
+    }
+
+    [Fact]
+    public void FailedRunFiresErrorActionsAndIsSavedAsError()
+    {
+      using (var data = new ReportTestData())
+      {
+        var report = Run(data, Path.Combine(data.Dir, "missing"));
+
+        Assert.False(File.Exists(Path.Combine(data.Dir, "out", "done.csv")));
+        Assert.Contains("missing", File.ReadAllText(Path.Combine(data.Dir, "out", "error.txt")));
+        Assert.Equal(ReportStates.Error, SystemStatus.GetState(report).ReportState);
+        var saved = HistoryFactory.Create(report, null).GetHistory().Single();
+        Assert.Equal(ReportStates.Error, saved.ReportState);
+      }
+    }
+  }
+}
