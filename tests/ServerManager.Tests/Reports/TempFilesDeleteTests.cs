@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using ServerManager.Lib.Forms;
+using ServerManager.Lib.IO;
+using ServerManager.Lib.Monitors.DiskMonitors.Explorer;
+using ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes;
+using Xunit;
+
+namespace ServerManager.Tests.Reports
+{
+  // Temporary files report and delete (job 38): the report's tree holds the temporary directory (root) and
+  // its sub-directories with their files; deleting the checked directories removes their files and the
+  // sub-directories, never the temporary directory itself. (Finding the host's temporary directories asks
+  // WMI, which Mono has not.)
+  public class TempFilesDeleteTests
+  {
+    [Fact]
+    public void DeletingTheTempDirectoryRemovesItsContentsButKeepsIt()
+    {
+      using (var data = new ReportTestData())
+      {
+        var temp = Directory.CreateDirectory(Path.Combine(data.Dir, "Temp"));
+        var sub = temp.CreateSubdirectory("cache");
+        File.WriteAllText(Path.Combine(temp.FullName, "a.tmp"), "aaaa");
+        File.WriteAllText(Path.Combine(sub.FullName, "b.tmp"), "bb");
+
+        // The tree as the temporary files scan builds it.
+        var drive = new MelroNor(new Share(temp.FullName));
+        var root = new TempDirectoryTreeNode(data.Dats, drive, temp, false);
+        root.AddFileInfo(new FileInfo(Path.Combine(temp.FullName, "a.tmp")));
+        var child = new DirectoryTreeNode(data.Dats, drive, temp, sub, false, true);
+        child.AddFileInfo(new FileInfo(Path.Combine(sub.FullName, "b.tmp")));
+        root.Nodes.Add(child);
+
+        // The checked root, as TempFilesCtrl hands it to the delete: children first, each with its
+        // files and then the directory itself.
+        var items = new List<MyPointerObject>
+        {
+          new MyPointerObject(child, child.MyFileInfos), new MyPointerObject(child),
+          new MyPointerObject(root, root.MyFileInfos), new MyPointerObject(root),
+        };
+        var delete = new DeleteObjectsImpl("localhost", items);
+        var form = new BackgroundStatusForm(delete);
+        delete.RunAsync(form, new StatusLog());
+        for (int i = 0; i < 200 && form.Text != "Complete"; i++) { Thread.Sleep(50); System.Windows.Forms.Application.DoEvents(); }
+
+        Assert.Equal("Complete", form.Text);
+        Assert.True(temp.Exists);
+        Assert.Empty(Directory.GetFileSystemEntries(temp.FullName));
+        Assert.Equal(3, delete.RemovedItems.Count); // two file lists and the sub-directory
+      }
+    }
+  }
+}
