@@ -1,0 +1,44 @@
+using System.IO;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Reports;
+using ServerManager.Lib.Templates;
+using Xunit;
+
+namespace ServerManager.Tests.Reports
+{
+  // Summary report (job 35): a saved summary report over a host lists each of the host's monitors with its
+  // state, written out by the report's complete action.
+  public class SummaryReportTests
+  {
+    [Fact]
+    public void SummaryReportListsTheAssignedHostsMonitors()
+    {
+      using (var data = new ReportTestData())
+      {
+        var host = new HostCfg(data.Dats, "srv1");
+        data.Dats.HostsDat.SetItem(host, true);
+        var template = new TemplateCfg(data.Dats) { Name = "Ping srv" };
+        template.BaseCfg = TemplateFactory.CreateBaseCfg(TemplateTypes.Ping, template);
+        data.Dats.TemplatesDat.SetItem(template, true);
+        data.Dats.HostTemplateLinksDat.AddItem(host, template, true);
+
+        var report = data.NewReport(ReportTypes.Summary);
+        report.AssignHost(host);
+        report.CompleteActionIdsCfg.AddId(data.FileAction("summary.txt").Id);
+        data.Dats.ReportsDat.SetItem(report, true);
+        data.Dats.HostReportLinksDat.ReplaceHosts(new System.Collections.Generic.List<ReportCfg> { report }, true);
+
+        var log = new StatusLog();
+        report.BaseCfg.Initialize(log);
+        var result = report.BaseCfg.Execute();
+
+        Assert.True(result.Exception == null, result.Exception + "\n" + log);
+        string file = Path.Combine(data.Dir, "out", "summary.txt");
+        Assert.True(File.Exists(file), log.ToString());
+        string text = File.ReadAllText(file);
+        Assert.Contains("srv1", text);
+        Assert.Contains("Ping srv", text);
+      }
+    }
+  }
+}
