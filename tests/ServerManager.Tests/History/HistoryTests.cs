@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MySql.Data.MySqlClient;
+using ServerManager.Lib;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Data.FileSystem;
+using ServerManager.Lib.Data.MySQL;
+using ServerManager.Lib.History;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Templates;
+using Xunit;
+
+namespace ServerManager.Tests.History
+{
+  // Job 11: monitor history kept by the configured data provider, written as a monitor appends its results, read
+  // back as the detail view asks for it, and cut by the service's daily truncation.
+  public class HistoryTests : IDisposable
+  {
+    private readonly Dats dats = new Dats((IpcClient)null);   // in memory: nothing is read or saved
+    private readonly HostCfg host;
+    private readonly TemplateCfg template;
+    private readonly Observer observer = new Observer();
+    private string dir, database;
+
+    public HistoryTests()
+    {
+      host = new HostCfg(dats, "web1") { Id = 3 };
+      template = new TemplateCfg(dats) { Id = 7 };
+      TemplateFactory.CreateBaseCfg(TemplateTypes.Tcp, template);
+      template.BaseCfg.RetainHistoryDays = 5;
+    }
+
+    public void Dispose()
+    {
+      if (dir != null) Directory.Delete(dir, true);
+      if (database != null) Sql("DROP DATABASE IF EXISTS " + database);
+    }
+
+    private class Observer : IClientObserver
+    {
+      public readonly List<string> Errors = new List<string>();
+      public void Status(Priority pri, string msg) { if (pri <= Priority.Error) Errors.Add(msg); }
+      public void ResponseReceived(ushort commandId, string response) { }
+      public void RequestSent(ushort commandId, string request) { }
+      public void ClientStatus(Priority pri, string msg, ushort commandId) { Status(pri, msg); }
+    }
+
+    private DataProviderCfg AddHistoryProvider(DataProviderTypes type)
+    {
+      var cfg = new DataProviderCfg(dats, type);
+      cfg.SetRole(DataProviderRoles.History);
+      dats.DataProvidersDat.SetItem(cfg, false);
+      return cfg;
+    }
+
+    private static string Env(string name, string dflt)
+    {
+      return Environment.GetEnvironmentVariable(name) ?? dflt;
+    }
+
+    private static string Server
+    {
+      get { return Env("SM_TEST_MYSQL_HOST", "127.0.0.1") + ":" + Env("SM_TEST_MYSQL_PORT", "3306"); }
+    }
+
+    private static void Sql(string statement)
+    {
+      string[] hp = Server.Split(':');
+      using (var c = new MySqlConnection(string.Format("Server={0};Port={1};User Id={2};Password={3}", hp[0], hp[1],
+        Env("SM_TEST_MYSQL_USER", "smtest"), Env("SM_TEST_MYSQL_PASSWORD", "smtest"))))
+      {
+        c.Open();
+        new MySqlCommand(statement, c).ExecuteNonQuery();
+      }
+    }
+
+    private static MonitorResult Result(DateTime start, MonitorStates state, string message)
+    {
+      var r = new MonitorResult(state, message);
+      r.StartTime = start;
+      r.EndTime = start.AddSeconds(2);
+      return r;
+    }
+
+    // What every provider must do: the monitor's results read back as written, "only show failures" leaves out
+    // the OK results, and the daily truncation drops what is older than the template keeps.
+    private void WriteReadAndTruncate()
+    {
+      DateTime now = DateTime.Now.AddSeconds(-1);
+      now = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));          // databases keep whole seconds
+      IHistory history = HistoryFactory.Create(host, template, observer);
+      history.Append(Result(now.AddDays(-9), MonitorStates.Error, "port 80 closed: it's down"));
+      history.Append(Result(now.AddDays(-1), MonitorStates.OK, "port 80 open"));
+      history.Append(Result(now, MonitorStates.Warning, "slow"));
+
+      history = HistoryFactory.Create(host, template, observer);
+      List<BaseResult> all = history.GetHistory();
+      Assert.Empty(observer.Errors);
+      Assert.Equal(new[] { "port 80 closed: it's down", "port 80 open", "slow" }, all.Select(r => r.Message));
+      Assert.Equal(now.AddDays(-9), all[0].StartTime);
+      Assert.Equal(now.AddDays(-9).AddSeconds(2), all[0].EndTime);
+      Assert.Equal(MonitorStates.Error, all[0].MonitorState);
+
+      Assert.Equal(new[] { "port 80 closed: it's down", "slow" },
+        history.GetHistory(true, 10).Select(r => r.Message).OrderBy(m => m));
+      Assert.Equal("slow", history.GetHistory(false, 1).Single().Message);
+
+      Assert.Equal(1, history.Truncate(template.BaseCfg.OldestHistoryTime));
+      Assert.Equal(new[] { "port 80 open", "slow" }, history.GetHistory().Select(r => r.Message));
+      Assert.Equal(0, history.Truncate(template.BaseCfg.OldestHistoryTime));
+      Assert.Equal(2, history.Truncate(now.AddDays(1)));
+      Assert.Empty(history.GetHistory());
+    }
+
+    [Fact]
+    public void FileSystemHistory()
+    {
+      dir = Path.Combine(Path.GetTempPath(), "history-" + Guid.NewGuid().ToString("N"));
+      ((FileSystemDataProviderCfg)AddHistoryProvider(DataProviderTypes.FileSystem).BaseCfg).Path = dir;
+      WriteReadAndTruncate();
+    }
+
+    [Fact]
+    public void MySqlHistory()
+    {
+      database = "sm_history_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+      var cfg = (MySQLDataProviderCfg)AddHistoryProvider(DataProviderTypes.MySQL).BaseCfg;
+      cfg.Host = Server;
+      cfg.Database = database;
+      cfg.User = Env("SM_TEST_MYSQL_USER", "smtest");
+      cfg.Pswd = Env("SM_TEST_MYSQL_PASSWORD", "smtest");
+      cfg.Initialize(DataProviderRoles.History, 1, observer);                  // as "Initialize" in the client does
+      WriteReadAndTruncate();
+    }
+  }
+}
