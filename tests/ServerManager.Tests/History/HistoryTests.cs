@@ -138,5 +138,19 @@ namespace ServerManager.Tests.History
       cfg.Initialize(DataProviderRoles.History, 1, observer);                  // as "Initialize" in the client does
       WriteReadAndTruncate();
     }
+  
+    [Fact]
+    public void OracleHistory()
+    {
+      database = "sm_history_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+      Sql("CREATE DATABASE " + database);
+      var cfg = (ServerManager.Lib.Data.Oracle.OracleDataProviderCfg)AddHistoryProvider(DataProviderTypes.Oracle).BaseCfg;
+      cfg.Host = Server;
+      cfg.Database = database;
+      cfg.User = Env("SM_TEST_MYSQL_USER", "smtest");
+      cfg.Pswd = Env("SM_TEST_MYSQL_PASSWORD", "smtest");
+      cfg.Initialize(DataProviderRoles.History, 1, observer);
+      WriteReadAndTruncate();
+    }
   }
 }
