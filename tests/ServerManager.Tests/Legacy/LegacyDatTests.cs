@@ -29,6 +29,11 @@ namespace ServerManager.Tests.Legacy
     // Header: file type (32 characters), version byte; then the fields.
     private BinaryWriter Create(string fileName, string fileType, byte version)
     {
+      return Create(dir, fileName, fileType, version);
+    }
+
+    internal static BinaryWriter Create(string dir, string fileName, string fileType, byte version)
+    {
       var bw = new BinaryWriter(File.Create(Path.Combine(dir, fileName)));
       bw.Write(fileType.ToCharArray());
       bw.Write(version);
@@ -73,7 +78,7 @@ namespace ServerManager.Tests.Legacy
 
     // Base of an ISM monitor: name, host, enabled, group id, parent id, rule, retries, schedule
     // (version 2: schedule string, exclusions), action ids.
-    private static void WriteMonitor(BinaryWriter bw, uint id, string type, string name, uint groupId, uint parentId)
+    internal static void WriteMonitor(BinaryWriter bw, uint id, string type, string name, uint groupId, uint parentId)
     {
       bw.Write(id); bw.Write(type); bw.Write((byte)1);
       bw.Write(name); bw.Write("web1"); bw.Write(true); bw.Write(groupId); bw.Write(parentId);
