@@ -6,7 +6,9 @@ using System.Reflection;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Legacy;
+using ServerManager.Lib.Legacy.DM;
 using ServerManager.Lib.Legacy.ISM;
+using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Logging;
 using SM.IO;
@@ -96,6 +98,64 @@ namespace ServerManager.Tests.Legacy
       Assert.Equal(actions.Single(a => a.Name == "Mail admins").Id, cpu.ErrorActionsCfg.ActionIdsCfg.Ids.Single());
       Assert.Equal(actions.Single(a => a.Name == "Mail admins (Recovery)").Id, cpu.RecoveryActionIdsCfg.Ids.Single());
       Assert.Equal(60, Store<SchedulesDat>(importer, "schedulesDat").GetItem(cpu.SchedulesCfg.ScheduleId).FixedCfg.EveryXSeconds);
+    }
+
+    // Schedule (version 2): schedule string, exclusions (version 1, none).
+    private static void WriteSchedule(BinaryWriter bw, string schedule)
+    {
+      bw.Write((byte)2); bw.Write(schedule); bw.Write((byte)1); bw.Write((byte)0);
+    }
+
+    // Action rules (version 1: auto clear, frequency, units), then the action ids (version 1, none).
+    private static void WriteNoActions(BinaryWriter bw, bool withRules)
+    {
+      if (withRules) { bw.Write((byte)1); bw.Write(false); bw.Write((ushort)0); bw.Write((byte)0); }
+      bw.Write((byte)1); bw.Write((byte)0);
+    }
+
+    private static void WriteSize(BinaryWriter bw, ulong max)
+    {
+      bw.Write((byte)1);
+      bw.Write(false); bw.Write(0UL); bw.Write((byte)0);                      // no delta threshold
+      bw.Write(true); bw.Write(max); bw.Write((byte)SizeThresholdUnits.Percent);
+      WriteNoActions(bw, true);
+    }
+
+    [Fact]
+    public void DmDiskBecomesDiskSpaceTemplateOfItsHost()
+    {
+      using (var bw = Create(legacy, "disks.dat", "65F5CDC9E8CA44DBAA56A3BD7C6CA8A2", 3))
+      {
+        bw.Write(1);
+        bw.Write("FS1"); bw.Write(string.Empty);
+        bw.Write(1);                                                             // one disk
+        bw.Write("disk-1"); bw.Write(@"\\FS1\D$"); bw.Write("d.state");
+        bw.Write(true); WriteSchedule(bw, "minutes=5");                          // size check every 5 minutes
+        WriteSize(bw, 80); WriteSize(bw, 95);                                    // warning, critical
+        bw.Write((byte)2); bw.Write(false); WriteSchedule(bw, "minutes=5"); WriteNoActions(bw, true);   // SMART off
+        bw.Write((byte)1); bw.Write(false); bw.Write(false); WriteSchedule(bw, "minutes=5"); WriteNoActions(bw, false); // no defrag
+        bw.Write((ushort)30);
+        bw.Write((byte)2); bw.Write(false); WriteSchedule(bw, "minutes=5");      // temp files off
+        bw.Write(true); bw.Write(true); bw.Write(false); bw.Write((ushort)0); WriteNoActions(bw, false);
+        bw.Write((byte)1); bw.Write(false); WriteNoActions(bw, true);            // error actions off
+      }
+
+      var importer = new DmImporter(new Dats(), this);
+      importer.Execute();
+
+      Assert.Empty(errors);
+      var host = Store<HostsDat>(importer, "hostsDat").GetItem("FS1");
+      var templatesDat = Store<TemplatesDat>(importer, "templatesDat");
+      var template = Store<HostTemplateLinksDat>(importer, "hostTemplateLinksDat").GetAssignedTemplateIds(host)
+        .Select(id => templatesDat.GetItem(id)).Single();
+      var disk = Assert.IsType<DiskSpaceTemplateCfg>(template.BaseCfg);
+      var share = disk.NetNameCfgs.Single();
+      Assert.Equal("D$", share.Name);
+      Assert.Equal(80m, share.WarningSizeCfg.MaxThreshold);
+      Assert.Equal(95m, share.CriticalSizeCfg.MaxThreshold);
+      Assert.Equal(SizeThresholdUnits.Percent, share.CriticalSizeCfg.MaxUnits);
+      var schedule = Store<SchedulesDat>(importer, "schedulesDat").GetItem(disk.SchedulesCfg.ScheduleId);
+      Assert.Equal(TimeSpan.FromMinutes(5), schedule.RangeCfg.Interval);
     }
   }
 }
