@@ -8,6 +8,8 @@ using ServerManager.Lib.IO;
 using ServerManager.Lib.Legacy;
 using ServerManager.Lib.Legacy.DM;
 using ServerManager.Lib.Legacy.ISM;
+using ServerManager.Lib.Legacy.LM;
+using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Logging;
@@ -156,6 +158,43 @@ namespace ServerManager.Tests.Legacy
       Assert.Equal(SizeThresholdUnits.Percent, share.CriticalSizeCfg.MaxUnits);
       var schedule = Store<SchedulesDat>(importer, "schedulesDat").GetItem(disk.SchedulesCfg.ScheduleId);
       Assert.Equal(TimeSpan.FromMinutes(5), schedule.RangeCfg.Interval);
+    }
+
+    [Fact]
+    public void LmGroupsFiltersAndSyslogServerAreImported()
+    {
+      using (var bw = Create(legacy, "groups.dat", "E223DF50D7264287BF16D0DAE96B7D98", 1))
+      {
+        bw.Write(1); bw.Write("Web"); bw.Write(2); bw.Write("WEB1"); bw.Write("WEB2");
+      }
+      using (var bw = Create(legacy, "filters.dat", "92C97271B77943269ACC05AC62BDB81E", 2))
+      {
+        bw.Write(1);
+        bw.Write(4u); bw.Write((byte)0); bw.Write((byte)0);          // EVENT_LOG_SIMPLE
+        bw.Write((byte)1); bw.Write("Errors");
+        bw.Write(1);
+        bw.Write("WEB*"); bw.Write("System"); bw.Write((byte)1); bw.Write((byte)1); bw.Write("disk");
+        bw.Write(false); bw.Write(false); bw.Write("*"); bw.Write("*"); bw.Write("*"); bw.Write("7"); bw.Write((byte)0);
+      }
+      using (var bw = Create(legacy, "syslogserver.dat", "B58655344116408D99B09CF18AA8B4DA", 1))
+      {
+        bw.Write(true); bw.Write(65536); bw.Write((ushort)1514);    // UDP on, receive buffer, port
+      }
+
+      var importer = new LmImporter(new Dats(), this);
+      importer.Execute();
+
+      Assert.Empty(errors);
+      var web = Store<HostGroupsDat>(importer, "hostGroupsDat").Items.Single(g => g.Name == "Web");
+      var hosts = Store<HostsDat>(importer, "hostsDat");
+      Assert.All(new[] { "WEB1", "WEB2" }, h => Assert.Equal(web.Id, hosts.GetItem(h).GroupAssignmentsCfg.Ids.Single()));
+      var filter = Store<FiltersDat>(importer, "filtersDat").GetItem("Errors");
+      var criterion = Assert.IsType<SimpleFilterCfg>(filter.BaseCfg).Criteria.Single();
+      Assert.Equal("System", criterion.Log);
+      Assert.Equal("7", criterion.Event);
+      var saved = new Dats().SyslogServerDat;                          // saved at once, not through Commit
+      Assert.True(saved.UdpEnabled);
+      Assert.Equal(1514, saved.UdpPort);
     }
   }
 }
