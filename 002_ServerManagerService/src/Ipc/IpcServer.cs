@@ -260,7 +260,6 @@ namespace ServerManager.Service.Ipc
                 if (failureTime.Ticks + RECONNECT_TIMEOUT <= DateTime.Now.Ticks)
                 {
                     server = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                    server.ReceiveTimeout = SOCKET_TIMEOUT;
                     server.SendTimeout = SOCKET_TIMEOUT;
 					server.NoDelay = true;
 

@@ -1,0 +1,77 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Lextm.SharpSnmpLib;
+using Lextm.SharpSnmpLib.Messaging;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Templates;
+using ServerManager.Service.Ipc;
+using ServerManager.Service.Snmp;
+using Xunit;
+
+namespace ServerManager.Tests.Service
+{
+    // Job 7: the SNMP trap server (settings from SnmpServerDat) takes v2c traps; an unknown sender becomes a host
+    // with the "SNMP Traps" template only when SaveAll is on, and that template's monitor stores the trap.
+    public class SnmpServerTests : IDisposable, IMonitorObserver
+    {
+        private readonly ServiceDataFolder folder = new ServiceDataFolder();
+        private IpcServer ipcServer;
+        private SnmpServer snmpServer;
+        private BaseMonitor monitor;
+
+        public void Complete(BaseMonitor m) { }
+        public bool IsShuttingDown() { return false; }
+
+        public void Dispose()
+        {
+            monitor?.SignalStop();
+            snmpServer?.Stop();
+            ipcServer?.Stop();
+            folder.Dispose();
+        }
+
+        private static void SendTrap(ushort port)
+        {
+            Messenger.SendTrapV2(1, VersionCode.V2, new IPEndPoint(IPAddress.Loopback, port), new OctetString("public"),
+                new ObjectIdentifier("1.3.6.1.4.1.99.1"), 0, new[] { new Variable(new ObjectIdentifier("1.3.6.1.4.1.99.2"), new OctetString("disk full")) });
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void Trap_of_an_unknown_sender_is_stored_only_when_SaveAll_is_on(bool saveAll)
+        {
+            var dats = new Dats();
+            ipcServer = ServiceDataFolder.StartIpcServer(dats, false, "");
+            dats.SnmpServerDat.DnsLookup = false;
+            dats.SnmpServerDat.SaveAll = saveAll;
+            dats.SnmpServerDat.BindAddress = "127.0.0.1";
+            dats.SnmpServerDat.Port = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+            snmpServer = new SnmpServer(dats);
+            snmpServer.Refresh();
+
+            SendTrap(dats.SnmpServerDat.Port);
+            Assert.True(ServiceDataFolder.WaitUntil(() => snmpServer.stats.TrapReceiveCount == 1));
+            HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
+            if (!saveAll)
+            {
+                Assert.Null(host);
+                return;
+            }
+
+            Assert.True(host.GroupAssignmentsCfg.IsLinkedToGroup(dats.HostGroupsDat.GetItem("SNMP Devices").Id));
+            TemplateCfg template = host.GetActiveTemplateCfg(TemplateTypes.SnmpTrap);
+            Assert.Equal("SNMP Traps", template.Name);
+
+            // The service starts the new host's trap monitor; the next trap is stored as its state.
+            monitor = template.CreateMonitor(host, DateTime.Now, this);
+            monitor.Start();
+            SendTrap(dats.SnmpServerDat.Port);
+            Assert.True(ServiceDataFolder.WaitUntil(() => TemplateFactory.GetState(host, template).MonitorState == MonitorStates.Critical));
+        }
+    }
+}
