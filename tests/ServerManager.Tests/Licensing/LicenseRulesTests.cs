@@ -1,6 +1,11 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Reports;
+using ServerManager.Lib.Templates;
 using ServerManager.Lib.Licensing;
 using ZalroTro;
 using Xunit;
@@ -59,6 +64,45 @@ namespace ServerManager.Tests.Licensing
       Assert.Equal(Product.DiskMonitor, License("DM-100", 10).Product);
       Assert.Equal(Product.None, License("XX-100", 10).Product);
       Assert.False(License("SM-STD", 10).IsEval);
+    }
+
+    // A configuration as the client holds it, with these licences loaded from the service.
+    private static Dats DatsWith(params License[] licenses)
+    {
+      return new Dats((IpcClient)null) { Licenses = licenses.ToList() };
+    }
+
+    [Fact]
+    public void TrialCountsItsDaysLeftAndExpiresAfterThirtyDays()
+    {
+      Dats tenDaysIn = DatsWith(new License(DateTime.Now.AddDays(-10), "001A2B3C4D5E"));
+      Assert.True(tenDaysIn.IsDemo);
+      Assert.Equal(21, tenDaysIn.DemoDaysRemaining);   // the rest of today and 20 more days
+      Assert.False(tenDaysIn.IsDemoExpired);
+
+      Dats over = DatsWith(new License(DateTime.Now.AddDays(-31), "001A2B3C4D5E"));
+      Assert.True(over.IsDemoExpired);
+      Assert.True(over.DemoDaysRemaining <= 0);
+      Assert.True(DatsWith().IsDemoExpired);            // no licence at all counts as an expired trial
+    }
+
+    [Theory]
+    [InlineData("DM-100", TemplateTypes.DiskSpace, true)]
+    [InlineData("DM-100", TemplateTypes.Ping, false)]
+    [InlineData("ISM-100", TemplateTypes.Ping, true)]
+    [InlineData("ISM-100", TemplateTypes.EventLogMonitor, false)]
+    public void TemplateTypeIsGatedByTheEdition(string sku, TemplateTypes type, bool licensed)
+    {
+      Assert.Equal(licensed, DatsWith(new License(License(sku, 10))).IsTemplateLicensed(type));
+    }
+
+    [Theory]
+    [InlineData("DM-100", ReportTypes.LargestFiles, true)]
+    [InlineData("DM-100", ReportTypes.FailedLogons, false)]
+    [InlineData("ISM-100", ReportTypes.DuplicateFiles, false)]
+    public void ReportTypeIsGatedByTheEdition(string sku, ReportTypes type, bool licensed)
+    {
+      Assert.Equal(licensed, DatsWith(new License(License(sku, 10))).IsReportLicensed(type));
     }
   }
 }

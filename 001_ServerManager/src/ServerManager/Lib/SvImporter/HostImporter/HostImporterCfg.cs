@@ -228,7 +228,7 @@ namespace ServerManager.Lib.SvImporter.HostImporter
 					}
 					hostsDat.SetItem(hostCfg, false);
 				}
-                foreach (TemplateGroupCfg g in dats.HostGroupsDat.GetItems(this.templateGroupsCfg.Ids))
+                foreach (TemplateGroupCfg g in dats.TemplateGroupsDat.GetItems(this.templateGroupsCfg.Ids))
 				{
 					if (hostTemplateGroupLinksDat.AddItem(hostCfg, g, false))
 					{

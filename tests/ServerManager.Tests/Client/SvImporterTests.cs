@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ServerManager.Lib.Groups;
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.SvImporter;
+using ServerManager.Lib.SvImporter.DiskImporter;
+using ServerManager.Lib.SvImporter.HostImporter;
+using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.DiskMonitors;
+using Xunit;
+
+namespace ServerManager.Tests.Client
+{
+  // Job 30: File > Import Host List reads a CSV or TXT file into hosts, assigned to the groups and
+  // templates picked in the wizard (HostImporterCfg, run by the wizard's execute page).
+  public class SvImporterTests : IStatus
+  {
+    private readonly List<string> messages = new List<string>();
+
+    void IStatus.Status(Priority pri, string msg)
+    {
+      messages.Add(pri + ": " + msg);
+    }
+
+    private HostImporterCfg Importer(TempDats t, string fileName, string text)
+    {
+      var hostGroup = new HostGroupCfg(t.Dats, "Imported");
+      t.Dats.HostGroupsDat.AddItem(hostGroup, true);
+      var cfg = new HostImporterCfg(t.Dats) { FileName = Path.Combine(t.Dir, fileName) };
+      File.WriteAllText(cfg.FileName, text);
+      cfg.HostGroupsCfg.Ids.Add(hostGroup.Id);
+      return cfg;
+    }
+
+    [Fact]
+    public void CsvRowsBecomeHostsOfTheChosenGroupsAndTemplateGroup()
+    {
+      using (var t = new TempDats())
+      {
+        HostImporterCfg cfg = Importer(t, "hosts.csv",
+          "Name;Address;Alias\r\n\"web01\";;'Web server'\r\ndb01;10.0.0.5;\r\nbad host;;\r\n;;nothing\r\n");
+        cfg.Delimiter = SvDelimiters.SEMICOLON;
+        cfg.StartOnLineNumber = 2;
+        cfg.SetColumn(new ColumnDefinition(0, ColumnTypes.HOST));
+        cfg.SetColumn(new ColumnDefinition(1, ColumnTypes.IP));
+        cfg.SetColumn(new ColumnDefinition(2, ColumnTypes.ALIAS));
+        cfg.TemplateGroupsCfg.Ids.Add(t.Dats.TemplateGroupsDat.GetItem("Sample Templates").Id);
+
+        List<string[]> rows = cfg.ReadCsvList(0, ref cancel);
+        Assert.Equal(new[] { "web01", "", "Web server" }, rows[0]);
+
+        cfg.Execute(this, ref cancel);
+        Assert.Contains("Info: Added 'web01'", messages);
+        Assert.Contains("Info: Added '10.0.0.5'", messages);   // an address is the host's key
+        Assert.Contains("Info: Assigned.  Host: 10.0.0.5  Template Group: Sample Templates", messages);
+        Assert.Single(messages, m => m.StartsWith("Error: ") && m.Contains("bad host"));
+        Assert.Equal("Info: ========== Import complete: 2 added, 2 updated, 2 errored ==========", messages.Last());
+      }
+    }
+
+    private bool cancel;
+
+    [Theory]
+    [InlineData(TemplateTypes.DiskSpace)]
+    [InlineData(TemplateTypes.Defrag)]
+    [InlineData(TemplateTypes.Smart)]
+    public void TxtSharesBecomeOneTemplatePerHostOfTheChosenType(TemplateTypes type)
+    {
+      using (var t = new TempDats())
+      {
+        var hostGroup = new HostGroupCfg(t.Dats, "Imported");
+        t.Dats.HostGroupsDat.AddItem(hostGroup, true);
+        var cfg = new DiskImporterCfg(t.Dats) { FileName = Path.Combine(t.Dir, "disks.txt"), TemplateType = type };
+        File.WriteAllText(cfg.FileName, "\\\\srv1\\d$\r\nc:\\data\r\n\\\\srv1\\e$\r\n\\\\srv2\\data\r\n");
+        cfg.HostGroupsCfg.Ids.Add(hostGroup.Id);
+        cfg.TemplateGroupCfg = (TemplateGroupCfg)t.Dats.TemplateGroupsDat.GetItem("Sample Templates");
+
+        cfg.Execute(this, ref cancel);
+        Assert.Single(messages, m => m.StartsWith("Error: ") && m.Contains("c:\\data"));
+        Assert.Equal(2, cfg.TemplateCfgs.Count);
+        var srv1 = (INetNamesCfg)cfg.TemplateCfgs[0].BaseCfg;
+        Assert.Equal(new[] { "d$", "e$" }, srv1.INetNameCfgs.Select(n => n.Name));
+        Assert.Equal("Info: ========== Import complete: 2 hosts added, 0 host updated, 2 templates added, 1 errored ==========", messages.Last());
+      }
+    }
+
+    [Fact]
+    public void TxtImportOverTheTrialsFiftyNodesIsRefusedAndNothingIsSaved()
+    {
+      using (var t = new TempDats())
+      {
+        string hosts = string.Join("\r\n", Enumerable.Range(1, 50).Select(i => "host" + i));
+        HostImporterCfg cfg = Importer(t, "hosts.txt", hosts);
+        cfg.TemplatesCfg.Ids.Add(t.Dats.TemplatesDat.GetItems(ServerManager.Lib.Templates.TemplateTypes.Ping)[0].Id);
+
+        cfg.Execute(this, ref cancel);
+        Assert.StartsWith("Error: License Violation.  Unable to save changes.", messages.Last());
+        Assert.Contains("Maximum # of Hosts Licensed: 50  Requested: 51", messages.Last());
+      }
+    }
+  }
+}
