@@ -56,6 +56,8 @@ namespace ServerManager.Tests.Service
 
             SendTrap(dats.SnmpServerDat.Port);
             Assert.True(ServiceDataFolder.WaitUntil(() => snmpServer.stats.TrapReceiveCount == 1));
+            if (saveAll) // the trap is counted before its sender is added
+                ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1") != null);
             HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
             if (!saveAll)
             {

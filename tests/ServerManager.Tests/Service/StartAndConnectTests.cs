@@ -1,13 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Threading.Tasks;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.IO;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Client;
 using ServerManager.Service.Ipc;
@@ -16,49 +11,28 @@ using Xunit;
 namespace ServerManager.Tests.Service
 {
     /// <summary>
-    /// Jobs 8 and 15: the service's own IPC server, started in-process on a free loopback port from its Config.xml,
-    /// and the client's IpcClient signing in (NegotiateStream stand-in, Administrators check) and receiving the Dats.
+    /// Jobs 8 and 15: the service's own IPC server in-process on a free loopback port (its Config.xml), and the client's
+    /// IpcClient signing in (NegotiateStream stand-in, the Administrators check) and receiving the service's Dats.
     /// </summary>
     public class StartAndConnectTests : IDisposable
     {
-        private readonly string dataDir = Path.Combine(Path.GetTempPath(), "sm-start-" + Guid.NewGuid().ToString("N"));
-
-        public StartAndConnectTests()
-        {
-            // The data folders (Config.xml, the Dats) in a temporary folder instead of the machine's.
-            Directory.CreateDirectory(dataDir);
-            foreach (string field in new[] { "commonApplicationDataPath", "userApplicationDataPath" })
-                typeof(RenneNor).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, dataDir);
-        }
+        private readonly ServiceDataFolder folder = new ServiceDataFolder();
 
         public void Dispose()
         {
-            try { Directory.Delete(dataDir, true); } catch (IOException) { }
-        }
-
-        private static ushort FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            ushort port = (ushort)((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
+            folder.Dispose();
         }
 
         [Fact]
         public async Task Client_connects_to_the_service_and_reads_its_dats()
         {
-            ushort port = FreePort();
-            Config.Save(new ConfigXmlCfg { Port = port, BindAddress = "127.0.0.1" });
-            Config.Load();
-
             var dats = new Dats();
             dats.HostsDat.SetItem(new HostCfg(dats, "web01"), true);
-            var server = new IpcServer(dats);
+            IpcServer server = ServiceDataFolder.StartIpcServer(dats, false, "");
             IpcClient client = null;
             try
             {
-                client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = port }, false);
+                client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
                 var clientDats = new Dats(client);
                 client.Dats = clientDats;
                 // Open waits for the sign-in and then for the Dats without a limit of its own.
