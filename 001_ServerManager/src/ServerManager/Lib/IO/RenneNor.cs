@@ -75,14 +75,17 @@ namespace ServerManager.Lib.IO
 		}
 
 		/// <summary>
-		/// This is the folder of the entry executable, not of this library. It is resolved on every
-		/// read.
+		/// This is the folder of the entry executable, not of this library; where the host has none
+		/// (a test runner), its application folder. It is resolved on every read.
 		/// </summary>
 		public static string InstallDirectory
 		{
 			get
 			{
-				FileInfo fi = new FileInfo(System.Reflection.Assembly.GetEntryAssembly().Location);
+				Assembly entry = Assembly.GetEntryAssembly();
+				if (entry == null)
+					return AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
+				FileInfo fi = new FileInfo(entry.Location);
 				return fi.DirectoryName;
 			}
 		}
