@@ -31,7 +31,7 @@ namespace ServerManager.Tests.Core
                 host.User = "admin";
                 host.Pswd = "p4ss";
                 host.Domain = "CORP";
-                host.GroupAssignmentsCfg.AddGroup(group.Id);
+                host.GroupAssignmentsCfg.MoveGroup(group.Id);
                 dats.HostsDat.SetItem(host, true);
 
                 ActionCfg action = new ActionCfg(dats, ActionTypes.File, 0);

@@ -182,9 +182,9 @@ namespace ServerManager.Lib.Web
       // This returns the value from before the increment, so the first node is 0, then 1, and so
       // on.
       int id = ++nextNodeIndex - 1;
-      // Only the text is escaped. A line looks like:
+      // The text and the link (a page named after a group or host) are escaped. A line looks like:
       // tvw.add(3,1,'Web','web.html','','','host.gif','host.gif', false);
-      strBldr.AppendLine( String.Format( "tvw.add({0},{1},'{2}','{3}','','','{4}','{4}', {5});", id, pid, Escape( text ), link, img, open ? "true" : "false" ) );
+      strBldr.AppendLine( String.Format( "tvw.add({0},{1},'{2}','{3}','','','{4}','{4}', {5});", id, pid, Escape( text ), Escape( link ?? "" ), img, open ? "true" : "false" ) );
       return id;
     }
 
