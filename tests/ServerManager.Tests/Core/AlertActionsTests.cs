@@ -1,16 +1,27 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using ServerManager.Lib.Actions;
+using ServerManager.Lib.Actions.Database;
 using ServerManager.Lib.Actions.Email;
 using ServerManager.Lib.Actions.File;
 using ServerManager.Lib.Actions.SnmpTrap;
 using ServerManager.Lib.Actions.Syslog;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Data.MySQL;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Logs.EventLogs.Entries;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.LogMonitors.EventLog;
+using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.LogMonitors.EventLog;
+using MySql.Data.MySqlClient;
 using ServerManager.Lib.Email;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
@@ -21,7 +32,8 @@ namespace ServerManager.Tests.Core
     /// <summary>
     /// Actions fired on an alert (job 5), each through its own Execute with the alert's message:
     /// e-mail to a loopback SMTP listener, a file, a syslog message and an SNMP trap to loopback
-    /// UDP receivers.
+    /// UDP receivers, matched event log entries into a MariaDB table (.ci/run starts the server;
+    /// SM_TEST_MYSQL_HOST/PORT/USER/PASSWORD, defaults 127.0.0.1, 3306, smtest, smtest).
     /// </summary>
     public class AlertActionsTests : IDisposable
     {
@@ -161,6 +173,77 @@ namespace ServerManager.Tests.Core
                 Assert.Equal("alerts", trapMessage.Community.ToString());
                 Assert.Equal("1.3.6.1.4.1.99999.1", trapMessage.Enterprise.ToString());
                 Assert.Contains(trapMessage.Scope.Pdu.Variables, v => v.Data.ToString() == "SM: Service stopped");
+            }
+        }
+
+        private class Observer : IStatus
+        {
+            public readonly List<string> Messages = new List<string>();
+            public void Status(Priority pri, string msg) { Messages.Add(pri + ": " + msg); }
+        }
+
+        private static string Env(string name, string dflt)
+        {
+            return Environment.GetEnvironmentVariable(name) ?? dflt;
+        }
+
+        private static string ConnectionString(string database)
+        {
+            return string.Format("Server={0};Port={1};User Id={2};Password={3};Database={4}", Env("SM_TEST_MYSQL_HOST", "127.0.0.1"),
+                Env("SM_TEST_MYSQL_PORT", "3306"), Env("SM_TEST_MYSQL_USER", "smtest"), Env("SM_TEST_MYSQL_PASSWORD", "smtest"), database);
+        }
+
+        [Fact]
+        public void Database_StoresTheMatchedEventLogEntries()
+        {
+            string database = "sm_action_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (MySqlConnection c = new MySqlConnection(ConnectionString("mysql")))
+            {
+                c.Open();
+                new MySqlCommand("CREATE DATABASE " + database, c).ExecuteNonQuery();
+                try
+                {
+                    DataProviderCfg provider = new DataProviderCfg(dats, DataProviderTypes.MySQL);
+                    dats.DataProvidersDat.SetItem(provider, false);
+                    MySQLDataProviderCfg mysql = (MySQLDataProviderCfg)provider.BaseCfg;
+                    mysql.Host = Env("SM_TEST_MYSQL_HOST", "127.0.0.1") + ":" + Env("SM_TEST_MYSQL_PORT", "3306");
+                    mysql.Database = database;
+                    mysql.User = Env("SM_TEST_MYSQL_USER", "smtest");
+                    mysql.Pswd = Env("SM_TEST_MYSQL_PASSWORD", "smtest");
+
+                    DatabaseCfg action = NewAction<DatabaseCfg>(ActionTypes.Database);
+                    action.DataProviderId = provider.Id;
+                    action.Table = "alerts";
+                    TemplateCfg template = new TemplateCfg(dats);
+                    TemplateFactory.CreateBaseCfg(TemplateTypes.EventLogMonitor, template);
+                    List<CBEventLogEntry> entries = new List<CBEventLogEntry>
+                    {
+                        new CBEventLogEntry("System", "web01", "Disk is full") { Source = "Disk", EventIdentifier = 7 },
+                        new CBEventLogEntry("System", "web01", "Bad block") { Source = "Disk", EventIdentifier = 11 },
+                    };
+                    Observer observer = new Observer();
+
+                    action.Execute(new EventLogActionData(new HostTemplateContainer(new HostCfg(dats, "web01"), template), null,
+                        new EventLogFilterActionAssignmentCfg(dats), entries), null, observer);
+
+                    Assert.Contains("Notice: Saved '2' entries to database.", string.Join("|", observer.Messages));
+                    c.ChangeDatabase(database);
+                    List<string> stored = new List<string>();
+                    using (MySqlDataReader r = new MySqlCommand("SELECT * FROM alerts", c).ExecuteReader())
+                    {
+                        while (r.Read())
+                        {
+                            stored.Add(string.Join(" ", Enumerable.Range(0, r.FieldCount).Select(i => r.GetValue(i).ToString())));
+                        }
+                    }
+                    Assert.Equal(2, stored.Count);
+                    Assert.Contains(stored, row => row.Contains("web01") && row.Contains("Disk is full"));
+                    Assert.Contains(stored, row => row.Contains("Bad block"));
+                }
+                finally
+                {
+                    new MySqlCommand("DROP DATABASE " + database, c).ExecuteNonQuery();
+                }
             }
         }
     }
