@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using ServerManager.Lib.Schedules;
+using Xunit;
+
+namespace ServerManager.Tests.Core
+{
+    /// <summary>
+    /// Fixed schedules (job 27): when the next run falls, and an older product's schedule string
+    /// becoming a fixed schedule of the same frequency (schedules brought in by the legacy import).
+    /// </summary>
+    public class ScheduleTests
+    {
+        private static readonly DateTime Base = new DateTime(2026, 3, 10, 10, 12, 0);
+
+        // Every 5 minutes, last run 10:00: the 10:05 slot is overdue, so the run is now (10:12), or
+        // 10:17 when re-evaluated; a run at 10:10 is next due at 10:15.
+        [Theory]
+        [InlineData("10:00", false, "10:12")]
+        [InlineData("10:00", true, "10:17")]
+        [InlineData("10:10", false, "10:15")]
+        public void EveryFiveMinutes_OverdueRunsNowOrIsReEvaluated(string lastRun, bool reEvaluate, string next)
+        {
+            FixedScheduleCfg cfg = new FixedScheduleCfg { FrequencyType = FrequencyTypes.Minutes, EveryXMinutes = 5 };
+
+            DateTime last = Base.Date + TimeSpan.Parse(lastRun);
+            Assert.Equal(Base.Date + TimeSpan.Parse(next), cfg.CalculateNextTime(Base, last, reEvaluate, false, false));
+        }
+
+        [Fact]
+        public void HourlyAndDaily_NextSlotIsAfterTheBase()
+        {
+            FixedScheduleCfg hourly = new FixedScheduleCfg { FrequencyType = FrequencyTypes.Hourly, EveryXHours = 2, MinutesAfterTheHour = 15 };
+            Assert.Equal(new DateTime(2026, 3, 10, 12, 15, 0), hourly.CalculateNextTime(Base));
+
+            FixedScheduleCfg daily = new FixedScheduleCfg { FrequencyType = FrequencyTypes.Daily, TimeOfDay = new TimeOfDay(10, 12, Base) };
+            Assert.Equal(Base.AddDays(1), daily.CalculateNextTime(Base));
+        }
+
+        private static SM.Schedule.ScheduleCfg Legacy(string schedule)
+        {
+            MemoryStream ms = new MemoryStream();
+            BinaryWriter bw = new BinaryWriter(ms);
+            bw.Write(schedule);
+            bw.Write(false);         // no exclusion window
+            bw.Write(string.Empty);
+            bw.Write(string.Empty);
+            bw.Write((byte)0);
+            ms.Position = 0;
+            return new SM.Schedule.ScheduleCfg(1, new BinaryReader(ms));
+        }
+
+        [Theory]
+        [InlineData("seconds=20", FrequencyTypes.Seconds, 20)]
+        [InlineData("minutes=10", FrequencyTypes.Minutes, 10)]
+        [InlineData("hourly=15&freq=2", FrequencyTypes.Hourly, 2)]
+        public void RepeatingSchedule_KeepsItsTypeAndPeriod(string schedule, FrequencyTypes type, int period)
+        {
+            FixedScheduleCfg cfg = new FixedScheduleCfg(Legacy(schedule));
+
+            Assert.Equal(type, cfg.FrequencyType);
+            Assert.Equal(period, type == FrequencyTypes.Seconds ? cfg.EveryXSeconds
+                : type == FrequencyTypes.Minutes ? cfg.EveryXMinutes : cfg.EveryXHours);
+        }
+
+        [Fact]
+        public void DailySchedule_KeepsItsTimeOfDay()
+        {
+            FixedScheduleCfg cfg = new FixedScheduleCfg(Legacy("daily=6:30"));
+
+            Assert.Equal(FrequencyTypes.Daily, cfg.FrequencyType);
+            Assert.Equal(6, cfg.TimeOfDay.Hour);
+            Assert.Equal(30, cfg.TimeOfDay.Minute);
+        }
+    }
+}
