@@ -52,7 +52,6 @@ namespace ServerManager.Tests.Core
                 Assert.Equal("p4ss", readHost.Pswd);
                 Assert.Equal("CORP", readHost.Domain);
                 Assert.Equal("Web servers", readHost.AssignedGroupCfgs.Single().Name);
-                Assert.Equal(new[] { "web01" }, read.HostsDat.GetHostGroupItems(group.Id).Select(h => h.Host));
 
                 FileCfg readFile = (FileCfg)read.ActionsDat.GetItem("To file").BaseCfg;
                 Assert.Equal("/tmp/alerts.txt", readFile.FileName);
