@@ -114,6 +114,32 @@ namespace ServerManager.Tests.Core
             Assert.Contains("Details: Disk C: is full", conversation);
         }
 
+        // A monitor's error alert in the default HTML mail: the MonitorError template filled with
+        // the host, monitor, state and message, its state image sent inline.
+        [Fact]
+        public async Task HtmlEmail_FillsTheMonitorErrorTemplate()
+        {
+            int port;
+            Task<string> smtp = SmtpListener(out port);
+            dats.EmailDat.Cfg = new EmailClientCfg { Host = "127.0.0.1", Port = (ushort)port, SecurityType = SecurityTypes.None, FromAddr = "monitor@example.test" };
+            EmailCfg email = NewAction<EmailCfg>(ActionTypes.Email);
+            email.AddAddresses("ops@example.test");
+            TemplateCfg template = new TemplateCfg(dats) { Name = "CPU" };
+            TemplateFactory.CreateBaseCfg(TemplateTypes.Cpu, template);
+            MonitorActionData alert = new MonitorActionData(new HostTemplateContainer(new HostCfg(dats, "web01"), template))
+            {
+                MonitorState = MonitorStates.Error, Message = "Access denied", ShortMessage = "CPU failed",
+            };
+
+            email.Execute(alert, dats.CommonHtmlTemplatesDat.MonitorError, null);
+
+            Assert.Same(smtp, await Task.WhenAny(smtp, Task.Delay(10000)));
+            string conversation = (await smtp).Replace("=" + Environment.NewLine, "");     // quoted-printable soft breaks
+            Assert.Contains("web01 - CPU</h2><p>Error - ", conversation);
+            Assert.Contains("<pre>Access denied</pre>", conversation);
+            Assert.Contains("Content-Disposition: inline; filename=\"monitor_error.gif\"", conversation);
+        }
+
         [Fact]
         public void File_AppendsEachAlert()
         {
