@@ -11,14 +11,12 @@ namespace ServerManager.Tests.Monitors
 {
     /// <summary>
     /// The service's stores (Dats) in a temp folder: RenneNor's data folders are pointed there
-    /// before the stores open their files. MONO_IOMAP=all maps backslashes but keeps a drive letter,
-    /// so the working directory is the temp folder while a test runs: "C:\x" is then Dir/C:/x.
+    /// before the stores open their files (MONO_IOMAP=all maps the backslashes of their paths).
     /// </summary>
     internal sealed class TempDats : IDisposable
     {
         public readonly string Dir;
         public readonly Dats Dats;
-        private readonly string oldCurrentDirectory = Environment.CurrentDirectory;
 
         public TempDats()
         {
@@ -26,15 +24,7 @@ namespace ServerManager.Tests.Monitors
             Directory.CreateDirectory(Path.Combine(Dir, "State"));
             foreach (string f in new[] { "commonApplicationDataPath", "userApplicationDataPath", "legacyCommonApplicationDataPath", "legacyUserApplicationDataPath" })
                 typeof(RenneNor).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Dir);
-            Environment.CurrentDirectory = Dir;
             Dats = new Dats();
-        }
-
-        /// <summary>A new directory on drive C: (see above); returns its Windows path.</summary>
-        public string NewDirectory(string name)
-        {
-            Directory.CreateDirectory(Path.Combine(Dir, "C:", name));
-            return @"C:\" + name;
         }
 
         public HostCfg AddHost()
@@ -77,7 +67,10 @@ namespace ServerManager.Tests.Monitors
 
         public void Dispose()
         {
-            Environment.CurrentDirectory = oldCurrentDirectory;
+            // The service's states are kept per host and template id, across stores.
+            foreach (HostCfg h in Dats.HostsDat.Items)
+                foreach (TemplateCfg tc in Dats.TemplatesDat.Items)
+                    SystemStatus.RemoveState(h, tc);
             try { Directory.Delete(Dir, true); } catch (Exception) { }
         }
     }

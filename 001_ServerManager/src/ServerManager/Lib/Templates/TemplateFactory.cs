@@ -379,11 +379,12 @@ namespace ServerManager.Lib.Templates
         }
 
         /// <summary>
-        /// The state of templateCfg's monitor on hostCfg, read from its state file.
+        /// The state of templateCfg's monitor on hostCfg: the one the service keeps for the pair
+        /// (SystemStatus; its monitors, timer rules and clients share it), else read from its file.
         /// </summary>
         public static BaseMonitorStateDat GetState(HostCfg hostCfg, TemplateCfg templateCfg)
         {
-            return templateCfg.BaseCfg.GetState(hostCfg);
+            return Dat.SystemStatus.GetState(hostCfg, templateCfg) ?? templateCfg.BaseCfg.GetState(hostCfg);
         }
 
         /// <summary>

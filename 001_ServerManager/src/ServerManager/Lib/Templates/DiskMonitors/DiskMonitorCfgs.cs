@@ -184,6 +184,9 @@ namespace ServerManager.Lib.Templates.DiskMonitors
 					string uncPath = RenneNor.GetUncPathFromGenericPath(hostCfg, escapedGenericUncPath);
 					Share share = new Share(uncPath);
 					uncPath = share.AccessPath;
+					// Off Windows (Mono) a rooted path of this machine has no drive or share to go through.
+					if (Path.DirectorySeparatorChar == '/' && escapedGenericUncPath.StartsWith("/"))
+						uncPath = escapedGenericUncPath;
 					// Missing directories are dropped only when IgnoreDirectoryNotFoundErrors is
 					// set; otherwise they are returned and later access will fail on them.
 					if (ignoreDirectoryNotFoundErrors && !Directory.Exists(uncPath))

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.DiskMonitors.FileCount;
+using Xunit;
+
+namespace ServerManager.Tests.Monitors
+{
+    public class DiskMonitorTests
+    {
+        // Job 3, disk family: three files against a critical limit. Over the limit the run is
+        // Critical, the state is saved so, and the critical actions run (a File action writes the
+        // alert); at the limit the run is OK and nothing fires. The service has loaded its states
+        // first: the monitor saves to the state kept for the pair.
+        [Theory]
+        [InlineData(2u, MonitorStates.Critical)]
+        [InlineData(3u, MonitorStates.OK)]
+        public void FileCount_AlertsOnlyOverTheLimit(ulong limit, MonitorStates expected)
+        {
+            using (TempDats t = new TempDats())
+            {
+                string watched = Directory.CreateDirectory(Path.Combine(t.Dir, "watched")).FullName;
+                for (int i = 0; i < 3; i++)
+                    File.WriteAllText(Path.Combine(watched, i + ".txt"), "x");
+
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.FileCount);
+                FileCountTemplateCfg cfg = (FileCountTemplateCfg)tc.BaseCfg;
+                cfg.DirectoriesCfg.AddDirectory(watched);
+                cfg.CriticalCountCfg.Enabled = true;
+                cfg.CriticalCountCfg.Count = limit;
+                cfg.CriticalActionsCfg.ActionIdsCfg.AddId(t.AddFileAction("alert.txt").Id);
+
+                SystemStatus.Load(); // as the service does at its start
+                BaseMonitor monitor = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null);
+                MonitorResult result = monitor.Execute(false, true, true);
+
+                Assert.Equal(expected, result.MonitorState);
+                Assert.Equal(expected, TemplateFactory.GetState(host, tc).MonitorState);
+                string alert = Path.Combine(t.Dir, "alert.txt");
+                if (expected == MonitorStates.Critical)
+                    Assert.Contains("Critical maximum count threshold of 2 files", File.ReadAllText(alert));
+                else
+                    Assert.False(File.Exists(alert));
+            }
+        }
+    }
+}
