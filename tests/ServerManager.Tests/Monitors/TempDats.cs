@@ -27,9 +27,9 @@ namespace ServerManager.Tests.Monitors
             Dats = new Dats();
         }
 
-        public HostCfg AddHost()
+        public HostCfg AddHost(string name = null)
         {
-            HostCfg host = new HostCfg(Dats, Dns.GetHostName());
+            HostCfg host = new HostCfg(Dats, name ?? Dns.GetHostName());
             Dats.HostsDat.SetItem(host, true);
             return host;
         }

@@ -422,14 +422,17 @@ namespace ServerManager.Lib.Templates
 
         public abstract BaseMonitor CreateMonitor(HostCfg hostCfg, DateTime startDateTime, IMonitorObserver observer);
 
+        /// <summary>
+        /// The plain result; types with results of their own override these.
+        /// </summary>
         public virtual MonitorResult CreateResult()
         {
-            return null;
+            return new MonitorResult();
         }
 
         public virtual MonitorResult ReadResult(BinaryReader br)
         {
-            return null;
+            return new MonitorResult(br);
         }
 
         public virtual MonitorResult ReadResultFromPacket(BinaryReader br)

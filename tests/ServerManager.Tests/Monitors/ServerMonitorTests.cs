@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.ServerMonitors;
+using ServerManager.Lib.Templates.ServerMonitors.Tcp;
+using Xunit;
+
+namespace ServerManager.Tests.Monitors
+{
+    public class ServerMonitorTests
+    {
+        // Job 3, server/network family: a TCP check on a loopback port. Listening, the run is OK;
+        // once the port is closed the first failure stays under the failure rate (two in an hour)
+        // and fires nothing, the second is an Error whose error actions run.
+        [Fact]
+        public void Tcp_ClosedPort_AlertsOnceTheFailureRateIsReached()
+        {
+            using (TempDats t = new TempDats())
+            {
+                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                HostCfg host = t.AddHost("127.0.0.1");
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.Tcp);
+                TcpTemplateCfg cfg = (TcpTemplateCfg)tc.BaseCfg;
+                cfg.Port = (ushort)((IPEndPoint)listener.LocalEndpoint).Port;
+                cfg.ErrorRateCfg.ErrorRateEnabled = true;
+                cfg.ErrorRateCfg.ErrorRateThresholdValue = 2;
+                cfg.ErrorRateCfg.ErrorRatePeriodValue = 1;
+                cfg.ErrorRateCfg.ErrorRateUnits = ErrorRateUnits.Hours;
+                cfg.ErrorActionsCfg.ActionIdsCfg.AddId(t.AddFileAction("alert.txt").Id);
+                string alert = Path.Combine(t.Dir, "alert.txt");
+                SystemStatus.Load();
+
+                Func<MonitorResult> run = () => TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal(MonitorStates.OK, run().MonitorState);
+
+                listener.Stop();
+                Assert.Equal(MonitorStates.Error, run().MonitorState);
+                Assert.Equal(MonitorStates.OK, TemplateFactory.GetState(host, tc).MonitorState);
+                Assert.False(File.Exists(alert));
+
+                Assert.Equal(MonitorStates.Error, run().MonitorState);
+                Assert.Equal(MonitorStates.Error, TemplateFactory.GetState(host, tc).MonitorState);
+                Assert.Contains("127.0.0.1", File.ReadAllText(alert));
+            }
+        }
+    }
+}
