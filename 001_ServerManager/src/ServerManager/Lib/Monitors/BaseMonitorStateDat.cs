@@ -34,6 +34,7 @@ namespace ServerManager.Lib.Monitors
         {
             this.hostCfg = hostCfg;
             this.templateCfg = templateCfg;
+            this.dats = hostCfg.Dats;
             // Loads the state file named by the host for this template at construction time.
             Open(hostCfg.GetStateFileName(templateCfg), false);
         }
@@ -51,6 +52,7 @@ namespace ServerManager.Lib.Monitors
             {
                 this.hostCfg = hostCfg;
                 this.templateCfg = templateCfg;                
+                this.dats = hostCfg.Dats;
                 SetVersion(version);
                 SerializeIn(br);
             }

@@ -257,11 +257,13 @@ namespace ServerManager.Lib.Templates
             List<string> files = new List<string>();
 
             string escapedPath = RenneNor.EscapePath(mask);
-            escapedPath = RenneNor.GetUncPathFromGenericPath(hostCfg, escapedPath);
+            // Off Windows (Mono) a rooted path of this machine has no drive or share to go through.
+            if (!(Path.DirectorySeparatorChar == '/' && escapedPath.StartsWith("/")))
+                escapedPath = RenneNor.GetUncPathFromGenericPath(hostCfg, escapedPath);
 
             if (CBFile.IsMask(escapedPath))
             {
-                int lastIndexOfBackSlash = escapedPath.LastIndexOf('\\');
+                int lastIndexOfBackSlash = escapedPath.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
 
                 if (lastIndexOfBackSlash == -1)
                 {

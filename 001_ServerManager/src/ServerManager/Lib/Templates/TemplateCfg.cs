@@ -869,6 +869,9 @@ namespace ServerManager.Lib.Templates
             if (baseCfg.Scan)
             {
                 ScheduleCfg scheduleCfg = baseCfg.SchedulesCfg.GetCurrentScheduleCfg(monitorState);
+                // No schedule chosen (or it was deleted): no window, rather than stopping every timer rule.
+                if (scheduleCfg == null)
+                    return null;
                 switch (scheduleCfg.Type)
                 {
                     case ScheduleTypes.Fixed:

@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Filters;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Logs.Filters;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.LogMonitors;
+using ServerManager.Lib.Templates.LogMonitors.TextLog;
+using ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor;
+using Xunit;
+
+namespace ServerManager.Tests.Monitors
+{
+    public class LogMonitorTests
+    {
+        /// <summary>
+        /// A text log monitor on a log file in the temp folder: one mask (the file), a filter on
+        /// messages holding "ERROR" that sets Critical and runs a File action.
+        /// </summary>
+        private static TemplateCfg TextLogTemplate(TempDats t, HostCfg host, string log, Action<BaseFilterActionAssignmentCfg> rule)
+        {
+            FilterCfg filter = new FilterCfg(t.Dats, FilterTypes.TextLog, 0);
+            filter.Name = "errors";
+            var group = ((ServerManager.Lib.Logs.TextLogs.Filters.ComplexFilterCfg)filter.BaseCfg).Group;
+            Criteria c = new Criteria(group);
+            c.CriteriaType = CriteriaType.Message;
+            c.Operand = "Contains";
+            c.Value = "ERROR";
+            group.AddChild(c);
+            t.Dats.FiltersDat.SetItem(filter, true);
+
+            TemplateCfg tc = t.AddTemplate(host, TemplateTypes.TextLogMonitor);
+            TextLogMonitorTemplateCfg cfg = (TextLogMonitorTemplateCfg)tc.BaseCfg;
+            cfg.AddMask(log);
+            TextLogFilterActionAssignmentCfg faa = new TextLogFilterActionAssignmentCfg(t.Dats);
+            faa.FilterId = filter.Id;
+            faa.ActionIdsCfg.AddId(t.AddFileAction("alert.txt").Id);
+            faa.SetMonitorState = true;
+            faa.MonitorState = MonitorStates.Critical;
+            rule(faa);
+            cfg.MaskCfgs[0].Set(faa);
+            t.Dats.TemplatesDat.SetItem(tc, true);
+            SystemStatus.Load(); // as the service does at its start
+            return tc;
+        }
+
+        // Job 3, log family: a matching entry in the file turns the monitor Critical and runs the
+        // rule's actions with the entry.
+        [Fact]
+        public void TextLog_MatchingEntry_AlertsWithTheEntry()
+        {
+            using (TempDats t = new TempDats())
+            {
+                string log = Path.Combine(t.Dir, "app.log");
+                File.WriteAllLines(log, new[] { "service started", "ERROR disk full" });
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = TextLogTemplate(t, host, log, faa => { });
+
+                MonitorResult result = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal(MonitorStates.Critical, result.MonitorState);
+                Assert.Equal(MonitorStates.Critical, TemplateFactory.GetState(host, tc).MonitorState);
+                Assert.Contains("1 entries of '" + log + "' matched 'errors'", File.ReadAllText(Path.Combine(t.Dir, "alert.txt")));
+            }
+        }
+
+        // Job 4: the timer rule "fewer than 1 matching entry in a minute". The service's timer
+        // finds no entry after the minute: Critical and the actions run. With an entry, and before
+        // the minute is over, nothing fires.
+        [Theory]
+        [InlineData("ERROR disk full", 30, MonitorStates.OK)]
+        [InlineData("all well", 120, MonitorStates.Critical)]
+        public void TextLog_FewerThanRule_AlertsWhenThePeriodEndsShort(string line, int seconds, MonitorStates expected)
+        {
+            using (TempDats t = new TempDats())
+            {
+                string log = Path.Combine(t.Dir, "app.log");
+                File.WriteAllLines(log, new[] { line });
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = TextLogTemplate(t, host, log, faa =>
+                {
+                    faa.FrequencyEnabled = true;
+                    faa.FrequencyOperand = "<";
+                    faa.FrequencyValue = 1;
+                    faa.FrequencyPeriod = 1;
+                    faa.FrequencyPeriodUnits = PeriodUnits.Minutes;
+                });
+                DateTime start = DateTime.Now;
+                TemplateFactory.CreateMonitor(host, tc, start, null).Execute(false, true, true);
+
+                SystemStatus.ExecuteTimerCallbacks(start.AddSeconds(seconds), new TempDats.Messages());
+
+                Assert.Equal(expected, TemplateFactory.GetState(host, tc).MonitorState);
+                Assert.Equal(expected == MonitorStates.Critical, File.Exists(Path.Combine(t.Dir, "alert.txt")));
+            }
+        }
+    }
+}
