@@ -9,6 +9,10 @@ using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors;
 using ServerManager.Lib.Templates.LogMonitors.TextLog;
 using ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor;
+using ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Data.FileSystem;
+using ServerManager.Lib.LogRepository;
 using Xunit;
 
 namespace ServerManager.Tests.Monitors
@@ -94,6 +98,41 @@ namespace ServerManager.Tests.Monitors
 
                 Assert.Equal(expected, TemplateFactory.GetState(host, tc).MonitorState);
                 Assert.Equal(expected == MonitorStates.Critical, File.Exists(Path.Combine(t.Dir, "alert.txt")));
+            }
+        }
+        // Job 3, log family: the text log consolidation stores each new line of the file in the
+        // log repository (a file system repository in the temp folder) under the file's name, and
+        // the next run adds only what was appended.
+        [Fact]
+        public void TextLogConsolidation_StoresTheNewLinesInTheRepository()
+        {
+            using (TempDats t = new TempDats())
+            {
+                var dp = new DataProviderCfg(t.Dats, DataProviderTypes.FileSystem);
+                dp.SetRole(DataProviderRoles.LogRepository);
+                ((FileSystemDataProviderCfg)dp.BaseCfg).Path = Directory.CreateDirectory(Path.Combine(t.Dir, "repository")).FullName;
+                t.Dats.DataProvidersDat.SetItem(dp, true);
+                string log = Path.Combine(t.Dir, "app.log");
+                File.WriteAllLines(log, new[] { "one", "two" });
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.TextLogConsolidation);
+                ((TextLogConsolidationTemplateCfg)tc.BaseCfg).AddMask(log);
+                ((TextLogConsolidationTemplateCfg)tc.BaseCfg).MaskCfgs[0].ReadMethod = ReadMethods.BOF;
+                t.Dats.TemplatesDat.SetItem(tc, true);
+                SystemStatus.Load();
+
+                TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+                File.AppendAllText(log, "three\n");
+                MonitorResult result = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal(MonitorStates.OK, result.MonitorState);
+                IRepositoryTextLog rep = TextLogRepositoryFactory.Create(t.Dats, host.Host, log);
+                rep.Open();
+                var lines = new System.Collections.Generic.List<string>();
+                for (var e = rep.GetNext(); e != null; e = rep.GetNext())
+                    lines.Add(e.Message);
+                rep.Close();
+                Assert.Equal(new[] { "one", "two", "three" }, lines);
             }
         }
     }
