@@ -82,7 +82,8 @@ namespace ServerManager.Lib.IO
 		{
 			get
 			{
-				FileInfo fi = new FileInfo(System.Reflection.Assembly.GetEntryAssembly().Location);
+				// A host without an entry assembly (a test runner's domain) gives this library's folder.
+				FileInfo fi = new FileInfo((System.Reflection.Assembly.GetEntryAssembly() ?? typeof(RenneNor).Assembly).Location);
 				return fi.DirectoryName;
 			}
 		}
