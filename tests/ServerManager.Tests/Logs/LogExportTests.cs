@@ -7,6 +7,7 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Export;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
+using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.Syslogs.Entries;
@@ -61,6 +62,35 @@ namespace ServerManager.Tests.Logs
         Assert.Contains("Date,Time,Computer,Log,Priority,Facility,Message", text);
       if (ext == "pdf")
         Assert.StartsWith("%PDF", text);
+    }
+
+    // File > Save Logs As and E-mail Logs (jobs 43, 44): a stored log is written whole, in the format of the extension.
+    [Theory]
+    [InlineData("csv")]
+    [InlineData("txt")]
+    [InlineData("html")]
+    [InlineData("pdf")]
+    [InlineData("slf")]
+    public void StoredSyslogIsSavedInTheFormatOfTheExtension(string ext)
+    {
+      IRepositorySyslog rep = SyslogRepositoryFactory.Create(dats, "10.1.1.1");
+      foreach (SyslogEntry e in SyslogView().Entries)
+        rep.Append(e);
+      object overrideData = ext == "csv" ? (object)false
+        : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HtmlTemplates", "syslog.html");
+      string file = FileExportFactory.Export(dats, Path.Combine(dir, "saved." + ext), rep, overrideData, null);
+
+      if (ext == "slf")
+      {
+        var saved = new FileSystemSyslogRepository(dats, file);
+        saved.Open();
+        Assert.Equal("su: login failed", saved.GetNext().Message);
+        saved.Close();
+        return;
+      }
+      string text = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(file));
+      Assert.Contains("su: login failed", text);
+      Assert.Contains("disk ", text);
     }
 
     // A backup's encrypted copy (job 47): extracted with its key into another folder, it opens as the .slf it was.
