@@ -131,6 +131,7 @@ namespace ServerManager.Tests.Logs
 
     [Theory]
     [InlineData("FileSystem")]
+    [InlineData("MySql")]
     public void StoredEntriesAreReadBackThroughAFilter(string provider)
     {
       UseMySql(provider);
@@ -159,6 +160,7 @@ namespace ServerManager.Tests.Logs
 
     [Theory]
     [InlineData("FileSystem")]
+    [InlineData("MySql")]
     public void TruncateDeletesOnlyOlderEntriesThatMatchTheFilter(string provider)
     {
       UseMySql(provider);
