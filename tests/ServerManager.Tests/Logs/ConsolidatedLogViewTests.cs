@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Filters;
+using ServerManager.Lib.Ipc;
+using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Ipc.Protocols.Smp;
+using ServerManager.Lib.Logging;
+using ServerManager.Lib.LogRepository;
+using ServerManager.Lib.Logs.Syslogs.Entries;
+using ServerManager.Lib.Views;
+using ServerManager.Lib.Views.Syslogs;
+using ServerManager.Service.Ipc;
+using ServerManager.Tests.Service;
+using Xunit;
+
+namespace ServerManager.Tests.Logs
+{
+  // Logs > View (job 40): the client's consolidated syslog view asks the service over IPC; the service reads its
+  // log repository and sends the entries the view's severity buttons let through. Logs > Merge (job 42): the merged
+  // view's report request gets the entries of every picked log.
+  public class ConsolidatedLogViewTests : IDisposable, ISyslogMaxRowReaderObserver, ISyslogReaderObserver
+  {
+    private readonly ServiceDataFolder folder = new ServiceDataFolder();
+    private readonly List<SyslogOutputMaxRowData> replies = new List<SyslogOutputMaxRowData>();
+    private IpcServer server;
+    private IpcClient client;
+
+    public void OnLogMessageReceived(FunctionLogMessage logMessage) { }
+
+    public void OnStatusReceived(SyslogOutputMaxRowData outputData)
+    {
+      lock (replies)
+        replies.Add(outputData);
+    }
+
+    private readonly List<SyslogOutputData> reportReplies = new List<SyslogOutputData>();
+
+    public void OnStatusReceived(SyslogOutputData outputData)
+    {
+      lock (reportReplies)
+        reportReplies.Add(outputData);
+    }
+
+    // The service with the given Dats, and a client signed in to it.
+    private async Task<Dats> Connect(Dats dats)
+    {
+      server = ServiceDataFolder.StartIpcServer(dats, false, "");
+      client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+      var clientDats = new Dats(client);
+      client.Dats = clientDats;
+      Task open = Task.Run(() => client.Open());
+      Assert.Same(open, await Task.WhenAny(open, Task.Delay(TimeSpan.FromSeconds(60))));
+      await open;
+      return clientDats;
+    }
+
+    public void Dispose()
+    {
+      client?.Stop();
+      server?.Stop();
+      folder.Dispose();
+    }
+
+    [Fact]
+    public async Task ViewReceivesTheStoredEntriesOfItsSeverities()
+    {
+      var dats = new Dats();
+      IRepositorySyslog rep = SyslogRepositoryFactory.Create(dats, "10.1.1.1");
+      rep.Append(LogRepositoryTests.Entry("<34>su: login failed", 0));   // critical
+      rep.Append(LogRepositoryTests.Entry("<14>all well", 1));           // info
+      rep.Append(LogRepositoryTests.Entry("<12>disk nearly full", 2));   // warning
+      Dats clientDats = await Connect(dats);
+
+      var repLogId = new RepositorySyslogId(clientDats.DataProvidersDat.PrimaryDataProviderCfg, "10.1.1.1");
+      client.QueueGetTopSyslogEntries(repLogId, new SyslogInputData(Cmds.READ, 1, 100, true, false, true, true, null, null), this);
+      Assert.True(ServiceDataFolder.WaitUntil(() => { lock (replies) return replies.Any(r => r.CmdResponse == Cmds.READ_COMPLETE || r.Exception != null); }));
+
+      lock (replies)
+      {
+        Assert.Null(replies.Select(r => r.Exception).FirstOrDefault(e => e != null));
+        Assert.Equal(new[] { "su: login failed", "disk nearly full" },
+                     replies.SelectMany(r => r.Items).Select(i => i.Entry.Message).OrderBy(m => m.Length).ToArray());
+      }
+    }
+
+    [Fact]
+    public async Task MergedViewGetsTheEntriesOfEveryPickedLog()
+    {
+      var dats = new Dats();
+      SyslogRepositoryFactory.Create(dats, "10.1.1.1").Append(new SyslogEntry("10.1.1.1", "<34>from one"));
+      SyslogRepositoryFactory.Create(dats, "10.1.1.2").Append(new SyslogEntry("10.1.1.2", "<34>from two"));
+      Dats clientDats = await Connect(dats);
+
+      DataProviderCfg primary = clientDats.DataProvidersDat.PrimaryDataProviderCfg;
+      client.QueueGetSyslogEntries(new List<RepositorySyslogId> { new RepositorySyslogId(primary, "10.1.1.1"), new RepositorySyslogId(primary, "10.1.1.2") },
+        new SyslogReportInputData(Cmds.READ, 1, 1, true, true, true, true, new List<ReportFilterItemCfg>(), null, FilterOptionTypes.All), this);
+      Assert.True(ServiceDataFolder.WaitUntil(() => { lock (reportReplies) return reportReplies.Any(r => r.CmdResponse == Cmds.READ_COMPLETE || r.Exception != null); }));
+
+      lock (reportReplies)
+      {
+        Assert.Null(reportReplies.Select(r => r.Exception).FirstOrDefault(e => e != null));
+        Assert.Equal(new[] { "from one", "from two" },
+                     reportReplies.Where(r => r.Items != null).SelectMany(r => r.Items).Select(i => i.Entry.Message).OrderBy(m => m).ToArray());
+      }
+    }
+  }
+}
