@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Filters;
+using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Ipc.Protocols.Smp;
@@ -14,6 +17,7 @@ using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Views;
 using ServerManager.Lib.Views.Syslogs;
 using ServerManager.Service.Ipc;
+using ServerManager.Service.Syslog;
 using ServerManager.Tests.Service;
 using Xunit;
 
@@ -21,7 +25,8 @@ namespace ServerManager.Tests.Logs
 {
   // Logs > View (job 40): the client's consolidated syslog view asks the service over IPC; the service reads its
   // log repository and sends the entries the view's severity buttons let through. Logs > Merge (job 42): the merged
-  // view's report request gets the entries of every picked log.
+  // view's report request gets the entries of every picked log. Logs > Watch (job 41): a message the syslog server
+  // receives reaches the subscribed client.
   public class ConsolidatedLogViewTests : IDisposable, ISyslogMaxRowReaderObserver, ISyslogReaderObserver
   {
     private readonly ServiceDataFolder folder = new ServiceDataFolder();
@@ -58,8 +63,13 @@ namespace ServerManager.Tests.Logs
       return clientDats;
     }
 
+    private UdpSyslogServer udp;
+    private TcpSyslogServer tcp;
+
     public void Dispose()
     {
+      udp?.SignalStop();
+      tcp?.SignalStop();
       client?.Stop();
       server?.Stop();
       folder.Dispose();
@@ -106,6 +116,31 @@ namespace ServerManager.Tests.Logs
         Assert.Equal(new[] { "from one", "from two" },
                      reportReplies.Where(r => r.Items != null).SelectMany(r => r.Items).Select(i => i.Entry.Message).OrderBy(m => m).ToArray());
       }
+    }
+
+    [Fact]
+    public async Task WatchedSyslogReceivesNewMessages()
+    {
+      var dats = new Dats();
+      dats.HostsDat.SetItem(new HostCfg(dats, "127.0.0.1"), true);
+      dats.SyslogServerDat.DnsLookup = false;
+      dats.SyslogServerDat.UdpBindAddress = dats.SyslogServerDat.TcpBindAddress = "127.0.0.1";
+      dats.SyslogServerDat.UdpPort = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+      dats.SyslogServerDat.TcpPort = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp);
+      udp = new UdpSyslogServer(dats);   // the service starts both servers
+      tcp = new TcpSyslogServer(dats);
+      await Connect(dats);
+      var received = new List<string>();
+      client.OnHostLogEntryReceived += (sender, e) => { lock (received) received.Add(e.HostCfg.Host + " " + e.BaseEntry.Message); };
+      client.SubscribeToSyslog(null);
+
+      byte[] message = Encoding.ASCII.GetBytes("<34>su: watched");
+      using (var sender = new UdpClient())
+        Assert.True(ServiceDataFolder.WaitUntil(() =>
+        {
+          sender.Send(message, message.Length, "127.0.0.1", dats.SyslogServerDat.UdpPort);
+          lock (received) return received.Contains("127.0.0.1 su: watched");
+        }));
     }
   }
 }
