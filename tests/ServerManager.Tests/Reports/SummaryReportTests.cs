@@ -1,4 +1,9 @@
+using System;
 using System.IO;
+using System.Linq;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.ServerMonitors.Ping;
+using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Templates;
@@ -38,6 +43,32 @@ namespace ServerManager.Tests.Reports
         string text = File.ReadAllText(file);
         Assert.Contains("srv1", text);
         Assert.Contains("Ping srv", text);
+      }
+    }
+  
+    // The error report (the dashboard's error count) lists the monitors whose last result is a problem,
+    // not those that ran OK.
+    [Fact]
+    public void ErrorReportListsOnlyTheMonitorsInError()
+    {
+      using (var data = new ReportTestData())
+      {
+        var template = new TemplateCfg(data.Dats) { Name = "Ping" };
+        template.BaseCfg = TemplateFactory.CreateBaseCfg(TemplateTypes.Ping, template);
+        data.Dats.TemplatesDat.SetItem(template, true);
+        foreach (var state in new[] { MonitorStates.Error, MonitorStates.OK })
+        {
+          var host = new HostCfg(data.Dats, "srv-" + state);
+          data.Dats.HostsDat.SetItem(host, true);
+          data.Dats.HostTemplateLinksDat.AddItem(host, template, true);
+          TemplateFactory.GetState(host, template).SaveState(DateTime.Now, new PingResult(DateTime.Now) { MonitorState = state }, false);
+        }
+
+        var report = new ReportCfg(data.Dats);
+        var errorReport = new ErrorReportCfg(report);
+        report.BaseCfg = errorReport;
+
+        Assert.Equal(new[] { "srv-Error" }, errorReport.GetCachedResults().Select(i => i.HostCfg.Host));
       }
     }
   }

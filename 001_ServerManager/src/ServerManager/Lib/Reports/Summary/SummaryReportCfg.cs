@@ -693,8 +693,10 @@ namespace ServerManager.Lib.Reports.Summary
 				{
 					bool add = true;
 
+					// States up to Information are information items, as inside a collection result.
 					switch (item.Result.MonitorState)
 					{
+						case MonitorStates.Initialized: case MonitorStates.Clear: case MonitorStates.Disabled: case MonitorStates.OK:
 						case MonitorStates.Information:
 							if (hideInformationItems)
 								add = false;
@@ -720,13 +722,14 @@ namespace ServerManager.Lib.Reports.Summary
 		}
 
 		/// <summary>
-		/// Applies the same hide rules to one state. States other than Information and Error are
+		/// Applies the same hide rules to one state. States above Information other than Error are
 		/// always kept.
 		/// </summary>
 		public bool QueryAddResult(MonitorStates monitorState)
 		{
 			switch (monitorState)
 			{
+				case MonitorStates.Initialized: case MonitorStates.Clear: case MonitorStates.Disabled: case MonitorStates.OK:
 				case MonitorStates.Information:
 					if (hideInformationItems)
 						return false;

@@ -9,8 +9,8 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
     /// </summary>
     public class CpuDetail
     {
-        public string Architecture;
-        public string Name;
+        public string Architecture = string.Empty;
+        public string Name = string.Empty;
         public uint MaxClockSpeed;
         public uint NumberOfCores;
 
