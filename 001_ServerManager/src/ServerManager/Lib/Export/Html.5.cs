@@ -282,7 +282,7 @@ public partial class Html : BaseExport
             return;
 
         DataRow[] drs = null;
-        if (ad.SuccessLogonsReportCfg.ShowCount)
+        if (dt.Columns.Contains("Count"))
             drs = dt.Select("", "Count desc, Host asc, Event asc", DataViewRowState.CurrentRows);
         else
             drs = dt.Select("", "Date/Time", DataViewRowState.CurrentRows);

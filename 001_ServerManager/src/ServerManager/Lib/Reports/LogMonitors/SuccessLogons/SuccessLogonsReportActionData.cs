@@ -108,7 +108,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.SuccessLogons
                             // With counts shown, rows come highest count first, with host and then
                             // event breaking ties. Otherwise they are in date/time order. This
                             // only orders the rows and filters none out.
-                            if (SuccessLogonsReportCfg.ShowCount)
+                            if (dt.Columns.Contains("Count"))
                             {
                                 // The sort string names the columns "Count", "Host" and "Event",
                                 // so tables built for the count view must have them or Select

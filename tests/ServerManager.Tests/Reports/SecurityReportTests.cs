@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Data.FileSystem;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.LogRepository.FileSystem;
+using ServerManager.Lib.Logs.EventLogs.Entries;
+using ServerManager.Lib.Reports;
+using Xunit;
+
+namespace ServerManager.Tests.Reports
+{
+  // The security reports (failed and successful logons, logon sessions, account lockouts) read the Security
+  // events the consolidation stored in the log repository and write their tables out through the complete
+  // action.
+  public class SecurityReportTests
+  {
+    private static CBEventLogEntry Event(uint id, DateTime time, string message)
+    {
+      var e = new CBEventLogEntry("Security", "DC1", message.Replace("|", "\r\n"));
+      e.EventIdentifier = id;
+      e.TimeGenerated = time.Ticks;
+      return e;
+    }
+
+    [Theory]
+    [InlineData(ReportTypes.FailedLogons, "Unknown user name or bad password")]
+    [InlineData(ReportTypes.SuccessLogons, "PC1")]
+    [InlineData(ReportTypes.LogonSessions, "winlogon.exe")]
+    [InlineData(ReportTypes.AccountLockout, "PC9")]
+    public void SecurityReportListsTheStoredEvents(ReportTypes type, string expected)
+    {
+      using (var data = new ReportTestData())
+      {
+        var repository = new DataProviderCfg(data.Dats, DataProviderTypes.FileSystem);
+        repository.SetRole(DataProviderRoles.LogRepository);
+        var fs = (FileSystemDataProviderCfg)repository.BaseCfg;
+        fs.Path = Path.Combine(data.Dir, "Repository");
+        data.Dats.DataProvidersDat.SetItem(repository, true);
+        var host = new HostCfg(data.Dats, "dc1");
+        data.Dats.HostsDat.SetItem(host, true);
+
+        DateTime t = DateTime.Now.AddHours(-2);
+        var log = new FileSystemEventLogRepository(host.Key, "Security", fs);
+        log.StartSession();
+        log.WriteToSession(Event(4625, t, "An account failed to log on.|Subject:|\tAccount Name:\t-|Logon Type:\t3|Account For Which Logon Failed:|\tAccount Name:\tbob|\tAccount Domain:\tCORP|Failure Information:|\tFailure Reason:\tUnknown user name or bad password.|\tStatus:\t0xC000006D|\tSub Status:\t0xC000006A|Network Information:|\tWorkstation Name:\tPC1|\tSource Network Address:\t10.0.0.5"));
+        log.WriteToSession(Event(4624, t.AddMinutes(1), "An account was successfully logged on.|Subject:|\tAccount Name:\tDC1$|Logon Type:\t10|New Logon:|\tAccount Name:\tbob|\tAccount Domain:\tCORP|\tLogon ID:\t0x3E7|Process Information:|\tProcess Name:\tC:\\Windows\\System32\\winlogon.exe|Network Information:|\tWorkstation Name:\tPC1|\tSource Network Address:\t10.0.0.5"));
+        log.WriteToSession(Event(4634, t.AddMinutes(30), "An account was logged off.|Subject:|\tAccount Name:\tbob|\tAccount Domain:\tCORP|\tLogon ID:\t0x3E7|Logon Type:\t10"));
+        log.WriteToSession(Event(4740, t.AddMinutes(40), "A user account was locked out.|Subject:|\tAccount Name:\tDC1$|Account That Was Locked Out:|\tAccount Name:\tbob|Additional Information:|\tCaller Computer Name:\tPC9"));
+        bool stop = false;
+        log.CommitSession(ref stop);
+        log.CloseSession();
+
+        var report = data.NewReport(type);
+        report.AssignHost(host);
+        report.CompleteActionIdsCfg.AddId(data.FileAction("security.csv").Id);
+        var status = new StatusLog();
+        report.BaseCfg.Initialize(status);
+        var result = report.BaseCfg.Execute();
+
+        Assert.True(result.Exception == null, result.Exception + "\n" + status);
+        string file = Path.Combine(data.Dir, "out", "security.csv");
+        Assert.True(File.Exists(file), status.ToString());
+        string csv = File.ReadAllText(file);
+        Assert.True(csv.Contains("bob"), csv + status);
+        Assert.Contains(expected, csv);
+      }
+    }
+  }
+}
