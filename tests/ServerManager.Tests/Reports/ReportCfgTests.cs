@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Reports;
 using Xunit;
@@ -34,6 +35,29 @@ namespace ServerManager.Tests.Reports
         Assert.Equal(type, copy.BaseCfg.Type);
         Assert.NotEqual(loaded.Name, copy.Name);
       }
+    }
+  
+    // The new-report form (the type's editor controls) opens without an error box for each type.
+    [Theory]
+    [MemberData(nameof(Types))]
+    public void NewReportFormOpensWithoutAnError(ReportTypes type)
+    {
+      var boxes = new List<string>();
+      using (var timer = new Timer { Interval = 200 })
+      using (var data = new ReportTestData())
+      using (var form = new ReportCfgForm(data.Dats, 0, type))
+      {
+        timer.Tick += (s, e) => {
+          foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+          { boxes.Add(string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text))); f.Close(); }
+        };
+        timer.Start();
+        form.Show();
+        for (int i = 0; i < 5; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+        form.DialogResult = DialogResult.Cancel;
+        form.Close();
+      }
+      Assert.True(boxes.Count == 0, string.Join("\n", boxes));
     }
   }
 }
