@@ -16,7 +16,11 @@ namespace ServerManager.Tests.Reports
     [InlineData(ReportTypes.FileExtension, ".bin")]
     [InlineData(ReportTypes.RecentlyAccessedFiles, "big.bin")]
     [InlineData(ReportTypes.LeastAccessedFiles, "old.txt")]
-    public void DiskReportListsTheTreeItScanned(ReportTypes type, string expected)
+    // The HTML page that print and e-mail send, from the report's template.
+    [InlineData(ReportTypes.LargestFiles, "big.bin</td>", ".html")]
+    [InlineData(ReportTypes.DuplicateFiles, "<td>dup.txt</td>", ".html")]
+    [InlineData(ReportTypes.LeastAccessedFiles, "old.txt</td>", ".html")]
+    public void DiskReportListsTheTreeItScanned(ReportTypes type, string expected, string format = ".csv")
     {
       using (var data = new ReportTestData())
       {
@@ -33,14 +37,14 @@ namespace ServerManager.Tests.Reports
         var report = data.NewReport(type);
         var cfg = (BaseDirectoriesReportCfg)report.BaseCfg;
         cfg.DirectoriesCfg.AddDirectory(tree);
-        report.CompleteActionIdsCfg.AddId(data.FileAction("r.csv").Id);
+        report.CompleteActionIdsCfg.AddId(data.FileAction("r" + format).Id);
 
         var log = new StatusLog();
         cfg.Initialize(log);
         var result = cfg.Execute();
 
         Assert.True(result.Exception == null, result.Exception + "\n" + log);
-        string csv = Path.Combine(data.Dir, "out", "r.csv");
+        string csv = Path.Combine(data.Dir, "out", "r" + format);
         Assert.True(File.Exists(csv), log.ToString());
         Assert.Contains(expected, File.ReadAllText(csv));
       }

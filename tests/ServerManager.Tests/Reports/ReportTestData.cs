@@ -21,9 +21,12 @@ namespace ServerManager.Tests.Reports
       RenneNor.Initialize();
       typeof(RenneNor).GetField("commonApplicationDataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Dir);
       typeof(RenneNor).GetField("userApplicationDataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Dir);
+      Directory.CreateDirectory(Path.Combine(Dir, "HtmlTemplates"));
+      foreach (string t in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HtmlTemplates")))
+        File.Copy(t, Path.Combine(Dir, "HtmlTemplates", Path.GetFileName(t)));
       Dats = new Dats();
-      // The default templates sit beside the entry program, which a test host has not: the report
-      // templates are taken from the data folder's own template folder instead.
+      // The default templates sit beside the entry program, which a test host has not: the shipped
+      // templates are copied to the data folder's own template folder and taken from there.
       var templates = (System.Collections.IDictionary)typeof(CommonHtmlTemplatesDat)
         .GetField("templates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Dats.CommonHtmlTemplatesDat);
       foreach (ServerManager.Lib.Export.HtmlTemplateCfg t in templates.Values)

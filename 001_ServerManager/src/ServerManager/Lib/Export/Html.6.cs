@@ -450,6 +450,14 @@ namespace ServerManager.Lib.Export
             WriteFooter(ad);
         }
 
+        public void Export(Reports.DiskMonitors.LargestFiles.LargestFilesReportActionData ad)
+        {
+            pageSection.HeaderValue = AddReportStatusImage(ReplacementTag.ReplaceCommonTags(ad, pageSection.HeaderValue, true));
+            WriteHeader();
+            WriteItems(ad.Items, (i, s) => ReplacementTag.ReplaceTags(i, s, true));
+            WriteFooter(ad);
+        }
+
         public void Export(RecentlyAccessedFilesReportActionData ad)
         {
             pageSection.HeaderValue = AddReportStatusImage(ReplacementTag.ReplaceTags(ad, pageSection.HeaderValue, true));
