@@ -28,7 +28,12 @@ namespace ServerManager.Tests.Reports
     [InlineData(ReportTypes.SuccessLogons, "PC1")]
     [InlineData(ReportTypes.LogonSessions, "winlogon.exe")]
     [InlineData(ReportTypes.AccountLockout, "PC9")]
-    public void SecurityReportListsTheStoredEvents(ReportTypes type, string expected)
+    // The HTML page that print and e-mail send, from the report's template.
+    [InlineData(ReportTypes.FailedLogons, "Unknown user name or bad password", ".html")]
+    [InlineData(ReportTypes.SuccessLogons, "PC1", ".html")]
+    [InlineData(ReportTypes.LogonSessions, "winlogon.exe</td>", ".html")]
+    [InlineData(ReportTypes.AccountLockout, "<td>PC9</td>", ".html")]
+    public void SecurityReportListsTheStoredEvents(ReportTypes type, string expected, string format = ".csv")
     {
       using (var data = new ReportTestData())
       {
@@ -53,13 +58,13 @@ namespace ServerManager.Tests.Reports
 
         var report = data.NewReport(type);
         report.AssignHost(host);
-        report.CompleteActionIdsCfg.AddId(data.FileAction("security.csv").Id);
+        report.CompleteActionIdsCfg.AddId(data.FileAction("security" + format).Id);
         var status = new StatusLog();
         report.BaseCfg.Initialize(status);
         var result = report.BaseCfg.Execute();
 
         Assert.True(result.Exception == null, result.Exception + "\n" + status);
-        string file = Path.Combine(data.Dir, "out", "security.csv");
+        string file = Path.Combine(data.Dir, "out", "security" + format);
         Assert.True(File.Exists(file), status.ToString());
         string csv = File.ReadAllText(file);
         Assert.True(csv.Contains("bob"), csv + status);
