@@ -52,5 +52,22 @@ namespace ServerManager.Tests.Reports
         Assert.Equal(3, delete.RemovedItems.Count); // two file lists and the sub-directory
       }
     }
+  
+    // The report saved or printed as HTML: one row per temporary directory with its totals.
+    [Fact]
+    public void TempFilesReportPageListsEachTemporaryDirectory()
+    {
+      using (var data = new ReportTestData())
+      {
+        var temp = Directory.CreateDirectory(Path.Combine(data.Dir, "Temp"));
+        var info = new MyDirectoryInfo(temp, false) { FileCount = 3, SubDirectoryCount = 1 };
+        string page = Path.Combine(data.Dir, "temp.html");
+
+        new ServerManager.Lib.Export.Html(data.Dats, page, new StatusLog())
+          .Export(SaveOptions.OVERWRITE, false, "Temporary Files", "srv1", new List<MyDirectoryInfo> { info });
+
+        Assert.Contains("<td>" + temp.FullName + "</td><td>0 KB</td><td>3</td><td>1</td>", File.ReadAllText(page));
+      }
+    }
   }
 }
