@@ -34,7 +34,7 @@ namespace ServerManager.Tests.Reports
       dirs.MonitorSubDirectories = true;
       dirs.ParentDirectory = parentDirectory;
       report.CompleteActionIdsCfg.AddId(data.FileAction("done.csv").Id);
-      report.ErrorActionsCfg.ActionIdsCfg.AddId(data.FileAction("error.txt").Id);
+      report.ErrorActionsCfg.ActionIdsCfg.AddId(data.FileAction("error.html").Id);
       data.Dats.ReportsDat.SetItem(report, true);
 
       var observer = new Observer();
@@ -56,7 +56,7 @@ namespace ServerManager.Tests.Reports
         var report = Run(data, tree);
 
         Assert.Contains("big.bin", File.ReadAllText(Path.Combine(data.Dir, "out", "done.csv")));
-        Assert.False(File.Exists(Path.Combine(data.Dir, "out", "error.txt")));
+        Assert.False(File.Exists(Path.Combine(data.Dir, "out", "error.html")));
         Assert.Equal(ReportStates.Idle, SystemStatus.GetState(report).ReportState);
         var saved = HistoryFactory.Create(report, null).GetHistory().Single();
         Assert.Equal(ReportStates.Idle, saved.ReportState);
@@ -71,7 +71,7 @@ namespace ServerManager.Tests.Reports
         var report = Run(data, Path.Combine(data.Dir, "missing"));
 
         Assert.False(File.Exists(Path.Combine(data.Dir, "out", "done.csv")));
-        Assert.Contains("missing", File.ReadAllText(Path.Combine(data.Dir, "out", "error.txt")));
+        Assert.Contains("missing", File.ReadAllText(Path.Combine(data.Dir, "out", "error.html")));
         Assert.Equal(ReportStates.Error, SystemStatus.GetState(report).ReportState);
         var saved = HistoryFactory.Create(report, null).GetHistory().Single();
         Assert.Equal(ReportStates.Error, saved.ReportState);
