@@ -28,6 +28,8 @@ namespace ServerManager.Tests.Reports
     [InlineData(ReportTypes.SuccessLogons, "PC1")]
     [InlineData(ReportTypes.LogonSessions, "winlogon.exe")]
     [InlineData(ReportTypes.AccountLockout, "PC9")]
+    [InlineData(ReportTypes.NewAccounts, "newbie")]
+    [InlineData(ReportTypes.AccountManagement, "newbie")]
     // The HTML page that print and e-mail send, from the report's template.
     [InlineData(ReportTypes.FailedLogons, "Unknown user name or bad password", ".html")]
     [InlineData(ReportTypes.SuccessLogons, "PC1", ".html")]
@@ -52,6 +54,7 @@ namespace ServerManager.Tests.Reports
         log.WriteToSession(Event(4624, t.AddMinutes(1), "An account was successfully logged on.|Subject:|\tAccount Name:\tDC1$|Logon Type:\t10|New Logon:|\tAccount Name:\tbob|\tAccount Domain:\tCORP|\tLogon ID:\t0x3E7|Process Information:|\tProcess Name:\tC:\\Windows\\System32\\winlogon.exe|Network Information:|\tWorkstation Name:\tPC1|\tSource Network Address:\t10.0.0.5"));
         log.WriteToSession(Event(4634, t.AddMinutes(30), "An account was logged off.|Subject:|\tAccount Name:\tbob|\tAccount Domain:\tCORP|\tLogon ID:\t0x3E7|Logon Type:\t10"));
         log.WriteToSession(Event(4740, t.AddMinutes(40), "A user account was locked out.|Subject:|\tAccount Name:\tDC1$|Account That Was Locked Out:|\tAccount Name:\tbob|Additional Information:|\tCaller Computer Name:\tPC9"));
+        log.WriteToSession(Event(4720, t.AddMinutes(50), "A user account was created.|Subject:|\tAccount Name:\tbob|\tAccount Domain:\tCORP|New Account:|\tAccount Name:\tnewbie|\tAccount Domain:\tCORP"));
         bool stop = false;
         log.CommitSession(ref stop);
         log.CloseSession();
