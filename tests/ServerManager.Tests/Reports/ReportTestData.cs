@@ -18,9 +18,8 @@ namespace ServerManager.Tests.Reports
     public ReportTestData()
     {
       Directory.CreateDirectory(Path.Combine(Dir, "State"));
-      RenneNor.Initialize();
-      typeof(RenneNor).GetField("commonApplicationDataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Dir);
-      typeof(RenneNor).GetField("userApplicationDataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Dir);
+      common = SetDataPath("commonApplicationDataPath", Dir);
+      user = SetDataPath("userApplicationDataPath", Dir);
       Directory.CreateDirectory(Path.Combine(Dir, "HtmlTemplates"));
       foreach (string t in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HtmlTemplates")))
         File.Copy(t, Path.Combine(Dir, "HtmlTemplates", Path.GetFileName(t)));
@@ -34,6 +33,17 @@ namespace ServerManager.Tests.Reports
         t.OverrideDefault = true;
         t.OverriddenValue = t.DefaultValue;
       }
+    }
+
+    private readonly object common, user;
+
+    // Points one of RenneNor's data folders at the given folder; answers the folder it had.
+    private static object SetDataPath(string field, object value)
+    {
+      var f = typeof(RenneNor).GetField(field, BindingFlags.NonPublic | BindingFlags.Static);
+      object old = f.GetValue(null);
+      f.SetValue(null, value);
+      return old;
     }
 
     public ReportCfg NewReport(ReportTypes type)
@@ -55,6 +65,8 @@ namespace ServerManager.Tests.Reports
 
     public void Dispose()
     {
+      SetDataPath("commonApplicationDataPath", common);
+      SetDataPath("userApplicationDataPath", user);
       try { Directory.Delete(Dir, true); } catch (IOException) { }
     }
   }
