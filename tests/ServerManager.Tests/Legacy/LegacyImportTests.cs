@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Data.SqlServer;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Legacy;
 using ServerManager.Lib.Legacy.DM;
@@ -79,10 +80,21 @@ namespace ServerManager.Tests.Legacy
         bw.Write(90); bw.Write(true); bw.Write(300);
       }
 
+      using (var bw = Create(legacy, "dataproviders.dat", "8F9D6D42699C49F8B4E29CF8F5BD3349", 1))
+      {
+        bw.Write(1);
+        bw.Write(2u); bw.Write("SQL Server"); bw.Write((byte)0);
+        bw.Write("History"); bw.Write("db1"); bw.Write("ISM"); bw.Write(true);
+        bw.Write(string.Empty); bw.Write(string.Empty); bw.Write(15); bw.Write(30);
+      }
+
       var importer = new IsmImporter(new Dats(), this);
       importer.Execute();
 
       Assert.Empty(errors);
+      var history = new Dats().DataProvidersDat.HistoryCfg;             // saved at once, not through Commit
+      Assert.Equal("Internet Server Monitor History", history.Name);
+      Assert.Equal("db1", Assert.IsType<SqlServerDataProviderCfg>(history.BaseCfg).Host);
       var host = Store<HostsDat>(importer, "hostsDat").GetItem("web1");
       var group = Store<HostGroupsDat>(importer, "hostGroupsDat").Items.Single(g => g.Name == "Web servers");
       Assert.Contains(group.Id, host.GroupAssignmentsCfg.Ids);
