@@ -13,6 +13,7 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Templates;
 using Xunit;
 
@@ -118,12 +119,32 @@ namespace ServerManager.Tests.History
       Assert.Empty(history.GetHistory());
     }
 
+    // A collection monitor (disk space) keeps one row per share: each share's history is read back by its key.
+    private void WriteReadCollection()
+    {
+      var disks = new TemplateCfg(dats) { Id = 8 };
+      TemplateFactory.CreateBaseCfg(TemplateTypes.DiskSpace, disks);
+      var result = new DiskSpaceResult();
+      result.Add(new DiskSpaceResultItem("C$", MonitorStates.Warning, "C$ 91% used") { Size = 100, UsedSpace = 91, FreeSpace = 9 });
+      result.Add(new DiskSpaceResultItem("D$", MonitorStates.OK, "D$ 10% used") { Size = 200, UsedSpace = 20, FreeSpace = 180 });
+      HistoryFactory.Create(host, disks, observer).Append(result);
+
+      ICollectionMonitorHistory history = HistoryFactory.CreateCollectionHistory(host, disks, observer);
+      var c = (DiskSpaceResultItem)history.GetHistory("c$").Single();
+      Assert.Equal(new ulong[] { 100, 91, 9 }, new[] { c.Size, c.UsedSpace, c.FreeSpace });
+      Assert.Equal(MonitorStates.Warning, c.MonitorState);
+      Assert.Equal("D$", history.GetHistory("D$", false, 10).Single().Key);
+      Assert.Empty(history.GetHistory("D$", true, 10));
+      Assert.Empty(observer.Errors);
+    }
+
     [Fact]
     public void FileSystemHistory()
     {
       dir = Path.Combine(Path.GetTempPath(), "history-" + Guid.NewGuid().ToString("N"));
       ((FileSystemDataProviderCfg)AddHistoryProvider(DataProviderTypes.FileSystem).BaseCfg).Path = dir;
       WriteReadAndTruncate();
+      WriteReadCollection();
     }
 
     [Fact]
@@ -137,6 +158,7 @@ namespace ServerManager.Tests.History
       cfg.Pswd = Env("SM_TEST_MYSQL_PASSWORD", "smtest");
       cfg.Initialize(DataProviderRoles.History, 1, observer);                  // as "Initialize" in the client does
       WriteReadAndTruncate();
+      WriteReadCollection();
     }
   
     [Fact]
@@ -151,6 +173,7 @@ namespace ServerManager.Tests.History
       cfg.Pswd = Env("SM_TEST_MYSQL_PASSWORD", "smtest");
       cfg.Initialize(DataProviderRoles.History, 1, observer);
       WriteReadAndTruncate();
+      WriteReadCollection();
     }
   }
 }
