@@ -154,11 +154,18 @@ namespace ServerManager.Tests.Legacy
         bw.Write((byte)1); bw.Write(false); WriteNoActions(bw, true);            // error actions off
       }
 
+      using (var bw = Create(legacy, "groups.dat", "B7D03FE6F77B416D921C6E3DCEC2BA12", 1))
+      {
+        bw.Write(1); bw.Write("File servers"); bw.Write(1); bw.Write("FS1");
+      }
+
       var importer = new DmImporter(new Dats(), this);
       importer.Execute();
 
       Assert.Empty(errors);
       var host = Store<HostsDat>(importer, "hostsDat").GetItem("FS1");
+      var group = Store<HostGroupsDat>(importer, "hostGroupsDat").Items.Single(g => g.Name == "File servers");
+      Assert.Equal(group.Id, host.GroupAssignmentsCfg.Ids.Single());
       var templatesDat = Store<TemplatesDat>(importer, "templatesDat");
       var template = Store<HostTemplateLinksDat>(importer, "hostTemplateLinksDat").GetAssignedTemplateIds(host)
         .Select(id => templatesDat.GetItem(id)).Single();
