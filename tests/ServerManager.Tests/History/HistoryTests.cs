@@ -8,6 +8,10 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.Data.MySQL;
+using ServerManager.Lib.Data.Oracle;
+using ServerManager.Lib.Data.SqlServer;
+using ServerManager.Lib.IO;
+using System.Reflection;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Client;
@@ -174,6 +178,47 @@ namespace ServerManager.Tests.History
       cfg.Initialize(DataProviderRoles.History, 1, observer);
       WriteReadAndTruncate();
       WriteReadCollection();
+    }
+
+    // The service keeps the providers in dataproviders.dat: each kind reads back what it wrote.
+    [Fact]
+    public void ProvidersSavedAndReadBack()
+    {
+      dir = Path.Combine(Path.GetTempPath(), "history-" + Guid.NewGuid().ToString("N"));
+      foreach (string field in new[] { "commonApplicationDataPath", "userApplicationDataPath" })
+        typeof(RenneNor).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, dir);
+      try
+      {
+        var local = new Dats();
+        var saved = local.DataProvidersDat;
+        ((FileSystemDataProviderCfg)Add(local, DataProviderTypes.FileSystem, DataProviderRoles.History).BaseCfg).Path = dir;
+        var my = (MySQLDataProviderCfg)Add(local, DataProviderTypes.MySQL, DataProviderRoles.LogRepository).BaseCfg;
+        my.Host = "db1:3307"; my.User = "sm"; my.Pswd = "s3cret"; my.CommandTimeout = 60;
+        var sql = (SqlServerDataProviderCfg)Add(local, DataProviderTypes.SqlServer, DataProviderRoles.ArchiveLogRepository).BaseCfg;
+        sql.Host = @"db2\SQLEXPRESS"; sql.User = "sa"; sql.Pswd = "pw";
+        var ora = (OracleDataProviderCfg)Add(local, DataProviderTypes.Oracle, DataProviderRoles.AuxilaryLogRepository).BaseCfg;
+        ora.Host = "db3"; ora.Database = "XE"; ora.User = "hr"; ora.Pswd = "pw2";
+        saved.EvtExportEnabled = true;
+        saved.Save();
+
+        var read = new Dats().DataProvidersDat;
+        Assert.True(read.EvtExportEnabled);
+        Assert.Equal(saved.Items.Select(c => c.Name + "/" + c.Role), read.Items.Select(c => c.Name + "/" + c.Role));
+        Assert.All(saved.Items, c => Assert.Equal(c.BaseCfg, read.GetItem(c.Id).BaseCfg));
+        Assert.Equal(DataProviderTypes.FileSystem, read.HistoryCfg.Type);
+      }
+      finally
+      {
+        RenneNor.Initialize();
+      }
+    }
+
+    private static DataProviderCfg Add(Dats dats, DataProviderTypes type, DataProviderRoles role)
+    {
+      var cfg = new DataProviderCfg(dats, type);
+      cfg.SetRole(role);
+      dats.DataProvidersDat.SetItem(cfg, false);
+      return cfg;
     }
   }
 }
