@@ -13,7 +13,9 @@ using ServerManager.Lib.Legacy.LM;
 using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Templates;
+using ServerManager.Lib.Groups;
 using ServerManager.Lib.Logging;
+using ServerManager.Lib.Monitors;
 using SM.IO;
 using Xunit;
 using static ServerManager.Tests.Legacy.LegacyDatTests;
@@ -112,6 +114,15 @@ namespace ServerManager.Tests.Legacy
       Assert.Equal(actions.Single(a => a.Name == "Mail admins").Id, cpu.ErrorActionsCfg.ActionIdsCfg.Ids.Single());
       Assert.Equal(actions.Single(a => a.Name == "Mail admins (Recovery)").Id, cpu.RecoveryActionIdsCfg.Ids.Single());
       Assert.Equal(60, Store<SchedulesDat>(importer, "schedulesDat").GetItem(cpu.SchedulesCfg.ScheduleId).FixedCfg.EveryXSeconds);
+
+      // The monitor tree: the legacy group, the parent monitor's own group, its dependents below it.
+      var groups = Store<MonitorGroupsDat>(importer, "monitorGroupsDat");
+      var hierarchy = Store<MonitorHierarchyLinksDat>(importer, "monitorHierarchyLinksDat");
+      var pingGroup = (MonitorGroupCfg)groups.Items.Single(g => g.Name == "Ping web1");
+      Assert.Equal("Web servers", groups.GetItem(pingGroup.ParentId).Name);
+      var dependents = (MonitorGroupCfg)groups.GetChildren(pingGroup.Id).Single(g => g.Name == "Dependents");
+      Assert.True(hierarchy.IsAssigned(pingGroup, new HostTemplateContainer(host, ping.TemplateCfg)));
+      Assert.True(hierarchy.IsAssigned(dependents, new HostTemplateContainer(host, cpu.TemplateCfg)));
     }
 
     // Schedule (version 2): schedule string, exclusions (version 1, none).
