@@ -13,6 +13,8 @@ using ServerManager.Lib.Legacy.LM;
 using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy;
+using ServerManager.Lib.Templates.LogMonitors.Syslog.Consolidation;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
@@ -211,6 +213,20 @@ namespace ServerManager.Tests.Legacy
         bw.Write(true); bw.Write(65536); bw.Write((ushort)1514);    // UDP on, receive buffer, port
       }
 
+      using (var bw = Create(legacy, "syslogs.dat", "C4CC0D0BB29E44278B91870B22D7CFD0", 8))
+      {
+        bw.Write(1);
+        bw.Write("WEB1"); bw.Write(string.Empty);                       // host, saved group
+        WriteSchedule(bw, "minutes=1"); bw.Write(false);                // monitoring schedule, off
+        bw.Write((byte)1); bw.Write((ushort)0);                         // no filter/action assignments
+        bw.Write((byte)4); bw.Write(true); bw.Write(4u);                // consolidated through the "Errors" filter
+        bw.Write((byte)2); bw.Write(true); WriteSchedule(bw, "minutes=1");   // kept 30 days
+        bw.Write((byte)0); bw.Write((ushort)30); bw.Write(false); bw.Write((ushort)0);
+        bw.Write((byte)1); bw.Write(false); WriteNoActions(bw, true);   // error actions off
+        bw.Write((byte)1); bw.Write(false); WriteSchedule(bw, "minutes=1");  // no data backup
+        bw.Write(false); bw.Write(string.Empty); bw.Write(false); bw.Write(false); bw.Write(string.Empty);
+      }
+
       var importer = new LmImporter(new Dats(), this);
       importer.Execute();
 
@@ -222,6 +238,13 @@ namespace ServerManager.Tests.Legacy
       var criterion = Assert.IsType<SimpleFilterCfg>(filter.BaseCfg).Criteria.Single();
       Assert.Equal("System", criterion.Log);
       Assert.Equal("7", criterion.Event);
+      var templatesDat = Store<TemplatesDat>(importer, "templatesDat");
+      var templates = Store<HostTemplateLinksDat>(importer, "hostTemplateLinksDat").GetAssignedTemplateIds(hosts.GetItem("WEB1"))
+        .Select(id => templatesDat.GetItem(id).BaseCfg).ToList();
+      var consolidation = templates.OfType<SyslogConsolidationTemplateCfg>().Single();
+      Assert.Equal(filter.Id, consolidation.ConsolidationFilterId);
+      var retention = templates.OfType<LogRepositoryRetentionPolicyTemplateCfg>().Single();
+      Assert.Equal(retention.TemplateCfg.Id, consolidation.LogRepositoryRetentionPolicyTemplateIdsCfg.Ids.Single());
       var saved = new Dats().SyslogServerDat;                          // saved at once, not through Commit
       Assert.True(saved.UdpEnabled);
       Assert.Equal(1514, saved.UdpPort);
