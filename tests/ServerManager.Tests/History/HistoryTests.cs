@@ -18,6 +18,7 @@ using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
+using ServerManager.Lib.Monitors.ServerMonitors.Ping;
 using ServerManager.Lib.Templates;
 using Xunit;
 
@@ -139,6 +140,14 @@ namespace ServerManager.Tests.History
       Assert.Equal(MonitorStates.Warning, c.MonitorState);
       Assert.Equal("D$", history.GetHistory("D$", false, 10).Single().Key);
       Assert.Empty(history.GetHistory("D$", true, 10));
+
+      // A ping keeps its round trip time beside the common columns.
+      var pings = new TemplateCfg(dats) { Id = 9 };
+      TemplateFactory.CreateBaseCfg(TemplateTypes.Ping, pings);
+      HistoryFactory.Create(host, pings, observer).Append(new PingResult { RoundTripTime = 42, Message = "42 ms" });
+      var ping = (PingResult)HistoryFactory.Create(host, pings, observer).GetHistory().Single();
+      Assert.Equal(42u, ping.RoundTripTime);
+      Assert.Equal("42 ms", ping.Message);
       Assert.Empty(observer.Errors);
     }
 
