@@ -27,6 +27,15 @@ namespace ServerManager.Service.Ipc
             }
         }
 
+        public override void SignalClose()
+        {
+            lock (this)
+            {
+                base.SignalClose();
+                Monitor.PulseAll(this);
+            }
+        }
+
         protected override void Run()
         {
             try

@@ -188,7 +188,7 @@ namespace ServerManager.Service.Ipc
 
         private void DestroyThreadPool()
         {
-            for (int loop = 0; loop < threadCount; loop++)
+            for (int loop = 0; loop < threads.Count; loop++)
             {
                 threads[loop].Stop();
             }

@@ -56,12 +56,11 @@ namespace ServerManager.Tests.Service
 
             SendTrap(dats.SnmpServerDat.Port);
             Assert.True(ServiceDataFolder.WaitUntil(() => snmpServer.stats.TrapReceiveCount == 1));
-            HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
+            Assert.Equal(saveAll, ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1") != null));
             if (!saveAll)
-            {
-                Assert.Null(host);
                 return;
-            }
+
+            HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
 
             Assert.True(host.GroupAssignmentsCfg.IsLinkedToGroup(dats.HostGroupsDat.GetItem("SNMP Devices").Id));
             TemplateCfg template = host.GetActiveTemplateCfg(TemplateTypes.SnmpTrap);
