@@ -27,11 +27,14 @@ namespace ServerManager.Service.Ipc
             }
         }
 
+        /// <summary>
+        /// Wakes Run from its wait, so that stopping the pool does not wait a second for each handler.
+        /// </summary>
         public override void SignalClose()
         {
+            base.SignalClose();
             lock (this)
             {
-                base.SignalClose();
                 Monitor.PulseAll(this);
             }
         }
