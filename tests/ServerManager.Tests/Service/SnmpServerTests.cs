@@ -56,10 +56,14 @@ namespace ServerManager.Tests.Service
 
             SendTrap(dats.SnmpServerDat.Port);
             Assert.True(ServiceDataFolder.WaitUntil(() => snmpServer.stats.TrapReceiveCount == 1));
-            Assert.Equal(saveAll, ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1") != null));
             if (!saveAll)
+            {
+                Thread.Sleep(300);
+                Assert.Null(dats.HostsDat.GetItem("127.0.0.1"));
                 return;
+            }
 
+            Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1") != null));
             HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
 
             Assert.True(host.GroupAssignmentsCfg.IsLinkedToGroup(dats.HostGroupsDat.GetItem("SNMP Devices").Id));
