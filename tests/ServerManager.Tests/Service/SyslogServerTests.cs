@@ -6,9 +6,14 @@ using System.Threading;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Ipc;
+using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Logs.Entries;
+using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
+using ServerManager.Service.Ipc;
 using ServerManager.Service.Syslog;
 using Xunit;
 
@@ -22,6 +27,8 @@ namespace ServerManager.Tests.Service
         private UdpSyslogServer udp;
         private TcpSyslogServer tcp;
         private BaseMonitor monitor;
+        private IpcServer ipcServer;
+        private IpcClient client;
 
         public void Complete(BaseMonitor m) { }
         public bool IsShuttingDown() { return false; }
@@ -29,6 +36,8 @@ namespace ServerManager.Tests.Service
         public void Dispose()
         {
             monitor?.SignalStop();
+            client?.Stop();
+            ipcServer?.Stop();
             udp?.SignalStop();
             tcp?.SignalStop();
             Thread.Sleep(1200);
@@ -77,6 +86,32 @@ namespace ServerManager.Tests.Service
                 client.GetStream().Write(tcpMessage, 0, tcpMessage.Length);
                 Assert.True(ServiceDataFolder.WaitUntil(() => repository.GetLastEntry()?.Message.Contains("over tcp") == true));
             }
+        }
+
+        [Fact]
+        public void Entry_is_pushed_to_a_client_that_subscribed_to_syslog()
+        {
+            var dats = new Dats();
+            ipcServer = ServiceDataFolder.StartIpcServer(dats, false, "");
+            dats.SyslogServerDat.DnsLookup = false;
+            dats.SyslogServerDat.UdpBindAddress = "127.0.0.1";
+            dats.SyslogServerDat.UdpPort = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+            udp = new UdpSyslogServer(dats);
+
+            // The client as the program opens it: its own Dats, filled from the service's.
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+            client.Dats = new Dats(client);
+            client.Open();
+            HostLogEntry pushed = null;
+            client.OnHostLogEntryReceived += (sender, e) => pushed = e;
+            client.SubscribeToSyslog(null);
+
+            byte[] message = Encoding.ASCII.GetBytes("<11>Oct 11 22:14:15 router: link down");
+            new UdpClient().Send(message, message.Length, "127.0.0.1", dats.SyslogServerDat.UdpPort);
+
+            Assert.True(ServiceDataFolder.WaitUntil(() => pushed != null));
+            Assert.Equal("127.0.0.1", pushed.HostCfg.Host);
+            Assert.Contains("link down", ((SyslogEntry)pushed.BaseEntry).Message);
         }
     }
 }
