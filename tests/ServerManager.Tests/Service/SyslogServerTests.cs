@@ -113,5 +113,29 @@ namespace ServerManager.Tests.Service
             Assert.Equal("127.0.0.1", pushed.HostCfg.Host);
             Assert.Contains("link down", ((SyslogEntry)pushed.BaseEntry).Message);
         }
+
+        [Fact]
+        public void Tcp_connection_idle_past_its_timeout_is_closed_by_the_tick()
+        {
+            var dats = new Dats();
+            dats.SyslogServerDat.TcpEnabled = true;
+            dats.SyslogServerDat.TcpBindAddress = "127.0.0.1";
+            dats.SyslogServerDat.TcpPort = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp);
+            dats.SyslogServerDat.TcpIdleTimeout = 1;
+            tcp = new TcpSyslogServer(dats);
+
+            using (var idle = new TcpClient())
+            {
+                idle.Connect(IPAddress.Loopback, dats.SyslogServerDat.TcpPort);
+                Assert.True(ServiceDataFolder.WaitUntil(() => tcp.stats.ActiveClientCount == 1));
+                tcp.RemoveIdleConnections();
+                Assert.Equal(1, tcp.stats.ActiveClientCount);
+
+                Thread.Sleep(1100);
+                tcp.RemoveIdleConnections();
+                Assert.True(ServiceDataFolder.WaitUntil(() => tcp.stats.ActiveClientCount == 0));
+                Assert.Equal(0, idle.GetStream().Read(new byte[1], 0, 1));
+            }
+        }
     }
 }
