@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
@@ -49,7 +50,7 @@ namespace ServerManager.Tests.Service
             new ConfigXmlCfg { Port = FreePort(SocketType.Stream, ProtocolType.Tcp), BindAddress = "127.0.0.1", Encrypt = encrypt, Key = key }.Save();
             Config.Load();
             var server = new IpcServer(dats);
-            Thread.Sleep(300);
+            WaitUntil(() => Array.Exists(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners(), ep => ep.Port == Config.Port));
             return server;
         }
 

@@ -63,7 +63,8 @@ namespace ServerManager.Tests.Service
                 return;
             }
 
-            Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1") != null));
+            // The host first, then its template link.
+            Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1")?.GetActiveTemplateCfg(TemplateTypes.SnmpTrap) != null));
             HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
 
             Assert.True(host.GroupAssignmentsCfg.IsLinkedToGroup(dats.HostGroupsDat.GetItem("SNMP Devices").Id));

@@ -66,18 +66,18 @@ namespace ServerManager.Tests.Service
             sender.Send(new byte[] { (byte)'x' }, 1, "127.0.0.1", settings.UdpPort);
 
             // SaveAll (the default): the sender is now a host with the consolidation template; the service starts its monitor.
-            Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1") != null));
+            Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1")?.GetActiveTemplateCfg(TemplateTypes.SyslogConsolidation) != null));
             HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
             TemplateCfg template = host.GetActiveTemplateCfg(TemplateTypes.SyslogConsolidation);
             Assert.NotNull(template);
             monitor = template.CreateMonitor(host, DateTime.Now, this);
             monitor.Start();
-            Thread.Sleep(1000);
 
             byte[] udpMessage = Encoding.ASCII.GetBytes("<34>Oct 11 22:14:15 mymachine su: over udp");
-            sender.Send(udpMessage, udpMessage.Length, "127.0.0.1", settings.UdpPort);
             IRepositorySyslog repository = SyslogRepositoryFactory.Create(dats, host.Host);
-            Assert.True(ServiceDataFolder.WaitUntil(() => repository.GetLastEntry()?.Message.Contains("over udp") == true));
+            // Sent again until stored: the monitor subscribes on its own thread.
+            Assert.True(ServiceDataFolder.WaitUntil(() => sender.Send(udpMessage, udpMessage.Length, "127.0.0.1", settings.UdpPort) > 0 &&
+                repository.GetLastEntry()?.Message.Contains("over udp") == true));
 
             using (var client = new TcpClient())
             {
