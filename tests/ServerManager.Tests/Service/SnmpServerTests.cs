@@ -56,14 +56,16 @@ namespace ServerManager.Tests.Service
 
             SendTrap(dats.SnmpServerDat.Port);
             Assert.True(ServiceDataFolder.WaitUntil(() => snmpServer.stats.TrapReceiveCount == 1));
-            if (saveAll) // the trap is counted before its sender is added
-                ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1") != null);
-            HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
             if (!saveAll)
             {
-                Assert.Null(host);
+                Thread.Sleep(300);
+                Assert.Null(dats.HostsDat.GetItem("127.0.0.1"));
                 return;
             }
+
+            // The host first, then its template link.
+            Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1")?.GetActiveTemplateCfg(TemplateTypes.SnmpTrap) != null));
+            HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
 
             Assert.True(host.GroupAssignmentsCfg.IsLinkedToGroup(dats.HostGroupsDat.GetItem("SNMP Devices").Id));
             TemplateCfg template = host.GetActiveTemplateCfg(TemplateTypes.SnmpTrap);

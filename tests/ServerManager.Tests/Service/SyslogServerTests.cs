@@ -6,9 +6,14 @@ using System.Threading;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Ipc;
+using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Logs.Entries;
+using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
+using ServerManager.Service.Ipc;
 using ServerManager.Service.Syslog;
 using Xunit;
 
@@ -22,6 +27,8 @@ namespace ServerManager.Tests.Service
         private UdpSyslogServer udp;
         private TcpSyslogServer tcp;
         private BaseMonitor monitor;
+        private IpcServer ipcServer;
+        private IpcClient client;
 
         public void Complete(BaseMonitor m) { }
         public bool IsShuttingDown() { return false; }
@@ -29,6 +36,8 @@ namespace ServerManager.Tests.Service
         public void Dispose()
         {
             monitor?.SignalStop();
+            client?.Stop();
+            ipcServer?.Stop();
             udp?.SignalStop();
             tcp?.SignalStop();
             Thread.Sleep(1200);
@@ -57,18 +66,18 @@ namespace ServerManager.Tests.Service
             sender.Send(new byte[] { (byte)'x' }, 1, "127.0.0.1", settings.UdpPort);
 
             // SaveAll (the default): the sender is now a host with the consolidation template; the service starts its monitor.
-            Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1") != null));
+            Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1")?.GetActiveTemplateCfg(TemplateTypes.SyslogConsolidation) != null));
             HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
             TemplateCfg template = host.GetActiveTemplateCfg(TemplateTypes.SyslogConsolidation);
             Assert.NotNull(template);
             monitor = template.CreateMonitor(host, DateTime.Now, this);
             monitor.Start();
-            Thread.Sleep(1000);
 
             byte[] udpMessage = Encoding.ASCII.GetBytes("<34>Oct 11 22:14:15 mymachine su: over udp");
-            sender.Send(udpMessage, udpMessage.Length, "127.0.0.1", settings.UdpPort);
             IRepositorySyslog repository = SyslogRepositoryFactory.Create(dats, host.Host);
-            Assert.True(ServiceDataFolder.WaitUntil(() => repository.GetLastEntry()?.Message.Contains("over udp") == true));
+            // Sent again until stored: the monitor subscribes on its own thread.
+            Assert.True(ServiceDataFolder.WaitUntil(() => sender.Send(udpMessage, udpMessage.Length, "127.0.0.1", settings.UdpPort) > 0 &&
+                repository.GetLastEntry()?.Message.Contains("over udp") == true));
 
             using (var client = new TcpClient())
             {
@@ -76,6 +85,56 @@ namespace ServerManager.Tests.Service
                 byte[] tcpMessage = Encoding.ASCII.GetBytes("<34>Oct 11 22:14:16 mymachine su: over tcp\n");
                 client.GetStream().Write(tcpMessage, 0, tcpMessage.Length);
                 Assert.True(ServiceDataFolder.WaitUntil(() => repository.GetLastEntry()?.Message.Contains("over tcp") == true));
+            }
+        }
+
+        [Fact]
+        public void Entry_is_pushed_to_a_client_that_subscribed_to_syslog()
+        {
+            var dats = new Dats();
+            ipcServer = ServiceDataFolder.StartIpcServer(dats, false, "");
+            dats.SyslogServerDat.DnsLookup = false;
+            dats.SyslogServerDat.UdpBindAddress = "127.0.0.1";
+            dats.SyslogServerDat.UdpPort = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+            udp = new UdpSyslogServer(dats);
+
+            // The client as the program opens it: its own Dats, filled from the service's.
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+            client.Dats = new Dats(client);
+            client.Open();
+            HostLogEntry pushed = null;
+            client.OnHostLogEntryReceived += (sender, e) => pushed = e;
+            client.SubscribeToSyslog(null);
+
+            byte[] message = Encoding.ASCII.GetBytes("<11>Oct 11 22:14:15 router: link down");
+            new UdpClient().Send(message, message.Length, "127.0.0.1", dats.SyslogServerDat.UdpPort);
+
+            Assert.True(ServiceDataFolder.WaitUntil(() => pushed != null));
+            Assert.Equal("127.0.0.1", pushed.HostCfg.Host);
+            Assert.Contains("link down", ((SyslogEntry)pushed.BaseEntry).Message);
+        }
+
+        [Fact]
+        public void Tcp_connection_idle_past_its_timeout_is_closed_by_the_tick()
+        {
+            var dats = new Dats();
+            dats.SyslogServerDat.TcpEnabled = true;
+            dats.SyslogServerDat.TcpBindAddress = "127.0.0.1";
+            dats.SyslogServerDat.TcpPort = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp);
+            dats.SyslogServerDat.TcpIdleTimeout = 1;
+            tcp = new TcpSyslogServer(dats);
+
+            using (var idle = new TcpClient())
+            {
+                idle.Connect(IPAddress.Loopback, dats.SyslogServerDat.TcpPort);
+                Assert.True(ServiceDataFolder.WaitUntil(() => tcp.stats.ActiveClientCount == 1));
+                tcp.RemoveIdleConnections();
+                Assert.Equal(1, tcp.stats.ActiveClientCount);
+
+                Thread.Sleep(1100);
+                tcp.RemoveIdleConnections();
+                Assert.True(ServiceDataFolder.WaitUntil(() => tcp.stats.ActiveClientCount == 0));
+                Assert.Equal(0, idle.GetStream().Read(new byte[1], 0, 1));
             }
         }
     }
