@@ -58,7 +58,7 @@ namespace ServerManager.Lib.Licensing
 			{
 				cvi = null;
 				
-				WebRequest wr = WebRequest.Create("https://www.vendor.example/downloads/versions.xml");
+				WebRequest wr = WebRequest.Create(Properties.Settings.Default.UpdatesAddress + "versions.xml");
 				WebResponse resp = wr.GetResponse();
 				responseStream = resp.GetResponseStream();
 
@@ -98,7 +98,9 @@ namespace ServerManager.Lib.Licensing
 			}
 			catch(Exception)
 			{
-			}			
+				// UpdateService tells the user when a check they asked for could not be made.
+				throw;
+			}
 
 			return cvi;
 		}
@@ -156,7 +158,7 @@ namespace ServerManager.Lib.Licensing
 					if(!System.IO.Path.GetFullPath(filename).StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
 						throw new Exception("Invalid file name '" + cvi.FileName + "'.");
 
-					WebRequest wr = WebRequest.Create("https://www.vendor.example/downloads/" + cvi.FileName);
+					WebRequest wr = WebRequest.Create(Properties.Settings.Default.UpdatesAddress + cvi.FileName);
 					WebResponse resp = wr.GetResponse();
 					lock(this) { responseStream = resp.GetResponseStream(); }
 

@@ -70,9 +70,13 @@ namespace ServerManager.Lib.Licensing
 					MaintenanceDat.SetTimeExecuted(now.Ticks,fcfg.CalculateNextTime(now,MaintenanceDat.LastTimeExecutedDT,true,true,false).Ticks);
 				}	
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
 				isRunning=false;
+				if(force)
+				{
+					owner.Invoke(new Action(() => CBMessageBox.Show("Unable to check for updates.  " + ex.Message)));
+				}
 			}
 			finally
 			{

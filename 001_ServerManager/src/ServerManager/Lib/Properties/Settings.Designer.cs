@@ -36,5 +36,19 @@ namespace ServerManager.Lib.Properties
                 return ((string)(this["seltania_RegistrationWS_Service"]));
             }
         }
+
+        /// <summary>
+        /// Where Check for Updates reads versions.xml and the setup files: this machine unless set.
+        /// </summary>
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1/downloads/")]
+        public string UpdatesAddress
+        {
+            get
+            {
+                return ((string)(this["UpdatesAddress"]));
+            }
+        }
     }
 }
