@@ -8,3 +8,11 @@ int SetWindowRgn(void *hWnd, void *hRgn, int bRedraw)
     (void)hWnd; (void)hRgn; (void)bRedraw;
     return 1;
 }
+
+/* FindWindow: no window of that class and title exists here (the tray program cbsmti.exe does not run); 0 is
+ * Windows' answer for "not found", so MainForm's CloseWindow sends nothing. */
+int FindWindow(const char *className, const char *windowName)
+{
+    (void)className; (void)windowName;
+    return 0;
+}

@@ -194,6 +194,7 @@ namespace ServerManager.Forms
         {
             ToolWindow window = new ToolWindow(this.dockManager, key, title);
             window.Image = image;
+            ctrl.ToolWindow = window;
             ctrl.Dock = DockStyle.Fill;
             window.Controls.Add(ctrl);
             ctrl.Show(this.dockManager, window);
