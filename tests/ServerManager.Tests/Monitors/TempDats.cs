@@ -17,13 +17,19 @@ namespace ServerManager.Tests.Monitors
     {
         public readonly string Dir;
         public readonly Dats Dats;
+        private static readonly FieldInfo[] Paths = Array.ConvertAll(new[] { "commonApplicationDataPath", "userApplicationDataPath", "legacyCommonApplicationDataPath", "legacyUserApplicationDataPath" },
+            f => typeof(RenneNor).GetField(f, BindingFlags.NonPublic | BindingFlags.Static));
+        private readonly object[] saved = new object[4];
 
         public TempDats()
         {
             Dir = Path.Combine(Path.GetTempPath(), "smtest-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(Dir, "State"));
-            foreach (string f in new[] { "commonApplicationDataPath", "userApplicationDataPath", "legacyCommonApplicationDataPath", "legacyUserApplicationDataPath" })
-                typeof(RenneNor).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Dir);
+            for (int i = 0; i < Paths.Length; i++)
+            {
+                saved[i] = Paths[i].GetValue(null);
+                Paths[i].SetValue(null, Dir);
+            }
             Dats = new Dats();
         }
 
@@ -71,6 +77,8 @@ namespace ServerManager.Tests.Monitors
             foreach (HostCfg h in Dats.HostsDat.Items)
                 foreach (TemplateCfg tc in Dats.TemplatesDat.Items)
                     SystemStatus.RemoveState(h, tc);
+            for (int i = 0; i < Paths.Length; i++)
+                Paths[i].SetValue(null, saved[i]);
             try { Directory.Delete(Dir, true); } catch (Exception) { }
         }
     }
