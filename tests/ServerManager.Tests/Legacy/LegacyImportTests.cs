@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.SqlServer;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Legacy;
@@ -96,8 +97,8 @@ namespace ServerManager.Tests.Legacy
       importer.Execute();
 
       Assert.Empty(errors);
-      var history = new Dats().DataProvidersDat.HistoryCfg;             // saved at once, not through Commit
-      Assert.Equal("Internet Server Monitor History", history.Name);
+      var history = new Dats().DataProvidersDat.Items.Single(p => p.Name == "Internet Server Monitor History");  // saved at once
+      Assert.Equal(DataProviderRoles.History, history.Role);
       Assert.Equal("db1", Assert.IsType<SqlServerDataProviderCfg>(history.BaseCfg).Host);
       var host = Store<HostsDat>(importer, "hostsDat").GetItem("web1");
       var group = Store<HostGroupsDat>(importer, "hostGroupsDat").Items.Single(g => g.Name == "Web servers");

@@ -39,8 +39,7 @@ namespace ServerManager.Tests.Reports
     {
       using (var data = new ReportTestData())
       {
-        var repository = new DataProviderCfg(data.Dats, DataProviderTypes.FileSystem);
-        repository.SetRole(DataProviderRoles.LogRepository);
+        var repository = data.Dats.DataProvidersDat.PrimaryDataProviderCfg;   // a new store has a file system one
         var fs = (FileSystemDataProviderCfg)repository.BaseCfg;
         fs.Path = Path.Combine(data.Dir, "Repository");
         data.Dats.DataProvidersDat.SetItem(repository, true);
