@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
@@ -14,7 +16,8 @@ namespace ServerManager.Tests.Monitors
         // Job 3, disk family: three files against a critical limit. Over the limit the run is
         // Critical, the state is saved so, and the critical actions run (a File action writes the
         // alert); at the limit the run is OK and nothing fires. The service has loaded its states
-        // first: the monitor saves to the state kept for the pair.
+        // first: the monitor saves to the state kept for the pair (and its history to a file
+        // system history store).
         [Theory]
         [InlineData(2u, MonitorStates.Critical)]
         [InlineData(3u, MonitorStates.OK)]
@@ -26,6 +29,10 @@ namespace ServerManager.Tests.Monitors
                 for (int i = 0; i < 3; i++)
                     File.WriteAllText(Path.Combine(watched, i + ".txt"), "x");
 
+                var history = new DataProviderCfg(t.Dats, DataProviderTypes.FileSystem);
+                history.SetRole(DataProviderRoles.History);
+                ((FileSystemDataProviderCfg)history.BaseCfg).Path = Path.Combine(t.Dir, "history");
+                t.Dats.DataProvidersDat.SetItem(history, true);
                 HostCfg host = t.AddHost();
                 TemplateCfg tc = t.AddTemplate(host, TemplateTypes.FileCount);
                 FileCountTemplateCfg cfg = (FileCountTemplateCfg)tc.BaseCfg;
@@ -41,10 +48,16 @@ namespace ServerManager.Tests.Monitors
                 Assert.Equal(expected, result.MonitorState);
                 Assert.Equal(expected, TemplateFactory.GetState(host, tc).MonitorState);
                 string alert = Path.Combine(t.Dir, "alert.txt");
-                if (expected == MonitorStates.Critical)
-                    Assert.Contains("Critical maximum count threshold of 2 files", File.ReadAllText(alert));
-                else
+                if (expected != MonitorStates.Critical)
+                {
                     Assert.False(File.Exists(alert));
+                    return;
+                }
+                Assert.Contains("Critical maximum count threshold of 2 files", File.ReadAllText(alert));
+
+                // Job 34: the alert cleared by hand, as the service does for a client.
+                TemplateFactory.GetState(host, tc).ClearMonitorState(DateTime.Now, "cleared by test", new TempDats.Messages());
+                Assert.InRange(TemplateFactory.GetState(host, tc).MonitorState, MonitorStates.Clear, MonitorStates.OK);
             }
         }
     }

@@ -67,10 +67,6 @@ namespace ServerManager.Tests.Monitors
 
         public void Dispose()
         {
-            // The service's states are kept per host and template id, across stores.
-            foreach (HostCfg h in Dats.HostsDat.Items)
-                foreach (TemplateCfg tc in Dats.TemplatesDat.Items)
-                    SystemStatus.RemoveState(h, tc);
             try { Directory.Delete(Dir, true); } catch (Exception) { }
         }
     }

@@ -28,7 +28,8 @@ namespace ServerManager.Tests.Templates
         }
 
         // Job 24: a new template of each type is saved with its own writer and read back by the
-        // factory as the same type with the same settings (written again, the bytes are equal).
+        // factory as the same type with the same settings (written again, the bytes are equal), and
+        // so is the copy that the properties and batch-update editors work on.
         // Job 3: the factory then makes that type's monitor for a host.
         [Theory]
         [MemberData(nameof(Types))]
@@ -44,6 +45,7 @@ namespace ServerManager.Tests.Templates
 
                 Assert.Equal(type, read.BaseCfg.Type);
                 Assert.Equal(written, Write(read));
+                Assert.Equal(written, Write(new TemplateCfg(t.Dats, read))); // the copy an editor works on
 
                 BaseMonitor monitor = TemplateFactory.CreateMonitor(host, cfg, DateTime.Now, null);
                 Assert.Equal(type, monitor.Type);

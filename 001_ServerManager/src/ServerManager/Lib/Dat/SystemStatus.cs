@@ -12,6 +12,13 @@ using ServerManager.Lib.Logging;
 namespace ServerManager.Lib.Dat {
     public static class SystemStatus {
         public static void Initialize(Dats dats) {
+            // The states kept belong to the stores they were read for; a new set of stores starts
+            // with none (TemplateFactory.GetState hands the kept ones to the monitors).
+            lock (synchObject) {
+                items.Clear();
+                reportItems.Clear();
+                autoConfigItems.Clear();
+            }
             SystemStatus.dats = dats;
         }
         /// <summary>
