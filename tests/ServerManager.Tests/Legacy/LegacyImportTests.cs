@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Data.SqlServer;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Legacy;
 using ServerManager.Lib.Legacy.DM;
@@ -12,7 +13,11 @@ using ServerManager.Lib.Legacy.LM;
 using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy;
+using ServerManager.Lib.Templates.LogMonitors.Syslog.Consolidation;
+using ServerManager.Lib.Groups;
 using ServerManager.Lib.Logging;
+using ServerManager.Lib.Monitors;
 using SM.IO;
 using Xunit;
 using static ServerManager.Tests.Legacy.LegacyDatTests;
@@ -79,10 +84,21 @@ namespace ServerManager.Tests.Legacy
         bw.Write(90); bw.Write(true); bw.Write(300);
       }
 
+      using (var bw = Create(legacy, "dataproviders.dat", "8F9D6D42699C49F8B4E29CF8F5BD3349", 1))
+      {
+        bw.Write(1);
+        bw.Write(2u); bw.Write("SQL Server"); bw.Write((byte)0);
+        bw.Write("History"); bw.Write("db1"); bw.Write("ISM"); bw.Write(true);
+        bw.Write(string.Empty); bw.Write(string.Empty); bw.Write(15); bw.Write(30);
+      }
+
       var importer = new IsmImporter(new Dats(), this);
       importer.Execute();
 
       Assert.Empty(errors);
+      var history = new Dats().DataProvidersDat.HistoryCfg;             // saved at once, not through Commit
+      Assert.Equal("Internet Server Monitor History", history.Name);
+      Assert.Equal("db1", Assert.IsType<SqlServerDataProviderCfg>(history.BaseCfg).Host);
       var host = Store<HostsDat>(importer, "hostsDat").GetItem("web1");
       var group = Store<HostGroupsDat>(importer, "hostGroupsDat").Items.Single(g => g.Name == "Web servers");
       Assert.Contains(group.Id, host.GroupAssignmentsCfg.Ids);
@@ -100,6 +116,15 @@ namespace ServerManager.Tests.Legacy
       Assert.Equal(actions.Single(a => a.Name == "Mail admins").Id, cpu.ErrorActionsCfg.ActionIdsCfg.Ids.Single());
       Assert.Equal(actions.Single(a => a.Name == "Mail admins (Recovery)").Id, cpu.RecoveryActionIdsCfg.Ids.Single());
       Assert.Equal(60, Store<SchedulesDat>(importer, "schedulesDat").GetItem(cpu.SchedulesCfg.ScheduleId).FixedCfg.EveryXSeconds);
+
+      // The monitor tree: the legacy group, the parent monitor's own group, its dependents below it.
+      var groups = Store<MonitorGroupsDat>(importer, "monitorGroupsDat");
+      var hierarchy = Store<MonitorHierarchyLinksDat>(importer, "monitorHierarchyLinksDat");
+      var pingGroup = (MonitorGroupCfg)groups.Items.Single(g => g.Name == "Ping web1");
+      Assert.Equal("Web servers", groups.GetItem(pingGroup.ParentId).Name);
+      var dependents = (MonitorGroupCfg)groups.GetChildren(pingGroup.Id).Single(g => g.Name == "Dependents");
+      Assert.True(hierarchy.IsAssigned(pingGroup, new HostTemplateContainer(host, ping.TemplateCfg)));
+      Assert.True(hierarchy.IsAssigned(dependents, new HostTemplateContainer(host, cpu.TemplateCfg)));
     }
 
     // Schedule (version 2): schedule string, exclusions (version 1, none).
@@ -142,11 +167,18 @@ namespace ServerManager.Tests.Legacy
         bw.Write((byte)1); bw.Write(false); WriteNoActions(bw, true);            // error actions off
       }
 
+      using (var bw = Create(legacy, "groups.dat", "B7D03FE6F77B416D921C6E3DCEC2BA12", 1))
+      {
+        bw.Write(1); bw.Write("File servers"); bw.Write(1); bw.Write("FS1");
+      }
+
       var importer = new DmImporter(new Dats(), this);
       importer.Execute();
 
       Assert.Empty(errors);
       var host = Store<HostsDat>(importer, "hostsDat").GetItem("FS1");
+      var group = Store<HostGroupsDat>(importer, "hostGroupsDat").Items.Single(g => g.Name == "File servers");
+      Assert.Equal(group.Id, host.GroupAssignmentsCfg.Ids.Single());
       var templatesDat = Store<TemplatesDat>(importer, "templatesDat");
       var template = Store<HostTemplateLinksDat>(importer, "hostTemplateLinksDat").GetAssignedTemplateIds(host)
         .Select(id => templatesDat.GetItem(id)).Single();
@@ -181,6 +213,20 @@ namespace ServerManager.Tests.Legacy
         bw.Write(true); bw.Write(65536); bw.Write((ushort)1514);    // UDP on, receive buffer, port
       }
 
+      using (var bw = Create(legacy, "syslogs.dat", "C4CC0D0BB29E44278B91870B22D7CFD0", 8))
+      {
+        bw.Write(1);
+        bw.Write("WEB1"); bw.Write(string.Empty);                       // host, saved group
+        WriteSchedule(bw, "minutes=1"); bw.Write(false);                // monitoring schedule, off
+        bw.Write((byte)1); bw.Write((ushort)0);                         // no filter/action assignments
+        bw.Write((byte)4); bw.Write(true); bw.Write(4u);                // consolidated through the "Errors" filter
+        bw.Write((byte)2); bw.Write(true); WriteSchedule(bw, "minutes=1");   // kept 30 days
+        bw.Write((byte)0); bw.Write((ushort)30); bw.Write(false); bw.Write((ushort)0);
+        bw.Write((byte)1); bw.Write(false); WriteNoActions(bw, true);   // error actions off
+        bw.Write((byte)1); bw.Write(false); WriteSchedule(bw, "minutes=1");  // no data backup
+        bw.Write(false); bw.Write(string.Empty); bw.Write(false); bw.Write(false); bw.Write(string.Empty);
+      }
+
       var importer = new LmImporter(new Dats(), this);
       importer.Execute();
 
@@ -192,6 +238,13 @@ namespace ServerManager.Tests.Legacy
       var criterion = Assert.IsType<SimpleFilterCfg>(filter.BaseCfg).Criteria.Single();
       Assert.Equal("System", criterion.Log);
       Assert.Equal("7", criterion.Event);
+      var templatesDat = Store<TemplatesDat>(importer, "templatesDat");
+      var templates = Store<HostTemplateLinksDat>(importer, "hostTemplateLinksDat").GetAssignedTemplateIds(hosts.GetItem("WEB1"))
+        .Select(id => templatesDat.GetItem(id).BaseCfg).ToList();
+      var consolidation = templates.OfType<SyslogConsolidationTemplateCfg>().Single();
+      Assert.Equal(filter.Id, consolidation.ConsolidationFilterId);
+      var retention = templates.OfType<LogRepositoryRetentionPolicyTemplateCfg>().Single();
+      Assert.Equal(retention.TemplateCfg.Id, consolidation.LogRepositoryRetentionPolicyTemplateIdsCfg.Ids.Single());
       var saved = new Dats().SyslogServerDat;                          // saved at once, not through Commit
       Assert.True(saved.UdpEnabled);
       Assert.Equal(1514, saved.UdpPort);
