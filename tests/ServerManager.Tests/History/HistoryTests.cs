@@ -8,11 +8,17 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.Data.MySQL;
+using ServerManager.Lib.Data.Oracle;
+using ServerManager.Lib.Data.SqlServer;
+using ServerManager.Lib.IO;
+using System.Reflection;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
+using ServerManager.Lib.Monitors.ServerMonitors.Ping;
 using ServerManager.Lib.Templates;
 using Xunit;
 
@@ -118,12 +124,40 @@ namespace ServerManager.Tests.History
       Assert.Empty(history.GetHistory());
     }
 
+    // A collection monitor (disk space) keeps one row per share: each share's history is read back by its key.
+    private void WriteReadCollection()
+    {
+      var disks = new TemplateCfg(dats) { Id = 8 };
+      TemplateFactory.CreateBaseCfg(TemplateTypes.DiskSpace, disks);
+      var result = new DiskSpaceResult();
+      result.Add(new DiskSpaceResultItem("C$", MonitorStates.Warning, "C$ 91% used") { Size = 100, UsedSpace = 91, FreeSpace = 9 });
+      result.Add(new DiskSpaceResultItem("D$", MonitorStates.OK, "D$ 10% used") { Size = 200, UsedSpace = 20, FreeSpace = 180 });
+      HistoryFactory.Create(host, disks, observer).Append(result);
+
+      ICollectionMonitorHistory history = HistoryFactory.CreateCollectionHistory(host, disks, observer);
+      var c = (DiskSpaceResultItem)history.GetHistory("c$").Single();
+      Assert.Equal(new ulong[] { 100, 91, 9 }, new[] { c.Size, c.UsedSpace, c.FreeSpace });
+      Assert.Equal(MonitorStates.Warning, c.MonitorState);
+      Assert.Equal("D$", history.GetHistory("D$", false, 10).Single().Key);
+      Assert.Empty(history.GetHistory("D$", true, 10));
+
+      // A ping keeps its round trip time beside the common columns.
+      var pings = new TemplateCfg(dats) { Id = 9 };
+      TemplateFactory.CreateBaseCfg(TemplateTypes.Ping, pings);
+      HistoryFactory.Create(host, pings, observer).Append(new PingResult { RoundTripTime = 42, Message = "42 ms" });
+      var ping = (PingResult)HistoryFactory.Create(host, pings, observer).GetHistory().Single();
+      Assert.Equal(42u, ping.RoundTripTime);
+      Assert.Equal("42 ms", ping.Message);
+      Assert.Empty(observer.Errors);
+    }
+
     [Fact]
     public void FileSystemHistory()
     {
       dir = Path.Combine(Path.GetTempPath(), "history-" + Guid.NewGuid().ToString("N"));
       ((FileSystemDataProviderCfg)AddHistoryProvider(DataProviderTypes.FileSystem).BaseCfg).Path = dir;
       WriteReadAndTruncate();
+      WriteReadCollection();
     }
 
     [Fact]
@@ -137,6 +171,7 @@ namespace ServerManager.Tests.History
       cfg.Pswd = Env("SM_TEST_MYSQL_PASSWORD", "smtest");
       cfg.Initialize(DataProviderRoles.History, 1, observer);                  // as "Initialize" in the client does
       WriteReadAndTruncate();
+      WriteReadCollection();
     }
   
     [Fact]
@@ -151,6 +186,48 @@ namespace ServerManager.Tests.History
       cfg.Pswd = Env("SM_TEST_MYSQL_PASSWORD", "smtest");
       cfg.Initialize(DataProviderRoles.History, 1, observer);
       WriteReadAndTruncate();
+      WriteReadCollection();
+    }
+
+    // The service keeps the providers in dataproviders.dat: each kind reads back what it wrote.
+    [Fact]
+    public void ProvidersSavedAndReadBack()
+    {
+      dir = Path.Combine(Path.GetTempPath(), "history-" + Guid.NewGuid().ToString("N"));
+      foreach (string field in new[] { "commonApplicationDataPath", "userApplicationDataPath" })
+        typeof(RenneNor).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, dir);
+      try
+      {
+        var local = new Dats();
+        var saved = local.DataProvidersDat;
+        ((FileSystemDataProviderCfg)Add(local, DataProviderTypes.FileSystem, DataProviderRoles.History).BaseCfg).Path = dir;
+        var my = (MySQLDataProviderCfg)Add(local, DataProviderTypes.MySQL, DataProviderRoles.LogRepository).BaseCfg;
+        my.Host = "db1:3307"; my.User = "sm"; my.Pswd = "s3cret"; my.CommandTimeout = 60;
+        var sql = (SqlServerDataProviderCfg)Add(local, DataProviderTypes.SqlServer, DataProviderRoles.ArchiveLogRepository).BaseCfg;
+        sql.Host = @"db2\SQLEXPRESS"; sql.User = "sa"; sql.Pswd = "pw";
+        var ora = (OracleDataProviderCfg)Add(local, DataProviderTypes.Oracle, DataProviderRoles.AuxilaryLogRepository).BaseCfg;
+        ora.Host = "db3"; ora.Database = "XE"; ora.User = "hr"; ora.Pswd = "pw2";
+        saved.EvtExportEnabled = true;
+        saved.Save();
+
+        var read = new Dats().DataProvidersDat;
+        Assert.True(read.EvtExportEnabled);
+        Assert.Equal(saved.Items.Select(c => c.Name + "/" + c.Role), read.Items.Select(c => c.Name + "/" + c.Role));
+        Assert.All(saved.Items, c => Assert.Equal(c.BaseCfg, read.GetItem(c.Id).BaseCfg));
+        Assert.Equal(DataProviderTypes.FileSystem, read.HistoryCfg.Type);
+      }
+      finally
+      {
+        RenneNor.Initialize();
+      }
+    }
+
+    private static DataProviderCfg Add(Dats dats, DataProviderTypes type, DataProviderRoles role)
+    {
+      var cfg = new DataProviderCfg(dats, type);
+      cfg.SetRole(role);
+      dats.DataProvidersDat.SetItem(cfg, false);
+      return cfg;
     }
   }
 }

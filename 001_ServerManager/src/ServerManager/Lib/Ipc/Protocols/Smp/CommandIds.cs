@@ -16,7 +16,9 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		SUBSCRIBE_TO_RUNNING_MONITOR_LIST = MonitorsConstants.LIST_RUNNING_MONITORS,
 		SUBSCRIBE_TO_RUNNING_REPORT_LIST = ReportsConstants.LIST_RUNNING_REPORTS,
 		SUBSCRIBE_TO_AUTO_CONFIG_DAT = AutoConfigsConstants.SUBSCRIBE_AUTO_CONFIG_STATE,
-		SUBSCRIBE_TO_SUMMARY_REPORT = SummaryReportConstants.SUBSCRIBE,
+		// Sent bare at connect, before the per-report subscriptions (as SUBSCRIBE_TO_AUTO_CONFIG_DAT before the auto
+		// configurators'): the report state updates. SummaryReportConstants.SUBSCRIBE names one report.
+		SUBSCRIBE_TO_SUMMARY_REPORT = ReportsConstants.SUBSCRIBE_REPORT_STATE,
 		RESET_HTML_TEMPLATES = DatConstants.RESET_HTML_TEMPLATES,
 		FLUSH_SYSLOG_CACHE = SyslogsConstants.FLUSH_SYSLOG_CACHE,
 		FLSH_SNP_CCH = SnmpConstants.FLUSH_SNMP_CACHE,
@@ -26,8 +28,10 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		// The GUI client makes itself known by asking for the configuration: the service answers with every Dat
 		// (GET_DATS, command id 0), which IpcClient.Open waits for.
 		CLIENT_TYPE_GUI = DatConstants.GET_DATS,
+		// Sent once the Dats are in, before the per-monitor subscriptions (as the auto configurators' and reports' state
+		// subscriptions before theirs): from then on the service sends the monitor state updates.
+		DAT_INIT_COMPLETE = MonitorsConstants.SUBSCRIBE_MONITOR_STATE,
 
-		DAT_INIT_COMPLETE = 0x0E81,
 		UPDATE_HTML_FILES = 0x0E82,
 		UNSUBSCRIBE_FROM_RUNNING_MONITOR_LIST = 0x0E83,
 		UNSUBSCRIBE_FROM_RUNNING_REPORT_LIST = 0x0E84,
