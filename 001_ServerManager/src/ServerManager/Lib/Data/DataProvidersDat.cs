@@ -176,25 +176,6 @@ namespace ServerManager.Lib.Dat
                 Save();
         }
 
-        /// <summary>
-        /// History and the primary log repository are always there: where none is set (a new store,
-        /// or the setup wizard's "file system" choice), a file system one in the common data folder.
-        /// </summary>
-        protected override void Initialize()
-        {
-            foreach (DataProviderRoles role in new[] { DataProviderRoles.History, DataProviderRoles.LogRepository })
-            {
-                if (GetItem(role) != null)
-                    continue;
-                DataProviderCfg cfg = new DataProviderCfg(dats, DataProviderTypes.FileSystem);
-                cfg.SetRole(role);
-                var fs = (Data.FileSystem.FileSystemDataProviderCfg)cfg.BaseCfg;
-                fs.Path = Path.Combine(IO.RenneNor.CommonApplicationDataPath ?? string.Empty, role.ToString());
-                Directory.CreateDirectory(fs.Path);
-                SetItem(cfg, false);
-            }
-        }
-
         protected override void SerializeIn(BinaryReader br)
         {
             lock (synchObject)
