@@ -35,6 +35,8 @@ namespace ServerManager.Tests.Reports
     [InlineData(ReportTypes.SuccessLogons, "PC1", ".html")]
     [InlineData(ReportTypes.LogonSessions, "winlogon.exe</td>", ".html")]
     [InlineData(ReportTypes.AccountLockout, "<td>PC9</td>", ".html")]
+    [InlineData(ReportTypes.NewAccounts, "<td>newbie</td>", ".html")]
+    [InlineData(ReportTypes.AccountManagement, "<td>newbie</td>", ".html")]
     public void SecurityReportListsTheStoredEvents(ReportTypes type, string expected, string format = ".csv")
     {
       using (var data = new ReportTestData())
