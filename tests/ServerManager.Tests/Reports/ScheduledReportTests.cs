@@ -1,8 +1,6 @@
 using System.IO;
 using System.Linq;
-using ServerManager.Lib.Data;
 using ServerManager.Lib.Dat;
-using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Reports;
@@ -23,12 +21,6 @@ namespace ServerManager.Tests.Reports
 
     private static ReportCfg Run(ReportTestData data, string parentDirectory)
     {
-      var history = new DataProviderCfg(data.Dats, DataProviderTypes.FileSystem);
-      history.SetRole(DataProviderRoles.History);
-      ((FileSystemDataProviderCfg)history.BaseCfg).Path = Path.Combine(data.Dir, "History");
-      Directory.CreateDirectory(Path.Combine(data.Dir, "History"));
-      data.Dats.DataProvidersDat.SetItem(history, true);
-
       var report = data.NewReport(ReportTypes.LargestFiles);
       var dirs = ((BaseDirectoriesReportCfg)report.BaseCfg).DirectoriesCfg;
       dirs.MonitorSubDirectories = true;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.LogRepository.FileSystem;
@@ -41,11 +40,8 @@ namespace ServerManager.Tests.Reports
     {
       using (var data = new ReportTestData())
       {
-        var repository = new DataProviderCfg(data.Dats, DataProviderTypes.FileSystem);
-        repository.SetRole(DataProviderRoles.LogRepository);
-        var fs = (FileSystemDataProviderCfg)repository.BaseCfg;
-        fs.Path = Path.Combine(data.Dir, "Repository");
-        data.Dats.DataProvidersDat.SetItem(repository, true);
+        // The log repository a new configuration has: the file system one in the data folder.
+        var fs = (FileSystemDataProviderCfg)data.Dats.DataProvidersDat.PrimaryDataProviderCfg.BaseCfg;
         var host = new HostCfg(data.Dats, "dc1");
         data.Dats.HostsDat.SetItem(host, true);
 
