@@ -30,6 +30,7 @@ namespace ServerManager.Tests.Reports
         var report = data.NewReport(ReportTypes.Summary);
         report.AssignHost(host);
         report.CompleteActionIdsCfg.AddId(data.FileAction("summary.txt").Id);
+        report.CompleteActionIdsCfg.AddId(data.FileAction("summary.html").Id);
         data.Dats.ReportsDat.SetItem(report, true);
         data.Dats.HostReportLinksDat.ReplaceHosts(new System.Collections.Generic.List<ReportCfg> { report }, true);
 
@@ -43,6 +44,7 @@ namespace ServerManager.Tests.Reports
         string text = File.ReadAllText(file);
         Assert.Contains("srv1", text);
         Assert.Contains("Ping srv", text);
+        Assert.Contains("srv1", File.ReadAllText(Path.Combine(data.Dir, "out", "summary.html")));
       }
     }
   
