@@ -14,21 +14,33 @@ namespace ServerManager.Tests.Service
 {
     /// <summary>
     /// Points the common and the user data folder (RenneNor) at a temp folder for one test, so the Dats,
-    /// Config.xml and the log repository of the service are written there; deleted afterwards.
+    /// Config.xml and the log repository of the service are written there; afterwards the folders are set back and it is deleted.
     /// </summary>
     public sealed class ServiceDataFolder : IDisposable
     {
         public readonly string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "svc-" + Guid.NewGuid().ToString("N"));
 
+        private static readonly FieldInfo[] fields =
+        {
+            typeof(RenneNor).GetField("commonApplicationDataPath", BindingFlags.Static | BindingFlags.NonPublic),
+            typeof(RenneNor).GetField("userApplicationDataPath", BindingFlags.Static | BindingFlags.NonPublic),
+        };
+        private readonly object[] previous = new object[fields.Length];
+
         public ServiceDataFolder()
         {
             Directory.CreateDirectory(Path);
-            foreach (string field in new[] { "commonApplicationDataPath", "userApplicationDataPath" })
-                typeof(RenneNor).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Path);
+            for (int i = 0; i < fields.Length; i++)
+            {
+                previous[i] = fields[i].GetValue(null);
+                fields[i].SetValue(null, Path);
+            }
         }
 
         public void Dispose()
         {
+            for (int i = 0; i < fields.Length; i++)
+                fields[i].SetValue(null, previous[i]);
             try { Directory.Delete(Path, true); }
             catch (IOException) { }
         }
