@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading.Tasks;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
-using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
@@ -51,17 +50,6 @@ namespace ServerManager.Tests.Logs
         reportReplies.Add(outputData);
     }
 
-    // The service's Dats with a file system log repository in its data folder.
-    private Dats ServiceDats()
-    {
-      var dats = new Dats();
-      var repository = new DataProviderCfg(dats, DataProviderTypes.FileSystem);
-      repository.SetRole(DataProviderRoles.LogRepository);
-      ((FileSystemDataProviderCfg)repository.BaseCfg).Path = folder.Path;
-      dats.DataProvidersDat.SetItem(repository, true);
-      return dats;
-    }
-
     // The service with the given Dats, and a client signed in to it.
     private async Task<Dats> Connect(Dats dats)
     {
@@ -90,7 +78,7 @@ namespace ServerManager.Tests.Logs
     [Fact]
     public async Task ViewReceivesTheStoredEntriesOfItsSeverities()
     {
-      Dats dats = ServiceDats();
+      var dats = new Dats();
       IRepositorySyslog rep = SyslogRepositoryFactory.Create(dats, "10.1.1.1");
       rep.Append(LogRepositoryTests.Entry("<34>su: login failed", 0));   // critical
       rep.Append(LogRepositoryTests.Entry("<14>all well", 1));           // info
@@ -112,7 +100,7 @@ namespace ServerManager.Tests.Logs
     [Fact]
     public async Task MergedViewGetsTheEntriesOfEveryPickedLog()
     {
-      Dats dats = ServiceDats();
+      var dats = new Dats();
       SyslogRepositoryFactory.Create(dats, "10.1.1.1").Append(new SyslogEntry("10.1.1.1", "<34>from one"));
       SyslogRepositoryFactory.Create(dats, "10.1.1.2").Append(new SyslogEntry("10.1.1.2", "<34>from two"));
       Dats clientDats = await Connect(dats);
@@ -133,7 +121,7 @@ namespace ServerManager.Tests.Logs
     [Fact]
     public async Task WatchedSyslogReceivesNewMessages()
     {
-      Dats dats = ServiceDats();
+      var dats = new Dats();
       dats.HostsDat.SetItem(new HostCfg(dats, "127.0.0.1"), true);
       dats.SyslogServerDat.DnsLookup = false;
       dats.SyslogServerDat.UdpBindAddress = dats.SyslogServerDat.TcpBindAddress = "127.0.0.1";

@@ -158,6 +158,18 @@ namespace ServerManager.Tests.Logs
       Assert.Equal(2, start);
     }
 
+    // A new service (or the setup wizard's "file system" choice) has no provider set: entries go to the file
+    // system repository in the common data folder.
+    [Fact]
+    public void NewServiceStoresEntriesInTheDataFolder()
+    {
+      using (var folder = new ServerManager.Tests.Service.ServiceDataFolder())
+      {
+        SyslogRepositoryFactory.Create(new Dats(), "10.1.1.1").Append(Entry("<34>su: login failed", 0));
+        Assert.True(File.Exists(Path.Combine(folder.Path, "LogRepository", "10_1_1_1.slf")));
+      }
+    }
+
     [Theory]
     [InlineData("FileSystem")]
     [InlineData("MySql")]

@@ -101,11 +101,12 @@ namespace ServerManager.Lib.Dat
         }
 
         /// <summary>
-        /// The first provider (lowest id) in the role, or null.
+        /// The provider set last (highest id) in the role, or null: one set or imported later takes the place of
+        /// the file system default.
         /// </summary>
         private DataProviderCfg GetItem(DataProviderRoles role)
         {
-            return Items.FirstOrDefault(i => i.Role == role);
+            return Items.LastOrDefault(i => i.Role == role);
         }
 
         public DataProviderCfg GetItem(uint id)
@@ -174,6 +175,25 @@ namespace ServerManager.Lib.Dat
             }
             if (save)
                 Save();
+        }
+
+        /// <summary>
+        /// History and the primary log repository are always there: where none is set (a new store,
+        /// or the setup wizard's "file system" choice), a file system one in the common data folder.
+        /// </summary>
+        protected override void Initialize()
+        {
+            foreach (DataProviderRoles role in new[] { DataProviderRoles.History, DataProviderRoles.LogRepository })
+            {
+                if (GetItem(role) != null)
+                    continue;
+                DataProviderCfg cfg = new DataProviderCfg(dats, DataProviderTypes.FileSystem);
+                cfg.SetRole(role);
+                var fs = (Data.FileSystem.FileSystemDataProviderCfg)cfg.BaseCfg;
+                fs.Path = Path.Combine(IO.RenneNor.CommonApplicationDataPath ?? string.Empty, role.ToString());
+                Directory.CreateDirectory(fs.Path);
+                SetItem(cfg, false);
+            }
         }
 
         protected override void SerializeIn(BinaryReader br)
