@@ -73,10 +73,6 @@ namespace ServerManager.Tests.Monitors
 
         public void Dispose()
         {
-            // The service's states are kept per host and template id, across stores.
-            foreach (HostCfg h in Dats.HostsDat.Items)
-                foreach (TemplateCfg tc in Dats.TemplatesDat.Items)
-                    SystemStatus.RemoveState(h, tc);
             for (int i = 0; i < Paths.Length; i++)
                 Paths[i].SetValue(null, saved[i]);
             try { Directory.Delete(Dir, true); } catch (Exception) { }
