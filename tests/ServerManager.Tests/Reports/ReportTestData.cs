@@ -63,6 +63,21 @@ namespace ServerManager.Tests.Reports
       return a;
     }
 
+    // The store's history or primary log repository; a file system one in the data folder where it has none.
+    public ServerManager.Lib.Data.FileSystem.FileSystemDataProviderCfg Provider(ServerManager.Lib.Data.DataProviderRoles role)
+    {
+      var dat = Dats.DataProvidersDat;
+      var cfg = role == ServerManager.Lib.Data.DataProviderRoles.History ? dat.HistoryCfg : dat.PrimaryDataProviderCfg;
+      if (cfg == null)
+      {
+        cfg = new ServerManager.Lib.Data.DataProviderCfg(Dats, ServerManager.Lib.Data.DataProviderTypes.FileSystem);
+        cfg.SetRole(role);
+        ((ServerManager.Lib.Data.FileSystem.FileSystemDataProviderCfg)cfg.BaseCfg).Path = Directory.CreateDirectory(Path.Combine(Dir, role.ToString())).FullName;
+        dat.SetItem(cfg, true);
+      }
+      return (ServerManager.Lib.Data.FileSystem.FileSystemDataProviderCfg)cfg.BaseCfg;
+    }
+
     public void Dispose()
     {
       SetDataPath("commonApplicationDataPath", common);

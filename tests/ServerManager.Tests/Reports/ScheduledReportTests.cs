@@ -21,6 +21,7 @@ namespace ServerManager.Tests.Reports
 
     private static ReportCfg Run(ReportTestData data, string parentDirectory)
     {
+      data.Provider(ServerManager.Lib.Data.DataProviderRoles.History);
       var report = data.NewReport(ReportTypes.LargestFiles);
       var dirs = ((BaseDirectoriesReportCfg)report.BaseCfg).DirectoriesCfg;
       dirs.MonitorSubDirectories = true;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.LogRepository.FileSystem;
 using ServerManager.Lib.Logs.EventLogs.Entries;
@@ -40,8 +39,7 @@ namespace ServerManager.Tests.Reports
     {
       using (var data = new ReportTestData())
       {
-        // The log repository a new configuration has: the file system one in the data folder.
-        var fs = (FileSystemDataProviderCfg)data.Dats.DataProvidersDat.PrimaryDataProviderCfg.BaseCfg;
+        var fs = data.Provider(ServerManager.Lib.Data.DataProviderRoles.LogRepository);
         var host = new HostCfg(data.Dats, "dc1");
         data.Dats.HostsDat.SetItem(host, true);
 

@@ -301,10 +301,7 @@ namespace ServerManager.Lib.Legacy
                 }
 
                 // Unlike the other stores, the provider is written straight to the console store
-                // rather than through a working copy saved in Commit. It takes the place of the
-                // history provider there, as the setup wizard's choice does.
-                if (dats.DataProvidersDat.HistoryCfg != null)
-                    dats.DataProvidersDat.DeleteItem(dats.DataProvidersDat.HistoryCfg.Name, false);
+                // rather than through a working copy saved in Commit.
                 dats.DataProvidersDat.SetItem(providerCfg, true);
                 Status(Priority.Info, String.Format("Imported data provider settings to...  Data Provider: {0}", providerCfg.Name));
             }
