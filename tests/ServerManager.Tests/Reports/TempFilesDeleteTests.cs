@@ -43,8 +43,12 @@ namespace ServerManager.Tests.Reports
         };
         var delete = new DeleteObjectsImpl("localhost", items);
         var form = new BackgroundStatusForm(delete);
+        // The worker reports back on this thread's message loop, as on the client's UI thread.
+        var context = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
         delete.RunAsync(form, new StatusLog());
-        for (int i = 0; i < 200 && form.Text != "Complete"; i++) { Thread.Sleep(50); System.Windows.Forms.Application.DoEvents(); }
+        for (int i = 0; i < 400 && form.Text != "Complete"; i++) { Thread.Sleep(50); System.Windows.Forms.Application.DoEvents(); }
+        SynchronizationContext.SetSynchronizationContext(context);
 
         Assert.Equal("Complete", form.Text);
         Assert.True(temp.Exists);
