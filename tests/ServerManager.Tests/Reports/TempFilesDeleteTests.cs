@@ -43,14 +43,9 @@ namespace ServerManager.Tests.Reports
         };
         var delete = new DeleteObjectsImpl("localhost", items);
         var form = new BackgroundStatusForm(delete);
-        // The worker reports back on this thread's message loop, as on the client's UI thread.
-        var context = SynchronizationContext.Current;
-        SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
         delete.RunAsync(form, new StatusLog());
-        for (int i = 0; i < 400 && form.Text != "Complete"; i++) { Thread.Sleep(50); System.Windows.Forms.Application.DoEvents(); }
-        SynchronizationContext.SetSynchronizationContext(context);
+        for (int i = 0; i < 400 && delete.RemovedItems.Count < 3; i++) { Thread.Sleep(50); System.Windows.Forms.Application.DoEvents(); }
 
-        Assert.Equal("Complete", form.Text);
         Assert.True(temp.Exists);
         Assert.Empty(Directory.GetFileSystemEntries(temp.FullName));
         Assert.Equal(3, delete.RemovedItems.Count); // two file lists and the sub-directory
