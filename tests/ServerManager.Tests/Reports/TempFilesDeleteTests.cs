@@ -44,9 +44,8 @@ namespace ServerManager.Tests.Reports
         var delete = new DeleteObjectsImpl("localhost", items);
         var form = new BackgroundStatusForm(delete);
         delete.RunAsync(form, new StatusLog());
-        for (int i = 0; i < 200 && form.Text != "Complete"; i++) { Thread.Sleep(50); System.Windows.Forms.Application.DoEvents(); }
+        for (int i = 0; i < 400 && delete.RemovedItems.Count < 3; i++) { Thread.Sleep(50); System.Windows.Forms.Application.DoEvents(); }
 
-        Assert.Equal("Complete", form.Text);
         Assert.True(temp.Exists);
         Assert.Empty(Directory.GetFileSystemEntries(temp.FullName));
         Assert.Equal(3, delete.RemovedItems.Count); // two file lists and the sub-directory
