@@ -26,6 +26,7 @@ using ServerManager.Lib.Email;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using Xunit;
+using ServerManager.Tests.Service;
 
 namespace ServerManager.Tests.Core
 {
@@ -37,7 +38,7 @@ namespace ServerManager.Tests.Core
     /// </summary>
     public class AlertActionsTests : IDisposable
     {
-        private readonly CoreDataFolder folder = new CoreDataFolder();
+        private readonly ServiceDataFolder folder = new ServiceDataFolder();
         private readonly Dats dats = new Dats();
 
         public void Dispose()

@@ -9,6 +9,7 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using Xunit;
+using ServerManager.Tests.Service;
 
 namespace ServerManager.Tests.Core
 {
@@ -27,7 +28,7 @@ namespace ServerManager.Tests.Core
         [Fact]
         public void UnreachableDirectory_EndsInErrorAndFiresErrorActionsOnce()
         {
-            using (CoreDataFolder folder = new CoreDataFolder())
+            using (ServiceDataFolder folder = new ServiceDataFolder())
             {
                 Dats dats = new Dats();
                 ActionCfg action = new ActionCfg(dats, ActionTypes.File, 0) { Name = "Errors to file" };

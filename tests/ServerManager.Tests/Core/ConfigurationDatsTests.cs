@@ -9,6 +9,7 @@ using ServerManager.Lib.IO;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Schedules;
 using Xunit;
+using ServerManager.Tests.Service;
 
 namespace ServerManager.Tests.Core
 {
@@ -21,7 +22,7 @@ namespace ServerManager.Tests.Core
         [Fact]
         public void HostsGroupsActionsAndSchedules_AreReadBackAsSaved()
         {
-            using (new CoreDataFolder())
+            using (new ServiceDataFolder())
             {
                 Dats dats = new Dats();
                 HostGroupCfg group = new HostGroupCfg(dats, "Web servers");
@@ -67,7 +68,7 @@ namespace ServerManager.Tests.Core
         [Fact]
         public void ServiceConnections_AreReadBackAsSaved()
         {
-            using (new CoreDataFolder())
+            using (new ServiceDataFolder())
             {
                 IpcServersDat.CreateInstance();
                 IpcServerCfg cfg = new IpcServerCfg { Name = "Office", Host = "srv1", Port = 7000, User = "ops", Pswd = "pw", Encrypt = true, EncryptKey = "k3y" };

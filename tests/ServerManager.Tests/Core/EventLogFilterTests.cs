@@ -8,6 +8,7 @@ using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Logs.Filters;
 using Xunit;
+using ServerManager.Tests.Service;
 
 namespace ServerManager.Tests.Core
 {
@@ -75,7 +76,7 @@ namespace ServerManager.Tests.Core
         [Fact]
         public void SimpleFilter_ConvertedToComplex_MatchesTheSameEntries()
         {
-            using (new CoreDataFolder())
+            using (new ServiceDataFolder())
             {
                 Dats dats = new Dats();
                 FilterCfg filterCfg = NewSimpleFilter(dats);
@@ -92,7 +93,7 @@ namespace ServerManager.Tests.Core
         [Fact]
         public void ExportedFilter_ImportsWithItsCriteria()
         {
-            using (CoreDataFolder folder = new CoreDataFolder())
+            using (ServiceDataFolder folder = new ServiceDataFolder())
             {
                 Dats dats = new Dats();
                 FilterCfg filterCfg = NewSimpleFilter(dats);

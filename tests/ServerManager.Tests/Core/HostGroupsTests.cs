@@ -4,6 +4,7 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
 using Xunit;
+using ServerManager.Tests.Service;
 
 namespace ServerManager.Tests.Core
 {
@@ -17,7 +18,7 @@ namespace ServerManager.Tests.Core
         [Fact]
         public void GroupNames_AreUniqueAmongSiblingsOnly()
         {
-            using (new CoreDataFolder())
+            using (new ServiceDataFolder())
             {
                 Dats dats = new Dats();
                 HostGroupCfg web = new HostGroupCfg(dats, "Web");
@@ -42,7 +43,7 @@ namespace ServerManager.Tests.Core
         [Fact]
         public void LinkedAndMovedHosts_AreListedInTheirGroups()
         {
-            using (new CoreDataFolder())
+            using (new ServiceDataFolder())
             {
                 Dats dats = new Dats();
                 HostGroupCfg web = new HostGroupCfg(dats, "Web");

@@ -5,6 +5,7 @@ using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Web;
 using Xunit;
+using ServerManager.Tests.Service;
 
 namespace ServerManager.Tests.Core
 {
@@ -16,7 +17,7 @@ namespace ServerManager.Tests.Core
         [Fact]
         public void IndexLinksEachGroupAndHostToItsSummaryPage()
         {
-            using (CoreDataFolder folder = new CoreDataFolder())
+            using (ServiceDataFolder folder = new ServiceDataFolder())
             {
                 Dats dats = new Dats();
                 string web = Path.Combine(folder.Path, "www");

@@ -6,6 +6,7 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
 using ServerManager.Tests.Core;
 using Xunit;
+using ServerManager.Tests.Service;
 
 namespace ServerManager.Tests.CoreForms
 {
@@ -23,7 +24,7 @@ namespace ServerManager.Tests.CoreForms
         [Fact]
         public void NewPassword_IsWrittenToEveryHost_KeepingEachUser()
         {
-            using (new CoreDataFolder())
+            using (new ServiceDataFolder())
             {
                 Dats dats = new Dats();
                 dats.HostsDat.SetItems(new[] { new HostCfg(dats, "srv1") { User = "alice", Domain = "CORP" },
