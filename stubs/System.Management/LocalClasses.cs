@@ -6,16 +6,61 @@ using System.Net.Sockets;
 
 namespace System.Management
 {
+    /// <summary>
+    /// One class answered for this machine: its instances, read anew on each query, and its methods.
+    /// </summary>
+    internal abstract class LocalClass
+    {
+        internal abstract IEnumerable<Dictionary<string, object>> GetInstances();
+
+        /// <summary>
+        /// Runs a method on an instance (null for a static method such as Win32_Process.Create) and returns its out
+        /// parameters, "ReturnValue" among them; null where the class has no such method here.
+        /// </summary>
+        internal virtual Dictionary<string, object> InvokeMethod(string methodName, Dictionary<string, object> instance, Dictionary<string, object> inParameters)
+        {
+            return null;
+        }
+    }
+
+    internal sealed class DelegateClass : LocalClass
+    {
+        private readonly Func<IEnumerable<Dictionary<string, object>>> instances;
+
+        internal DelegateClass(Func<IEnumerable<Dictionary<string, object>>> instances)
+        {
+            this.instances = instances;
+        }
+
+        internal override IEnumerable<Dictionary<string, object>> GetInstances()
+        {
+            return instances();
+        }
+    }
+
     internal static class LocalClasses
     {
+        /// <summary>
+        /// The classes answered here, by name (one line each).
+        /// </summary>
+        private static readonly Dictionary<string, LocalClass> classes = new Dictionary<string, LocalClass>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "Win32_NetworkAdapterConfiguration", new DelegateClass(NetworkAdapterConfigurations) },
+        };
+
         internal static bool IsAnswered(string className)
         {
-            return string.Equals(className, "Win32_NetworkAdapterConfiguration", StringComparison.OrdinalIgnoreCase);
+            return className != null && classes.ContainsKey(className);
+        }
+
+        internal static LocalClass Get(string className)
+        {
+            return classes[className];
         }
 
         internal static IEnumerable<Dictionary<string, object>> GetInstances(string className)
         {
-            return NetworkAdapterConfigurations();
+            return classes[className].GetInstances();
         }
 
         /// <summary>
