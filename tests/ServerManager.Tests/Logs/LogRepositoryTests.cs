@@ -159,14 +159,29 @@ namespace ServerManager.Tests.Logs
     }
 
     // A new service (or the setup wizard's "file system" choice) has no provider set: entries go to the file
-    // system repository in the common data folder.
+    // system repository in the common data folder, and the client lists them through the service (job 40).
     [Fact]
     public void NewServiceStoresEntriesInTheDataFolder()
     {
       using (var folder = new ServerManager.Tests.Service.ServiceDataFolder())
       {
-        SyslogRepositoryFactory.Create(new Dats(), "10.1.1.1").Append(Entry("<34>su: login failed", 0));
+        var service = new Dats();
+        SyslogRepositoryFactory.Create(service, "10.1.1.1").Append(Entry("<34>su: login failed", 0));
         Assert.True(File.Exists(Path.Combine(folder.Path, "LogRepository", "10_1_1_1.slf")));
+
+        var server = ServerManager.Tests.Service.ServiceDataFolder.StartIpcServer(service, false, "");
+        var client = new IpcClient(new ServerManager.Lib.Ipc.IpcServerCfg { Host = "127.0.0.1", Port = ServerManager.Service.Ipc.Config.Port }, false);
+        try
+        {
+          client.Dats = new Dats(client);
+          client.Open();
+          Assert.Contains("10.1.1.1", client.GetSyslogList(client.Dats.DataProvidersDat.PrimaryDataProviderCfg));
+        }
+        finally
+        {
+          client.Stop();
+          server.Stop();
+        }
       }
     }
 

@@ -146,7 +146,8 @@ namespace ServerManager.Lib.Data.FileSystem
 			get { return DataProviderTypes.FileSystem; }
 		}
 
-		public override int CommandTimeout { get; set; }
+		// A file system has no command timeout setting: the client's requests wait without limit.
+		public override int CommandTimeout { get; set; } = int.MaxValue;
 
 		#endregion Properties
 
