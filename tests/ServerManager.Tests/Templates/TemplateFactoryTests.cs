@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using ServerManager.Lib;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
@@ -51,6 +52,37 @@ namespace ServerManager.Tests.Templates
                 Assert.Equal(type, monitor.Type);
                 Assert.Same(cfg, monitor.TemplateCfg);
             }
+        }
+
+        // Every result class the service can send in a history reply (a new one of each; the Base* classes are
+        // only the others' bases).
+        public static IEnumerable<object[]> ResultClasses()
+        {
+            Type[] types;
+            try { types = typeof(BaseResult).Assembly.GetTypes(); }
+            catch (System.Reflection.ReflectionTypeLoadException ex) { types = ex.Types; }   // Mono lacks the event log reader types
+            return types
+                .Where(t => t != null && t.Name.Contains("Result") && !t.Name.StartsWith("Base") && typeof(BaseResult).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                .Select(t => new object[] { t });
+        }
+
+        // Job 34: a result as SmpImpl's SendHistory writes it (its type byte, then the result) is read
+        // back by the client's factory as a result of that type with the same content.
+        [Theory]
+        [MemberData(nameof(ResultClasses))]
+        public void Result_IsReadBackAsItsType(Type resultClass)
+        {
+            BaseResult result = (BaseResult)Activator.CreateInstance(resultClass);
+            MemoryStream ms = new MemoryStream();
+            result.SerializeOut(new BinaryWriter(ms));
+            byte[] written = ms.ToArray();
+
+            BaseResult read = TemplateFactory.CreateResult(result.Type, new BinaryReader(new MemoryStream(written)));
+
+            Assert.Equal(result.Type, read.Type);
+            MemoryStream again = new MemoryStream();
+            read.SerializeOut(new BinaryWriter(again));
+            Assert.Equal(written, again.ToArray());
         }
     }
 }

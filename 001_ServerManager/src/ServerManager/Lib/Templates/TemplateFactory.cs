@@ -507,6 +507,22 @@ namespace ServerManager.Lib.Templates
                     return new ServerManager.Lib.Monitors.LogMonitors.TextLog.IdleFile.IdleFileResult(br);
                 case ResultTypes.IdleFileItem:
                     return new ServerManager.Lib.Monitors.LogMonitors.TextLog.IdleFile.IdleFileResultItem(br);
+                case ResultTypes.FileSize:
+                    return new ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize.FileSizeResult(br);
+                case ResultTypes.FileSizeItem:
+                    return new ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize.FileSizeResultItem(br);
+                case ResultTypes.SnmpGet:
+                    return new ServerManager.Lib.Monitors.ServerMonitors.SnmpGet.SnmpGetResult(br);
+                case ResultTypes.AccountLockout:
+                    return new ServerManager.Lib.Monitors.AccountLockout.AccountLockoutResult(br);
+                case ResultTypes.AccountLockoutItem:
+                    return new ServerManager.Lib.Monitors.AccountLockout.AccountLockoutResultItem(br);
+                case ResultTypes.SyslogConsolidation:
+                    return new ServerManager.Lib.Monitors.LogMonitors.Syslog.Consolidation.SyslogConsolidationResult(br);
+                case ResultTypes.SyslogBackup:
+                    return new ServerManager.Lib.Monitors.LogMonitors.Syslog.Backup.SyslogBackupResult(br);
+                case ResultTypes.LogRepositoryRetentionPolicy:
+                    return new MonitorResult(br);
                 default:
                     throw new NotSupportedException(string.Format("Unknown result type {0}", type));
             }
