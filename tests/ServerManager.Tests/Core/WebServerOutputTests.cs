@@ -22,6 +22,8 @@ namespace ServerManager.Tests.Core
                 Dats dats = new Dats();
                 string web = Path.Combine(folder.Path, "www");
                 dats.WebServerOutputDat.Path = web;
+                dats.WebServerOutputDat.Save();
+                dats = new Dats();      // the folder set in the configuration, as the service reads it
                 HostGroupCfg group = new HostGroupCfg(dats, "Web's servers");
                 dats.HostGroupsDat.SetItem(group, true);
                 HostCfg host = dats.HostsDat.Items.Single();      // this machine, with the default monitors

@@ -139,13 +139,13 @@ namespace ServerManager.Lib.Dat
         }
 
         /// <summary>
-        /// Goes through the property setters so the dirty flag is raised and InitializeAndSave then
-        /// writes the defaults.
+        /// Fills the defaults where the store has none (a new store), through the property setters
+        /// so the dirty flag is raised and InitializeAndSave then writes them.
         /// </summary>
         protected override void Initialize()
         {
-            Path = RenneNor.CommonApplicationDataPath + "\\WebServer";
-            Url = DefaultUrl;
+            if (String.IsNullOrEmpty(path)) Path = RenneNor.CommonApplicationDataPath + "\\WebServer";
+            if (String.IsNullOrEmpty(url)) Url = DefaultUrl;
         }
 
         private string DefaultUrl
