@@ -246,9 +246,9 @@ namespace ServerManager.Service.Syslog
         private HostCfg CreateHostCfg(string hostName)
         {
             HostCfg hostCfg = dats.HostsDat.GetItem(hostName);
+            bool isNewHost = hostCfg == null && dats.SyslogServerDat.SaveAll;
 
-            if (hostCfg == null &&
-                dats.SyslogServerDat.SaveAll)
+            if (isNewHost)
             {
                 hostCfg = new HostCfg(dats, hostName);
 
@@ -262,9 +262,6 @@ namespace ServerManager.Service.Syslog
                 }
 
                 hostCfg.GroupAssignmentsCfg.MoveGroup(hostGroupCfg.Id);
-
-                dats.HostsDat.SetItem(hostCfg, true);
-                IpcServer.Instance?.DatsChanged(dats.HostsDat);
             }
 
             if (hostCfg == null)
@@ -273,8 +270,9 @@ namespace ServerManager.Service.Syslog
             }
 
             TemplateCfg templateCfg = hostCfg.GetActiveTemplateCfg(TemplateTypes.SyslogConsolidation);
+            bool isNewLink = templateCfg == null;
 
-            if (templateCfg == null)
+            if (isNewLink)
             {
                 if (!dats.SyslogServerDat.SaveAll)
                 {
@@ -291,7 +289,27 @@ namespace ServerManager.Service.Syslog
                     dats.TemplatesDat.SetItem(templateCfg, true);
                     IpcServer.Instance?.DatsChanged(dats.TemplatesDat);
                 }
+            }
 
+            if (isNewHost || isNewLink)
+            {
+                // The host and its link are checked in scratch copies against the licence's node
+                // limit, as SmpImpl.SetDat does: a sender past it throws here and is not added.
+                HostsDat hostsToCheck = new HostsDat(dats.HostsDat);
+                hostsToCheck.SetItem(hostCfg, false);
+                HostTemplateLinksDat linksToCheck = new HostTemplateLinksDat(dats.HostTemplateLinksDat);
+                linksToCheck.AddItem(hostCfg, templateCfg, false);
+                dats.CheckLicenses(hostsToCheck, dats.TemplatesDat, dats.HostGroupsDat, dats.TemplateGroupsDat, linksToCheck, dats.HostTemplateExclusionLinksDat, dats.HostTemplateGroupLinksDat, dats.HostGroupTemplateLinksDat, dats.HostGroupTemplateGroupLinksDat);
+            }
+
+            if (isNewHost)
+            {
+                dats.HostsDat.SetItem(hostCfg, true);
+                IpcServer.Instance?.DatsChanged(dats.HostsDat);
+            }
+
+            if (isNewLink)
+            {
                 dats.HostTemplateLinksDat.AddItem(hostCfg, templateCfg, true);
                 IpcServer.Instance?.DatsChanged(dats.HostTemplateLinksDat);
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -8,6 +9,7 @@ using ServerManager.Lib.Data;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Licensing;
 using ServerManager.Lib.Logs.Entries;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.LogRepository;
@@ -86,6 +88,39 @@ namespace ServerManager.Tests.Service
                 client.GetStream().Write(tcpMessage, 0, tcpMessage.Length);
                 Assert.True(ServiceDataFolder.WaitUntil(() => repository.GetLastEntry()?.Message.Contains("over tcp") == true));
             }
+        }
+
+        // Job 14: on the 50-node trial, a sender past the limit is not added (its message is dropped); once a
+        // node is free it is.
+        [Fact]
+        public void Sender_past_the_licences_node_limit_is_not_added()
+        {
+            var dats = new Dats();
+            dats.Licenses = new List<License> { new License(DateTime.Now, "001A2B3C4D5E") };
+            dats.SyslogServerDat.DnsLookup = false;
+            dats.SyslogServerDat.UdpBindAddress = "127.0.0.1";
+            dats.SyslogServerDat.UdpPort = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+            var template = new TemplateCfg(dats) { Name = "Syslog Consolidation" };
+            TemplateFactory.CreateBaseCfg(TemplateTypes.SyslogConsolidation, template);
+            dats.TemplatesDat.SetItem(template, true);
+            HostCfg last = null;
+            while (dats.GetCurrentHostCount(dats.Licenses[0].Product) < 50)
+            {
+                last = new HostCfg(dats, "device" + dats.HostsDat.Items.Count);
+                dats.HostsDat.SetItem(last, true);
+                dats.HostTemplateLinksDat.AddItem(last, template, true);
+            }
+            udp = new UdpSyslogServer(dats);
+
+            var sender = new UdpClient();
+            sender.Send(new byte[] { (byte)'x' }, 1, "127.0.0.1", dats.SyslogServerDat.UdpPort);
+            Assert.True(ServiceDataFolder.WaitUntil(() => udp.stats.MessageDropCount == 1));
+            Assert.Null(dats.HostsDat.GetItem("127.0.0.1"));
+
+            dats.HostsDat.DeleteItem(last, true);
+            sender.Send(new byte[] { (byte)'x' }, 1, "127.0.0.1", dats.SyslogServerDat.UdpPort);
+            Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1") != null));
+            Assert.Equal(50, dats.GetCurrentHostCount(dats.Licenses[0].Product));
         }
 
         [Fact]
