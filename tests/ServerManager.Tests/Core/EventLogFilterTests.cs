@@ -73,6 +73,20 @@ namespace ServerManager.Tests.Core
             Assert.All(NotMatching, e => Assert.False(filter.IsMatch(e), e.Host + " " + e.Source + " " + e.EventId));
         }
 
+        // A new configuration gets the default filters, the security ones included, and reads them back.
+        [Fact]
+        public void NewConfiguration_HasTheDefaultSecurityFilters()
+        {
+            using (new ServiceDataFolder())
+            {
+                new Dats();
+                FiltersDat read = new Dats().FiltersDat;
+                Assert.Equal(FilterTypes.EventLogAccountManagementUserAccount, read.GetItem("Account Management").BaseCfg.Type);
+                Assert.Equal(FilterTypes.EventLogFailedLogon, read.GetItem("Failed Logon Attempts").BaseCfg.Type);
+                Assert.Equal(FilterTypes.EventLogSuccessLogon, read.GetItem("Successful Logons").BaseCfg.Type);
+            }
+        }
+
         [Fact]
         public void SimpleFilter_ConvertedToComplex_MatchesTheSameEntries()
         {

@@ -6,6 +6,7 @@ using ServerManager.Lib.DirectoryServices.Filters;
 using ServerManager.Lib.Groups;
 using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Logs.EventLogs.Filters.AccountManagement.SecurityGroup;
+using ServerManager.Lib.Logs.EventLogs.Filters.AccountManagement.UserAccount;
 using ServerManager.Lib.Logs.TextLogs.Filters;
 
 namespace ServerManager.Lib.Filters
@@ -155,6 +156,10 @@ namespace ServerManager.Lib.Filters
                     return new SuccessLogonFilterCfg(this);
                 case FilterTypes.EventLogAccountManagementSecurityGroup:
                     return new AccountManagementSecurityGroupFilterCfg(this);
+                case FilterTypes.EventLogAccountManagementUserAccount:
+                    return new AccountManagementUserAccountFilterCfg(this);
+                case FilterTypes.EventLogFailedLogon:
+                    return new FailedLogonFilterCfg(this);
                 case FilterTypes.CSV:
                     return new TableFilterCfg(this);
                 default:
@@ -180,6 +185,10 @@ namespace ServerManager.Lib.Filters
                     return new SuccessLogonFilterCfg(this, br);
                 case FilterTypes.EventLogAccountManagementSecurityGroup:
                     return new AccountManagementSecurityGroupFilterCfg(this, br);
+                case FilterTypes.EventLogAccountManagementUserAccount:
+                    return new AccountManagementUserAccountFilterCfg(this, br);
+                case FilterTypes.EventLogFailedLogon:
+                    return new FailedLogonFilterCfg(this, br);
                 case FilterTypes.CSV:
                     return new TableFilterCfg(this, br);
                 default:
@@ -205,6 +214,10 @@ namespace ServerManager.Lib.Filters
                     return new SuccessLogonFilterCfg(this, (SuccessLogonFilterCfg)src, copy);
                 case FilterTypes.EventLogAccountManagementSecurityGroup:
                     return new AccountManagementSecurityGroupFilterCfg(this, (AccountManagementSecurityGroupFilterCfg)src, copy);
+                case FilterTypes.EventLogAccountManagementUserAccount:
+                    return new AccountManagementUserAccountFilterCfg(this, (AccountManagementUserAccountFilterCfg)src, copy);
+                case FilterTypes.EventLogFailedLogon:
+                    return new FailedLogonFilterCfg(this, (FailedLogonFilterCfg)src, copy);
                 case FilterTypes.CSV:
                     return new TableFilterCfg(this, (TableFilterCfg)src, copy);
                 default:
