@@ -1375,8 +1375,9 @@ namespace ServerManager.Lib.AutoConfigs
 			try
 			{
 				string name = child.Name;
-				// Entry names look like "CN=PC1", and the host name is "PC1".
-				if (name.StartsWith("CN="))
+				// Entry names look like "CN=PC1" (or "cn=PC1": attribute names ignore case), and the
+				// host name is "PC1".
+				if (name.StartsWith("CN=", StringComparison.OrdinalIgnoreCase))
 				{
 					name = name.Remove(0, 3);
 				}
