@@ -121,7 +121,7 @@ namespace ServerManager.Tests.Logs
     [Fact]
     public async Task WatchedSyslogReceivesNewMessages()
     {
-      var dats = new Dats();
+      var dats = SyslogServerTests.ServiceDats();
       dats.HostsDat.SetItem(new HostCfg(dats, "127.0.0.1"), true);
       dats.SyslogServerDat.DnsLookup = false;
       dats.SyslogServerDat.UdpBindAddress = dats.SyslogServerDat.TcpBindAddress = "127.0.0.1";

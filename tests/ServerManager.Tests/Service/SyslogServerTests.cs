@@ -32,6 +32,12 @@ namespace ServerManager.Tests.Service
         private IpcServer ipcServer;
         private IpcClient client;
 
+        // The configuration as the service starts its syslog servers: its licences (here the 50-node trial) are loaded.
+        internal static Dats ServiceDats()
+        {
+            return new Dats { Licenses = new List<License> { new License(DateTime.Now, "001A2B3C4D5E") } };
+        }
+
         public void Complete(BaseMonitor m) { }
         public bool IsShuttingDown() { return false; }
 
@@ -49,7 +55,7 @@ namespace ServerManager.Tests.Service
         [Fact]
         public void Udp_and_tcp_messages_of_an_unknown_sender_are_stored_as_its_entries()
         {
-            var dats = new Dats();
+            var dats = ServiceDats();
             var repositoryCfg = new DataProviderCfg(dats);   // the file system log repository, as the setup wizard adds it
             repositoryCfg.SetRole(DataProviderRoles.LogRepository);
             dats.DataProvidersDat.SetItem(repositoryCfg, true);
@@ -95,8 +101,7 @@ namespace ServerManager.Tests.Service
         [Fact]
         public void Sender_past_the_licences_node_limit_is_not_added()
         {
-            var dats = new Dats();
-            dats.Licenses = new List<License> { new License(DateTime.Now, "001A2B3C4D5E") };
+            var dats = ServiceDats();
             dats.SyslogServerDat.DnsLookup = false;
             dats.SyslogServerDat.UdpBindAddress = "127.0.0.1";
             dats.SyslogServerDat.UdpPort = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
@@ -126,7 +131,7 @@ namespace ServerManager.Tests.Service
         [Fact]
         public void Entry_is_pushed_to_a_client_that_subscribed_to_syslog()
         {
-            var dats = new Dats();
+            var dats = ServiceDats();
             ipcServer = ServiceDataFolder.StartIpcServer(dats, false, "");
             dats.SyslogServerDat.DnsLookup = false;
             dats.SyslogServerDat.UdpBindAddress = "127.0.0.1";
