@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.Threading;
 using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Net;
 using ServerManager.Lib.Security;
 
 namespace ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter
@@ -14,11 +15,13 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter
         /// </summary>
         public static float Get(HostCfg hostCfg, string category, string instance, string counter, bool impersonate = true)
         {
+            // The local machine is asked as "."; Mono's counters answer for no other name.
+            string machineName = DnsHelper.IsHostNameOrIpLocal(hostCfg.Host) ? "." : hostCfg.Name;
             if (impersonate)
             {
                 using (new Impersonation(hostCfg))
                 {
-                    System.Diagnostics.PerformanceCounter pc = new System.Diagnostics.PerformanceCounter(category, counter, instance, hostCfg.Name);
+                    System.Diagnostics.PerformanceCounter pc = new System.Diagnostics.PerformanceCounter(category, counter, instance, machineName);
                     CounterSample samp1 = pc.NextSample();
                     Thread.Sleep(100);
                     CounterSample samp2 = pc.NextSample();
@@ -27,7 +30,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter
             }
             else
             {
-                System.Diagnostics.PerformanceCounter pc = new System.Diagnostics.PerformanceCounter(category, counter, instance, hostCfg.Name);
+                System.Diagnostics.PerformanceCounter pc = new System.Diagnostics.PerformanceCounter(category, counter, instance, machineName);
                 return pc.NextValue();
             }
         }
