@@ -74,10 +74,10 @@ namespace ServerManager.Lib.IO
 				_remainder = path.Substring(separator + _netName.Length);
 			} else {
 				_server = localHostName;
-				// A local path must start with a drive letter and colon. Shorter input makes
-				// Substring throw.
-				_netName = path.Substring(0, 2);
-				_remainder = path.Substring(2);
+				// A local path must start with a drive letter and colon (off Windows the root "/").
+				// Shorter input makes Substring throw.
+				_netName = path.StartsWith("/") ? "/" : path.Substring(0, 2);
+				_remainder = path.Substring(_netName.Length);
 			}
 		}
         
