@@ -397,7 +397,9 @@ namespace ServerManager.Lib.Actions.Sms
                             myMessage = myMessage.Substring(0, MAX_MESSAGE_LENGTH);
                         foreach (string phonenumber in phoneNumbers)
                         {
-                            StreamReader reader = new StreamReader(
+                            string response;
+                            // Closing the reader closes the response, which frees the connection.
+                            using (StreamReader reader = new StreamReader(
                                 WebRequest.Create(
                                     string.Format(
                                         "{0}?user={1}&password={2}&api_id={3}&to={4}&text={5}",
@@ -406,8 +408,8 @@ namespace ServerManager.Lib.Actions.Sms
                                         EncodeQueryValue(password),
                                         EncodeQueryValue(apiId),
                                         EncodeQueryValue(phonenumber),
-                                        EncodeQueryValue(myMessage))).GetResponse().GetResponseStream());
-                            string response = reader.ReadToEnd();
+                                        EncodeQueryValue(myMessage))).GetResponse().GetResponseStream()))
+                                response = reader.ReadToEnd();
                             if (response.StartsWith("ERR"))
                                 throw new Exception(response);
                         }
@@ -427,7 +429,7 @@ namespace ServerManager.Lib.Actions.Sms
                                 sb.Append(",");
                             sb.Append(EncodeQueryValue(phonenumber));
                         }
-                        StreamReader stream = new StreamReader(
+                        using (StreamReader stream = new StreamReader(
                             WebRequest.Create(
                                 string.Format(
                                     "{0}?user={1}&passwd={2}&Originator={3}&Dest={4}&Coding=1&msg={5}",
@@ -436,7 +438,7 @@ namespace ServerManager.Lib.Actions.Sms
                                     EncodeQueryValue(password),
                                     EncodeQueryValue(originator),
                                     sb.ToString(),
-                                    EncodeQueryValue(myMessage))).GetResponse().GetResponseStream());
+                                    EncodeQueryValue(myMessage))).GetResponse().GetResponseStream()))
                         if (observer != null)
                             observer.Status(Logging.Priority.Notice, "Fired ISMSNetAU action.  Action: " + actionCfg.Name + "  Response:\r\n\r\n" + stream.ReadToEnd());
                         break;
