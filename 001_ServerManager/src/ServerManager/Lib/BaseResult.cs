@@ -96,7 +96,8 @@ namespace ServerManager.Lib
         }
 
         /// <summary>
-        /// Setting an exception also sets the message to its text.
+        /// Setting an exception also sets the message to its text, and a monitor result (or
+        /// collection item) below Warning that carries one counts as an error.
         /// </summary>
         public Exception Exception
         {
@@ -105,6 +106,7 @@ namespace ServerManager.Lib
             {
                 exception = value;
                 if (value != null) message = value.Message;
+                if (value != null && this is MonitorResult && MonitorState < MonitorStates.Warning) MonitorState = MonitorStates.Error;
             }
         }
 
