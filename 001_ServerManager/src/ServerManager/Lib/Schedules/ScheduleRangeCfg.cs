@@ -310,9 +310,9 @@ namespace ServerManager.Lib.Schedules
             switch (frequencyType)
             {
                 case FrequencyTypes.Minutes:
-                    return String.Format("Every {0} minutes", everyXMinutes);
+                    return String.Format("Every {0:00} minutes (Range)", everyXMinutes);
                 case FrequencyTypes.Hourly:
-                    return String.Format("Every {0} hours", everyXHours);
+                    return String.Format("Every {0:00} hours (Range)", everyXHours);
                 case FrequencyTypes.Weekly:
                     return "Weekly";
                 default:

@@ -95,6 +95,9 @@ namespace ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy
             maxDays = DEFAULT_MAX_DAYS;
             truncateArchiveEnabled = false;
             maxArchiveDays = DEFAULT_MAX_ARCHIVE_DAYS;
+
+            Schedules.ScheduleCfg schedule = templateCfg.Dats.SchedulesDat.GetItem(Schedules.ScheduleCfg.DEFAULT_EVERY_DAY_AT_2_NAME);
+            if (schedule != null) SchedulesCfg.ScheduleId = schedule.Id;
         }
 
         /// <summary>

@@ -61,6 +61,9 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Memory
             base.SetDefaultValues();
 
             maximumLoadPercentage = 90;
+
+            Schedules.ScheduleCfg schedule = templateCfg.Dats.SchedulesDat.GetItem(Schedules.ScheduleCfg.DEFAULT_EVERY_15_SECONDS_NAME);
+            if (schedule != null) SchedulesCfg.ScheduleId = schedule.Id;
         }
 
         public override TemplateTypes Type

@@ -66,6 +66,9 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Ping
 
             timeout = 1000;
             bufferLength = 32;
+
+            Schedules.ScheduleCfg schedule = templateCfg.Dats.SchedulesDat.GetItem(Schedules.ScheduleCfg.DEFAULT_EVERY_MINUTE_NAME);
+            if (schedule != null) SchedulesCfg.ScheduleId = schedule.Id;
         }
 
         public override TemplateTypes Type
