@@ -182,14 +182,14 @@ namespace ServerManager.Lib.Dat {
         /// <summary>
         /// Runs on the caller's thread, unlike the synchronize method. Each state whose template
         /// defines an exclusion period covering dt has its callback variables reset and gets no
-        /// OnTimerCallback for this tick. One exception aborts the rest of the loop, and it is only
-        /// reported to the observer.
+        /// OnTimerCallback for this tick. An exception is only reported to the observer, and the
+        /// callbacks after it still run.
         /// </summary>
         public static void ExecuteTimerCallbacks(DateTime dt, IStatus observer) {
-            try {
-                List<ITimerCallback> timerCallbacks = GetTimerCallbacks();
-                if (timerCallbacks != null) {
-                    foreach (ITimerCallback timerCallback in timerCallbacks) {
+            List<ITimerCallback> timerCallbacks = GetTimerCallbacks();
+            if (timerCallbacks != null) {
+                foreach (ITimerCallback timerCallback in timerCallbacks) {
+                    try {
                         BaseMonitorStateDat monitorState = timerCallback as BaseMonitorStateDat;
                         if (monitorState != null) {
                             DayTimeXCfg dtx = monitorState.TemplateCfg.GetDayTimeXCfg(monitorState.MonitorState);
@@ -203,10 +203,10 @@ namespace ServerManager.Lib.Dat {
                         }
 
                         timerCallback.OnTimerCallback(dt, observer);
+                    } catch (System.Exception e) {
+                        observer.Status(Priority.Error, String.Format("Errored while checking log monitor less than rules.  {0}", e.Message));
                     }
                 }
-            } catch (System.Exception e) {
-                observer.Status(Priority.Error, String.Format("Errored while checking log monitor less than rules.  {0}", e.Message));
             }
         }
         /// <summary>

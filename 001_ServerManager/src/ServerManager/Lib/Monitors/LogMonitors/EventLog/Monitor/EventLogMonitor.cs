@@ -63,7 +63,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 			base.Initialize(controlThread);
 
 			typeCfg = (Templates.LogMonitors.EventLog.Monitor.EventLogMonitorTemplateCfg)templateCfg.BaseCfg;
-			typeState = (StateDat)Templates.TemplateFactory.GetState(hostCfg, templateCfg);
+			typeState = (StateDat)state;
 		}
 		#endregion
 

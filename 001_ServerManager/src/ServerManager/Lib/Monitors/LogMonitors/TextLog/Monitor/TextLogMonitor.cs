@@ -106,9 +106,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
             base.Initialize(controlThread);  //General Initialization
 
             typeCfg = (TextLogMonitorTemplateCfg)templateCfg.BaseCfg;  //Type Specific Initialization
-            // Must come after the base initialisation, because hostCfg and templateCfg are set
-            // there.
-            typeState = (StateDat)TemplateFactory.GetState(hostCfg, templateCfg);
+            // The state the base initialisation took, so that one object is saved and registered.
+            typeState = (StateDat)state;
         }
 
         protected override MonitorStates GetMonitorState()
@@ -932,6 +931,17 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 
                                 return resultItem;
                             }
+                        }
+
+                        // No entry decided this read: a state set before (a matched entry, a
+                        // fewer-than rule) stays until an entry, the rule or a clear changes it.
+                        TextLogMonitorResult last = typeState.Result as TextLogMonitorResult;
+                        TextLogMonitorResultItem lastItem = last == null ? null : last.GetResults(resultItem.Key).Cast<TextLogMonitorResultItem>().FirstOrDefault(i => i.FileName == fileName);
+                        if (lastItem != null && lastItem.MonitorState > MonitorStates.OK)
+                        {
+                            resultItem.MonitorState = lastItem.MonitorState;
+                            resultItem.Message = lastItem.Message;
+                            return resultItem;
                         }
 
                         resultItem.SetDownloadMessage();

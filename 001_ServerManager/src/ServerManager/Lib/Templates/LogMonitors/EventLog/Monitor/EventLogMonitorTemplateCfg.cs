@@ -194,6 +194,11 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor
             return new EventLogMonitor(hostCfg, this.templateCfg, startDateTime, observer);
         }
 
+        public override MonitorResult CreateResult()
+        {
+            return new EventLogMonitorResult();
+        }
+
         public override MonitorTreeNode CreateTreeNode(IMainForm mainForm, HostCfg cfg)
         {
             return new EventLogMonitorTreeNode(mainForm, new HostTemplateContainer(cfg, this.templateCfg));

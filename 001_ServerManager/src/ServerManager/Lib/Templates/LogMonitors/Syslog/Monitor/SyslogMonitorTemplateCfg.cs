@@ -190,6 +190,11 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
             return new SyslogMonitor(hostCfg, this.templateCfg, startDateTime, observer);
         }
 
+        public override MonitorResult CreateResult()
+        {
+            return new SyslogMonitorResult();
+        }
+
         public override MonitorTreeNode CreateTreeNode(IMainForm mainForm, HostCfg cfg)
         {
             return new SyslogMonitorTreeNode(mainForm, new HostTemplateContainer(cfg, this.templateCfg));
