@@ -458,10 +458,11 @@ namespace ServerManager.Lib.Ipc.Client
             }
             catch (Exception e)
             {
-                // Any exception thrown by a handler ends here and is only logged. That includes
-                // the one thrown by AccessDenied, so the denial text reaches the log, not the
-                // caller.
+                // Any exception thrown by a handler ends here and is logged. That includes the one
+                // thrown by AccessDenied, so the denial text reaches the log, not the caller. A
+                // request waiting for this reply gets the error instead of waiting on.
                 Status(Priority.Error, String.Format("Unable to handle packet.  {0}", e.Message));
+                this.Session.IpcClient.ErrorReceived(commandId, e);
             }
         }
 
