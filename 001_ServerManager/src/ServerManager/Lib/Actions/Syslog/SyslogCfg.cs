@@ -207,7 +207,11 @@ namespace ServerManager.Lib.Actions.Syslog
         public override string Test()
         {
             ValidateConfiguration();
-            Execute(null, null, null);
+            ActionData actionData = new ActionData(actionCfg.Dats);
+            actionData.ActionId = actionCfg.Id;
+            actionData.Message = "Syslog Test";
+            actionData.ShortMessage = "Syslog Test";
+            Execute(actionData, null, null);
             return String.Format("Sent a test message to {0}:{1}.", host, port);
         }
 
