@@ -460,6 +460,9 @@ namespace ServerManager.Lib.Dat
                 // The sound action is attached to the local host so it plays on this machine.
                 actionCfg = AddAction(ActionTypes.Sound, desktopGroup);
                 ((SoundCfg)(actionCfg.BaseCfg)).AddHost(hostCfg);
+                // Its sample sound ships beside the programs and is played from the data folder.
+                string shippedWav = RenneNor.InstallDirectory + @"\Sounds\alert.wav", alertWav = SoundCfg.SoundDataPath + @"\alert.wav";
+                if (System.IO.File.Exists(shippedWav) && !System.IO.File.Exists(alertWav)) { Directory.CreateDirectory(SoundCfg.SoundDataPath); System.IO.File.Copy(shippedWav, alertWav); }
 
                 actionCfg = AddAction(ActionTypes.MessageBox, desktopGroup);
                 MessageBoxCfg msgBoxCfg = ((MessageBoxCfg)(actionCfg.BaseCfg));

@@ -246,6 +246,9 @@ namespace ServerManager.Lib.Actions.Sound
          //Send to recipient to play.
          try
          {
+            // A missing file is reported as such, not as a client that got nothing.
+            if (!System.IO.File.Exists(SoundDataPath + "\\" + fileName))
+               throw new Exception(String.Format("File '{0}' not found.", SoundDataPath + "\\" + fileName));
             SoundActionData sad = new SoundActionData(this.fileName);
             int subscriberCount = ActionSubscriptions.Fire(actionCfg.Dats.HostsDat.GetItems(this.HostIds), sad);
             // Reaching no subscriber at all counts as a failure.
