@@ -203,6 +203,90 @@ namespace ServerManager.Tests.Core
             }
         }
 
+        // Job 26: an action's Test sends the test message through the action's own settings: the
+        // File and Email actions fill the shipped test.html, the Syslog action its message tags.
+        [Fact]
+        public async Task Test_FileEmailAndSyslog_SendAFilledTestMessage()
+        {
+            FileCfg file = NewAction<FileCfg>(ActionTypes.File);
+            file.FileName = Path.Combine(folder.Path, "test.html");
+            file.Test();
+            Assert.Contains("<h2>File Output Test</h2>", File.ReadAllText(file.FileName));
+
+            int port;
+            Task<string> smtp = SmtpListener(out port);
+            dats.EmailDat.Cfg = new EmailClientCfg { Host = "127.0.0.1", Port = (ushort)port, SecurityType = SecurityTypes.None, FromAddr = "monitor@example.test" };
+            EmailCfg email = NewAction<EmailCfg>(ActionTypes.Email);
+            email.AddAddresses("ops@example.test");
+            email.Test();
+            Assert.Same(smtp, await Task.WhenAny(smtp, Task.Delay(10000)));
+            Assert.Contains("<h2>Email Test</h2>", await smtp);
+
+            using (UdpClient receiver = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                SyslogCfg syslog = NewAction<SyslogCfg>(ActionTypes.Syslog);
+                syslog.Host = "127.0.0.1";
+                syslog.Port = (ushort)((IPEndPoint)receiver.Client.LocalEndPoint).Port;
+                syslog.Message = "SM: {SHORT_MESSAGE}";
+                syslog.Test();
+                Assert.EndsWith("SM: Syslog Test", ReceiveUdp(receiver));
+            }
+        }
+
+        // Job 5: ten SMS in a row each reach the provider (a loopback HTTP server that keeps its
+        // connections open), none waiting on a connection an earlier one still holds.
+        [Fact]
+        public void Sms_TenInARow_EachReachTheProvider()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int requests = 0;
+            Task.Run(() =>
+            {
+                while (true)
+                {
+                    TcpClient client = listener.AcceptTcpClient();
+                    Task.Run(() =>
+                    {
+                        StreamReader reader = new StreamReader(client.GetStream(), Encoding.ASCII);
+                        for (string line; (line = reader.ReadLine()) != null; )
+                        {
+                            if (line.StartsWith("GET ")) System.Threading.Interlocked.Increment(ref requests);
+                            if (line.Length > 0) continue;
+                            byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 6\r\n\r\nID: 42");
+                            client.GetStream().Write(reply, 0, reply.Length);
+                        }
+                    });
+                }
+            });
+            var sms = NewAction<ServerManager.Lib.Actions.Sms.SmsCfg>(ActionTypes.SMS);
+            sms.SmsType = ServerManager.Lib.Actions.Sms.SmsTypes.Clickatell;
+            sms.Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/http/sendmsg";
+            sms.UserName = sms.Password = sms.ApiId = "test";
+            for (int i = 0; i < 10; i++)
+                sms.AddPhoneNumber("55501" + i);
+
+            Task send = Task.Run(() => sms.Execute(Alert("disk full"), null, null));
+
+            Assert.True(send.Wait(30000), "sent " + requests + " of 10");
+            Assert.Equal(10, requests);
+            listener.Stop();
+        }
+
+        // The sample "Play alert.wav" action's file ships into the data folder's Sounds; once it is
+        // gone the action reports the missing file, not a missing client.
+        [Fact]
+        public void SoundSample_HasItsFile_AndReportsItMissing()
+        {
+            var sound = (ServerManager.Lib.Actions.Sound.SoundCfg)dats.ActionsDat.Items.First(a => a.Type == ActionTypes.Sound).BaseCfg;
+            string wav = Path.Combine(folder.Path, "Sounds", sound.FileName);
+            Assert.True(File.Exists(wav), wav);
+
+            File.Delete(wav);
+            Exception ex = Assert.ThrowsAny<Exception>(() => sound.Execute(Alert("x"), null, null));
+            Assert.Contains("not found", ex.Message);
+        }
+
         private class Observer : IStatus
         {
             public readonly List<string> Messages = new List<string>();

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using ServerManager.Lib.Dat;
 using ServerManager.Lib.Schedules;
+using ServerManager.Lib.Templates;
+using ServerManager.Tests.Service;
 using Xunit;
 
 namespace ServerManager.Tests.Core
@@ -71,6 +74,25 @@ namespace ServerManager.Tests.Core
             Assert.Equal(FrequencyTypes.Daily, cfg.FrequencyType);
             Assert.Equal(6, cfg.TimeOfDay.Hour);
             Assert.Equal(30, cfg.TimeOfDay.Minute);
+        }
+
+        // A new service's sample templates (jobs 2 and 3): each scanning one has its type's default
+        // schedule, the range schedules are named as the templates look them up ("Every 01 hours
+        // (Range)") beside the fixed ones of the same period, and rescheduling passes them all.
+        [Fact]
+        public void NewService_SchedulesEverySampleTemplate()
+        {
+            using (new ServiceDataFolder())
+            {
+                Dats dats = new Dats();
+
+                foreach (TemplateCfg t in dats.TemplatesDat.Items)
+                    Assert.True(!t.BaseCfg.Scan || dats.SchedulesDat.GetItem(t.BaseCfg.SchedulesCfg.ScheduleId) != null, t.Name);
+                Assert.Equal(ScheduleTypes.Range, dats.SchedulesDat.GetItem(ScheduleCfg.DEFAULT_HOURLY_RANGE_NAME).Type);
+                Assert.Equal(ScheduleTypes.Range, dats.SchedulesDat.GetItem("Every 12 hours (Range)").Type);
+                Assert.Equal(ScheduleTypes.Fixed, dats.SchedulesDat.GetItem("Every 12 hours").Type);
+                ScheduleHelper.Reschedule(DateTime.Now, dats);
+            }
         }
     }
 }

@@ -6,7 +6,10 @@ using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.DiskMonitors.DirectorySize;
+using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Templates.DiskMonitors.FileCount;
+using ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor;
 using Xunit;
 
 namespace ServerManager.Tests.Monitors
@@ -58,6 +61,37 @@ namespace ServerManager.Tests.Monitors
                 // Job 34: the alert cleared by hand, as the service does for a client.
                 TemplateFactory.GetState(host, tc).ClearMonitorState(DateTime.Now, "cleared by test", new TempDats.Messages());
                 Assert.InRange(TemplateFactory.GetState(host, tc).MonitorState, MonitorStates.Clear, MonitorStates.OK);
+            }
+        }
+
+        // Job 3: a disk, a directory or a text log that is not there is the monitor's error (its
+        // item carries the failure), not an OK with the failure as message.
+        [Theory]
+        [InlineData(TemplateTypes.DiskSpace)]
+        [InlineData(TemplateTypes.DirectorySize)]
+        [InlineData(TemplateTypes.TextLogMonitor)]
+        public void MissingDiskDirectoryOrTextLog_IsAnError(TemplateTypes type)
+        {
+            using (TempDats t = new TempDats())
+            {
+                string missing = Path.Combine(t.Dir, "missing");
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, type);
+                if (type == TemplateTypes.DiskSpace)
+                {
+                    ((DiskSpaceTemplateCfg)tc.BaseCfg).ClearNetNames();
+                    ((DiskSpaceTemplateCfg)tc.BaseCfg).AddNetName(missing);
+                }
+                else if (type == TemplateTypes.DirectorySize)
+                    ((DirectorySizeTemplateCfg)tc.BaseCfg).DirectoriesCfg.AddDirectory(missing);
+                else
+                    ((TextLogMonitorTemplateCfg)tc.BaseCfg).AddMask(missing);
+                SystemStatus.Load();
+
+                MonitorResult result = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal(MonitorStates.Error, result.MonitorState);
+                Assert.Equal(MonitorStates.Error, TemplateFactory.GetState(host, tc).MonitorState);
             }
         }
     }

@@ -7,6 +7,8 @@ using ServerManager.Lib.Logs.Filters;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors;
+using ServerManager.Lib.Templates.LogMonitors.Syslog;
+using ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor;
 using ServerManager.Lib.Templates.LogMonitors.TextLog;
 using ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor;
 using ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation;
@@ -100,6 +102,44 @@ namespace ServerManager.Tests.Monitors
                 Assert.Equal(expected == MonitorStates.Critical, File.Exists(Path.Combine(t.Dir, "alert.txt")));
             }
         }
+        // Job 4 on syslog: the fewer-than rule on the state the service keeps after the template is
+        // switched on (a fresh result of the template's type) alerts once its period passes with
+        // no entry, and the monitor's state shows it.
+        [Fact]
+        public void Syslog_FewerThanRule_AlertsAndSetsTheState()
+        {
+            using (TempDats t = new TempDats())
+            {
+                FilterCfg filter = new FilterCfg(t.Dats, FilterTypes.Syslog, 0);
+                filter.Name = "heartbeat";
+                t.Dats.FiltersDat.SetItem(filter, true);
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.SyslogMonitor);
+                SyslogFilterActionAssignmentCfg faa = new SyslogFilterActionAssignmentCfg(t.Dats);
+                faa.FilterId = filter.Id;
+                faa.SetMonitorState = true;
+                faa.MonitorState = MonitorStates.Critical;
+                faa.FrequencyEnabled = true;
+                faa.FrequencyOperand = "<";
+                faa.FrequencyValue = 1;
+                faa.FrequencyPeriod = 1;
+                faa.FrequencyPeriodUnits = PeriodUnits.Minutes;
+                ((SyslogMonitorTemplateCfg)tc.BaseCfg).Set(faa);
+                t.Dats.TemplatesDat.SetItem(tc, true);
+                SystemStatus.Load();
+                BaseMonitorStateDat state = TemplateFactory.GetState(host, tc);
+                state.Result = tc.BaseCfg.CreateResult();
+                state.Result.MonitorState = MonitorStates.OK;
+                state.Save();
+
+                DateTime start = DateTime.Now;
+                SystemStatus.ExecuteTimerCallbacks(start, new TempDats.Messages());
+                SystemStatus.ExecuteTimerCallbacks(start.AddMinutes(2), new TempDats.Messages());
+
+                Assert.Equal(MonitorStates.Critical, TemplateFactory.GetState(host, tc).MonitorState);
+            }
+        }
+
         // Job 3, log family: the text log consolidation stores each new line of the file in the
         // log repository (a file system repository in the temp folder) under the file's name, and
         // the next run adds only what was appended.

@@ -6,7 +6,9 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
+using ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter;
 using ServerManager.Lib.Templates.ServerMonitors;
+using ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter;
 using ServerManager.Lib.Templates.ServerMonitors.Tcp;
 using Xunit;
 
@@ -48,6 +50,32 @@ namespace ServerManager.Tests.Monitors
                 Assert.Equal(MonitorStates.Error, run().MonitorState);
                 Assert.Equal(MonitorStates.Error, TemplateFactory.GetState(host, tc).MonitorState);
                 Assert.Contains("127.0.0.1", File.ReadAllText(alert));
+            }
+        }
+
+        // Job 3: the local host's performance counter is read from this machine: the total physical
+        // memory Mono's counter gives is /proc/meminfo's, so a "< 1000" rule stays quiet.
+        [Fact]
+        public void PerformanceCounter_LocalHost_ReportsThisMachinesValue()
+        {
+            using (TempDats t = new TempDats())
+            {
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.PerformanceCounter);
+                PerformanceCounterTemplateCfg cfg = (PerformanceCounterTemplateCfg)tc.BaseCfg;
+                cfg.Category = "Mono Memory";
+                cfg.Counter = "Total Physical Memory";
+                cfg.Instance = "";
+                cfg.Trigger = true;
+                cfg.Operand = "<";
+                cfg.Value = 1000;
+                SystemStatus.Load();
+
+                var result = (PerformanceCounterResult)TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal(MonitorStates.OK, result.MonitorState);
+                double bytes = 1024.0 * long.Parse(File.ReadAllLines("/proc/meminfo")[0].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1]);
+                Assert.InRange(result.Value, bytes * 0.99, bytes * 1.01);
             }
         }
     }
