@@ -100,6 +100,9 @@ namespace ServerManager.Tests.Monitors
 
                 Assert.Equal(expected, TemplateFactory.GetState(host, tc).MonitorState);
                 Assert.Equal(expected == MonitorStates.Critical, File.Exists(Path.Combine(t.Dir, "alert.txt")));
+                // The next scheduled read, with nothing new in the file, keeps the state the rule set.
+                TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+                Assert.Equal(expected, TemplateFactory.GetState(host, tc).MonitorState);
             }
         }
         // Job 4 on syslog: the fewer-than rule on the state the service keeps after the template is

@@ -623,8 +623,15 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
                 }
 
                 typeState.UnLock();
-                typeState.OnTimerCallback(DateTime.Now, this);
             }
+        }
+
+        public override MonitorResult Execute(object e, bool saveStateAndFireActions, bool updateNextTime)
+        {
+            MonitorResult result = base.Execute(e, saveStateAndFireActions, updateNextTime);
+            // The timer rules run once the read's result is saved, so the state a rule sets stays.
+            typeState.OnTimerCallback(DateTime.Now, this);
+            return result;
         }
 
         protected override MonitorResult ExecuteCollectionItemImpl(object item)
