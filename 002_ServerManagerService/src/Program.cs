@@ -1031,7 +1031,7 @@ namespace ServerManager.Service
             else if ((state.NextTimeExecute > 0) && (state.NextTimeExecute <= now.Ticks))
             {
               Status(Priority.Debug, string.Format("Report ({0}) - Queuing...", cfg.ToString()));
-              _ExecuteReport(cfg);
+              _ExecuteReport(cfg, now);
             }
           }
         }
@@ -1053,11 +1053,12 @@ namespace ServerManager.Service
         }
 
         Status(Priority.Debug, string.Format("Report ({0}) - Queuing on demand request...", cfg.ToString()));
-        _ExecuteReport(cfg);
+        _ExecuteReport(cfg, DateTime.Now);
       }
     }
 
-    private void _ExecuteReport(ReportCfg cfg)
+    // A scheduled run starts at its tick's time (as auto configurators do), so its next time falls on a tick.
+    private void _ExecuteReport(ReportCfg cfg, DateTime now)
     {
       cfg = new ReportCfg(cfg);
 
@@ -1065,7 +1066,7 @@ namespace ServerManager.Service
       // entry is removed again; otherwise the report would look pending forever and never be
       // queued again.
       executingReports.Add(cfg.Id, cfg);
-      cfg.BaseCfg.Initialize(this, DateTime.Now);
+      cfg.BaseCfg.Initialize(this, now);
       if (!ThreadPool.QueueUserWorkItem(new WaitCallback(cfg.BaseCfg.Execute)))
       {
         executingReports.Remove(cfg.Id);
