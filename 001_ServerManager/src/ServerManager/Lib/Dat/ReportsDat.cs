@@ -651,6 +651,8 @@ namespace ServerManager.Lib.Dat
             if (existingReportCfg == null)
             {
                 SetItem(reportCfg, false);
+                // Its root host group assignment is kept where the service reads it.
+                dats.HostGroupReportLinksDat.ReplaceHostGroups(new List<ReportCfg> { reportCfg }, false);
             }
             else
             {
@@ -715,6 +717,7 @@ namespace ServerManager.Lib.Dat
                 // Saves through the registered ReportsDat instance; when it is not yet registered
                 // nothing is written here, and InitializeAndSave saves this instance afterwards.
                 if (dats.ReportsDat != null) dats.ReportsDat.Save();
+                dats.HostGroupReportLinksDat.Save();
             }
             catch (Exception e)
             {
