@@ -452,7 +452,7 @@ namespace ServerManager.Lib.Export
 
         public void Export(Reports.DiskMonitors.LargestFiles.LargestFilesReportActionData ad)
         {
-            pageSection.HeaderValue = AddReportStatusImage(ReplacementTag.ReplaceCommonTags(ad, pageSection.HeaderValue, true));
+            pageSection.HeaderValue = AddReportStatusImage(ReplacementTag.ReplaceTags(ad, pageSection.HeaderValue, true));
             WriteHeader();
             WriteItems(ad.Items, (i, s) => ReplacementTag.ReplaceTags(i, s, true));
             WriteFooter(ad);
