@@ -32,6 +32,8 @@ namespace ServerManager.Service.Ipc
 		private void SetTemplate()
 		{
 			TemplateCfg newTemplateCfg = new TemplateCfg(IpcServer.Dats, br);
+			// Ids start at 1: a template the client has not stored yet comes with id 0 and is added.
+			newTemplateCfg.IsNew = newTemplateCfg.Id == 0;
 			TemplatesDat tmpTemplatesDat = new TemplatesDat(IpcServer.Dats);
 			// The template goes into a scratch TemplatesDat first, so CheckLicenses sees the
 			// would-be set while the live TemplatesDat is still untouched.
@@ -167,6 +169,8 @@ namespace ServerManager.Service.Ipc
 		private void SetReport()
 		{
 			ReportCfg newReportCfg = new ReportCfg(IpcServer.Dats, br);
+			// As in SetTemplate, a report with id 0 is new and is added.
+			newReportCfg.IsNew = newReportCfg.Id == 0;
 			// The scratch ReportsDat is filled and then dropped, and no CheckLicenses call
 			// follows.
 			new ReportsDat(IpcServer.Dats).SetItem(newReportCfg, false);

@@ -237,8 +237,9 @@ namespace ServerManager.Lib.Dat
 		{
 			lock (synchObject)
 			{
-				// Test for it being a new cfg and set the item accordingly
-				if (cfg.IsNew)
+				// Test for it being a new cfg and set the item accordingly; one run (Execute Now)
+				// before it was stored is no longer flagged new but still has id 0 (ids start at 1)
+				if (cfg.IsNew || cfg.Id == 0)
 				{
 					// Test if we can add anymore auto configurators... Prevent possible overflow
 					if (items.Count == Int32.MaxValue)
