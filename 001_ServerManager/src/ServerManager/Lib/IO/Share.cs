@@ -46,7 +46,8 @@ namespace ServerManager.Lib.IO
 
 		/// <summary>
 		/// Parses "\\srv\data\logs" into server "srv", share "data" and remainder "\logs".
-		/// "c:\temp" becomes the local host name in upper case, share "c:" and remainder "\temp".
+		/// "c:\temp" becomes the local host name in upper case, share "c:" and remainder "\temp";
+		/// "/home" becomes share "/home" with no remainder.
 		/// </summary>
 		public Share(string path) {
 			_shareType = ShareType.Disk;
@@ -74,10 +75,11 @@ namespace ServerManager.Lib.IO
 				_remainder = path.Substring(separator + _netName.Length);
 			} else {
 				_server = localHostName;
-				// A local path must start with a drive letter and colon. Shorter input makes
-				// Substring throw.
-				_netName = path.Substring(0, 2);
-				_remainder = path.Substring(2);
+				// A local path starts with its drive ("c:"); a rooted path ("/home", off Windows) or a
+				// shorter name is the share's name as a whole, as Share(HostCfg, name) reads it.
+				int split = path.StartsWith("/") || path.Length < 2 ? path.Length : 2;
+				_netName = path.Substring(0, split);
+				_remainder = path.Substring(split);
 			}
 		}
         

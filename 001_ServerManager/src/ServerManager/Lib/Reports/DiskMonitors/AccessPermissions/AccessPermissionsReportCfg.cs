@@ -243,7 +243,8 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 					// Get management interface. Note: get the manager from the machine that has the directory
 					scope = WmiHelper.GetManagementScope(hostCfg);
 					//
-					if (!share.IsLocalDisk)
+					// Off Windows a rooted path (/...) is this machine's own and is used as it is.
+					if (!share.IsLocalDisk && !accessPath.StartsWith("/"))
 					{
 						// We need to get the local path of this remote shared directory.  This needs to be done once per access share.
 						SetRemoteLocalPath(accessPath);
@@ -686,7 +687,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 		{
 			string temp;
 			//
-			if (share.IsLocalDisk)
+			if (share.IsLocalDisk || path.StartsWith("/"))
 			{
 				temp = path;
 			}
