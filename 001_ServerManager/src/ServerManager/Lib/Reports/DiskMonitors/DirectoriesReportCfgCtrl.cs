@@ -25,6 +25,9 @@ namespace ServerManager.Lib.Reports.DiskMonitors
         {
             AddGeneralTab();
             this.directoriesCtrl.Size = new Size(600, 424);
+            // A report has no host of its own: its directories are kept as entered, not as the
+            // templates' generic \\HOSTNAME paths (GetConfiguredDirectories uses them as they are).
+            this.directoriesCtrl.MaskPath = false;
             this.directoriesCtrl.ValueChanged += new EventHandler(this.OnChildValueChanged);
             AddTab("Directories", this.directoriesCtrl);
             AddActionsTab();
