@@ -195,9 +195,13 @@ namespace ServerManager.Lib.IO
 
 		/// <summary>
 		/// A local "C$" gives "C:\" and "c:" gives "c:\". A remote share gives "\\srv\C$" with no
-		/// trailing backslash.
+		/// trailing backslash; a rooted share name ("/home") is itself.
 		/// </summary>
 		public override string ToString() {
+			// Off Windows a disk is a rooted path ("/", "/home"), reached as it is.
+			if (null != this.NetName && this.NetName.StartsWith("/")) {
+				return this.NetName;
+			}
 			if (this.IsLocalDisk) {
 				// Make sure drive looks like c: (ignore can be c$, c,)
 				if (2 == this.NetName.Length && this.NetName.EndsWith("$")) {
