@@ -401,6 +401,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Controls
 
 		private void PopulateControls()
 		{
+			this.lst.ClearItems();
 			this.lst.AddItems(this.GetDirectoryCfgItems(), true);
 			this.lst.SizeColumnsToFit();
 			this.btnClear.Enabled = lst.Items.Count > 0;
