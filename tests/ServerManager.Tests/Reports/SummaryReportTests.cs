@@ -48,6 +48,20 @@ namespace ServerManager.Tests.Reports
       }
     }
   
+    // The sample Summary of a new configuration covers the root host group as the service reads it back from
+    // its files, so its first scheduled run lists the local host.
+    [Fact]
+    public void SampleSummaryListsTheHostsOfTheRootGroupAfterARestart()
+    {
+      using (var data = new ReportTestData())
+      {
+        var restarted = new ServerManager.Lib.Dat.Dats();
+        var sample = restarted.ReportsDat.GetItem("Summary (Group by Host)");
+
+        Assert.Contains(Environment.MachineName, sample.GetAssignedHostTree().Select(h => h.Host));
+      }
+    }
+
     // The error report (the dashboard's error count) lists the monitors whose last result is a problem,
     // not those that ran OK.
     [Fact]

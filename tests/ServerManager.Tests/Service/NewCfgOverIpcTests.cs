@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using ServerManager.Lib.AutoConfigs;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Ipc;
+using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Licensing;
+using ServerManager.Lib.Reports;
+using ServerManager.Lib.Templates;
+using ServerManager.Service.Ipc;
+using Xunit;
+
+namespace ServerManager.Tests.Service
+{
+    // Jobs 24, 36 and 29: a template or report made in the client reaches the service's configuration through
+    // IpcClient.SetTemplate/SetReport, and an auto configurator run before it was applied is still added.
+    public class NewCfgOverIpcTests : IDisposable
+    {
+        private readonly ServiceDataFolder folder = new ServiceDataFolder();
+
+        public void Dispose()
+        {
+            folder.Dispose();
+        }
+
+        [Fact]
+        public async Task New_template_and_report_from_the_client_are_added_and_saved()
+        {
+            var dats = new Dats();
+            dats.Licenses = new List<License> { new License(DateTime.Now, "001A2B3C4D5E") };   // the trial, as the service installs it
+            IpcServer server = ServiceDataFolder.StartIpcServer(dats, false, "");
+            IpcClient client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+            try
+            {
+                var clientDats = new Dats(client);
+                client.Dats = clientDats;
+                Task open = Task.Run(() => client.Open());
+                Assert.Same(open, await Task.WhenAny(open, Task.Delay(TimeSpan.FromSeconds(60))));
+                await open;
+
+                var template = new TemplateCfg(clientDats);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.Ping, template);
+                template.Name = "Ping new";
+                client.SetTemplate(template);
+                var report = new ReportCfg(clientDats);
+                ReportFactory.CreateBaseCfg(ReportTypes.LargestFiles, report);
+                report.Name = "Largest new";
+                client.SetReport(report);
+
+                // The service answers the ids it gave them, and its files hold them.
+                Assert.NotEqual(0u, template.Id);
+                Assert.Equal(template.Id, new Dats().TemplatesDat.GetItem("Ping new")?.Id);
+                Assert.NotEqual(0u, report.Id);
+                Assert.Equal(report.Id, new Dats().ReportsDat.GetItem("Largest new")?.Id);
+            }
+            finally
+            {
+                client.Stop();
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void Auto_configurator_written_out_before_it_was_applied_is_added()
+        {
+            var dats = new Dats();
+            var cfg = new AutoConfigCfg(dats) { Name = "Servers OU", Path = "" };
+            // Execute Now sends it to the service, which clears its new flag; it still has no id.
+            cfg.SerializeOut(new System.IO.BinaryWriter(new System.IO.MemoryStream()));
+
+            dats.AutoConfigsDat.SetItem(cfg, true);
+
+            Assert.NotEqual(0u, cfg.Id);
+            Assert.Equal("Servers OU", new Dats().AutoConfigsDat.GetItem(cfg.Id)?.Name);
+        }
+    }
+}
