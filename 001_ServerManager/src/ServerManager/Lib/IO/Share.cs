@@ -46,7 +46,8 @@ namespace ServerManager.Lib.IO
 
 		/// <summary>
 		/// Parses "\\srv\data\logs" into server "srv", share "data" and remainder "\logs".
-		/// "c:\temp" becomes the local host name in upper case, share "c:" and remainder "\temp".
+		/// "c:\temp" becomes the local host name in upper case, share "c:" and remainder "\temp";
+		/// "/home" becomes share "/home" with no remainder.
 		/// </summary>
 		public Share(string path) {
 			_shareType = ShareType.Disk;
@@ -74,10 +75,11 @@ namespace ServerManager.Lib.IO
 				_remainder = path.Substring(separator + _netName.Length);
 			} else {
 				_server = localHostName;
-				// A local path must start with a drive letter and colon (off Windows the root "/").
-				// Shorter input makes Substring throw.
-				_netName = path.StartsWith("/") ? "/" : path.Substring(0, 2);
-				_remainder = path.Substring(_netName.Length);
+				// A local path starts with its drive ("c:"); a rooted path ("/home", off Windows) or a
+				// shorter name is the share's name as a whole, as Share(HostCfg, name) reads it.
+				int split = path.StartsWith("/") || path.Length < 2 ? path.Length : 2;
+				_netName = path.Substring(0, split);
+				_remainder = path.Substring(split);
 			}
 		}
         
@@ -193,9 +195,13 @@ namespace ServerManager.Lib.IO
 
 		/// <summary>
 		/// A local "C$" gives "C:\" and "c:" gives "c:\". A remote share gives "\\srv\C$" with no
-		/// trailing backslash.
+		/// trailing backslash; a rooted share name ("/home") is itself.
 		/// </summary>
 		public override string ToString() {
+			// Off Windows a disk is a rooted path ("/", "/home"), reached as it is.
+			if (null != this.NetName && this.NetName.StartsWith("/")) {
+				return this.NetName;
+			}
 			if (this.IsLocalDisk) {
 				// Make sure drive looks like c: (ignore can be c$, c,)
 				if (2 == this.NetName.Length && this.NetName.EndsWith("$")) {
