@@ -10,8 +10,8 @@ namespace ServerManager.Lib.StartupWizard
 
     /// <summary>
     /// The configuration wizard shown on first connection and from the Tools menu: Welcome, the
-    /// choice between a database and the file system, then (for a database) the history and
-    /// archive log repositories, and last Getting Help. Each page is built when Next leaves the
+    /// choice between a database and the file system, then (for a database) the history, primary
+    /// log and archive log repositories, and last Getting Help. Each page is built when Next leaves the
     /// page before it, since Back drops the page it leaves.
     /// </summary>
     public class StartupWizardForm : BaseStartupWizardForm
@@ -61,6 +61,12 @@ namespace ServerManager.Lib.StartupWizard
                 return ctrl;
             }
             if (this.CurrentPageCtrl is HistoryRepositoryCtrl)
+            {
+                PrimaryLogRepositoryCtrl ctrl = new PrimaryLogRepositoryCtrl();
+                ctrl.Initialize(this.dats, this.tns);
+                return ctrl;
+            }
+            if (this.CurrentPageCtrl is PrimaryLogRepositoryCtrl)
             {
                 ArchiveLogRepositoryCtrl ctrl = new ArchiveLogRepositoryCtrl();
                 ctrl.Initialize(this.dats, this.tns);
