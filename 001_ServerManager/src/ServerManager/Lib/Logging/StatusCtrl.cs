@@ -244,10 +244,11 @@ namespace ServerManager.Lib.Logging
         }
 
         /// <summary>
-        /// Unlike ReadFile, this adds to the existing selection instead of replacing it.
+        /// Replaces the list with these messages (a filtered reload shows only the matching ones).
         /// </summary>
         public void LoadMessages(LogMessage[] logMessages)
         {
+            this.ClearItems();
             this.AddItems(logMessages, true);
 
             // An empty array adds nothing and selects nothing.
