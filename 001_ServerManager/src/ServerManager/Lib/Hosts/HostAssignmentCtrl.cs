@@ -73,7 +73,7 @@ namespace ServerManager.Lib.Hosts
             populating = true;
             try
             {
-                Fill(lstHostGroups, dats.HostGroupsDat.Items.Where(g => g.Id != 0).Select(g => new Item(g.Id, g.Name)), c => c.HostGroupsCfg);
+                Fill(lstHostGroups, dats.HostGroupsDat.Items.Prepend(dats.HostGroupsDat.GetItem(0)).Select(g => new Item(g.Id, g.Name)), c => c.HostGroupsCfg);
                 Fill(lstTemplateGroups, dats.TemplateGroupsDat.Items.Where(g => g.Id != 0).Select(g => new Item(g.Id, g.Name)), c => c.TemplateGroupsCfg);
                 Fill(lstTemplates, dats.TemplatesDat.Items.Select(t => new Item(t.Id, t.Name)), c => c.TemplatesCfg);
             }
