@@ -65,11 +65,8 @@ namespace ServerManager.Lib.Actions
    {
      set
      {
-       if (value == null)
-       {
-         lst.ClearItems();
-       }
-       else
+       lst.ClearItems();
+       if (value != null)
        {
          lst.AddItems(value, true);
        }
@@ -241,6 +238,7 @@ namespace ServerManager.Lib.Actions
    /// </summary>
    private void PopulateActions()
    {
+     lst.ClearItems();
      lst.AddItems(actionsCfgImpl.GetActionCfgItems(this), true);
      btnClear.Enabled = (lst.Items.Count > 0);
    }
