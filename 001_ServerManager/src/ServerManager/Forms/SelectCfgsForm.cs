@@ -10,8 +10,8 @@ namespace ServerManager.Forms
 {
     /// <summary>
     /// Picks several configurations of one kind from a checked list, sorted by name and filtered by
-    /// the text typed above it. OK takes the selected item when it is not checked, otherwise every
-    /// checked item; a double click takes the clicked item alone. Ctrl+A checks all shown items.
+    /// the text typed above it. OK takes every checked item, or the selected item when none is
+    /// checked; a double click takes the clicked item alone. Ctrl+A checks all shown items.
     /// </summary>
     public abstract class SelectCfgsForm<T> : CBForm where T : BasePkIdCfg
     {
@@ -72,7 +72,7 @@ namespace ServerManager.Forms
         {
             var selection = new List<T>();
             T selected = lst.SelectedItem as T;
-            if (selected != null && !lst.CheckedItems.Contains(selected))
+            if (selected != null && lst.CheckedItems.Count == 0)
             {
                 selection.Add(selected);
             }
