@@ -227,6 +227,7 @@ namespace ServerManager.Lib.Schedules {
       // 
       // cbxCfgs
       // 
+      this.cbxCfgs.DisplayMember = "OwnerName";
       this.cbxCfgs.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       this.cbxCfgs.FormattingEnabled = true;
       this.cbxCfgs.Location = new System.Drawing.Point(32, 96);
