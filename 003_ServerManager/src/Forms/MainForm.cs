@@ -601,6 +601,16 @@ namespace ServerManager.Forms
                     case "File.Exit":
                         Close();
                         break;
+                    case "Edit.Copy":
+                    case "Edit.Paste":
+                        // From the Edit menu or a shortcut while the tree is not focused: the
+                        // selected node copies or takes the paste.
+                        BaseTreeNode selectedTN = tvw.SelectedNode as BaseTreeNode;
+                        if (selectedTN != null)
+                        {
+                            selectedTN.CommandClick(e);
+                        }
+                        break;
                     case "Edit.Rename":
                         Rename();
                         break;
