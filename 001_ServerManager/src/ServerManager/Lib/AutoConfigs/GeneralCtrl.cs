@@ -39,6 +39,9 @@ namespace ServerManager.Lib.AutoConfigs
 
         public GeneralCtrl()
         {
+            // The rows' right anchors are taken against this width, so the fields end 8 pixels
+            // short of the right edge at any size.
+            Width = 464;
             int y = 0;
             AddRow("&Name:", txtName, ref y, 20);
             AddRow("&Description:", txtDescription, ref y, 48);
