@@ -794,6 +794,7 @@ namespace ServerManager.Lib.AutoConfigs
 
 			AppendDomainName = false;
 			DomainName = string.Empty;
+			Path = string.Empty;
 		}
 
 		public bool References(ActionCfg actionCfg)
