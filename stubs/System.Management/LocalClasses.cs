@@ -14,6 +14,36 @@ namespace System.Management
         internal abstract IEnumerable<Dictionary<string, object>> GetInstances();
 
         /// <summary>
+        /// The key properties that name an instance (its path; what an event watch tells instances apart by, so a
+        /// change of another property is an __InstanceModificationEvent); null where the class names none.
+        /// </summary>
+        internal virtual string[] Keys
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// The instance with these key values (ManagementObject.Get, ASSOCIATORS OF), or null: by default the first of
+        /// GetInstances that has them.
+        /// </summary>
+        internal virtual Dictionary<string, object> GetInstance(Dictionary<string, object> keys)
+        {
+            foreach (Dictionary<string, object> instance in GetInstances())
+            {
+                Dictionary<string, object> values = new Dictionary<string, object>(instance, StringComparer.OrdinalIgnoreCase);
+                bool match = true;
+                foreach (KeyValuePair<string, object> kvp in keys)
+                {
+                    object v;
+                    match &= values.TryGetValue(kvp.Key, out v) && Wql.Compare(v, "=", kvp.Value);
+                }
+                if (match)
+                    return instance;
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Runs a method on an instance (null for a static method such as Win32_Process.Create) and returns its out
         /// parameters, "ReturnValue" among them; null where the class has no such method here.
         /// </summary>

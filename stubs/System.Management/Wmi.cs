@@ -1,14 +1,20 @@
 // Stand-in for WMI (System.Management). Mono's System.Management throws NotImplementedException; the projects compile
 // against this assembly instead (Directory.Build.targets) and it is loaded from beside the programs.
-// What it answers: queries on this machine for the classes in LocalClasses.cs, read from what Mono and Linux give.
-// Everything else fails the way WMI reports a failure, with a ManagementException: another machine cannot be reached
-// ("RPC server unavailable"), a class that is not answered here is an invalid class, a WHERE clause or a method call
-// is not supported. Nothing answers for a machine or class that it does not read.
+// What it answers: for this machine (its name, localhost, ".", loopback and its own addresses), the classes in
+// LocalClasses.cs, read from what Mono and Linux give: SELECT queries with WHERE conditions, ASSOCIATORS OF through a
+// link class, an instance by its key path (ManagementObject.Get), the classes' methods, and event watches
+// (__InstanceCreationEvent, __InstanceDeletionEvent, __InstanceModificationEvent WITHIN n), which poll the class's
+// instances every n seconds. Another machine cannot be reached (COMException 0x800706BA, "The RPC server is
+// unavailable", as a host whose WMI is out of reach); a class that is not answered here is an invalid class, a method
+// it does not have is not supported. Nothing answers for a machine or class that it does not read.
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Net;
+using System.Runtime.InteropServices;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 
 namespace System.Management
 {
@@ -201,7 +207,7 @@ namespace System.Management
         public void Connect()
         {
             if (!IsLocal(Path.Server))
-                throw new ManagementException(ManagementStatus.Failed, string.Format("The RPC server is unavailable. WMI on '{0}' cannot be reached from this machine.", Path.Server));
+                throw new COMException(string.Format("The RPC server is unavailable. (Exception from HRESULT: 0x800706BA) WMI on '{0}' cannot be reached from this machine.", Path.Server), unchecked((int)0x800706BA));
             IsConnected = true;
         }
 
@@ -290,6 +296,18 @@ namespace System.Management
             }
         }
 
+        internal bool TryGet(string name, out object value)
+        {
+            foreach (PropertyData pd in items)
+                if (string.Equals(pd.Name, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    value = pd.Value;
+                    return true;
+                }
+            value = null;
+            return false;
+        }
+
         internal void Set(string name, object value)
         {
             foreach (PropertyData pd in items)
@@ -344,6 +362,11 @@ namespace System.Management
     {
         private bool loaded;
 
+        /// <summary>
+        /// All the values of the instance (also those a query left out), for its methods.
+        /// </summary>
+        private Dictionary<string, object> instance;
+
         public ManagementObject() : this(new ManagementScope(), new ManagementPath(), null) { }
         public ManagementObject(string path) : this(new ManagementScope(new ManagementPath(path)), new ManagementPath(path), null) { }
         public ManagementObject(ManagementPath path) : this(new ManagementScope(path), path, null) { }
@@ -354,10 +377,11 @@ namespace System.Management
             Path = path ?? new ManagementPath();
         }
 
-        internal ManagementObject(ManagementScope scope, string className, IDictionary<string, object> values) : base(values)
+        internal ManagementObject(ManagementScope scope, string className, IDictionary<string, object> values, Dictionary<string, object> instance) : base(values)
         {
             Scope = scope;
-            Path = new ManagementPath(className);
+            Path = new ManagementPath(Wql.RelativePath(className, instance));
+            this.instance = instance;
             loaded = true;
         }
 
@@ -375,30 +399,67 @@ namespace System.Management
         }
 
         /// <summary>
-        /// Binds to the instance its path names: only instances that a query here answers can be found.
+        /// Binds to the instance its path names by its keys (Class.Key='value'), read anew from this machine.
         /// </summary>
         public void Get()
         {
-            Scope.Connect();
-            string className = Path.ClassName;
-            if (!LocalClasses.IsAnswered(className))
-                throw new ManagementException(ManagementStatus.InvalidClass, "Invalid class " + className);
-            throw new ManagementException(ManagementStatus.NotFound, "Not found: " + Path.RelativePath);
+            LocalClass lc = Connect();
+            if (this is ManagementClass)
+                return;
+            Dictionary<string, object> keys;
+            Wql.ParsePath(Path.RelativePath, out keys);
+            Dictionary<string, object> found = keys.Count == 0 ? null : lc.GetInstance(keys);
+            if (found == null)
+                throw new ManagementException(ManagementStatus.NotFound, "Not found: " + Path.RelativePath);
+            instance = new Dictionary<string, object>(found, StringComparer.OrdinalIgnoreCase);
+            foreach (KeyValuePair<string, object> kvp in instance)
+                SetPropertyValue(kvp.Key, kvp.Value);
+            loaded = true;
         }
 
+        /// <summary>
+        /// An empty in-parameters object: the caller sets the parameters it passes.
+        /// </summary>
         public ManagementBaseObject GetMethodParameters(string methodName)
         {
-            throw NoMethods(methodName);
+            Connect();
+            return new ManagementBaseObject();
         }
 
+        /// <summary>
+        /// Runs the method on this instance, or as a static method of the class for a ManagementClass.
+        /// </summary>
         public ManagementBaseObject InvokeMethod(string methodName, ManagementBaseObject inParameters, object options)
         {
-            throw NoMethods(methodName);
+            Dictionary<string, object> inValues = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            if (inParameters != null)
+                foreach (PropertyData pd in inParameters.Properties)
+                    inValues[pd.Name] = pd.Value;
+            return new ManagementBaseObject(Invoke(methodName, inValues));
         }
 
+        /// <summary>
+        /// The arguments go to the method by their position ("0", "1", ...); returns its ReturnValue.
+        /// </summary>
         public object InvokeMethod(string methodName, object[] args)
         {
-            throw NoMethods(methodName);
+            Dictionary<string, object> inValues = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            for (int i = 0; args != null && i < args.Length; i++)
+                inValues[i.ToString(CultureInfo.InvariantCulture)] = args[i];
+            object result;
+            Invoke(methodName, inValues).TryGetValue("ReturnValue", out result);
+            return result;
+        }
+
+        private Dictionary<string, object> Invoke(string methodName, Dictionary<string, object> inValues)
+        {
+            LocalClass lc = Connect();
+            if (!(this is ManagementClass) && instance == null)
+                Get();
+            Dictionary<string, object> outValues = lc.InvokeMethod(methodName, this is ManagementClass ? null : instance, inValues);
+            if (outValues == null)
+                throw new ManagementException(ManagementStatus.NotSupported, string.Format("Not supported: the WMI method {0}.{1} cannot run here.", Path.ClassName, methodName));
+            return outValues;
         }
 
         public void Put()
@@ -411,9 +472,15 @@ namespace System.Management
             throw new ManagementException(ManagementStatus.NotSupported, "Not supported: WMI instances cannot be deleted here.");
         }
 
-        internal Exception NoMethods(string methodName)
+        internal LocalClass Connect()
         {
             Scope.Connect();
+            return Wql.Class(Path.ClassName);
+        }
+
+        internal Exception NoMethods(string methodName)
+        {
+            Connect();
             return new ManagementException(ManagementStatus.NotSupported, string.Format("Not supported: the WMI method {0}.{1} cannot run here.", Path.ClassName, methodName));
         }
     }
@@ -508,24 +575,31 @@ namespace System.Management
         public EnumerationOptions Options { get; set; }
 
         /// <summary>
-        /// "select * | p1, p2 from Class": the instances of a class answered here, with the properties asked for.
+        /// "select * | p1, p2 from Class [where condition]": the instances of a class answered here that meet the
+        /// condition, with the properties asked for; "associators of {Class.Key='v'} where AssocClass=Link": the
+        /// instances that the link class's instances join to the one named.
         /// </summary>
         public ManagementObjectCollection Get()
         {
             Scope.Connect();
-            Match m = Regex.Match(Query.QueryString ?? string.Empty, @"^\s*select\s+(.+?)\s+from\s+(\w+)\s*(\s+where\s+.*)?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            string q = Query.QueryString ?? string.Empty;
+            Match a = Regex.Match(q, @"^\s*associators\s+of\s+\{(.+?)\}\s*(?:where\s+(.*))?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (a.Success)
+                return Associators(a.Groups[1].Value, a.Groups[2].Value);
+            Match m = Regex.Match(q, @"^\s*select\s+(.+?)\s+from\s+(\w+)(?:\s+where\s+(.*?))?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             if (!m.Success)
-                throw new ManagementException(ManagementStatus.InvalidQuery, "Invalid query " + Query.QueryString);
+                throw new ManagementException(ManagementStatus.InvalidQuery, "Invalid query " + q);
             string className = m.Groups[2].Value;
-            if (!LocalClasses.IsAnswered(className))
-                throw new ManagementException(ManagementStatus.InvalidClass, "Invalid class " + className);
-            if (m.Groups[3].Success)
-                throw new ManagementException(ManagementStatus.NotSupported, "Not supported: a WHERE clause in " + Query.QueryString);
+            LocalClass lc = Wql.Class(className);
+            Func<Func<string, object>, bool> condition = m.Groups[3].Success ? Wql.Condition(m.Groups[3].Value) : null;
 
             string select = m.Groups[1].Value.Trim();
             List<ManagementBaseObject> result = new List<ManagementBaseObject>();
-            foreach (Dictionary<string, object> instance in LocalClasses.GetInstances(className))
+            foreach (Dictionary<string, object> found in lc.GetInstances())
             {
+                Dictionary<string, object> instance = new Dictionary<string, object>(found, StringComparer.OrdinalIgnoreCase);
+                if (condition != null && !condition(name => Wql.Resolve(instance, name)))
+                    continue;
                 Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
                 if (select == "*")
                 {
@@ -542,7 +616,52 @@ namespace System.Management
                         values[name] = instance[name];
                     }
                 }
-                result.Add(new ManagementObject(Scope, className, values));
+                result.Add(new ManagementObject(Scope, className, values, instance));
+            }
+            return new ManagementObjectCollection(result);
+        }
+
+        private ManagementObjectCollection Associators(string source, string where)
+        {
+            Match assoc = Regex.Match(where ?? string.Empty, @"\bAssocClass\s*=\s*(\w+)", RegexOptions.IgnoreCase);
+            Match resultClass = Regex.Match(where ?? string.Empty, @"\bResultClass\s*=\s*(\w+)", RegexOptions.IgnoreCase);
+            if (!assoc.Success)
+                throw new ManagementException(ManagementStatus.NotSupported, "Not supported: ASSOCIATORS OF without AssocClass in " + Query.QueryString);
+            Dictionary<string, object> sourceKeys;
+            string sourceClass = Wql.ParsePath(source, out sourceKeys);
+            Wql.Class(sourceClass);
+            List<ManagementBaseObject> result = new List<ManagementBaseObject>();
+            foreach (Dictionary<string, object> link in Wql.Class(assoc.Groups[1].Value).GetInstances())
+            {
+                List<string> ends = new List<string>();
+                bool joined = false;
+                foreach (object value in link.Values)
+                {
+                    Dictionary<string, object> keys = null;
+                    string end = value as string;
+                    string endClass = end == null ? null : Wql.TryParsePath(end, out keys);
+                    if (endClass == null || !LocalClasses.IsAnswered(endClass))
+                        continue;
+                    if (!joined && Wql.SamePath(sourceClass, sourceKeys, endClass, keys))
+                        joined = true;
+                    else
+                        ends.Add(end);
+                }
+                if (!joined)
+                    continue;
+                foreach (string end in ends)
+                {
+                    Dictionary<string, object> keys;
+                    string endClass = Wql.TryParsePath(end, out keys);
+                    if (resultClass.Success && !string.Equals(endClass, resultClass.Groups[1].Value, StringComparison.OrdinalIgnoreCase))
+                        continue;
+                    Dictionary<string, object> found = LocalClasses.Get(endClass).GetInstance(keys);
+                    if (found != null)
+                    {
+                        Dictionary<string, object> instance = new Dictionary<string, object>(found, StringComparer.OrdinalIgnoreCase);
+                        result.Add(new ManagementObject(Scope, endClass, instance, instance));
+                    }
+                }
             }
             return new ManagementObjectCollection(result);
         }
@@ -563,10 +682,21 @@ namespace System.Management
     public delegate void EventArrivedEventHandler(object sender, EventArrivedEventArgs e);
 
     /// <summary>
-    /// WMI events are not delivered here: starting to watch fails.
+    /// "select * from __InstanceCreationEvent | __InstanceDeletionEvent | __InstanceModificationEvent within n where
+    /// TargetInstance ISA 'Class' [and ...]": the class's instances are read every n seconds from the first Start or
+    /// WaitForNextEvent on; each instance that came, went or changed (by the class's keys) since the last reading and
+    /// meets the condition is an event, with TargetInstance (and PreviousInstance for a change). Start raises
+    /// EventArrived for each; WaitForNextEvent returns them in turn and times out after Options.Timeout.
     /// </summary>
     public class ManagementEventWatcher : IDisposable
     {
+        private readonly object sync = new object();
+        private readonly Queue<ManagementBaseObject> events = new Queue<ManagementBaseObject>();
+        private Thread poller;
+        private ManualResetEvent stop;
+        private bool raise;
+        private Exception failure;
+
         public ManagementEventWatcher(ManagementScope scope, EventQuery query)
         {
             Scope = scope ?? new ManagementScope();
@@ -582,22 +712,191 @@ namespace System.Management
 
         public void Start()
         {
-            throw NoEvents();
+            Begin(true);
         }
 
         public ManagementBaseObject WaitForNextEvent()
         {
-            throw NoEvents();
+            Begin(false);
+            DateTime end = Options.Timeout >= TimeSpan.FromMilliseconds(int.MaxValue) ? DateTime.MaxValue : DateTime.UtcNow + Options.Timeout;
+            lock (sync)
+            {
+                while (events.Count == 0 && failure == null)
+                {
+                    TimeSpan left = end == DateTime.MaxValue ? TimeSpan.FromMilliseconds(-1) : end - DateTime.UtcNow;
+                    if (left != TimeSpan.FromMilliseconds(-1) && left <= TimeSpan.Zero || !Monitor.Wait(sync, left))
+                        throw new ManagementException(ManagementStatus.Timedout, "Timed out");
+                }
+                if (failure != null)
+                {
+                    Exception e = failure;
+                    failure = null;
+                    throw e;
+                }
+                return events.Dequeue();
+            }
         }
 
-        public void Stop() { }
-
-        public void Dispose() { }
-
-        private Exception NoEvents()
+        public void Stop()
         {
-            Scope.Connect();
-            return new ManagementException(ManagementStatus.NotSupported, "Not supported: WMI events cannot be watched here (" + (Query == null ? string.Empty : Query.QueryString) + ").");
+            Thread t;
+            lock (sync)
+            {
+                t = poller;
+                if (t == null)
+                    return;
+                stop.Set();
+                poller = null;
+                events.Clear();
+            }
+            if (t != Thread.CurrentThread)
+                t.Join();
+        }
+
+        public void Dispose()
+        {
+            Stop();
+        }
+
+        private void Begin(bool async)
+        {
+            lock (sync)
+            {
+                if (poller != null)
+                    return;
+                Scope.Connect();
+                string q = Query == null ? string.Empty : Query.QueryString ?? string.Empty;
+                Match m = Regex.Match(q, @"^\s*select\s+\*\s+from\s+__Instance(Creation|Deletion|Modification)Event\s+within\s+(\d+(?:\.\d+)?)\s+where\s+(.+?)\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                Match isa = Regex.Match(m.Groups[3].Value, @"\bTargetInstance\s+ISA\s+['""](\w+)['""]", RegexOptions.IgnoreCase);
+                if (!m.Success || !isa.Success)
+                    throw new ManagementException(ManagementStatus.InvalidQuery, "Invalid query: only __InstanceCreationEvent, __InstanceDeletionEvent and __InstanceModificationEvent WITHIN n WHERE TargetInstance ISA 'Class' are watched here (" + q + ").");
+                string kind = m.Groups[1].Value.ToLowerInvariant();
+                string className = isa.Groups[1].Value;
+                LocalClass lc = Wql.Class(className);
+                TimeSpan interval = TimeSpan.FromSeconds(Math.Max(0.1, double.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture)));
+                Func<Func<string, object>, bool> condition = Wql.Condition(m.Groups[3].Value);
+                Dictionary<string, Dictionary<string, object>> previous = Snapshot(lc);
+                ManualResetEvent stopped = new ManualResetEvent(false);
+                stop = stopped;
+                raise = async;
+                failure = null;
+                poller = new Thread(() => Poll(lc, className, kind, interval, condition, previous, stopped));
+                poller.IsBackground = true;
+                poller.Name = "WMI event watch";
+                poller.Start();
+            }
+        }
+
+        private void Poll(LocalClass lc, string className, string kind, TimeSpan interval, Func<Func<string, object>, bool> condition,
+            Dictionary<string, Dictionary<string, object>> previous, ManualResetEvent stopped)
+        {
+            while (!stopped.WaitOne(interval))
+            {
+                Dictionary<string, Dictionary<string, object>> current;
+                try
+                {
+                    current = Snapshot(lc);
+                }
+                catch (Exception e)
+                {
+                    lock (sync)
+                    {
+                        failure = e;
+                        Monitor.PulseAll(sync);
+                    }
+                    continue;
+                }
+                List<KeyValuePair<Dictionary<string, object>, Dictionary<string, object>>> changes = new List<KeyValuePair<Dictionary<string, object>, Dictionary<string, object>>>();
+                if (kind == "creation")
+                {
+                    foreach (KeyValuePair<string, Dictionary<string, object>> kvp in current)
+                        if (!previous.ContainsKey(kvp.Key))
+                            changes.Add(new KeyValuePair<Dictionary<string, object>, Dictionary<string, object>>(kvp.Value, null));
+                }
+                else if (kind == "deletion")
+                {
+                    foreach (KeyValuePair<string, Dictionary<string, object>> kvp in previous)
+                        if (!current.ContainsKey(kvp.Key))
+                            changes.Add(new KeyValuePair<Dictionary<string, object>, Dictionary<string, object>>(kvp.Value, null));
+                }
+                else
+                {
+                    foreach (KeyValuePair<string, Dictionary<string, object>> kvp in current)
+                    {
+                        Dictionary<string, object> before;
+                        if (previous.TryGetValue(kvp.Key, out before) && Wql.Text(before) != Wql.Text(kvp.Value))
+                            changes.Add(new KeyValuePair<Dictionary<string, object>, Dictionary<string, object>>(kvp.Value, before));
+                    }
+                }
+                previous = current;
+
+                foreach (KeyValuePair<Dictionary<string, object>, Dictionary<string, object>> change in changes)
+                {
+                    Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+                    values["__CLASS"] = "__Instance" + char.ToUpperInvariant(kind[0]) + kind.Substring(1) + "Event";
+                    values["TargetInstance"] = new ManagementObject(Scope, className, change.Key, change.Key);
+                    if (change.Value != null)
+                        values["PreviousInstance"] = new ManagementObject(Scope, className, change.Value, change.Value);
+                    values["TIME_CREATED"] = (ulong)DateTime.UtcNow.ToFileTimeUtc();
+                    try
+                    {
+                        if (!condition(name => Wql.Resolve(values, name)))
+                            continue;
+                    }
+                    catch (ManagementException)
+                    {
+                        continue;
+                    }
+                    ManagementBaseObject e = new ManagementBaseObject(values);
+                    if (raise)
+                    {
+                        EventArrivedEventHandler handler = EventArrived;
+                        try
+                        {
+                            if (handler != null)
+                                handler(this, new EventArrivedEventArgs(e));
+                        }
+                        catch (Exception)
+                        {
+                            // As WMI does, a failing handler does not end the watch.
+                        }
+                    }
+                    else
+                    {
+                        lock (sync)
+                        {
+                            if (stopped.WaitOne(0))
+                                return;
+                            events.Enqueue(e);
+                            Monitor.PulseAll(sync);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The instances by their keys (all their values where the class names no keys).
+        /// </summary>
+        private static Dictionary<string, Dictionary<string, object>> Snapshot(LocalClass lc)
+        {
+            Dictionary<string, Dictionary<string, object>> result = new Dictionary<string, Dictionary<string, object>>();
+            foreach (Dictionary<string, object> found in lc.GetInstances())
+            {
+                Dictionary<string, object> instance = new Dictionary<string, object>(found, StringComparer.OrdinalIgnoreCase);
+                StringBuilder key = new StringBuilder();
+                if (lc.Keys == null)
+                    key.Append(Wql.Text(instance));
+                else
+                    foreach (string k in lc.Keys)
+                    {
+                        object v;
+                        instance.TryGetValue(k, out v);
+                        key.Append(Wql.Text(v)).Append('\u0001');
+                    }
+                result[key.ToString()] = instance;
+            }
+            return result;
         }
     }
 
@@ -634,6 +933,408 @@ namespace System.Management
                     int.Parse(dmtfTimespan.Substring(10, 2), CultureInfo.InvariantCulture),
                     int.Parse(dmtfTimespan.Substring(12, 2), CultureInfo.InvariantCulture))
                 + TimeSpan.FromTicks(long.Parse(dmtfTimespan.Substring(15, 6), CultureInfo.InvariantCulture) * 10);
+        }
+    }
+
+    /// <summary>
+    /// The WQL read here. Conditions: =, &lt;&gt;, !=, &lt;, &gt;, &lt;=, &gt;=, [NOT] LIKE (% _ [..]), ISA, IS [NOT] NULL, AND,
+    /// OR, NOT and parentheses, over property names (dotted for an embedded object: TargetInstance.Name), quoted
+    /// strings ('..' or "..", backslash escapes), numbers, TRUE, FALSE and NULL. Strings compare without case, a
+    /// number with a number, DMTF date-times as times. Object paths: Class.Key='value'[,Key2=2] or Class=@.
+    /// </summary>
+    internal static class Wql
+    {
+        private static readonly Regex Dmtf = new Regex(@"^\d{14}\.\d{6}[+-]\d{3}$");
+
+        internal static LocalClass Class(string className)
+        {
+            if (!LocalClasses.IsAnswered(className))
+                throw new ManagementException(ManagementStatus.InvalidClass, "Invalid class " + className);
+            return LocalClasses.Get(className);
+        }
+
+        internal static Func<Func<string, object>, bool> Condition(string text)
+        {
+            List<object[]> tokens = Tokenize(text);
+            int pos = 0;
+            Func<Func<string, object>, bool> result = Or(tokens, ref pos, text);
+            if (pos != tokens.Count)
+                throw Invalid(text);
+            return result;
+        }
+
+        /// <summary>
+        /// The value of a (dotted) property name in an instance or event; an unknown property is an invalid query.
+        /// </summary>
+        internal static object Resolve(IDictionary<string, object> values, string name)
+        {
+            object value = null;
+            string[] parts = name.Split('.');
+            for (int i = 0; i < parts.Length; i++)
+            {
+                ManagementBaseObject mbo = value as ManagementBaseObject;
+                bool found = i == 0 ? values.TryGetValue(parts[i], out value) : mbo != null && mbo.Properties.TryGet(parts[i], out value);
+                if (!found)
+                    throw new ManagementException(ManagementStatus.InvalidQuery, "Invalid query: no property " + name);
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// The class of a relative path ("Class.Key='v'", "Class=@", "Class") and its keys.
+        /// </summary>
+        internal static string ParsePath(string path, out Dictionary<string, object> keys)
+        {
+            string className = TryParsePath(path, out keys);
+            if (className == null)
+                throw new ManagementException(ManagementStatus.InvalidQuery, "Invalid object path " + path);
+            return className;
+        }
+
+        internal static string TryParsePath(string path, out Dictionary<string, object> keys)
+        {
+            keys = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+            string relative = new ManagementPath(path ?? string.Empty).RelativePath;
+            Match m = Regex.Match(relative, @"^\s*(\w+)\s*(?:=\s*@\s*|\.(.+))?$", RegexOptions.Singleline);
+            if (!m.Success)
+                return null;
+            if (m.Groups[2].Success)
+            {
+                List<object[]> tokens;
+                try
+                {
+                    tokens = Tokenize(m.Groups[2].Value);
+                }
+                catch (ManagementException)
+                {
+                    return null;
+                }
+                for (int i = 0; i < tokens.Count; i += 4)
+                {
+                    if (i + 2 >= tokens.Count || (char)tokens[i][0] != 'n' || (string)tokens[i + 1][1] != "=" || (char)tokens[i + 2][0] == 'o'
+                        || (i + 3 < tokens.Count && (string)tokens[i + 3][1] != ","))
+                        return null;
+                    keys[(string)tokens[i][1]] = Value(tokens[i + 2]);
+                }
+            }
+            return m.Groups[1].Value;
+        }
+
+        internal static bool SamePath(string class1, Dictionary<string, object> keys1, string class2, Dictionary<string, object> keys2)
+        {
+            if (!string.Equals(class1, class2, StringComparison.OrdinalIgnoreCase) || keys1.Count != keys2.Count)
+                return false;
+            foreach (KeyValuePair<string, object> kvp in keys1)
+            {
+                object v;
+                if (!keys2.TryGetValue(kvp.Key, out v) || !Compare(kvp.Value, "=", v))
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// An instance's path by its class's keys: Class.Key="value",Key2=2 (the class alone where it names none).
+        /// </summary>
+        internal static string RelativePath(string className, Dictionary<string, object> instance)
+        {
+            string[] keys = LocalClasses.IsAnswered(className) ? LocalClasses.Get(className).Keys : null;
+            if (keys == null || instance == null)
+                return className;
+            List<string> parts = new List<string>();
+            foreach (string k in keys)
+            {
+                object v;
+                instance.TryGetValue(k, out v);
+                parts.Add(k + "=" + (v is string || v == null ? "\"" + Convert.ToString(v).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"" : Text(v)));
+            }
+            return className + "." + string.Join(",", parts.ToArray());
+        }
+
+        /// <summary>
+        /// A value as text (arrays item by item; an instance as its sorted name=value pairs), to tell instances apart.
+        /// </summary>
+        internal static string Text(object value)
+        {
+            IDictionary<string, object> dict = value as IDictionary<string, object>;
+            if (dict != null)
+            {
+                List<string> parts = new List<string>();
+                foreach (KeyValuePair<string, object> kvp in dict)
+                    parts.Add(kvp.Key.ToUpperInvariant() + "=" + Text(kvp.Value));
+                parts.Sort(StringComparer.Ordinal);
+                return string.Join("\u0002", parts.ToArray());
+            }
+            if (value is Array && !(value is string))
+            {
+                List<string> parts = new List<string>();
+                foreach (object o in (Array)value)
+                    parts.Add(Text(o));
+                return "[" + string.Join("\u0003", parts.ToArray()) + "]";
+            }
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        internal static bool Compare(object a, string op, object b)
+        {
+            if (a == null || b == null)
+            {
+                bool both = a == null && b == null;
+                return op == "=" ? both : (op == "<>" || op == "!=") && !both;
+            }
+            int c;
+            decimal da, db;
+            if (a is bool || b is bool)
+                c = ToBool(a).CompareTo(ToBool(b));
+            else if ((IsNumber(a) || IsNumber(b)) && TryNumber(a, out da) && TryNumber(b, out db))
+                c = da.CompareTo(db);
+            else
+            {
+                string sa = Convert.ToString(a, CultureInfo.InvariantCulture), sb = Convert.ToString(b, CultureInfo.InvariantCulture);
+                c = Dmtf.IsMatch(sa) && Dmtf.IsMatch(sb)
+                    ? ManagementDateTimeConverter.ToDateTime(sa).CompareTo(ManagementDateTimeConverter.ToDateTime(sb))
+                    : string.Compare(sa, sb, StringComparison.OrdinalIgnoreCase);
+            }
+            switch (op)
+            {
+                case "=": return c == 0;
+                case "<>":
+                case "!=": return c != 0;
+                case "<": return c < 0;
+                case ">": return c > 0;
+                case "<=": return c <= 0;
+                default: return c >= 0;
+            }
+        }
+
+        internal static bool Like(object value, object pattern)
+        {
+            if (value == null || pattern == null)
+                return false;
+            string p = Convert.ToString(pattern, CultureInfo.InvariantCulture);
+            StringBuilder re = new StringBuilder("^");
+            for (int i = 0; i < p.Length; i++)
+            {
+                int close = p[i] == '[' ? p.IndexOf(']', i + 1) : -1;
+                if (p[i] == '%')
+                    re.Append(".*");
+                else if (p[i] == '_')
+                    re.Append('.');
+                else if (close > i)
+                {
+                    string set = p.Substring(i + 1, close - i - 1);
+                    re.Append('[').Append(set.StartsWith("^") ? "^" + set.Substring(1).Replace("\\", "\\\\") : set.Replace("\\", "\\\\")).Append(']');
+                    i = close;
+                }
+                else
+                    re.Append(Regex.Escape(p[i].ToString()));
+            }
+            return Regex.IsMatch(Convert.ToString(value, CultureInfo.InvariantCulture), re.Append('$').ToString(), RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        }
+
+        private static bool IsNumber(object o)
+        {
+            return o is sbyte || o is byte || o is short || o is ushort || o is int || o is uint || o is long || o is ulong
+                || o is float || o is double || o is decimal;
+        }
+
+        private static bool TryNumber(object o, out decimal d)
+        {
+            if (IsNumber(o))
+            {
+                d = Convert.ToDecimal(o, CultureInfo.InvariantCulture);
+                return true;
+            }
+            return decimal.TryParse(Convert.ToString(o, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out d);
+        }
+
+        private static bool ToBool(object o)
+        {
+            bool b;
+            if (o is bool)
+                return (bool)o;
+            if (bool.TryParse(Convert.ToString(o, CultureInfo.InvariantCulture), out b))
+                return b;
+            decimal d;
+            return TryNumber(o, out d) && d != 0;
+        }
+
+        private static Exception Invalid(string text)
+        {
+            return new ManagementException(ManagementStatus.InvalidQuery, "Invalid query: " + text);
+        }
+
+        /// <summary>
+        /// Tokens as { kind, text, value }: 'n' name or keyword, 's' string, 'd' number, 'o' operator, comma or parenthesis.
+        /// </summary>
+        private static List<object[]> Tokenize(string text)
+        {
+            List<object[]> tokens = new List<object[]>();
+            int i = 0;
+            while (i < text.Length)
+            {
+                char c = text[i];
+                if (char.IsWhiteSpace(c))
+                {
+                    i++;
+                }
+                else if (c == '\'' || c == '"')
+                {
+                    StringBuilder sb = new StringBuilder();
+                    for (i++; i < text.Length && text[i] != c; i++)
+                    {
+                        if (text[i] == '\\' && i + 1 < text.Length)
+                            i++;
+                        sb.Append(text[i]);
+                    }
+                    if (i >= text.Length)
+                        throw Invalid(text);
+                    i++;
+                    tokens.Add(new object[] { 's', sb.ToString(), sb.ToString() });
+                }
+                else if (char.IsDigit(c) || (c == '-' && i + 1 < text.Length && char.IsDigit(text[i + 1])))
+                {
+                    int start = i++;
+                    while (i < text.Length && (char.IsDigit(text[i]) || text[i] == '.'))
+                        i++;
+                    string number = text.Substring(start, i - start);
+                    decimal d;
+                    if (!decimal.TryParse(number, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+                        throw Invalid(text);
+                    tokens.Add(new object[] { 'd', number, d });
+                }
+                else if (char.IsLetter(c) || c == '_')
+                {
+                    int start = i;
+                    while (i < text.Length && (char.IsLetterOrDigit(text[i]) || text[i] == '_' || text[i] == '.'))
+                        i++;
+                    tokens.Add(new object[] { 'n', text.Substring(start, i - start), null });
+                }
+                else
+                {
+                    string op = i + 1 < text.Length && (text.Substring(i, 2) == "<>" || text.Substring(i, 2) == "!=" || text.Substring(i, 2) == "<=" || text.Substring(i, 2) == ">=")
+                        ? text.Substring(i, 2) : c.ToString();
+                    if ("=<>(),".IndexOf(op[0]) < 0 && op != "!=")
+                        throw Invalid(text);
+                    i += op.Length;
+                    tokens.Add(new object[] { 'o', op, null });
+                }
+            }
+            return tokens;
+        }
+
+        private static bool IsWord(List<object[]> tokens, int pos, string word)
+        {
+            return pos < tokens.Count && (char)tokens[pos][0] == 'n' && string.Equals((string)tokens[pos][1], word, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static Func<Func<string, object>, bool> Or(List<object[]> tokens, ref int pos, string text)
+        {
+            Func<Func<string, object>, bool> left = And(tokens, ref pos, text);
+            while (IsWord(tokens, pos, "OR"))
+            {
+                pos++;
+                Func<Func<string, object>, bool> l = left, r = And(tokens, ref pos, text);
+                left = v => l(v) || r(v);
+            }
+            return left;
+        }
+
+        private static Func<Func<string, object>, bool> And(List<object[]> tokens, ref int pos, string text)
+        {
+            Func<Func<string, object>, bool> left = Not(tokens, ref pos, text);
+            while (IsWord(tokens, pos, "AND"))
+            {
+                pos++;
+                Func<Func<string, object>, bool> l = left, r = Not(tokens, ref pos, text);
+                left = v => l(v) && r(v);
+            }
+            return left;
+        }
+
+        private static Func<Func<string, object>, bool> Not(List<object[]> tokens, ref int pos, string text)
+        {
+            if (IsWord(tokens, pos, "NOT"))
+            {
+                pos++;
+                Func<Func<string, object>, bool> f = Not(tokens, ref pos, text);
+                return v => !f(v);
+            }
+            if (pos < tokens.Count && (string)tokens[pos][1] == "(" && (char)tokens[pos][0] == 'o')
+            {
+                pos++;
+                Func<Func<string, object>, bool> e = Or(tokens, ref pos, text);
+                if (pos >= tokens.Count || (string)tokens[pos][1] != ")")
+                    throw Invalid(text);
+                pos++;
+                return e;
+            }
+            Func<Func<string, object>, object> left = Operand(tokens, ref pos, text);
+            if (IsWord(tokens, pos, "IS"))
+            {
+                bool not = IsWord(tokens, ++pos, "NOT");
+                if (not)
+                    pos++;
+                if (!IsWord(tokens, pos++, "NULL"))
+                    throw Invalid(text);
+                return v => (left(v) == null) != not;
+            }
+            if (IsWord(tokens, pos, "ISA"))
+            {
+                pos++;
+                Func<Func<string, object>, object> right = Operand(tokens, ref pos, text);
+                return v =>
+                {
+                    ManagementObject o = left(v) as ManagementObject;
+                    return o != null && string.Equals(o.Path.ClassName, Convert.ToString(right(v)), StringComparison.OrdinalIgnoreCase);
+                };
+            }
+            bool notLike = IsWord(tokens, pos, "NOT") && IsWord(tokens, pos + 1, "LIKE");
+            if (notLike)
+                pos++;
+            if (IsWord(tokens, pos, "LIKE"))
+            {
+                pos++;
+                Func<Func<string, object>, object> right = Operand(tokens, ref pos, text);
+                return v => Like(left(v), right(v)) != notLike;
+            }
+            if (pos >= tokens.Count || (char)tokens[pos][0] != 'o' || "=<>!".IndexOf(((string)tokens[pos][1])[0]) < 0)
+                throw Invalid(text);
+            string op = (string)tokens[pos++][1];
+            Func<Func<string, object>, object> other = Operand(tokens, ref pos, text);
+            return v => Compare(left(v), op, other(v));
+        }
+
+        private static Func<Func<string, object>, object> Operand(List<object[]> tokens, ref int pos, string text)
+        {
+            if (pos >= tokens.Count || (char)tokens[pos][0] == 'o')
+                throw Invalid(text);
+            object[] t = tokens[pos++];
+            if ((char)t[0] == 'n' && !IsConstant(t))
+            {
+                string name = (string)t[1];
+                return v => v(name);
+            }
+            object value = Value(t);
+            return v => value;
+        }
+
+        private static bool IsConstant(object[] t)
+        {
+            string s = (string)t[1];
+            return (char)t[0] != 'n' || string.Equals(s, "TRUE", StringComparison.OrdinalIgnoreCase)
+                || string.Equals(s, "FALSE", StringComparison.OrdinalIgnoreCase) || string.Equals(s, "NULL", StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static object Value(object[] t)
+        {
+            if ((char)t[0] != 'n')
+                return t[2];
+            string s = (string)t[1];
+            if (string.Equals(s, "NULL", StringComparison.OrdinalIgnoreCase))
+                return null;
+            bool b;
+            return bool.TryParse(s, out b) ? (object)b : s;
         }
     }
 }
