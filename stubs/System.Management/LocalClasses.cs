@@ -76,6 +76,25 @@ namespace System.Management
         private static readonly Dictionary<string, LocalClass> classes = new Dictionary<string, LocalClass>(StringComparer.OrdinalIgnoreCase)
         {
             { "Win32_NetworkAdapterConfiguration", new DelegateClass(NetworkAdapterConfigurations) },
+            { "Win32_Processor", new ProcessorClass() },
+            { "Win32_OperatingSystem", new OperatingSystemClass() },
+            { "Win32_Process", new ProcessClass() },
+            { "Win32_PerfRawData_PerfProc_Process", new ProcessPerfClass() },
+            { "Win32_PerfFormattedData_Tcpip_NetworkInterface", new NetworkInterfacePerfClass() },
+            { "Win32_Environment", new EnvironmentClass() },
+            { "Win32_UserAccount", new UserAccountClass() },
+            { "StdRegProv", new StdRegProvClass() },
+            { "Win32_Share", new ShareClass() },
+            { "Win32_Volume", new VolumeClass() },
+            { "Win32_DiskDrive", new DiskDriveClass() },
+            { "Win32_DiskPartition", new DiskPartitionClass() },
+            { "Win32_LogicalDisk", new LogicalDiskClass() },
+            { "Win32_DiskDriveToDiskPartition", new DiskLinkClass(true) },
+            { "Win32_LogicalDiskToPartition", new DiskLinkClass(false) },
+            { "MSStorageDriver_FailurePredictStatus", new NoSmartClass() },
+            { "MSStorageDriver_FailurePredictData", new NoSmartClass() },
+            { "MSStorageDriver_FailurePredictThresholds", new NoSmartClass() },
+            { "Win32_LogicalFileSecuritySetting", new FileSecurityClass() },
         };
 
         internal static bool IsAnswered(string className)

@@ -159,13 +159,15 @@ namespace System.Management
                     Server = end < 0 ? p.Substring(2) : p.Substring(2, end - 2);
                     p = end < 0 ? string.Empty : p.Substring(end + 1);
                 }
-                int colon = p.IndexOf(':');
+                // Only what comes before the keys (Class.Key='C:\\dir') can be the namespace.
+                int keys = p.IndexOf('=') < 0 ? p.Length : p.IndexOf('=');
+                int colon = keys == 0 ? -1 : p.LastIndexOf(':', keys - 1);
                 if (colon >= 0)
                 {
                     NamespacePath = p.Substring(0, colon);
                     RelativePath = p.Substring(colon + 1);
                 }
-                else if (p.IndexOfAny(new[] { '\\', '/' }) >= 0 || Server.Length > 0)
+                else if (p.IndexOfAny(new[] { '\\', '/' }, 0, keys) >= 0 || Server.Length > 0)
                 {
                     NamespacePath = p;
                     RelativePath = string.Empty;
