@@ -16,6 +16,8 @@ namespace System.Management
     {
         internal static string Read(string path)
         {
+            if (!File.Exists(path))
+                return null;
             try
             {
                 return File.ReadAllText(path);
@@ -238,8 +240,8 @@ namespace System.Management
     }
 
     /// <summary>
-    /// Win32_UserAccount: the accounts of /etc/passwd; an account whose password /etc/shadow marks locked ("!") is
-    /// locked out.
+    /// Win32_UserAccount: the accounts of /etc/passwd; an account whose password /etc/shadow marks locked ("!" before
+    /// the password, as passwd -l does) is locked out; one that never had a password ("!", "!*") is not.
     /// </summary>
     internal sealed class UserAccountClass : LocalClass
     {
@@ -254,7 +256,7 @@ namespace System.Management
             foreach (string line in (LinuxFiles.Read("/etc/shadow") ?? string.Empty).Split('\n'))
             {
                 string[] f = line.Split(':');
-                if (f.Length > 1 && f[1].StartsWith("!"))
+                if (f.Length > 1 && f[1].StartsWith("!") && f[1].TrimStart('!').Length > 0 && f[1].TrimStart('!') != "*")
                     locked.Add(f[0]);
             }
             foreach (string line in (LinuxFiles.Read("/etc/passwd") ?? string.Empty).Split('\n'))
