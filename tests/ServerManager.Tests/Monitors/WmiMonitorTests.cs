@@ -1,0 +1,141 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Microsoft.Win32;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Registry;
+using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.ServerMonitors.Cpu;
+using ServerManager.Lib.Templates.ServerMonitors.CreateProcess;
+using ServerManager.Lib.Templates.ServerMonitors.Memory;
+using ServerManager.Lib.Templates.ServerMonitors.Process;
+using ServerManager.Lib.Templates.ServerMonitors.ProcessResources;
+using ServerManager.Lib.Templates.ServerMonitors.Registry;
+using Xunit;
+
+namespace ServerManager.Tests.Monitors
+{
+    // Job 3, the monitors that ask WMI, on this machine (the WMI stand-in answers for it).
+    public class WmiMonitorTests
+    {
+        private static MonitorResult Run(HostCfg host, TemplateCfg tc)
+        {
+            return TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+        }
+
+        // The run tells the load it read: OK under the limit, a Critical alert at it (a busy machine's CPU).
+        [Theory]
+        [InlineData(TemplateTypes.Cpu)]
+        [InlineData(TemplateTypes.Memory)]
+        public void LoadMonitorReportsThisMachinesLoad(TemplateTypes type)
+        {
+            using (TempDats t = new TempDats())
+            {
+                SystemStatus.Load();
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, type);
+                if (type == TemplateTypes.Cpu)
+                    ((CpuTemplateCfg)tc.BaseCfg).MaximumLoadPercentage = 100;
+                else
+                    ((MemoryTemplateCfg)tc.BaseCfg).MaximumLoadPercentage = 100;
+
+                MonitorResult r = Run(host, tc);
+
+                Assert.True(r.MonitorState == MonitorStates.OK || r.MonitorState == MonitorStates.Critical, r.MonitorState + " " + r.Exception);
+                Assert.Matches(@"(?i)load(:| is) \d+%", r.MonitorState == MonitorStates.OK ? r.Message : r.Exception.Message);
+            }
+        }
+
+        // Another machine's WMI cannot be reached from here: the run fails with that error.
+        [Fact]
+        public void LoadMonitorOnAnotherHostFailsAsUnreachable()
+        {
+            using (TempDats t = new TempDats())
+            {
+                SystemStatus.Load();
+                HostCfg host = t.AddHost("other-host.invalid");
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.Memory);
+
+                MonitorResult r = Run(host, tc);
+
+                Assert.NotEqual(MonitorStates.OK, r.MonitorState);
+                Assert.Contains("RPC server is unavailable", r.Exception.ToString());
+            }
+        }
+
+        // CreateProcess starts a program, ProcessResources measures it, the Process monitor stops it.
+        [Fact]
+        public void StartedProcessIsMeasuredAndStopped()
+        {
+            using (TempDats t = new TempDats())
+            {
+                SystemStatus.Load();
+                string exe = Path.Combine(t.Dir, "smsleep");
+                Process.Start("cp", "-p /bin/sleep " + exe).WaitForExit();
+                HostCfg host = t.AddHost();
+                TemplateCfg create = t.AddTemplate(host, TemplateTypes.CreateProcess);
+                ((CreateProcessTemplateCfg)create.BaseCfg).FileName = exe;
+                ((CreateProcessTemplateCfg)create.BaseCfg).Args = "60";
+                TemplateCfg resources = t.AddTemplate(host, TemplateTypes.ProcessResources);
+                ProcessResourcesTemplateCfg rc = (ProcessResourcesTemplateCfg)resources.BaseCfg;
+                rc.FileName = exe;
+                rc.MonitorThreadCount = true;
+                rc.MaxThreadCount = 1;
+                TemplateCfg process = t.AddTemplate(host, TemplateTypes.Process);
+                ((ProcessTemplateCfg)process.BaseCfg).FileName = exe;
+                ((ProcessTemplateCfg)process.BaseCfg).Options = ProcessOptions.STOP_AND_FIRE;
+
+                MonitorResult started = Run(host, create);
+                Assert.Equal(MonitorStates.OK, started.MonitorState);
+                Assert.Contains("process id", started.Message);
+
+                MonitorResult measured = Run(host, resources);
+                Assert.Equal(MonitorStates.Critical, measured.MonitorState);
+                Assert.Contains("Thread count is 1.", measured.Exception.Message);
+
+                Assert.Equal(MonitorStates.Critical, Run(host, process).MonitorState);
+                System.Threading.Thread.Sleep(500);
+                Assert.Equal(MonitorStates.OK, Run(host, process).MonitorState);
+            }
+        }
+
+        // The Registry monitor reads the value through StdRegProv and alerts when it holds the pattern; a value
+        // that is not there is an error, not an empty value.
+        [Fact]
+        public void RegistryMonitorAlertsOnTheValueItReads()
+        {
+            string key = @"Software\smtest-" + Guid.NewGuid().ToString("N");
+            using (RegistryKey k = Registry.CurrentUser.CreateSubKey(key))
+                k.SetValue("Version", "2.5-beta");
+            try
+            {
+                using (TempDats t = new TempDats())
+                {
+                    SystemStatus.Load();
+                    HostCfg host = t.AddHost();
+                    TemplateCfg tc = t.AddTemplate(host, TemplateTypes.Registry);
+                    RegistryTemplateCfg cfg = (RegistryTemplateCfg)tc.BaseCfg;
+                    cfg.Key = @"HKEY_CURRENT_USER\" + key;
+                    cfg.Value = new RegistryAttributeValue(new RegistryAttribute("Version", RegistryValueKind.String), "beta");
+                    cfg.Operand = "Contains";
+                    cfg.Trigger = true;
+
+                    MonitorResult r = Run(host, tc);
+                    Assert.Equal(MonitorStates.Critical, r.MonitorState);
+                    Assert.Contains("2.5-beta", r.Exception.Message);
+
+                    cfg.Value = new RegistryAttributeValue(new RegistryAttribute("Build", RegistryValueKind.String), "beta");
+                    r = Run(host, tc);
+                    Assert.NotEqual(MonitorStates.OK, r.MonitorState);
+                    Assert.DoesNotContain("2.5-beta", r.Exception.Message);
+                }
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(key);
+            }
+        }
+    }
+}
