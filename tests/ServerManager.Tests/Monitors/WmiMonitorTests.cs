@@ -101,6 +101,46 @@ namespace ServerManager.Tests.Monitors
             }
         }
 
+        // A Process monitor subscribed to process events (not scanning) sees the program start and end.
+        [Fact]
+        public void SubscribedProcessMonitorSeesTheProgramStartAndEnd()
+        {
+            using (TempDats t = new TempDats())
+            {
+                SystemStatus.Load();
+                string exe = Path.Combine(t.Dir, "smsleep");
+                Process.Start("cp", "-p /bin/sleep " + exe).WaitForExit();
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.Process);
+                ProcessTemplateCfg cfg = (ProcessTemplateCfg)tc.BaseCfg;
+                cfg.FileName = exe;
+                cfg.Options = ProcessOptions.FIRE_STOPPED;
+                cfg.Scan = false;
+                BaseMonitor monitor = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null);
+                Func<MonitorStates, bool> reaches = state =>
+                {
+                    for (int i = 0; i < 100 && TemplateFactory.GetState(host, tc).MonitorState != state; i++)
+                        System.Threading.Thread.Sleep(100);
+                    return TemplateFactory.GetState(host, tc).MonitorState == state;
+                };
+                monitor.Start();
+                try
+                {
+                    Assert.True(reaches(MonitorStates.Error), "not running at first");
+                    // The watches begin with the first wait for their events, after that first check.
+                    System.Threading.Thread.Sleep(3000);
+                    Process.Start(exe, "2");
+                    Assert.True(reaches(MonitorStates.OK), "running");
+                    Assert.True(reaches(MonitorStates.Error), "ended");
+                    Assert.Contains("is not running", TemplateFactory.GetState(host, tc).Result.Message);
+                }
+                finally
+                {
+                    monitor.SignalStop();
+                }
+            }
+        }
+
         // The Registry monitor reads the value through StdRegProv and alerts when it holds the pattern; a value
         // that is not there is an error, not an empty value.
         [Fact]
