@@ -23,6 +23,14 @@ namespace System.Management
         }
 
         /// <summary>
+        /// What an event watch tells instances apart by: the keys unless a class needs more.
+        /// </summary>
+        internal virtual string[] WatchKeys
+        {
+            get { return Keys; }
+        }
+
+        /// <summary>
         /// The instance with these key values (ManagementObject.Get, ASSOCIATORS OF), or null: by default the first of
         /// GetInstances that has them.
         /// </summary>

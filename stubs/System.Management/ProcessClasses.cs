@@ -92,6 +92,15 @@ namespace System.Management
             get { return new[] { "Handle" }; }
         }
 
+        /// <summary>
+        /// A process starts here as a copy of its parent and then runs its program: one read between the two must
+        /// not make the program's start go unseen, so a watch also tells a process apart by its executable.
+        /// </summary>
+        internal override string[] WatchKeys
+        {
+            get { return new[] { "Handle", "ExecutablePath" }; }
+        }
+
         internal override IEnumerable<Dictionary<string, object>> GetInstances()
         {
             foreach (ProcInfo p in ProcInfo.ReadAll())

@@ -887,10 +887,10 @@ namespace System.Management
             {
                 Dictionary<string, object> instance = new Dictionary<string, object>(found, StringComparer.OrdinalIgnoreCase);
                 StringBuilder key = new StringBuilder();
-                if (lc.Keys == null)
+                if (lc.WatchKeys == null)
                     key.Append(Wql.Text(instance));
                 else
-                    foreach (string k in lc.Keys)
+                    foreach (string k in lc.WatchKeys)
                     {
                         object v;
                         instance.TryGetValue(k, out v);

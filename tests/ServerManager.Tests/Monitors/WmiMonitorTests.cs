@@ -128,8 +128,8 @@ namespace ServerManager.Tests.Monitors
                 {
                     Assert.True(reaches(MonitorStates.Error), "not running at first");
                     // The watches begin with the first wait for their events, after that first check.
-                    System.Threading.Thread.Sleep(3000);
-                    Process.Start(exe, "2");
+                    System.Threading.Thread.Sleep(5000);
+                    Process.Start(exe, "3");
                     Assert.True(reaches(MonitorStates.OK), "running");
                     Assert.True(reaches(MonitorStates.Error), "ended");
                     Assert.Contains("is not running", TemplateFactory.GetState(host, tc).Result.Message);
