@@ -14,6 +14,44 @@ namespace System.Management
         internal abstract IEnumerable<Dictionary<string, object>> GetInstances();
 
         /// <summary>
+        /// The key properties that name an instance (its path; what an event watch tells instances apart by, so a
+        /// change of another property is an __InstanceModificationEvent); null where the class names none.
+        /// </summary>
+        internal virtual string[] Keys
+        {
+            get { return null; }
+        }
+
+        /// <summary>
+        /// What an event watch tells instances apart by: the keys unless a class needs more.
+        /// </summary>
+        internal virtual string[] WatchKeys
+        {
+            get { return Keys; }
+        }
+
+        /// <summary>
+        /// The instance with these key values (ManagementObject.Get, ASSOCIATORS OF), or null: by default the first of
+        /// GetInstances that has them.
+        /// </summary>
+        internal virtual Dictionary<string, object> GetInstance(Dictionary<string, object> keys)
+        {
+            foreach (Dictionary<string, object> instance in GetInstances())
+            {
+                Dictionary<string, object> values = new Dictionary<string, object>(instance, StringComparer.OrdinalIgnoreCase);
+                bool match = true;
+                foreach (KeyValuePair<string, object> kvp in keys)
+                {
+                    object v;
+                    match &= values.TryGetValue(kvp.Key, out v) && Wql.Compare(v, "=", kvp.Value);
+                }
+                if (match)
+                    return instance;
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Runs a method on an instance (null for a static method such as Win32_Process.Create) and returns its out
         /// parameters, "ReturnValue" among them; null where the class has no such method here.
         /// </summary>
@@ -46,6 +84,25 @@ namespace System.Management
         private static readonly Dictionary<string, LocalClass> classes = new Dictionary<string, LocalClass>(StringComparer.OrdinalIgnoreCase)
         {
             { "Win32_NetworkAdapterConfiguration", new DelegateClass(NetworkAdapterConfigurations) },
+            { "Win32_Processor", new ProcessorClass() },
+            { "Win32_OperatingSystem", new OperatingSystemClass() },
+            { "Win32_Process", new ProcessClass() },
+            { "Win32_PerfRawData_PerfProc_Process", new ProcessPerfClass() },
+            { "Win32_PerfFormattedData_Tcpip_NetworkInterface", new NetworkInterfacePerfClass() },
+            { "Win32_Environment", new EnvironmentClass() },
+            { "Win32_UserAccount", new UserAccountClass() },
+            { "StdRegProv", new StdRegProvClass() },
+            { "Win32_Share", new ShareClass() },
+            { "Win32_Volume", new VolumeClass() },
+            { "Win32_DiskDrive", new DiskDriveClass() },
+            { "Win32_DiskPartition", new DiskPartitionClass() },
+            { "Win32_LogicalDisk", new LogicalDiskClass() },
+            { "Win32_DiskDriveToDiskPartition", new DiskLinkClass(true) },
+            { "Win32_LogicalDiskToPartition", new DiskLinkClass(false) },
+            { "MSStorageDriver_FailurePredictStatus", new NoSmartClass() },
+            { "MSStorageDriver_FailurePredictData", new NoSmartClass() },
+            { "MSStorageDriver_FailurePredictThresholds", new NoSmartClass() },
+            { "Win32_LogicalFileSecuritySetting", new FileSecurityClass() },
         };
 
         internal static bool IsAnswered(string className)
