@@ -161,7 +161,7 @@ namespace ServerManager.Lib.TreeNodes
             {
                 // The Paste command is offered only when the clipboard holds an action, never for
                 // a folder.
-                return Clipboard.GetDataObject().GetData(typeof(ActionCfg)) is ActionCfg;
+                return (Clipboard.GetDataObject() ?? new DataObject()).GetData(typeof(ActionCfg)) is ActionCfg;
             }
         }
     }

@@ -183,7 +183,7 @@ namespace ServerManager.Lib.TreeNodes
 		private bool ShowPasteCommand()
 		{
 			// Paste is offered only when the clipboard holds an ActionCfg.
-			return (System.Windows.Forms.Clipboard.GetDataObject().GetData(typeof (ActionCfg)) is ActionCfg);
+			return ((System.Windows.Forms.Clipboard.GetDataObject() ?? new System.Windows.Forms.DataObject()).GetData(typeof (ActionCfg)) is ActionCfg);
 		}
 
 		private void Copy()

@@ -218,7 +218,7 @@ namespace ServerManager.Lib.TreeNodes
         {
             // GetData(Type) looks up the data format by the type's full name, the same format name
             // that Copy stores under.
-            if (Clipboard.GetDataObject().GetData(typeof(AutoConfigCfg)) is AutoConfigCfg)
+            if ((Clipboard.GetDataObject() ?? new DataObject()).GetData(typeof(AutoConfigCfg)) is AutoConfigCfg)
                 return true;
 
             return false;

@@ -357,7 +357,7 @@ namespace ServerManager.Lib.TreeNodes
         {
             get
             {
-                IDataObject  iDataObject = Clipboard.GetDataObject();
+                IDataObject  iDataObject = Clipboard.GetDataObject() ?? new DataObject();
                 // The paste entry shows only when the clipboard holds a single AutoConfigCfg, not
                 // a group.
                 return iDataObject.GetData(typeof(Lib.AutoConfigs.AutoConfigCfg)) is Lib.AutoConfigs.AutoConfigCfg;

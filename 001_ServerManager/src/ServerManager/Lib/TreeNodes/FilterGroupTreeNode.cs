@@ -77,7 +77,7 @@ namespace ServerManager.Lib.TreeNodes
         {
             get
             {
-                IDataObject dataObject = Clipboard.GetDataObject();
+                IDataObject dataObject = Clipboard.GetDataObject() ?? new DataObject();
                 return dataObject.GetData(typeof(FilterCfg)) is FilterCfg;
             }
         }

@@ -168,9 +168,8 @@ namespace ServerManager.Lib.TreeNodes
         }
         private bool ShowPasteCommand()
         {
-            // Assumes GetDataObject returns a data object; a null result would throw on the next
-            // line.
-            IDataObject data = Clipboard.GetDataObject();
+            // An empty clipboard gives no data object under Mono: nothing to paste then.
+            IDataObject data = Clipboard.GetDataObject() ?? new DataObject();
             if (data.GetData(typeof(FilterCfg)) is FilterCfg) return true;
             return false;
         }

@@ -109,7 +109,7 @@ namespace ServerManager.Lib.TreeNodes
         {
             get 
             {
-                System.Windows.Forms.IDataObject data = System.Windows.Forms.Clipboard.GetDataObject(); 
+                System.Windows.Forms.IDataObject data = System.Windows.Forms.Clipboard.GetDataObject() ?? new System.Windows.Forms.DataObject(); 
                 if ((data.GetData(
                     typeof(HostCfg))) is HostCfg)
                 {

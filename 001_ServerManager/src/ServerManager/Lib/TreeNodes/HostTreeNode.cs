@@ -740,7 +740,7 @@ namespace ServerManager.Lib.TreeNodes {
         private bool ShowPasteCommand() {
             // The paste entry appears when the clipboard holds any of the object types Paste can
             // handle.
-            IDataObject dataObject = Clipboard.GetDataObject();
+            IDataObject dataObject = Clipboard.GetDataObject() ?? new DataObject();
 
             if (dataObject.GetData(typeof(HostCfg)) is HostCfg) { return (true); }
             if (dataObject.GetData(typeof(TemplateCfg)) is TemplateCfg) { return (true); }

@@ -53,7 +53,7 @@ namespace ServerManager.Lib.TreeNodes
             {
                 // The paste command is offered only when the clipboard holds a host template
                 // container; a copied group does not enable it.
-                Monitors.HostTemplateContainer zz = Clipboard.GetDataObject().GetData(typeof(HostTemplateContainer)) as Monitors.HostTemplateContainer;
+                Monitors.HostTemplateContainer zz = (Clipboard.GetDataObject() ?? new DataObject()).GetData(typeof(HostTemplateContainer)) as Monitors.HostTemplateContainer;
                 if (zz != null) return true;
 
                 return false;

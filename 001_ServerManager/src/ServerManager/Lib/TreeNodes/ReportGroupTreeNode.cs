@@ -80,7 +80,7 @@ namespace ServerManager.Lib.TreeNodes
         {
             get
             {
-                IDataObject dataObject = Clipboard.GetDataObject();
+                IDataObject dataObject = Clipboard.GetDataObject() ?? new DataObject();
                 if (dataObject.GetData(typeof(HostCfg)) is HostCfg)
                     return true;
                 if (dataObject.GetData(typeof(HostGroupCfg)) is HostGroupCfg)

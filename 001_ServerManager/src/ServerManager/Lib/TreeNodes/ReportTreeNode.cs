@@ -461,7 +461,7 @@ namespace ServerManager.Lib.TreeNodes {
         }
 
         private bool ShowPasteCommand() {
-            IDataObject idataObject = Clipboard.GetDataObject();
+            IDataObject idataObject = Clipboard.GetDataObject() ?? new DataObject();
 
 
             // Paste is offered for a host, host group or report on the clipboard, though Paste

@@ -43,7 +43,7 @@ namespace ServerManager.Lib.TreeNodes {
 
         protected override bool ShowPasteCommand {
             get {
-                ScheduleCfg cfg = Clipboard.GetDataObject().GetData(typeof(global::ServerManager.Lib.Schedules.ScheduleCfg)) as ScheduleCfg;
+                ScheduleCfg cfg = (Clipboard.GetDataObject() ?? new DataObject()).GetData(typeof(global::ServerManager.Lib.Schedules.ScheduleCfg)) as ScheduleCfg;
                 return cfg != null;
             }
         }

@@ -182,7 +182,7 @@ namespace ServerManager.Lib.TreeNodes {
         private bool ShowPasteCommand() {
             // This local hides the field, so the check looks only at clipboard content, not at
             // this node's schedule.
-            ScheduleCfg cfg = Clipboard.GetDataObject().GetData(typeof(ScheduleCfg)) as ScheduleCfg;
+            ScheduleCfg cfg = (Clipboard.GetDataObject() ?? new DataObject()).GetData(typeof(ScheduleCfg)) as ScheduleCfg;
             return cfg != null;
         }
 

@@ -43,7 +43,7 @@ namespace ServerManager.Lib.TreeNodes {
         protected override Type ParentObjectTreeNodeType { get { return typeof(TemplateGroupTreeNode); } }
 
         protected override bool ShowPasteCommand {
-            get { return Clipboard.GetDataObject().GetData(typeof(TemplateCfg)) is TemplateCfg; }
+            get { return (Clipboard.GetDataObject() ?? new DataObject()).GetData(typeof(TemplateCfg)) is TemplateCfg; }
         }
 
         protected override void Copy() {
