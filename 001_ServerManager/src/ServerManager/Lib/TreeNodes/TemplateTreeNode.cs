@@ -21,7 +21,7 @@ namespace ServerManager.Lib.TreeNodes
   /// Tree node for one monitoring template; it links hosts and host groups to the template and
   /// handles the template's popup menu commands.
   /// </summary>
-  public class TemplateTreeNode: BaseTreeNode, INameTreeNode, IDropDownTreeViewCtrlItem, IBasePkIdCfgTreeNode
+  public class TemplateTreeNode: BaseGroupAssignmentTreeNode, INameTreeNode, IDropDownTreeViewCtrlItem, IBasePkIdCfgTreeNode
   {
     protected TemplateCfg cfg;
     protected TemplateTreeNode(Dats dats, IMainForm mainForm): base(dats, mainForm)
@@ -56,6 +56,10 @@ namespace ServerManager.Lib.TreeNodes
       return cfg.Equals(obj);
     }
     public BasePkIdCfg BasePkIdCfg
+    {
+      get { return cfg; }
+    }
+    public override BaseGroupAssignmentCfg BaseGroupAssignmentCfg
     {
       get { return cfg; }
     }
@@ -363,7 +367,7 @@ namespace ServerManager.Lib.TreeNodes
     /// </summary>
     private bool ShowPasteCommand()
     {
-      var dataObj = Clipboard.GetDataObject();
+      var dataObj = Clipboard.GetDataObject() ?? new DataObject();
       if (dataObj.GetData(typeof(HostCfg)) is HostCfg) return true;
       if (dataObj.GetData(typeof(HostGroupCfg)) is HostGroupCfg) return true;
       if (dataObj.GetData(typeof(TemplateCfg)) is TemplateCfg) return true;
