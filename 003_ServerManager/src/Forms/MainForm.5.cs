@@ -208,23 +208,24 @@ namespace ServerManager.Forms
         }
 
         /// <summary>
-        /// Closes the windows that the nodes of the server using these dats opened.
+        /// Closes the windows, docked or detached, whose views show the service using these dats (its
+        /// IpcServerTreeNode calls this when it disconnects or goes).
         /// </summary>
         public void CloseAllReferences(Dats dats)
         {
-            foreach (IpcServerTreeNode tn in this.ipcServerTreeNodes.Values)
+            List<TabbedMdiWindow> windows = new List<TabbedMdiWindow>();
+            windows.AddRange((TabbedMdiWindow[])this.dockManager.DocumentWindows.ToArray(typeof(TabbedMdiWindow)));
+            windows.AddRange((TabbedMdiWindow[])this.dockManager.ToolWindows.ToArray(typeof(TabbedMdiWindow)));
+            foreach (TabbedMdiWindow window in windows)
             {
-                if (tn.Dats == dats) CloseReferences(tn);
+                BaseDetachableCtrl view = window.Controls.Count > 0 ? window.Controls[0] as BaseDetachableCtrl : null;
+                if (view != null && view.Dats == dats) window.Close();
             }
-        }
-
-        private static void CloseReferences(BaseTreeNode node)
-        {
-            node.CloseReferences();
-            foreach (TreeNode child in node.Nodes)
+            foreach (DetachedForm form in this.detachedForms.ToArray())
             {
-                BaseTreeNode baseChild = child as BaseTreeNode;
-                if (baseChild != null) CloseReferences(baseChild);
+                if (form.Dats != dats) continue;
+                form.Close();
+                this.detachedForms.Remove(form);
             }
         }
 

@@ -14,6 +14,9 @@ namespace ServerManager.Lib.Forms
 	{
 		protected Dats dats;
 
+		/// <summary>The configuration of the service the view shows; null for views of local files.</summary>
+		public Dats Dats { get { return dats; } }
+
 		/// <summary>
 		/// Called when the window holding the view closes; e is null when the view closes from its
 		/// DetachedForm. Setting e.Cancel keeps the window open. The base closes the nested views.
