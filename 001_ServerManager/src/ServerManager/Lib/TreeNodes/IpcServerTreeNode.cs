@@ -90,6 +90,7 @@ namespace ServerManager.Lib.TreeNodes {
 					ipcClient.OnMonitorIsRunningChanged += new IpcClient.OnMonitorIsRunningChangedHandler(ipcClient_OnMonitorIsRunningChanged);
 					ipcClient.OnAutoConfigStateChanged += new IpcClient.OnAutoConfigStateChangedHandler(ipcClient_OnAutoConfigStateChanged);
 					ipcClient.OnReportStateChanged += new IpcClient.OnReportStateChangedHandler(ipcClient_OnReportStateChanged);
+					ipcClient.OnFireAction += new IpcClient.OnFireActionHandler(ipcClient_OnFireAction);
 					ipcClient.Open();
 					dats.LoadLicences();
 					// In evaluation mode the license menu items are always hidden. Otherwise they
@@ -264,6 +265,9 @@ namespace ServerManager.Lib.TreeNodes {
 					this.SelectedImageIndex = this.ImageIndex = 2;
 					this.ToolTipText = null;
 					mainForm.SetDisconnectServiceButton();
+					// The service's desktop actions (message box, sound, process) for this machine
+					// come to the connected client; each (re)connect subscribes anew.
+					dats.IpcClient.SubscribeToActions();
 
 					List<BaseTreeNode> baseTreeNodes = new List<BaseTreeNode>();
 					// Tags count up from 1 in the order the category nodes are created here. On a
@@ -355,6 +359,17 @@ namespace ServerManager.Lib.TreeNodes {
 			DashboardDocumentViewCtrl dashboadView = MainFormHelper.IMainForm.GetDocumentView(key, true) as DashboardDocumentViewCtrl;
 			if(dashboadView != null)
 				dashboadView.OnServiceConnectionLost();
+		}
+		/// <summary>
+		/// Raised on a pool thread, which logs what fails; only the message box needs the UI thread.
+		/// </summary>
+		void ipcClient_OnFireAction(object sender, BaseDesktopActionData data) {
+			if(data is Actions.MessageBox.MessageBoxActionData)
+				this.TreeView.BeginInvoke(new MethodInvoker(() => Actions.MessageBox.MessageBoxCfg.DisplayMessage((IpcClient)sender, (Actions.MessageBox.MessageBoxActionData)data, mainForm.ApplicationMainForm, null)));
+			else if(data is Actions.Sound.SoundActionData)
+				Actions.Sound.SoundCfg.PlaySound(((Actions.Sound.SoundActionData)data).FileName);
+			else if(data is Actions.ManageProcess.ManageProcessActionData)
+				Actions.ManageProcess.ManageProcessCfg.Execute((Actions.ManageProcess.ManageProcessActionData)data);
 		}
 		#endregion
 		#region Disp
@@ -573,7 +588,7 @@ namespace ServerManager.Lib.TreeNodes {
 			this.mainForm.ShowPopup(links);
 		}
 		private bool ShowPasteCommand() {
-			if(Clipboard.GetDataObject().GetData(typeof(IpcServerCfg)) is IpcServerCfg)
+			if((Clipboard.GetDataObject() ?? new DataObject()).GetData(typeof(IpcServerCfg)) is IpcServerCfg)
 				return true;
 			return false;
 		}
@@ -1254,7 +1269,8 @@ namespace ServerManager.Lib.TreeNodes {
 
 		// LOG REPOSITORIES
 		public void RefreshLogRepositries() {
-			this.logRepositoriesTN.RefreshChildren();
+			// The dats may arrive before ipcClient_OnConnected makes the branch, which then loads them.
+			if(this.logRepositoriesTN != null) this.logRepositoriesTN.RefreshChildren();
 		}
 		public void RefreshPrimaryLogRepositoryItems() {
 			this.logRepositoriesTN.RefreshPrimaryLogRepositoryItems();

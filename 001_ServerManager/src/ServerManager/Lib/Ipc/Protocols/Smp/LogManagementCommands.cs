@@ -808,11 +808,11 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 
 	#region Subscribe Commands
 	public class SubscribeToDesktopActionsCommand : Command {
-		public SubscribeToDesktopActionsCommand() : base(1842) {
+		public SubscribeToDesktopActionsCommand() : base(AlertDlgConstants.SUBSCRIBE_2) {
 		}
 
 		/// <summary>
-		/// The body is this machine's name as a length-prefixed string.
+		/// The body is this machine's name as a length-prefixed string, which SUBSCRIBE_2 reads.
 		/// </summary>
 		protected override void WriteBody(BinaryWriter bw) {
 			bw.Write(Environment.MachineName);
