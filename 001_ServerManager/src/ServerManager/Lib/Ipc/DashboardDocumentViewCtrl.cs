@@ -5,6 +5,8 @@ using ActiproSoftware.UIStudio.Dock;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Forms;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Reports;
 using ServerManager.Lib.TreeNodes;
 
 namespace ServerManager.Lib.Ipc
@@ -12,12 +14,16 @@ namespace ServerManager.Lib.Ipc
     /// <summary>
     /// The dashboard of a connected service: the state of the connection and of each data provider
     /// (available or not, with the provider's message), read from the service again whenever it
-    /// reconnects or its data providers change.
+    /// reconnects or its data providers change, and the monitors and reports running now, which
+    /// their lists' popups signal to stop.
     /// </summary>
     public class DashboardDocumentViewCtrl : BaseDocumentViewCtrl
     {
         private readonly Label lblState = new Label();
         private readonly DataProvidersSummaryListCtrl lstDataProviders = new DataProvidersSummaryListCtrl();
+        private readonly RunningMonitorListCtrl lstRunningMonitors = new RunningMonitorListCtrl();
+        private readonly RunningReportListCtrl lstRunningReports = new RunningReportListCtrl();
+        private readonly TabControl tabs = new TabControl();
         private IpcServerTreeNode ipcServerTreeNode;
 
         public DashboardDocumentViewCtrl()
@@ -28,13 +34,24 @@ namespace ServerManager.Lib.Ipc
 
             lblState.AutoSize = true;
             lblState.Location = new System.Drawing.Point(16, 72);
-            lstDataProviders.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            lstDataProviders.Location = new System.Drawing.Point(16, 96);
-            lstDataProviders.Size = new System.Drawing.Size(Width - 32, Height - 112);
+            tabs.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            tabs.Location = new System.Drawing.Point(16, 96);
+            tabs.Size = new System.Drawing.Size(Width - 32, Height - 112);
+            AddTab("Data Providers", lstDataProviders);
+            AddTab("Running Monitors", lstRunningMonitors);
+            AddTab("Running Reports", lstRunningReports);
             Controls.Add(lblState);
-            Controls.Add(lstDataProviders);
+            Controls.Add(tabs);
             Controls.SetChildIndex(lblState, 0);
-            Controls.SetChildIndex(lstDataProviders, 0);
+            Controls.SetChildIndex(tabs, 0);
+        }
+
+        private void AddTab(string text, Control list)
+        {
+            TabPage page = new TabPage(text);
+            list.Dock = DockStyle.Fill;
+            page.Controls.Add(list);
+            tabs.TabPages.Add(page);
         }
 
         public void Initialize(Dats dats, IpcServerTreeNode ipcServerTreeNode)
@@ -42,6 +59,8 @@ namespace ServerManager.Lib.Ipc
             this.dats = dats;
             this.ipcServerTreeNode = ipcServerTreeNode;
             lstDataProviders.Initialize(ipcServerTreeNode);
+            lstRunningMonitors.Initialize(dats);
+            lstRunningReports.Initialize(dats);
             OnServiceConnected();
         }
 
@@ -72,12 +91,16 @@ namespace ServerManager.Lib.Ipc
 
         public override bool MainBarManager_CommandClick(object sender, BarCommandLinkEventArgs e)
         {
+            if (lstRunningMonitors.ContainsFocus) return lstRunningMonitors.CommandClick(e);
+            if (lstRunningReports.ContainsFocus) return lstRunningReports.CommandClick(e);
             return lstDataProviders.CommandClick(e);
         }
 
         public override void Close(TabbedMdiWindowClosingEventArgs e)
         {
             lstDataProviders.Close();
+            lstRunningMonitors.Close();
+            lstRunningReports.Close();
             base.Close(e);
         }
     }
