@@ -241,9 +241,15 @@ namespace ServerManager.Lib.TreeNodes {
     }
 
     public virtual void SynchronizeAndRefreshChildren() {
-      // Re-reads the backing object first, then rebuilds children only if they were loaded.
+      // Re-reads the backing object first, then rebuilds children only if they were loaded. The
+      // children re-read theirs before that: a reloaded dat holds new objects, and RefreshChildren
+      // knows a child by its object, so a child not yet re-read would be added a second time.
       SynchronizePointerObject();
       if (Expanded) {
+        foreach (TreeNode child in Nodes) {
+          BaseTreeNode baseChild = child as BaseTreeNode;
+          if (baseChild != null) baseChild.SynchronizePointerObject();
+        }
         RefreshChildren();
       }
     }
