@@ -1042,9 +1042,10 @@ namespace ServerManager.Lib.Forms {
 
     #region Native Methods
 
-    /// <summary>See http://msdn.microsoft.com/en-us/library/aa924778(v=vs.85).aspx</summary>
+    /// <summary>See http://msdn.microsoft.com/en-us/library/aa924778(v=vs.85).aspx. [In, Out]: Mono copies a
+    /// class back only when told, and TVM_GETITEMA answers in it.</summary>
     [DllImport("user32.dll", EntryPoint = "SendMessage")]
-    private static extern uint CheckState(IntPtr hwnd, uint msg, uint zero, TVITEMA item);
+    private static extern uint CheckState(IntPtr hwnd, uint msg, uint zero, [In, Out] TVITEMA item);
 
     #endregion
 
