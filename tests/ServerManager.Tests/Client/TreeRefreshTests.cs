@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ServerManager.Forms;
+using ServerManager.Lib.Dat;
+using ServerManager.Lib.Forms;
+using ServerManager.Lib.Ipc;
+using ServerManager.Lib.Templates;
+using ServerManager.Lib.TreeNodes;
+using Xunit;
+
+namespace ServerManager.Tests.Client
+{
+  // Jobs 15, 25, 32, 42: the object tree as the service's data changes under it (template groups, a reloaded
+  // configuration), the check-box tree of the log pickers, and the server node letting go of its windows.
+  public class TreeRefreshTests : IDisposable
+  {
+    private readonly TempDats t = new TempDats();
+    private readonly CBTreeView tvw = new CBTreeView();
+    private readonly MainForm main = new MainForm();
+
+    public void Dispose()
+    {
+      main.Dispose();
+      tvw.Dispose();
+      t.Dispose();
+    }
+
+    private static BaseTreeNode Child(TreeNode parent, string text)
+    {
+      return (BaseTreeNode)parent.Nodes.Cast<TreeNode>().Single(n => n.Text == text);
+    }
+
+    [Fact]
+    public void TemplateGroupShowsItsTemplatesAndDropsOneTakenOutOfIt()
+    {
+      // Under its server node in the main form, as the client shows it.
+      var server = new IpcServerTreeNode(main, new IpcServerCfg { Host = "127.0.0.1" });
+      var templates = new TemplatesTreeNode(t.Dats, main);
+      tvw.Nodes.Add(server);
+      server.Nodes.Add(templates);
+      templates.CBExpand();
+      BaseGroupTreeNode sample = (BaseGroupTreeNode)Child(templates, "Sample Templates");
+      sample.CBExpand();
+      Assert.Contains("CPU", sample.Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+      TemplateCfg cpu = t.Dats.TemplatesDat.Items.Single(x => x.Name == "CPU");
+      cpu.GroupAssignmentsCfg.UnAssignGroup(sample.GroupId);
+      sample.RefreshChildren();
+      Assert.DoesNotContain("CPU", sample.Nodes.Cast<TreeNode>().Select(n => n.Text));
+    }
+
+    [Fact]
+    public void ReloadedConfigurationShowsEachNodeOnce()
+    {
+      var schedules = new SchedulesTreeNode(t.Dats, null);
+      tvw.Nodes.Add(schedules);
+      schedules.CBExpand();
+      BaseTreeNode fixedGroup = Child(schedules, "Fixed");
+      fixedGroup.CBExpand();
+      string before = string.Join(",", schedules.Nodes.Cast<TreeNode>().Select(n => n.Text)) + "/" + string.Join(",", fixedGroup.Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+      // As the client receives them again after the service restarts: new objects for every group and schedule.
+      foreach (BaseDat dat in new BaseDat[] { t.Dats.ScheduleGroupsDat, t.Dats.SchedulesDat })
+      {
+        var ms = new MemoryStream();
+        dat.SerializeToPacket(new BinaryWriter(ms));
+        ms.Position = 0;
+        var br = new BinaryReader(ms);
+        byte version = br.ReadByte();
+        br.ReadByte();
+        dat.Load(version, br, false);
+      }
+      schedules.SynchronizeAndRefreshChildren();
+      fixedGroup.SynchronizeAndRefreshChildren();
+
+      Assert.Equal(before, string.Join(",", schedules.Nodes.Cast<TreeNode>().Select(n => n.Text)) + "/" + string.Join(",", fixedGroup.Nodes.Cast<TreeNode>().Select(n => n.Text)));
+    }
+
+    [Fact]
+    public void TickingANodeTicksTheChildrenThatShowACheckBox()
+    {
+      tvw.CheckBoxes = true;
+      var repository = new TreeNode("Primary Log Repository");
+      repository.Nodes.Add("web01");
+      repository.Nodes.Add("Temp");
+      tvw.Nodes.Add(repository);
+      tvw.RemoveCheckBox(repository.Nodes[1], false);
+
+      repository.Checked = true;
+
+      Assert.True(repository.Nodes[0].Checked);
+      Assert.False(repository.Nodes[1].Checked);
+    }
+
+    [Fact]
+    public void ServerNodeClosesItsReferencesAndReturns()
+    {
+      var server = new IpcServerTreeNode(main, new IpcServerCfg { Host = "127.0.0.1" });
+      // The dats a connect gives it; closing its references went back into itself through the main form.
+      typeof(BaseTreeNode).GetField("dats", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(server, t.Dats);
+      server.CloseReferences();
+    }
+  }
+}
