@@ -164,6 +164,8 @@ namespace ServerManager.Lib.TreeNodes
         {
             List<BaseTreeNode> toBeAdded = null                             ;
 
+            this.SynchronizeChildren();
+
             // Nodes already shown for a cfg are skipped, so running a refresh twice adds no
             // duplicates.
             foreach(BaseGroupCfg groupCfg in this.GroupsDat.GetChildren(this.cfg.Id))

@@ -241,16 +241,21 @@ namespace ServerManager.Lib.TreeNodes {
     }
 
     public virtual void SynchronizeAndRefreshChildren() {
-      // Re-reads the backing object first, then rebuilds children only if they were loaded. The
-      // children re-read theirs before that: a reloaded dat holds new objects, and RefreshChildren
-      // knows a child by its object, so a child not yet re-read would be added a second time.
+      // Re-reads the backing object first, then rebuilds children only if they were loaded.
       SynchronizePointerObject();
       if (Expanded) {
-        foreach (TreeNode child in Nodes) {
-          BaseTreeNode baseChild = child as BaseTreeNode;
-          if (baseChild != null) baseChild.SynchronizePointerObject();
-        }
         RefreshChildren();
+      }
+    }
+
+    /// <summary>
+    /// Called first by the RefreshChildren that know a child by its object: a reloaded dat holds new
+    /// objects, so a child that has not re-read its object yet would be added a second time.
+    /// </summary>
+    protected void SynchronizeChildren() {
+      foreach (TreeNode child in Nodes) {
+        BaseTreeNode baseChild = child as BaseTreeNode;
+        if (baseChild != null) baseChild.SynchronizePointerObject();
       }
     }
 

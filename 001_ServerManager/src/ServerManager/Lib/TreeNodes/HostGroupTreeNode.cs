@@ -404,6 +404,7 @@ namespace ServerManager.Lib.TreeNodes
         /// </summary>
         public override void RefreshChildren()
         {
+            SynchronizeChildren();
             RefreshGroups();
             RefreshHostLinks();
 

@@ -214,6 +214,7 @@ namespace ServerManager.Lib.TreeNodes {
         }
 
         public override void RefreshChildren() {
+            SynchronizeChildren();
             // Monitors, reports and group links are shown only under the host-group branch; under
             // the log repositories the children are logs.
             if (Branch is HostGroupTreeNode) {

@@ -184,6 +184,7 @@ namespace ServerManager.Lib.TreeNodes
         /// </summary>
         public override void RefreshChildren()
         {
+            SynchronizeChildren();
             RefreshMonitorLinks();
             RefreshGroups();
         }

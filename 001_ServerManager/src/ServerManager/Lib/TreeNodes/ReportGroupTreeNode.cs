@@ -283,6 +283,7 @@ namespace ServerManager.Lib.TreeNodes
         /// </summary>
         public override void RefreshChildren()
         {
+            SynchronizeChildren();
             RefreshGroups();
             RefreshReportsLinks();
             if (!(Branch is ReportGroupTreeNode))

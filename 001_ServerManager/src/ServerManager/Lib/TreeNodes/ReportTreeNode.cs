@@ -233,6 +233,7 @@ namespace ServerManager.Lib.TreeNodes {
 
         #region [Publc Method: RefreshChildren]
         public override void RefreshChildren() {
+            SynchronizeChildren();
             // Host and host group children are shown only when the report sits in a report group;
             // under a host or host group the report has no children.
             if(!(this.Branch is ReportGroupTreeNode)) {

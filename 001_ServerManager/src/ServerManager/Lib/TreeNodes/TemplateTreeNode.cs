@@ -170,6 +170,7 @@ namespace ServerManager.Lib.TreeNodes
     }
     public override void RefreshChildren()
     {
+      SynchronizeChildren();
       // Links are only refreshed under template group or schedule group branches; under other
       // branches the children stay as they are.
       if ((Branch is TemplateGroupTreeNode) || (Branch is ScheduleGroupTreeNode))
