@@ -164,6 +164,8 @@ namespace ServerManager.Lib.TreeNodes
         {
             List<BaseTreeNode> toBeAdded = null                             ;
 
+            this.SynchronizeChildren();
+
             // Nodes already shown for a cfg are skipped, so running a refresh twice adds no
             // duplicates.
             foreach(BaseGroupCfg groupCfg in this.GroupsDat.GetChildren(this.cfg.Id))
@@ -357,7 +359,7 @@ namespace ServerManager.Lib.TreeNodes
         {
             get
             {
-                IDataObject  iDataObject = Clipboard.GetDataObject();
+                IDataObject  iDataObject = Clipboard.GetDataObject() ?? new DataObject();
                 // The paste entry shows only when the clipboard holds a single AutoConfigCfg, not
                 // a group.
                 return iDataObject.GetData(typeof(Lib.AutoConfigs.AutoConfigCfg)) is Lib.AutoConfigs.AutoConfigCfg;
