@@ -46,6 +46,8 @@ namespace System.Management
         private static readonly Dictionary<string, LocalClass> classes = new Dictionary<string, LocalClass>(StringComparer.OrdinalIgnoreCase)
         {
             { "Win32_NetworkAdapterConfiguration", new DelegateClass(NetworkAdapterConfigurations) },
+            { "Win32_NTLogEvent", new NTLogEventClass() },
+            { "Win32_NTEventLogFile", new NTEventLogFileClass() },
         };
 
         internal static bool IsAnswered(string className)

@@ -1,5 +1,7 @@
+extern alias ServerManagerLib;
+
 using System;
-using System.Diagnostics.Eventing.Reader;
+using ServerManagerLib::System.Diagnostics.Eventing.Reader;
 using System.Management;
 using System.Security;
 using ServerManager.Lib.Hosts;
@@ -17,8 +19,7 @@ namespace ServerManager.Service.Ipc
         private string logName;
         private bool isMsAppLog;
         private ManagementEventWatcher watcher;
-        // The Eventing.Reader watcher, held by its interface: a field of that type would keep this class (and the
-        // SmpImpl that lists watchers) from loading where the runtime has no Eventing.Reader (Mono).
+        // The Eventing.Reader watcher (the library's stand-in of that API under Mono), held by its interface.
         private IDisposable eventLogWatcher;
         private int currentId = 1;
         private SmpImpl smpImpl;
@@ -37,10 +38,10 @@ namespace ServerManager.Service.Ipc
                 EventLogSession eventLogSession = RemoteEventLogManager.GetEventLogSession(hostCfg);
                 string xml = string.Format("<QueryList><Query Id=\"0\" ><Select Path=\"{0}\">*</Select></Query></QueryList>", SecurityElement.Escape(logName));
 
-                System.Diagnostics.Eventing.Reader.EventLogQuery eventLogQuery = new EventLogQuery(logName, PathType.LogName, xml);
+                EventLogQuery eventLogQuery = new EventLogQuery(logName, PathType.LogName, xml);
                 eventLogQuery.Session = eventLogSession;
                 
-                var msAppLogWatcher = new System.Diagnostics.Eventing.Reader.EventLogWatcher(eventLogQuery);
+                var msAppLogWatcher = new ServerManagerLib::System.Diagnostics.Eventing.Reader.EventLogWatcher(eventLogQuery);
                 msAppLogWatcher.EventRecordWritten += watcher_EventRecordWritten;
                 msAppLogWatcher.Enabled = true;
                 eventLogWatcher = msAppLogWatcher;

@@ -12,7 +12,7 @@ using ServerManager.Lib.History;
 using ServerManager.Lib.Logs.Evt;
 using ServerManager.Lib;
 using ServerManager.Lib.Dat;
-using Microsoft.Win32;
+using System.Diagnostics;
 using System.Collections.Generic;
 
 #endregion
@@ -122,14 +122,12 @@ namespace ServerManager.Lib.Logs.EventLogs
             // does not assign LogType.
             cbxType.SelectedIndex = 0;
 
-            // The log types offered are the subkey names under the local machine's Eventlog
-            // service key. If that key cannot be opened, only the unspecified option is listed.
-            using (RegistryKey k = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("System\\CurrentControlSet\\Services\\Eventlog"))
+            // The log types offered are this machine's event logs (on Windows the subkeys of
+            // HKLM\System\CurrentControlSet\Services\Eventlog, under Mono the logs of its event
+            // log store).
+            foreach (EventLog log in EventLog.GetEventLogs())
             {
-                if (k != null)
-                {
-                    cbxType.Items.AddRange(k.GetSubKeyNames());
-                }
+                cbxType.Items.Add(log.Log);
             }
 
             // Index 0 is "Import all entries". Setting it raises SelectedIndexChanged, which keeps
