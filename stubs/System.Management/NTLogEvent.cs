@@ -10,7 +10,9 @@ namespace System.Management
 {
     /// <summary>
     /// Win32_NTLogEvent: one instance per entry of each log. EventType 1 error, 2 warning, 3 information, 4 success
-    /// audit, 5 failure audit; Mono's store keeps no user, so User is null.
+    /// audit, 5 failure audit; Mono's store keeps no user, so User is null. No keys are named: Mono numbers a log's
+    /// entries anew from 1 after it is cleared, so Logfile and RecordNumber (the keys in WMI) would not tell a new
+    /// entry from one seen before the clear.
     /// </summary>
     internal sealed class NTLogEventClass : LocalClass
     {
@@ -66,6 +68,11 @@ namespace System.Management
     /// </summary>
     internal sealed class NTEventLogFileClass : LocalClass
     {
+        internal override string[] Keys
+        {
+            get { return new[] { "Name" }; }
+        }
+
         internal override IEnumerable<Dictionary<string, object>> GetInstances()
         {
             foreach (EventLog log in EventLog.GetEventLogs())
