@@ -68,11 +68,6 @@ namespace System.Management
     /// </summary>
     internal sealed class NTEventLogFileClass : LocalClass
     {
-        internal override string[] Keys
-        {
-            get { return new[] { "Name" }; }
-        }
-
         internal override IEnumerable<Dictionary<string, object>> GetInstances()
         {
             foreach (EventLog log in EventLog.GetEventLogs())
@@ -99,7 +94,8 @@ namespace System.Management
         }
 
         /// <summary>
-        /// ReturnValue 0, or the Windows error: 183 the archive exists, 3 its folder does not, 5 access denied.
+        /// ReturnValue 0, or the Windows error: 183 the archive exists, 3 its path is not found, 5 access denied, 87 no
+        /// archive given to BackupEventlog.
         /// </summary>
         internal override Dictionary<string, object> InvokeMethod(string methodName, Dictionary<string, object> instance, Dictionary<string, object> inParameters)
         {
@@ -127,6 +123,8 @@ namespace System.Management
         {
             try
             {
+                // The archive's folder is made where missing (the backup template's default is a folder per host).
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName.Replace('\\', Path.DirectorySeparatorChar))));
                 using (FileStream fs = new FileStream(fileName, FileMode.CreateNew))
                 {
                     WriteEvt(log, new BinaryWriter(fs));

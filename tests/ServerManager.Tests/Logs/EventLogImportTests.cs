@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Logging;
+using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.Evt;
 using Xunit;
@@ -129,6 +131,30 @@ namespace ServerManager.Tests.Logs
       new Importer(dats, WriteEvt("b.evt", Tuple.Create(5u, (ushort)2, "z")), null, clear);
 
       Assert.Equal(expected, Stored("OLDPC").Count);
+    }
+
+    // The Log Type list of an .evt import offers this machine's event logs (here Mono's store).
+    [Fact]
+    public void EvtImportOffersThisMachinesLogs()
+    {
+      using (new TempEventLogStore())
+      using (var form = new ImportEvtLogOptionsForm(dats, WriteEvt("old.evt")))
+      {
+        var types = (System.Windows.Forms.ComboBox)typeof(ImportEvtLogOptionsForm).GetField("cbxType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+        Assert.Contains("Application", types.Items.Cast<object>().Select(o => o.ToString()));
+      }
+    }
+
+    // An .evtx file (the Windows event log's binary format) is refused with the reason, not taken as empty.
+    [Fact]
+    public void EvtxImportSaysTheFormatCannotBeRead()
+    {
+      string file = Path.Combine(dir, "new.evtx");
+      File.WriteAllBytes(file, Encoding.ASCII.GetBytes("ElfFile\0"));
+
+      var importer = new Importer(dats, file, null, false);
+
+      Assert.Contains(importer.Messages, m => m.Contains("new.evtx - Unable to import.") && m.Contains("(.evtx) cannot be read on this machine"));
     }
   }
 }

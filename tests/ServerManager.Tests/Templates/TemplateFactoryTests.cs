@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
@@ -50,6 +52,22 @@ namespace ServerManager.Tests.Templates
                 BaseMonitor monitor = TemplateFactory.CreateMonitor(host, cfg, DateTime.Now, null);
                 Assert.Equal(type, monitor.Type);
                 Assert.Same(cfg, monitor.TemplateCfg);
+            }
+        }
+
+        // Job 24: File > New > Template... lists every template type (the form finds the library's definitions among
+        // all of its types, which all load).
+        [Fact]
+        public void NewTemplateForm_ListsEveryType()
+        {
+            using (TempDats t = new TempDats())
+            using (SelectTemplateTypeForm form = new SelectTemplateTypeForm(t.Dats))
+            {
+                t.Dats.Licenses = new List<ServerManager.Lib.Licensing.License>(); // as the service sends them: none installed
+                typeof(SelectTemplateTypeForm).GetMethod("SelectTemplateTypeForm_Shown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+
+                var listed = ((ListView)form.Controls["lvw"]).Items.Cast<ListViewItem>().Select(i => ((ITemplateDefinition)i.Tag).Type);
+                Assert.Equal(Types().Select(o => (TemplateTypes)o[0]).OrderBy(x => x), listed.OrderBy(x => x));
             }
         }
     }
