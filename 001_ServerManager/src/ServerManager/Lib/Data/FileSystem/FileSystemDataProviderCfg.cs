@@ -146,7 +146,8 @@ namespace ServerManager.Lib.Data.FileSystem
 			get { return DataProviderTypes.FileSystem; }
 		}
 
-		public override int CommandTimeout { get; set; }
+		// No time limit on reading the files (the IPC commands take int.MaxValue as it is, others in seconds).
+		public override int CommandTimeout { get; set; } = int.MaxValue;
 
 		#endregion Properties
 
