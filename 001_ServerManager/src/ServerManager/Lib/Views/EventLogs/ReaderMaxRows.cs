@@ -262,6 +262,12 @@ namespace ServerManager.Lib.Views.EventLogs
         }
         catch (Exception ex)
         {
+          // A log of which nothing could be read (an .evtx file, say, which cannot be read here) goes to the
+          // owner as the error; a read that fails part way keeps what it read.
+          if (entriesInRange == 0)
+          {
+            throw;
+          }
           t.ReportProgress(0,String.Format("Unable to read log.  {0}",ex.Message));
         }
         finally
@@ -277,8 +283,8 @@ namespace ServerManager.Lib.Views.EventLogs
           entriesInRange--;
         }
 
-        // Always sent, even after a read error, with whatever items remain, so the owner sees the
-        // page finish.
+        // Sent after a read that failed part way too, with whatever items remain, so the owner sees
+        // the page finish.
         this.t.ReportProgress(0,new EventLogOutputMaxRowData(null,Cmds.READ_COMPLETE,startIndex,startIndex + entriesInRange,initialPage,d.AutoAdvance,totalRecords,items));
       }
       catch (Exception ex)
