@@ -23,6 +23,14 @@ namespace System.Management
         }
 
         /// <summary>
+        /// What an event watch tells instances apart by: the keys unless a class needs more.
+        /// </summary>
+        internal virtual string[] WatchKeys
+        {
+            get { return Keys; }
+        }
+
+        /// <summary>
         /// The instance with these key values (ManagementObject.Get, ASSOCIATORS OF), or null: by default the first of
         /// GetInstances that has them.
         /// </summary>
@@ -76,6 +84,25 @@ namespace System.Management
         private static readonly Dictionary<string, LocalClass> classes = new Dictionary<string, LocalClass>(StringComparer.OrdinalIgnoreCase)
         {
             { "Win32_NetworkAdapterConfiguration", new DelegateClass(NetworkAdapterConfigurations) },
+            { "Win32_Processor", new ProcessorClass() },
+            { "Win32_OperatingSystem", new OperatingSystemClass() },
+            { "Win32_Process", new ProcessClass() },
+            { "Win32_PerfRawData_PerfProc_Process", new ProcessPerfClass() },
+            { "Win32_PerfFormattedData_Tcpip_NetworkInterface", new NetworkInterfacePerfClass() },
+            { "Win32_Environment", new EnvironmentClass() },
+            { "Win32_UserAccount", new UserAccountClass() },
+            { "StdRegProv", new StdRegProvClass() },
+            { "Win32_Share", new ShareClass() },
+            { "Win32_Volume", new VolumeClass() },
+            { "Win32_DiskDrive", new DiskDriveClass() },
+            { "Win32_DiskPartition", new DiskPartitionClass() },
+            { "Win32_LogicalDisk", new LogicalDiskClass() },
+            { "Win32_DiskDriveToDiskPartition", new DiskLinkClass(true) },
+            { "Win32_LogicalDiskToPartition", new DiskLinkClass(false) },
+            { "MSStorageDriver_FailurePredictStatus", new NoSmartClass() },
+            { "MSStorageDriver_FailurePredictData", new NoSmartClass() },
+            { "MSStorageDriver_FailurePredictThresholds", new NoSmartClass() },
+            { "Win32_LogicalFileSecuritySetting", new FileSecurityClass() },
             { "Win32_NTLogEvent", new NTLogEventClass() },
             { "Win32_NTEventLogFile", new NTEventLogFileClass() },
         };
