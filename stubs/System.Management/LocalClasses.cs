@@ -103,6 +103,8 @@ namespace System.Management
             { "MSStorageDriver_FailurePredictData", new NoSmartClass() },
             { "MSStorageDriver_FailurePredictThresholds", new NoSmartClass() },
             { "Win32_LogicalFileSecuritySetting", new FileSecurityClass() },
+            { "Win32_NTLogEvent", new NTLogEventClass() },
+            { "Win32_NTEventLogFile", new NTEventLogFileClass() },
         };
 
         internal static bool IsAnswered(string className)

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ServerManager.Lib;
+using System.Reflection;
+using System.Windows.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
@@ -58,11 +60,8 @@ namespace ServerManager.Tests.Templates
         // only the others' bases).
         public static IEnumerable<object[]> ResultClasses()
         {
-            Type[] types;
-            try { types = typeof(BaseResult).Assembly.GetTypes(); }
-            catch (System.Reflection.ReflectionTypeLoadException ex) { types = ex.Types; }   // Mono lacks the event log reader types
-            return types
-                .Where(t => t != null && t.Name.Contains("Result") && !t.Name.StartsWith("Base") && typeof(BaseResult).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+            return typeof(BaseResult).Assembly.GetTypes()
+                .Where(t => t.Name.Contains("Result") && !t.Name.StartsWith("Base") && typeof(BaseResult).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
                 .Select(t => new object[] { t });
         }
 
@@ -83,6 +82,22 @@ namespace ServerManager.Tests.Templates
             MemoryStream again = new MemoryStream();
             read.SerializeOut(new BinaryWriter(again));
             Assert.Equal(written, again.ToArray());
+        }
+
+        // Job 24: File > New > Template... lists every template type (the form finds the library's definitions among
+        // all of its types, which all load).
+        [Fact]
+        public void NewTemplateForm_ListsEveryType()
+        {
+            using (TempDats t = new TempDats())
+            using (SelectTemplateTypeForm form = new SelectTemplateTypeForm(t.Dats))
+            {
+                t.Dats.Licenses = new List<ServerManager.Lib.Licensing.License>(); // as the service sends them: none installed
+                typeof(SelectTemplateTypeForm).GetMethod("SelectTemplateTypeForm_Shown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+
+                var listed = ((ListView)form.Controls["lvw"]).Items.Cast<ListViewItem>().Select(i => ((ITemplateDefinition)i.Tag).Type);
+                Assert.Equal(Types().Select(o => (TemplateTypes)o[0]).OrderBy(x => x), listed.OrderBy(x => x));
+            }
         }
     }
 }
