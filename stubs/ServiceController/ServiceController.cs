@@ -14,6 +14,7 @@ namespace System.ServiceProcess
         {
             { ServiceStore.AccessDenied, "Access is denied." },
             { ServiceStore.ServiceNotActive, "The service has not been started." },
+            { ServiceStore.RequestTimeout, "The service did not respond to the start or control request in a timely fashion." },
             { ServiceStore.PathNotFound, "The system cannot find the file specified." },
             { ServiceStore.AlreadyRunning, "An instance of the service is already running." },
             { ServiceStore.ServiceDisabled, "The service cannot be started, either because it is disabled or because it has no enabled devices associated with it." },

@@ -18,7 +18,7 @@ namespace System.ServiceProcess
         internal const string ServicesKey = @"SYSTEM\CurrentControlSet\Services";
 
         // The return values of Win32_Service's methods.
-        internal const uint Success = 0, AccessDenied = 2, ServiceNotActive = 6, PathNotFound = 9, AlreadyRunning = 10,
+        internal const uint Success = 0, AccessDenied = 2, ServiceNotActive = 6, RequestTimeout = 7, PathNotFound = 9, AlreadyRunning = 10,
             ServiceDisabled = 14, InvalidServiceAccount = 22;
 
         /// <summary>
@@ -121,7 +121,12 @@ namespace System.ServiceProcess
                         return AccessDenied;
                     command.InsertRange(0, new[] { "runuser", "-u", account, "--" });
                 }
-                return Run(command.ToArray()) == 0 ? Success : AccessDenied;
+                if (Run(command.ToArray()) != 0)
+                    return AccessDenied;
+                // mono-service writes the process id into the lock file once the service's process runs.
+                for (int i = 0; i < 100 && ProcessId(name) == 0; i++)
+                    Threading.Thread.Sleep(100);
+                return ProcessId(name) != 0 ? Success : RequestTimeout;
             }
             catch (Exception)
             {

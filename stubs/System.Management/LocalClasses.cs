@@ -76,6 +76,7 @@ namespace System.Management
         private static readonly Dictionary<string, LocalClass> classes = new Dictionary<string, LocalClass>(StringComparer.OrdinalIgnoreCase)
         {
             { "Win32_NetworkAdapterConfiguration", new DelegateClass(NetworkAdapterConfigurations) },
+            { "Win32_Service", new Win32Service() },
         };
 
         internal static bool IsAnswered(string className)

@@ -506,6 +506,16 @@ namespace ServerManager.Forms
             var pscVerbose = (BarButtonCommand)barManager.Commands["Service.StartVerbose"];
             var cbc = (BarButtonCommand)barManager.Commands["Service.Stop"];
 
+            // Without a service of that name registered on this machine there is nothing to start or stop, and the
+            // Start command says so.
+            bool installed = ServiceUtil.IsServiceInstalled(Application.ProductName);
+            psc.Text = installed ? "&Start" : "&Start (no " + Application.ProductName + " service is installed)";
+            if (!installed)
+            {
+                psc.Enabled = pscVerbose.Enabled = cbc.Enabled = false;
+                return;
+            }
+
             // The ServiceController is created with the product name, the same service name used
             // to start and stop the service.
             var sc = new ServiceController(Application.ProductName);
