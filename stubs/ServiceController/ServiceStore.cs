@@ -121,6 +121,8 @@ namespace System.ServiceProcess
                         return AccessDenied;
                     command.InsertRange(0, new[] { "runuser", "-u", account, "--" });
                 }
+                // In a session of its own, as a service is no part of the program that started it.
+                command.Insert(0, "setsid");
                 if (Run(command.ToArray()) != 0)
                     return AccessDenied;
                 // mono-service writes the process id into the lock file once the service's process runs.

@@ -149,12 +149,13 @@ namespace ServerManager.Lib.Net
 
         #region IsMethods
         /// <summary>
-        /// The name, "localhost", loopback and DNS host name checks are exact and case-sensitive.
-        /// Only the address loop ignores case. DNS errors from the lookup below propagate.
+        /// The machine and DNS host names compare without case, as host names do (LocalHostName is
+        /// upper-cased, a Linux host name is not); "localhost" and loopback are exact. DNS errors
+        /// from the lookup below propagate.
         /// </summary>
         public static bool IsHostNameOrIpLocal(string hostNameOrIp)
         {
-            if (string.Compare(Environment.MachineName, hostNameOrIp) == 0)
+            if (string.Compare(Environment.MachineName, hostNameOrIp, true) == 0)
             {
                 return true;
             }
@@ -166,7 +167,7 @@ namespace ServerManager.Lib.Net
             {
                 return true;
             }
-            if (string.Compare(System.Net.Dns.GetHostName(), hostNameOrIp) == 0)
+            if (string.Compare(System.Net.Dns.GetHostName(), hostNameOrIp, true) == 0)
             {
                 return true;
             }
