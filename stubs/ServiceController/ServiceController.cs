@@ -13,6 +13,7 @@ namespace System.ServiceProcess
         private static readonly Dictionary<uint, string> reasons = new Dictionary<uint, string>
         {
             { ServiceStore.AccessDenied, "Access is denied." },
+            { ServiceStore.CannotAcceptControl, "The service cannot accept control messages at this time." },
             { ServiceStore.ServiceNotActive, "The service has not been started." },
             { ServiceStore.RequestTimeout, "The service did not respond to the start or control request in a timely fashion." },
             { ServiceStore.PathNotFound, "The system cannot find the file specified." },
@@ -29,7 +30,8 @@ namespace System.ServiceProcess
         public string ServiceName { get; private set; }
 
         /// <summary>
-        /// Read anew on each call: Running while the service's process lives, else Stopped.
+        /// Read anew on each call: Running while the service's process lives (StartPending until it has started), else
+        /// Stopped.
         /// </summary>
         public ServiceControllerStatus Status
         {
@@ -38,7 +40,8 @@ namespace System.ServiceProcess
                 using (Microsoft.Win32.RegistryKey key = ServiceStore.Open(ServiceName, false))
                     if (key == null)
                         throw new InvalidOperationException(string.Format("Service {0} was not found on computer '.'.", ServiceName));
-                return ServiceStore.ProcessId(ServiceName) != 0 ? ServiceControllerStatus.Running : ServiceControllerStatus.Stopped;
+                int pid = ServiceStore.ProcessId(ServiceName);
+                return pid == 0 ? ServiceControllerStatus.Stopped : ServiceStore.Started(pid) ? ServiceControllerStatus.Running : ServiceControllerStatus.StartPending;
             }
         }
 

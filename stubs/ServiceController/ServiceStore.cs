@@ -18,7 +18,7 @@ namespace System.ServiceProcess
         internal const string ServicesKey = @"SYSTEM\CurrentControlSet\Services";
 
         // The return values of Win32_Service's methods.
-        internal const uint Success = 0, AccessDenied = 2, ServiceNotActive = 6, RequestTimeout = 7, PathNotFound = 9, AlreadyRunning = 10,
+        internal const uint Success = 0, AccessDenied = 2, CannotAcceptControl = 5, ServiceNotActive = 6, RequestTimeout = 7, PathNotFound = 9, AlreadyRunning = 10,
             ServiceDisabled = 14, InvalidServiceAccount = 22;
 
         /// <summary>
@@ -85,6 +85,34 @@ namespace System.ServiceProcess
         }
 
         /// <summary>
+        /// Whether the service's process has taken over SIGTERM, which mono-service does once the service has started
+        /// (before that it is start pending, and the signal would end the process without its OnStop).
+        /// </summary>
+        internal static bool Started(int pid)
+        {
+            try
+            {
+                foreach (string line in File.ReadAllLines("/proc/" + pid + "/status"))
+                    if (line.StartsWith("SigCgt:", StringComparison.Ordinal))
+                        return (Convert.ToUInt64(line.Substring(7).Trim(), 16) & (1UL << 14)) != 0;
+            }
+            catch (Exception)
+            {
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Waits up to 30 seconds, as the service manager does, until the service has started.
+        /// </summary>
+        private static bool WaitUntilStarted(string name)
+        {
+            for (int i = 0; i < 300 && !Started(ProcessId(name)); i++)
+                Threading.Thread.Sleep(100);
+            return Started(ProcessId(name));
+        }
+
+        /// <summary>
         /// Starts a stopped service: mono-service runs its ImagePath with the arguments (as the account of its
         /// ObjectName where that is not the local system account). Returns a Win32_Service return value.
         /// </summary>
@@ -125,10 +153,7 @@ namespace System.ServiceProcess
                 command.Insert(0, "setsid");
                 if (Run(command.ToArray()) != 0)
                     return AccessDenied;
-                // mono-service writes the process id into the lock file once the service's process runs.
-                for (int i = 0; i < 100 && ProcessId(name) == 0; i++)
-                    Threading.Thread.Sleep(100);
-                return ProcessId(name) != 0 ? Success : RequestTimeout;
+                return WaitUntilStarted(name) ? Success : RequestTimeout;
             }
             catch (Exception)
             {
@@ -137,14 +162,15 @@ namespace System.ServiceProcess
         }
 
         /// <summary>
-        /// Signals the service's process to end (mono-service then runs its OnStop). Returns a Win32_Service return value.
+        /// Signals the service's process to end, once it has started (mono-service then runs its OnStop). Returns a Win32_Service return value.
         /// </summary>
         internal static uint Stop(string name)
         {
-            int pid = ProcessId(name);
-            if (pid == 0)
+            if (ProcessId(name) == 0)
                 return ServiceNotActive;
-            return Run("kill", pid.ToString()) == 0 ? Success : AccessDenied;
+            if (!WaitUntilStarted(name))
+                return CannotAcceptControl;
+            return Run("kill", ProcessId(name).ToString()) == 0 ? Success : AccessDenied;
         }
 
         /// <summary>

@@ -68,9 +68,10 @@ namespace System.Management
                 values["PathName"] = key.GetValue("ImagePath");
                 values["StartName"] = key.GetValue("ObjectName", "LocalSystem");
                 values["StartMode"] = start >= 0 && start < startModes.Length ? startModes[start] : "Unknown";
-                values["State"] = pid != 0 ? "Running" : "Stopped";
+                bool started = ServiceStore.Started(pid);
+                values["State"] = pid == 0 ? "Stopped" : started ? "Running" : "Start Pending";
                 values["Started"] = pid != 0;
-                values["AcceptStop"] = pid != 0;
+                values["AcceptStop"] = started;
                 values["AcceptPause"] = false;
                 values["ProcessId"] = (uint)pid;
                 values["ServiceType"] = "Own Process";
