@@ -141,11 +141,13 @@ namespace System.ServiceProcess
                 command.AddRange(args);
             try
             {
+                // mono-service creates the lock file anew and removes it when it ends; one left by a process that was
+                // killed would keep it from starting.
+                File.Delete(lockFile);
                 if (account.Length > 0)
                 {
-                    // The account's process writes its own lock file in root's registry folder.
-                    File.WriteAllText(lockFile, "");
-                    if (Run("chown", account, lockFile) != 0)
+                    // The account's process creates its lock file in the key's folder.
+                    if (Run("chown", account, Path.GetDirectoryName(lockFile)) != 0)
                         return AccessDenied;
                     command.InsertRange(0, new[] { "runuser", "-u", account, "--" });
                 }
