@@ -105,6 +105,7 @@ namespace System.Management
             { "Win32_LogicalFileSecuritySetting", new FileSecurityClass() },
             { "Win32_NTLogEvent", new NTLogEventClass() },
             { "Win32_NTEventLogFile", new NTEventLogFileClass() },
+            { "Win32_Service", new Win32Service() },
         };
 
         internal static bool IsAnswered(string className)
