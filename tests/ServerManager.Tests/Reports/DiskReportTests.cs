@@ -20,6 +20,8 @@ namespace ServerManager.Tests.Reports
     [InlineData(ReportTypes.LargestFiles, "big.bin</td>", ".html")]
     [InlineData(ReportTypes.DuplicateFiles, "<td>dup.txt</td>", ".html")]
     [InlineData(ReportTypes.LeastAccessedFiles, "old.txt</td>", ".html")]
+    [InlineData(ReportTypes.AccessPermissions, "tree</td><td>Everyone</td>", ".html")]
+    [InlineData(ReportTypes.FileExtension, "<td>.bin</td>", ".html")]
     public void DiskReportListsTheTreeItScanned(ReportTypes type, string expected, string format = ".csv")
     {
       using (var data = new ReportTestData())

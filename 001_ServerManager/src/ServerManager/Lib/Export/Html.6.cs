@@ -426,8 +426,9 @@ namespace ServerManager.Lib.Export
         }
 
         /// <summary>
-        /// The extension report is shown at three levels: the extensions of the scanned paths,
-        /// the extensions of one folder, and the files of one extension.
+        /// The extension report is shown at three levels: the extensions of the scanned paths
+        /// (each scanned directory's extension rows, as the text and CSV list them), the extensions
+        /// of one folder, and the files of one extension.
         /// </summary>
         public void Export(FileExtensionReportActionData ad)
         {
@@ -437,12 +438,20 @@ namespace ServerManager.Lib.Export
                 WriteItems(ad.DetailListItems, (i, s) => ReplacementTag.ReplaceTags(i, s, true));
             else if (ad.ListItems != null)
                 WriteItems(ad.ListItems, (i, s) => ReplacementTag.ReplaceTags(i, s, true));
-            else
-                WriteItems(ad.Items, (i, s) => ReplacementTag.ReplaceTags(i, s, true));
+            else if (ad.Items != null)
+                WriteItems(ad.Items.Where(i => i.Extensions != null).SelectMany(i => i.Extensions.Values), (i, s) => ReplacementTag.ReplaceTags(i, s, true));
             WriteFooter(ad);
         }
 
         public void Export(LeastAccessedFilesReportActionData ad)
+        {
+            pageSection.HeaderValue = AddReportStatusImage(ReplacementTag.ReplaceTags(ad, pageSection.HeaderValue, true));
+            WriteHeader();
+            WriteItems(ad.Items, (i, s) => ReplacementTag.ReplaceTags(i, s, true));
+            WriteFooter(ad);
+        }
+
+        public void Export(Reports.DiskMonitors.AccessPermissions.AccessPermissionsReportActionData ad)
         {
             pageSection.HeaderValue = AddReportStatusImage(ReplacementTag.ReplaceTags(ad, pageSection.HeaderValue, true));
             WriteHeader();

@@ -86,6 +86,11 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
             }
         }
 
+        public override void Export(Html html)
+        {
+            html.Export(this);
+        }
+
         public override string ReplaceTags(string buf)
         {
             TextMessageParser p = new TextMessageParser(buf);
