@@ -599,6 +599,7 @@ namespace ServerManager.Lib.Dat
                     // here; one from another server throws.
                     if (autoConfigCfg.IpcServerCfgId != IpcClient.Id)
                         throw new Exception(Resources.STR_PASTE_AUTO_CONFIG_ERR1);
+                    autoConfigCfg = AutoConfigsDat.GetItem(autoConfigCfg.Id) ?? autoConfigCfg;   // the one this client holds, not the clipboard's copy
 
                     bool moveAutoConfig = false;
                     if (autoConfigCfg.GroupAssignmentsCfg.IsLinkedToGroup(targetGroupCfg.Id))
@@ -660,6 +661,7 @@ namespace ServerManager.Lib.Dat
                     // copied.
                     if (actionCfg.IpcServerCfgId == IpcClient.Id)
                     {
+                        actionCfg = ActionsDat.GetItem(actionCfg.Id) ?? actionCfg;   // the one this client holds, not the clipboard's copy
                         bool moveAction = false;
                         if (actionCfg.GroupAssignmentsCfg.IsLinkedToGroup(targetGroupCfg.Id))
                         {
@@ -713,6 +715,7 @@ namespace ServerManager.Lib.Dat
                 {
                     if (filterCfg.IpcServerCfgId == IpcClient.Id)
                     {
+                        filterCfg = FiltersDat.GetItem(filterCfg.Id) ?? filterCfg;   // the one this client holds, not the clipboard's copy
                         bool moveFilter = false;
                         if (filterCfg.GroupAssignmentsCfg.IsLinkedToGroup(targetGroupCfg.Id))
                         {
@@ -766,6 +769,7 @@ namespace ServerManager.Lib.Dat
                 {
                     if (scheduleCfg.IpcServerCfgId == IpcClient.Id)
                     {
+                        scheduleCfg = SchedulesDat.GetItem(scheduleCfg.Id) ?? scheduleCfg;   // the one this client holds, not the clipboard's copy
                         bool moveSchedule = false;
                         if (scheduleCfg.GroupAssignmentsCfg.IsLinkedToGroup(targetGroupCfg.Id))
                         {

@@ -1073,6 +1073,9 @@ namespace ServerManager.Lib.TreeNodes
                     throw new Exception(Properties.Resources.POPUP_UNABLE_TO_COPY_BETWEEN_IPC);
                 }
 
+                // The clipboard may hand back a copy as it was at Copy time (Mono deserializes it,
+                // without its Dats); the host this client holds is the one changed and sent.
+                hostCfg = dats.HostsDat.GetItem(hostCfg.Id) ?? hostCfg;
                 if (hostCfg.GroupAssignmentsCfg.IsLinkedToGroup(cfg.Id))
                 {
                     throw new Exception(string.Format(
@@ -1080,8 +1083,7 @@ namespace ServerManager.Lib.TreeNodes
                         cfg.Name, hostCfg.LongDisplay));
                 }
 
-                // The clipboard's host object is changed in place and sent only if adding the
-                // group changed it.
+                // The host is changed in place and sent only if adding the group changed it.
                 hostCfg.GroupAssignmentsCfg.AddGroup(cfg.Id);
                 if (hostCfg.IsDirty)
                 {

@@ -472,6 +472,7 @@ namespace ServerManager.Lib.TreeNodes
                         return;
                     if (cfg1.IpcServerCfgId != dats.IpcClient.Id)
                         throw new Exception(Resources.POPUP_UNABLE_TO_COPY_BETWEEN_IPC);
+                    cfg1 = dats.ReportsDat.GetItem(cfg1.Id) ?? cfg1;   // the one this client holds, not the clipboard's copy
                     // flag is true when a copy is to be made and false when a link is to be made.
                     // An already-linked report can only be copied. Otherwise Yes means copy, No
                     // means link, and Cancel aborts.

@@ -535,6 +535,7 @@ namespace ServerManager.Lib.TreeNodes {
                     if(reportCfg.IpcServerCfgId != dats.IpcClient.Id) {
                         throw new Exception(Resources.POPUP_UNABLE_TO_COPY_BETWEEN_IPC);
                     }
+                    reportCfg = dats.ReportsDat.GetItem(reportCfg.Id) ?? reportCfg;   // the one this client holds, not the clipboard's copy
 
                     bool createCopy = false;
 

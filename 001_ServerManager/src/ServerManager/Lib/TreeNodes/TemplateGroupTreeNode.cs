@@ -66,6 +66,7 @@ namespace ServerManager.Lib.TreeNodes {
                 throw new Exception(Resources.POPUP_UNABLE_PASTE_GROUP_OF_SAME_TYPE);
             TemplateCfg templateCfg = Clipboard.GetData(typeof(TemplateCfg).ToString()) as TemplateCfg;
             if (templateCfg == null) return;
+            if (templateCfg.IpcServerCfgId == dats.IpcClient.Id) templateCfg = dats.TemplatesDat.GetItem(templateCfg.Id) ?? templateCfg;   // the one this client holds, not the clipboard's copy
 
             bool copy = true;
             if (templateCfg.IpcServerCfgId == dats.IpcClient.Id && !templateCfg.GroupAssignmentsCfg.IsLinkedToGroup(cfg.Id)) {

@@ -416,6 +416,7 @@ namespace ServerManager.Lib.TreeNodes
         if (tmpCfg != null)
         {
           if (tmpCfg.IpcServerCfgId != dats.IpcClient.Id) throw new Exception(Resources.POPUP_UNABLE_TO_COPY_BETWEEN_IPC);
+          tmpCfg = dats.TemplatesDat.GetItem(tmpCfg.Id) ?? tmpCfg;   // the one this client holds, not the clipboard's copy
           bool makeCopy = false;
           //don't bother re-assigning to parent group.
           if (tmpCfg.GroupAssignmentsCfg.IsLinkedToGroup(parentTGroupTN.Cfg.Id)) makeCopy = true;
