@@ -5,6 +5,7 @@ using Microsoft.Win32;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.TempFiles;
 using ServerManager.Lib.Registry;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.ServerMonitors.Cpu;
@@ -175,6 +176,33 @@ namespace ServerManager.Tests.Monitors
             finally
             {
                 Registry.CurrentUser.DeleteSubKeyTree(key);
+            }
+        }
+
+        // The TempFiles monitor on "localhost" scans the system temporary folder the registry names, at its own
+        // (rooted) path on this machine.
+        [Fact]
+        public void TempFilesMonitorOnLocalhostCountsTheSystemTempFolder()
+        {
+            const string envKey = @"System\CurrentControlSet\Control\Session Manager\Environment";
+            using (TempDats t = new TempDats())
+            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(envKey))
+            {
+                object saved = k.GetValue("TMP");
+                string temp = Directory.CreateDirectory(Path.Combine(t.Dir, "Temp")).FullName;
+                File.WriteAllText(Path.Combine(temp, "a.tmp"), "aaaa");
+                k.SetValue("TMP", temp);
+                try
+                {
+                    SystemStatus.Load();
+                    HostCfg host = t.AddHost("localhost");
+                    TempFilesResult r = (TempFilesResult)Run(host, t.AddTemplate(host, TemplateTypes.TempFiles));
+                    Assert.Equal(1UL, r.FileCountBefore);
+                }
+                finally
+                {
+                    if (saved == null) k.DeleteValue("TMP"); else k.SetValue("TMP", saved);
+                }
             }
         }
     }

@@ -391,9 +391,9 @@ namespace ServerManager.Lib.Registry
                 {
                     RegistryTree child = new RegistryTree(subKeyNames[i], parent);
                     parent.subKeys[i] = child;
-                    // This is an exact, case-sensitive string comparison. A segment whose case
-                    // differs from the stored key name is not expanded.
-                    if (child.node == parts[0])
+                    // Key names compare case-insensitively, as the registry does, so a path typed
+                    // in another case (or a registry that keeps names in lower case) still expands.
+                    if (string.Equals(child.node, parts[0], StringComparison.OrdinalIgnoreCase))
                     {
                         int separator = remainder.IndexOf('\\');
                         if (separator != -1)

@@ -144,8 +144,8 @@ namespace ServerManager.Lib.Monitors.TempFiles {
 		}
 		private string ConvertLocalPathToAccessPath(string localPath) {
 			// This comparison is case-sensitive. Any host name not matching exactly is treated as
-			// remote.
-			if (string.Compare(Environment.MachineName, hostCfg.Host) == 0) {
+			// remote. Off Windows (Mono) a rooted path of this machine has no drive or share to go through.
+			if (string.Compare(Environment.MachineName, hostCfg.Host) == 0 || (System.IO.Path.DirectorySeparatorChar == '/' && localPath.StartsWith("/"))) {
 				return localPath;
 			}
 			// This assumes a path like C:\dir. For example, C:\Windows\Temp on host srv gives

@@ -472,7 +472,7 @@ namespace ServerManager.Lib.Registry.Explorer
                     parentTN.Nodes.Add(childTN);
                 }
 
-                if (childTN.KeyPath == key)
+                if (string.Equals(childTN.KeyPath, key, StringComparison.OrdinalIgnoreCase))
                 {
                     // This guard covers only AfterExpand. Setting SelectedNode below still raises
                     // AfterSelect.
