@@ -248,6 +248,17 @@ namespace ServerManager.Lib.TreeNodes {
       }
     }
 
+    /// <summary>
+    /// Called first by the RefreshChildren that know a child by its object: a reloaded dat holds new
+    /// objects, so a child that has not re-read its object yet would be added a second time.
+    /// </summary>
+    protected void SynchronizeChildren() {
+      foreach (TreeNode child in Nodes) {
+        BaseTreeNode baseChild = child as BaseTreeNode;
+        if (baseChild != null) baseChild.SynchronizePointerObject();
+      }
+    }
+
     public virtual void ShowPopupMenu() {
     }
 

@@ -214,6 +214,7 @@ namespace ServerManager.Lib.TreeNodes {
         }
 
         public override void RefreshChildren() {
+            SynchronizeChildren();
             // Monitors, reports and group links are shown only under the host-group branch; under
             // the log repositories the children are logs.
             if (Branch is HostGroupTreeNode) {
@@ -740,7 +741,7 @@ namespace ServerManager.Lib.TreeNodes {
         private bool ShowPasteCommand() {
             // The paste entry appears when the clipboard holds any of the object types Paste can
             // handle.
-            IDataObject dataObject = Clipboard.GetDataObject();
+            IDataObject dataObject = Clipboard.GetDataObject() ?? new DataObject();
 
             if (dataObject.GetData(typeof(HostCfg)) is HostCfg) { return (true); }
             if (dataObject.GetData(typeof(TemplateCfg)) is TemplateCfg) { return (true); }
