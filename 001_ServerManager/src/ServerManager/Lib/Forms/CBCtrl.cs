@@ -153,8 +153,8 @@ namespace ServerManager.Lib.Forms
         /// </summary>
         public void SetDpi()
         {
-            AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
+            AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             AutoScroll = true;
             Dock = System.Windows.Forms.DockStyle.Fill;
         }
