@@ -56,15 +56,15 @@ namespace ServerManager.Lib.IO
 		/// <summary>
 		/// Stand-in where kernel32 is missing (Mono off Windows): the volume that holds the path
 		/// answers through DriveInfo, and the volume name and flags stay empty. A disk of this machine
-		/// named by its path (\\host\/data) that is not there fails, as it does in kernel32.
+		/// named by its rooted path (Share.ToString gives "/data") that is not there fails, as it
+		/// does in kernel32.
 		/// </summary>
 		static int GetDiskFreeSpaceEx(string path, out ulong available, out ulong total, out ulong free) {
 			try {
 				return GetDiskFreeSpaceExA(path, out available, out total, out free);
 			} catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException) {
 				available = total = free = 0;
-				string local = path.Substring(path.StartsWith(@"\\") ? path.IndexOf('\\', 2) + 1 : 0).TrimEnd('\\');
-				if (local.StartsWith("/") && !Directory.Exists(local)) return 0;
+				if (path.StartsWith("/") && !Directory.Exists(path)) return 0;
 				DriveInfo drive = new DriveInfo(Path.GetFullPath(path));
 				available = (ulong)drive.AvailableFreeSpace;
 				total = (ulong)drive.TotalSize;
