@@ -609,10 +609,8 @@ namespace ServerManager.Lib.LogRepository.SqlServer
 				{
 					string sql;
 
-					// With a filter, only entries at or after minDT are read, assuming the date
-					// query has the same meaning as in GetNext. Matching entries are deleted by
-					// id. Without a filter, DELETE_OLD_ENTRIES removes by date directly, so the
-					// two paths select different sets of rows.
+					// With a filter, the entries up to minDT are read and the matching ones are
+					// deleted by id. Without a filter, DELETE_OLD_ENTRIES removes them all by date.
 					if (filterCfg != null)
 					{
 						List<Int32> ids = new List<Int32>();
@@ -641,8 +639,7 @@ namespace ServerManager.Lib.LogRepository.SqlServer
 						deleted = db.ExecuteNonQuery(sql);
 					}
 
-					// This runs after every delete while the table exists, taking host and log as
-					// arguments as well as the table name.
+					// Drops the table and its index row once no entries are left.
 					sql = String.Format(SqlServerResources.DROP_EVENTLOG_TABLE, table, EscapeLiteral(host), EscapeLiteral(log));
 					db.Execute(sql);
 

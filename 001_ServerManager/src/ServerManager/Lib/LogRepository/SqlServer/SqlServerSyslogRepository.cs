@@ -209,7 +209,7 @@ namespace ServerManager.Lib.LogRepository.SqlServer
                         q = string.Format(SqlServerResources.QUERY_ENTRIES_DATE_RANGE, table, SqlServerBase.FormatDateTime(oldestDT), SqlServerBase.FormatDateTime(latestDT));
                         }
 
-                    // Get just anything after the latest date
+                    // Get everything up to the latest date
                     else if (latestDT.Ticks > 0)
                         {
                         q = string.Format(SqlServerResources.QUERY_ENTRIES_DATE, table, SqlServerBase.FormatDateTime(latestDT));

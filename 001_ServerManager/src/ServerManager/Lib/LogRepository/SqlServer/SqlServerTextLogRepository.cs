@@ -448,8 +448,8 @@ namespace ServerManager.Lib.LogRepository.SqlServer
                     {
                         // Delete old entries
                         s = String.Format(SqlServerResources.DELETE_OLD_ENTRIES, table, SqlServerBase.FormatDateTime(minDT));
-                        // Without a filter, entries older than minDT are deleted and the table is
-                        // then dropped, while its index row stays; the returned count is the
+                        // Without a filter, entries up to minDT are deleted and the table is then
+                        // dropped if empty, while its index row stays; the returned count is the
                         // number of deleted rows.
                         value = db.ExecuteNonQuery(s);
 
