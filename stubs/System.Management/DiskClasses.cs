@@ -227,8 +227,9 @@ namespace System.Management
     }
 
     /// <summary>
-    /// Win32_Volume: the mounted file systems of block devices, Name their mount point; none has a drive letter.
-    /// Defrag is not run here: it answers 2 (not supported).
+    /// Win32_Volume: the mounted file systems of block devices, Name their mount point; a disk's volume has its mount
+    /// point as DriveLetter (as Win32_LogicalDisk has it as DeviceID). Defrag is not run here: it answers 2 (not
+    /// supported).
     /// </summary>
     internal sealed class VolumeClass : LocalClass
     {
@@ -240,6 +241,7 @@ namespace System.Management
         internal override IEnumerable<Dictionary<string, object>> GetInstances()
         {
             HashSet<string> seen = new HashSet<string>();
+            List<string> drives = Disks.Drives();
             foreach (string[] mount in Disks.Mounts())
             {
                 if (!seen.Add(mount[0]))
@@ -249,7 +251,7 @@ namespace System.Management
                 Dictionary<string, object> values = LinuxFiles.Values();
                 values["DeviceID"] = "/dev/" + mount[0];
                 values["Name"] = mount[1];
-                values["DriveLetter"] = null;
+                values["DriveLetter"] = drives.Contains(Disks.DriveOf(mount[0])) ? mount[1] : null;
                 values["Label"] = di.VolumeLabel;
                 values["FileSystem"] = mount[2];
                 values["Capacity"] = (ulong)di.TotalSize;
@@ -271,8 +273,9 @@ namespace System.Management
     }
 
     /// <summary>
-    /// Win32_Share: the shares of /etc/samba/smb.conf (none where Samba shares nothing): Name, Path, Type (0 disk,
-    /// 1 printer), Description.
+    /// Win32_Share: the shares of /etc/samba/smb.conf: Name, Path, Type (0 disk, 1 printer), Description; then, as
+    /// Windows lists C$ for each drive, an administrative disk share (Type 0x80000000) for each mounted disk of
+    /// Win32_LogicalDisk, Name and Path its mount point.
     /// </summary>
     internal sealed class ShareClass : LocalClass
     {
@@ -313,6 +316,14 @@ namespace System.Management
                     else if ((key == "printable" || key == "print ok") && Regex.IsMatch(value, "^(yes|true|1)$", RegexOptions.IgnoreCase))
                         share["Type"] = 1u;
                 }
+            }
+            foreach (Dictionary<string, object> disk in new LogicalDiskClass().GetInstances())
+            {
+                Dictionary<string, object> values = LinuxFiles.Values();
+                values["Name"] = values["Path"] = disk["DeviceID"];
+                values["Type"] = 0x80000000u;
+                values["Description"] = "Default share";
+                shares.Add(values);
             }
             return shares;
         }

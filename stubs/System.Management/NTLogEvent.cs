@@ -40,12 +40,20 @@ namespace System.Management
                         values["Message"] = e.Message;
                         values["InsertionStrings"] = e.ReplacementStrings;
                         values["Data"] = e.Data;
-                        values["TimeGenerated"] = ManagementDateTimeConverter.ToDmtfDateTime(e.TimeGenerated);
-                        values["TimeWritten"] = ManagementDateTimeConverter.ToDmtfDateTime(e.TimeWritten);
+                        values["TimeGenerated"] = ManagementDateTimeConverter.ToDmtfDateTime(WholeSeconds(e.TimeGenerated));
+                        values["TimeWritten"] = ManagementDateTimeConverter.ToDmtfDateTime(WholeSeconds(e.TimeWritten));
                         yield return values;
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// A Windows event record holds its times in whole seconds; Mono's store keeps milliseconds.
+        /// </summary>
+        private static DateTime WholeSeconds(DateTime t)
+        {
+            return t.AddTicks(-(t.Ticks % TimeSpan.TicksPerSecond));
         }
 
         private static byte WmiType(EventLogEntryType type)

@@ -4,6 +4,8 @@ using System.IO;
 using Microsoft.Win32;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
+using ServerManager.Lib.IO;
+using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.TempFiles;
 using ServerManager.Lib.Registry;
@@ -176,6 +178,46 @@ namespace ServerManager.Tests.Monitors
             finally
             {
                 Registry.CurrentUser.DeleteSubKeyTree(key);
+            }
+        }
+
+        // Job 3, disk family: "all disk shares" reaches this machine's disks through the administrative shares WMI lists
+        // for them, as C$ on Windows (the root disk, "/", here): Smart finds no S.M.A.R.T. data, Defrag is refused (2).
+        [Theory]
+        [InlineData(TemplateTypes.Smart, "S.M.A.R.T. status not available")]
+        [InlineData(TemplateTypes.Defrag, "Defrag of / returned 2.")]
+        public void AllDiskSharesReachesTheRootDisk(TemplateTypes type, string expected)
+        {
+            using (TempDats t = new TempDats())
+            {
+                SystemStatus.Load();
+                HostCfg host = t.AddHost();
+
+                MonitorResult r = Run(host, t.AddTemplate(host, type));
+
+                Assert.Contains("'/': " + expected, r.Message + " " + r.Exception);
+            }
+        }
+
+        // Job 37: "Calculate size on disk" reads the block size of the disk that holds a directory, without an error.
+        [Fact]
+        public void BlockSizeOfADirectoryIsReadWithoutError()
+        {
+            using (TempDats t = new TempDats())
+            {
+                var errors = new System.Collections.Generic.List<string>();
+                Logger.LogMessageReceivedDelegate onLog = m => { if (m.Priority == Priority.Error) lock (errors) errors.Add(m.Message); };
+                Logger.OnLogMessageReceived += onLog;
+                try
+                {
+                    new Share(t.Dir).GetBlockSize(t.Dats);
+                }
+                finally
+                {
+                    Logger.OnLogMessageReceived -= onLog;
+                }
+
+                Assert.DoesNotContain(errors, e => e.Contains("Unable to retrieve"));
             }
         }
 

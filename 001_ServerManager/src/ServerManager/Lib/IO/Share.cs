@@ -275,9 +275,10 @@ namespace ServerManager.Lib.IO
         }
 
 		/// <summary>
-		/// A local disk is answered without WMI, so "C$" becomes "C:". Otherwise the share's path
-		/// is read from Win32_Share on the server. When retry is set, one reconnect is tried, and
-		/// the new scope is handed back through ref.
+		/// A local disk is answered without WMI, so "C$" becomes "C:", and so is a rooted share
+		/// (off Windows, this machine's): "/var/log" becomes the mount point that holds it, "/".
+		/// Otherwise the share's path is read from Win32_Share on the server. When retry is set,
+		/// one reconnect is tried, and the new scope is handed back through ref.
 		/// </summary>
 		public string GetLogicalDisk(HostCfg hostCfg, ref ManagementScope scope, bool retry) {
 			if (this.IsLocalDisk) {
@@ -286,6 +287,9 @@ namespace ServerManager.Lib.IO
 				} else {
 					return this.NetName;
 				}
+			}
+			if (null != this.NetName && this.NetName.StartsWith("/")) {
+				return new DriveInfo(this.NetName).Name;
 			}
 			string query = string.Format(@"Select * from Win32_Share where name='{0}'", EscapeWql(this.NetName));
 			try {

@@ -107,7 +107,8 @@ namespace ServerManager.Lib.Templates.DiskMonitors
 
             foreach (Share share in ShareCollection.GetShares(hostCfg.Host))
             {
-                if (!share.IsDiskShare)
+                // Off Windows a disk's administrative share is named by its mount point ("/").
+                if (!share.IsDiskShare && !share.NetName.StartsWith("/"))
                     continue;
                 if (exclusions != null && exclusions.Any(e => IsExcluded(share, e)))
                 {

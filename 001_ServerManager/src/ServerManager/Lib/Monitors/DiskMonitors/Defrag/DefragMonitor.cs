@@ -13,7 +13,8 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Defrag
 {
     /// <summary>
     /// Defragments the volume behind each configured disk share of the host through WMI: the
-    /// share's path (Win32_Share) gives the drive letter, whose Win32_Volume is told to Defrag.
+    /// share's path (Win32_Share) gives the drive letter (off Windows the disk's mount point), whose
+    /// Win32_Volume is told to Defrag.
     /// </summary>
     public class DefragMonitor : BaseFunctionMonitor
     {
@@ -88,12 +89,13 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Defrag
                     path = (string)share["Path"];
                 }
             }
-            if (string.IsNullOrEmpty(path) || path.Length < 2 || path[1] != ':')
+            if (string.IsNullOrEmpty(path) || (path.Length < 2 || path[1] != ':') && !path.StartsWith("/"))
             {
                 throw new MonitorException(string.Format("The share '{0}' is not on a local drive.", netName));
             }
 
-            string driveLetter = path.Substring(0, 2);
+            // "C:"; off Windows a disk's mount point ("/"), which is its volume's DriveLetter.
+            string driveLetter = path.StartsWith("/") ? path : path.Substring(0, 2);
             using (ManagementObjectCollection volumes = WmiHelper.GetCollection(managementScope, string.Format("SELECT * FROM Win32_Volume WHERE DriveLetter='{0}'", driveLetter)))
             {
                 foreach (ManagementObject volume in volumes)
