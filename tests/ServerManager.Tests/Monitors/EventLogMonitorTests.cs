@@ -6,6 +6,7 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.LogRepository;
+using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Logs.Evt;
@@ -82,6 +83,40 @@ namespace ServerManager.Tests.Monitors
                     stored.Add(e.Level + " " + e.EventIdentifier + " " + e.Message);
                 rep.Close();
                 Assert.Equal(new[] { "Error 7 disk full", "Information 1 started" }, stored);
+            }
+        }
+
+        // Job 3: the next run asks for the entries since the newest one it stored, to the second as Windows keeps event
+        // times; the entries of that second come back with the new one and are no "outside the requested range" error.
+        [Fact]
+        public void Consolidation_NextRun_LogsNoRangeError()
+        {
+            using (TempDats t = new TempDats())
+            using (TempEventLogStore store = new TempEventLogStore())
+            {
+                store.Write("started", EventLogEntryType.Information, 1);
+                System.Threading.Thread.Sleep(50);
+                store.Write("disk full", EventLogEntryType.Error, 7);
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.EventLogConsolidation);
+                ((EventLogConsolidationTemplateCfg)tc.BaseCfg).AddLog("Application");
+                t.Dats.TemplatesDat.SetItem(tc, true);
+                SystemStatus.Load();
+                var errors = new List<string>();
+                Logger.LogMessageReceivedDelegate onLog = m => { if (m.Message.Contains("outside the requested")) lock (errors) errors.Add(m.Message); };
+                Logger.OnLogMessageReceived += onLog;
+                try
+                {
+                    Run(host, tc);
+                    store.Write("disk freed", EventLogEntryType.Information, 8);
+                    Run(host, tc);
+                }
+                finally
+                {
+                    Logger.OnLogMessageReceived -= onLog;
+                }
+
+                Assert.Empty(errors);
             }
         }
 
