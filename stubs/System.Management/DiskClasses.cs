@@ -227,9 +227,10 @@ namespace System.Management
     }
 
     /// <summary>
-    /// Win32_Volume: the mounted file systems of block devices, Name their mount point; a disk's volume has its mount
-    /// point as DriveLetter (as Win32_LogicalDisk has it as DeviceID). Defrag is not run here: it answers 2 (not
-    /// supported).
+    /// Win32_Volume: the mounted file systems of block devices, one per mount point (a device mounted twice, as by a
+    /// bind mount, is one volume per mount, as Mono's DriveInfo sees it), Name their mount point; a disk's volume has
+    /// its mount point as DriveLetter (as Win32_LogicalDisk has it as DeviceID). Defrag is not run here: it answers 2
+    /// (not supported).
     /// </summary>
     internal sealed class VolumeClass : LocalClass
     {
@@ -240,12 +241,9 @@ namespace System.Management
 
         internal override IEnumerable<Dictionary<string, object>> GetInstances()
         {
-            HashSet<string> seen = new HashSet<string>();
             List<string> drives = Disks.Drives();
             foreach (string[] mount in Disks.Mounts())
             {
-                if (!seen.Add(mount[0]))
-                    continue;
                 DriveInfo di = new DriveInfo(mount[1]);
                 uint[] stat = Disks.Stat(mount[1]);
                 Dictionary<string, object> values = LinuxFiles.Values();
