@@ -1279,6 +1279,8 @@ namespace ServerManager.Service.Ipc
 		private void SetHost()
 		{
             HostCfg cfg = new HostCfg(IpcServer.Dats, br);
+            // As in SetTemplate, a host the client has not stored yet comes with id 0 and is added.
+            cfg.IsNew = cfg.Id == 0;
 
             // The incoming host is first set into a new HostsDat built from IpcServer.Dats for the
             // CheckLicenses call. If CheckLicenses throws, the live HostsDat is never touched.

@@ -61,6 +61,9 @@ namespace ServerManager.Lib.Templates
             }
             else
             {
+                // Assignments made elsewhere since the tab opened are kept unless this tab changed them.
+                if (!value.AssignedHostsIsDirty) value.LoadHostAssignments();
+                if (!value.AssignedHostGroupsIsDirty) value.LoadHostGroupAssignments();
                 dats.IpcClient.SetTemplates(new List<TemplateCfg> { value });
             }
         }

@@ -1394,7 +1394,10 @@ namespace ServerManager.Lib.Ipc.Client {
 		}
 
 		public void SetTemplate(TemplateCfg templateCfg) {
+			// The service stores the template alone; a new template's assignments follow with its links once it has an id.
+			bool assigned = templateCfg.IsNew && templateCfg.AssignedHostIds.Count + templateCfg.AssignedHostGroupIds.Count > 0;
 			WaitForResponse(new SetTemplateCommand(templateCfg));
+			if (assigned) SetTemplates(new List<TemplateCfg> { templateCfg });
 		}
 
 		public void TemplateSetReceived(ushort commandId, uint templateId) {
@@ -1405,8 +1408,7 @@ namespace ServerManager.Lib.Ipc.Client {
 				lock (cmd2) {
 					cmd2.TemplateCfg.Id = templateId;
 
-					// we have to reset this guy since these changes don't get sent to the client
-					// and if we made any changes to them they will be orphaned
+					// the assignments are not in this command; SetTemplate sends them next with SetTemplates
 					cmd2.TemplateCfg.AssignedHostGroupsIsDirty = false;
 					cmd2.TemplateCfg.AssignedHostsIsDirty = false;
 

@@ -100,6 +100,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Http
 				HttpTemplateCfg cfg = new HttpTemplateCfg(Value);
 				cfg.Protocol = protocol;
 				cfg.Document = document;
+				cfg.Port = (ushort)uri.Port;
 
 				Value.BaseCfg = cfg;
 
