@@ -879,10 +879,11 @@ namespace ServerManager.Lib.Reports
             return false;
         }
     
-        /// <summary>Key of the document view that shows this report's results.</summary>
+        /// <summary>Key of the document view that shows this report's results; each unsaved report (id 0) has its own.</summary>
         public string ExplorerDocumentViewKey
         {
-            get { return string.Format("E{0}_{1}", id, IpcServerCfgId); }
+            get { return string.Format("E{0}_{1}", id != 0 ? id.ToString() : "0" + unsavedViewId, IpcServerCfgId); }
         }
+        private readonly Guid unsavedViewId = Guid.NewGuid();
     }
 }
