@@ -85,8 +85,9 @@ namespace ServerManager.Lib.Groups
             BaseGroupsDat dat = GroupsDat;
             if (dat != null)
             {
-                // Group 0 is the root; it is not offered.
+                // Group 0 is the root; only the root Hosts group is offered (hosts may sit at the root).
                 cbx.Items.AddRange(dat.Items.Where(g => g.Id != 0).OrderBy(g => g.Name).Cast<object>().ToArray());
+                if (groupType == typeof(HostGroupCfg)) cbx.Items.Insert(0, dat.GetItem(0));
             }
         }
 
