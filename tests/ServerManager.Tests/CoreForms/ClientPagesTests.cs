@@ -112,6 +112,31 @@ namespace ServerManager.Tests.CoreForms
             }
         }
 
+        // The disk import's host group list offers the root Hosts group too, so a fresh configuration can finish it.
+        [Fact]
+        public void DiskImport_IntoTheRootHostsGroup()
+        {
+            using (var t = new TempDats())
+            using (var page = new Lib.SvImporter.DiskImporter.TemplateWizardPageCtrl())
+            {
+                var cfg = new Lib.SvImporter.DiskImporter.DiskImporterCfg(t.Dats) { FileName = Path.Combine(t.Dir, "disks.txt") };
+                File.WriteAllText(cfg.FileName, "\\\\web01\\d$\r\n");
+                page.Initialize(t.Dats);
+                page.Cfg = cfg;
+                var groups = Field<Lib.Groups.SelectGroupsCtrl>(page, "selectHostGroupsCtrl");
+                var cbx = Field<ComboBox>(groups, "cbx");
+                cbx.SelectedIndex = cbx.Items.Cast<Lib.Groups.BaseGroupCfg>().ToList().FindIndex(g => g.Id == 0);
+                Assert.NotEqual(-1, cbx.SelectedIndex);
+                Call(groups, "btnAdd_Click", groups, EventArgs.Empty);
+                cfg.TemplateGroupCfg = (Lib.Groups.TemplateGroupCfg)t.Dats.TemplateGroupsDat.GetItem(0);
+
+                cfg.ValidateConfiguration();
+                bool cancel = false;
+                cfg.Execute(this, ref cancel);
+                Assert.Contains("Info: Added 'web01'", messages);
+            }
+        }
+
         [Fact]
         public void ActionPicker_APickedActionIsListedOnceBesideTheOthers()
         {

@@ -37,6 +37,19 @@ namespace ServerManager.Tests.Reports
       }
     }
   
+    // Unsaved reports (ad-hoc disk reports, the Error Report; job 37) each open their own view, saved ones one each (job 35).
+    [Fact]
+    public void UnsavedReportsHaveTheirOwnViewKeys()
+    {
+      using (var data = new ReportTestData())
+      {
+        ReportCfg first = data.NewReport(ReportTypes.LargestFiles), second = data.NewReport(ReportTypes.LargestFiles);
+        Assert.NotEqual(first.ExplorerDocumentViewKey, second.ExplorerDocumentViewKey);
+        data.Dats.ReportsDat.SetItem(first, true);
+        Assert.Equal(first.ExplorerDocumentViewKey, new Dats().ReportsDat.GetItem(first.Id).ExplorerDocumentViewKey);
+      }
+    }
+
     // The new-report form (the type's editor controls) opens without an error box for each type.
     [Theory]
     [MemberData(nameof(Types))]

@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Licensing;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.ServerMonitors.Http;
 using ServerManager.Service.Ipc;
 using Xunit;
 
@@ -54,6 +57,85 @@ namespace ServerManager.Tests.Service
                 Assert.Equal(template.Id, new Dats().TemplatesDat.GetItem("Ping new")?.Id);
                 Assert.NotEqual(0u, report.Id);
                 Assert.Equal(report.Id, new Dats().ReportsDat.GetItem("Largest new")?.Id);
+            }
+            finally
+            {
+                client.Stop();
+                server.Stop();
+            }
+        }
+
+        private static async Task<IpcClient> Connect(IpcServer server)
+        {
+            IpcClient client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+            client.Dats = new Dats(client);
+            Task open = Task.Run(() => client.Open());
+            Assert.Same(open, await Task.WhenAny(open, Task.Delay(TimeSpan.FromSeconds(60))));
+            await open;
+            return client;
+        }
+
+        // Jobs 24, 25: an HTTP template made from a URL (New > Template > HTTP) is stored with the URL's new host
+        // (SetHost with id 0), its port, and its link to that host.
+        [Fact]
+        public async Task Http_template_from_a_URL_keeps_its_new_host_and_port()
+        {
+            var dats = new Dats();
+            dats.Licenses = new List<License> { new License(DateTime.Now, "001A2B3C4D5E") };
+            IpcServer server = ServiceDataFolder.StartIpcServer(dats, false, "");
+            IpcClient client = await Connect(server);
+            try
+            {
+                using (var form = new SelectUrlForm(client.Dats))
+                {
+                    ((System.Windows.Forms.Control)typeof(SelectUrlForm).GetField("txtUrl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = "http://127.0.0.1:8064/status";
+                    typeof(SelectUrlForm).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+                    client.SetTemplate(form.Value);
+
+                    var stored = new Dats();
+                    HostCfg host = stored.HostsDat.GetItem("127.0.0.1");
+                    TemplateCfg template = stored.TemplatesDat.GetItem(form.Value.Id);
+                    Assert.Equal(8064, ((HttpTemplateCfg)template.BaseCfg).Port);
+                    Assert.True(stored.HostTemplateLinksDat.IsAssigned(host, template));
+                }
+            }
+            finally
+            {
+                client.Stop();
+                server.Stop();
+            }
+        }
+
+        // Job 25: a template's properties tab opened before the template was assigned from the tree, applied
+        // afterwards, keeps that assignment.
+        [Fact]
+        public async Task Properties_tab_applied_after_an_assignment_from_the_tree_keeps_it()
+        {
+            var dats = new Dats();
+            dats.Licenses = new List<License> { new License(DateTime.Now, "001A2B3C4D5E") };
+            IpcServer server = ServiceDataFolder.StartIpcServer(dats, false, "");
+            IpcClient client = await Connect(server);
+            try
+            {
+                var host = new HostCfg(client.Dats, "web01");
+                client.SetHost(host);
+                var template = new TemplateCfg(client.Dats);
+                TemplateFactory.CreateBaseCfg(TemplateTypes.Ping, template);
+                template.Name = "Ping web";
+                client.SetTemplate(template);
+
+                using (var view = new TemplateCfgDocumentViewCtrl())
+                {
+                    view.Initialize(client.Dats, template);
+                    var links = new HostTemplateLinksDat(client.Dats.HostTemplateLinksDat);   // tree > Assign
+                    links.AddItem(host, template, false);
+                    links.Save();
+                    for (int i = 0; i < 100 && !client.Dats.HostTemplateLinksDat.IsAssigned(host, template); i++)
+                        await Task.Delay(100);
+                    typeof(TemplateCfgDocumentViewCtrl).GetMethod("Store", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+                }
+
+                Assert.True(new Dats().HostTemplateLinksDat.IsAssigned(host, template));
             }
             finally
             {
