@@ -15,6 +15,9 @@ using ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.LogRepository;
+using ServerManager.Lib.Logs.EventLogs.Entries;
+using ServerManager.Lib.Logs.Syslogs.Entries;
+using ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy;
 using Xunit;
 
 namespace ServerManager.Tests.Monitors
@@ -176,6 +179,52 @@ namespace ServerManager.Tests.Monitors
                     lines.Add(e.Message);
                 rep.Close();
                 Assert.Equal(new[] { "one", "two", "three" }, lines);
+            }
+        }
+
+        // Job 3, log repository retention: at 0 days the file system repository's syslog, event log and text log
+        // entries of the host (its name in lower case; the files' headers hold it upper-cased) are all removed.
+        [Fact]
+        public void RetentionPolicy_ZeroDays_EmptiesTheHostsSyslogEventLogAndTextLog()
+        {
+            using (TempDats t = new TempDats())
+            {
+                var dp = new DataProviderCfg(t.Dats, DataProviderTypes.FileSystem);
+                dp.SetRole(DataProviderRoles.LogRepository);
+                ((FileSystemDataProviderCfg)dp.BaseCfg).Path = Directory.CreateDirectory(Path.Combine(t.Dir, "repository")).FullName;
+                t.Dats.DataProvidersDat.SetItem(dp, true);
+                HostCfg host = t.AddHost("web1");
+                DateTime yesterday = DateTime.Now.AddDays(-1);
+                SyslogRepositoryFactory.Create(t.Dats, host.Host).Append(new SyslogEntry(host.Host, "<34>su: login failed") { TimeGenerated = yesterday.Ticks });
+                IRepositoryEventLog events = EventLogRepositoryFactory.Create(t.Dats, host.Host, "System");
+                events.StartSession();
+                events.WriteToSession(new CBEventLogEntry("System", host.Host, yesterday));
+                bool cancel = false;
+                events.CommitSession(ref cancel);
+                events.CloseSession();
+                string log = Path.Combine(t.Dir, "app.log");
+                File.WriteAllLines(log, new[] { "one" });
+                TemplateCfg consolidation = t.AddTemplate(host, TemplateTypes.TextLogConsolidation);
+                ((TextLogConsolidationTemplateCfg)consolidation.BaseCfg).AddMask(log);
+                ((TextLogConsolidationTemplateCfg)consolidation.BaseCfg).MaskCfgs[0].ReadMethod = ReadMethods.BOF;
+                t.Dats.TemplatesDat.SetItem(consolidation, true);
+                TemplateCfg retention = t.AddTemplate(host, TemplateTypes.LogRepositoryRetentionPolicy);
+                ((LogRepositoryRetentionPolicyTemplateCfg)retention.BaseCfg).MaxDays = 0;
+                t.Dats.TemplatesDat.SetItem(retention, true);
+                SystemStatus.Load();
+                TemplateFactory.CreateMonitor(host, consolidation, yesterday, null).Execute(false, true, true);
+
+                MonitorResult result = TemplateFactory.CreateMonitor(host, retention, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal("Removed 3 entries of web1 from the log repository.", result.Message);
+                IRepositorySyslog syslog = SyslogRepositoryFactory.Create(t.Dats, host.Host);
+                syslog.Open();
+                Assert.Null(syslog.GetNext());
+                syslog.Close();
+                events = EventLogRepositoryFactory.Create(t.Dats, host.Host, "System");
+                events.Open();
+                Assert.Null(events.GetNext());
+                events.Close();
             }
         }
     }

@@ -131,9 +131,8 @@ namespace ServerManager.Lib.LogRepository.FileSystem
                     // Host is a key in the dictionary.
                     // Add this file if the log is not currently in the dictionary.
                     List<string> logList = new List<string>();
-                    // The result is keyed by the host read from each header, and only the entry
-                    // matching the host argument exactly is returned, so a header host that
-                    // differs in case or spelling from the argument gives an empty list.
+                    // The result is keyed by the host read from each header, which is
+                    // upper-cased, so the host argument is upper-cased for the lookup below.
                     if (!logs.ContainsKey(repository.Host))
                     {
                         logList = new List<string>();
@@ -152,7 +151,7 @@ namespace ServerManager.Lib.LogRepository.FileSystem
                 }
             }
 
-            return logs.ContainsKey(host) ? logs[host] : new List<string>();
+            return logs.ContainsKey(host.ToUpper()) ? logs[host.ToUpper()] : new List<string>();
         }
 
         /// <summary>

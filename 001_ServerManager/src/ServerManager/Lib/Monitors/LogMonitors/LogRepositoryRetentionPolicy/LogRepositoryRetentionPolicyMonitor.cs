@@ -82,7 +82,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.LogRepositoryRetentionPolicy
             {
                 logs.Add(archive ? EventLogRepositoryFactory.CreateArchive(Dats, host, log) : EventLogRepositoryFactory.Create(Dats, host, log));
             }
-            if (repository.GetSyslogs().Contains(host))
+            if (repository.GetSyslogs().Contains(host.ToUpper()))
             {
                 logs.Add(archive ? SyslogRepositoryFactory.CreateArchive(Dats, host) : SyslogRepositoryFactory.Create(Dats, host));
             }
