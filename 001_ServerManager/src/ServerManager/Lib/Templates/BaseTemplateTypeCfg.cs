@@ -323,11 +323,12 @@ namespace ServerManager.Lib.Templates
         }
 
         /// <summary>
-        /// A template that does not scan keeps its monitor on a thread of its own.
+        /// A template that does not scan keeps its monitor on a thread of its own, as does one
+        /// whose current schedule runs every few seconds (the service's tick comes once a minute).
         /// </summary>
         public virtual bool RequiresDedicatedThread(MonitorStates monitorState)
         {
-            return !scan;
+            return !scan || PendingDedicatedThreadExecution(monitorState, DateTime.Now) == MonitorThreadStates.Clear;
         }
 
         public virtual void SetDefaultValues()
