@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using ServerManager.Lib.Dat;
@@ -15,6 +16,7 @@ using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
+using ServerManager.Service;
 using ServerManager.Service.Ipc;
 using ServerManager.Service.Syslog;
 using Xunit;
@@ -126,6 +128,33 @@ namespace ServerManager.Tests.Service
             sender.Send(new byte[] { (byte)'x' }, 1, "127.0.0.1", dats.SyslogServerDat.UdpPort);
             Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1") != null));
             Assert.Equal(50, dats.GetCurrentHostCount(dats.Licenses[0].Product));
+        }
+
+        // Job 6: a new sender's first message is stored: the service starts the consolidation monitor of the
+        // sender's new link (on the link's change, as for a template assigned in the client) before the message is
+        // handed on.
+        [Fact]
+        public void First_message_of_a_new_sender_is_stored()
+        {
+            var dats = ServiceDats();
+            ipcServer = ServiceDataFolder.StartIpcServer(dats, false, "");
+            var service = ServiceTickTests.Service(dats);
+            MethodInfo datChanged = typeof(Program).GetMethod("ipcServer_OnDatChanged", BindingFlags.Instance | BindingFlags.NonPublic);
+            ipcServer.OnDatChanged += (sender, dat) => datChanged.Invoke(service, new object[] { sender, dat });
+            SystemStatus.Load();
+            dats.SyslogServerDat.DnsLookup = false;
+            dats.SyslogServerDat.UdpBindAddress = "127.0.0.1";
+            dats.SyslogServerDat.UdpPort = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+            udp = new UdpSyslogServer(dats);
+
+            byte[] message = Encoding.ASCII.GetBytes("<34>Oct 11 22:14:15 mymachine su: first message");
+            new UdpClient().Send(message, message.Length, "127.0.0.1", dats.SyslogServerDat.UdpPort);
+
+            IRepositorySyslog repository = SyslogRepositoryFactory.Create(dats, "127.0.0.1");
+            bool stored = ServiceDataFolder.WaitUntil(() => repository.GetLastEntry()?.Message.Contains("first message") == true);
+            foreach (BaseMonitor m in ServiceTickTests.Monitors(service).Values)
+                m.SignalStop();
+            Assert.True(stored);
         }
 
         [Fact]

@@ -39,12 +39,15 @@ namespace ServerManager.Lib.Monitors.LogMonitors.Syslog.Consolidation
 
         /// <summary>
         /// The flag is set before the thread starts, so a second call cannot start a second one.
+        /// The servers are subscribed before Start returns, so an entry received right after the
+        /// monitor is started (a new sender's first message) is queued.
         /// </summary>
         public override void Start()
         {
             if (!isRunning)
             {
                 isRunning = true;
+                Subscribe(true);
                 t = new Thread(ReceiveThread);
                 t.IsBackground = true;
                 t.Start();
@@ -89,7 +92,6 @@ namespace ServerManager.Lib.Monitors.LogMonitors.Syslog.Consolidation
         {
             try
             {
-                Subscribe(true);
                 Status(Priority.Info, "Consolidating syslog entries...");
 
                 while (!signalStop)
