@@ -26,6 +26,11 @@ namespace ServerManager.Service.Licensing
 
         public static List<License> Items = new List<License>();
 
+        /// <summary>
+        /// Set when the last Initialize found no licence and refused the trial as expired.
+        /// </summary>
+        private static bool demoExpired;
+
         private static void Status(Priority pri, string msg)
         {
             Logger.Log(pri, "Licensing: " + msg);
@@ -55,7 +60,8 @@ namespace ServerManager.Service.Licensing
             License license = new License(installDate, mac);
             // Zero days left counts as expired as well, which stops the service from starting on
             // the last boundary day.
-            if (license.DaysRemaining <= 0)
+            demoExpired = license.DaysRemaining <= 0;
+            if (demoExpired)
             {
                 throw new Exception("Demo license expired.  Shutting down...");
             }
@@ -84,6 +90,7 @@ namespace ServerManager.Service.Licensing
             }
 
             Items.Clear();
+            demoExpired = false;
             DirectoryInfo dirInfo = new DirectoryInfo(RenneNor.LicensePath);
             if (dirInfo.Exists)
             {
@@ -144,8 +151,9 @@ namespace ServerManager.Service.Licensing
         {
             get
             {
-                // Returns true if any demo licence has passed its expiry time. Non-demo licences
-                // are never checked.
+                // Returns true if any demo licence has passed its expiry time, or the trial was
+                // refused as expired (it is then not among the licences). Non-demo licences are
+                // never checked.
                 foreach (License license in Items)
                 {
                     if (license.IsDemo)
@@ -156,7 +164,7 @@ namespace ServerManager.Service.Licensing
                         }
                     }
                 }
-                return false;
+                return demoExpired;
             }
         }
 
