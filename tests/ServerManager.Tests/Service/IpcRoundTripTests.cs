@@ -1,7 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Reports.Summary;
+using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
 using ServerManager.Service.Ipc;
 using Xunit;
 
@@ -36,6 +43,37 @@ namespace ServerManager.Tests.Service
             Assert.Equal(Config.Port, read.Port);
             Assert.Equal(encrypt, read.Encrypt);
             Assert.Equal(encrypt ? "s3cret" : "", read.Key);
+        }
+
+        // Jobs 14, 15: the error report the client opens on connect (Options: Error Report, the service not in the
+        // Running state) is read in the format the service sends it: here the Disk Space errors of two hosts, on a
+        // disk that is not there.
+        [Fact]
+        public void Client_reads_the_error_report()
+        {
+            var dats = new Dats();
+            var template = new TemplateCfg(dats) { Name = "disks" };
+            TemplateFactory.CreateBaseCfg(TemplateTypes.DiskSpace, template);
+            ((DiskSpaceTemplateCfg)template.BaseCfg).ClearNetNames();
+            ((DiskSpaceTemplateCfg)template.BaseCfg).AddNetName(Path.Combine(folder.Path, "missing"));
+            dats.TemplatesDat.SetItem(template, true);
+            SystemStatus.Load();
+            foreach (string name in new[] { "127.0.0.1", "localhost" })
+            {
+                var host = new HostCfg(dats, name);
+                dats.HostsDat.SetItem(host, true);
+                dats.HostTemplateLinksDat.AddItem(host, template, true);
+                TemplateFactory.CreateMonitor(host, template, DateTime.Now, null).Execute(false, true, true);
+            }
+            server = ServiceDataFolder.StartIpcServer(dats, false, "");
+
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+            client.Dats = new Dats(client);
+            client.Open();
+            List<SummaryReportItem> report = client.GetErrorReport();
+
+            Assert.Equal(new[] { "127.0.0.1", "localhost" }, report.ConvertAll(i => i.HostCfg.Host));
+            Assert.All(report, i => Assert.Equal(MonitorStates.Error, i.Result.MonitorState));
         }
 
         [Fact]

@@ -80,8 +80,9 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		RecvPerformanceMonitorCounters = WmiConstants.GET_PERFORMANCE_MONITOR_COUNTERS,
 		RecvPerformanceMonitorCounterValue = WmiConstants.GET_PERFORMANCE_MONITOR_COUNTER_VALUE,
 		RecvSnmpValue = SnmpConstants.GET_SNMP_VALUE,
-		RecvAlertsReport = SummaryReportConstants.GET_ERROR_REPORT,
-		RecvCachedAlertsReport = SummaryReportConstants.REFRESH_ERROR_REPORT,
+		// the error report: its cached results (detail format), or the results of running its monitors again (packet format)
+		RecvAlertsReport = SummaryReportConstants.REFRESH_ERROR_REPORT,
+		RecvCachedAlertsReport = SummaryReportConstants.GET_ERROR_REPORT,
 		RecvLogsReport = SummaryReportConstants.GET_REPORT,
 		RecvDetailsReport = SummaryReportConstants.GET_REPORT_VERBOSE,
 		RecvCachedLogsReport = SummaryReportConstants.GET_TEMP_REPORT,
