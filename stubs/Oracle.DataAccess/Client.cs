@@ -2,9 +2,9 @@
 // and whose server cannot be had. The connection, command, adapter, transaction and exception the
 // callers use hand the SQL on to MariaDB through MySql.Data, with the session in MariaDB's Oracle
 // mode (sql_mode=ORACLE: VARCHAR2, NUMBER, sequences, ...). What that mode lacks is rewritten here:
-// ":name" parameters, to_date masks, to_char with one argument, the national types (nvarchar2,
+// ":name" parameters, to_date masks, to_char with one argument, hextoraw (MariaDB's unhex), the national types (nvarchar2,
 // nchar, nclob become utf8mb4 varchar2, char, clob) and the data dictionary views user_tables,
-// user_all_tables, all_tables (of the current database), user_sequences and user_tab_columns.
+// user_all_tables, all_tables (of the current database), user_sequences, user_tab_columns and user_segments.
 // MariaDB's error numbers are given their Oracle numbers where the callers test them.
 using System;
 using System.Collections.Generic;
@@ -375,11 +375,12 @@ namespace Oracle.DataAccess.Client
             { "user_all_tables", "(select upper(table_name) as table_name, table_rows as num_rows from information_schema.tables where table_schema = database() and table_type = 'BASE TABLE') user_all_tables" },
             { "all_tables", "(select upper(table_schema) as owner, upper(table_name) as table_name, table_rows as num_rows from information_schema.tables where table_schema = database() and table_type = 'BASE TABLE') all_tables" },
             { "user_sequences", "(select upper(table_name) as sequence_name from information_schema.tables where table_schema = database() and table_type = 'SEQUENCE') user_sequences" },
+            { "user_segments", "(select upper(table_name) as segment_name, data_length + index_length as bytes from information_schema.tables where table_schema = database()) user_segments" },
             { "user_tab_columns", "(select upper(table_name) as table_name, upper(column_name) as column_name, upper(data_type) as data_type, character_maximum_length as data_length, character_maximum_length as char_length from information_schema.columns where table_schema = database()) user_tab_columns" },
         };
 
         private static readonly Regex Token = new Regex(
-            @"'(?:[^']|'')*'|""[^""]*""|(?<dict>\b(?:user_tables|user_all_tables|all_tables|user_sequences|user_tab_columns)\b(?!\s*\.))|(?<ntype>\bn(?<type>varchar2|char|clob)\b(?<len>\s*\(\s*\d+\s*(?:char|byte)?\s*\))?)|(?<param>(?<![\w:]):(?<name>[A-Za-z_]\w*))|(?<todate>\bto_date\s*\(\s*(?<value>'(?:[^']|'')*')\s*,\s*(?<mask>'[^']*')\s*\))",
+            @"'(?:[^']|'')*'|""[^""]*""|(?<dict>\b(?:user_tables|user_all_tables|all_tables|user_sequences|user_tab_columns|user_segments)\b(?!\s*\.))|(?<ntype>\bn(?<type>varchar2|char|clob)\b(?<len>\s*\(\s*\d+\s*(?:char|byte)?\s*\))?)|(?<param>(?<![\w:]):(?<name>[A-Za-z_]\w*))|(?<hextoraw>\bhextoraw(?=\s*\())|(?<todate>\bto_date\s*\(\s*(?<value>'(?:[^']|'')*')\s*,\s*(?<mask>'[^']*')\s*\))",
             RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         internal static string ToMariaDb(string sql)
@@ -392,6 +393,8 @@ namespace Oracle.DataAccess.Client
                     return m.Groups["type"].Value + m.Groups["len"].Value + " character set utf8mb4";
                 if (m.Groups["param"].Success)
                     return "@" + m.Groups["name"].Value;
+                if (m.Groups["hextoraw"].Success)
+                    return "unhex";
                 if (m.Groups["todate"].Success)
                     return string.Format("str_to_date({0}, '{1}')", m.Groups["value"].Value, ToMariaDbMask(m.Groups["mask"].Value.Trim('\'')));
                 return m.Value;

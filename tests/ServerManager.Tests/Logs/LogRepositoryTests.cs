@@ -5,6 +5,7 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.Data.MySQL;
+using ServerManager.Lib.Data.Oracle;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Filters.Complex;
 using ServerManager.Lib.Ipc.Client;
@@ -68,12 +69,35 @@ namespace ServerManager.Tests.Logs
     // The primary log repository becomes a new MySQL database, initialized as the client's "Initialize" does.
     private void UseMySql(string provider)
     {
+      if (provider == "Oracle")
+        UseOracle();
       if (provider != "MySql")
         return;
       database = "sm_logs_" + Guid.NewGuid().ToString("N").Substring(0, 8);
       var dp = new DataProviderCfg(dats, DataProviderTypes.MySQL);
       dp.SetRole(DataProviderRoles.LogRepository);
       var cfg = (MySQLDataProviderCfg)dp.BaseCfg;
+      cfg.Host = Env("SM_TEST_MYSQL_HOST", "127.0.0.1") + ":" + Env("SM_TEST_MYSQL_PORT", "3306");
+      cfg.Database = database;
+      cfg.User = Env("SM_TEST_MYSQL_USER", "smtest");
+      cfg.Pswd = Env("SM_TEST_MYSQL_PASSWORD", "smtest");
+      dats.DataProvidersDat.DeleteItem(dats.DataProvidersDat.PrimaryDataProviderCfg.Name, false);
+      dats.DataProvidersDat.SetItem(dp, false);
+      cfg.Initialize(DataProviderRoles.LogRepository, 1, new Observer());
+    }
+
+    // Or an Oracle database (the Oracle.DataAccess stand-in over that MariaDB server).
+    private void UseOracle()
+    {
+      database = "sm_logs_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+      using (var c = new MySqlConnection(ConnectionString))
+      {
+        c.Open();
+        new MySqlCommand("CREATE DATABASE " + database, c).ExecuteNonQuery();
+      }
+      var dp = new DataProviderCfg(dats, DataProviderTypes.Oracle);
+      dp.SetRole(DataProviderRoles.LogRepository);
+      var cfg = (OracleDataProviderCfg)dp.BaseCfg;
       cfg.Host = Env("SM_TEST_MYSQL_HOST", "127.0.0.1") + ":" + Env("SM_TEST_MYSQL_PORT", "3306");
       cfg.Database = database;
       cfg.User = Env("SM_TEST_MYSQL_USER", "smtest");
@@ -132,6 +156,7 @@ namespace ServerManager.Tests.Logs
     [Theory]
     [InlineData("FileSystem")]
     [InlineData("MySql")]
+    [InlineData("Oracle")]
     public void StoredEntriesAreReadBackThroughAFilter(string provider)
     {
       UseMySql(provider);
@@ -188,6 +213,7 @@ namespace ServerManager.Tests.Logs
     [Theory]
     [InlineData("FileSystem")]
     [InlineData("MySql")]
+    [InlineData("Oracle")]
     public void TruncateDeletesOnlyOlderEntriesThatMatchTheFilter(string provider)
     {
       UseMySql(provider);

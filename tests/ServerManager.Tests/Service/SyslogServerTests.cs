@@ -154,6 +154,34 @@ namespace ServerManager.Tests.Service
             Assert.Contains("link down", ((SyslogEntry)pushed.BaseEntry).Message);
         }
 
+        // The service's own strings (Properties/Resources): a second subscription is refused with its message, and the
+        // licence notices carry the tags License.ReplaceTags fills.
+        [Fact]
+        public void Second_syslog_subscription_is_refused_and_the_licence_notices_are_filled()
+        {
+            var dats = ServiceDats();
+            ipcServer = ServiceDataFolder.StartIpcServer(dats, false, "");
+            dats.SyslogServerDat.UdpBindAddress = "127.0.0.1";
+            dats.SyslogServerDat.UdpPort = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+            udp = new UdpSyslogServer(dats);
+            tcp = new TcpSyslogServer(dats);   // disabled: only its handler is there, as in the service
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+            client.Dats = new Dats(client);
+            client.Open();
+            client.SubscribeToSyslog(null);
+            Assert.Contains("Already subscribed.", Assert.ThrowsAny<Exception>(() => client.SubscribeToSyslog(null)).Message);
+
+            var strings = new System.Resources.ResourceManager("ServerManager.Service.Properties.Resources", typeof(Config).Assembly);
+            License license = dats.Licenses[0];
+            foreach (string name in new[] { "GraceNotice_txt", "GraceNotice_html", "InvalidRegistrationNotice_txt", "InvalidRegistrationNotice_html" })
+            {
+                string notice = license.ReplaceTags(strings.GetString(name), 12, name.EndsWith("html"));
+                Assert.Contains(license.ProductName, notice);
+                Assert.DoesNotContain(" />", notice.Replace("<br />", ""));
+            }
+            Assert.Equal("Not found.", strings.GetString("ERR_NOT_FOUND"));
+        }
+
         [Fact]
         public void Tcp_connection_idle_past_its_timeout_is_closed_by_the_tick()
         {

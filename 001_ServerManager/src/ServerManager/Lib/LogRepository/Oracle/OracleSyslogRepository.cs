@@ -106,9 +106,12 @@ namespace ServerManager.Lib.LogRepository.Oracle
                 db.FormatString(e.Message),
                 OracleBase.FormatDateTime(e.DateTime)
                 );
+            // A session's connection and transaction are kept; outside a session (Append) the
+            // connection is opened here and closed again.
+            bool pIsOpen = db.IsOpen;
             try
             {
-                db.Open();
+                if (!pIsOpen) db.Open();
                 db.Execute(sqlInsert);
                 string query = string.Format(OracleResources.QUERY_SEQUENCE_VALUE, table);
                 // The new id is read from the table's sequence on the same open connection right
@@ -118,7 +121,7 @@ namespace ServerManager.Lib.LogRepository.Oracle
             }
             finally
             {
-                db.Close();
+                if (!pIsOpen) db.Close();
             }
         }
         /// <summary>
@@ -373,7 +376,7 @@ namespace ServerManager.Lib.LogRepository.Oracle
         {
             string query =
                 string.Format(
-                   OracleResources.QUERY_SYSLOG_PRIORITY_COUNT,
+                   OracleResources.QUERY_SYSLOG_FACILITY_COUNT,
                    table
                 );
             return new SyslogFacilitySummary(db.ExecuteQuery(query));
