@@ -3,6 +3,7 @@ using System.IO;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Hosts;
+using ServerManager.Lib.IO;
 using ServerManager.Lib.Logs.Filters;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
@@ -140,6 +141,19 @@ namespace ServerManager.Tests.Monitors
                 SystemStatus.ExecuteTimerCallbacks(start.AddMinutes(2), new TempDats.Messages());
 
                 Assert.Equal(MonitorStates.Critical, TemplateFactory.GetState(host, tc).MonitorState);
+            }
+        }
+
+        // The template editor stores a mask of this machine as \\HOSTNAME\<path>; off Windows the
+        // rooted path is read where it is.
+        [Fact]
+        public void MaskFromTheTemplateEditor_FindsTheRootedFile()
+        {
+            using (TempDats t = new TempDats())
+            {
+                string log = Path.Combine(t.Dir, "app.log");
+                File.WriteAllText(log, "one\n");
+                Assert.Equal(new[] { log }, BaseMaskCfg.GetMatchingFiles(t.AddHost(), RenneNor.GetGenericUncPath(log), false));
             }
         }
 

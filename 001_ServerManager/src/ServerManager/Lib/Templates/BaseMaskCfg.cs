@@ -257,7 +257,10 @@ namespace ServerManager.Lib.Templates
             List<string> files = new List<string>();
 
             string escapedPath = RenneNor.EscapePath(mask);
-            // Off Windows (Mono) a rooted path of this machine has no drive or share to go through.
+            // Off Windows (Mono) a rooted path of this machine has no drive or share to go through,
+            // also as the template editor stores it (\\HOSTNAME\/dir/file).
+            if (Path.DirectorySeparatorChar == '/' && escapedPath.StartsWith(@"\\HOSTNAME\/"))
+                escapedPath = escapedPath.Substring(@"\\HOSTNAME\".Length);
             if (!(Path.DirectorySeparatorChar == '/' && escapedPath.StartsWith("/")))
                 escapedPath = RenneNor.GetUncPathFromGenericPath(hostCfg, escapedPath);
 
