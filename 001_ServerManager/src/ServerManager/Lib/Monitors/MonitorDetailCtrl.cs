@@ -525,7 +525,8 @@ namespace ServerManager.Lib.Monitors
                         break;
                 }
 
-                gs.Graphics.DrawIcon(icon, HostBasedRectangle.X + 2, HostBasedRectangle.Y);
+                if (icon != null)
+                    gs.Graphics.DrawIcon(icon, HostBasedRectangle.X + 2, HostBasedRectangle.Y);
             }
         }
         #endregion
