@@ -74,7 +74,7 @@ namespace ServerManager.Lib.AutoConfigs
             #region Add columns
 
             // The cell value is the result state, which ImageCellSection paints as an icon.
-            imgColumn = new Column("img", string.Empty, 20, item => ((AutoConfigResult)item).AutoConfigState)
+            imgColumn = new Column("img", string.Empty, 20, item => (AutoConfigStates)((BaseResult)item).State)
             {
                 IsFixedWidth = true
             };
@@ -502,7 +502,7 @@ namespace ServerManager.Lib.AutoConfigs
             public override void Paint(GraphicsSettings gs, Rectangle clipRect)
             {
                 Icon icon = null;
-                switch (((AutoConfigResult)Item).AutoConfigState)
+                switch ((AutoConfigStates)((BaseResult)Item).State)
                 {
                     case AutoConfigStates.Disabled:
                     case AutoConfigStates.Initialized:
