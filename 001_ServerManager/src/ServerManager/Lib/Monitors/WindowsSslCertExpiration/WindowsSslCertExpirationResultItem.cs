@@ -70,7 +70,10 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration
                 int len = br.ReadInt32();
                 byte[] rawData = br.ReadBytes(len);
                 Cert = new X509Certificate2( rawData );
-                Cert.FriendlyName = br.ReadString();
+                string friendlyName = br.ReadString();
+                // Mono refuses the setter off Windows, where a certificate has no friendly name.
+                if (friendlyName != Cert.FriendlyName)
+                    Cert.FriendlyName = friendlyName;
             }
         }
 
