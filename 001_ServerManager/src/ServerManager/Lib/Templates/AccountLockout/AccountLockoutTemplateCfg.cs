@@ -239,6 +239,10 @@ namespace ServerManager.Lib.Templates.AccountLockout {
 		public override BaseTemplateCfgCtrl CreateCfgCtrl() {
 			return new TemplateCfgCtrl();
 		}
+
+		public override ServerManager.Lib.Forms.BaseDocumentViewCtrl CreateMonitorDetailCtrl() {
+			return new ServerManager.Lib.Monitors.ServerMonitors.ServerMonitorDocumentViewCtrl();
+		}
 		
 		public override BaseMonitorStateDat GetState(
 			HostCfg									hostCfg) {

@@ -145,6 +145,11 @@ namespace ServerManager.Lib.Templates.Ntp
 			return new TemplateCfgCtrl();
 		}
 
+		public override ServerManager.Lib.Forms.BaseDocumentViewCtrl CreateMonitorDetailCtrl()
+		{
+			return new ServerManager.Lib.Monitors.ServerMonitors.ServerMonitorDocumentViewCtrl();
+		}
+
 		public override BaseMonitorStateDat GetState(HostCfg hostCfg)
 		{
 			return new StateDat(hostCfg, templateCfg);
