@@ -365,7 +365,8 @@ namespace ServerManager.Service.Ipc
 			var hostCfg = GetHostCfg();
 			using (new Impersonation(hostCfg))
 			{
-				var values = PerformanceCounterCategory.GetCategories(hostCfg.Name)
+				// The local machine is asked as "."; Mono's counters answer for no other name.
+				var values = PerformanceCounterCategory.GetCategories((ServerManager.Lib.Net.DnsHelper.IsHostNameOrIpLocal(hostCfg.Host) ? "." : hostCfg.Name))
 					.OrderBy(i => i.CategoryName).Select(i => i.CategoryName);
 				var bw = GetBinaryWriter(command, commandId);
 				bw.WriteStrings(values.ToArray());
@@ -379,7 +380,7 @@ namespace ServerManager.Service.Ipc
 			var category = br.ReadString();
 			using (new Impersonation(hostCfg))
 			{
-				var pc = new PerformanceCounterCategory(category, hostCfg.Name);
+				var pc = new PerformanceCounterCategory(category, (ServerManager.Lib.Net.DnsHelper.IsHostNameOrIpLocal(hostCfg.Host) ? "." : hostCfg.Name));
 				var values = pc.GetInstanceNames().OrderBy(i => i);
 				var bw = GetBinaryWriter(command, commandId);
 				bw.WriteStrings(values.ToArray());
@@ -394,7 +395,7 @@ namespace ServerManager.Service.Ipc
 			var instance = br.ReadString();
 			using (new Impersonation(hostCfg))
 			{
-				var pc = new PerformanceCounterCategory(category, hostCfg.Name);
+				var pc = new PerformanceCounterCategory(category, (ServerManager.Lib.Net.DnsHelper.IsHostNameOrIpLocal(hostCfg.Host) ? "." : hostCfg.Name));
 				var values = pc.GetCounters(instance).OrderBy(i => i.CounterName)
 					.Select(i => i.CounterName);
 				var bw = GetBinaryWriter(command, commandId);

@@ -202,10 +202,10 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		public const ushort DELETE_REGISTRY_VALUES = 2321;
 		public const ushort GET_REGISTRY_TREE = 2322;
 		public const ushort SEARCH_REGISTRY = 2330;
-		public const ushort GET_PERFORMANCE_MONITOR_CATEGORIES = 2323;
-		public const ushort GET_PERFORMANCE_MONITOR_INSTANCES = 2324;
-		public const ushort GET_PERFORMANCE_MONITOR_COUNTERS = 2325;
-		public const ushort GET_PERFORMANCE_MONITOR_COUNTER_VALUE = 2326;
+		public const ushort GET_PERFORMANCE_MONITOR_CATEGORIES = 2336;
+		public const ushort GET_PERFORMANCE_MONITOR_INSTANCES = 2337;
+		public const ushort GET_PERFORMANCE_MONITOR_COUNTERS = 2338;
+		public const ushort GET_PERFORMANCE_MONITOR_COUNTER_VALUE = 2339;
 	}
 
 	public static class SnmpConstants
