@@ -99,7 +99,7 @@ namespace ServerManager.Lib.Licensing {
         /// </summary>
         private void Register_Click(object sender, System.EventArgs e) {
             try {
-                RegisterForm rf = new RegisterForm(dats, null);
+                using (RegisterForm rf = new RegisterForm(dats, null))
                 if (rf.ShowDialog(this) == System.Windows.Forms.DialogResult.OK) {
                     ipcTN.RefreshLicenses();
                     Close();
