@@ -1,0 +1,76 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
+using ServerManager.Lib;
+using ServerManager.Lib.AutoConfigs;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.ServerMonitors;
+using ServerManager.Lib.Monitors.WindowsSslCertExpiration;
+using ServerManager.Lib.Templates;
+using Xunit;
+
+namespace ServerManager.Tests.Client
+{
+    // The detail views of monitors (job 34) and auto configurators (job 29) as the client opens them.
+    public class MonitorViewsTests
+    {
+        // A self-signed certificate (CN=test), as a Windows SSL Certificate Expiration item carries it.
+        private const string Cert = "MIIBcjCCARmgAwIBAgIUK/3Ge4RYSXuofsmh1TzzgjnafcwwCgYIKoZIzj0EAwIwDzENMAsGA1UEAwwEdGVzdDAeFw0yNjEyMTQxNjUwMzFaFw0zNjEyMTExNjUwMzFaMA8xDTALBgNVBAMMBHRlc3QwWTATBgcqhkjOPQIBBggqhkjOPQMBBwNCAAT0wdfEmgv24DC5BfyLKtYAcjFNwONWEEcBEoWPjrnB9u1/r4J9isDTIZljumXYI/5NZGdvOzrLKsjfJAsfIbLHo1MwUTAdBgNVHQ4EFgQUyoTVvJCiiWXcnKqTBxqQ6fHLibIwHwYDVR0jBBgwFoAUyoTVvJCiiWXcnKqTBxqQ6fHLibIwDwYDVR0TAQH/BAUwAwEB/zAKBggqhkjOPQQDAgNHADBEAiAe9fq/d0zgJ1mL21CqpSgQTaV5nAmd/d7Gs3h2Lfqd1gIgDs0CqpZNwArm3qp+dEJUcrxMzpjiOAik5sOmg2NwhA0=";
+
+        // Paints the history list of a detail view holding the one row, as the view's tab shows it.
+        private static void PaintHistory(Control view, BaseResult row)
+        {
+            var lst = (BinaryComponents.SuperList.ListControl)view.GetType().GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+            lst.Size = new Size(600, 200);
+            lst.AddItems(new[] { row }, true);
+            using (var bmp = new Bitmap(600, 200))
+                lst.DrawToBitmap(bmp, new Rectangle(0, 0, 600, 200));
+        }
+
+        // A disabled template leaves an Unknown row in its monitors' history; its state has no icon.
+        [Fact]
+        public void MonitorHistory_PaintsARowInAStateWithoutIcon()
+        {
+            using (var view = new MonitorDetailCtrl())
+                PaintHistory(view, new MonitorResult { MonitorState = MonitorStates.Unknown, Message = "Disabled" });
+        }
+
+        // The file-system history gives an auto configurator's rows back as BaseResult.
+        [Fact]
+        public void AutoConfigHistory_PaintsTheRowsTheHistoryReads()
+        {
+            using (var view = new AutoConfigDetailCtrl())
+                PaintHistory(view, new BaseResult { State = (byte)AutoConfigStates.Error, Message = "Connect Error" });
+        }
+
+        [Theory]
+        [InlineData(TemplateTypes.AccountLockout)]
+        [InlineData(TemplateTypes.Ntp)]
+        public void Monitor_OpensADetailView(TemplateTypes type)
+        {
+            using (var t = new ServerManager.Tests.Monitors.TempDats())
+            using (var view = t.AddTemplate(null, type).BaseCfg.CreateMonitorDetailCtrl())
+                Assert.IsType<ServerMonitorDocumentViewCtrl>(view);
+        }
+
+        // The monitor's state as the service sends it, read by the client's IPC reader.
+        [Fact]
+        public void SslCertificateItem_IsReadBackFromThePacket()
+        {
+            var cert = new X509Certificate2(Convert.FromBase64String(Cert));
+            var result = new WindowsSslCertExpirationResult();
+            result.Add(new WindowsSslCertExpirationResultItem(cert, MonitorStates.Warning, "Expires in 29 days."));
+            var ms = new MemoryStream();
+            result.SerializeOutRuntimeVariables(new BinaryWriter(ms));
+            ms.Position = 0;
+
+            var read = new WindowsSslCertExpirationResult(new BinaryReader(ms), true);
+
+            Assert.Equal(cert.Thumbprint, ((WindowsSslCertExpirationResultItem)read.Items[0]).Thumbprint);
+            Assert.Equal(MonitorStates.Warning, read.Items[0].MonitorState);
+        }
+    }
+}
