@@ -10,6 +10,7 @@ using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.ServerMonitors;
 using ServerManager.Lib.Monitors.WindowsSslCertExpiration;
 using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.WindowsSslCertExpiration;
 using Xunit;
 
 namespace ServerManager.Tests.Client
@@ -71,6 +72,28 @@ namespace ServerManager.Tests.Client
 
             Assert.Equal(cert.Thumbprint, ((WindowsSslCertExpirationResultItem)read.Items[0]).Thumbprint);
             Assert.Equal(MonitorStates.Warning, read.Items[0].MonitorState);
+        }
+
+        // Job 24: the Windows SSL template editor refills its lists on opening, after Apply and on another host;
+        // each certificate stays listed once.
+        [Fact]
+        public void SslEditor_ListsEachCertificateOnceAfterARefill()
+        {
+            var cert = new X509Certificate2(Convert.FromBase64String(Cert));
+            using (var t = new ServerManager.Tests.Monitors.TempDats())
+            using (var found = new WindowsSslCertExpirationListViewCtrl())
+            using (var excluded = new WindowsSslCertExpirationExclusionListViewCtrl())
+            {
+                var cfg = (WindowsSslCertExpirationTemplateCfg)t.AddTemplate(null, TemplateTypes.WindowsSslCertExpiration).BaseCfg;
+                cfg.AddExclusion(cert);
+                for (int i = 0; i < 2; i++)
+                {
+                    found.SetValues(cfg, new[] { cert });
+                    excluded.SetValues(new System.Collections.Generic.List<WindowsSslCertExpirationTemplateCfg> { cfg });
+                }
+                Assert.Single(found.Items);
+                Assert.Single(excluded.Items);
+            }
         }
     }
 }

@@ -130,6 +130,7 @@ namespace ServerManager.Lib.Templates.WindowsSslCertExpiration
         // GetCheckState.
         items.Add(new MyListItem(cert, GetCheckState(cert))); 
       }
+      ClearItems();
       AddItems(items, true); 
       SizeColumnsToFit(new Column[] { issuedToClm, issuedByClm, extDateClm, nameClm, thumbprintClm }); 
     }

@@ -79,6 +79,7 @@ namespace ServerManager.Lib.Templates.WindowsSslCertExpiration
                 return;
             }
 
+            this.ClearItems();
             MyListItem[] items = new MyListItem[certs.Length];
             for (int i = 0; i < items.Length; i++)
                 items[i] = new MyListItem(cfg, certs[i]);
