@@ -124,8 +124,9 @@ namespace ServerManager.Lib.Templates
             }
             else
             {
-                escapedPath = RenneNor.GetUncPathFromGenericPath(hostCfg, escapedPath);
-                lastIndexOfSlash = escapedPath.LastIndexOf('\\');
+                // A rooted share name (this machine's disks off Windows, \\host\/dir) is reached at its path.
+                escapedPath = new Share(RenneNor.GetUncPathFromGenericPath(hostCfg, escapedPath)).AccessPath;
+                lastIndexOfSlash = escapedPath.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
             }
 
             // A path with no separator has no directory part, so it is rejected instead of being
@@ -258,8 +259,9 @@ namespace ServerManager.Lib.Templates
 
             string escapedPath = RenneNor.EscapePath(mask);
             // Off Windows (Mono) a rooted path of this machine has no drive or share to go through.
+            // A rooted share name (\\host\/dir, as AssignMasksCtrl stores a path of this machine) is reached at its path.
             if (!(Path.DirectorySeparatorChar == '/' && escapedPath.StartsWith("/")))
-                escapedPath = RenneNor.GetUncPathFromGenericPath(hostCfg, escapedPath);
+                escapedPath = new Share(RenneNor.GetUncPathFromGenericPath(hostCfg, escapedPath)).AccessPath;
 
             if (CBFile.IsMask(escapedPath))
             {

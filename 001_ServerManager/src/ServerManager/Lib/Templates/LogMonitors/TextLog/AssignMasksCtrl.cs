@@ -352,6 +352,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
 
         private void PopulateControls()
         {
+            lst.ClearItems();
             lst.AddItems(GetMaskCfgItems(), true);
             btnClear.Enabled = lst.Items.Count > 0;
 
