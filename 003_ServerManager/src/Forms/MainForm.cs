@@ -281,9 +281,10 @@ namespace ServerManager.Forms
 
         /// <summary>
         /// If nothing is selected yet, the expanded node becomes the selection so commands have a
-        /// target.
+        /// target. The children are loaded before the node opens: Mono's tree counts the rows it
+        /// moves down before AfterExpand, so rows loaded there were drawn twice.
         /// </summary>
-        private void tvwNav_AfterExpand(object sender, System.Windows.Forms.TreeViewEventArgs e)
+        private void tvwNav_BeforeExpand(object sender, System.Windows.Forms.TreeViewCancelEventArgs e)
         {
             try
             {
@@ -362,13 +363,14 @@ namespace ServerManager.Forms
 
 
         /// <summary>
-        /// Sorting can move the node, so it is selected again afterwards. BeginUpdate and EndUpdate
-        /// hide the intermediate redraws.
+        /// Sorting can move the node, so it is selected again afterwards. The sort runs before
+        /// BeginUpdate: inside an update Mono's tree keeps each row's old place, so rows were drawn
+        /// in the old order while clicks went by the new one.
         /// </summary>
         public void SortTree(TreeNode tn)
         {
-            tvw.BeginUpdate();
             tvw.Sort();
+            tvw.BeginUpdate();
             tvw.SelectedNode = tn;
             tvw.EndUpdate();
         }

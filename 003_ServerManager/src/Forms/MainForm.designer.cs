@@ -600,7 +600,7 @@ namespace ServerManager.Forms
             this.tvw.OnItemDragDropped += new ServerManager.Lib.Forms.CBTreeView.ItemDragDrop(this.tvwNav_OnItemDragDropped);
             this.tvw.OnMouseDoubleClicked += new System.EventHandler(this.tvw_OnMouseDoubleClicked);
             this.tvw.AfterLabelEdit += new System.Windows.Forms.NodeLabelEditEventHandler(this.tvwNav_AfterLabelEdit);
-            this.tvw.AfterExpand += new System.Windows.Forms.TreeViewEventHandler(this.tvwNav_AfterExpand);
+            this.tvw.BeforeExpand += new System.Windows.Forms.TreeViewCancelEventHandler(this.tvwNav_BeforeExpand);
             this.tvw.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.tvwNav_AfterSelect);
             this.tvw.Enter += new System.EventHandler(this.tvw_Enter);
             this.tvw.MouseUp += new System.Windows.Forms.MouseEventHandler(this.tvwNav_MouseUp);

@@ -53,6 +53,28 @@ namespace ServerManager.Tests.Client
     }
 
     [Fact]
+    public void RenamedNodeIsSortedAndEachRowHitsTheNodeDrawnThere()
+    {
+      // In the main form's tree, with the main form's sorter.
+      var tree = (CBTreeView)typeof(MainForm).GetField("tvw", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+      var templates = new TemplatesTreeNode(t.Dats, null);
+      tree.Nodes.Add(templates);
+      templates.CBExpand();
+      templates.Expand();
+      BaseTreeNode sample = Child(templates, "Sample Templates");
+      sample.CBExpand();
+      sample.Expand();
+
+      TreeNode cpu = Child(sample, "CPU");
+      cpu.Text = "ZZ CPU";
+      main.SortTree(cpu);
+
+      Assert.Same(cpu, sample.LastNode);
+      foreach (TreeNode n in sample.Nodes)
+        Assert.Same(n, tree.GetNodeAt(1, n.Bounds.Y + 1));
+    }
+
+    [Fact]
     public void ReloadedConfigurationShowsEachNodeOnce()
     {
       var schedules = new SchedulesTreeNode(t.Dats, null);
