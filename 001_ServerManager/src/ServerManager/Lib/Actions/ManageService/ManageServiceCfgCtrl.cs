@@ -24,17 +24,17 @@ namespace ServerManager.Lib.Actions.ManageService
 
         public ManageServiceCfgCtrl()
         {
-            chkIsHostValid.Location = new Point(0, 2);
-            selectHostCtrl.SetBounds(90, 0, 300, 24);
+            chkIsHostValid.Location = new Point(0, 18);
+            selectHostCtrl.SetBounds(90, 0, 300, 40);
             selectHostCtrl.Enabled = false;
-            Controls.Add(new Label { Text = "&Service:", Location = new Point(0, 35), AutoSize = true });
-            cbxService.SetBounds(90, 32, 300, 21);
-            Controls.Add(new Label { Text = "&Function:", Location = new Point(0, 63), AutoSize = true });
-            cbxFunction.SetBounds(90, 60, 120, 21);
+            Controls.Add(new Label { Text = "&Service:", Location = new Point(0, 51), AutoSize = true });
+            cbxService.SetBounds(90, 48, 300, 21);
+            Controls.Add(new Label { Text = "&Function:", Location = new Point(0, 79), AutoSize = true });
+            cbxFunction.SetBounds(90, 76, 120, 21);
             foreach (ServiceFunction f in Enum.GetValues(typeof(ServiceFunction)))
                 cbxFunction.Items.Add(f);
             Controls.AddRange(new Control[] { chkIsHostValid, selectHostCtrl, cbxService, cbxFunction });
-            Size = new Size(400, 90);
+            Size = new Size(400, 106);
 
             chkIsHostValid.CheckedChanged += chkIsHostValid_CheckedChanged;
             selectHostCtrl.ValueChanged += selectHostCtrl_ValueChanged;
