@@ -176,5 +176,18 @@ namespace ServerManager.Tests.CoreForms
                 Assert.Contains(general.Controls.Cast<Control>(), c => c.Right == general.Width - 8);   // the fields widen with it
             }
         }
+
+        [Fact]
+        public void ManageServiceAction_TheComputerListShowsWholeAboveTheServiceRow()
+        {
+            using (var ctrl = new ServerManager.Lib.Actions.ManageService.ManageServiceCfgCtrl())
+            {
+                var picker = ctrl.Controls.OfType<SelectHostCtrl2>().Single();
+                var list = picker.Controls.OfType<ComboBox>().Single();
+                var service = ctrl.Controls.OfType<ComboBox>().First();
+                Assert.True(list.Bottom <= picker.Height, "the computer list ends at " + list.Bottom + " in a picker " + picker.Height + " high");
+                Assert.True(picker.Top + list.Bottom <= service.Top);
+            }
+        }
     }
 }
