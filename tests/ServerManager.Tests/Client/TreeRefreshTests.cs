@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using ServerManager.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
+using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.TreeNodes;
@@ -72,6 +73,17 @@ namespace ServerManager.Tests.Client
       Assert.Same(cpu, sample.LastNode);
       foreach (TreeNode n in sample.Nodes)
         Assert.Same(n, tree.GetNodeAt(1, n.Bounds.Y + 1));
+    }
+
+    [Fact]
+    public void AHostWithStoredLogsButNoConfigurationIsFoundAgainOnRefresh()
+    {
+      // As the log repository's node builds such a host again from its name on every refresh.
+      var repository = new ComputersTreeNode(t.Dats, null);
+      repository.AddNode(new HostTreeNode(null, new HostCfg(t.Dats, "127.0.0.2"), repository));
+
+      Assert.True(repository.ContainsRepresentative(new HostCfg(t.Dats, "127.0.0.2")));
+      Assert.False(repository.ContainsRepresentative(new HostCfg(t.Dats, "127.0.0.3")));
     }
 
     [Fact]

@@ -75,7 +75,10 @@ namespace ServerManager.Lib.TreeNodes {
         }
 
         public override bool IsRepresentativeOf(object obj) {
-            return cfg.Equals(obj);
+            // An unlicensed host (Id 0, built again from its name on each refresh, as the log
+            // repository's hosts without a configuration are) is known by its name.
+            HostCfg other = obj as HostCfg;
+            return cfg.Equals(obj) || (other != null && cfg.Id == 0 && other.Id == 0 && cfg.Key == other.Key);
         }
 
         public object Value {
