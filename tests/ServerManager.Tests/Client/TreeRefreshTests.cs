@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using ServerManager.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
+using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.TreeNodes;
@@ -50,6 +51,39 @@ namespace ServerManager.Tests.Client
       cpu.GroupAssignmentsCfg.UnAssignGroup(sample.GroupId);
       sample.RefreshChildren();
       Assert.DoesNotContain("CPU", sample.Nodes.Cast<TreeNode>().Select(n => n.Text));
+    }
+
+    [Fact]
+    public void RenamedNodeIsSortedAndEachRowHitsTheNodeDrawnThere()
+    {
+      // In the main form's tree, with the main form's sorter.
+      var tree = (CBTreeView)typeof(MainForm).GetField("tvw", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+      var templates = new TemplatesTreeNode(t.Dats, null);
+      tree.Nodes.Add(templates);
+      templates.CBExpand();
+      templates.Expand();
+      BaseTreeNode sample = Child(templates, "Sample Templates");
+      sample.CBExpand();
+      sample.Expand();
+
+      TreeNode cpu = Child(sample, "CPU");
+      cpu.Text = "ZZ CPU";
+      main.SortTree(cpu);
+
+      Assert.Same(cpu, sample.LastNode);
+      foreach (TreeNode n in sample.Nodes)
+        Assert.Same(n, tree.GetNodeAt(1, n.Bounds.Y + 1));
+    }
+
+    [Fact]
+    public void AHostWithStoredLogsButNoConfigurationIsFoundAgainOnRefresh()
+    {
+      // As the log repository's node builds such a host again from its name on every refresh.
+      var repository = new ComputersTreeNode(t.Dats, null);
+      repository.AddNode(new HostTreeNode(null, new HostCfg(t.Dats, "127.0.0.2"), repository));
+
+      Assert.True(repository.ContainsRepresentative(new HostCfg(t.Dats, "127.0.0.2")));
+      Assert.False(repository.ContainsRepresentative(new HostCfg(t.Dats, "127.0.0.3")));
     }
 
     [Fact]
