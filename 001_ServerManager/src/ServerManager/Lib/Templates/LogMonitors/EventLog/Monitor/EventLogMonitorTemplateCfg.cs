@@ -189,6 +189,11 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor
             return new StateDat(hostCfg, this.templateCfg, version, br);
         }
 
+        public override MonitorResult ReadResult(BinaryReader br)
+        {
+            return new EventLogMonitorResult(br);
+        }
+
         public override BaseMonitor CreateMonitor(HostCfg hostCfg, DateTime startDateTime, IMonitorObserver observer)
         {
             return new EventLogMonitor(hostCfg, this.templateCfg, startDateTime, observer);
