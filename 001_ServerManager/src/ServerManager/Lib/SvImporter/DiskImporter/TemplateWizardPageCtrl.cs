@@ -295,13 +295,13 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 			this.selectHostGroupsCtrl.Location = new System.Drawing.Point(32, 104);
 			this.selectHostGroupsCtrl.Name = "selectHostGroupsCtrl";
 			this.selectHostGroupsCtrl.ShowCheckBoxes = false;
-			this.selectHostGroupsCtrl.Size = new System.Drawing.Size(272, 96);
+			this.selectHostGroupsCtrl.Size = new System.Drawing.Size(272, 128);
 			this.selectHostGroupsCtrl.TabIndex = 1;
 			this.selectHostGroupsCtrl.Text = "Host Groups";
 			// 
 			// selectTemplateGroupCtrl
 			// 
-			this.selectTemplateGroupCtrl.Location = new System.Drawing.Point(32, 288);
+			this.selectTemplateGroupCtrl.Location = new System.Drawing.Point(32, 320);
 			this.selectTemplateGroupCtrl.Name = "selectTemplateGroupCtrl";
 			this.selectTemplateGroupCtrl.Size = new System.Drawing.Size(296, 24);
 			this.selectTemplateGroupCtrl.TabIndex = 5;
@@ -320,7 +320,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 			// lblTemplateGroup
 			// 
 			this.lblTemplateGroup.AutoSize = true;
-			this.lblTemplateGroup.Location = new System.Drawing.Point(32, 272);
+			this.lblTemplateGroup.Location = new System.Drawing.Point(32, 304);
 			this.lblTemplateGroup.Name = "lblTemplateGroup";
 			this.lblTemplateGroup.Size = new System.Drawing.Size(265, 13);
 			this.lblTemplateGroup.TabIndex = 4;
@@ -329,7 +329,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 			// lblTemplateType
 			// 
 			this.lblTemplateType.AutoSize = true;
-			this.lblTemplateType.Location = new System.Drawing.Point(32, 216);
+			this.lblTemplateType.Location = new System.Drawing.Point(32, 248);
 			this.lblTemplateType.Name = "lblTemplateType";
 			this.lblTemplateType.Size = new System.Drawing.Size(122, 13);
 			this.lblTemplateType.TabIndex = 2;
@@ -339,7 +339,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 			// 
 			this.cbxTemplateTypes.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cbxTemplateTypes.FormattingEnabled = true;
-			this.cbxTemplateTypes.Location = new System.Drawing.Point(32, 232);
+			this.cbxTemplateTypes.Location = new System.Drawing.Point(32, 264);
 			this.cbxTemplateTypes.Name = "cbxTemplateTypes";
 			this.cbxTemplateTypes.Size = new System.Drawing.Size(248, 21);
 			this.cbxTemplateTypes.TabIndex = 3;
@@ -348,7 +348,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 			// rdoSingle
 			// 
 			this.rdoSingle.AutoSize = true;
-			this.rdoSingle.Location = new System.Drawing.Point(32, 328);
+			this.rdoSingle.Location = new System.Drawing.Point(32, 360);
 			this.rdoSingle.Name = "rdoSingle";
 			this.rdoSingle.Size = new System.Drawing.Size(227, 17);
 			this.rdoSingle.TabIndex = 6;
@@ -360,7 +360,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 			// rdoMultiple
 			// 
 			this.rdoMultiple.AutoSize = true;
-			this.rdoMultiple.Location = new System.Drawing.Point(32, 352);
+			this.rdoMultiple.Location = new System.Drawing.Point(32, 384);
 			this.rdoMultiple.Name = "rdoMultiple";
 			this.rdoMultiple.Size = new System.Drawing.Size(203, 17);
 			this.rdoMultiple.TabIndex = 7;
