@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor;
 using ServerManager.Lib.Monitors.ServerMonitors.Ping;
 using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.Hosts;
@@ -85,6 +86,31 @@ namespace ServerManager.Tests.Reports
         report.BaseCfg = errorReport;
 
         Assert.Equal(new[] { "srv-Error" }, errorReport.GetCachedResults().Select(i => i.HostCfg.Host));
+      }
+    }
+
+    // An event log monitor's result in a summary or error report reply is read with its logs, and the next item
+    // follows where it ends.
+    [Fact]
+    public void EventLogMonitorResultIsReadBackWithItsLogs()
+    {
+      using (var data = new ReportTestData())
+      {
+        var template = new TemplateCfg(data.Dats) { Name = "Events" };
+        template.BaseCfg = TemplateFactory.CreateBaseCfg(TemplateTypes.EventLogMonitor, template);
+        var result = new EventLogMonitorResult(DateTime.Now);
+        result.Add(new EventLogMonitorResultItem("Application", MonitorStates.OK, "ok"));
+        var stream = new MemoryStream();
+        var writer = new BinaryWriter(stream);
+        result.SerializeOutDetailVariables(writer);
+        writer.Write(7);
+        stream.Position = 0;
+        var reader = new BinaryReader(stream);
+
+        var read = (EventLogMonitorResult)template.BaseCfg.ReadDetailResult(reader);
+
+        Assert.Equal("Application", ((EventLogMonitorResultItem)read.ResultItems.Single()).Key);
+        Assert.Equal(7, reader.ReadInt32());
       }
     }
   }

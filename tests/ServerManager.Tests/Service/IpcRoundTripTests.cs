@@ -1,7 +1,14 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Monitors;
+using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
+using ServerManager.Lib.Reports;
+using ServerManager.Lib.Templates;
 using ServerManager.Service.Ipc;
 using Xunit;
 
@@ -47,6 +54,36 @@ namespace ServerManager.Tests.Service
             Exception ex = Assert.ThrowsAny<Exception>(() => client.Open());
 
             Assert.Contains("could not be decrypted", ex.Message);   // STR_IPC_CRYPT_ERROR
+        }
+
+        // Job 35: a saved summary report opened in the client (GET_REPORT) reads the disk item the service sends.
+        [Fact]
+        public void Client_reads_a_saved_summary_reports_disk_item()
+        {
+            var dats = new Dats();
+            var host = new HostCfg(dats, "srv1");
+            dats.HostsDat.SetItem(host, true);
+            var template = new TemplateCfg(dats) { Name = "Disk" };
+            template.BaseCfg = TemplateFactory.CreateBaseCfg(TemplateTypes.DiskSpace, template);
+            dats.TemplatesDat.SetItem(template, true);
+            dats.HostTemplateLinksDat.AddItem(host, template, true);
+            var disk = new DiskSpaceResult(DateTime.Now);
+            disk.Add(new DiskSpaceResultItem("/", MonitorStates.OK, "") { Size = 100, UsedSpace = 60, FreeSpace = 40 });
+            TemplateFactory.GetState(host, template).SaveState(DateTime.Now, disk, false);
+            var report = new ReportCfg(dats) { Name = "Disks" };
+            ReportFactory.CreateBaseCfg(ReportTypes.Summary, report);
+            report.AssignHost(host);
+            dats.ReportsDat.SetItem(report, true);
+            dats.HostReportLinksDat.ReplaceHosts(new List<ReportCfg> { report }, true);
+            server = ServiceDataFolder.StartIpcServer(dats, false, "");
+
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+            var clientDats = new Dats(client);
+            client.Dats = clientDats;
+            client.Open();
+            var item = client.GetSummaryReport(clientDats.ReportsDat.GetItem(report.Id)).Single(i => i.TemplateCfg.Id == template.Id);
+
+            Assert.Equal(40UL, ((DiskSpaceResultItem)((DiskSpaceResult)item.Result).ResultItems.Single()).FreeSpace);
         }
     }
 }
