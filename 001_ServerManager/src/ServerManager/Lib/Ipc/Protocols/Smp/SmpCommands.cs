@@ -83,10 +83,10 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		// the error report: its cached results (detail format), or the results of running its monitors again (packet format)
 		RecvAlertsReport = SummaryReportConstants.REFRESH_ERROR_REPORT,
 		RecvCachedAlertsReport = SummaryReportConstants.GET_ERROR_REPORT,
-		RecvLogsReport = SummaryReportConstants.GET_REPORT,
+		RecvLogsReport = SummaryReportConstants.GET_TEMP_REPORT_VERBOSE,
 		RecvDetailsReport = SummaryReportConstants.GET_REPORT_VERBOSE,
 		RecvCachedLogsReport = SummaryReportConstants.GET_TEMP_REPORT,
-		RecvCachedDetailsReport = SummaryReportConstants.GET_TEMP_REPORT_VERBOSE,
+		RecvCachedDetailsReport = SummaryReportConstants.GET_REPORT,
 		RecvDataProviderStats = ConfigConstants.GET_DATA_PROVIDER_STATS,
 		RecvRunningMonitorList = ConfigConstants.GET_RUNNING_MONITOR_LIST,
 		RecvRunningReportList = ConfigConstants.GET_RUNNING_REPORT_LIST,
