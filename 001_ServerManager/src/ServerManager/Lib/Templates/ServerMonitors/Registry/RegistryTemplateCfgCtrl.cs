@@ -172,8 +172,12 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Registry
 			// Refilling the list clears the selection and sets it again. Without this flag each
 			// change would trigger a remote value fetch and overwrite the configs.
 			ignore_cbxAttribute_SelectedIndexChanged = true;
+			bool wasEmpty = cbxAttribute.Items.Count == 0;
 			PopulateAttributes();
 			ignore_cbxAttribute_SelectedIndexChanged = false;
+			// Mono raises DropDown for an empty box without opening its list, so it is opened on the values just fetched.
+			if (wasEmpty && cbxAttribute.Items.Count > 0)
+				cbxAttribute.DroppedDown = true;
 		}
 
 		private void cbxAttribute_SelectedIndexChanged(object sender, EventArgs e)
