@@ -114,6 +114,8 @@ namespace ServerManager.Service
       udpSyslogServer = new UdpSyslogServer(dats);
       tcpSyslogServer = new TcpSyslogServer(dats);
       snmpServer = new SnmpServer(dats);
+      // Started now, not at the first tick, so the syslog consolidation monitors store what known senders send meanwhile.
+      RefreshMonitors(new DateTime(ticks));
     }
 
     #region Event Handler

@@ -157,6 +157,39 @@ namespace ServerManager.Tests.Service
             Assert.True(stored);
         }
 
+        // Job 6: a known sender's message that comes after the service starts, before its first minute tick, is
+        // stored: the service starts the consolidation monitors as it starts.
+        [Fact]
+        public void Known_senders_message_before_the_first_tick_is_stored()
+        {
+            var dats = ServiceDats();
+            dats.SyslogServerDat.DnsLookup = false;
+            dats.SyslogServerDat.UdpBindAddress = "127.0.0.1";
+            dats.SyslogServerDat.UdpPort = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+            var template = new TemplateCfg(dats) { Name = "Syslog Consolidation" };
+            TemplateFactory.CreateBaseCfg(TemplateTypes.SyslogConsolidation, template);
+            dats.TemplatesDat.SetItem(template, true);
+            var host = new HostCfg(dats, "127.0.0.1");
+            dats.HostsDat.SetItem(host, true);
+            dats.HostTemplateLinksDat.AddItem(host, template, true);
+            new ConfigXmlCfg { Port = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp), BindAddress = "127.0.0.1" }.Save();
+            Config.Load();
+            var service = ServiceTickTests.Service(dats);
+            typeof(Program).GetMethod("PostStartInitialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, new object[] { DateTime.Now.Ticks });
+            ipcServer = (IpcServer)typeof(Program).GetField("ipcServer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(service);
+            udp = (UdpSyslogServer)typeof(Program).GetField("udpSyslogServer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(service);
+            tcp = (TcpSyslogServer)typeof(Program).GetField("tcpSyslogServer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(service);
+
+            byte[] message = Encoding.ASCII.GetBytes("<34>Oct 11 22:14:15 mymachine su: before the tick");
+            new UdpClient().Send(message, message.Length, "127.0.0.1", dats.SyslogServerDat.UdpPort);
+
+            IRepositorySyslog repository = SyslogRepositoryFactory.Create(dats, "127.0.0.1");
+            bool stored = ServiceDataFolder.WaitUntil(() => repository.GetLastEntry()?.Message.Contains("before the tick") == true);
+            foreach (BaseMonitor m in ServiceTickTests.Monitors(service).Values)
+                m.SignalStop();
+            Assert.True(stored);
+        }
+
         [Fact]
         public void Entry_is_pushed_to_a_client_that_subscribed_to_syslog()
         {
