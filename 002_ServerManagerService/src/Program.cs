@@ -114,8 +114,10 @@ namespace ServerManager.Service
       udpSyslogServer = new UdpSyslogServer(dats);
       tcpSyslogServer = new TcpSyslogServer(dats);
       snmpServer = new SnmpServer(dats);
-      // Started now, not at the first tick, so the syslog consolidation monitors store what known senders send meanwhile.
-      RefreshMonitors(new DateTime(ticks));
+      // Started now, not at the first tick, so the syslog consolidation monitors store what known senders send
+      // meanwhile; past the trial's end nothing starts, as at the tick.
+      if (!InstalledLicenses.IsDemoExpired)
+        RefreshMonitors(new DateTime(ticks));
     }
 
     #region Event Handler
