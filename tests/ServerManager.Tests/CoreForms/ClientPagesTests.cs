@@ -214,5 +214,30 @@ namespace ServerManager.Tests.CoreForms
                 Assert.True(picker.Top + list.Bottom <= service.Top);
             }
         }
+
+        [Fact]
+        public void DiskTemplates_TheHostPickerShowsWholeAboveTheDisksRow()
+        {
+            using (var ctrl = new ServerManager.Lib.Templates.DiskMonitors.AssignNetNamesCtrl())
+            {
+                var picker = ctrl.Controls.OfType<SelectHostCtrl2>().Single();
+                int bottom = picker.Controls.Cast<Control>().Max(c => c.Bottom);   // the host box and the Assign/Test buttons
+                Assert.True(bottom <= picker.Height, "the picker's row ends at " + bottom + " in a picker " + picker.Height + " high");
+                Assert.True(picker.Top + bottom <= ctrl.Controls.OfType<Label>().Single().Top);
+            }
+        }
+
+        [Fact]
+        public void EmailLogs_EachFieldLabelIsTallEnoughToDrawItsText()
+        {
+            using (var form = new ServerManager.Lib.LogRepository.EmailLogsForm(null, new List<ServerManager.Lib.LogRepository.IRepositoryTextLog>()))
+            using (Graphics g = form.CreateGraphics())
+            {
+                Func<Control, IEnumerable<Control>> all = null;
+                all = c => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(all(k)));
+                foreach (Label lbl in all(form).OfType<Label>())
+                    Assert.True(lbl.Height >= g.MeasureString(lbl.Text, lbl.Font).Height, lbl.Text + " is " + lbl.Height + " px high");   // Mono draws no line that does not fit
+            }
+        }
     }
 }
