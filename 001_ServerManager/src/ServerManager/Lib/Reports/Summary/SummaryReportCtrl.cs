@@ -459,6 +459,17 @@ namespace ServerManager.Lib.Reports.Summary
 					y += GROUP_BUFFER;
 				}
 			}
+
+			// Once the sections overflow the panel, its scroll bar narrows the ones sized before it
+			// showed, and their lists then need a horizontal scroll bar over their rows; each
+			// section takes its ideal height again at the final width and those below move down.
+			int shift = 0;
+			foreach (BaseGroupCtrl ctrl in this.pnl.Controls)
+			{
+				ctrl.Top += shift;
+				shift += ctrl.IdealHeight - ctrl.Height;
+				ctrl.Height = ctrl.IdealHeight;
+			}
 		}
 
 		private int AddDefragGroupCtrl(int y, List<SummaryReportItem> items)
