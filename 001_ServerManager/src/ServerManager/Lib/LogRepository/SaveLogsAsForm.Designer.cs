@@ -105,7 +105,7 @@ namespace ServerManager.Lib.LogRepository
 			// 
 			this.lblType.Location = new System.Drawing.Point(16, 232);
 			this.lblType.Name = "lblType";
-			this.lblType.Size = new System.Drawing.Size(56, 13);
+			this.lblType.Size = new System.Drawing.Size(56, 16);
 			this.lblType.TabIndex = 4;
 			this.lblType.Text = "&File type:";
 			this.lblType.TextAlign = System.Drawing.ContentAlignment.TopRight;
@@ -363,7 +363,7 @@ namespace ServerManager.Lib.LogRepository
 			// 
 			this.lblHtmlTemplate.Location = new System.Drawing.Point(0, 5);
 			this.lblHtmlTemplate.Name = "lblHtmlTemplate";
-			this.lblHtmlTemplate.Size = new System.Drawing.Size(56, 13);
+			this.lblHtmlTemplate.Size = new System.Drawing.Size(56, 16);
 			this.lblHtmlTemplate.TabIndex = 0;
 			this.lblHtmlTemplate.Text = "&Template:";
 			this.lblHtmlTemplate.TextAlign = System.Drawing.ContentAlignment.TopRight;
