@@ -130,12 +130,13 @@ namespace ActiproSoftware.UIStudio.Dock
             this.tabs.ShowToolTips = true;
             this.tabs.ImageList = new ImageList();
             this.tabs.SelectedIndexChanged += delegate { this.OnTabSelected(); };
-            // Middle click, or Close on the tab's menu, closes the document as the user's choice.
+            // A click on a tab activates its document; middle click, or Close on the tab's menu, closes it as the user's choice.
             this.tabs.MouseUp += (s, e) =>
             {
                 DocumentWindow dw = this.DocumentAt(e.Location);
                 if (dw == null) return;
                 if (e.Button == MouseButtons.Middle) dw.Close(TabbedMdiWindowCloseReason.UserClosing);
+                else if (e.Button == MouseButtons.Left) dw.Activate();
                 else if (e.Button == MouseButtons.Right)
                 {
                     ContextMenuStrip m = new ContextMenuStrip();

@@ -88,7 +88,8 @@ namespace ActiproSoftware.UIStudio.Dock
         public virtual void Activate(bool focus)
         {
             if (this.dockManager != null) this.dockManager.ShowWindow(this);
-            if (focus) this.Focus();
+            // As the library's windows are container controls, the focus goes on to the window's first control.
+            if (focus && !this.SelectNextControl(null, true, true, true, false)) this.Focus();
         }
 
         /// <summary>Closes the window, unless a WindowClosing handler cancels.</summary>

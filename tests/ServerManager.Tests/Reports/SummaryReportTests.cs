@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using ActiproSoftware.UIStudio.Dock;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor;
 using ServerManager.Lib.Monitors.ServerMonitors.Ping;
@@ -111,6 +113,24 @@ namespace ServerManager.Tests.Reports
 
         Assert.Equal("Application", ((EventLogMonitorResultItem)read.ResultItems.Single()).Key);
         Assert.Equal(7, reader.ReadInt32());
+      }
+    }
+
+    // A report view opened as the main form opens it (AddDocumentView: a document window, activated) takes the
+    // focus, which the main form asks of it before it hands on View > Refresh or the report's toolbar commands.
+    [Fact]
+    public void OpenedReportViewHasTheFocus()
+    {
+      using (new ServerManager.Forms.MainForm())   // which the view's Enter tells of the shortcuts it takes
+      using (var form = new Form())
+      using (var view = new BaseReportDocumentViewCtrl())
+      {
+        var dockManager = new DockManager { HostContainerControl = form };
+        form.Show();
+
+        new DocumentWindow(dockManager, "report", "Summary", null, view).Activate();
+
+        Assert.True(view.IsFocused());
       }
     }
   }
