@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.Actions.MessageBox;
 using ServerManager.Lib.Dat;
@@ -26,7 +28,7 @@ namespace ServerManager.Tests.Service
         {
             var dats = new Dats();
             IpcServer server = ServiceDataFolder.StartIpcServer(dats, false, "");
-            var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, true);
+            var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port, Name = "SM1" }, true);
             try
             {
                 var received = new ManualResetEventSlim();
@@ -47,6 +49,12 @@ namespace ServerManager.Tests.Service
                 Assert.True(received.Wait(TimeSpan.FromSeconds(10)));
                 Assert.NotNull(shown);
                 Assert.StartsWith("!!!", shown.Title);
+
+                // The client shows it with {SM_NAME} filled by the connection's name.
+                MessageBoxCfg.DisplayMessage(client, shown, null, null);
+                Form form = Application.OpenForms.OfType<MessageBoxForm>().Single();
+                form.Close();
+                Assert.EndsWith("[SM1]", form.Text);
             }
             finally
             {

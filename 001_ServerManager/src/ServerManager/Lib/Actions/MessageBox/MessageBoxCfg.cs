@@ -543,9 +543,10 @@ namespace ServerManager.Lib.Actions.MessageBox
             }
 
             // Add message
+            // {SM_NAME} is the name of the Server Manager connection the alert came from
             messageBoxForm.AddMessage(ipcClient.Name,
-                                        mad.Message,
-                                        mad.Title,
+                                        mad.Message.Replace(ReplacementTag.SM_NAME, ipcClient.Name),
+                                        mad.Title.Replace(ReplacementTag.SM_NAME, ipcClient.Name),
                                         mad.Icon,
                                         mad.Font,
                                         mad.ForeColor,
