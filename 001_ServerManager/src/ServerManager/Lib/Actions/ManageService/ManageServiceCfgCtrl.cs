@@ -116,6 +116,8 @@ namespace ServerManager.Lib.Actions.ManageService
                 int index = services.FindIndex(s => String.Compare(s[0], cfg.Key, true) == 0);
                 cbxService.SelectedIndex = index;
                 initialized = wasInitialized;
+                // Mono shows the list before it raises DropDown, sized for no items: show it again with the services.
+                BeginInvoke((MethodInvoker)delegate { cbxService.DroppedDown = false; cbxService.DroppedDown = true; });
             }
             catch (Exception ex)
             {
