@@ -142,5 +142,32 @@ namespace ServerManager.Tests.Logs
           lock (received) return received.Contains("127.0.0.1 su: watched");
         }));
     }
+
+    // Logs > Watch: the Syslog Viewer opened at connect sits in a background tab (never shown); it still lists what arrives.
+    [Fact]
+    public async Task BackgroundSyslogViewerListsNewMessages()
+    {
+      var dats = SyslogServerTests.ServiceDats();
+      dats.HostsDat.SetItem(new HostCfg(dats, "127.0.0.1"), true);
+      dats.SyslogServerDat.DnsLookup = false;
+      dats.SyslogServerDat.UdpBindAddress = dats.SyslogServerDat.TcpBindAddress = "127.0.0.1";
+      dats.SyslogServerDat.UdpPort = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+      dats.SyslogServerDat.TcpPort = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp);
+      udp = new UdpSyslogServer(dats);
+      tcp = new TcpSyslogServer(dats);
+      var clientDats = await Connect(dats);
+      var view = new SyslogCtrl();
+      view.Initialize(clientDats, true, true, true, null, DateTime.Now);
+      view.SetCfg(null);
+
+      byte[] message = Encoding.ASCII.GetBytes("<34>su: background");
+      using (var sender = new UdpClient())
+        Assert.True(ServiceDataFolder.WaitUntil(() =>
+        {
+          sender.Send(message, message.Length, "127.0.0.1", dats.SyslogServerDat.UdpPort);
+          System.Windows.Forms.Application.DoEvents();
+          return view.ListControl.Items.Count > 0;
+        }));
+    }
   }
 }

@@ -152,6 +152,9 @@ namespace ServerManager.Lib.Views.Syslogs
 				onHostLogEntryReceived = new IpcClient.OnHostLogEntryReceivedHandler(IpcClient_OnHostLogEntryReceived);
 				dats.IpcClient.OnHostLogEntryReceived += onHostLogEntryReceived;
 			}
+			// A view opened in a background tab has no handle yet; without one its entries were dropped.
+			if (!this.IsHandleCreated)
+				this.CreateHandle();
 
 			this.initialized = true;
 		}
@@ -1009,7 +1012,7 @@ namespace ServerManager.Lib.Views.Syslogs
 			}
 			else
 			{
-				// With no window handle the entry is dropped, and nothing keeps it for later.
+				// Initialize creates the handle, so only an entry that comes before it is dropped.
 				if (!this.IsHandleCreated)
 				{
 					return;
