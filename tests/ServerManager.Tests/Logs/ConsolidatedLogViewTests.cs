@@ -169,5 +169,22 @@ namespace ServerManager.Tests.Logs
           return view.ListControl.Items.Count > 0;
         }));
     }
+
+    // Logs > Watch, SNMP traps: the SNMP Trap Viewer opened at connect in a background tab lists a trap.
+    [Fact]
+    public async Task BackgroundSnmpTrapViewerListsTraps()
+    {
+      var dats = SyslogServerTests.ServiceDats();
+      new ServerManager.Service.Snmp.SnmpServer(dats);   // the service's trap server (not listening)
+      var clientDats = await Connect(dats);
+      var view = new ServerManager.Lib.Snmp.SnmpTrapViewCtrl();
+      view.Initialize(clientDats);
+      client.SnmpTrapReceived(null, new Lextm.SharpSnmpLib.ObjectIdentifier("1.3.6.1.4.1.99999.1"), new List<Lextm.SharpSnmpLib.Variable>());
+      Assert.True(ServiceDataFolder.WaitUntil(() =>
+      {
+        System.Windows.Forms.Application.DoEvents();
+        return view.Controls.OfType<System.Windows.Forms.ListView>().Single().Items.Count == 1;
+      }));
+    }
   }
 }

@@ -56,6 +56,9 @@ namespace ServerManager.Lib.Snmp
         {
             this.dats = dats;
             dats.IpcClient.OnSnmpTrapReceived += IpcClient_OnSnmpTrapReceived;
+            // Opened at connect in a background tab it has no handle yet; without one its traps were dropped.
+            if (!IsHandleCreated)
+                CreateHandle();
             dats.IpcClient.SubscribeToSnmpTraps(null);
         }
 
