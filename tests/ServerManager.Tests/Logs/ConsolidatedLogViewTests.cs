@@ -142,5 +142,49 @@ namespace ServerManager.Tests.Logs
           lock (received) return received.Contains("127.0.0.1 su: watched");
         }));
     }
+
+    // Logs > Watch: the Syslog Viewer opened at connect sits in a background tab (never shown); it still lists what arrives.
+    [Fact]
+    public async Task BackgroundSyslogViewerListsNewMessages()
+    {
+      var dats = SyslogServerTests.ServiceDats();
+      dats.HostsDat.SetItem(new HostCfg(dats, "127.0.0.1"), true);
+      dats.SyslogServerDat.DnsLookup = false;
+      dats.SyslogServerDat.UdpBindAddress = dats.SyslogServerDat.TcpBindAddress = "127.0.0.1";
+      dats.SyslogServerDat.UdpPort = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+      dats.SyslogServerDat.TcpPort = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp);
+      udp = new UdpSyslogServer(dats);
+      tcp = new TcpSyslogServer(dats);
+      var clientDats = await Connect(dats);
+      var view = new SyslogCtrl();
+      view.Initialize(clientDats, true, true, true, null, DateTime.Now);
+      view.SetCfg(null);
+
+      byte[] message = Encoding.ASCII.GetBytes("<34>su: background");
+      using (var sender = new UdpClient())
+        Assert.True(ServiceDataFolder.WaitUntil(() =>
+        {
+          sender.Send(message, message.Length, "127.0.0.1", dats.SyslogServerDat.UdpPort);
+          System.Windows.Forms.Application.DoEvents();
+          return view.ListControl.Items.Count > 0;
+        }));
+    }
+
+    // Logs > Watch, SNMP traps: the SNMP Trap Viewer opened at connect in a background tab lists a trap.
+    [Fact]
+    public async Task BackgroundSnmpTrapViewerListsTraps()
+    {
+      var dats = SyslogServerTests.ServiceDats();
+      new ServerManager.Service.Snmp.SnmpServer(dats);   // the service's trap server (not listening)
+      var clientDats = await Connect(dats);
+      var view = new ServerManager.Lib.Snmp.SnmpTrapViewCtrl();
+      view.Initialize(clientDats);
+      client.SnmpTrapReceived(null, new Lextm.SharpSnmpLib.ObjectIdentifier("1.3.6.1.4.1.99999.1"), new List<Lextm.SharpSnmpLib.Variable>());
+      Assert.True(ServiceDataFolder.WaitUntil(() =>
+      {
+        System.Windows.Forms.Application.DoEvents();
+        return view.Controls.OfType<System.Windows.Forms.ListView>().Single().Items.Count == 1;
+      }));
+    }
   }
 }
