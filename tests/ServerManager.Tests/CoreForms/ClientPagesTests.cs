@@ -239,5 +239,14 @@ namespace ServerManager.Tests.CoreForms
                     Assert.True(lbl.Height >= g.MeasureString(lbl.Text, lbl.Font).Height, lbl.Text + " is " + lbl.Height + " px high");   // Mono draws no line that does not fit
             }
         }
+
+        [Fact]
+        public void EmailServiceLog_ToSubjectAndMessageLabelsAreTallEnoughToDrawTheirText()
+        {
+            using (var form = new EmailLogForm(null))
+            using (Graphics g = form.CreateGraphics())
+                foreach (Label lbl in form.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Concat(new[] { c })).OfType<Label>().Where(l => l.Text.EndsWith(":")))
+                    Assert.True(lbl.Height >= g.MeasureString(lbl.Text, lbl.Font).Height, lbl.Text + " is " + lbl.Height + " px high");
+        }
     }
 }

@@ -249,7 +249,7 @@ namespace ServerManager.Lib.Logging
 			// 
 			this.lblMessage.Location = new System.Drawing.Point(0, 3);
 			this.lblMessage.Name = "lblMessage";
-			this.lblMessage.Size = new System.Drawing.Size(56, 13);
+			this.lblMessage.Size = new System.Drawing.Size(56, 16);
 			this.lblMessage.TabIndex = 0;
 			this.lblMessage.Text = "Message:";
 			this.lblMessage.TextAlign = System.Drawing.ContentAlignment.TopRight;
@@ -266,7 +266,7 @@ namespace ServerManager.Lib.Logging
 			// 
 			this.lblSubject.Location = new System.Drawing.Point(16, 147);
 			this.lblSubject.Name = "lblSubject";
-			this.lblSubject.Size = new System.Drawing.Size(56, 13);
+			this.lblSubject.Size = new System.Drawing.Size(56, 16);
 			this.lblSubject.TabIndex = 6;
 			this.lblSubject.Text = "Subject:";
 			this.lblSubject.TextAlign = System.Drawing.ContentAlignment.TopRight;
@@ -284,7 +284,7 @@ namespace ServerManager.Lib.Logging
 			// 
 			this.label1.Location = new System.Drawing.Point(16, 99);
 			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(56, 13);
+			this.label1.Size = new System.Drawing.Size(56, 16);
 			this.label1.TabIndex = 3;
 			this.label1.Text = "To:";
 			this.label1.TextAlign = System.Drawing.ContentAlignment.TopRight;
