@@ -248,5 +248,15 @@ namespace ServerManager.Tests.CoreForms
                 foreach (Label lbl in form.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Concat(new[] { c })).OfType<Label>().Where(l => l.Text.EndsWith(":")))
                     Assert.True(lbl.Height >= g.MeasureString(lbl.Text, lbl.Font).Height, lbl.Text + " is " + lbl.Height + " px high");
         }
+
+        [Fact]
+        public void ServiceLog_TheCopyHintEndsInsideTheWindow()
+        {
+            using (var form = new LogForm(null))
+            {
+                Label hint = form.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<Label>().Single(l => l.Text.StartsWith("Press Ctrl-C"));
+                Assert.True(hint.Left + hint.PreferredWidth <= hint.Parent.ClientSize.Width, "the hint ends at " + (hint.Left + hint.PreferredWidth) + " in a panel " + hint.Parent.ClientSize.Width + " wide");
+            }
+        }
     }
 }

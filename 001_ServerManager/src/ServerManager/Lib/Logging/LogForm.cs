@@ -150,7 +150,7 @@ namespace ServerManager.Lib.Logging
             // 
             this.lblHelp.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.lblHelp.AutoSize = true;
-            this.lblHelp.Location = new System.Drawing.Point(360, 65);
+            this.lblHelp.Location = new System.Drawing.Point(320, 65);
             this.lblHelp.Name = "lblHelp";
             this.lblHelp.Size = new System.Drawing.Size(262, 13);
             this.lblHelp.TabIndex = 8;
