@@ -585,10 +585,10 @@ namespace ServerManager.Lib.Hosts
             // 
             // label1
             // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new Point(16, 16);
+            this.label1.AutoSize = false;
+            this.label1.Location = new Point(16, 8);
             this.label1.Name = "label1";
-            this.label1.Size = new Size(557, 13);
+            this.label1.Size = new Size(602, 30);
             this.label1.TabIndex = 8;
             this.label1.Text = "Choose a method to select multiple hosts or type the identifier (e.g. 10.1.0.100 or mail.company.example) then click Add";
             // 
