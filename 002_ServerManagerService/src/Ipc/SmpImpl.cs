@@ -1215,7 +1215,7 @@ namespace ServerManager.Service.Ipc
 		{
 			// ConfigXmlCfg reads its payload from br. The empty acknowledgement is sent only after
 			// Save succeeds. If Save fails, the error reply goes out instead.
-			new ConfigXmlCfg(br).Save();
+			Config.Save(new ConfigXmlCfg(br));
 			plp.Send(GetMemoryStream());
 		}
 

@@ -65,6 +65,31 @@ namespace ServerManager.Tests.Service
             }
         }
 
+        // Job 19: settings applied in Server Properties are what the properties page reads back (it reloads
+        // them after Apply), not the ones the service started with.
+        [Fact]
+        public async Task Server_properties_read_back_the_applied_settings()
+        {
+            IpcServer server = ServiceDataFolder.StartIpcServer(new Dats(), false, "");
+            IpcClient client = await Connect(server);
+            try
+            {
+                ConfigXmlCfg cfg = client.GetConfigXmlCfg();
+                string bindAddress = cfg.BindAddress;
+                cfg.BindAddress = "0.0.0.0";
+                client.SetConfigXmlCfg(cfg);
+                string readBack = client.GetConfigXmlCfg().BindAddress;
+                cfg.BindAddress = bindAddress;
+                client.SetConfigXmlCfg(cfg);
+                Assert.Equal("0.0.0.0", readBack);
+            }
+            finally
+            {
+                client.Stop();
+                server.Stop();
+            }
+        }
+
         private static async Task<IpcClient> Connect(IpcServer server)
         {
             IpcClient client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
