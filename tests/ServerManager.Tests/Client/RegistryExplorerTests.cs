@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Management;
 using Microsoft.Win32;
+using ServerManager.Lib.Logging;
 using ServerManager.Lib.Registry;
 using Xunit;
 
@@ -40,6 +42,38 @@ namespace ServerManager.Tests.Client
       {
         Registry.CurrentUser.DeleteSubKeyTree(key);
       }
+    }
+
+    // Find with the host node selected (no key) searches the whole registry; the empty start path
+    // used to fail to parse ("Must specify valid information for parsing in the string.").
+    [Fact]
+    public void FindFromTheHostNodeSearchesFromHkeyLocalMachine()
+    {
+      string name = "SmTest" + Guid.NewGuid().ToString("N");
+      Registry.LocalMachine.CreateSubKey(@"Software\" + name).Close();
+      try
+      {
+        MemoryStream ms = new MemoryStream();
+        BinaryWriter bw = new BinaryWriter(ms);
+        bw.Write(string.Empty);
+        new RegistrySearchCriteria { criteria = name, searchInKeys = true }.SerailizeOut(bw);
+        ms.Position = 0;
+        RegistrySearchImpl search = new RegistrySearchImpl(null, new ManagementScope(@"\\localhost\root\default"), new BinaryReader(ms), new Observer(), 1);
+        search.Execute(out string fullPath, out string attributeName);
+        Assert.Equal(@"HKEY_LOCAL_MACHINE\software\" + name, fullPath, ignoreCase: true);
+      }
+      finally
+      {
+        Registry.LocalMachine.DeleteSubKeyTree(@"Software\" + name);
+      }
+    }
+
+    private class Observer : IClientObserver
+    {
+      public void Status(Priority pri, string msg) { }
+      public void ResponseReceived(ushort commandId, string response) { }
+      public void RequestSent(ushort commandId, string request) { }
+      public void ClientStatus(Priority pri, string msg, ushort commandId) { }
     }
   }
 }

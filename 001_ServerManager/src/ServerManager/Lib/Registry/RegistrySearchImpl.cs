@@ -52,6 +52,8 @@ namespace ServerManager.Lib.Registry
     public RegistryTree Execute (out string fullPath, out string attributeName)
     {
       string keyPath;
+      // No key selected (the host node): the whole registry, from HKEY_LOCAL_MACHINE on.
+      if (searchInKeyPath.Length == 0) searchInKeyPath = RegistryRootKeys.HKEY_LOCAL_MACHINE.ToString ();
       root = RegistryHelper.Parse (searchInKeyPath, out keyPath);
 
       mo = new ManagementClass (ms, new ManagementPath ("DEFAULT:StdRegProv"), new ObjectGetOptions ());
