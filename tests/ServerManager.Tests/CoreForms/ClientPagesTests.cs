@@ -239,5 +239,18 @@ namespace ServerManager.Tests.CoreForms
                     Assert.True(lbl.Height >= g.MeasureString(lbl.Text, lbl.Font).Height, lbl.Text + " is " + lbl.Height + " px high");   // Mono draws no line that does not fit
             }
         }
+
+        [Fact]
+        public void EmailReport_EachFieldLabelIsTallEnoughToDrawItsText()
+        {
+            using (var form = new ServerManager.Lib.Reports.EmailForm(null, null, null))
+            using (Graphics g = form.CreateGraphics())
+            {
+                Func<Control, IEnumerable<Control>> all = null;
+                all = c => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(all(k)));
+                foreach (Label lbl in all(form).OfType<Label>())
+                    Assert.True(lbl.Height >= g.MeasureString(lbl.Text, lbl.Font).Height, lbl.Text + " is " + lbl.Height + " px high");   // To:, Subject: ... showed no text at 13 px
+            }
+        }
     }
 }

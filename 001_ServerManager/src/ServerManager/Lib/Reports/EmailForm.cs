@@ -511,7 +511,7 @@ namespace ServerManager.Lib.Reports
             // 
             this.lblMessage.Location = new System.Drawing.Point(0, 3);
             this.lblMessage.Name = "lblMessage";
-            this.lblMessage.Size = new System.Drawing.Size(56, 13);
+            this.lblMessage.Size = new System.Drawing.Size(56, 16);
             this.lblMessage.TabIndex = 0;
             this.lblMessage.Text = "Message:";
             this.lblMessage.TextAlign = System.Drawing.ContentAlignment.TopRight;
@@ -528,7 +528,7 @@ namespace ServerManager.Lib.Reports
             // 
             this.lblSubject.Location = new System.Drawing.Point(16, 147);
             this.lblSubject.Name = "lblSubject";
-            this.lblSubject.Size = new System.Drawing.Size(56, 13);
+            this.lblSubject.Size = new System.Drawing.Size(56, 16);
             this.lblSubject.TabIndex = 2;
             this.lblSubject.Text = "Subject:";
             this.lblSubject.TextAlign = System.Drawing.ContentAlignment.TopRight;
@@ -547,7 +547,7 @@ namespace ServerManager.Lib.Reports
             // 
             this.lblType.Location = new System.Drawing.Point(0, 59);
             this.lblType.Name = "lblType";
-            this.lblType.Size = new System.Drawing.Size(56, 13);
+            this.lblType.Size = new System.Drawing.Size(56, 16);
             this.lblType.TabIndex = 2;
             this.lblType.Text = "File type:";
             this.lblType.TextAlign = System.Drawing.ContentAlignment.TopRight;
@@ -673,7 +673,7 @@ namespace ServerManager.Lib.Reports
             // 
             this.lblHtmlTemplate.Location = new System.Drawing.Point(0, 5);
             this.lblHtmlTemplate.Name = "lblHtmlTemplate";
-            this.lblHtmlTemplate.Size = new System.Drawing.Size(56, 13);
+            this.lblHtmlTemplate.Size = new System.Drawing.Size(56, 16);
             this.lblHtmlTemplate.TabIndex = 0;
             this.lblHtmlTemplate.Text = "Template:";
             this.lblHtmlTemplate.TextAlign = System.Drawing.ContentAlignment.TopRight;
@@ -682,7 +682,7 @@ namespace ServerManager.Lib.Reports
             // 
             this.label1.Location = new System.Drawing.Point(16, 99);
             this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(56, 13);
+            this.label1.Size = new System.Drawing.Size(56, 16);
             this.label1.TabIndex = 18;
             this.label1.Text = "To:";
             this.label1.TextAlign = System.Drawing.ContentAlignment.TopRight;
