@@ -227,26 +227,18 @@ namespace ServerManager.Tests.CoreForms
             }
         }
 
+        // The e-mail dialogs of the logs, the service log and the reports: Mono draws no text in a label whose line does
+        // not fit (To:, Subject:, Message:, File type:, Template: showed none at 13 px).
         [Fact]
-        public void EmailLogs_EachFieldLabelIsTallEnoughToDrawItsText()
+        public void EmailDialogs_EachFieldLabelIsTallEnoughToDrawItsText()
         {
-            using (var form = new ServerManager.Lib.LogRepository.EmailLogsForm(null, new List<ServerManager.Lib.LogRepository.IRepositoryTextLog>()))
-            using (Graphics g = form.CreateGraphics())
-            {
-                Func<Control, IEnumerable<Control>> all = null;
-                all = c => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(all(k)));
-                foreach (Label lbl in all(form).OfType<Label>())
-                    Assert.True(lbl.Height >= g.MeasureString(lbl.Text, lbl.Font).Height, lbl.Text + " is " + lbl.Height + " px high");   // Mono draws no line that does not fit
-            }
-        }
-
-        [Fact]
-        public void EmailServiceLog_ToSubjectAndMessageLabelsAreTallEnoughToDrawTheirText()
-        {
-            using (var form = new EmailLogForm(null))
-            using (Graphics g = form.CreateGraphics())
-                foreach (Label lbl in form.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Concat(new[] { c })).OfType<Label>().Where(l => l.Text.EndsWith(":")))
-                    Assert.True(lbl.Height >= g.MeasureString(lbl.Text, lbl.Font).Height, lbl.Text + " is " + lbl.Height + " px high");
+            Func<Control, IEnumerable<Control>> all = null;
+            all = c => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(all(k)));
+            foreach (Form dialog in new Form[] { new ServerManager.Lib.LogRepository.EmailLogsForm(null, new List<ServerManager.Lib.LogRepository.IRepositoryTextLog>()), new EmailLogForm(null), new ServerManager.Lib.Reports.EmailForm(null, null, null) })
+                using (dialog)
+                using (Graphics g = dialog.CreateGraphics())
+                    foreach (Label lbl in all(dialog).OfType<Label>())
+                        Assert.True(lbl.Height >= g.MeasureString(lbl.Text, lbl.Font).Height, dialog.Text + ": " + lbl.Text + " is " + lbl.Height + " px high");
         }
 
         [Fact]
