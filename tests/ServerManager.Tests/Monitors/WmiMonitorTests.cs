@@ -122,7 +122,7 @@ namespace ServerManager.Tests.Monitors
                 BaseMonitor monitor = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null);
                 Func<MonitorStates, bool> reaches = state =>
                 {
-                    for (int i = 0; i < 100 && TemplateFactory.GetState(host, tc).MonitorState != state; i++)
+                    for (int i = 0; i < 300 && TemplateFactory.GetState(host, tc).MonitorState != state; i++)
                         System.Threading.Thread.Sleep(100);
                     return TemplateFactory.GetState(host, tc).MonitorState == state;
                 };

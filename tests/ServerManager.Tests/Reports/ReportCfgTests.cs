@@ -61,7 +61,7 @@ namespace ServerManager.Tests.Reports
       using (var form = new ReportCfgForm(data.Dats, 0, type))
       {
         timer.Tick += (s, e) => {
-          foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+          foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name.Contains("MessageBox")).ToList())
           { boxes.Add(string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text))); f.Close(); }
         };
         timer.Start();
