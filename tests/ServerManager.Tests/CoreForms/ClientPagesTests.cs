@@ -202,6 +202,16 @@ namespace ServerManager.Tests.CoreForms
             }
         }
 
+        // A schedule's properties tab (job 27): the view held its editor to 448 px of the 600 the editor is laid out
+        // for, so a range schedule's exclusion buttons and a daily schedule's Sat box were cut off or wrapped.
+        [Fact]
+        public void ScheduleProperties_TheEditorGetsTheWidthItIsLaidOutFor()
+        {
+            using (var view = new SchedulePropertiesDocumentViewCtrl { Size = new Size(1000, 600) })
+            using (var editor = new ScheduleCtrl())
+                Assert.True(view.Controls.OfType<ScheduleCtrl>().Single().Width >= editor.Width);
+        }
+
         [Fact]
         public void ManageServiceAction_TheComputerListShowsWholeAboveTheServiceRow()
         {

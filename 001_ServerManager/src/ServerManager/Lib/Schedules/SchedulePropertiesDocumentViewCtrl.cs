@@ -277,7 +277,7 @@ namespace ServerManager.Lib.Schedules
             | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right);
       this.ctrl.Location = new System.Drawing.Point(16, 72);
-      this.ctrl.MaximumSize = new System.Drawing.Size(448, 376);
+      this.ctrl.MaximumSize = new System.Drawing.Size(600, 376);
       this.ctrl.Name = "ctrl";
       this.ctrl.Size = new System.Drawing.Size(448, 360);
       this.ctrl.TabIndex = 5;
