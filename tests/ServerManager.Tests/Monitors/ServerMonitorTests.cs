@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.History;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
@@ -18,7 +20,7 @@ namespace ServerManager.Tests.Monitors
     {
         // Job 3, server/network family: a TCP check on a loopback port. Listening, the run is OK;
         // once the port is closed the first failure stays under the failure rate (two in an hour)
-        // and fires nothing, the second is an Error whose error actions run.
+        // and fires nothing (history: OK, Error), the second is an Error whose error actions run.
         [Fact]
         public void Tcp_ClosedPort_AlertsOnceTheFailureRateIsReached()
         {
@@ -46,6 +48,9 @@ namespace ServerManager.Tests.Monitors
                 Assert.Equal(MonitorStates.Error, run().MonitorState);
                 Assert.Equal(MonitorStates.OK, TemplateFactory.GetState(host, tc).MonitorState);
                 Assert.False(File.Exists(alert));
+                // The failure under the rate is in the history once, not the kept OK result again.
+                Assert.Equal(new[] { (int)MonitorStates.OK, (int)MonitorStates.Error },
+                    HistoryFactory.Create(host, tc, null).GetHistory().Select(r => (int)r.MonitorState).OrderBy(m => m));
 
                 Assert.Equal(MonitorStates.Error, run().MonitorState);
                 Assert.Equal(MonitorStates.Error, TemplateFactory.GetState(host, tc).MonitorState);

@@ -261,7 +261,8 @@ namespace ServerManager.Lib.Monitors
                 return;
             }
 
-            SaveToHistory(result);
+            // A kept result (failure below the failure rate) is already in the history.
+            if (result != state.Result) SaveToHistory(result);
 
             DateTime nextTime = new DateTime(state.NextTimeExecute);
             if (updateNextTime)
@@ -308,6 +309,7 @@ namespace ServerManager.Lib.Monitors
             {
                 // Below the failure rate the failure is only recorded; the state stays as it was.
                 Status(Priority.Notice, "Failure rate not reached.  " + result.Message);
+                SaveToHistory(result);
                 MonitorResult kept = state.Result ?? new MonitorResult(startTime);
                 SaveState(state, kept, false, updateNextTime);
                 return;
