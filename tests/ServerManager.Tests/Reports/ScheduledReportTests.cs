@@ -79,7 +79,26 @@ namespace ServerManager.Tests.Reports
         Assert.Equal(ReportStates.Error, saved.ReportState);
       }
     }
-  
+
+    // A directory added to the report and removed later fails the run ("Ignore directory not found errors" unset).
+    [Fact]
+    public void RemovedDirectoryFiresErrorActions()
+    {
+      using (var data = new ReportTestData())
+      {
+        var report = data.NewReport(ReportTypes.LargestFiles);
+        string gone = Path.Combine(data.Dir, "gone");
+        Directory.CreateDirectory(gone);
+        ((BaseDirectoriesReportCfg)report.BaseCfg).DirectoriesCfg.AddDirectory(gone);
+        Directory.Delete(gone);
+        report.ErrorActionsCfg.ActionIdsCfg.AddId(data.FileAction("error.html").Id);
+        data.Dats.ReportsDat.SetItem(report, true);
+        report.BaseCfg.Initialize(new Observer(), DateTime.Now);
+        report.BaseCfg.Execute(null);
+        Assert.Contains("gone", File.ReadAllText(Path.Combine(data.Dir, "out", "error.html")));
+      }
+    }
+
     [Fact]
     public void ReportRunOnATickIsDueOnTheNextTick()
     {

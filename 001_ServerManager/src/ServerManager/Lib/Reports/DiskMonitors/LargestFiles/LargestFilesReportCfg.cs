@@ -319,6 +319,9 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
       }
       catch (Exception e)
       {
+        // A configured directory that can't be read fails the report (missing ones are left out
+        // beforehand only with "Ignore directory not found errors"), so its error actions fire.
+        if (isHead) throw;
         Status(Priority.Notice, string.Format("Unable to calculate size.  Directory: {0}  Error: {1}",
           di.FullName, e.Message));
       }
