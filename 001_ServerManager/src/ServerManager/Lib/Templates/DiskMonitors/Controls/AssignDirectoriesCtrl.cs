@@ -472,7 +472,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Controls
 			// share's server name.
 			using (new Impersonation(this.dats.HostsDat.GetItem(share.Server)))
 			{
-				if (!Directory.Exists(dir))
+				if (!Directory.Exists(new Share(dir).AccessPath))
 					throw new Exception(string.Format("Directory not found.  Directory: {0}", dir));
 			}
 		}
