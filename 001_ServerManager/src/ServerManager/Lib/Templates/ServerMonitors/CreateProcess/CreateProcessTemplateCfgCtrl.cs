@@ -91,7 +91,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.CreateProcess
             ctlArgs.TextChanged += (s, e) => Apply(cfg => cfg.Args = ctlArgs.Text.Trim());
             pnl.Controls.Add(ctlArgs, 1, 1);
 
-            pnl.RowCount = 2;
+            pnl.RowCount = 3;
             Controls.Add(pnl);
             Name = "CreateProcessTemplateCfgCtrl";
             Size = new System.Drawing.Size(480, 240);

@@ -83,7 +83,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Memory
             ctlMaximumLoadPercentage.TextChanged += (s, e) => { int v; if (int.TryParse(ctlMaximumLoadPercentage.Text.Trim(), out v)) Apply(cfg => cfg.MaximumLoadPercentage = v); };
             pnl.Controls.Add(ctlMaximumLoadPercentage, 1, 0);
 
-            pnl.RowCount = 1;
+            pnl.RowCount = 2;
             Controls.Add(pnl);
             Name = "MemoryTemplateCfgCtrl";
             Size = new System.Drawing.Size(480, 240);

@@ -136,7 +136,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Oracle
             ctlSqlCommand.TextChanged += (s, e) => Apply(cfg => cfg.SqlCommand = ctlSqlCommand.Text.Trim());
             pnl.Controls.Add(ctlSqlCommand, 1, 6);
 
-            pnl.RowCount = 7;
+            pnl.RowCount = 8;
             Controls.Add(pnl);
             Name = "OracleTemplateCfgCtrl";
             Size = new System.Drawing.Size(480, 240);

@@ -92,7 +92,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Process
             ctlOptions.SelectedIndexChanged += (s, e) => Apply(cfg => { if (ctlOptions.SelectedIndex >= 0) cfg.Options = (ProcessOptions)ctlOptions.SelectedIndex; });
             pnl.Controls.Add(ctlOptions, 1, 1);
 
-            pnl.RowCount = 2;
+            pnl.RowCount = 3;
             Controls.Add(pnl);
             Name = "ProcessTemplateCfgCtrl";
             Size = new System.Drawing.Size(480, 240);

@@ -135,7 +135,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Smtp
             ctlTestEmail.TextChanged += (s, e) => Apply(cfg => cfg.TestEmail = ctlTestEmail.Text.Trim());
             pnl.Controls.Add(ctlTestEmail, 1, 6);
 
-            pnl.RowCount = 7;
+            pnl.RowCount = 8;
             Controls.Add(pnl);
             Name = "SmtpTemplateCfgCtrl";
             Size = new System.Drawing.Size(480, 240);

@@ -151,7 +151,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.SqlServer
             ctlSqlCommand.TextChanged += (s, e) => Apply(cfg => cfg.SqlCommand = ctlSqlCommand.Text.Trim());
             pnl.Controls.Add(ctlSqlCommand, 1, 8);
 
-            pnl.RowCount = 9;
+            pnl.RowCount = 10;
             Controls.Add(pnl);
             Name = "SqlServerTemplateCfgCtrl";
             Size = new System.Drawing.Size(480, 240);

@@ -83,7 +83,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.SslCertExpiration
             ctlDays.TextChanged += (s, e) => { ushort v; if (ushort.TryParse(ctlDays.Text.Trim(), out v)) Apply(cfg => cfg.Days = v); };
             pnl.Controls.Add(ctlDays, 1, 0);
 
-            pnl.RowCount = 1;
+            pnl.RowCount = 2;
             Controls.Add(pnl);
             Name = "SslCertExpirationTemplateCfgCtrl";
             Size = new System.Drawing.Size(480, 240);

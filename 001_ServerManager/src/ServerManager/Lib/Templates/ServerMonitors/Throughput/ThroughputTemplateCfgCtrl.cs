@@ -91,7 +91,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Throughput
             ctlMinimumUploadBitsPerSecond.TextChanged += (s, e) => { ulong v; if (ulong.TryParse(ctlMinimumUploadBitsPerSecond.Text.Trim(), out v)) Apply(cfg => cfg.MinimumUploadBitsPerSecond = v); };
             pnl.Controls.Add(ctlMinimumUploadBitsPerSecond, 1, 1);
 
-            pnl.RowCount = 2;
+            pnl.RowCount = 3;
             Controls.Add(pnl);
             Name = "ThroughputTemplateCfgCtrl";
             Size = new System.Drawing.Size(480, 240);

@@ -100,7 +100,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.WindowsService
             ctlOptions.SelectedIndexChanged += (s, e) => Apply(cfg => { if (ctlOptions.SelectedIndex >= 0) cfg.Options = (WindowsServiceOptions)ctlOptions.SelectedIndex; });
             pnl.Controls.Add(ctlOptions, 1, 2);
 
-            pnl.RowCount = 3;
+            pnl.RowCount = 4;
             Controls.Add(pnl);
             Name = "WindowsServiceTemplateCfgCtrl";
             Size = new System.Drawing.Size(480, 240);
