@@ -169,6 +169,37 @@ namespace ServerManager.Tests.Service
             }
         }
 
+        // Job 33: Execute Now (Verbose) on a monitor of a type without a rule of its own (CPU) runs it.
+        [Fact]
+        public async Task Verbose_run_of_a_cpu_monitor_reports_its_load()
+        {
+            var dats = new Dats();
+            dats.Licenses = new List<License> { new License(DateTime.Now, "001A2B3C4D5E") };
+            IpcServer server = ServiceDataFolder.StartIpcServer(dats, false, "");
+            IpcClient client = await Connect(server);
+            try
+            {
+                var observer = new Observer();
+                client.Execute(client.Dats.HostsDat.Items.Single(), client.Dats.TemplatesDat.GetItem("CPU"), observer);
+                Assert.True(ServiceDataFolder.WaitUntil(() => observer.Done));
+                Assert.Contains(observer.Messages, m => m.Contains("Load:"));
+            }
+            finally
+            {
+                client.Stop();
+                server.Stop();
+            }
+        }
+
+        private class Observer : ServerManager.Lib.Logging.IFunctionObserver
+        {
+            public readonly System.Collections.Concurrent.ConcurrentQueue<string> Messages = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            public volatile bool Done;
+            public void MessagesReceivied(ServerManager.Lib.Logging.FunctionLogMessage[] msgs) { foreach (var m in msgs) Messages.Enqueue(m.Msg); }
+            public void OnComplete() { Done = true; }
+            public void OnError(Exception ex) { Messages.Enqueue(ex.Message); Done = true; }
+        }
+
         [Fact]
         public void Auto_configurator_written_out_before_it_was_applied_is_added()
         {

@@ -245,7 +245,7 @@ namespace ServerManager.Lib.Templates
 
         public virtual bool SupportsReportExecution
         {
-            get { return false; }
+            get { return true; }
         }
 
         public override bool IsDirty
