@@ -50,7 +50,7 @@ namespace ServerManager.Forms
             }
             catch (Exception ex)
             {
-                CBMessageBox.Show(ex);
+                MessageBox.Show(this, ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -62,7 +62,7 @@ namespace ServerManager.Forms
             }
             catch (Exception ex)
             {
-                CBMessageBox.Show(ex);
+                MessageBox.Show(this, ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
