@@ -99,5 +99,20 @@ namespace ServerManager.Tests.Templates
                 Assert.Equal(Types().Select(o => (TemplateTypes)o[0]).OrderBy(x => x), listed.OrderBy(x => x));
             }
         }
+
+        // Job 34: the Ping editor's "Buffer size (bytes):" caption stands beside its box, not half a page below it.
+        [Fact]
+        public void Ping_editor_caption_is_on_its_box_row()
+        {
+            using (var ctrl = new ServerManager.Lib.Templates.ServerMonitors.Ping.PingTemplateCfgCtrl { Size = new System.Drawing.Size(480, 400) })
+            {
+                ctrl.CreateControl();
+                ctrl.PerformLayout();
+                var pnl = ctrl.Controls.OfType<TableLayoutPanel>().Single();
+                Control label = pnl.GetControlFromPosition(0, 1), box = pnl.GetControlFromPosition(1, 1);
+                Assert.Equal("Buffer size (bytes):", label.Text);
+                Assert.True(label.Top < box.Bottom, label.Top + " >= " + box.Bottom);
+            }
+        }
     }
 }

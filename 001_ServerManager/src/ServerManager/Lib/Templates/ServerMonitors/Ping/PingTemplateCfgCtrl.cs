@@ -91,7 +91,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Ping
             ctlBufferLength.TextChanged += (s, e) => { ushort v; if (ushort.TryParse(ctlBufferLength.Text.Trim(), out v)) Apply(cfg => cfg.BufferLength = v); };
             pnl.Controls.Add(ctlBufferLength, 1, 1);
 
-            pnl.RowCount = 2;
+            pnl.RowCount = 3;
             Controls.Add(pnl);
             Name = "PingTemplateCfgCtrl";
             Size = new System.Drawing.Size(480, 240);
