@@ -46,6 +46,8 @@ namespace ServerManager.Tests.Monitors
                 Assert.Equal(MonitorStates.Error, run().MonitorState);
                 Assert.Equal(MonitorStates.OK, TemplateFactory.GetState(host, tc).MonitorState);
                 Assert.False(File.Exists(alert));
+                // the kept OK result is not written to the history a second time
+                Assert.Single(ServerManager.Lib.History.HistoryFactory.Create(host, tc, new TempDats.Messages()).GetHistory());
 
                 Assert.Equal(MonitorStates.Error, run().MonitorState);
                 Assert.Equal(MonitorStates.Error, TemplateFactory.GetState(host, tc).MonitorState);

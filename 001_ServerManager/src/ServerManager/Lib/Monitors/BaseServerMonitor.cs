@@ -261,7 +261,7 @@ namespace ServerManager.Lib.Monitors
                 return;
             }
 
-            SaveToHistory(result);
+            if (result != state.Result) SaveToHistory(result);   // a failure below the failure rate keeps the state's result, already in the history
 
             DateTime nextTime = new DateTime(state.NextTimeExecute);
             if (updateNextTime)
