@@ -365,8 +365,7 @@ namespace ServerManager.Service.Ipc
 			var hostCfg = GetHostCfg();
 			using (new Impersonation(hostCfg))
 			{
-				// The local machine is asked as "."; Mono's counters answer for no other name.
-				var values = PerformanceCounterCategory.GetCategories((ServerManager.Lib.Net.DnsHelper.IsHostNameOrIpLocal(hostCfg.Host) ? "." : hostCfg.Name))
+				var values = PerformanceCounterCategory.GetCategories(PerformanceCounterHelper.MachineName(hostCfg))
 					.OrderBy(i => i.CategoryName).Select(i => i.CategoryName);
 				var bw = GetBinaryWriter(command, commandId);
 				bw.WriteStrings(values.ToArray());
@@ -380,7 +379,7 @@ namespace ServerManager.Service.Ipc
 			var category = br.ReadString();
 			using (new Impersonation(hostCfg))
 			{
-				var pc = new PerformanceCounterCategory(category, (ServerManager.Lib.Net.DnsHelper.IsHostNameOrIpLocal(hostCfg.Host) ? "." : hostCfg.Name));
+				var pc = new PerformanceCounterCategory(category, PerformanceCounterHelper.MachineName(hostCfg));
 				var values = pc.GetInstanceNames().OrderBy(i => i);
 				var bw = GetBinaryWriter(command, commandId);
 				bw.WriteStrings(values.ToArray());
@@ -395,7 +394,7 @@ namespace ServerManager.Service.Ipc
 			var instance = br.ReadString();
 			using (new Impersonation(hostCfg))
 			{
-				var pc = new PerformanceCounterCategory(category, (ServerManager.Lib.Net.DnsHelper.IsHostNameOrIpLocal(hostCfg.Host) ? "." : hostCfg.Name));
+				var pc = new PerformanceCounterCategory(category, PerformanceCounterHelper.MachineName(hostCfg));
 				var values = pc.GetCounters(instance).OrderBy(i => i.CounterName)
 					.Select(i => i.CounterName);
 				var bw = GetBinaryWriter(command, commandId);
