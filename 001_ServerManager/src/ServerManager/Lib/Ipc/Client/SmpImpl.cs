@@ -2222,10 +2222,7 @@ namespace ServerManager.Lib.Ipc.Client
                 // Each certificate is an Int32 length followed by its raw bytes. Its friendly name
                 // follows and is set on the local object only.
                 certs[i] = new X509Certificate2(br.ReadBytes(br.ReadInt32()));
-                string friendlyName = br.ReadString();
-                // Mono refuses the setter off Windows, where a certificate has no friendly name.
-                if (friendlyName != certs[i].FriendlyName)
-                    certs[i].FriendlyName = friendlyName;
+                ServerManager.Lib.Monitors.WindowsSslCertExpiration.WindowsSslCertificateHelper.SetFriendlyName(certs[i], br.ReadString());
             }
 
             this.Session.IpcClient.ReceivedWindowsSslCerts(commandId, certs);

@@ -378,9 +378,7 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
                     // The friendly name is not part of the raw certificate data, so it travels
                     // separately and is set again after the certificate is rebuilt.
                     this.Cert = new X509Certificate2(certData);
-                    // Mono refuses the setter off Windows, where a certificate has no friendly name.
-                    if (friendlyName != this.Cert.FriendlyName)
-                        this.Cert.FriendlyName = friendlyName;
+                    ServerManager.Lib.Monitors.WindowsSslCertExpiration.WindowsSslCertificateHelper.SetFriendlyName(this.Cert, friendlyName);
                 }
             }
         }

@@ -70,10 +70,7 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration
                 int len = br.ReadInt32();
                 byte[] rawData = br.ReadBytes(len);
                 Cert = new X509Certificate2( rawData );
-                string friendlyName = br.ReadString();
-                // Mono refuses the setter off Windows, where a certificate has no friendly name.
-                if (friendlyName != Cert.FriendlyName)
-                    Cert.FriendlyName = friendlyName;
+                WindowsSslCertificateHelper.SetFriendlyName(Cert, br.ReadString());
             }
         }
 

@@ -19,5 +19,14 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration {
 				return (from i in array orderby i.NotAfter.Ticks select i).ToArray();
 			}			
 		}
+
+		/// <summary>
+		/// Sets a certificate's friendly name read back from a packet. Mono refuses the setter off
+		/// Windows, where a certificate has no friendly name, so an unchanged name is not set.
+		/// </summary>
+		public static void SetFriendlyName(X509Certificate2 cert, string friendlyName) {
+			if (friendlyName != cert.FriendlyName)
+				cert.FriendlyName = friendlyName;
+		}
 	}
 }

@@ -88,10 +88,7 @@ namespace ServerManager.Lib.Templates.WindowsSslCertExpiration
           // Each entry is an Int32 length, that many raw certificate bytes, then the friendly
           // name.
           X509Certificate2 cert = new X509Certificate2(br.ReadBytes( br.ReadInt32() )); 
-          string friendlyName = br.ReadString();
-          // Mono refuses the setter off Windows, where a certificate has no friendly name.
-          if (friendlyName != cert.FriendlyName)
-            cert.FriendlyName = friendlyName;
+          WindowsSslCertificateHelper.SetFriendlyName(cert, br.ReadString());
           exclusions.Add(cert); 
         }
       }
