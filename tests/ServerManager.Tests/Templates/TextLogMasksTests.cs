@@ -1,19 +1,23 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using BinaryComponents.SuperList;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.TextLog;
 using ServerManager.Tests.Monitors;
 using Xunit;
+using Timer = System.Windows.Forms.Timer;
+using ListControl = BinaryComponents.SuperList.ListControl;
 
 namespace ServerManager.Tests.Templates
 {
     /// <summary>
     /// Jobs 3, 12, 40: a file of this machine added in the text log editors' file picker is stored
     /// as the picker stores it (\\host\/path) and read at its own path; the Assigned Files list shows
-    /// it once after Apply hands the masks back.
+    /// it once after Apply hands the masks back, and the add enables Apply (ValueChanged).
     /// </summary>
     public class TextLogMasksTests
     {
@@ -29,13 +33,35 @@ namespace ServerManager.Tests.Templates
                 IMasksCfg cfg = (IMasksCfg)t.AddTemplate(host, TemplateTypes.TextLogConsolidation).BaseCfg;
                 ctrl.Initialize(t.Dats);
                 ctrl.Values = new List<IMasksCfg> { cfg };
+                bool changed = false;
+                ctrl.ValueChanged += delegate { changed = true; };
 
                 typeof(AssignMasksCtrl).GetMethod("OnMaskAdded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { ctrl, log });
+                Assert.True(changed);
                 ctrl.Values = new List<IMasksCfg> { cfg };
 
                 Assert.Equal(new List<string> { log }, ((BaseMaskCfg)cfg.IMaskCfgs[0]).GetMatchingFiles(host, true));
                 ListControl lst = (ListControl)typeof(AssignMasksCtrl).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctrl);
                 Assert.Equal(1, lst.Items.Count);
+            }
+        }
+
+        // The mask box's Test on a typed file of this machine, as the editor stores it (\\host\/path), finds it.
+        [Fact]
+        public void ATypedFileIsFoundByTheMaskBoxTest()
+        {
+            using (TempDats t = new TempDats())
+            using (SelectWindowsMasksCtrl ctrl = new SelectWindowsMasksCtrl())
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                string log = Path.Combine(t.Dir, "typed.log");
+                File.WriteAllText(log, "started\n");
+                ctrl.Initialize(t.Dats);
+                timer.Tick += delegate { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList()) f.Close(); };
+                timer.Start();
+
+                typeof(SelectWindowsMasksCtrl).GetMethod("ValidateMask", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(ctrl, new object[] { @"\\" + t.AddHost().Host + @"\" + log, true });
             }
         }
     }

@@ -314,6 +314,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
             // Rebuilds the whole list so that every mask's check state is recomputed against all
             // cfgs.
             PopulateControls();
+            OnValueChanged();
         }
 
         /// <summary>

@@ -288,7 +288,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
                 using (new Impersonation(dats.HostsDat.GetItem(share.Server)))
                 {
                     // A missing single file throws instead of returning false.
-                    if (!File.Exists(fileName))
+                    if (!File.Exists(share.AccessPath))
                     {
                         throw new Exception(string.Format("File '{0}' not found.", fileName));
                     }
