@@ -1,10 +1,15 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Schedules;
 using ServerManager.Lib.Templates;
 using ServerManager.Tests.Service;
 using Xunit;
+using Timer = System.Windows.Forms.Timer;
+using ListControl = BinaryComponents.SuperList.ListControl;
 
 namespace ServerManager.Tests.Core
 {
@@ -74,6 +79,33 @@ namespace ServerManager.Tests.Core
             Assert.Equal(FrequencyTypes.Daily, cfg.FrequencyType);
             Assert.Equal(6, cfg.TimeOfDay.Hour);
             Assert.Equal(30, cfg.TimeOfDay.Minute);
+        }
+
+        // Day of Week and Time of Day Exclusions: after an Add the list shows each stored exclusion once.
+        [Fact]
+        public void ExclusionListShowsEachExclusionOnceAfterAnAdd()
+        {
+            DayTimeXCfg cfg = new DayTimeXCfg();
+            cfg.Add(new DayTimeXItemCfg(DayOfWeek.Saturday), false);
+            using (DayTimeXCfgCtrl ctrl = new DayTimeXCfgCtrl())
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                ctrl.SetValue(cfg);
+                timer.Tick += delegate
+                {
+                    foreach (DayTimeXItemCfgForm form in Application.OpenForms.OfType<DayTimeXItemCfgForm>().ToList())
+                    {
+                        form.Controls.OfType<CheckBox>().Single(c => c.Text == "Mon").Checked = true;
+                        ((Button)form.AcceptButton).PerformClick();
+                    }
+                };
+                timer.Start();
+                typeof(DayTimeXCfgCtrl).GetMethod("btnAdd_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { ctrl, EventArgs.Empty });
+
+                ListControl lst = (ListControl)typeof(DayTimeXCfgCtrl).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctrl);
+                Assert.Equal(2, cfg.Items.Count);
+                Assert.Equal(2, lst.Items.Count);
+            }
         }
 
         // A new service's sample templates (jobs 2 and 3): each scanning one has its type's default
