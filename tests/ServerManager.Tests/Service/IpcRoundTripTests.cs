@@ -2,10 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.Templates;
@@ -46,6 +49,31 @@ namespace ServerManager.Tests.Service
             Assert.Equal(Config.Port, read.Port);
             Assert.Equal(encrypt, read.Encrypt);
             Assert.Equal(encrypt ? "s3cret" : "", read.Key);
+        }
+
+        // Job 8: a session that failed to decrypt (a service with another key) leaves the client's next session able to
+        // decrypt, and that session stays up while the service sends it packets (its log messages) from several threads.
+        [Fact]
+        public void Encrypted_session_reconnects_after_a_crypt_error_and_stays_up()
+        {
+            server = ServiceDataFolder.StartIpcServer(new Dats(), true, "other");
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port, Encrypt = true, EncryptKey = "s3cret" }, true);
+            client.Start();
+            Assert.True(ServiceDataFolder.WaitUntil(() => client.LastException != null));
+            server.Stop();
+            server = ServiceDataFolder.StartIpcServer(new Dats(), true, "s3cret");
+            client.Cfg.Port = Config.Port;
+            Assert.True(ServiceDataFolder.WaitUntil(() => client.IsConnected) || ServiceDataFolder.WaitUntil(() => client.IsConnected));   // reconnects after 15 s
+
+            int received = 0;
+            client.OnLogMessageReceived += (sender, m) => Interlocked.Increment(ref received);
+            client.SubscribeToLogger();
+            Assert.True(ServiceDataFolder.WaitUntil(() => { Logger.Log(Priority.Info, "subscribed?"); return received > 0; }));
+            int expected = received + 2000;
+            Parallel.For(0, 4, t => { for (int i = 0; i < 500; i++) Logger.Log(Priority.Info, "packet " + i); });
+
+            Assert.True(ServiceDataFolder.WaitUntil(() => received >= expected));
+            Assert.True(client.IsConnected);
         }
 
         // Jobs 14, 15: the error report the client opens on connect (Options: Error Report, the service not in the

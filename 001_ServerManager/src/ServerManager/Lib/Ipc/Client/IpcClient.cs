@@ -161,6 +161,7 @@ namespace ServerManager.Lib.Ipc.Client {
 
 		public ICryptoTransform Encryptor;
 		public ICryptoTransform Decryptor;
+		byte[] key = new byte[16];
 
 		// subscriptions from EventLogViewers
 		private List<SubscribeToEventLogCommand> eventLogViewerSubscriptions = new List<SubscribeToEventLogCommand>();
@@ -179,17 +180,10 @@ namespace ServerManager.Lib.Ipc.Client {
 
 			UTF8Encoding encoding = new UTF8Encoding();
 			byte[] newKey = encoding.GetBytes(cfg.EncryptKey);
-			byte[] key = new byte[16];
 			for (int i = 0; i < 16; i++) {
 				if (newKey.Length > i)
 					key[i] = newKey[i];
 			}
-
-			try {
-				Encryptor = new RijndaelManaged().CreateEncryptor(key, BasePlp.IV);
-				Decryptor = new RijndaelManaged().CreateDecryptor(key, BasePlp.IV);
-			}
-			catch (Exception) { }
 		}
 
 		public Dats Dats {
@@ -431,6 +425,13 @@ namespace ServerManager.Lib.Ipc.Client {
 						NetworkCredential client = new NetworkCredential(cfg.User, cfg.Pswd, cfg.Domain);
 						ns.AuthenticateAsClient(client, string.Empty, ProtectionLevel.None, TokenImpersonationLevel.Identification);
 					}
+
+					// fresh transforms each session: a failed decryption leaves the last one broken
+					try {
+						Encryptor = new RijndaelManaged().CreateEncryptor(key, BasePlp.IV);
+						Decryptor = new RijndaelManaged().CreateDecryptor(key, BasePlp.IV);
+					}
+					catch (Exception) { }
 
 					// now run the session
 					session = new Session(this, tmpSocket);

@@ -143,6 +143,8 @@ namespace ServerManager.Lib.Ipc.Protocols.Plp
 			{
 				MemoryStream cryptstream = new MemoryStream();
 
+				// packets are sent from several threads; the transform keeps its state through a packet
+				lock( encryptor )
 				using( CryptoStream cs = new CryptoStream( cryptstream, encryptor, CryptoStreamMode.Write ) )
 				{
 					cs.Write( ms.ToArray(), 0, (int)ms.Length );
