@@ -103,6 +103,8 @@ namespace ServerManager.Tests.Service
                 else System.Threading.Thread.Sleep(20);
             foreach (BaseMonitor monitor in Monitors(program).Values)
                 monitor.SignalStop();
+            // The host's own monitors (CPU takes seconds a run) log their shutdown into the shared Logger: wait for it.
+            Assert.True(ServiceDataFolder.WaitUntil(() => Monitors(program).Count == 0));
             listener.Stop();
 
             Assert.InRange(runs, 3, 5);
