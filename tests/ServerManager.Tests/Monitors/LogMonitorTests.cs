@@ -160,6 +160,33 @@ namespace ServerManager.Tests.Monitors
             }
         }
 
+        // Job 3, File Size: a file past the maximum alerts with its size, in the monitor's message and the action's.
+        [Fact]
+        public void FileSize_OverItsMaximum_AlertsWithItsSize()
+        {
+            using (TempDats t = new TempDats())
+            {
+                string file = Path.Combine(t.Dir, "big.log");
+                File.WriteAllBytes(file, new byte[3 * 1024]);
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.FileSize);
+                var cfg = (ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize.FileSizeTemplateCfg)tc.BaseCfg;
+                cfg.AddMask(file);
+                var max = cfg.MaskCfgs[0].CriticalSizeCfg;
+                max.MaxEnabled = true;
+                max.MaxThreshold = 2;
+                max.MaxUnits = SizeThresholdUnits.KB;
+                cfg.CriticalActionsCfg.ActionIdsCfg.AddId(t.AddFileAction("alert.txt").Id);
+                t.Dats.TemplatesDat.SetItem(tc, true);
+
+                MonitorResult result = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal(MonitorStates.Critical, result.MonitorState);
+                Assert.EndsWith("Consuming 3.00 KB of disk space.  Critical maximum size threshold of >2 KB triggered.", result.Message);
+                Assert.Matches(@"Size: +3\.00 KB", File.ReadAllText(Path.Combine(t.Dir, "alert.txt")));
+            }
+        }
+
         // Job 3, log family: the text log consolidation stores each new line of the file in the
         // log repository (a file system repository in the temp folder) under the file's name, and
         // the next run adds only what was appended.

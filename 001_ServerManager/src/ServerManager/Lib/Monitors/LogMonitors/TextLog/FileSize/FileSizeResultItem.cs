@@ -93,6 +93,12 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 		}
 
 
+		public override bool IsDataValid
+		{
+			// A Critical item was measured all the same: its sizes are what the alert reports.
+			get { return base.IsDataValid || MonitorState == MonitorStates.Critical; }
+		}
+
 		public string SizeString
 		{
 			get { return !IsDataValid ? string.Empty : BinarySize.Format(Size); }
