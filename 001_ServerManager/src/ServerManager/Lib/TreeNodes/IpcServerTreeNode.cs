@@ -1671,19 +1671,19 @@ namespace ServerManager.Lib.TreeNodes {
 		/// </summary>
 		public void ImportfromDiskMonitor() {
 			if (dats.IsLocal && ServiceUtil.IsServiceInstalled(ServiceHelper.DM)) {
-				new DmUpgradeForm(dats).ShowDialog();
+				using (var f = new DmUpgradeForm(dats)) f.ShowDialog();
 			}
 			MainFormHelper.IMainForm.RefreshDmMenuItems(dats.IsLocal);
 		}
 		public void ImportfromInternetServerMonitor() {
 			if (dats.IsLocal && ServiceUtil.IsServiceInstalled(ServiceHelper.ISM)) {
-				new IsmUpgradeForm(dats).ShowDialog();
+				using (var f = new IsmUpgradeForm(dats)) f.ShowDialog();
 			}
 			MainFormHelper.IMainForm.RefreshIsmMenuItems(dats.IsLocal);
 		}
 		public void ImportfromLogManager() {
 			if (dats.IsLocal && ServiceUtil.IsServiceInstalled(ServiceHelper.LM)) {
-				new LmUpgradeForm(dats).ShowDialog();
+				using (var f = new LmUpgradeForm(dats)) f.ShowDialog();
 			}
 			MainFormHelper.IMainForm.RefreshLmMenuItems(dats.IsLocal);
 		}
