@@ -137,5 +137,19 @@ namespace ServerManager.Tests.Client
       typeof(BaseTreeNode).GetField("dats", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(server, t.Dats);
       server.CloseReferences();
     }
+
+    [Fact]
+    public void ConnectionRenamedInTheTreeIsStored()
+    {
+      // After the connect dialog the node holds the dialog's copy of the stored connection.
+      IpcServersDat.CreateInstance();
+      var stored = new IpcServerCfg { Name = "Office", Host = "127.0.0.1" };
+      IpcServersDat.Instance.SetItems(new[] { stored }.ToList(), true);
+      var server = new IpcServerTreeNode(main, new IpcServerCfg(stored));
+      server.AfterLabelEdit(new NodeLabelEditEventArgs(server, "Rack B"));
+
+      IpcServersDat.CreateInstance();
+      Assert.Equal("Rack B", IpcServersDat.GetItem(stored.Id).Name);
+    }
   }
 }

@@ -477,12 +477,12 @@ namespace ServerManager.Lib.TreeNodes {
 		#endregion
 		#region INameTreeNode Members
 		/// <summary>
-		/// Renaming writes the new name straight into the shared configuration and saves the whole
-		/// server list.
+		/// Renaming stores the node's connection, which after the connect dialog is the dialog's copy
+		/// and not the stored one, in the server list and saves it, as the dialog's Apply does.
 		/// </summary>
 		public void AfterLabelEdit(NodeLabelEditEventArgs e) {
 			this.cfg.Name = e.Label;
-			IpcServersDat.Instance.Save();
+			IpcServersDat.Instance.SetItems(new List<IpcServerCfg> { this.cfg }, true);
 		}
 		#endregion
 		#region TreeNode Related
