@@ -162,9 +162,9 @@ namespace ServerManager.Service.Ipc
 								if (session.IsSendBlocked(now, blockedTimeout) &&
 									session.State == SocketStates.Connected)
 								{
-									owner.Status(Priority.Warning, String.Format("Socket blocked on send.  Closing connection to '{0}'...", session.IpAddress));
-
 									session.CloseSocket();
+
+									owner.Status(Priority.Warning, String.Format("Socket blocked on send.  Closing connection to '{0}'...", session.IpAddress));
 								}
 							}
 

@@ -2,10 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.Templates;
@@ -118,6 +122,39 @@ namespace ServerManager.Tests.Service
             var item = client.GetSummaryReport(clientDats.ReportsDat.GetItem(report.Id)).Single(i => i.TemplateCfg.Id == template.Id);
 
             Assert.Equal(40UL, ((DiskSpaceResultItem)((DiskSpaceResult)item.Result).ResultItems.Single()).FreeSpace);
+        }
+
+        // Jobs 11, 12, 19: a console that no longer reads must not hold up the service's log lines (and so the monitors
+        // that write them) past the send monitor's ten seconds: the monitor closes that connection before its own log
+        // line, which is also handed to that console.
+        [Fact]
+        public void Service_log_does_not_wait_on_a_console_that_stopped_reading()
+        {
+            server = ServiceDataFolder.StartIpcServer(new Dats(), false, "");
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, true);
+            client.Open();
+            client.SubscribeToLogger();
+            Thread.Sleep(1000);
+            // The console's reader takes this lock before each read: while it is held, the console reads nothing.
+            object queue = typeof(IpcClient).GetField("commandQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client);
+            var release = new ManualResetEvent(false);
+            new Thread(() => { lock (queue) release.WaitOne(); }).Start();
+            try
+            {
+                TimeSpan longest = TimeSpan.Zero;
+                Stopwatch run = Stopwatch.StartNew();
+                while (run.Elapsed < TimeSpan.FromSeconds(30))
+                {
+                    Stopwatch one = Stopwatch.StartNew();
+                    Logger.Log(Priority.Info, new string('x', 2000));
+                    if (one.Elapsed > longest) longest = one.Elapsed;
+                }
+                Assert.True(longest < TimeSpan.FromSeconds(15), longest.ToString());
+            }
+            finally
+            {
+                release.Set();
+            }
         }
     }
 }
