@@ -23,8 +23,11 @@ namespace ServerManager.Tests.Service
 {
     // Job 8: the client's IpcClient and the service's IpcServer on loopback: sign-in, the framed packets, with and
     // without the encryption Config.xml asks for, and one command (the service's Config.xml settings).
+    [Collection(IpcRoundTripTests.Alone)]
     public class IpcRoundTripTests : IDisposable
     {
+        // The stalled-console case logs for half a minute through the one Logger, so no other test runs beside it.
+        public const string Alone = "IPC, alone";
         private readonly ServiceDataFolder folder = new ServiceDataFolder();
         private IpcServer server;
         private IpcClient client;
@@ -148,6 +151,7 @@ namespace ServerManager.Tests.Service
                     Stopwatch one = Stopwatch.StartNew();
                     Logger.Log(Priority.Info, new string('x', 2000));
                     if (one.Elapsed > longest) longest = one.Elapsed;
+                    Thread.Sleep(1);
                 }
                 Assert.True(longest < TimeSpan.FromSeconds(15), longest.ToString());
             }
@@ -156,5 +160,10 @@ namespace ServerManager.Tests.Service
                 release.Set();
             }
         }
+    }
+
+    [CollectionDefinition(IpcRoundTripTests.Alone, DisableParallelization = true)]
+    public class IpcRoundTripCollection
+    {
     }
 }
