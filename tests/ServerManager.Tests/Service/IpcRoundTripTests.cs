@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Diagnostics;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using ServerManager.Lib.Dat;
@@ -22,8 +24,11 @@ namespace ServerManager.Tests.Service
 {
     // Job 8: the client's IpcClient and the service's IpcServer on loopback: sign-in, the framed packets, with and
     // without the encryption Config.xml asks for, and one command (the service's Config.xml settings).
+    [Collection(IpcRoundTripTests.Alone)]
     public class IpcRoundTripTests : IDisposable
     {
+        // The stalled-console case logs for half a minute through the one Logger, so no other test runs beside it.
+        public const string Alone = "IPC, alone";
         private readonly ServiceDataFolder folder = new ServiceDataFolder();
         private IpcServer server;
         private IpcClient client;
@@ -147,5 +152,44 @@ namespace ServerManager.Tests.Service
 
             Assert.Equal(40UL, ((DiskSpaceResultItem)((DiskSpaceResult)item.Result).ResultItems.Single()).FreeSpace);
         }
+
+        // Jobs 11, 12, 19: a console that no longer reads must not hold up the service's log lines (and so the monitors
+        // that write them) past the send monitor's ten seconds: the monitor closes that connection before its own log
+        // line, which is also handed to that console.
+        [Fact]
+        public void Service_log_does_not_wait_on_a_console_that_stopped_reading()
+        {
+            server = ServiceDataFolder.StartIpcServer(new Dats(), false, "");
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, true);
+            client.Open();
+            client.SubscribeToLogger();
+            Thread.Sleep(1000);
+            // The console's reader takes this lock before each read: while it is held, the console reads nothing.
+            object queue = typeof(IpcClient).GetField("commandQueue", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(client);
+            var release = new ManualResetEvent(false);
+            new Thread(() => { lock (queue) release.WaitOne(); }).Start();
+            try
+            {
+                TimeSpan longest = TimeSpan.Zero;
+                Stopwatch run = Stopwatch.StartNew();
+                while (run.Elapsed < TimeSpan.FromSeconds(30))
+                {
+                    Stopwatch one = Stopwatch.StartNew();
+                    Logger.Log(Priority.Info, new string('x', 2000));
+                    if (one.Elapsed > longest) longest = one.Elapsed;
+                    Thread.Sleep(1);
+                }
+                Assert.True(longest < TimeSpan.FromSeconds(15), longest.ToString());
+            }
+            finally
+            {
+                release.Set();
+            }
+        }
+    }
+
+    [CollectionDefinition(IpcRoundTripTests.Alone, DisableParallelization = true)]
+    public class IpcRoundTripCollection
+    {
     }
 }
