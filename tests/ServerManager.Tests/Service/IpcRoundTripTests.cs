@@ -6,6 +6,13 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using ServerManager.Lib.Data;
+using ServerManager.Lib.Data.Oracle;
+using ServerManager.Lib.Forms;
+using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
@@ -185,6 +192,32 @@ namespace ServerManager.Tests.Service
             {
                 release.Set();
             }
+        }
+
+        // Jobs 11, 12, 19: closing the data provider's "Testing Connection..." dialog (the title bar's X) while the test
+        // runs cancels its command as Cancel does, so it no longer waits on the service for a dialog that is gone.
+        [Fact]
+        public void Closing_a_running_test_dialog_cancels_its_command()
+        {
+            server = ServiceDataFolder.StartIpcServer(new Dats(), false, "");
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, true);
+            client.Dats = new Dats(client);
+            client.Open();
+            var silent = new TcpListener(IPAddress.Loopback, 0);   // takes the connection and never greets
+            silent.Start();
+            var provider = new DataProviderCfg(client.Dats, DataProviderTypes.Oracle);
+            ((OracleDataProviderCfg)provider.BaseCfg).Host = "127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port;
+            ((OracleDataProviderCfg)provider.BaseCfg).Database = "orcl";
+            Command cmd = null;
+            using (var form = new FunctionObserverForm2(client.Dats, null, "Testing Connection...", o => cmd = client.TestDataProvider(provider, o), null))
+            {
+                form.Show();
+                Assert.True(ServiceDataFolder.WaitUntil(() => { Application.DoEvents(); return cmd != null; }));
+                form.Close();
+                Assert.True(cmd.IsComplete);
+            }
+            Assert.Equal(Config.Port, client.GetConfigXmlCfg().Port);
+            silent.Stop();
         }
     }
 

@@ -11,7 +11,7 @@ namespace ServerManager.Lib.Forms
     /// Shows the service's messages while one command runs. When shown it asks the caller for the
     /// command (CommandCallback, given this form as the observer); when the command completes it
     /// calls CompleteCallback and closes with OK. After an error the form stays open with the
-    /// error listed; Cancel while running cancels the command.
+    /// error listed; closing it while running (Cancel, the title bar) cancels the command.
     /// </summary>
     public class FunctionObserverForm2 : CBForm, IFunctionObserver
     {
@@ -72,7 +72,16 @@ namespace ServerManager.Lib.Forms
 
         private void btnCancel_Click(object sender, EventArgs e)
         {
-            if (running && cmd != null)
+            this.DialogResult = DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// Closing the form any way (Cancel, the title bar's X) while the command runs cancels it.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            base.OnFormClosing(e);
+            if (!e.Cancel && running && cmd != null)
             {
                 running = false;
                 try
@@ -84,7 +93,6 @@ namespace ServerManager.Lib.Forms
                     CBMessageBox.Show(ex);
                 }
             }
-            this.DialogResult = DialogResult.Cancel;
         }
 
         private delegate void StatusHandler(Priority pri, string msg);
@@ -93,7 +101,8 @@ namespace ServerManager.Lib.Forms
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new StatusHandler(Status), new object[] { pri, msg });
+                if (running)
+                    this.BeginInvoke(new StatusHandler(Status), new object[] { pri, msg });
                 return;
             }
             this.lst.AppendStatus(pri, msg);
@@ -111,7 +120,8 @@ namespace ServerManager.Lib.Forms
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new MethodInvoker(OnComplete));
+                if (running)
+                    this.BeginInvoke(new MethodInvoker(OnComplete));
                 return;
             }
             running = false;
@@ -133,7 +143,8 @@ namespace ServerManager.Lib.Forms
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new ErrorHandler(OnError), new object[] { ex });
+                if (running)
+                    this.BeginInvoke(new ErrorHandler(OnError), new object[] { ex });
                 return;
             }
             running = false;
