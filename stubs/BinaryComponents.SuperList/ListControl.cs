@@ -115,6 +115,8 @@ namespace BinaryComponents.SuperList
         private List<RowSection> rows = new List<RowSection>();
         private SectionFactory sectionFactory = new SectionFactory();
         private bool dirty = true;
+        // Set when the rows must be laid out again; a change of the items alone lays out only the new rows.
+        private bool relayout = true;
         private int contentHeight, contentWidth;
         private RowIdentifier focusedItem;
         private int anchorIndex = -1;
@@ -131,7 +133,7 @@ namespace BinaryComponents.SuperList
             this.items = new ItemList(this);
             this.headerSection = new HeaderSection(this);
             this.listSection = new ListSection(this);
-            this.items.DataChanged += delegate { this.SetDirty(); };
+            this.items.DataChanged += delegate { this.dirty = true; this.Invalidate(); };
             this.columns.DataChanged += delegate { this.SetDirty(); };
             this.selectedItems.DataChanged += delegate { this.Invalidate(); };
             this.vScroll.Dock = DockStyle.Right;
@@ -338,14 +340,14 @@ namespace BinaryComponents.SuperList
 
         private void SetDirty()
         {
-            this.dirty = true;
+            this.dirty = this.relayout = true;
             this.Invalidate();
         }
 
         /// <summary>The order of two items: the sorted columns in header order, then the items' own order.</summary>
-        private int CompareItems(object x, object y)
+        private static int CompareItems(List<Column> sortColumns, object x, object y)
         {
-            foreach (Column c in this.SortColumns())
+            foreach (Column c in sortColumns)
             {
                 int r = c.CompareItems(x, y);
                 if (r != 0) return c.SortOrder == SortOrder.Descending ? -r : r;
@@ -372,7 +374,8 @@ namespace BinaryComponents.SuperList
             // A stable sort: items that compare equal keep the order they were added in.
             int[] order = new int[all.Length];
             for (int i = 0; i < order.Length; i++) order[i] = i;
-            Array.Sort(order, (a, b) => { int r = this.CompareItems(all[a], all[b]); return r != 0 ? r : a.CompareTo(b); });
+            List<Column> sortColumns = this.SortColumns();
+            Array.Sort(order, (a, b) => { int r = CompareItems(sortColumns, all[a], all[b]); return r != 0 ? r : a.CompareTo(b); });
             List<object> sorted = new List<object>(all.Length);
             foreach (int i in order) sorted.Add(all[i]);
             List<RowIdentifier> result = new List<RowIdentifier>();
@@ -424,6 +427,9 @@ namespace BinaryComponents.SuperList
             this.headerSection.Build(this.columns.VisibleItems, indent, this.HeaderHeight);
             List<RowIdentifier> ids = this.BuildRowIdentifiers();
             List<RowSection> newRows = new List<RowSection>(ids.Count);
+            Dictionary<RowIdentifier, RowSection> laidOut = new Dictionary<RowIdentifier, RowSection>();
+            if (!this.relayout) foreach (RowSection r in this.rows) if (!(r is GroupSection)) laidOut[r.RowIdentifier] = r;
+            this.relayout = false;
             int width = Math.Max(this.headerSection.Size.Width, 1);
             int y = 0;
             using (Graphics g = this.CreateGraphics())
@@ -431,7 +437,17 @@ namespace BinaryComponents.SuperList
                 Section.GraphicsSettings gs = new Section.GraphicsSettings(g);
                 for (int i = 0; i < ids.Count; i++)
                 {
-                    RowSection rs = ids[i] is ListSection.GroupRow
+                    RowSection rs;
+                    if (laidOut.TryGetValue(ids[i], out rs))
+                    {
+                        laidOut.Remove(ids[i]);
+                        rs.Position = i;
+                        MoveDown(rs, y - rs.Location.Y);
+                        y += Math.Max(1, rs.Size.Height);
+                        newRows.Add(rs);
+                        continue;
+                    }
+                    rs = ids[i] is ListSection.GroupRow
                         ? this.sectionFactory.CreateGroupSection(this, ids[i], this.headerSection, i)
                         : this.sectionFactory.CreateRowSection(this, ids[i], this.headerSection, i);
                     rs.Parent = this.listSection;
@@ -449,6 +465,14 @@ namespace BinaryComponents.SuperList
             this.selectedItems.RemoveWhere(r => !present.Contains(r));
             if (this.focusedItem != null && !present.Contains(this.focusedItem)) this.SetFocus(null);
             this.UpdateScrollBars();
+        }
+
+        /// <summary>Moves a laid-out section and its children down (up when negative) by dy.</summary>
+        private static void MoveDown(Section s, int dy)
+        {
+            if (dy == 0) return;
+            s.Location = new Point(s.Location.X, s.Location.Y + dy);
+            foreach (Section c in s.Children) MoveDown(c, dy);
         }
 
         private int IndexOf(RowIdentifier ri)
@@ -852,7 +876,7 @@ namespace BinaryComponents.SuperList
         /// <summary>Lays the header and rows out again now, for rows whose content changed size.</summary>
         public void LayoutSections()
         {
-            this.dirty = true;
+            this.dirty = this.relayout = true;
             this.EnsureLayout();
             this.Invalidate();
         }

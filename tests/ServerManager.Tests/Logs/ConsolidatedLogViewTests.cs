@@ -13,6 +13,7 @@ using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Ipc.Protocols.Smp;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.LogRepository;
+using ServerManager.Lib.Logs.Entries;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Views;
 using ServerManager.Lib.Views.Syslogs;
@@ -168,6 +169,38 @@ namespace ServerManager.Tests.Logs
           System.Windows.Forms.Application.DoEvents();
           return view.ListControl.Items.Count > 0;
         }));
+    }
+
+    private class CountingSections : MySectionFactory
+    {
+      public int Rows;
+      public override BinaryComponents.SuperList.Sections.RowSection CreateRowSection(BinaryComponents.SuperList.ListControl listControl, BinaryComponents.SuperList.RowIdentifier rowIdentifier, BinaryComponents.SuperList.Sections.HeaderSection headerSection, int position)
+      {
+        Rows++;
+        return base.CreateRowSection(listControl, rowIdentifier, headerSection, position);
+      }
+    }
+
+    // Logs > Watch, a flood of messages: the Syslog Viewer lays out each new row once, not every listed row again
+    // for each message (which held the window for minutes at 20 messages a second).
+    [Fact]
+    public async Task SyslogViewerLaysOutEachArrivingMessageOnce()
+    {
+      var clientDats = await Connect(SyslogServerTests.ServiceDats());
+      var view = new SyslogCtrl();
+      view.Initialize(clientDats, true, true, true, null, DateTime.Now);
+      view.SetCfg(null);
+      var sections = new CountingSections();
+      view.ListControl.SectionFactory = sections;
+      var host = new HostCfg(clientDats, "127.0.0.1");
+      for (int i = 0; i < 300; i++)
+        client.HostLogEntryReceived(new HostLogEntry(host, new SyslogEntry("127.0.0.1", "<34>su: flood " + i)));
+      Assert.True(ServiceDataFolder.WaitUntil(() =>
+      {
+        System.Windows.Forms.Application.DoEvents();
+        return view.ListControl.Items.Count == 300;
+      }));
+      Assert.InRange(sections.Rows, 300, 600);
     }
 
     // Logs > Watch, SNMP traps: the SNMP Trap Viewer opened at connect in a background tab lists a trap.
