@@ -22,6 +22,8 @@ using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Reports.Summary;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.DiskMonitors.DiskSpace;
+using ServerManager.Lib.Templates.ServerMonitors;
+using ServerManager.Lib.Monitors.ServerMonitors.Ping;
 using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
 using ServerManager.Lib.Reports;
 using ServerManager.Service.Ipc;
@@ -158,6 +160,43 @@ namespace ServerManager.Tests.Service
             var item = client.GetSummaryReport(clientDats.ReportsDat.GetItem(report.Id)).Single(i => i.TemplateCfg.Id == template.Id);
 
             Assert.Equal(40UL, ((DiskSpaceResultItem)((DiskSpaceResult)item.Result).ResultItems.Single()).FreeSpace);
+        }
+
+        // Jobs 3, 34, 35: a Ping that failed with an exception (here an address it cannot parse) under a failure rate is
+        // read back as Error after a restart, and a saved summary report lists its rows as Ping results, one after the other.
+        [Fact]
+        public void Client_reads_a_saved_summary_report_with_a_failed_ping()
+        {
+            var dats = new Dats();
+            var template = new TemplateCfg(dats) { Name = "Ping" };
+            var ping = (BaseServerMonitorTemplateCfg)TemplateFactory.CreateBaseCfg(TemplateTypes.Ping, template);
+            ping.ErrorRateCfg.ErrorRateEnabled = true;
+            ping.ErrorRateCfg.ErrorRateThresholdValue = 1;
+            dats.TemplatesDat.SetItem(template, true);
+            var report = new ReportCfg(dats) { Name = "Pings" };
+            ReportFactory.CreateBaseCfg(ReportTypes.Summary, report);
+            foreach (string name in new[] { "1.2.3.4.5", "srv2" })
+            {
+                var host = new HostCfg(dats, name);
+                dats.HostsDat.SetItem(host, true);
+                dats.HostTemplateLinksDat.AddItem(host, template, true);
+                report.AssignHost(host);
+            }
+            dats.ReportsDat.SetItem(report, true);
+            dats.HostReportLinksDat.ReplaceHosts(new List<ReportCfg> { report }, true);
+            SystemStatus.Load();
+            TemplateFactory.CreateMonitor(dats.HostsDat.GetItem("1.2.3.4.5"), template, DateTime.Now, null).Execute(false, true, true);
+            server = ServiceDataFolder.StartIpcServer(new Dats(), false, "");   // restarted: states are read from their files
+            SystemStatus.Load();
+
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+            client.Dats = new Dats(client);
+            client.Open();
+            var items = client.GetSummaryReport(client.Dats.ReportsDat.GetItem(report.Id));
+
+            Assert.Equal(new[] { "1.2.3.4.5", "srv2" }, items.Select(i => i.HostCfg.Host).OrderBy(h => h));
+            Assert.All(items, i => Assert.IsType<PingResult>(i.Result));
+            Assert.Equal(MonitorStates.Error, items.Single(i => i.HostCfg.Host == "1.2.3.4.5").Result.MonitorState);
         }
 
         // Jobs 11, 12, 19: a console that no longer reads must not hold up the service's log lines (and so the monitors

@@ -119,6 +119,16 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Ping
             return new StateDat(hostCfg, templateCfg, version, br);
         }
 
+        public override MonitorResult ReadResult(BinaryReader br)
+        {
+            return new PingResult(br);
+        }
+
+        public override MonitorResult CreateResult()
+        {
+            return new PingResult();
+        }
+
         public override ServerManager.Lib.Forms.BaseDocumentViewCtrl CreateMonitorDetailCtrl()
         {
             return new PingDocumentViewCtrl();
