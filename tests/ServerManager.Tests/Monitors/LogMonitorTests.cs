@@ -187,6 +187,34 @@ namespace ServerManager.Tests.Monitors
             }
         }
 
+        // Job 3, File Size: "changes by 2 KB" alerts on the next run once the file has grown by that much.
+        [Fact]
+        public void FileSize_GrownByItsDelta_Alerts()
+        {
+            using (TempDats t = new TempDats())
+            {
+                string file = Path.Combine(t.Dir, "growing.log");
+                File.WriteAllBytes(file, new byte[1024]);
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.FileSize);
+                var cfg = (ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize.FileSizeTemplateCfg)tc.BaseCfg;
+                cfg.AddMask(file);
+                var delta = cfg.MaskCfgs[0].CriticalSizeCfg;
+                delta.DeltaEnabled = true;
+                delta.DeltaThreshold = 2;
+                delta.DeltaUnits = SizeThresholdUnits.KB;
+                t.Dats.TemplatesDat.SetItem(tc, true);
+                Func<MonitorResult> run = () => TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal(MonitorStates.OK, run().MonitorState);
+                File.WriteAllBytes(file, new byte[3 * 1024]);
+                MonitorResult result = run();
+
+                Assert.Equal(MonitorStates.Critical, result.MonitorState);
+                Assert.EndsWith("Increased in size by 2.00 KB.", result.Message);
+            }
+        }
+
         // Job 3, log family: the text log consolidation stores each new line of the file in the
         // log repository (a file system repository in the temp folder) under the file's name, and
         // the next run adds only what was appended.

@@ -424,7 +424,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 
 				// Delta checks run only when the maximum check has not already made the item
 				// Critical.
-				if (resultItem.MonitorState != MonitorStates.Initialized && resultItem.MonitorState < MonitorStates.Critical)
+				if (resultItem.MonitorState < MonitorStates.Critical)
 				{
 					//***Delta Size Evaluation***
 					sizeCfg = maskCfg.CriticalSizeCfg;
