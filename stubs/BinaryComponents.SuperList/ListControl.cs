@@ -211,9 +211,10 @@ namespace BinaryComponents.SuperList
 
         // ---- items ----------------------------------------------------------------------------------------
 
-        /// <summary>Adds items; with synchronise true the rows are laid out at once.</summary>
+        /// <summary>Adds items; with synchronise true the list shows exactly these items, laid out at once.</summary>
         public void AddItems(IEnumerable items, bool synchronise)
         {
+            if (synchronise) this.ClearItems();
             this.items.AddRange(items);
             if (synchronise) this.items.SynchroniseWithUINow();
         }

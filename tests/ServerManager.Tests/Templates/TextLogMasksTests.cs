@@ -7,6 +7,7 @@ using BinaryComponents.SuperList;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.TextLog;
+using ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor;
 using ServerManager.Tests.Monitors;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
@@ -17,7 +18,8 @@ namespace ServerManager.Tests.Templates
     /// <summary>
     /// Jobs 3, 12, 40: a file of this machine added in the text log editors' file picker is stored
     /// as the picker stores it (\\host\/path) and read at its own path; the Assigned Files list shows
-    /// it once after Apply hands the masks back, and the add enables Apply (ValueChanged).
+    /// it once after Apply hands the masks back, and the add enables Apply (ValueChanged). The
+    /// Filters and Actions list shows each rule once after Apply or a change of the Log box.
     /// </summary>
     public class TextLogMasksTests
     {
@@ -42,6 +44,23 @@ namespace ServerManager.Tests.Templates
 
                 Assert.Equal(new List<string> { log }, ((BaseMaskCfg)cfg.IMaskCfgs[0]).GetMatchingFiles(host, true));
                 ListControl lst = (ListControl)typeof(AssignMasksCtrl).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctrl);
+                Assert.Equal(1, lst.Items.Count);
+            }
+        }
+
+        [Fact]
+        public void FiltersAndActionsShowEachRuleOnceAfterApply()
+        {
+            using (TempDats t = new TempDats())
+            using (MonitorActionsCtrl ctrl = new MonitorActionsCtrl())
+            {
+                MaskCfg mask = new MaskCfg(t.Dats, "app.log");
+                mask.Set(new TextLogFilterActionAssignmentCfg(t.Dats));
+                ctrl.Initialize(t.Dats);
+                ctrl.Values = new List<MaskCfg> { mask };
+                ctrl.Values = new List<MaskCfg> { mask };
+
+                ListControl lst = (ListControl)typeof(MonitorActionsCtrl).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctrl);
                 Assert.Equal(1, lst.Items.Count);
             }
         }

@@ -262,7 +262,6 @@ namespace ServerManager.Lib.Schedules
 		#region PopulateControls
 		private void PopulateControls()
 		{
-			lst.ClearItems();
 			// Distinct relies on the item's value equality, so an item held by several schedules
 			// appears once.
 			var d = (from cfg in cfgs
