@@ -69,6 +69,10 @@ namespace BinaryComponents.SuperList
     {
         private readonly ListControl owner;
         internal ItemList(ListControl owner) { this.owner = owner; }
+        // After a clear or a removal every row is laid out again (an object added back may show other text now).
+        public override void Clear() { this.owner.relayout = true; base.Clear(); }
+        public override bool Remove(object item) { this.owner.relayout = true; return base.Remove(item); }
+        public override void RemoveAt(int index) { this.owner.relayout = true; base.RemoveAt(index); }
         public void AddRange(object[] range) { base.AddRange(range); }
         public void AddRange(IEnumerable range) { foreach (object o in range) this.items.Add(o); this.OnDataChanged(); }
         public void RemoveRange(IEnumerable range)
@@ -76,6 +80,7 @@ namespace BinaryComponents.SuperList
             HashSet<object> remove = new HashSet<object>();
             foreach (object o in range) remove.Add(o);
             this.items.RemoveAll(remove.Contains);
+            this.owner.relayout = true;
             this.OnDataChanged();
         }
         /// <summary>Lays the rows out now instead of at the next paint.</summary>
@@ -115,8 +120,8 @@ namespace BinaryComponents.SuperList
         private List<RowSection> rows = new List<RowSection>();
         private SectionFactory sectionFactory = new SectionFactory();
         private bool dirty = true;
-        // Set when the rows must be laid out again; a change of the items alone lays out only the new rows.
-        private bool relayout = true;
+        // Set when the rows must be laid out again; adding items alone lays out only the new rows.
+        internal bool relayout = true;
         private int contentHeight, contentWidth;
         private RowIdentifier focusedItem;
         private int anchorIndex = -1;
@@ -439,7 +444,8 @@ namespace BinaryComponents.SuperList
                 for (int i = 0; i < ids.Count; i++)
                 {
                     RowSection rs;
-                    if (laidOut.TryGetValue(ids[i], out rs))
+                    // A laid-out row is kept only for the very object it shows, not for one that Equals it.
+                    if (laidOut.TryGetValue(ids[i], out rs) && ReferenceEquals(rs.Item, ids[i].Items[0]))
                     {
                         laidOut.Remove(ids[i]);
                         rs.Position = i;

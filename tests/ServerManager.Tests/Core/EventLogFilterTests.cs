@@ -1,6 +1,8 @@
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Logs.Entries;
@@ -9,12 +11,14 @@ using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Logs.Filters;
 using Xunit;
 using ServerManager.Tests.Service;
+using ListControl = BinaryComponents.SuperList.ListControl;
+using Timer = System.Windows.Forms.Timer;
 
 namespace ServerManager.Tests.Core
 {
     /// <summary>
     /// Event log filters (job 28): which entries a simple filter lets through, the same after it is
-    /// converted to a complex filter, and after it is exported and imported.
+    /// converted to a complex filter, and after it is exported and imported; the editor's criteria list.
     /// </summary>
     public class EventLogFilterTests
     {
@@ -119,6 +123,36 @@ namespace ServerManager.Tests.Core
 
                 FilterCfg imported = new Dats().FiltersDat.GetItem("Disk and logons");
                 AssertMatches(imported.BaseCfg);
+            }
+        }
+
+        // The editor's Modify changes a criterion in place and only repaints; after a Delete the list is laid
+        // out again, so a message that grew to wrap gets its full height.
+        [Fact]
+        public void SimpleFilterEditor_LaysOutAGrownCriterionAgainAfterADelete()
+        {
+            using (new ServiceDataFolder())
+            using (SimpleFilterCfgCtrl ctrl = new SimpleFilterCfgCtrl())
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                SimpleFilterCfg simple = (SimpleFilterCfg)NewSimpleFilter(new Dats()).BaseCfg;
+                ctrl.Value = simple;
+                ListControl lst = (ListControl)typeof(SimpleFilterCfgCtrl).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctrl);
+                lst.Items.SynchroniseWithUINow();
+                simple.IncludeCriteria[1].Message = string.Join(" ", Enumerable.Repeat("logon", 40));
+                lst.SelectItem(lst.Items[0]);
+                timer.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                        foreach (Button b in f.Controls.OfType<Button>().Where(b => b.Text.Replace("&", "") == "Yes").ToList()) b.PerformClick();
+                };
+                timer.Start();
+                typeof(SimpleFilterCfgCtrl).GetMethod("btnDelete_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { ctrl, System.EventArgs.Empty });
+
+                Assert.Equal(3, lst.Items.Count);
+                int shown = lst.IdealHeight;
+                lst.LayoutSections();
+                Assert.Equal(lst.IdealHeight, shown);
             }
         }
     }
