@@ -353,7 +353,6 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
 
         private void PopulateControls()
         {
-            lst.ClearItems();
             lst.AddItems(GetMaskCfgItems(), true);
             btnClear.Enabled = lst.Items.Count > 0;
 

@@ -297,7 +297,6 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor {
             foreach (EventLogFilterActionAssignmentCfg faaCfg in faaCollection) {
                 myListItems.Add(new MyListItem(faaCfg, GetCheckState(faaCfg)));
             }
-            lst.ClearItems();
             lst.AddItems(myListItems, true);
             btnClear.Enabled = lst.Items.Count > 0;
         }
