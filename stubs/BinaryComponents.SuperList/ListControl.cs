@@ -522,7 +522,7 @@ namespace BinaryComponents.SuperList
             Rectangle inner = this.Inner;
             g.SetClip(new Rectangle(inner.X, inner.Y + this.HeaderHeight, inner.Width, Math.Max(0, inner.Height - this.HeaderHeight)));
             Rectangle clip = Rectangle.Intersect(e.ClipRectangle, Rectangle.Round(g.ClipBounds));
-            foreach (RowSection rs in this.VisibleRows()) if (clip.IntersectsWith(rs.HostBasedRectangle)) rs.Paint(gs, clip);
+            foreach (RowSection rs in this.VisibleRows()) if (clip.IntersectsWith(rs.HostBasedRectangle)) { rs.PaintBackground(gs); rs.Paint(gs, clip); }
             g.ResetClip();
             if (this.showHeaderSection)
             {

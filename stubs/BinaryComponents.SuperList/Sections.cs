@@ -266,7 +266,9 @@ namespace BinaryComponents.SuperList.Sections
             foreach (Section c in this.Children) c.Size = new Size(c.Size.Width, height);
         }
 
-        public override void Paint(GraphicsSettings gs, Rectangle clipRect)
+        /// <summary>Fills the row's selection (or alternating) background; the list paints it before the row,
+        /// so rows whose section overrides Paint get it too.</summary>
+        internal virtual void PaintBackground(GraphicsSettings gs)
         {
             Rectangle r = this.HostBasedRectangle;
             if (this.IsSelected)
@@ -278,6 +280,11 @@ namespace BinaryComponents.SuperList.Sections
             {
                 using (SolidBrush b = new SolidBrush(this.ListControl.AlternatingRowColor)) gs.Graphics.FillRectangle(b, r.X + this.IndentWidth, r.Y, r.Width - this.IndentWidth, r.Height);
             }
+        }
+
+        public override void Paint(GraphicsSettings gs, Rectangle clipRect)
+        {
+            Rectangle r = this.HostBasedRectangle;
             if (this.IndentWidth > 0) this.PaintIndentArea(gs.Graphics, new Rectangle(r.X, r.Y, this.IndentWidth, r.Height));
             base.Paint(gs, clipRect);
             if (this.IsFocused && this.Host.FocusedSection == this.ListSection)
@@ -329,6 +336,9 @@ namespace BinaryComponents.SuperList.Sections
             this.DeleteChildren();
             this.Size = new Size(Math.Max(this.HeaderSection.Rectangle.Width, maximumSize.Width), this.ListControl.DefaultRowHeight + 4);
         }
+
+        /// <summary>A group row fills its own body.</summary>
+        internal override void PaintBackground(GraphicsSettings gs) { }
 
         public override void Paint(GraphicsSettings gs, Rectangle clipRect)
         {

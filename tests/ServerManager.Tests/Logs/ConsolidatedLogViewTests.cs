@@ -203,6 +203,30 @@ namespace ServerManager.Tests.Logs
       Assert.InRange(sections.Rows, 300, 600);
     }
 
+    // Logs > Watch, message preview on: a clicked row of the Syslog Viewer is drawn on the selection colour, under
+    // the highlight text its row section draws (it was white on white).
+    [Fact]
+    public async Task SyslogViewerDrawsTheSelectedRowOnTheSelectionColour()
+    {
+      var clientDats = await Connect(SyslogServerTests.ServiceDats());
+      var view = new SyslogCtrl();
+      view.Initialize(clientDats, true, true, true, null, DateTime.Now);
+      client.HostLogEntryReceived(new HostLogEntry(new HostCfg(clientDats, "127.0.0.1"), new SyslogEntry("127.0.0.1", "<34>su: selected")));
+      var lst = view.ListControl;
+      Assert.True(ServiceDataFolder.WaitUntil(() => { System.Windows.Forms.Application.DoEvents(); return lst.Items.Count == 1; }));
+      using (var form = new System.Windows.Forms.Form { Width = 800, Height = 500 })
+      using (var bmp = new System.Drawing.Bitmap(800, 500))
+      {
+        form.Controls.Add(lst);   // the list alone: the view's Enter needs the main form
+        form.Show();
+        lst.Focus();
+        lst.SelectedItems.Add(lst.Items[0]);
+        lst.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, lst.Width, lst.Height));
+        // The first row, a pixel under the header (header: font height + 8), above its cells' text.
+        Assert.Equal(System.Drawing.SystemColors.Highlight.ToArgb(), bmp.GetPixel(200, lst.Font.Height + 9).ToArgb());
+      }
+    }
+
     // Logs > Watch, SNMP traps: the SNMP Trap Viewer opened at connect in a background tab lists a trap.
     [Fact]
     public async Task BackgroundSnmpTrapViewerListsTraps()
