@@ -1,7 +1,11 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Reports.DiskMonitors;
+using ServerManager.Lib.Reports.DiskMonitors.LargestFiles;
 using Xunit;
 
 namespace ServerManager.Tests.Reports
@@ -49,6 +53,25 @@ namespace ServerManager.Tests.Reports
         string csv = Path.Combine(data.Dir, "out", "r" + format);
         Assert.True(File.Exists(csv), log.ToString());
         Assert.Contains(expected, File.ReadAllText(csv));
+      }
+    }
+
+    // Disks > Largest Files in the client: a file's icon is drawn inside its row, not over the row below.
+    [Fact]
+    public void LargestFilesListDrawsTheFileIconInsideItsRow()
+    {
+      string file = Path.GetTempFileName();
+      using (var view = new LargestFilesReportDocumentViewCtrl())
+      using (var bmp = new Bitmap(640, 200))
+      {
+        var lst = (BinaryComponents.SuperList.ListControl)view.GetType().GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        lst.Size = bmp.Size;
+        lst.AddItems(new[] { new LargestFilesReportItem(new Delimon.Win32.IO.FileInfo(file), 1) }, true);
+        lst.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+        File.Delete(file);
+        int rowBottom = 1 + lst.Font.Height + 8 + lst.DefaultRowHeight;   // border, header, the one row
+        var below = from x in Enumerable.Range(2, 18) from y in Enumerable.Range(rowBottom, 20) select bmp.GetPixel(x, y).ToArgb();
+        Assert.All(below, c => Assert.Equal(lst.BackColor.ToArgb(), c));
       }
     }
   }

@@ -14,7 +14,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
     /// <summary>
     /// The shell's icon of a file type, by extension, cached per extension and size. Where the
     /// shell cannot be asked (shell32 is Windows only) every type gets the system's plain
-    /// application icon.
+    /// application icon, at the small icon size for a small icon.
     /// </summary>
     public static class IconHandler
     {
@@ -55,7 +55,9 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
                 Icon icon;
                 if (cache.TryGetValue(key, out icon)) return icon;
 
-                icon = GetShellIcon(extension, size) ?? SystemIcons.Application;
+                icon = GetShellIcon(extension, size) ?? (size == IconSize.Small
+                    ? Icon.FromHandle(new Bitmap(SystemIcons.Application.ToBitmap(), System.Windows.Forms.SystemInformation.SmallIconSize).GetHicon())
+                    : SystemIcons.Application);
                 cache[key] = icon;
                 return icon;
             }
