@@ -2,19 +2,23 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using ServerManager.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
+using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.TreeNodes;
+using ServerManager.Service.Ipc;
+using ServerManager.Tests.Service;
 using Xunit;
 
 namespace ServerManager.Tests.Client
 {
-  // Jobs 15, 25, 32, 42: the object tree as the service's data changes under it (template groups, a reloaded
+  // Jobs 15, 25, 30, 32, 42: the object tree as the service's data changes under it (template groups, a reloaded
   // configuration), the check-box tree of the log pickers, and the server node letting go of its windows.
   public class TreeRefreshTests : IDisposable
   {
@@ -136,6 +140,55 @@ namespace ServerManager.Tests.Client
       // The dats a connect gives it; closing its references went back into itself through the main form.
       typeof(BaseTreeNode).GetField("dats", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(server, t.Dats);
       server.CloseReferences();
+    }
+
+    [Fact]
+    public void MonitorsOfAHostShowOnceWhileTheClientLoadsNewTemplates()
+    {
+      // Job 30: after an import the client's own thread loads the service's templates while the tree refreshes a host.
+      IpcServer service = ServiceDataFolder.StartIpcServer(t.Dats, false, "");
+      var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+      client.Dats = new Dats(client);
+      try
+      {
+        client.Open();
+        var server = new IpcServerTreeNode(main, client.Cfg);
+        typeof(BaseTreeNode).GetField("dats", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(server, client.Dats);
+        var computers = new ComputersTreeNode(client.Dats, main);
+        tvw.Nodes.Add(server);
+        server.Nodes.Add(computers);
+        computers.CBExpand();
+        BaseTreeNode host = computers.Nodes.OfType<HostTreeNode>().First();
+        host.CBExpand();
+        string[] before = host.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+        Assert.Contains("CPU", before);
+
+        var ms = new MemoryStream();
+        client.Dats.TemplatesDat.SerializeToPacket(new BinaryWriter(ms));
+        bool done = false;
+        Task loads = Task.Run(() =>
+        {
+          while (!done)
+          {
+            ms.Position = 0;
+            var br = new BinaryReader(ms);
+            byte version = br.ReadByte();
+            br.ReadByte();
+            client.Dats.TemplatesDat.Load(version, br, false);
+          }
+        });
+        for (int i = 0; i < 3; i++)
+          host.RefreshChildren();
+        done = true;
+        loads.Wait();
+
+        Assert.Equal(before.OrderBy(x => x), host.Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(x => x));
+      }
+      finally
+      {
+        client.Stop();
+        service.Stop();
+      }
     }
 
     [Fact]

@@ -316,7 +316,9 @@ namespace ServerManager.Lib.TreeNodes {
             // Determine which children need to be added
             List<BaseTreeNode> newNodes = null;
             foreach (TemplateCfg templateCfg in templateCfgs) {
-                if (!ContainsRepresentative(templateCfg)) {
+                // Known by template id, as above: the client's thread may load the service's next
+                // templates while the children take theirs, so a child can still hold an older object.
+                if (!Nodes.OfType<MonitorTreeNode>().Any(i => i.TemplateCfg.Id == templateCfg.Id)) {
                     if (newNodes == null) { newNodes = new List<BaseTreeNode>(); }
                     // Each monitor node is made by its template's own cfg, so the node type
                     // follows the template type.
