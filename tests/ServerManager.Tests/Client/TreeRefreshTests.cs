@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -189,6 +190,21 @@ namespace ServerManager.Tests.Client
         client.Stop();
         service.Stop();
       }
+    }
+
+    [Fact]
+    public void ServerNodeStopsAClientThatIsRetrying()
+    {
+      // Job 15: the service went away, so its client tries again every 15 s until the connection is edited.
+      var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp) }, false);
+      var server = new IpcServerTreeNode(main, client.Cfg);
+      typeof(BaseTreeNode).GetField("dats", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(server, new Dats(client));
+      client.Start();
+
+      server.Disconnect();
+
+      Assert.False(client.IsRunning);
+      Assert.Empty(server.Nodes);
     }
 
     [Fact]

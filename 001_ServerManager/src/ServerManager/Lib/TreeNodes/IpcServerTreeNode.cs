@@ -211,7 +211,8 @@ namespace ServerManager.Lib.TreeNodes {
 		/// (CloseReferences checks it), then the client is stopped.
 		/// </summary>
 		public void Disconnect() {
-			if(IsConnected) {
+			// Also a client that lost its connection and is retrying it.
+			if(dats != null && dats.IpcClient != null) {
 				//Remove/Close All Child Nodes
 				this.CloseTreeNodeReferences(Nodes);
 				this.CloseReferences();
