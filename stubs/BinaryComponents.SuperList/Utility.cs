@@ -68,6 +68,7 @@ namespace BinaryComponents.WinFormsUtility.Drawing
                     sf.FormatFlags |= StringFormatFlags.NoWrap;
                     sf.Trimming = StringTrimming.EllipsisCharacter;
                 }
+                sf.FormatFlags |= StringFormatFlags.NoClip;
                 sf.HotkeyPrefix = ampersands == Ampersands.Display ? System.Drawing.Text.HotkeyPrefix.None : System.Drawing.Text.HotkeyPrefix.Show;
                 g.DrawString(text, font, b, bounds, sf);
             }
