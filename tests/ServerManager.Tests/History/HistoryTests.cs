@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using MySql.Data.MySqlClient;
 using ServerManager.Lib;
+using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.FileSystem;
@@ -151,6 +152,15 @@ namespace ServerManager.Tests.History
       Assert.Empty(observer.Errors);
     }
 
+    // Job 29: an auto configurator's "Only show failures" leaves out its successful runs (Idle), as its live view does.
+    private void AutoConfigFailuresOnly()
+    {
+      IHistory history = HistoryFactory.Create(new AutoConfigCfg(dats) { Id = 4 }, observer);
+      history.Log(AutoConfigStates.Idle, "Hosts Added: 1");
+      history.Log(AutoConfigStates.Error, "LDAP server unavailable");
+      Assert.Equal("LDAP server unavailable", history.GetHistory(true, 10).Single().Message);
+    }
+
     [Fact]
     public void FileSystemHistory()
     {
@@ -158,6 +168,7 @@ namespace ServerManager.Tests.History
       ((FileSystemDataProviderCfg)AddHistoryProvider(DataProviderTypes.FileSystem).BaseCfg).Path = dir;
       WriteReadAndTruncate();
       WriteReadCollection();
+      AutoConfigFailuresOnly();
     }
 
     [Fact]
@@ -172,6 +183,7 @@ namespace ServerManager.Tests.History
       cfg.Initialize(DataProviderRoles.History, 1, observer);                  // as "Initialize" in the client does
       WriteReadAndTruncate();
       WriteReadCollection();
+      AutoConfigFailuresOnly();
     }
   
     [Fact]
@@ -187,6 +199,7 @@ namespace ServerManager.Tests.History
       cfg.Initialize(DataProviderRoles.History, 1, observer);
       WriteReadAndTruncate();
       WriteReadCollection();
+      AutoConfigFailuresOnly();
     }
 
     // The service keeps the providers in dataproviders.dat: each kind reads back what it wrote.

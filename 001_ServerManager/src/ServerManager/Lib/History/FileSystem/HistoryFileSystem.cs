@@ -223,8 +223,9 @@ namespace ServerManager.Lib.History.FileSystem
                     while (fs.Position < fs.Length)
                     {
                         BaseResult result = this.ReadResult(br);
-                        // Results in the OK state are skipped when info rows are hidden.
-                        if (hideInfoResults && result.MonitorState == MonitorStates.OK)
+                        // Info rows hidden: a monitor's (or report's) OK results, an auto configurator's
+                        // successful (Idle) runs.
+                        if (hideInfoResults && result.State == (autoConfigCfg != null ? (byte)AutoConfigStates.Idle : (byte)MonitorStates.OK))
                             continue;
 
                         results.Add(result);
