@@ -47,12 +47,12 @@ namespace ServerManager.Tests.Logs
 
     private string database;
 
-    private static string Env(string name, string dflt)
+    internal static string Env(string name, string dflt)
     {
       return Environment.GetEnvironmentVariable(name) ?? dflt;
     }
 
-    private static string ConnectionString
+    internal static string ConnectionString
     {
       get { return string.Format("Server={0};Port={1};User Id={2};Password={3}", Env("SM_TEST_MYSQL_HOST", "127.0.0.1"),
                                  Env("SM_TEST_MYSQL_PORT", "3306"), Env("SM_TEST_MYSQL_USER", "smtest"), Env("SM_TEST_MYSQL_PASSWORD", "smtest")); }

@@ -15,10 +15,13 @@ using ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor;
 using ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.FileSystem;
+using ServerManager.Lib.Data.MySQL;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy;
+using ServerManager.Tests.Logs;
+using MySql.Data.MySqlClient;
 using Xunit;
 
 namespace ServerManager.Tests.Monitors
@@ -294,6 +297,66 @@ namespace ServerManager.Tests.Monitors
                 events.Open();
                 Assert.Null(events.GetNext());
                 events.Close();
+            }
+        }
+
+        // Job 3 with the archive: the MySQL primary's syslog and event log entries older than MaxDays move into the
+        // MySQL archive; newer ones stay.
+        [Fact]
+        public void RetentionPolicy_Archive_MovesOldSyslogAndEventLogEntriesToTheArchive()
+        {
+            string db = "arch_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (TempDats t = new TempDats())
+            try
+            {
+                foreach (DataProviderRoles role in new[] { DataProviderRoles.LogRepository, DataProviderRoles.ArchiveLogRepository })
+                {
+                    var dp = new DataProviderCfg(t.Dats, DataProviderTypes.MySQL);
+                    dp.SetRole(role);
+                    var cfg = (MySQLDataProviderCfg)dp.BaseCfg;
+                    cfg.Host = LogRepositoryTests.Env("SM_TEST_MYSQL_HOST", "127.0.0.1") + ":" + LogRepositoryTests.Env("SM_TEST_MYSQL_PORT", "3306");
+                    cfg.Database = db + role;
+                    cfg.User = LogRepositoryTests.Env("SM_TEST_MYSQL_USER", "smtest");
+                    cfg.Pswd = LogRepositoryTests.Env("SM_TEST_MYSQL_PASSWORD", "smtest");
+                    t.Dats.DataProvidersDat.SetItem(dp, true);
+                    cfg.Initialize(role, 1, new TempDats.Messages());
+                }
+                HostCfg host = t.AddHost("web1");
+                IRepositorySyslog syslog = SyslogRepositoryFactory.Create(t.Dats, host.Host);
+                syslog.Append(new SyslogEntry(host.Host, "<34>old") { TimeGenerated = DateTime.Now.AddDays(-3).Ticks });
+                syslog.Append(new SyslogEntry(host.Host, "<34>new") { TimeGenerated = DateTime.Now.AddHours(-1).Ticks });
+                IRepositoryEventLog events = EventLogRepositoryFactory.Create(t.Dats, host.Host, "System");
+                events.StartSession();
+                events.WriteToSession(new CBEventLogEntry("System", host.Host, "old") { TimeGenerated = DateTime.Now.AddDays(-3).Ticks });
+                bool cancel = false;
+                events.CommitSession(ref cancel);
+                TemplateCfg retention = t.AddTemplate(host, TemplateTypes.LogRepositoryRetentionPolicy);
+                ((LogRepositoryRetentionPolicyTemplateCfg)retention.BaseCfg).MaxDays = 1;
+                ((LogRepositoryRetentionPolicyTemplateCfg)retention.BaseCfg).TruncateOption = TruncateOptions.Archive;
+                SystemStatus.Load();
+
+                MonitorResult result = TemplateFactory.CreateMonitor(host, retention, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal("Removed 2 entries of web1 from the log repository.", result.Message);
+                IRepositorySyslog archivedSyslog = SyslogRepositoryFactory.CreateArchive(t.Dats, host.Host);
+                IRepositoryEventLog archivedEvents = EventLogRepositoryFactory.CreateArchive(t.Dats, host.Host, "System");
+                foreach (IRepositoryLog log in new IRepositoryLog[] { syslog, archivedSyslog, events, archivedEvents })
+                    log.Open();
+                Assert.Equal("new", syslog.GetNext().Message);
+                Assert.Equal("old", archivedSyslog.GetNext().Message);
+                Assert.Null(events.GetNext());
+                Assert.Equal("old", archivedEvents.GetNext().Message);
+                Assert.Null(syslog.GetNext());
+                Assert.Null(archivedSyslog.GetNext());
+                Assert.Null(archivedEvents.GetNext());
+            }
+            finally
+            {
+                using (var c = new MySqlConnection(LogRepositoryTests.ConnectionString))
+                {
+                    c.Open();
+                    new MySqlCommand(string.Format("DROP DATABASE IF EXISTS {0}LogRepository; DROP DATABASE IF EXISTS {0}ArchiveLogRepository", db), c).ExecuteNonQuery();
+                }
             }
         }
     }
