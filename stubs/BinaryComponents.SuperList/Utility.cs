@@ -68,9 +68,14 @@ namespace BinaryComponents.WinFormsUtility.Drawing
                     sf.FormatFlags |= StringFormatFlags.NoWrap;
                     sf.Trimming = StringTrimming.EllipsisCharacter;
                 }
+                // libgdiplus draws a line's underscores one pixel below its box, where its own clip cuts them off;
+                // with NoClip it clips nothing at all, so the text is clipped here to the box and that pixel row.
                 sf.FormatFlags |= StringFormatFlags.NoClip;
                 sf.HotkeyPrefix = ampersands == Ampersands.Display ? System.Drawing.Text.HotkeyPrefix.None : System.Drawing.Text.HotkeyPrefix.Show;
+                var state = g.Save();
+                g.IntersectClip(new Rectangle(bounds.X, bounds.Y, bounds.Width, bounds.Height + 1));
                 g.DrawString(text, font, b, bounds, sf);
+                g.Restore(state);
             }
         }
     }

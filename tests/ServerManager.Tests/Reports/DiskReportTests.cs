@@ -74,5 +74,27 @@ namespace ServerManager.Tests.Reports
         Assert.All(below, c => Assert.Equal(lst.BackColor.ToArgb(), c));
       }
     }
+
+    // Disks > Largest Files: a path wider than the File column stays in its cell (not over Size), and the
+    // underscores of its last line still show.
+    [Fact]
+    public void LargestFilesListKeepsALongPathInsideItsColumn()
+    {
+      string file = Path.Combine(Path.GetTempPath(), "big_file_" + new string('w', 120) + ".bin");
+      File.WriteAllText(file, "x");
+      using (var view = new LargestFilesReportDocumentViewCtrl())
+      using (var bmp = new Bitmap(640, 200))
+      {
+        var lst = (BinaryComponents.SuperList.ListControl)view.GetType().GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        lst.Size = bmp.Size;
+        lst.AddItems(new[] { new LargestFilesReportItem(new Delimon.Win32.IO.FileInfo(file), 1) }, true);
+        lst.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+        File.Delete(file);
+        int rowBottom = 1 + lst.Font.Height + 8 + lst.DefaultRowHeight, nameRight = 1 + lst.Columns[0].Width + lst.Columns[1].Width;
+        Func<int, int, bool> ink = (x, y) => bmp.GetPixel(x, y).ToArgb() != lst.BackColor.ToArgb();
+        Assert.False(Enumerable.Range(nameRight - 3, 30).Any(x => Enumerable.Range(rowBottom - 18, 17).Any(y => ink(x, y))));
+        Assert.True(Enumerable.Range(21, nameRight - 24).Any(x => ink(x, rowBottom - 2)));   // the underscore row
+      }
+    }
   }
 }
