@@ -221,7 +221,26 @@ namespace ServerManager.Service.Ipc
 
 					if (!queryAvailableData)
 					{
-						Thread.Sleep(100);
+						// Waits (at most 100 ms) for any client's next packet rather than sleeping, so that a request is
+						// answered as soon as it comes: a console waits for one after each monitor run that ends.
+						List<Socket> sockets;
+						lock (sessions)
+						{
+							sockets = sessions.ConvertAll(session => session.Socket);
+						}
+
+						try
+						{
+							if (sockets.Count == 0)
+								Thread.Sleep(100);
+							else
+								Socket.Select(sockets, null, null, 100000);
+						}
+						catch (Exception)
+						{
+							// a socket closed meanwhile: the next pass closes its session
+							Thread.Sleep(100);
+						}
 					}
 				}
 

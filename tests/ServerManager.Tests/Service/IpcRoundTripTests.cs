@@ -258,6 +258,21 @@ namespace ServerManager.Tests.Service
             Assert.Equal(Config.Port, client.GetConfigXmlCfg().Port);
             silent.Stop();
         }
+
+        // Job 41: a console asks for the saved state of each monitor run that ends and waits for it on the window's
+        // thread; a syslog flood ends a run every 50 ms, so each answer has to come well within that.
+        [Fact]
+        public void Client_gets_answers_sooner_than_a_floods_runs_end()
+        {
+            server = ServiceDataFolder.StartIpcServer(new Dats(), false, "");
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, true);
+            client.Open();
+            Stopwatch run = Stopwatch.StartNew();
+            for (int i = 0; i < 40; i++)
+                client.GetConfigXmlCfg();
+
+            Assert.True(run.ElapsedMilliseconds < 1000, run.ElapsedMilliseconds + " ms for 40 answers");
+        }
     }
 
     [CollectionDefinition(IpcRoundTripTests.Alone, DisableParallelization = true)]

@@ -100,6 +100,11 @@ namespace ServerManager.Lib.Ipc
 			get { return state; }
 		}
 
+		public Socket Socket
+		{
+			get { return s; }
+		}
+
 		public int TotalBytesRecv
 		{
 			get { return totalBytesRecv; }
@@ -136,6 +141,13 @@ namespace ServerManager.Lib.Ipc
 					throw new IOException( "The socket was closed." );
 				}
 			}		
+
+			// Readable with nothing to read: the other end closed the connection (a wait for input would not wait).
+
+			if( s.Poll( 0, SelectMode.SelectRead ) && s.Available == 0 )
+			{
+				throw new IOException( "The socket was closed." );
+			}
 
 			// Anything?  Loop on the message receiver until we don't have
 			// a packet...

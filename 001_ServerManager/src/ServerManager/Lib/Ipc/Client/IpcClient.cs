@@ -358,9 +358,9 @@ namespace ServerManager.Lib.Ipc.Client {
 							CloseSession(new Exception(msg));
 						}
 
-						// there was no work to do then yield to other processes
-						if (isMessageRead == false)
-							Thread.Sleep(30);
+						// there was no work to do then wait (at most 30 ms) for the service's next packet
+						if (isMessageRead == false && isSessionConnected == true)
+							session.Socket.Poll(30000, SelectMode.SelectRead);
 					}
 					catch (Exception ex) {
 						Status(Priority.Error, string.Format(Resources.STR_IPC_RECONNECTING, ex.Message));
@@ -634,6 +634,11 @@ namespace ServerManager.Lib.Ipc.Client {
 					commandQueue.Add(cmd);
 					pendingResponses.Add(cmd.CommandId, cmd);
 				}
+
+				// sent now, not when the IpcClient thread next looks at the queue (after up to 30 ms of waiting for input)
+				foreach (Command queued in commandQueue)
+					session.Smp.SendCommand(queued);
+				commandQueue.Clear();
 			}
 
 			// wait for the comand to be sent and the response to be received
