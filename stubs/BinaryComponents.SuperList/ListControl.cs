@@ -524,6 +524,7 @@ namespace BinaryComponents.SuperList
         protected override void OnPaint(PaintEventArgs e)
         {
             this.EnsureLayout();
+            this.MeasureShownRows();
             Graphics g = e.Graphics;
             Section.GraphicsSettings gs = new Section.GraphicsSettings(g);
             Rectangle inner = this.Inner;
@@ -539,6 +540,31 @@ namespace BinaryComponents.SuperList
             }
             if (this.borderStyle != BorderStyle.None)
                 ControlPaint.DrawBorder(g, this.ClientRectangle, SystemColors.ControlDark, ButtonBorderStyle.Solid);
+        }
+
+        /// <summary>Lays the shown rows out again before a paint (a caller that changed a row's object in place
+        /// only invalidates the list); when a height changed, the rows under it move and the list paints again.</summary>
+        private void MeasureShownRows()
+        {
+            List<RowSection> shown = new List<RowSection>(this.VisibleRows());
+            bool changed = false;
+            using (Graphics g = this.CreateGraphics())
+                foreach (RowSection rs in shown)
+                {
+                    int height = rs.Size.Height;
+                    rs.Layout(new Section.GraphicsSettings(g), new Size(this.contentWidth, int.MaxValue / 4));
+                    changed |= rs.Size.Height != height;
+                }
+            if (!changed) return;
+            int y = shown[0].Location.Y;
+            for (int i = shown[0].Position; i < this.rows.Count; i++)
+            {
+                MoveDown(this.rows[i], y - this.rows[i].Location.Y);
+                y += Math.Max(1, this.rows[i].Size.Height);
+            }
+            this.contentHeight = y;
+            this.UpdateScrollBars();
+            this.Invalidate();
         }
 
         private IEnumerable<RowSection> VisibleRows()

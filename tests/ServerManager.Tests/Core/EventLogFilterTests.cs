@@ -155,5 +155,36 @@ namespace ServerManager.Tests.Core
                 Assert.Equal(lst.IdealHeight, shown);
             }
         }
+
+        // Modify a criterion to a much longer message › OK: the editor changes it in place and invalidates the
+        // list, whose next paint shows the row at the height of the wrapped message.
+        [Fact]
+        public void SimpleFilterEditor_ShowsAModifiedCriterionAtItsNewHeight()
+        {
+            using (new ServiceDataFolder())
+            using (Form form = new Form { Width = 800, Height = 500 })
+            using (SimpleFilterCfgCtrl ctrl = new SimpleFilterCfgCtrl { Dock = DockStyle.Fill })
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                ctrl.Value = (SimpleFilterCfg)NewSimpleFilter(new Dats()).BaseCfg;
+                form.Controls.Add(ctrl);
+                form.Show();
+                ListControl lst = (ListControl)typeof(SimpleFilterCfgCtrl).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctrl);
+                lst.SelectItem(lst.Items[1]);
+                int before = lst.IdealHeight;
+                timer.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.OfType<SimpleFilterCriteriaForm>().ToList())
+                    {
+                        f.Controls.Find("txtMessage", true)[0].Text = string.Join(" ", Enumerable.Repeat("logon", 40));
+                        ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
+                    }
+                };
+                timer.Start();
+                typeof(SimpleFilterCfgCtrl).GetMethod("ModifySelectedItem", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ctrl, new object[] { ctrl, System.EventArgs.Empty });
+                lst.Refresh();
+                Assert.True(lst.IdealHeight > before);
+            }
+        }
     }
 }
