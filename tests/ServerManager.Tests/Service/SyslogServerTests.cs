@@ -152,8 +152,9 @@ namespace ServerManager.Tests.Service
 
             IRepositorySyslog repository = SyslogRepositoryFactory.Create(dats, "127.0.0.1");
             bool stored = ServiceDataFolder.WaitUntil(() => repository.GetLastEntry()?.Message.Contains("first message") == true);
-            foreach (BaseMonitor m in ServiceTickTests.Monitors(service).Values)
-                m.SignalStop();
+            lock (ServiceTickTests.Monitors(service))
+                foreach (BaseMonitor m in ServiceTickTests.Monitors(service).Values)
+                    m.SignalStop();
             Assert.True(stored);
         }
 
@@ -185,8 +186,9 @@ namespace ServerManager.Tests.Service
 
             IRepositorySyslog repository = SyslogRepositoryFactory.Create(dats, "127.0.0.1");
             bool stored = ServiceDataFolder.WaitUntil(() => repository.GetLastEntry()?.Message.Contains("before the tick") == true);
-            foreach (BaseMonitor m in ServiceTickTests.Monitors(service).Values)
-                m.SignalStop();
+            lock (ServiceTickTests.Monitors(service))
+                foreach (BaseMonitor m in ServiceTickTests.Monitors(service).Values)
+                    m.SignalStop();
             Assert.True(stored);
         }
 
