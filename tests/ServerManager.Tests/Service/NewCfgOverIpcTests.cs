@@ -155,8 +155,8 @@ namespace ServerManager.Tests.Service
                     var links = new HostTemplateLinksDat(client.Dats.HostTemplateLinksDat);   // tree > Assign
                     links.AddItem(host, template, false);
                     links.Save();
-                    for (int i = 0; i < 100 && !client.Dats.HostTemplateLinksDat.IsAssigned(host, template); i++)
-                        await Task.Delay(100);
+                    // waited for without await: the view made this thread's context the controls' one, which nothing pumps
+                    ServiceDataFolder.WaitUntil(() => client.Dats.HostTemplateLinksDat.IsAssigned(host, template));
                     typeof(TemplateCfgDocumentViewCtrl).GetMethod("Store", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
                 }
 
