@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using System.Collections.Generic;
 using ServerManager.Lib.AutoConfigs;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.FileSystem;
@@ -248,6 +249,19 @@ namespace ServerManager.Lib.History
 				default:
 					throw new NotImplementedException();
 			}
+		}
+
+		/// <summary>
+		/// An auto configurator's history without its info rows, its successful (Idle) runs, the newest
+		/// maxRowCount of them (all with -1). The database providers' statement for hidden info rows leaves
+		/// out a monitor's OK (3), which for an auto configurator is Running, never stored.
+		/// </summary>
+		public static List<BaseResult> AutoConfigFailures(List<BaseResult> history, int maxRowCount)
+		{
+			List<BaseResult> failures = history.FindAll(r => r.State != (byte)AutoConfigStates.Idle);
+			if (maxRowCount != -1 && failures.Count > maxRowCount)
+				failures.RemoveRange(0, failures.Count - maxRowCount);
+			return failures;
 		}
 	}
 }

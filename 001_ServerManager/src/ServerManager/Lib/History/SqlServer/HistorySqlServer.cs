@@ -171,15 +171,9 @@ namespace ServerManager.Lib.History.SqlServer
             if (!hideInfoResults && maxRowCount == -1)
                 return GetHistory();
 
-            // The statement below leaves out a monitor's OK (3), which for an auto configurator is Running,
-            // never stored: its info rows are its successful (Idle) runs, left out here from all its rows.
+            // The statement below leaves out a monitor's OK only: an auto configurator's info rows are its successful runs.
             if (hideInfoResults && autoConfigCfg != null)
-            {
-                List<BaseResult> failures = GetHistory().FindAll(r => r.State != (byte)AutoConfigStates.Idle);
-                if (maxRowCount != -1 && failures.Count > maxRowCount)
-                    failures.RemoveRange(0, failures.Count - maxRowCount);
-                return failures;
-            }
+                return HistoryFactory.AutoConfigFailures(GetHistory(), maxRowCount);
 
             List<BaseResult> results = new List<BaseResult>();
 
