@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Filters;
 using ServerManager.Lib.Hosts;
@@ -251,6 +252,28 @@ namespace ServerManager.Tests.Monitors
                     lines.Add(e.Message);
                 rep.Close();
                 Assert.Equal(new[] { "one", "two", "three" }, lines);
+            }
+        }
+
+        // Jobs 3, 24: the retention editor opens a policy with a filter (id 13 of the service's
+        // ready-made filters) on "entries that pass the retention filter", its filter panel enabled.
+        [Fact]
+        public void RetentionPolicyEditor_WithAFilter_ShowsTheFilterOption()
+        {
+            using (TempDats t = new TempDats())
+            using (Form form = new Form())
+            {
+                t.Dats.FiltersDat.CreateDefaultObjects();
+                TemplateCfg retention = t.AddTemplate(null, TemplateTypes.LogRepositoryRetentionPolicy);
+                ((LogRepositoryRetentionPolicyTemplateCfg)retention.BaseCfg).FilterId = t.Dats.FiltersDat.GetItem(13).Id;
+                var editor = new ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy.TemplateCfgCtrl();
+                form.Controls.Add(editor);
+                editor.Initialize(t.Dats);
+
+                editor.Value = retention;
+
+                Assert.Equal(1, ((ComboBox)editor.Controls.Find("cbxRetentionOption", true)[0]).SelectedIndex);
+                Assert.True(editor.Controls.Find("pnlFilter", true)[0].Enabled);
             }
         }
 

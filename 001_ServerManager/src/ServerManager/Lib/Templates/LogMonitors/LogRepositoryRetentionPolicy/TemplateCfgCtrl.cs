@@ -367,7 +367,8 @@ namespace ServerManager.Lib.Templates.LogMonitors.LogRepositoryRetentionPolicy
         {
             generalCtrl.Values = cfgs;
 
-            CBControl.SetComboBox((from i in typeCfgs select i.FilterId).ToList(), cbxRetentionOption);
+            // Option 1 (entries the filter selects) with a filter, 0 (all entries) with FilterId 0.
+            CBControl.SetComboBox((from i in typeCfgs select i.FilterId != 0).ToList(), cbxRetentionOption);
 
             var filterIds = (from i in typeCfgs select i.FilterId).Distinct();
 
