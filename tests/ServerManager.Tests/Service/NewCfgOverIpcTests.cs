@@ -13,6 +13,7 @@ using ServerManager.Lib.Reports;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.ServerMonitors.Http;
 using ServerManager.Service.Ipc;
+using ServerManager.Service.Licensing;
 using Xunit;
 
 namespace ServerManager.Tests.Service
@@ -98,6 +99,35 @@ namespace ServerManager.Tests.Service
             Assert.Same(open, await Task.WhenAny(open, Task.Delay(TimeSpan.FromSeconds(60))));
             await open;
             return client;
+        }
+
+        // Jobs 19, 49: Server Properties opened from the server's node (View > Initialize) lists the service's
+        // licences on its Licenses tab, and keeps its first tab shown.
+        [Fact]
+        public async Task Server_properties_from_the_tree_list_the_services_licences()
+        {
+            var dats = new Dats();
+            InstalledLicenses.Items.Add(new License(DateTime.Now, "001A2B3C4D5E"));   // the trial, as the service installs it
+            dats.Licenses = InstalledLicenses.Items;
+            IpcServer server = ServiceDataFolder.StartIpcServer(dats, false, "");
+            IpcClient client = await Connect(server);
+            try
+            {
+                using (var view = new IpcServerPropertiesDocumentViewCtrl())
+                {
+                    view.Initialize(client.Dats);
+                    var licenses = (System.Windows.Forms.ListView)typeof(IpcServerPropertiesDocumentViewCtrl).GetField("lvwLicenses", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+                    var tab = (System.Windows.Forms.TabControl)typeof(IpcServerPropertiesDocumentViewCtrl).GetField("tab", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+                    Assert.Equal("Demo", Assert.Single(licenses.Items.Cast<System.Windows.Forms.ListViewItem>()).SubItems[2].Text);
+                    Assert.Equal(0, tab.SelectedIndex);
+                }
+            }
+            finally
+            {
+                client.Stop();
+                server.Stop();
+                InstalledLicenses.Items.Clear();
+            }
         }
 
         // Jobs 24, 25: an HTTP template made from a URL (New > Template > HTTP) is stored with the URL's new host

@@ -108,6 +108,7 @@ namespace ServerManager.Lib.Ipc
                 {
                     SelectDataProvider((DataProviderCfg)selected);
                 }
+                LoadLicenses();
                 configDirty = dataProviderDirty = false;
             }
             finally
@@ -141,6 +142,12 @@ namespace ServerManager.Lib.Ipc
         /// </summary>
         public void ViewLicenses()
         {
+            LoadLicenses();
+            tab.SelectedTab = tpLicenses;
+        }
+
+        private void LoadLicenses()
+        {
             lvwLicenses.Items.Clear();
             foreach (License license in dats.IpcClient.GetLicenses())
             {
@@ -153,7 +160,6 @@ namespace ServerManager.Lib.Ipc
                     license.DateExpires.ToShortDateString()
                 }));
             }
-            tab.SelectedTab = tpLicenses;
         }
 
         private void lstDataProviders_SelectedIndexChanged(object sender, EventArgs e)
