@@ -222,11 +222,12 @@ namespace ServerManager.Service.Ipc
 					if (!queryAvailableData)
 					{
 						// Waits (at most 100 ms) for any client's next packet rather than sleeping, so that a request is
-						// answered as soon as it comes: a console waits for one after each monitor run that ends.
+						// answered as soon as it comes: a console waits for one after each monitor run that ends. A socket
+						// holding part of a packet's length is readable, so Select would not wait: it is only read each pass.
 						List<Socket> sockets;
 						lock (sessions)
 						{
-							sockets = sessions.ConvertAll(session => session.Socket);
+							sockets = sessions.FindAll(session => !session.IsLengthPartial).ConvertAll(session => session.Socket);
 						}
 
 						try

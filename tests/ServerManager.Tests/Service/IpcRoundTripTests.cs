@@ -273,6 +273,28 @@ namespace ServerManager.Tests.Service
 
             Assert.True(run.ElapsedMilliseconds < 1000, run.ElapsedMilliseconds + " ms for 40 answers");
         }
+
+        // Job 8: a connection holding part of a packet's header (its version and 2 of the 4 length bytes) leaves the
+        // service's reader and the console's IpcClient thread waiting, not reading that socket in a busy loop.
+        [Fact]
+        public void Part_of_a_header_keeps_neither_end_busy()
+        {
+            server = ServiceDataFolder.StartIpcServer(new Dats(), false, "");
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, true);
+            client.Open();
+            var sessions = (System.Collections.IList)typeof(IpcServer).GetField("sessions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+            lock (sessions) ((BaseSession)sessions[0]).Socket.Send(new byte[] { 1, 0x10, 0 });   // to the console
+            using (var raw = new TcpClient("127.0.0.1", Config.Port))
+            {
+                raw.GetStream().Write(new byte[] { 1, 0x10, 0 }, 0, 3);   // to the service
+                Assert.True(ServiceDataFolder.WaitUntil(() => { lock (sessions) return sessions.Count == 2; }));
+                TimeSpan cpu = Process.GetCurrentProcess().TotalProcessorTime;
+                Thread.Sleep(1000);
+                TimeSpan used = Process.GetCurrentProcess().TotalProcessorTime - cpu;
+
+                Assert.True(used < TimeSpan.FromMilliseconds(500), used.TotalMilliseconds + " ms of CPU in 1 s");
+            }
+        }
     }
 
     [CollectionDefinition(IpcRoundTripTests.Alone, DisableParallelization = true)]

@@ -105,6 +105,12 @@ namespace ServerManager.Lib.Ipc
 			get { return s; }
 		}
 
+		/// <summary>
+		/// The last CheckInputStream left 1 to 3 bytes of a packet's length unread: the socket stays readable, so a wait
+		/// for input on it returns at once.
+		/// </summary>
+		public bool IsLengthPartial { get; private set; }
+
 		public int TotalBytesRecv
 		{
 			get { return totalBytesRecv; }
@@ -177,6 +183,8 @@ namespace ServerManager.Lib.Ipc
 
 							recvState = CONN_PAYLOAD_RECV;
 						}
+
+						IsLengthPartial = recvState == CONN_LENGTH_RECV && s.Available > 0;
 
 						// Blow out of Switch...
 

@@ -358,8 +358,11 @@ namespace ServerManager.Lib.Ipc.Client {
 							CloseSession(new Exception(msg));
 						}
 
-						// there was no work to do then wait (at most 30 ms) for the service's next packet
-						if (isMessageRead == false && isSessionConnected == true)
+						// there was no work to do then wait (at most 30 ms) for the service's next packet; a socket holding
+						// part of a packet's length is readable, so Poll would not wait: sleep then
+						if (isMessageRead == false && isSessionConnected == true && session.IsLengthPartial)
+							Thread.Sleep(30);
+						else if (isMessageRead == false && isSessionConnected == true)
 							session.Socket.Poll(30000, SelectMode.SelectRead);
 					}
 					catch (Exception ex) {
