@@ -69,10 +69,10 @@ namespace BinaryComponents.SuperList
     {
         private readonly ListControl owner;
         internal ItemList(ListControl owner) { this.owner = owner; }
-        // After a clear or a removal every row is laid out again (an object added back may show other text now).
+        // After a clear or a RemoveRange (an editor's Delete) every row is laid out again (an object added back may
+        // show other text now); Remove and RemoveAt keep the other rows' layouts (a status list drops its oldest row
+        // for each new one), and the rows on screen are laid out again before each paint anyway.
         public override void Clear() { this.owner.relayout = true; base.Clear(); }
-        public override bool Remove(object item) { this.owner.relayout = true; return base.Remove(item); }
-        public override void RemoveAt(int index) { this.owner.relayout = true; base.RemoveAt(index); }
         public void AddRange(object[] range) { base.AddRange(range); }
         public void AddRange(IEnumerable range) { foreach (object o in range) this.items.Add(o); this.OnDataChanged(); }
         public void RemoveRange(IEnumerable range)

@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using ServerManager.Lib.Logging;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Reports.DiskMonitors;
 using ServerManager.Lib.Reports.DiskMonitors.LargestFiles;
@@ -94,6 +96,21 @@ namespace ServerManager.Tests.Reports
         Func<int, int, bool> ink = (x, y) => bmp.GetPixel(x, y).ToArgb() != lst.BackColor.ToArgb();
         Assert.False(Enumerable.Range(nameRight - 3, 30).Any(x => Enumerable.Range(rowBottom - 18, 17).Any(y => ink(x, y))));
         Assert.True(Enumerable.Range(21, nameRight - 24).Any(x => ink(x, rowBottom - 2)));   // the underscore row
+      }
+    }
+
+    // Disks > Largest Files on /usr: the scan's status list keeps the last 1,000 messages, one a folder; dropping
+    // the oldest for each new one lays out only the new row, not every row again (the dialog froze for minutes).
+    [Fact]
+    public void ScanStatusListLaysOutOnlyTheNewRowWhenItDropsTheOldest()
+    {
+      using (var lst = new StatusCtrl())
+      {
+        var rows = typeof(BinaryComponents.SuperList.ListControl).GetField("rows", BindingFlags.NonPublic | BindingFlags.Instance);
+        for (int i = 0; i <= StatusCtrl.MAX_ROW_COUNT; i++) lst.AppendStatus(Priority.Info, "/usr/share/" + i);
+        var before = ((IList)rows.GetValue(lst)).Cast<object>().ToList();
+        lst.AppendStatus(Priority.Info, "/usr/share/next");
+        Assert.Single(((IList)rows.GetValue(lst)).Cast<object>().Except(before));
       }
     }
   }
