@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Threading;
 
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Logging;
@@ -19,6 +20,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors
     protected BackgroundWorker t;
     protected IStatus observer;
     protected Exception lastError;
+    private SynchronizationContext context;
 
     public abstract void DoWork(object sender, DoWorkEventArgs e);
 
@@ -29,9 +31,10 @@ namespace ServerManager.Lib.Reports.DiskMonitors
 
     public void Status(Priority pri, string msg)
     {
-      // Messages go through ReportProgress so the observer is called on the thread that started
-      // the worker.
-      t.ReportProgress(0, new LogMessage(pri, msg));
+      // The observer is called on the thread that started the worker, and each message waits for it:
+      // posted ahead (ReportProgress), a scan faster than the window queued its messages in front of
+      // the dialog's paints and its Cancel.
+      context.Send(delegate { ProgressChanged(this, new ProgressChangedEventArgs(0, new LogMessage(pri, msg))); }, null);
     }
 
     private void ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -112,6 +115,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors
 
       this.owner = owner;
       this.observer = observer;
+      this.context = SynchronizationContext.Current;
 
       // A previous run's error must not fail this run.
       lastError = null;
