@@ -336,12 +336,8 @@ namespace ServerManager.Lib.Ipc.Client {
 						bool isMessageRead = false;
 						try {
 							// first check for write activity
-							lock (commandQueue) {
-								foreach (Command cmd in commandQueue)
-									session.Smp.SendCommand(cmd);
-
-								commandQueue.Clear();
-							}
+							lock (commandQueue)
+								SendQueuedCommands();
 
 							// next we check read instructions
 							if (session.CheckInputStream() == true)
@@ -360,10 +356,12 @@ namespace ServerManager.Lib.Ipc.Client {
 
 						// there was no work to do then wait (at most 30 ms) for the service's next packet; a socket holding
 						// part of a packet's length is readable, so Poll would not wait: sleep then
-						if (isMessageRead == false && isSessionConnected == true && session.IsLengthPartial)
-							Thread.Sleep(30);
-						else if (isMessageRead == false && isSessionConnected == true)
-							session.Socket.Poll(30000, SelectMode.SelectRead);
+						if (isMessageRead == false && isSessionConnected == true) {
+							if (session.IsLengthPartial)
+								Thread.Sleep(30);
+							else
+								session.Socket.Poll(30000, SelectMode.SelectRead);
+						}
 					}
 					catch (Exception ex) {
 						Status(Priority.Error, string.Format(Resources.STR_IPC_RECONNECTING, ex.Message));
@@ -622,6 +620,14 @@ namespace ServerManager.Lib.Ipc.Client {
 			}
 		}
 
+		// sends and empties the command queue; the caller holds its lock
+		private void SendQueuedCommands() {
+			foreach (Command cmd in commandQueue)
+				session.Smp.SendCommand(cmd);
+
+			commandQueue.Clear();
+		}
+
 		private void WaitForResponse(Command cmd) {
 			lock (commandQueue) {
 				if (IsConnected == false) {
@@ -639,9 +645,7 @@ namespace ServerManager.Lib.Ipc.Client {
 				}
 
 				// sent now, not when the IpcClient thread next looks at the queue (after up to 30 ms of waiting for input)
-				foreach (Command queued in commandQueue)
-					session.Smp.SendCommand(queued);
-				commandQueue.Clear();
+				SendQueuedCommands();
 			}
 
 			// wait for the comand to be sent and the response to be received
