@@ -1,12 +1,16 @@
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Reports;
 using ServerManager.Lib.Reports.DiskMonitors;
+using ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles;
 using ServerManager.Lib.Reports.DiskMonitors.LargestFiles;
 using Xunit;
 
@@ -112,6 +116,53 @@ namespace ServerManager.Tests.Reports
         lst.AppendStatus(Priority.Info, "/usr/share/next");
         Assert.Single(((IList)rows.GetValue(lst)).Cast<object>().Except(before));
       }
+    }
+
+    // Disks > Duplicate Files on /usr: each folder's message waits for the window, so a Cancel the window handles
+    // while the scan runs stops the scan, not only after every folder's message was shown (the dialog froze for minutes).
+    [Fact]
+    public void DuplicateFilesScanWaitsForTheWindowSoCancelStopsIt()
+    {
+      using (var data = new ReportTestData())
+      {
+        string tree = Path.Combine(data.Dir, "tree");
+        for (int i = 0; i < 200; i++) Directory.CreateDirectory(Path.Combine(tree, "d" + i));
+        var cfg = (DuplicateFilesReportCfg)data.NewReport(ReportTypes.DuplicateFiles).BaseCfg;
+        cfg.DirectoriesCfg.AddDirectory(tree);
+        var worker = new DuplicateFilesReportBackgroundWorker(cfg);
+        var log = new StatusLog();
+        var window = new WindowThread();
+        var old = SynchronizationContext.Current;
+        using (var dialog = new DiskMonitorBackgroundStatusForm(worker))
+        {
+          // The dialog starts the scan on the window's thread.
+          SynchronizationContext.SetSynchronizationContext(window);
+          try { worker.RunAsync(dialog, log); }
+          finally { SynchronizationContext.SetSynchronizationContext(old); }
+          Thread.Sleep(500);   // the window busy (painting) while the scan runs; then Cancel is clicked
+          worker.Cancel();
+          Action next;
+          while (!log.ToString().Contains("Complete") && window.Queue.TryTake(out next, 10000)) next();
+          Assert.Equal(DialogResult.Cancel, dialog.DialogResult);
+          Assert.True(log.ToString().Split('\n').Length < 20, log.ToString());   // 200 folders, each scanned twice
+        }
+      }
+    }
+
+    // The window's thread: what a worker posts or sends it waits in its queue until the window takes it.
+    private sealed class WindowThread : SynchronizationContext
+    {
+      public readonly BlockingCollection<Action> Queue = new BlockingCollection<Action>();
+      public override void Post(SendOrPostCallback d, object state) { Queue.Add(() => d(state)); }
+      public override void Send(SendOrPostCallback d, object state)
+      {
+        using (var done = new ManualResetEventSlim())
+        {
+          Queue.Add(() => { d(state); done.Set(); });
+          done.Wait();
+        }
+      }
+      public override SynchronizationContext CreateCopy() { return this; }
     }
   }
 }

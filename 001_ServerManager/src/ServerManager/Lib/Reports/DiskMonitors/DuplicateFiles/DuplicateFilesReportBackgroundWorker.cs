@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.ComponentModel;
+using System.Threading;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.Properties;
 using ServerManager.Lib.Logging;
@@ -19,6 +20,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
         private BackgroundWorker t;
         private IStatus observer;
         private Exception lastError;
+        private SynchronizationContext context;
 
         public List<DuplicateFilesReportItem> Items;
 
@@ -31,8 +33,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
         {
             try
             {
-                // Passing this routes the cfg's status calls through Status and so through
-                // ReportProgress.
+                // Passing this routes the cfg's status calls through Status and so to the observer.
                 this.duplicateFilesReportCfg.Initialize(this);
                 this.Items = this.duplicateFilesReportCfg.ExecuteFromUI();
             }
@@ -46,9 +47,10 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
 
         public void Status(Priority pri, string msg)
         {
-            // ReportProgress hands the message to the observer on the thread that started the
-            // scan; the percentage is not used.
-            this.t.ReportProgress(0, new LogMessage(pri, msg));
+            // The observer is called on the thread that started the scan, and each message waits
+            // for it: posted ahead (ReportProgress), a scan faster than the window queued its
+            // messages in front of the dialog's paints and its Cancel.
+            this.context.Send(delegate { ProgressChanged(this, new ProgressChangedEventArgs(0, new LogMessage(pri, msg))); }, null);
         }
 
         private void ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -140,6 +142,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
 
             this.owner = owner;
             this.observer = observer;
+            this.context = SynchronizationContext.Current;
             // A fresh BackgroundWorker and cleared lastError keep an earlier failure out of this
             // run.
             this.lastError = null;
