@@ -8,9 +8,12 @@ using System.Windows.Forms;
 using ServerManager.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
+using ServerManager.Lib.Groups;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Client;
+using ServerManager.Lib.LogRepository;
+using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.TreeNodes;
 using ServerManager.Service.Ipc;
@@ -89,6 +92,44 @@ namespace ServerManager.Tests.Client
 
       Assert.True(repository.ContainsRepresentative(new HostCfg(t.Dats, "127.0.0.2")));
       Assert.False(repository.ContainsRepresentative(new HostCfg(t.Dats, "127.0.0.3")));
+    }
+
+    [Fact]
+    public void ASyslogSenderThatBecomesAHostLeavesTheRepositorysTopLevel()
+    {
+      // Jobs 12, 32: the repository holds the entries of a sender that is no host; the service then adds it to
+      // Syslog Devices, and the client gets the new hosts while it shows the repository.
+      SyslogRepositoryFactory.Create(t.Dats, "127.0.0.6").Append(new SyslogEntry("127.0.0.6", "<13>test: first message"));
+      IpcServer service = ServiceDataFolder.StartIpcServer(t.Dats, false, "");
+      var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+      client.Dats = new Dats(client);
+      try
+      {
+        client.Open();
+        var server = new IpcServerTreeNode(main, client.Cfg);
+        typeof(BaseTreeNode).GetField("dats", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(server, client.Dats);
+        tvw.Nodes.Add(server);
+        typeof(IpcServerTreeNode).GetMethod("ipcClient_OnConnected", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(server, new object[] { client, EventArgs.Empty });
+        BaseTreeNode repositories = server.Nodes.OfType<LogRepositoriesTreeNode>().Single();
+        repositories.CBExpand();
+        BaseTreeNode primary = Child(repositories, "Primary Log Repository");
+        primary.CBExpand();
+        Assert.Contains("127.0.0.6", primary.Nodes.OfType<HostTreeNode>().Select(n => n.Text));
+
+        var group = new HostGroupCfg(client.Dats, "Syslog Devices");
+        client.Dats.HostGroupsDat.AddItem(group, false);
+        var host = new HostCfg(client.Dats, "127.0.0.6");
+        host.GroupAssignmentsCfg.MoveGroup(group.Id);
+        client.Dats.HostsDat.SetItem(host, false);
+        typeof(IpcServerTreeNode).GetMethod("ipcClient_OnDatChanged", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(server, new object[] { client, client.Dats.HostsDat });
+
+        Assert.Empty(primary.Nodes.OfType<HostTreeNode>());
+      }
+      finally
+      {
+        client.Stop();
+        service.Stop();
+      }
     }
 
     [Fact]

@@ -725,6 +725,9 @@ namespace ServerManager.Lib.TreeNodes {
 				} else if(baseDat is HostsDat) {
 					this.RefreshHosts();
 					this.RefreshMonitors();
+					// A repository lists its logs' hosts under their groups and the others by
+					// themselves, so a host added, moved or deleted changes where it stands.
+					this.RefreshLogRepositries();
 					this.mainForm.SynchronizeReportViews();
 				} else if(baseDat is ReportsDat) {
 					this.RefreshReports();
@@ -1508,8 +1511,11 @@ namespace ServerManager.Lib.TreeNodes {
 		public void OnTreeNodeRemoved(BaseTreeNode baseTN) {
 			HostTreeNode hostTN = baseTN as HostTreeNode;
 			if(hostTN != null) {
-				if(this.hostTreeNodeHash.ContainsKey(hostTN.Cfg.Id)) {
-					this.hostTreeNodeHash[hostTN.Cfg.Id].Remove(hostTN);
+				// A node is listed under the Id its host had when it was added. A log repository's
+				// host node takes another Id when its host is configured or deleted, so every list
+				// is searched.
+				foreach(List<HostTreeNode> lis in this.hostTreeNodeHash.Values) {
+					lis.Remove(hostTN);
 				}
 				return;
 			}
