@@ -193,6 +193,54 @@ namespace ServerManager.Tests.Client
     }
 
     [Fact]
+    public void HostsShowOnceWhileTheClientLoadsNewHosts()
+    {
+      // Jobs 6, 32: a new syslog sender's group and host reach the client one after the other, and its own thread loads
+      // the service's hosts while the tree refreshes Hosts.
+      IpcServer service = ServiceDataFolder.StartIpcServer(t.Dats, false, "");
+      var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+      client.Dats = new Dats(client);
+      try
+      {
+        client.Open();
+        var server = new IpcServerTreeNode(main, client.Cfg);
+        typeof(BaseTreeNode).GetField("dats", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(server, client.Dats);
+        var computers = new ComputersTreeNode(client.Dats, main);
+        tvw.Nodes.Add(server);
+        server.Nodes.Add(computers);
+        computers.CBExpand();
+        string[] before = computers.Nodes.OfType<HostTreeNode>().Select(n => n.Text).ToArray();
+        Assert.NotEmpty(before);
+
+        var ms = new MemoryStream();
+        client.Dats.HostsDat.SerializeToPacket(new BinaryWriter(ms));
+        bool done = false;
+        Task loads = Task.Run(() =>
+        {
+          while (!done)
+          {
+            ms.Position = 0;
+            var br = new BinaryReader(ms);
+            byte version = br.ReadByte();
+            br.ReadByte();
+            client.Dats.HostsDat.Load(version, br, false);
+          }
+        });
+        for (int i = 0; i < 20; i++)
+          computers.RefreshChildren();
+        done = true;
+        loads.Wait();
+
+        Assert.Equal(before, computers.Nodes.OfType<HostTreeNode>().Select(n => n.Text));
+      }
+      finally
+      {
+        client.Stop();
+        service.Stop();
+      }
+    }
+
+    [Fact]
     public void ServerNodeStopsAClientThatIsRetrying()
     {
       // Job 15: the service went away, so its client tries again every 15 s until the connection is edited.

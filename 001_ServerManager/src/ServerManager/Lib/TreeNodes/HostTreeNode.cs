@@ -75,10 +75,12 @@ namespace ServerManager.Lib.TreeNodes {
         }
 
         public override bool IsRepresentativeOf(object obj) {
-            // An unlicensed host (Id 0, built again from its name on each refresh, as the log
+            // A host is known by its Id: the client's thread may load the service's next hosts
+            // while the tree refreshes, so a child can still hold an older object of its host. An
+            // unlicensed host (Id 0, built again from its name on each refresh, as the log
             // repository's hosts without a configuration are) is known by its name.
             HostCfg other = obj as HostCfg;
-            return cfg.Equals(obj) || (other != null && cfg.Id == 0 && other.Id == 0 && cfg.Key == other.Key);
+            return cfg.Equals(obj) || (other != null && cfg.Id == other.Id && (cfg.Id != 0 || cfg.Key == other.Key));
         }
 
         public object Value {
