@@ -42,6 +42,28 @@ namespace ServerManager.Tests.Client
       return (BaseTreeNode)parent.Nodes.Cast<TreeNode>().Single(n => n.Text == text);
     }
 
+    // The client's own thread loads the service's dat again and again (as it does with each push) while refresh runs.
+    private static void LoadAgainWhile(BaseDat dat, Action refresh)
+    {
+      var ms = new MemoryStream();
+      dat.SerializeToPacket(new BinaryWriter(ms));
+      bool done = false;
+      Task loads = Task.Run(() =>
+      {
+        while (!done)
+        {
+          ms.Position = 0;
+          var br = new BinaryReader(ms);
+          byte version = br.ReadByte();
+          br.ReadByte();
+          dat.Load(version, br, false);
+        }
+      });
+      refresh();
+      done = true;
+      loads.Wait();
+    }
+
     [Fact]
     public void TemplateGroupShowsItsTemplatesAndDropsOneTakenOutOfIt()
     {
@@ -205,24 +227,11 @@ namespace ServerManager.Tests.Client
         string[] before = host.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
         Assert.Contains("CPU", before);
 
-        var ms = new MemoryStream();
-        client.Dats.TemplatesDat.SerializeToPacket(new BinaryWriter(ms));
-        bool done = false;
-        Task loads = Task.Run(() =>
+        LoadAgainWhile(client.Dats.TemplatesDat, () =>
         {
-          while (!done)
-          {
-            ms.Position = 0;
-            var br = new BinaryReader(ms);
-            byte version = br.ReadByte();
-            br.ReadByte();
-            client.Dats.TemplatesDat.Load(version, br, false);
-          }
+          for (int i = 0; i < 3; i++)
+            host.RefreshChildren();
         });
-        for (int i = 0; i < 3; i++)
-          host.RefreshChildren();
-        done = true;
-        loads.Wait();
 
         Assert.Equal(before.OrderBy(x => x), host.Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(x => x));
       }
@@ -253,24 +262,11 @@ namespace ServerManager.Tests.Client
         string[] before = computers.Nodes.OfType<HostTreeNode>().Select(n => n.Text).ToArray();
         Assert.NotEmpty(before);
 
-        var ms = new MemoryStream();
-        client.Dats.HostsDat.SerializeToPacket(new BinaryWriter(ms));
-        bool done = false;
-        Task loads = Task.Run(() =>
+        LoadAgainWhile(client.Dats.HostsDat, () =>
         {
-          while (!done)
-          {
-            ms.Position = 0;
-            var br = new BinaryReader(ms);
-            byte version = br.ReadByte();
-            br.ReadByte();
-            client.Dats.HostsDat.Load(version, br, false);
-          }
+          for (int i = 0; i < 20; i++)
+            computers.RefreshChildren();
         });
-        for (int i = 0; i < 20; i++)
-          computers.RefreshChildren();
-        done = true;
-        loads.Wait();
 
         Assert.Equal(before, computers.Nodes.OfType<HostTreeNode>().Select(n => n.Text));
       }
