@@ -181,6 +181,46 @@ namespace ServerManager.Tests.Logs
       }
     }
 
+    // Logs > View > Save As View... (jobs 36, 40): the name dialog opens, the view is stored on the service as a
+    // report of its log (listed under Reports, opening the same entries), and a second save under that name is refused.
+    [Fact]
+    public async Task SaveAsViewStoresTheViewAsAReportOfItsLog()
+    {
+      var dats = new Dats();
+      SyslogRepositoryFactory.Create(dats, "10.1.1.1").Append(new SyslogEntry("10.1.1.1", "<34>from one"));
+      Dats clientDats = await Connect(dats);
+      var boxes = new List<string>();
+      using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+      using (var view = new SyslogConsolidationMaxRowsCtrl())
+      {
+        view.Initialize(clientDats, true, true, true, null, DateTime.Now);
+        view.SetCfg(new RepositorySyslogId(clientDats.DataProvidersDat.PrimaryDataProviderCfg, "10.1.1.1"));
+        timer.Tick += (s, e) =>
+        {
+          foreach (AddViewForm form in System.Windows.Forms.Application.OpenForms.OfType<AddViewForm>().ToList())
+          {
+            form.Controls.OfType<ServerManager.Lib.Forms.CBTextBox>().Single().Text = "From one";
+            ((System.Windows.Forms.Button)form.AcceptButton).PerformClick();
+          }
+          foreach (var box in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Visible && f.GetType().Name.Contains("MessageBox")).ToList())
+          { boxes.Add((string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(box)); box.Close(); }   // Mono's message box
+        };
+        timer.Start();
+        var bar = (ActiproSoftware.UIStudio.Bar.BarManager)typeof(SyslogConsolidationMaxRowsCtrl).GetField("ctrlBarManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+        var click = typeof(SyslogConsolidationMaxRowsCtrl).GetMethod("ctrlBarManager_CommandClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var saveAsView = new ActiproSoftware.UIStudio.Bar.BarCommandLinkEventArgs(null, bar.Commands["File.SaveAsView"]);
+
+        click.Invoke(view, new object[] { bar, saveAsView });
+        Assert.True(ServiceDataFolder.WaitUntil(() => dats.ReportsDat.Contains("From one")), string.Join("\n", boxes));
+        var report = (ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard.SyslogReportCfg)dats.ReportsDat.GetItem("From one").BaseCfg;
+        Assert.Equal("10.1.1.1", report.RepLogIds.Single().Host);
+
+        click.Invoke(view, new object[] { bar, saveAsView });
+        Assert.Contains(boxes, b => b.Contains("The specified name is already in use."));
+        Assert.Single(dats.ReportsDat.GetItems(ServerManager.Lib.Reports.ReportTypes.Syslog).Where(r => r.Name == "From one"));
+      }
+    }
+
     // Logs > Watch, a flood of messages: the Syslog Viewer lays out each new row once, not every listed row again
     // for each message (which held the window for minutes at 20 messages a second).
     [Fact]
