@@ -6,6 +6,8 @@ using Lextm.SharpSnmpLib;
 using Lextm.SharpSnmpLib.Messaging;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Hosts;
+using ServerManager.Lib.Ipc;
+using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
 using ServerManager.Service.Ipc;
@@ -22,6 +24,7 @@ namespace ServerManager.Tests.Service
         private IpcServer ipcServer;
         private SnmpServer snmpServer;
         private BaseMonitor monitor;
+        private IpcClient client;
 
         public void Complete(BaseMonitor m) { }
         public bool IsShuttingDown() { return false; }
@@ -29,6 +32,7 @@ namespace ServerManager.Tests.Service
         public void Dispose()
         {
             monitor?.SignalStop();
+            client?.Stop();
             snmpServer?.Stop();
             ipcServer?.Stop();
             folder.Dispose();
@@ -76,6 +80,34 @@ namespace ServerManager.Tests.Service
             monitor.Start();
             SendTrap(dats.SnmpServerDat.Port);
             Assert.True(ServiceDataFolder.WaitUntil(() => TemplateFactory.GetState(host, template).MonitorState == MonitorStates.Critical));
+        }
+
+        // Job 41: an open SNMP Trap Viewer's subscription is made again when the client reconnects to a restarted service.
+        [Fact]
+        public void Trap_viewer_gets_traps_again_after_the_service_restarts()
+        {
+            var dats = new Dats();
+            ipcServer = ServiceDataFolder.StartIpcServer(dats, false, "");
+            dats.SnmpServerDat.DnsLookup = false;
+            dats.SnmpServerDat.BindAddress = "127.0.0.1";
+            dats.SnmpServerDat.Port = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+            snmpServer = new SnmpServer(dats);
+            snmpServer.Refresh();
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+            client.Dats = new Dats(client);
+            client.Open();
+            int received = 0;
+            client.OnSnmpTrapReceived += (sender, host, oid, variables) => Interlocked.Increment(ref received);
+            client.SubscribeToSnmpTraps(null);
+
+            ipcServer.Stop();
+            Assert.True(ServiceDataFolder.WaitUntil(() => !client.IsConnected));
+            ipcServer = ServiceDataFolder.StartIpcServer(dats, false, "");
+            client.Cfg.Port = Config.Port;
+            Assert.True(ServiceDataFolder.WaitUntil(() => client.IsConnected) || ServiceDataFolder.WaitUntil(() => client.IsConnected));   // reconnects after 15 s
+
+            // connected before its subscriptions reach the service: traps until one is pushed
+            Assert.True(ServiceDataFolder.WaitUntil(() => { SendTrap(dats.SnmpServerDat.Port); return received > 0; }));
         }
     }
 }

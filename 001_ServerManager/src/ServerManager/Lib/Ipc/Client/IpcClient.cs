@@ -573,6 +573,13 @@ namespace ServerManager.Lib.Ipc.Client {
 				foreach (SubscribeToSyslogCommand cmd in syslogSubscriptions) {
 					SubscribeToSyslog(cmd);
 				}
+
+				// lastly queue re-subscriptions from SnmpTrapViewer controls
+				SubscribeToSnmpTrapsCommand[] snmpTrapsSubscriptions = snmpTrapsViewerSubscriptions.ToArray();
+				snmpTrapsViewerSubscriptions.Clear();
+				foreach (SubscribeToSnmpTrapsCommand cmd in snmpTrapsSubscriptions) {
+					SubscribeToSnmpTraps(cmd);
+				}
 			}
 		}
 
