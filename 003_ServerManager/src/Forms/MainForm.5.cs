@@ -64,7 +64,53 @@ namespace ServerManager.Forms
             this.InitializeComponent();
             MainFormHelper.IMainForm = this;
             this.tvw.TreeViewNodeSorter = new MyTreeViewNodeSorter();
+            this.AddDragTypes();
             if (findObjectForm == null) findObjectForm = new FindObjectForm();
+        }
+
+        /// <summary>
+        /// The source/target pairs whose drop the target's own Link/Move handles; the tree starts
+        /// no drag without them. A target type also takes its root (Hosts onto HostGroupTreeNode).
+        /// </summary>
+        private void AddDragTypes()
+        {
+            Type[][] pairs =
+            {
+                new[] { typeof(HostTreeNode), typeof(HostGroupTreeNode) },
+                new[] { typeof(HostTreeNode), typeof(TemplateTreeNode) },
+                new[] { typeof(HostTreeNode), typeof(ReportGroupTreeNode) },
+                new[] { typeof(HostTreeNode), typeof(ReportTreeNode) },
+                new[] { typeof(HostGroupTreeNode), typeof(HostGroupTreeNode) },
+                new[] { typeof(HostGroupTreeNode), typeof(TemplateTreeNode) },
+                new[] { typeof(HostGroupTreeNode), typeof(ReportGroupTreeNode) },
+                new[] { typeof(HostGroupTreeNode), typeof(ReportTreeNode) },
+                new[] { typeof(TemplateTreeNode), typeof(TemplateGroupTreeNode) },
+                new[] { typeof(TemplateTreeNode), typeof(HostGroupTreeNode) },
+                new[] { typeof(TemplateTreeNode), typeof(HostTreeNode) },
+                new[] { typeof(TemplateGroupTreeNode), typeof(TemplateGroupTreeNode) },
+                new[] { typeof(TemplateGroupTreeNode), typeof(HostGroupTreeNode) },
+                new[] { typeof(TemplateGroupTreeNode), typeof(HostTreeNode) },
+                new[] { typeof(ReportTreeNode), typeof(ReportGroupTreeNode) },
+                new[] { typeof(ReportTreeNode), typeof(HostGroupTreeNode) },
+                new[] { typeof(ReportTreeNode), typeof(HostTreeNode) },
+                new[] { typeof(ReportGroupTreeNode), typeof(ReportGroupTreeNode) },
+                new[] { typeof(ReportGroupTreeNode), typeof(HostGroupTreeNode) },
+                new[] { typeof(ReportGroupTreeNode), typeof(HostTreeNode) },
+                new[] { typeof(MonitorTreeNode), typeof(MonitorGroupTreeNode) },
+                new[] { typeof(MonitorGroupTreeNode), typeof(MonitorGroupTreeNode) },
+                new[] { typeof(ActionTreeNode), typeof(ActionGroupTreeNode) },
+                new[] { typeof(ActionGroupTreeNode), typeof(ActionGroupTreeNode) },
+                new[] { typeof(FilterTreeNode), typeof(FilterGroupTreeNode) },
+                new[] { typeof(FilterGroupTreeNode), typeof(FilterGroupTreeNode) },
+                new[] { typeof(ScheduleTreeNode), typeof(ScheduleGroupTreeNode) },
+                new[] { typeof(ScheduleGroupTreeNode), typeof(ScheduleGroupTreeNode) },
+                new[] { typeof(AutoConfigTreeNode), typeof(AutoConfigGroupTreeNode) },
+                new[] { typeof(AutoConfigGroupTreeNode), typeof(AutoConfigGroupTreeNode) },
+            };
+            foreach (Type[] pair in pairs)
+            {
+                this.tvw.AddDragType(pair[0], pair[1]);
+            }
         }
 
         private void MainForm_Load(object sender, EventArgs e)

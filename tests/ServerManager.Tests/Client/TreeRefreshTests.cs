@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -103,6 +104,33 @@ namespace ServerManager.Tests.Client
       Assert.Same(cpu, sample.LastNode);
       foreach (TreeNode n in sample.Nodes)
         Assert.Same(n, tree.GetNodeAt(1, n.Bounds.Y + 1));
+    }
+
+    [Fact]
+    public void MainTreeTakesAHostOntoAHostGroupAndRefusesAPairNobodyHandles()
+    {
+      // Job 25: a host dragged in the main form's tree (the node as the data, as its ItemDrag gives it).
+      var tree = (CBTreeView)typeof(MainForm).GetField("tvw", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+      t.Dats.HostGroupsDat.AddItem(new HostGroupCfg(t.Dats, "Servers"), true);
+      var computers = new ComputersTreeNode(t.Dats, null);
+      var templates = new TemplatesTreeNode(t.Dats, null);
+      tree.Nodes.Add(computers);
+      tree.Nodes.Add(templates);
+      computers.CBExpand();
+      computers.Expand();
+      HostTreeNode host = computers.Nodes.OfType<HostTreeNode>().First();
+      Func<TreeNode, DragDropEffects> dragOver = target =>
+      {
+        var p = tree.PointToScreen(new Point(target.Bounds.X + 1, target.Bounds.Y + 1));
+        var enter = new DragEventArgs(new DataObject(host), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
+        var over = new DragEventArgs(enter.Data, 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
+        typeof(Control).GetMethod("OnDragEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { enter });
+        typeof(Control).GetMethod("OnDragOver", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { over });
+        return over.Effect;
+      };
+
+      Assert.Equal(DragDropEffects.Move, dragOver(Child(computers, "Servers")));
+      Assert.Equal(DragDropEffects.None, dragOver(templates));
     }
 
     [Fact]
