@@ -882,10 +882,11 @@ namespace ServerManager.Forms
         /// <summary>
         /// When exactly one server is configured, it is selected and connected at once. With
         /// several servers, the user chooses one. The Refresh call paints the form before the
-        /// connection starts.
+        /// connection starts. From then on each save of the server list refreshes the server nodes.
         /// </summary>
         private void PopulateTreeView()
         {
+            IpcServersDat.Instance.FileChanged += OnDatFileChanged;
             RefreshIpcServers();
 
             if (tvw.Nodes.Count == 1)

@@ -305,5 +305,21 @@ namespace ServerManager.Tests.Client
       IpcServersDat.CreateInstance();
       Assert.Equal("Rack B", IpcServersDat.GetItem(stored.Id).Name);
     }
+
+    [Fact]
+    public void ConnectionRenamedInItsPropertiesShowsTheNewName()
+    {
+      // Job 15: Connection Properties > OK stores the dialog's renamed copy of one of two stored connections.
+      IpcServersDat.CreateInstance();
+      var office = new IpcServerCfg { Name = "Office", Host = "127.0.0.1" };
+      var lab = new IpcServerCfg { Name = "Lab", Host = "127.0.0.2" };
+      IpcServersDat.Instance.SetItems(new[] { office, lab }.ToList(), true);
+      typeof(MainForm).GetMethod("PopulateTreeView", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
+      TreeView tree = (TreeView)typeof(MainForm).GetField("tvw", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+
+      IpcServersDat.Instance.SetItems(new[] { new IpcServerCfg(office) { Name = "Rack B" } }.ToList(), true);
+
+      Assert.Equal(new[] { "Lab", "Rack B" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(x => x));
+    }
   }
 }

@@ -29,6 +29,11 @@ namespace ServerManager.Lib.Dat
         private DateTime lastWriteTimeUtc;
 
         /// <summary>
+        /// Raised, with the store as sender, after Save wrote the store's file.
+        /// </summary>
+        public event EventHandler FileChanged;
+
+        /// <summary>
         /// A store filled later by Load or by a subclass that sets fileName itself.
         /// </summary>
         protected BaseDat()
@@ -294,6 +299,7 @@ namespace ServerManager.Lib.Dat
                 isDirty = false;
                 isNew = false;
             }
+            FileChanged?.Invoke(this, EventArgs.Empty);
             return true;
         }
 

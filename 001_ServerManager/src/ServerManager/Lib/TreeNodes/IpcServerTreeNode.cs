@@ -490,15 +490,18 @@ namespace ServerManager.Lib.TreeNodes {
 		public void WatchServiceLog() {
 			CheckConnection();
 			string key = ServiceLoggerDocumentViewKey;
+			// The default client name gets the plain label. Any other name is appended in
+			// brackets so several service outputs can be told apart.
+			string label = (string.Compare(dats.IpcClient.Name, "Server Manager") == 0) ? "Service Output" : string.Format("Service Output [{0}]", dats.IpcClient.Name);
 			LoggerCtrl dvCtrl = MainFormHelper.IMainForm.GetToolWindow(key, true) as LoggerCtrl;
 			if(dvCtrl == null) {
 				dvCtrl = new LoggerCtrl();
 				dvCtrl.Initialize(dats);
-				// The default client name gets the plain label. Any other name is appended in
-				// brackets so several service outputs can be told apart.
-				string label = (string.Compare(dats.IpcClient.Name, "Server Manager") == 0) ? "Service Output" : string.Format("Service Output [{0}]", dats.IpcClient.Name);
 				MainFormHelper.IMainForm.AddToolWindow(key, label, Resources.service_log, dvCtrl);
 			} else {
+				// A closed tool window is kept and shown again, so after a reconnect it gets the
+				// connection's current name.
+				dvCtrl.ToolWindow.Text = label;
 				dvCtrl.Activate(dats);
 			}
 		}
