@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
+using ListControl = BinaryComponents.SuperList.ListControl;
 using ServerManager.Lib.Cryptography;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Export;
@@ -62,6 +66,64 @@ namespace ServerManager.Tests.Logs
         Assert.Contains("Date,Time,Computer,Log,Priority,Facility,Message", text);
       if (ext == "pdf")
         Assert.StartsWith("%PDF", text);
+    }
+
+    // Save Logs As in a syslog or event log view: each type the export writes for the view is in the dialog's type
+    // list, and a type picked there with no extension typed gives the name its extension and writes that format.
+    [Theory]
+    [InlineData(false, "HTML files", ".html")]
+    [InlineData(false, "PDF files", ".pdf")]
+    [InlineData(false, "SLF files", ".slf")]
+    [InlineData(true, "HTML files", ".html")]
+    [InlineData(true, "PDF files", ".pdf")]
+    [InlineData(true, "ELF files", ".elf")]
+    public void LogViewIsSavedAsTheTypePickedInTheDialog(bool eventLog, string type, string ext)
+    {
+      Control view;
+      if (eventLog)
+      {
+        var ev = new BaseEventLogViewCtrl { ListControl = new ListControl() };
+        ev.ListControl.Items.Add(new ServerManager.Lib.Views.EventLogs.MyListItem(new CBEventLogEntry("System", "web1", "bad block")
+          { Source = "Disk", Category = "None", User = "N/A", TimeGenerated = LogRepositoryTests.Day1.Ticks }));
+        ev.Initialize(dats);
+        view = ev;
+      }
+      else
+      {
+        var sv = new BaseSyslogViewCtrl { ListControl = new ListControl() };
+        foreach (SyslogEntry e in SyslogView().Entries)
+          sv.ListControl.Items.Add(new ServerManager.Lib.Views.Syslogs.MyListItem(e));
+        sv.Initialize(dats);
+        view = sv;
+      }
+      using (var timer = new Timer { Interval = 100 })
+      {
+        timer.Tick += delegate
+        {
+          foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+          {
+            // Save As: the type list, then the file name. Any other form ("Would you like to open ...?", an error) or
+            // a type not listed is closed.
+            ComboBox[] boxes = f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ToArray();
+            int index = boxes.Length != 2 ? -1 : boxes[0].Items.Cast<object>().ToList().FindIndex(i => i.ToString().StartsWith(type));
+            if (index < 0)
+            {
+              f.Close();
+              continue;
+            }
+            boxes[0].SelectedIndex = index;
+            boxes[1].Text = Path.Combine(dir, "view");
+            f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+          }
+        };
+        timer.Start();
+        view.GetType().GetMethod("Export", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(view, null);
+      }
+      string text = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(Path.Combine(dir, "view" + ext)));
+      if (ext == ".pdf")
+        Assert.StartsWith("%PDF", text);
+      if (ext == ".html")
+        Assert.Contains(eventLog ? "bad block" : "su: login failed", text);
     }
 
     // File > Save Logs As and E-mail Logs (jobs 43, 44): a stored log is written whole, in the format of the extension.

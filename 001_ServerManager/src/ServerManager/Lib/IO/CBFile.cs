@@ -446,11 +446,19 @@ namespace ServerManager.Lib.IO
         }
 
         /// <summary>
-        /// Asks where to save exported log entries; null when cancelled.
+        /// Asks where to save exported log entries, offering the types FileExportFactory writes for
+        /// a log view: CSV, text, HTML, PDF and the view's own log file type (ELF for event logs,
+        /// SLF for syslog); null when cancelled. A type picked in the list with no extension typed
+        /// gives the name that type's extension (AddExtension takes the filter's first pattern).
         /// </summary>
-        public static string GetExportFileName()
+        public static string GetExportFileName(params FileTypes[] logFileTypes)
         {
-            return ShowSaveDialog("CSV files (*.csv)|*.csv|Text files (*.txt)|*.txt|All files (*.*)|*.*", null, null, null);
+            string filter = "CSV files (*.csv)|*.csv|Text files (*.txt)|*.txt|HTML files (*.html;*.htm)|*.html;*.htm|PDF files (*.pdf)|*.pdf";
+            foreach (FileTypes fileType in logFileTypes)
+            {
+                filter += String.Format("|{0} files (*.{1})|*.{1}", fileType, fileType.ToString().ToLowerInvariant());
+            }
+            return ShowSaveDialog(filter + "|All files (*.*)|*.*", null, null, null);
         }
 
         /// <summary>

@@ -252,7 +252,7 @@ namespace ServerManager.Lib.Views.EventLogs
                     throw new Exception(Resources.STR_NO_ENTRIES_TO_EXPORT_PAGE);
                 }
 
-                string path = CBFile.GetExportFileName();
+                string path = CBFile.GetExportFileName(FileTypes.ELF);
                 // An empty path means the user cancelled the file dialog, so nothing is exported
                 // and the cursor is never changed.
                 if (string.IsNullOrEmpty(path))

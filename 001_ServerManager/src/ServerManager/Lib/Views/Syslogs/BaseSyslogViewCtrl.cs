@@ -224,7 +224,7 @@ namespace ServerManager.Lib.Views.Syslogs
 				if (lst.Items.Count == 0)
 					throw new Exception(Resources.STR_NO_ENTRIES_TO_EXPORT_PAGE);
 
-				string fileName = CBFile.GetExportFileName();
+				string fileName = CBFile.GetExportFileName(FileTypes.SLF);
 				// An empty name means the save dialog was cancelled.
 				if (string.IsNullOrEmpty(fileName))
 					return;
