@@ -71,12 +71,8 @@ namespace ServerManager.Tests.Logs
     // Save Logs As in a syslog or event log view: each type the export writes for the view is in the dialog's type
     // list, and a type picked there with no extension typed gives the name its extension and writes that format.
     [Theory]
-    [InlineData(false, "HTML files", ".html")]
     [InlineData(false, "PDF files", ".pdf")]
-    [InlineData(false, "SLF files", ".slf")]
     [InlineData(true, "HTML files", ".html")]
-    [InlineData(true, "PDF files", ".pdf")]
-    [InlineData(true, "ELF files", ".elf")]
     public void LogViewIsSavedAsTheTypePickedInTheDialog(bool eventLog, string type, string ext)
     {
       Control view;

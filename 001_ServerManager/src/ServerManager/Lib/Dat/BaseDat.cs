@@ -29,7 +29,8 @@ namespace ServerManager.Lib.Dat
         private DateTime lastWriteTimeUtc;
 
         /// <summary>
-        /// Raised, with the store as sender, after Save wrote the store's file.
+        /// Raised, with the store as sender, after Save wrote the store's file or after the file,
+        /// changed by another program, was read again (then on the watcher's thread).
         /// </summary>
         public event EventHandler FileChanged;
 
@@ -334,7 +335,7 @@ namespace ServerManager.Lib.Dat
         }
 
         /// <summary>
-        /// Reads the file again unless the change is this store's own save.
+        /// Reads the file again unless the change is this store's own save, and tells FileChanged.
         /// </summary>
         private void OnFileChanged(object sender, FileSystemEventArgs e)
         {
@@ -343,6 +344,7 @@ namespace ServerManager.Lib.Dat
                 if (File.Exists(fileName) && File.GetLastWriteTimeUtc(fileName) != lastWriteTimeUtc)
                 {
                     Read();
+                    FileChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
             catch (IOException)
