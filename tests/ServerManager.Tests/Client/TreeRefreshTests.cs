@@ -126,6 +126,8 @@ namespace ServerManager.Tests.Client
         var over = new DragEventArgs(enter.Data, 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
         typeof(Control).GetMethod("OnDragEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { enter });
         typeof(Control).GetMethod("OnDragOver", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { over });
+        // The drag leaves the tree, which stops its scroll timer (it would tick on in later tests).
+        typeof(Control).GetMethod("OnDragLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { EventArgs.Empty });
         return over.Effect;
       };
 
