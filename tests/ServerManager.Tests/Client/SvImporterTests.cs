@@ -85,6 +85,24 @@ namespace ServerManager.Tests.Client
       }
     }
 
+    // A bad line is named by its place in the file, counting the good lines before it.
+    [Fact]
+    public void TxtDiskImportNamesTheLineOfABadShare()
+    {
+      using (var t = new TempDats())
+      {
+        var hostGroup = new HostGroupCfg(t.Dats, "Imported");
+        t.Dats.HostGroupsDat.AddItem(hostGroup, true);
+        var cfg = new DiskImporterCfg(t.Dats) { FileName = Path.Combine(t.Dir, "disks.txt"), TemplateType = TemplateTypes.DiskSpace };
+        File.WriteAllText(cfg.FileName, "\\\\srv1\\d$\r\n\\\\srv2\\e$\r\nc:\\data\r\n");
+        cfg.HostGroupsCfg.Ids.Add(hostGroup.Id);
+        cfg.TemplateGroupCfg = (TemplateGroupCfg)t.Dats.TemplateGroupsDat.GetItem("Sample Templates");
+
+        cfg.Execute(this, ref cancel);
+        Assert.Contains("Error: The line 'c:\\data' (line 3) is not of the form computer,disk.", messages);
+      }
+    }
+
     [Fact]
     public void TxtImportOverTheTrialsFiftyNodesIsRefusedAndNothingIsSaved()
     {

@@ -15,12 +15,15 @@ using ServerManager.Lib.Logging;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Logs.Entries;
 using ServerManager.Lib.Logs.Syslogs.Entries;
+using ServerManager.Lib.Logs.TextLogs.Entries;
 using ServerManager.Lib.Views;
 using ServerManager.Lib.Views.Syslogs;
 using ServerManager.Service.Ipc;
 using ServerManager.Service.Syslog;
 using ServerManager.Tests.Service;
 using Xunit;
+using TextLogInputData = ServerManager.Lib.Views.TextLogs.TextLogInputData;
+using TextLogOutputMaxRowData = ServerManager.Lib.Views.TextLogs.TextLogOutputMaxRowData;
 
 namespace ServerManager.Tests.Logs
 {
@@ -28,7 +31,7 @@ namespace ServerManager.Tests.Logs
   // log repository and sends the entries the view's severity buttons let through. Logs > Merge (job 42): the merged
   // view's report request gets the entries of every picked log. Logs > Watch (job 41): a message the syslog server
   // receives reaches the subscribed client.
-  public class ConsolidatedLogViewTests : IDisposable, ISyslogMaxRowReaderObserver, ISyslogReaderObserver
+  public class ConsolidatedLogViewTests : IDisposable, ISyslogMaxRowReaderObserver, ISyslogReaderObserver, ITextLogMaxRowReaderObserver
   {
     private readonly ServiceDataFolder folder = new ServiceDataFolder();
     private readonly List<SyslogOutputMaxRowData> replies = new List<SyslogOutputMaxRowData>();
@@ -95,6 +98,35 @@ namespace ServerManager.Tests.Logs
         Assert.Null(replies.Select(r => r.Exception).FirstOrDefault(e => e != null));
         Assert.Equal(new[] { "su: login failed", "disk nearly full" },
                      replies.SelectMany(r => r.Items).Select(i => i.Entry.Message).OrderBy(m => m.Length).ToArray());
+      }
+    }
+
+    private readonly List<TextLogOutputMaxRowData> textReplies = new List<TextLogOutputMaxRowData>();
+
+    public void OnStatusReceived(TextLogOutputMaxRowData outputData)
+    {
+      lock (textReplies)
+        textReplies.Add(outputData);
+    }
+
+    // Text Logs > a file > View Top 10000: the rows carry the repository log's host and file name, which the view's
+    // Host and Log columns show and group by (they grouped under "(none)").
+    [Fact]
+    public async Task TextLogViewRowsCarryTheHostAndLogOfTheirRepositoryLog()
+    {
+      var dats = new Dats();
+      TextLogRepositoryFactory.Create(dats, "vm", "/var/log/app.log").Append(new TextLogEntry("vm", "started"));
+      Dats clientDats = await Connect(dats);
+
+      var repLogId = new RepositoryTextLogId(clientDats.DataProvidersDat.PrimaryDataProviderCfg, "vm", "/var/log/app.log");
+      client.QueueGetTopTextLogEntries(repLogId, new TextLogInputData(Cmds.READ, 1, 100, true, null, null), this);
+      Assert.True(ServiceDataFolder.WaitUntil(() => { lock (textReplies) return textReplies.Any(r => r.CmdResponse == Cmds.READ_COMPLETE || r.Exception != null); }));
+
+      lock (textReplies)
+      {
+        Assert.Null(textReplies.Select(r => r.Exception).FirstOrDefault(e => e != null));
+        ServerManager.Lib.Views.TextLogs.MyListItem item = textReplies.SelectMany(r => r.Items).Single();
+        Assert.Equal(new[] { "vm", "app.log", "started" }, new[] { item.DisplayHost, item.Log, item.Entry.Message });
       }
     }
 

@@ -139,6 +139,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 				// templates are created for rows already read.
 				foreach (string line in this.ReadTxtList(0, ref cancel))
 				{
+					++num;
 					if (cancel)
 					{
 						throw new Exception(CANCEL_MESSAGE);
@@ -168,7 +169,6 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 							this.hashSet.Add(hostCfg.Id, new HostNetNamesContainer(hostCfg));
 						}
 						this.hashSet[hostCfg.Id].AddNetName(share.NetName);
-						num++;
 					}
 				}
 				this.CreateTemplatesAndSave();

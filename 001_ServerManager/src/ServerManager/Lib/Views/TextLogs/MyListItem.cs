@@ -37,7 +37,7 @@ namespace ServerManager.Lib.Views.TextLogs
 		{
 			this.RepLogId = repLogId;
 			int id = br.ReadInt32();
-			base.entry = this.textLogEntry = new TextLogEntry(version, br);
+			base.entry = this.textLogEntry = new TextLogEntry(repLogId, version, br);
 			base.entry.Id = id;
 			base.entry.Count = br.ReadInt32();
 		}

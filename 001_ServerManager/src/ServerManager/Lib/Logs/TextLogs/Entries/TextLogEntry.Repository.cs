@@ -18,6 +18,17 @@ namespace ServerManager.Lib.Logs.TextLogs.Entries
             this.SetRepository(repLog);
         }
 
+        /// <summary>
+        /// An entry of a packet: host and log (the file's name, as the repository log gives it)
+        /// come from the repository log's id.
+        /// </summary>
+        public TextLogEntry(RepositoryTextLogId repLogId, TLFVersion version, BinaryReader br)
+            : this(version, br)
+        {
+            this.host = repLogId.Host;
+            this.log = new FileInfo(repLogId.Log).Name;
+        }
+
         public TextLogEntry(IRepositoryTextLog repLog, string auxiliary, TLFVersion version, BinaryReader br)
             : this(repLog, version, br)
         {
