@@ -391,9 +391,9 @@ namespace ServerManager.Forms
                     // ipcServerTreeNodes while enumerating its Values would throw. The id is
                     // guaranteed to be present since it was read from this same dictionary.
                     IpcServerTreeNode tn = ipcServerTreeNodes[id];
-                    // Release the node's references before it leaves the tree, so nothing it
-                    // opened outlives the server it belonged to.
-                    tn.CloseReferences();
+                    // Disconnect the node before it leaves the tree, so nothing it opened, its
+                    // connection included, outlives the server it belonged to.
+                    tn.Disconnect();
                     tvw.Nodes.Remove(tn);
                     ipcServerTreeNodes.Remove(id);
                 }

@@ -351,5 +351,24 @@ namespace ServerManager.Tests.Client
 
       Assert.Equal(new[] { "Lab", "Rack B" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(x => x));
     }
+
+    [Fact]
+    public void ConnectionDeletedByAnotherClientStopsItsClient()
+    {
+      // Jobs 8, 15: another client deletes a stored connection this one still holds, retrying a service that went away.
+      IpcServersDat.CreateInstance();
+      var office = new IpcServerCfg { Name = "Office", Host = "127.0.0.1" };
+      var third = new IpcServerCfg { Name = "Third10", Host = "127.0.0.1", Port = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp) };
+      IpcServersDat.Instance.SetItems(new[] { office, third }.ToList(), true);
+      typeof(MainForm).GetMethod("PopulateTreeView", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(main, null);
+      TreeView tree = (TreeView)typeof(MainForm).GetField("tvw", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+      var client = new IpcClient(third, false);
+      typeof(BaseTreeNode).GetField("dats", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Third10"), new Dats(client));
+      client.Start();
+
+      IpcServersDat.Instance.DeleteItem(new IpcServerCfg(third), true);
+
+      Assert.False(client.IsRunning);
+    }
   }
 }
