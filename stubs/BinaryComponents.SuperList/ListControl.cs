@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using BinaryComponents.SuperList.Sections;
@@ -825,7 +826,7 @@ namespace BinaryComponents.SuperList
         {
             {
                 w.WriteStartElement("ListControlState");
-                foreach (Column c in this.columns)
+                foreach (Column c in this.columns.Union(this.columns.GroupedItems))
                 {
                     w.WriteStartElement("Column");
                     w.WriteAttributeString("Name", c.Name ?? string.Empty);
@@ -866,7 +867,7 @@ namespace BinaryComponents.SuperList
             SortedDictionary<int, Column> grouped = new SortedDictionary<int, Column>();
             foreach (XmlElement e in doc.SelectNodes("/ListControlState/Column"))
             {
-                Column c = this.columns[e.GetAttribute("Name")];
+                Column c = this.columns[e.GetAttribute("Name")] ?? this.columns.GroupedItems.FirstOrDefault(g => g.Name == e.GetAttribute("Name"));
                 if (c == null) continue;
                 int n;
                 if (int.TryParse(e.GetAttribute("Width"), out n) && n > 0) c.Width = n;

@@ -57,6 +57,20 @@ namespace ServerManager.Tests.Client
                 Assert.IsType<ServerMonitorDocumentViewCtrl>(view);
         }
 
+        // Job 35: the dashboard's Running Monitors, grouped by host only, stay grouped after the client closes
+        // the list (which saves its layout) and opens it again (which reads the layout back).
+        [Fact]
+        public void RunningMonitors_StayGroupedByHostAfterARestart()
+        {
+            using (new ServerManager.Tests.Monitors.TempDats())
+            {
+                using (var before = new RunningMonitorListCtrl())
+                    before.Close();
+                using (var after = new RunningMonitorListCtrl())
+                    Assert.Equal(new[] { "host" }, Array.ConvertAll(after.Columns.GroupedItems.ToArray(), c => c.Name));
+            }
+        }
+
         // The monitor's state as the service sends it, read by the client's IPC reader.
         [Fact]
         public void SslCertificateItem_IsReadBackFromThePacket()
