@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using ActiproSoftware.UIStudio.Bar;
 using ServerManager.Forms;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Forms;
@@ -15,7 +16,9 @@ using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Logs.Syslogs.Entries;
+using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
+using ServerManager.Lib.Templates.ServerMonitors.Tcp;
 using ServerManager.Lib.TreeNodes;
 using ServerManager.Service.Ipc;
 using ServerManager.Tests.Service;
@@ -133,6 +136,89 @@ namespace ServerManager.Tests.Client
 
       Assert.Equal(DragDropEffects.Move, dragOver(Child(computers, "Servers")));
       Assert.Equal(DragDropEffects.None, dragOver(templates));
+    }
+
+    [Fact]
+    public void MainTreeTakesADiskSpaceMonitorOntoAMonitorGroup()
+    {
+      // Job 25: the host's Disk Space monitor (a DiskMonitorTreeNode, as its template makes it) dragged onto a monitor
+      // group in the main form's tree, the client connected to the service.
+      var tree = (CBTreeView)typeof(MainForm).GetField("tvw", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(main);
+      IpcServer service = ServiceDataFolder.StartIpcServer(t.Dats, false, "");
+      var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+      client.Dats = new Dats(client);
+      try
+      {
+        client.Open();
+        var server = new IpcServerTreeNode(main, client.Cfg);
+        typeof(BaseTreeNode).GetField("dats", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(server, client.Dats);
+        var computers = new ComputersTreeNode(client.Dats, main);
+        var hierarchy = new MonitorHierarchyTreeNode(client.Dats, main);
+        tree.Nodes.Add(server);
+        server.Nodes.Add(computers);
+        server.Nodes.Add(hierarchy);
+        server.Expand();
+        computers.CBExpand();
+        computers.Expand();
+        BaseTreeNode host = computers.Nodes.OfType<HostTreeNode>().First();
+        host.CBExpand();
+        BaseTreeNode disk = Child(host, "Disk Space");
+
+        var p = tree.PointToScreen(new Point(hierarchy.Bounds.X + 1, hierarchy.Bounds.Y + 1));
+        var enter = new DragEventArgs(new DataObject(disk), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
+        var over = new DragEventArgs(enter.Data, 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
+        typeof(Control).GetMethod("OnDragEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { enter });
+        typeof(Control).GetMethod("OnDragOver", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { over });
+        typeof(Control).GetMethod("OnDragLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { EventArgs.Empty });
+
+        Assert.IsType<DiskMonitorTreeNode>(disk);
+        Assert.Equal(DragDropEffects.Move, over.Effect);
+      }
+      finally
+      {
+        client.Stop();
+        service.Stop();
+      }
+    }
+
+    [Fact]
+    public void ClearAlertOnAMonitorGroupClearsTheAlertOfEachMonitorItHolds()
+    {
+      // Jobs 25, 34: a monitor group holding a TCP monitor to a closed port, in error; Edit › Clear Alert with the group
+      // selected in the client.
+      var host = new HostCfg(t.Dats, "127.0.0.1");
+      t.Dats.HostsDat.SetItem(host, true);
+      var template = new TemplateCfg(t.Dats) { Name = "tcp" };
+      TemplateFactory.CreateBaseCfg(TemplateTypes.Tcp, template);
+      ((TcpTemplateCfg)template.BaseCfg).Port = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp);
+      t.Dats.TemplatesDat.SetItem(template, true);
+      t.Dats.HostTemplateLinksDat.AddItem(host, template, true);
+      var group = new MonitorGroupCfg(t.Dats, "Web");
+      t.Dats.MonitorGroupsDat.AddItem(group, true);
+      t.Dats.MonitorHierarchyLinksDat.Assign(group, new HostTemplateContainer(host, template), true);
+      SystemStatus.Load();
+      TemplateFactory.CreateMonitor(host, template, DateTime.Now, null).Execute(false, true, true);
+      Assert.Equal(MonitorStates.Error, TemplateFactory.GetState(host, template).MonitorState);
+      // The service, with no monitor running.
+      ServerManager.Service.Program previous = ServerManager.Service.Program.WindowsService;
+      ServerManager.Service.Program.WindowsService = ServiceTickTests.Service(t.Dats);
+      IpcServer service = ServiceDataFolder.StartIpcServer(t.Dats, false, "");
+      var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+      client.Dats = new Dats(client);
+      try
+      {
+        client.Open();
+        var node = new MonitorGroupTreeNode(main, (MonitorGroupCfg)client.Dats.MonitorGroupsDat.GetItem(group.Id));
+
+        Assert.True(node.CommandClick(new BarCommandLinkEventArgs(null, new BarButtonCommand("Edit", "ClearAlert"))));
+        Assert.True(ServiceDataFolder.WaitUntil(() => TemplateFactory.GetState(host, template).MonitorState == MonitorStates.Clear));
+      }
+      finally
+      {
+        client.Stop();
+        service.Stop();
+        ServerManager.Service.Program.WindowsService = previous;
+      }
     }
 
     [Fact]

@@ -357,6 +357,8 @@ namespace ServerManager.Lib.TreeNodes
         }
         private void ClearAlert()
         {
+            foreach (HostTemplateContainer container in dats.MonitorHierarchyLinksDat.GetAssignedMonitors(MonitorGroupCfg))
+                dats.IpcClient.ClearAlert(container.HostCfg.Id, container.TemplateCfg.Id);
         }
         private void Unassign()
         {
