@@ -17,6 +17,7 @@ using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Logs.Syslogs.Entries;
 using ServerManager.Lib.Views.EventLogs;
 using ServerManager.Lib.Views.Syslogs;
+using ServerManager.Lib.Views.TextLogs;
 using Xunit;
 
 namespace ServerManager.Tests.Logs
@@ -120,6 +121,65 @@ namespace ServerManager.Tests.Logs
         Assert.StartsWith("%PDF", text);
       if (ext == ".html")
         Assert.Contains(eventLog ? "bad block" : "su: login failed", text);
+    }
+
+    // Export in the real-time view of a .log file (File > Open, jobs 43, 45): the lines the view read from the file are
+    // written to the file picked in the dialog, under the view's host and file.
+    [Fact]
+    public void OpenedTextLogIsExportedWithItsHostAndFile()
+    {
+      string log = Path.Combine(dir, "app.log");
+      File.WriteAllLines(log, new[] { "boot", "disk ok", "halt" });
+      using (var view = new TextLogCtrl())
+      {
+        view.Initialize(dats, null, DateTime.Now);
+        // The reader reports its entries to the thread that opened the view, as to the client's window.
+        var window = new WindowThread();
+        var old = System.Threading.SynchronizationContext.Current;
+        System.Threading.SynchronizationContext.SetSynchronizationContext(window);
+        try { view.SetCfg("web1", log, null); }
+        finally { System.Threading.SynchronizationContext.SetSynchronizationContext(old); }
+        var lst = (ListControl)typeof(TextLogCtrl).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        Action next;
+        while (lst.Items.Count < 3 && window.Queue.TryTake(out next, 10000))
+          next();
+        using (var timer = new Timer { Interval = 100 })
+        {
+          timer.Tick += delegate
+          {
+            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+            {
+              // Export: the type list, then the file name; "Would you like to open ...?" or an error is closed.
+              ComboBox[] boxes = f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ToArray();
+              if (boxes.Length != 2)
+              {
+                f.Close();
+                continue;
+              }
+              boxes[0].SelectedIndex = boxes[0].Items.Cast<object>().ToList().FindIndex(i => i.ToString().StartsWith("CSV files"));
+              boxes[1].Text = Path.Combine(dir, "view");
+              f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+            }
+          };
+          timer.Start();
+          typeof(TextLogCtrl).GetMethod("Export", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+        }
+        // Stops the reader as closing the view does.
+        ((System.ComponentModel.BackgroundWorker)typeof(TextLogCtrl).GetField("t", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).CancelAsync();
+        ((System.Threading.AutoResetEvent)typeof(TextLogCtrl).GetField("threadEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Set();
+      }
+      string[] csv = File.ReadAllLines(Path.Combine(dir, "view.csv"));
+      Assert.Equal("Computer,web1", csv[0]);
+      Assert.Equal("Log," + log, csv[1]);
+      Assert.Equal(new[] { ",boot", ",disk ok", ",halt" }, csv.Skip(5).Select(l => l.Substring(l.LastIndexOf(","))).ToArray());
+    }
+
+    // The window's thread: what the view's reader posts it waits in its queue until the window takes it.
+    private sealed class WindowThread : System.Threading.SynchronizationContext
+    {
+      public readonly System.Collections.Concurrent.BlockingCollection<Action> Queue = new System.Collections.Concurrent.BlockingCollection<Action>();
+      public override void Post(System.Threading.SendOrPostCallback d, object state) { Queue.Add(() => d(state)); }
+      public override System.Threading.SynchronizationContext CreateCopy() { return this; }
     }
 
     // File > Save Logs As and E-mail Logs (jobs 43, 44): a stored log is written whole, in the format of the extension.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -27,7 +28,7 @@ using BinaryComponents.SuperList.Sections;
 
 namespace ServerManager.Lib.Views.TextLogs
 {
-  public partial class TextLogCtrl : BaseDocumentViewCtrl, ITextLogCtrl, IOnFiltersUpdated
+  public partial class TextLogCtrl : BaseDocumentViewCtrl, ITextLogCtrl, IOnFiltersUpdated, IStatus
   {
     public const string KEY = "TextLogCtrl";
     /// <summary>
@@ -1176,6 +1177,36 @@ namespace ServerManager.Lib.Views.TextLogs
 
     private void Export()
     {
+      if(lst.Items.Count == 0)
+      {
+        throw new Exception(Resources.STR_NO_ENTRIES_TO_EXPORT_PAGE);
+      }
+
+      string fileName = CBFile.GetExportFileName();
+      if(string.IsNullOrEmpty(fileName))
+      {
+        return;
+      }
+
+      string templateData = null;
+      if(FileTypes.HTML == ServerManager.Lib.Export.FileExportFactory.GetFileType(fileName) || FileTypes.PDF == ServerManager.Lib.Export.FileExportFactory.GetFileType(fileName))
+      {
+        templateData = UserPreferencesDat.SaveTextLogViewAsHtmlTemplate;
+      }
+
+      List<TextLogEntry> entries = new List<TextLogEntry>();
+      object[] items = lst.Items.ToArray();
+      foreach(MyListItem item in items)
+      {
+        entries.Add(item.Entry);
+      }
+
+      ServerManager.Lib.Export.FileExportFactory.Export(fileName, SaveOptions.OVERWRITE, GetActionData(entries), templateData, this);
+
+      if(DialogResult.Yes == CBMessageBox.AskYesQuestion("Would you like to open" + "\r\n" + fileName + "?"))
+      {
+        System.Diagnostics.Process.Start(fileName);
+      }
     }
 
     private void Print()
@@ -1218,6 +1249,17 @@ namespace ServerManager.Lib.Views.TextLogs
 
     private void Print(List<TextLogEntry> entries, bool selectedEntries)
     {
+      string fileName = CBFile.GetTempFileName(".html");
+
+      string templateData = null;
+      if(FileTypes.HTML == ServerManager.Lib.Export.FileExportFactory.GetFileType(fileName))
+      {
+        templateData = UserPreferencesDat.SaveTextLogViewAsHtmlTemplate;
+      }
+
+      ServerManager.Lib.Export.FileExportFactory.Export(fileName, SaveOptions.OVERWRITE, GetActionData(entries), templateData, this);
+
+      System.Diagnostics.Process.Start(fileName);
     }
 
     private void Email()
@@ -1249,6 +1291,31 @@ namespace ServerManager.Lib.Views.TextLogs
 
     private void Email(List<TextLogEntry> entries, bool selectedEntries)
     {
+      new EmailLogsForm(dats, GetActionData(entries), selectedEntries).ShowDialog(this);
+    }
+
+    /// <summary>
+    /// The entries with this view's host, file and filter, sorted and ranged as the consolidated
+    /// views' BaseTextLogViewCtrl does.
+    /// </summary>
+    private TextLogViewerActionData GetActionData(List<TextLogEntry> entries)
+    {
+      TextLogViewerActionData data = new TextLogViewerActionData(dats);
+
+      IOrderedEnumerable<TextLogEntry> rows = entries.OrderBy(i => i.DateTime).ThenBy(i => i.Id);
+
+      data.Filter = (selectedFilterCfg != null) ? selectedFilterCfg.Name : null;
+      data.Host = this.host;
+      data.Log = this.fileName;
+      data.Name = this.fileName;
+      data.Entries = rows.ToArray();
+
+      if(rows.Count() > 0)
+      {
+        data.FromTicks = rows.First().DateTime.Ticks;
+        data.ToTicks = rows.Last().DateTime.Ticks;
+      }
+      return data;
     }
 
     /// <summary>
