@@ -151,6 +151,37 @@ namespace ServerManager.Tests.Monitors
             }
         }
 
+        // Job 6: a new sender's consolidation state is written by the service's monitor while the client's host
+        // states (GetHostStates) make another object of the same new state file: both save it at once, neither fails.
+        [Fact]
+        public void SyslogConsolidation_NewStateSavedByTwoObjectsAtOnce_NeitherFails()
+        {
+            using (TempDats t = new TempDats())
+            {
+                HostCfg host = t.AddHost("10.0.0.9");
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.SyslogConsolidation);
+                for (int i = 0; i < 200; i++)
+                {
+                    File.Delete(host.GetStateFileName(tc));
+                    Exception failed = null;
+                    using (var both = new System.Threading.Barrier(2))
+                    {
+                        var threads = new System.Threading.Thread[2];
+                        for (int n = 0; n < 2; n++)
+                            (threads[n] = new System.Threading.Thread(() =>
+                            {
+                                both.SignalAndWait();
+                                try { tc.BaseCfg.GetState(host); }
+                                catch (Exception e) { failed = e; }
+                            })).Start();
+                        foreach (var thread in threads)
+                            thread.Join();
+                    }
+                    Assert.Null(failed);
+                }
+            }
+        }
+
         // The template editor stores a mask of this machine as \\HOSTNAME\<path>; off Windows the
         // rooted path is read where it is.
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Ipc.Client;
@@ -14,6 +15,8 @@ namespace ServerManager.Lib.Dat
     public abstract class BaseDat
     {
         protected readonly object synchObject = new object();
+        // One lock per file (by its full path) for every object of that file: their saves share the temporary file.
+        private static readonly ConcurrentDictionary<string, object> fileLocks = new ConcurrentDictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         protected Dats dats;
         protected IpcClient ipcClient;
         protected string fileName;
@@ -281,6 +284,7 @@ namespace ServerManager.Lib.Dat
             }
 
             lock (synchObject)
+            lock (fileLocks.GetOrAdd(Path.GetFullPath(fileName), f => new object()))
             {
                 CBFile.CreateDirectory(Path.GetDirectoryName(fileName));
                 string tmpFileName = fileName + ".tmp";
