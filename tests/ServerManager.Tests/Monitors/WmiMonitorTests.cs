@@ -104,7 +104,8 @@ namespace ServerManager.Tests.Monitors
             }
         }
 
-        // A Process monitor subscribed to process events (not scanning) sees the program start and end.
+        // A Process monitor subscribed to process events (not scanning) sees the program end and start again. Each run
+        // of the program lasts until the monitor has seen it: a run shorter than the watches' polling may go unseen.
         [Fact]
         public void SubscribedProcessMonitorSeesTheProgramStartAndEnd()
         {
@@ -126,20 +127,22 @@ namespace ServerManager.Tests.Monitors
                         System.Threading.Thread.Sleep(100);
                     return TemplateFactory.GetState(host, tc).MonitorState == state;
                 };
+                Process program = Process.Start(exe, "60");
                 monitor.Start();
                 try
                 {
-                    Assert.True(reaches(MonitorStates.Error), "not running at first");
-                    // The watches begin with the first wait for their events, after that first check.
-                    System.Threading.Thread.Sleep(5000);
-                    Process.Start(exe, "3");
-                    Assert.True(reaches(MonitorStates.OK), "running");
+                    Assert.True(reaches(MonitorStates.OK), "running at first");
+                    program.Kill();
                     Assert.True(reaches(MonitorStates.Error), "ended");
                     Assert.Contains("is not running", TemplateFactory.GetState(host, tc).Result.Message);
+                    program = Process.Start(exe, "60");
+                    Assert.True(reaches(MonitorStates.OK), "started");
                 }
                 finally
                 {
                     monitor.SignalStop();
+                    if (!program.HasExited)
+                        program.Kill();
                 }
             }
         }

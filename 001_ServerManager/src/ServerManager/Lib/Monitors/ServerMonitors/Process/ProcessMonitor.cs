@@ -311,12 +311,16 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Process
             string query = @"Select * from __InstanceCreationEvent within 1 Where TargetInstance ISA 'Win32_Process'";
             createWatcher = new ManagementEventWatcher(managementScope, new EventQuery(query));
             createWatcher.Options.Timeout = new TimeSpan(0, 0, 1);
+            // A subscription begins with its first wait: both are begun here, before the initial check, so that no
+            // start or end after the check goes unseen.
+            WaitForNextEvent(createWatcher);
         }
         private void MonitorProcessComplete()
         {
             string query = @"Select * from __InstanceDeletionEvent within 1 Where TargetInstance ISA 'Win32_Process'";
             completeWatcher = new ManagementEventWatcher(managementScope, new EventQuery(query));
             completeWatcher.Options.Timeout = new TimeSpan(0, 0, 1);
+            WaitForNextEvent(completeWatcher);
         }
 
         /// <summary>
