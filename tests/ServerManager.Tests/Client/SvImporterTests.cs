@@ -104,6 +104,25 @@ namespace ServerManager.Tests.Client
     }
 
     [Fact]
+    public void CsvDiskImportNamesTheLineOfABadRow()
+    {
+      using (var t = new TempDats())
+      {
+        var hostGroup = new HostGroupCfg(t.Dats, "Imported");
+        t.Dats.HostGroupsDat.AddItem(hostGroup, true);
+        var cfg = new DiskImporterCfg(t.Dats) { FileName = Path.Combine(t.Dir, "disks.csv"), TemplateType = TemplateTypes.DiskSpace };
+        File.WriteAllText(cfg.FileName, "srv1,d$\r\nsrv2,e$\r\nbad host,f$\r\n");
+        cfg.SetColumn(new ColumnDefinition(0, ColumnTypes.HOST));
+        cfg.SetColumn(new ColumnDefinition(1, ColumnTypes.SHARE));
+        cfg.HostGroupsCfg.Ids.Add(hostGroup.Id);
+        cfg.TemplateGroupCfg = (TemplateGroupCfg)t.Dats.TemplateGroupsDat.GetItem("Sample Templates");
+
+        cfg.Execute(this, ref cancel);
+        Assert.Contains("Error: 'bad host' on line 3 is not a valid computer name or IP address.", messages);
+      }
+    }
+
+    [Fact]
     public void TxtImportOverTheTrialsFiftyNodesIsRefusedAndNothingIsSaved()
     {
       using (var t = new TempDats())

@@ -234,7 +234,6 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 						{
 							this.hashSet[hostCfg.Id].AddNetName(columnValue);
 						}
-						num++;
 					}
 				}
 				this.CreateTemplatesAndSave();
