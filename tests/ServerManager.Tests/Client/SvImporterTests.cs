@@ -123,6 +123,18 @@ namespace ServerManager.Tests.Client
     }
 
     [Fact]
+    public void TxtHostImportNamesTheLineOfABadHost()
+    {
+      using (var t = new TempDats())
+      {
+        HostImporterCfg cfg = Importer(t, "hosts.txt", "web1\r\nweb2\r\nbad host\r\n");
+
+        cfg.Execute(this, ref cancel);
+        Assert.Contains("Error: 'bad host' on line 3 is not a valid computer name or IP address.", messages);
+      }
+    }
+
+    [Fact]
     public void TxtImportOverTheTrialsFiftyNodesIsRefusedAndNothingIsSaved()
     {
       using (var t = new TempDats())

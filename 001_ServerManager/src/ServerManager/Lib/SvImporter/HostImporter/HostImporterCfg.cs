@@ -97,6 +97,7 @@ namespace ServerManager.Lib.SvImporter.HostImporter
 				int i = 0;
 				foreach (string host in ReadTxtList(0, ref cancel))
 				{
+					++i;
 					if (cancel)
 					{
 						throw new Exception(CANCEL_MESSAGE);
@@ -115,7 +116,6 @@ namespace ServerManager.Lib.SvImporter.HostImporter
 						}
 						// Computer
 						HandleComputerEntry(hostCfg);
-						i++;
 					}
 				}
 				// Runs before any Save. If it throws, or the import was canceled earlier, the
