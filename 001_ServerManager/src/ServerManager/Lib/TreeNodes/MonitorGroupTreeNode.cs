@@ -311,7 +311,11 @@ namespace ServerManager.Lib.TreeNodes
             if (cfg.Id > 0)
                 commands.Add(mainForm.GetBarButtonLink("Edit.Properties"));
 
-            MonitorGroupCfg.ContainsMonitors();
+            if (MonitorGroupCfg.ContainsMonitors())
+            {
+                commands.Add(mainForm.GetBeginBarButtonLink("Tools.ExecuteAllMonitors"));
+                commands.Add(mainForm.GetBarButtonLink("Tools.ExecuteAllMonitorsV"));
+            }
             commands.Add(mainForm.GetBeginBarButtonLink("File.NewGroup"));
             if (ShowPasteCommand)
                 commands.Add(mainForm.GetBarButtonLink("Edit.Paste"));
@@ -374,9 +378,12 @@ namespace ServerManager.Lib.TreeNodes
         }
         private void ExecuteAllMonitors()
         {
+            dats.IpcClient.ExecuteMonitors(dats.MonitorHierarchyLinksDat.GetAssignedMonitors(MonitorGroupCfg));
         }
         private void ExecuteAllMonitorsV()
         {
+            FunctionObserverForm form = new FunctionObserverForm(new MonitorBackgroundWorker(dats, dats.MonitorHierarchyLinksDat.GetAssignedMonitors(MonitorGroupCfg)));
+            form.ShowDialog(MainFormHelper.IMainForm.ApplicationMainForm);
         }
     }
 }
