@@ -181,11 +181,13 @@ namespace ServerManager.Tests.Client
       }
     }
 
-    [Fact]
-    public void ClearAlertOnAMonitorGroupClearsTheAlertOfEachMonitorItHolds()
+    // Jobs 25, 33, 34: a monitor group holding a TCP monitor to a closed port; with the group selected in the client,
+    // Edit › Clear Alert clears the monitor's error, Tools › Execute All Monitors runs it (not run yet) into its error.
+    [Theory]
+    [InlineData("Edit", "ClearAlert", MonitorStates.Clear)]
+    [InlineData("Tools", "ExecuteAllMonitors", MonitorStates.Error)]
+    public void MonitorGroupCommandReachesEachMonitorItHolds(string menu, string command, MonitorStates expected)
     {
-      // Jobs 25, 34: a monitor group holding a TCP monitor to a closed port, in error; Edit › Clear Alert with the group
-      // selected in the client.
       var host = new HostCfg(t.Dats, "127.0.0.1");
       t.Dats.HostsDat.SetItem(host, true);
       var template = new TemplateCfg(t.Dats) { Name = "tcp" };
@@ -197,47 +199,9 @@ namespace ServerManager.Tests.Client
       t.Dats.MonitorGroupsDat.AddItem(group, true);
       t.Dats.MonitorHierarchyLinksDat.Assign(group, new HostTemplateContainer(host, template), true);
       SystemStatus.Load();
-      TemplateFactory.CreateMonitor(host, template, DateTime.Now, null).Execute(false, true, true);
-      Assert.Equal(MonitorStates.Error, TemplateFactory.GetState(host, template).MonitorState);
-      // The service, with no monitor running.
-      ServerManager.Service.Program previous = ServerManager.Service.Program.WindowsService;
-      ServerManager.Service.Program.WindowsService = ServiceTickTests.Service(t.Dats);
-      IpcServer service = ServiceDataFolder.StartIpcServer(t.Dats, false, "");
-      var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
-      client.Dats = new Dats(client);
-      try
-      {
-        client.Open();
-        var node = new MonitorGroupTreeNode(main, (MonitorGroupCfg)client.Dats.MonitorGroupsDat.GetItem(group.Id));
-
-        Assert.True(node.CommandClick(new BarCommandLinkEventArgs(null, new BarButtonCommand("Edit", "ClearAlert"))));
-        Assert.True(ServiceDataFolder.WaitUntil(() => TemplateFactory.GetState(host, template).MonitorState == MonitorStates.Clear));
-      }
-      finally
-      {
-        client.Stop();
-        service.Stop();
-        ServerManager.Service.Program.WindowsService = previous;
-      }
-    }
-
-    [Fact]
-    public void ExecuteAllMonitorsOnAMonitorGroupRunsEachMonitorItHolds()
-    {
-      // Jobs 25, 33: a monitor group holding a TCP monitor to a closed port, not run yet; Tools › Execute All Monitors
-      // with the group selected in the client.
-      var host = new HostCfg(t.Dats, "127.0.0.1");
-      t.Dats.HostsDat.SetItem(host, true);
-      var template = new TemplateCfg(t.Dats) { Name = "tcp" };
-      TemplateFactory.CreateBaseCfg(TemplateTypes.Tcp, template);
-      ((TcpTemplateCfg)template.BaseCfg).Port = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp);
-      t.Dats.TemplatesDat.SetItem(template, true);
-      t.Dats.HostTemplateLinksDat.AddItem(host, template, true);
-      var group = new MonitorGroupCfg(t.Dats, "Web");
-      t.Dats.MonitorGroupsDat.AddItem(group, true);
-      t.Dats.MonitorHierarchyLinksDat.Assign(group, new HostTemplateContainer(host, template), true);
-      SystemStatus.Load();
-      Assert.NotEqual(MonitorStates.Error, TemplateFactory.GetState(host, template).MonitorState);
+      if (expected == MonitorStates.Clear)
+        TemplateFactory.CreateMonitor(host, template, DateTime.Now, null).Execute(false, true, true);
+      Assert.NotEqual(expected, TemplateFactory.GetState(host, template).MonitorState);
       t.Dats.Licenses = new System.Collections.Generic.List<ServerManager.Lib.Licensing.License> { new ServerManager.Lib.Licensing.License(DateTime.Now, "001A2B3C4D5E") };
       // The service, running, with no monitor running.
       ServerManager.Service.Program previous = ServerManager.Service.Program.WindowsService;
@@ -251,8 +215,8 @@ namespace ServerManager.Tests.Client
         client.Open();
         var node = new MonitorGroupTreeNode(main, (MonitorGroupCfg)client.Dats.MonitorGroupsDat.GetItem(group.Id));
 
-        Assert.True(node.CommandClick(new BarCommandLinkEventArgs(null, new BarButtonCommand("Tools", "ExecuteAllMonitors"))));
-        Assert.True(ServiceDataFolder.WaitUntil(() => TemplateFactory.GetState(host, template).MonitorState == MonitorStates.Error));
+        Assert.True(node.CommandClick(new BarCommandLinkEventArgs(null, new BarButtonCommand(menu, command))));
+        Assert.True(ServiceDataFolder.WaitUntil(() => TemplateFactory.GetState(host, template).MonitorState == expected));
       }
       finally
       {
