@@ -1251,13 +1251,7 @@ namespace ServerManager.Lib.Views.TextLogs
     {
       string fileName = CBFile.GetTempFileName(".html");
 
-      string templateData = null;
-      if(FileTypes.HTML == ServerManager.Lib.Export.FileExportFactory.GetFileType(fileName))
-      {
-        templateData = UserPreferencesDat.SaveTextLogViewAsHtmlTemplate;
-      }
-
-      ServerManager.Lib.Export.FileExportFactory.Export(fileName, SaveOptions.OVERWRITE, GetActionData(entries), templateData, this);
+      ServerManager.Lib.Export.FileExportFactory.Export(fileName, SaveOptions.OVERWRITE, GetActionData(entries), UserPreferencesDat.SaveTextLogViewAsHtmlTemplate, this);
 
       System.Diagnostics.Process.Start(fileName);
     }
@@ -1302,18 +1296,18 @@ namespace ServerManager.Lib.Views.TextLogs
     {
       TextLogViewerActionData data = new TextLogViewerActionData(dats);
 
-      IOrderedEnumerable<TextLogEntry> rows = entries.OrderBy(i => i.DateTime).ThenBy(i => i.Id);
+      TextLogEntry[] rows = entries.OrderBy(i => i.DateTime).ThenBy(i => i.Id).ToArray();
 
       data.Filter = (selectedFilterCfg != null) ? selectedFilterCfg.Name : null;
       data.Host = this.host;
       data.Log = this.fileName;
       data.Name = this.fileName;
-      data.Entries = rows.ToArray();
+      data.Entries = rows;
 
-      if(rows.Count() > 0)
+      if(rows.Length > 0)
       {
-        data.FromTicks = rows.First().DateTime.Ticks;
-        data.ToTicks = rows.Last().DateTime.Ticks;
+        data.FromTicks = rows[0].DateTime.Ticks;
+        data.ToTicks = rows[rows.Length - 1].DateTime.Ticks;
       }
       return data;
     }
