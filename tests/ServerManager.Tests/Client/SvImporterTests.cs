@@ -86,39 +86,27 @@ namespace ServerManager.Tests.Client
     }
 
     // A bad line is named by its place in the file, counting the good lines before it.
-    [Fact]
-    public void TxtDiskImportNamesTheLineOfABadShare()
+    [Theory]
+    [InlineData("disks.txt", "\\\\srv1\\d$\r\n\\\\srv2\\e$\r\nc:\\data\r\n", "Error: The line 'c:\\data' (line 3) is not of the form computer,disk.")]
+    [InlineData("disks.csv", "srv1,d$\r\nsrv2,e$\r\nbad host,f$\r\n", "Error: 'bad host' on line 3 is not a valid computer name or IP address.")]
+    public void DiskImportNamesTheLineOfABadRow(string fileName, string text, string error)
     {
       using (var t = new TempDats())
       {
         var hostGroup = new HostGroupCfg(t.Dats, "Imported");
         t.Dats.HostGroupsDat.AddItem(hostGroup, true);
-        var cfg = new DiskImporterCfg(t.Dats) { FileName = Path.Combine(t.Dir, "disks.txt"), TemplateType = TemplateTypes.DiskSpace };
-        File.WriteAllText(cfg.FileName, "\\\\srv1\\d$\r\n\\\\srv2\\e$\r\nc:\\data\r\n");
+        var cfg = new DiskImporterCfg(t.Dats) { FileName = Path.Combine(t.Dir, fileName), TemplateType = TemplateTypes.DiskSpace };
+        File.WriteAllText(cfg.FileName, text);
+        if (fileName.EndsWith(".csv"))
+        {
+          cfg.SetColumn(new ColumnDefinition(0, ColumnTypes.HOST));
+          cfg.SetColumn(new ColumnDefinition(1, ColumnTypes.SHARE));
+        }
         cfg.HostGroupsCfg.Ids.Add(hostGroup.Id);
         cfg.TemplateGroupCfg = (TemplateGroupCfg)t.Dats.TemplateGroupsDat.GetItem("Sample Templates");
 
         cfg.Execute(this, ref cancel);
-        Assert.Contains("Error: The line 'c:\\data' (line 3) is not of the form computer,disk.", messages);
-      }
-    }
-
-    [Fact]
-    public void CsvDiskImportNamesTheLineOfABadRow()
-    {
-      using (var t = new TempDats())
-      {
-        var hostGroup = new HostGroupCfg(t.Dats, "Imported");
-        t.Dats.HostGroupsDat.AddItem(hostGroup, true);
-        var cfg = new DiskImporterCfg(t.Dats) { FileName = Path.Combine(t.Dir, "disks.csv"), TemplateType = TemplateTypes.DiskSpace };
-        File.WriteAllText(cfg.FileName, "srv1,d$\r\nsrv2,e$\r\nbad host,f$\r\n");
-        cfg.SetColumn(new ColumnDefinition(0, ColumnTypes.HOST));
-        cfg.SetColumn(new ColumnDefinition(1, ColumnTypes.SHARE));
-        cfg.HostGroupsCfg.Ids.Add(hostGroup.Id);
-        cfg.TemplateGroupCfg = (TemplateGroupCfg)t.Dats.TemplateGroupsDat.GetItem("Sample Templates");
-
-        cfg.Execute(this, ref cancel);
-        Assert.Contains("Error: 'bad host' on line 3 is not a valid computer name or IP address.", messages);
+        Assert.Contains(error, messages);
       }
     }
 

@@ -122,20 +122,24 @@ namespace ServerManager.Tests.Client
       computers.CBExpand();
       computers.Expand();
       HostTreeNode host = computers.Nodes.OfType<HostTreeNode>().First();
-      Func<TreeNode, DragDropEffects> dragOver = target =>
-      {
-        var p = tree.PointToScreen(new Point(target.Bounds.X + 1, target.Bounds.Y + 1));
-        var enter = new DragEventArgs(new DataObject(host), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
-        var over = new DragEventArgs(enter.Data, 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
-        typeof(Control).GetMethod("OnDragEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { enter });
-        typeof(Control).GetMethod("OnDragOver", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { over });
-        // The drag leaves the tree, which stops its scroll timer (it would tick on in later tests).
-        typeof(Control).GetMethod("OnDragLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { EventArgs.Empty });
-        return over.Effect;
-      };
+      Func<TreeNode, DragDropEffects> dragOver = target => DragOver(tree, host, target);
 
       Assert.Equal(DragDropEffects.Move, dragOver(Child(computers, "Servers")));
       Assert.Equal(DragDropEffects.None, dragOver(templates));
+    }
+
+    // A node dragged over a target in the tree (the node as the data, as its ItemDrag gives it): the effect the tree
+    // allows there.
+    private static DragDropEffects DragOver(CBTreeView tree, TreeNode source, TreeNode target)
+    {
+      var p = tree.PointToScreen(new Point(target.Bounds.X + 1, target.Bounds.Y + 1));
+      var enter = new DragEventArgs(new DataObject(source), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
+      var over = new DragEventArgs(enter.Data, 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
+      typeof(Control).GetMethod("OnDragEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { enter });
+      typeof(Control).GetMethod("OnDragOver", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { over });
+      // The drag leaves the tree, which stops its scroll timer (it would tick on in later tests).
+      typeof(Control).GetMethod("OnDragLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { EventArgs.Empty });
+      return over.Effect;
     }
 
     [Fact]
@@ -164,15 +168,8 @@ namespace ServerManager.Tests.Client
         host.CBExpand();
         BaseTreeNode disk = Child(host, "Disk Space");
 
-        var p = tree.PointToScreen(new Point(hierarchy.Bounds.X + 1, hierarchy.Bounds.Y + 1));
-        var enter = new DragEventArgs(new DataObject(disk), 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
-        var over = new DragEventArgs(enter.Data, 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.None);
-        typeof(Control).GetMethod("OnDragEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { enter });
-        typeof(Control).GetMethod("OnDragOver", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { over });
-        typeof(Control).GetMethod("OnDragLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tree, new object[] { EventArgs.Empty });
-
         Assert.IsType<DiskMonitorTreeNode>(disk);
-        Assert.Equal(DragDropEffects.Move, over.Effect);
+        Assert.Equal(DragDropEffects.Move, DragOver(tree, disk, hierarchy));
       }
       finally
       {
