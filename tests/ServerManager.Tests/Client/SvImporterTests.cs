@@ -55,6 +55,7 @@ namespace ServerManager.Tests.Client
         Assert.Contains("Info: Added '10.0.0.5'", messages);   // an address is the host's key
         Assert.Contains("Info: Assigned.  Host: 10.0.0.5  Template Group: Sample Templates", messages);
         Assert.Single(messages, m => m.StartsWith("Error: ") && m.Contains("bad host"));
+        Assert.Contains("Error: 'bad host' on line 4 is not a valid computer name or IP address.", messages);   // the header is line 1
         Assert.Equal("Info: ========== Import complete: 2 added, 2 updated, 2 errored ==========", messages.Last());
       }
     }
@@ -85,11 +86,13 @@ namespace ServerManager.Tests.Client
       }
     }
 
-    // A bad line is named by its place in the file, counting the good lines before it.
+    // A bad line is named by its place in the file, counting the good lines and the lines
+    // skipped before the start line.
     [Theory]
-    [InlineData("disks.txt", "\\\\srv1\\d$\r\n\\\\srv2\\e$\r\nc:\\data\r\n", "Error: The line 'c:\\data' (line 3) is not of the form computer,disk.")]
-    [InlineData("disks.csv", "srv1,d$\r\nsrv2,e$\r\nbad host,f$\r\n", "Error: 'bad host' on line 3 is not a valid computer name or IP address.")]
-    public void DiskImportNamesTheLineOfABadRow(string fileName, string text, string error)
+    [InlineData("disks.txt", "\\\\srv1\\d$\r\n\\\\srv2\\e$\r\nc:\\data\r\n", 1, "Error: The line 'c:\\data' (line 3) is not of the form computer,disk.")]
+    [InlineData("disks.csv", "srv1,d$\r\nsrv2,e$\r\nbad host,f$\r\n", 1, "Error: 'bad host' on line 3 is not a valid computer name or IP address.")]
+    [InlineData("disks.txt", "# shares\r\n\\\\srv1\\d$\r\nc:\\data\r\n", 2, "Error: The line 'c:\\data' (line 3) is not of the form computer,disk.")]
+    public void DiskImportNamesTheLineOfABadRow(string fileName, string text, int startLine, string error)
     {
       using (var t = new TempDats())
       {
@@ -97,6 +100,7 @@ namespace ServerManager.Tests.Client
         t.Dats.HostGroupsDat.AddItem(hostGroup, true);
         var cfg = new DiskImporterCfg(t.Dats) { FileName = Path.Combine(t.Dir, fileName), TemplateType = TemplateTypes.DiskSpace };
         File.WriteAllText(cfg.FileName, text);
+        cfg.StartOnLineNumber = startLine;
         if (fileName.EndsWith(".csv"))
         {
           cfg.SetColumn(new ColumnDefinition(0, ColumnTypes.HOST));

@@ -134,7 +134,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 		{
 			try
 			{
-				int num = 0;
+				int num = this.startOnLineNumber - 1;
 				// A cancel or any other exception ends the whole import in the catch below, and no
 				// templates are created for rows already read.
 				foreach (string line in this.ReadTxtList(0, ref cancel))
@@ -186,7 +186,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 		{
 			try
 			{
-				int num = 0;
+				int num = this.startOnLineNumber - 1;
 				foreach (string[] row in this.ReadCsvList(0, ref cancel))
 				{
 					++num;

@@ -94,7 +94,7 @@ namespace ServerManager.Lib.SvImporter.HostImporter
 		{
 			try
 			{
-				int i = 0;
+				int i = startOnLineNumber - 1;
 				foreach (string host in ReadTxtList(0, ref cancel))
 				{
 					++i;
@@ -145,7 +145,7 @@ namespace ServerManager.Lib.SvImporter.HostImporter
 		{
 			try
 			{
-				int i = 0;
+				int i = startOnLineNumber - 1;
 				foreach (string[] columnValues in ReadCsvList(0, ref cancel))
 				{
 					i++;
