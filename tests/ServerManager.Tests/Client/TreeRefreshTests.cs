@@ -224,6 +224,56 @@ namespace ServerManager.Tests.Client
     }
 
     [Fact]
+    public void MonitorInErrorOffersClearAlert()
+    {
+      // Job 34: a TCP monitor to a closed port, run into its error at the service; its node in the client connected
+      // to the service offers Clear Alert in its menu.
+      var host = new HostCfg(t.Dats, "127.0.0.1");
+      t.Dats.HostsDat.SetItem(host, true);
+      var template = new TemplateCfg(t.Dats) { Name = "tcp" };
+      TemplateFactory.CreateBaseCfg(TemplateTypes.Tcp, template);
+      ((TcpTemplateCfg)template.BaseCfg).Port = ServiceDataFolder.FreePort(SocketType.Stream, ProtocolType.Tcp);
+      t.Dats.TemplatesDat.SetItem(template, true);
+      t.Dats.HostTemplateLinksDat.AddItem(host, template, true);
+      SystemStatus.Load();
+      TemplateFactory.CreateMonitor(host, template, DateTime.Now, null).Execute(false, true, true);
+      Assert.Equal(MonitorStates.Error, TemplateFactory.GetState(host, template).MonitorState);
+      IpcServer service = ServiceDataFolder.StartIpcServer(t.Dats, false, "");
+      var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+      client.Dats = new Dats(client);
+      try
+      {
+        client.Open();
+        var node = new MonitorTreeNode(main, new HostTemplateContainer(client.Dats.HostsDat.GetItem(host.Id), client.Dats.TemplatesDat.GetItem(template.Id)));
+        var commands = (System.Collections.Generic.List<BarCommandLink>)typeof(MonitorTreeNode).GetMethod("GetPopupCommands", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(node, null);
+
+        Assert.Contains("Edit.ClearAlert", commands.Select(c => c.FullName));
+      }
+      finally
+      {
+        client.Stop();
+        service.Stop();
+      }
+    }
+
+    [Fact]
+    public void MonitorGroupContainsMonitorsOnlyOnceOneIsLinkedIn()
+    {
+      // Jobs 25, 33: an empty monitor group's menu offers Execute All Monitors only when the group holds a monitor.
+      var host = new HostCfg(t.Dats, "127.0.0.1");
+      t.Dats.HostsDat.SetItem(host, true);
+      var template = new TemplateCfg(t.Dats) { Name = "tcp" };
+      TemplateFactory.CreateBaseCfg(TemplateTypes.Tcp, template);
+      t.Dats.TemplatesDat.SetItem(template, true);
+      var group = new MonitorGroupCfg(t.Dats, "Empty");
+      t.Dats.MonitorGroupsDat.AddItem(group, true);
+      Assert.False(group.ContainsMonitors());
+
+      t.Dats.MonitorHierarchyLinksDat.Assign(group, new HostTemplateContainer(host, template), true);
+      Assert.True(group.ContainsMonitors());
+    }
+
+    [Fact]
     public void AHostWithStoredLogsButNoConfigurationIsFoundAgainOnRefresh()
     {
       // As the log repository's node builds such a host again from its name on every refresh.

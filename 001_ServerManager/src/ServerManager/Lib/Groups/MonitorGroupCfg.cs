@@ -96,7 +96,7 @@ namespace ServerManager.Lib.Groups
 
 		public bool ContainsMonitors()
 		{
-			return (dats.MonitorHierarchyLinksDat.GetAssignedMonitors(this) != null);
+			return (dats.MonitorHierarchyLinksDat.GetAssignedMonitors(this).Count > 0);
 		}
 
 		public bool DropTriggerActions

@@ -291,13 +291,13 @@ namespace ServerManager.Lib.TreeNodes
             mainForm.ShowPopup(GetPopupCommands());
         }
         /// <summary>
-        /// Clear Alert is offered only in the Clear, Warning and Critical states.
+        /// Clear Alert is offered only in the Error, Warning and Critical states.
         /// </summary>
         protected bool ShowClearAlertCommand()
         {
             switch (lastknownState)
             {
-                case MonitorStates.Clear:
+                case MonitorStates.Error:
                 case MonitorStates.Warning:
                 case MonitorStates.Critical:
                     return true;
