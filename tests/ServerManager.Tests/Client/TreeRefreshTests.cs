@@ -223,6 +223,49 @@ namespace ServerManager.Tests.Client
       }
     }
 
+    // Jobs 25, 5: a monitor group whose child group holds a monitor, deleted in the client (Yes): the service's links
+    // lose both groups, so the monitor's assigned groups hold no deleted (null) group for its alerts to trip over.
+    [Fact]
+    public void DeletedMonitorGroupTakesTheLinksOfItsChildGroupsAlong()
+    {
+      var host = new HostCfg(t.Dats, "127.0.0.1");
+      t.Dats.HostsDat.SetItem(host, true);
+      var template = new TemplateCfg(t.Dats) { Name = "tcp" };
+      TemplateFactory.CreateBaseCfg(TemplateTypes.Tcp, template);
+      t.Dats.TemplatesDat.SetItem(template, true);
+      var group = new MonitorGroupCfg(t.Dats, "Web");
+      t.Dats.MonitorGroupsDat.AddItem(group, true);
+      var child = new MonitorGroupCfg(t.Dats, "Front", group);
+      t.Dats.MonitorGroupsDat.AddItem(child, true);
+      var monitor = new HostTemplateContainer(host, template);
+      t.Dats.MonitorHierarchyLinksDat.Assign(child, monitor, true);
+      IpcServer service = ServiceDataFolder.StartIpcServer(t.Dats, false, "");
+      var client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, false);
+      client.Dats = new Dats(client);
+      try
+      {
+        client.Open();
+        using (var timer = new Timer { Interval = 100 })
+        {
+          timer.Tick += (s, e) =>
+          {
+            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToList())
+              box.Controls.OfType<Button>().Single(b => b.Text.Contains("Yes")).PerformClick();
+          };
+          timer.Start();
+          Assert.True(new DeleteObjectHelper(client.Dats).DeleteGroup((MonitorGroupCfg)client.Dats.MonitorGroupsDat.GetItem(group.Id)));
+        }
+
+        Assert.True(ServiceDataFolder.WaitUntil(() => t.Dats.MonitorGroupsDat.GetItem(child.Id) == null));
+        Assert.Empty(t.Dats.MonitorHierarchyLinksDat.GetAssignedGroups(monitor));
+      }
+      finally
+      {
+        client.Stop();
+        service.Stop();
+      }
+    }
+
     [Fact]
     public void AHostWithStoredLogsButNoConfigurationIsFoundAgainOnRefresh()
     {

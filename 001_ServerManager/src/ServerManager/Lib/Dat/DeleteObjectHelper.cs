@@ -1470,6 +1470,8 @@ namespace ServerManager.Lib.Dat
                 return false;
             }
 
+            // The links go first: the child groups are found through the group store.
+            dats.MonitorHierarchyLinksDat.RemoveMonitorGroup(groupCfg, true);
             dats.MonitorGroupsDat.DeleteItem(groupCfg, true);
             return true;
         }

@@ -191,6 +191,19 @@ namespace ServerManager.Lib.Dat
             return RemoveItem(monitorGroupCfg.Id, container.HashCode, true);
         }
 
+        /// <summary>
+        /// Removes the links of a group and of its child groups.
+        /// </summary>
+        /// <param name="monitorGroupCfg">The group whose links are removed.</param>
+        public void RemoveMonitorGroup(MonitorGroupCfg monitorGroupCfg, bool save)
+        {
+            foreach (MonitorGroupCfg child in monitorGroupCfg.Children)
+            {
+                RemoveMonitorGroup(child, false);
+            }
+            RemoveKeyItem(monitorGroupCfg.Id, save);
+        }
+
         #endregion
 
         #region ReplaceHostTemplateContainer
