@@ -16,6 +16,7 @@ using ServerManager.Lib.Templates.ServerMonitors.Memory;
 using ServerManager.Lib.Templates.ServerMonitors.Process;
 using ServerManager.Lib.Templates.ServerMonitors.ProcessResources;
 using ServerManager.Lib.Templates.ServerMonitors.Registry;
+using ServerManager.Lib.Templates.ServerMonitors.WindowsService;
 using Xunit;
 
 namespace ServerManager.Tests.Monitors
@@ -143,6 +144,49 @@ namespace ServerManager.Tests.Monitors
                     monitor.SignalStop();
                     if (!program.HasExited)
                         program.Kill();
+                }
+            }
+        }
+
+        // A subscribed Process or Windows Service monitor re-subscribes when the template's edit changes the file name
+        // or service: its Refresh kept the previous one only after reading the edited template, so both were equal.
+        [Theory]
+        [InlineData(TemplateTypes.Process)]
+        [InlineData(TemplateTypes.WindowsService)]
+        public void SubscribedMonitorRefreshSeesTheChangedFileNameOrService(TemplateTypes type)
+        {
+            using (TempDats t = new TempDats())
+            {
+                SystemStatus.Load();
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, type);
+                Action<TemplateCfg, string> watch = (c, name) =>
+                {
+                    c.BaseCfg.Scan = false;
+                    if (type == TemplateTypes.Process)
+                        ((ProcessTemplateCfg)c.BaseCfg).FileName = name;
+                    else
+                        ((WindowsServiceTemplateCfg)c.BaseCfg).ServiceKey = name;
+                };
+                watch(tc, "smtest-prog1");
+                BaseMonitor monitor = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null);
+                TempDats.Messages messages = new TempDats.Messages();
+                monitor.UIMonitorObserver = messages;
+                monitor.Start();
+                try
+                {
+                    // The service replaces the template with the one the client sent.
+                    TemplateCfg edited = new TemplateCfg(t.Dats, tc);
+                    watch(edited, "smtest-prog2");
+                    t.Dats.TemplatesDat.SetItem(edited, true);
+                    monitor.Refresh(DateTime.Now);
+
+                    Assert.Contains("changed from 'smtest-prog1' to 'smtest-prog2'.  Re-subscribing...", messages.ToString());
+                }
+                finally
+                {
+                    monitor.SignalStop();
+                    Assert.True(ServerManager.Tests.Service.ServiceDataFolder.WaitUntil(() => !monitor.IsRunning), "stopped");
                 }
             }
         }

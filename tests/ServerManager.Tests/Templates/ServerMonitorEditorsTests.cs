@@ -1,7 +1,9 @@
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.ServerMonitors.Ping;
+using ServerManager.Tests.Monitors;
 using Xunit;
 
 namespace ServerManager.Tests.Templates
@@ -22,6 +24,28 @@ namespace ServerManager.Tests.Templates
                 pnl.PerformLayout();
                 Label caption = pnl.Controls.OfType<Label>().Single(l => l.Text.StartsWith("Buffer"));
                 Assert.InRange(caption.Top, box.Top - 10, box.Bottom);
+            }
+        }
+
+        // The Process and Windows Service templates' General tab offers Real-Time beside Scan (their editor offered
+        // schedules only, so nothing but a test could set a template to real time).
+        [Theory]
+        [InlineData(TemplateTypes.Process)]
+        [InlineData(TemplateTypes.WindowsService)]
+        public void RealTimeIsChosenOnTheGeneralTab(TemplateTypes type)
+        {
+            using (TempDats t = new TempDats())
+            using (TemplateCfgCtrl editor = new TemplateCfgCtrl())
+            {
+                TemplateCfg tc = t.AddTemplate(null, type);
+                editor.Initialize(t.Dats);
+                editor.Values = new System.Collections.Generic.List<TemplateCfg> { tc };
+
+                ComboBox method = editor.Controls.Find("cbxMonitorType", true).OfType<ComboBox>().Single();
+                method.SelectedIndex = 1;
+                Assert.False(tc.BaseCfg.Scan);
+                method.SelectedIndex = 0;
+                Assert.True(tc.BaseCfg.Scan);
             }
         }
     }

@@ -44,6 +44,11 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Process
             base.Refresh(now);
             if (signalStop) return;
 
+            // let the monitor re-subscribe to the process to handle process name changes or option flippage
+            // The previous values must be captured before cfg is re-read, otherwise the
+            // comparisons below would always see equal values.
+            string prevFileName = cfg.FileName;
+            bool prevIsMakeTransitoryRunning = cfg.IsRunningToPreventFailure;
             cfg = (ProcessTemplateCfg)templateCfg.BaseCfg;
             // A mode switch between scanning and event subscription cannot happen in place: the
             // monitor stops itself and must be started again in the new mode.
@@ -60,12 +65,6 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Process
                 return;
             }
 
-            // let the monitor re-subscribe to the process to handle process name changes or option flippage
-            string prevFileName = cfg.FileName;
-            // The previous values must be captured before cfg is re-read, otherwise the
-            // comparisons below would always see equal values.
-            bool prevIsMakeTransitoryRunning = cfg.IsRunningToPreventFailure;
-            cfg = (ProcessTemplateCfg)templateCfg.BaseCfg;
             // A change of option or file name stops the running subscription so that the next
             // start subscribes with the new settings.
             if (prevIsMakeTransitoryRunning != cfg.IsRunningToPreventFailure)

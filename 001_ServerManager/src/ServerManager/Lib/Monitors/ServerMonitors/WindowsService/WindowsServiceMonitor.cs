@@ -51,6 +51,10 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.WindowsService {
 			if(signalStop) {
 				return;
 			}
+			// Snapshot of the values the running subscription was built with, compared against a
+			// fresh read of the template below.
+			string serviceKey = cfg.ServiceKey;
+			bool runningToPreventFailure = cfg.IsRunningToPreventFailure;
 			cfg = (WindowsServiceTemplateCfg)this.templateCfg.BaseCfg;
 			// A mode switch between scanning and subscribing cannot be applied in place; stopping
 			// lets the monitor be recreated in the new mode.
@@ -64,12 +68,6 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.WindowsService {
 				return;
 			}
 
-			// Snapshot of the values the running subscription was built with, compared against a
-			// fresh read of the template below.
-			string serviceKey = cfg.ServiceKey;
-			bool runningToPreventFailure = cfg.IsRunningToPreventFailure;
-
-			cfg = (WindowsServiceTemplateCfg)this.templateCfg.BaseCfg;
 			// The WQL query embeds ServiceKey, so a key change needs a new watcher; an option
 			// change also forces a restart.
 			if(runningToPreventFailure != cfg.IsRunningToPreventFailure) {

@@ -91,6 +91,11 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Process
             get { return options == ProcessOptions.FIRE_STOPPED || options == ProcessOptions.START_AND_FIRE; }
         }
 
+        public override BaseTemplateCfgCtrl CreateCfgCtrl()
+        {
+            return new RealTimeScanTemplateCfgCtrl();
+        }
+
         public override BaseServerMonitorTemplateCfgCtrl CreateServerMonitorTemplateCfgCtrl()
         {
             return new ProcessTemplateCfgCtrl();

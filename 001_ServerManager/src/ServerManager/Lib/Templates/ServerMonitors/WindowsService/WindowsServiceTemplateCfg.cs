@@ -168,6 +168,11 @@ namespace ServerManager.Lib.Templates.ServerMonitors.WindowsService
             }
         }
 
+        public override BaseTemplateCfgCtrl CreateCfgCtrl()
+        {
+            return new RealTimeScanTemplateCfgCtrl();
+        }
+
         public override BaseServerMonitorTemplateCfgCtrl CreateServerMonitorTemplateCfgCtrl()
         {
             return new WindowsServiceTemplateCfgCtrl();
