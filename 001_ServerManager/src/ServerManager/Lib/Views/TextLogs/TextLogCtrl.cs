@@ -1189,7 +1189,8 @@ namespace ServerManager.Lib.Views.TextLogs
       }
 
       string templateData = null;
-      if(FileTypes.HTML == ServerManager.Lib.Export.FileExportFactory.GetFileType(fileName) || FileTypes.PDF == ServerManager.Lib.Export.FileExportFactory.GetFileType(fileName))
+      FileTypes fileType = ServerManager.Lib.Export.FileExportFactory.GetFileType(fileName);
+      if(FileTypes.HTML == fileType || FileTypes.PDF == fileType)
       {
         templateData = UserPreferencesDat.SaveTextLogViewAsHtmlTemplate;
       }
