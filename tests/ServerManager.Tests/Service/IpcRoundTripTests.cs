@@ -288,12 +288,28 @@ namespace ServerManager.Tests.Service
             {
                 raw.GetStream().Write(new byte[] { 1, 0x10, 0 }, 0, 3);   // to the service
                 Assert.True(ServiceDataFolder.WaitUntil(() => { lock (sessions) return sessions.Count == 2; }));
-                TimeSpan cpu = Process.GetCurrentProcess().TotalProcessorTime;
+                Dictionary<string, long> before = ThreadTicks();
                 Thread.Sleep(1000);
-                TimeSpan used = Process.GetCurrentProcess().TotalProcessorTime - cpu;
+                // each thread on its own: other tests' leftover threads share the process's CPU time
+                long used = ThreadTicks().Max(t => t.Value - (before.TryGetValue(t.Key, out long b) ? b : 0));
 
-                Assert.True(used < TimeSpan.FromMilliseconds(500), used.TotalMilliseconds + " ms of CPU in 1 s");
+                Assert.True(used < 50, used * 10 + " ms of CPU in 1 s on one thread");
             }
+        }
+
+        // CPU time of each thread of this process in ticks of 10 ms (utime + stime of /proc/self/task/ID/stat)
+        static Dictionary<string, long> ThreadTicks()
+        {
+            var ticks = new Dictionary<string, long>();
+            foreach (string task in Directory.GetDirectories("/proc/self/task"))
+                try
+                {
+                    string stat = File.ReadAllText(task + "/stat");
+                    string[] fields = stat.Substring(stat.LastIndexOf(')') + 2).Split(' ');
+                    ticks[Path.GetFileName(task)] = long.Parse(fields[11]) + long.Parse(fields[12]);
+                }
+                catch (IOException) { }   // the thread ended
+            return ticks;
         }
     }
 
