@@ -99,6 +99,8 @@ namespace ServerManager.Tests.Service
             int received = 0;
             client.OnSnmpTrapReceived += (sender, host, oid, variables) => Interlocked.Increment(ref received);
             client.SubscribeToSnmpTraps(null);
+            // the sender's host is made now (SaveAll), not while the client reconnects and loads its dats
+            Assert.True(ServiceDataFolder.WaitUntil(() => { SendTrap(dats.SnmpServerDat.Port); return received > 0; }));
 
             ipcServer.Stop();
             Assert.True(ServiceDataFolder.WaitUntil(() => !client.IsConnected));
@@ -107,7 +109,8 @@ namespace ServerManager.Tests.Service
             Assert.True(ServiceDataFolder.WaitUntil(() => client.IsConnected) || ServiceDataFolder.WaitUntil(() => client.IsConnected));   // reconnects after 15 s
 
             // connected before its subscriptions reach the service: traps until one is pushed
-            Assert.True(ServiceDataFolder.WaitUntil(() => { SendTrap(dats.SnmpServerDat.Port); return received > 0; }));
+            int before = received;
+            Assert.True(ServiceDataFolder.WaitUntil(() => { SendTrap(dats.SnmpServerDat.Port); return received > before; }));
         }
     }
 }
