@@ -191,6 +191,50 @@ namespace ServerManager.Tests.Monitors
             }
         }
 
+        // A subscribed Process or Windows Service monitor stops its WMI event watches when its subscription ends: they
+        // were left polling (a thread each, "WMI event watch") after every re-subscription.
+        [Theory]
+        [InlineData(TemplateTypes.Process)]
+        [InlineData(TemplateTypes.WindowsService)]
+        public void SubscribedMonitorStopsItsWatchesWhenItEnds(TemplateTypes type)
+        {
+            // A registered (stopped) service for the Windows Service monitor to watch.
+            string name = "smtest-" + Guid.NewGuid().ToString("N"), service = @"SYSTEM\CurrentControlSet\Services\" + name;
+            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(service))
+                k.SetValue("ImagePath", "/bin/true");
+            Func<string[]> watches = () => Array.FindAll(Directory.GetDirectories("/proc/self/task"),
+                d => { try { return File.ReadAllText(d + "/comm").Trim() == "WMI event watch"; } catch (IOException) { return false; } });
+            using (TempDats t = new TempDats())
+            {
+                SystemStatus.Load();
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, type);
+                tc.BaseCfg.Scan = false;
+                if (type == TemplateTypes.Process)
+                    ((ProcessTemplateCfg)tc.BaseCfg).Options = ProcessOptions.FIRE_STOPPED;
+                else
+                {
+                    ((WindowsServiceTemplateCfg)tc.BaseCfg).ServiceKey = name;
+                    ((WindowsServiceTemplateCfg)tc.BaseCfg).Options = WindowsServiceOptions.FIRE_STOPPED;
+                }
+                BaseMonitor monitor = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null);
+                string[] before = watches(), mine = null;
+                monitor.Start();
+                try
+                {
+                    Assert.True(ServerManager.Tests.Service.ServiceDataFolder.WaitUntil(() =>
+                        (mine = Array.FindAll(watches(), w => Array.IndexOf(before, w) < 0)).Length >= (type == TemplateTypes.Process ? 2 : 1)), "watching");
+                }
+                finally
+                {
+                    monitor.SignalStop();
+                    Registry.LocalMachine.DeleteSubKeyTree(service);
+                    Assert.True(ServerManager.Tests.Service.ServiceDataFolder.WaitUntil(() => !monitor.IsRunning), "stopped");
+                }
+                Assert.True(ServerManager.Tests.Service.ServiceDataFolder.WaitUntil(() => Array.TrueForAll(mine, w => Array.IndexOf(watches(), w) < 0)), "watches stopped");
+            }
+        }
+
         // The Registry monitor reads the value through StdRegProv and alerts when it holds the pattern; a value
         // that is not there is an error, not an empty value.
         [Fact]

@@ -258,6 +258,8 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Process
                 }
                 finally
                 {
+                    if (createWatcher != null) createWatcher.Stop();
+                    if (completeWatcher != null) completeWatcher.Stop();
                     Status(Logging.Priority.Info, "Stopped.");
                     // The observer is notified on every exit path, including failures, so it can
                     // restart or clean up the monitor.

@@ -181,6 +181,9 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.WindowsService {
 				} catch(Exception e) {
 					Status(Priority.Error, e.Message);
 				} finally {
+					if(watcher != null) {
+						watcher.Stop();
+					}
 					Status(Priority.Info, "Stopped.");
 					// The observer is told of completion on every exit path, including connection
 					// failure.
