@@ -143,27 +143,7 @@ namespace ServerManager.Tests.Logs
         Action next;
         while (lst.Items.Count < 3 && window.Queue.TryTake(out next, 10000))
           next();
-        using (var timer = new Timer { Interval = 100 })
-        {
-          timer.Tick += delegate
-          {
-            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
-            {
-              // Export: the type list, then the file name; "Would you like to open ...?" or an error is closed.
-              ComboBox[] boxes = f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ToArray();
-              if (boxes.Length != 2)
-              {
-                f.Close();
-                continue;
-              }
-              boxes[0].SelectedIndex = boxes[0].Items.Cast<object>().ToList().FindIndex(i => i.ToString().StartsWith("CSV files"));
-              boxes[1].Text = Path.Combine(dir, "view");
-              f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
-            }
-          };
-          timer.Start();
-          typeof(TextLogCtrl).GetMethod("Export", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
-        }
+        ExportAsCsv(view);
         // Stops the reader as closing the view does.
         ((System.ComponentModel.BackgroundWorker)typeof(TextLogCtrl).GetField("t", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).CancelAsync();
         ((System.Threading.AutoResetEvent)typeof(TextLogCtrl).GetField("threadEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Set();
@@ -172,6 +152,64 @@ namespace ServerManager.Tests.Logs
       Assert.Equal("Computer,web1", csv[0]);
       Assert.Equal("Log," + log, csv[1]);
       Assert.Equal(new[] { ",boot", ",disk ok", ",halt" }, csv.Skip(5).Select(l => l.Substring(l.LastIndexOf(","))).ToArray());
+    }
+
+    // Previous Page in the real-time view of a .log (jobs 41, 43): the page read last is placed in front of the rows
+    // read before it, and Export writes the rows in the view's order, the file's, not in the order they were read.
+    [Fact]
+    public void TextLogPageReadAfterTheRowsBelowItIsExportedInTheViewsOrder()
+    {
+      string log = Path.Combine(dir, "app.log");
+      File.WriteAllLines(log, Enumerable.Range(1, 2500).Select(i => "FLD-" + i.ToString("0000")));
+      using (var view = new TextLogCtrl())
+      {
+        view.Initialize(dats, null, DateTime.Now);
+        var window = new WindowThread();
+        var old = System.Threading.SynchronizationContext.Current;
+        System.Threading.SynchronizationContext.SetSynchronizationContext(window);
+        try { view.SetCfg("web1", log, null); }
+        finally { System.Threading.SynchronizationContext.SetSynchronizationContext(old); }
+        var lc = (ServerManager.Lib.Forms.LoadingCircle)typeof(TextLogCtrl).GetField("lc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        Action next;
+        while (lc.Active && window.Queue.TryTake(out next, 10000))
+          next();
+        // The first press selects the first row, the second reads the page before it.
+        view.ViewPreviousPage();
+        view.ViewPreviousPage();
+        while (lc.Active && window.Queue.TryTake(out next, 10000))
+          next();
+        ExportAsCsv(view);
+        ((System.ComponentModel.BackgroundWorker)typeof(TextLogCtrl).GetField("t", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).CancelAsync();
+        ((System.Threading.AutoResetEvent)typeof(TextLogCtrl).GetField("threadEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Set();
+      }
+      string[] csv = File.ReadAllLines(Path.Combine(dir, "view.csv"));
+      Assert.Equal(Enumerable.Range(1201, 800).Select(i => ",FLD-" + i.ToString("0000")).ToArray(), csv.Skip(5).Select(l => l.Substring(l.LastIndexOf(","))).ToArray());
+    }
+
+    // The view's Export, as CSV to dir\view.csv through the Save dialog.
+    private void ExportAsCsv(TextLogCtrl view)
+    {
+      using (var timer = new Timer { Interval = 100 })
+      {
+        timer.Tick += delegate
+        {
+          foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
+          {
+            // Export: the type list, then the file name; "Would you like to open ...?" or an error is closed.
+            ComboBox[] boxes = f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ToArray();
+            if (boxes.Length != 2)
+            {
+              f.Close();
+              continue;
+            }
+            boxes[0].SelectedIndex = boxes[0].Items.Cast<object>().ToList().FindIndex(i => i.ToString().StartsWith("CSV files"));
+            boxes[1].Text = Path.Combine(dir, "view");
+            f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+          }
+        };
+        timer.Start();
+        typeof(TextLogCtrl).GetMethod("Export", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+      }
     }
 
     // The window's thread: what the view's reader posts it waits in its queue until the window takes it.

@@ -1290,14 +1290,16 @@ namespace ServerManager.Lib.Views.TextLogs
     }
 
     /// <summary>
-    /// The entries with this view's host, file and filter, sorted and ranged as the consolidated
-    /// views' BaseTextLogViewCtrl does.
+    /// The entries with this view's host, file and filter, in the order the view lists them (the
+    /// file's), ranged from the first and last. A line's DateTime is the time it was read, so a
+    /// page read by Previous Page is later than the rows after it.
     /// </summary>
     private TextLogViewerActionData GetActionData(List<TextLogEntry> entries)
     {
       TextLogViewerActionData data = new TextLogViewerActionData(dats);
 
-      TextLogEntry[] rows = entries.OrderBy(i => i.DateTime).ThenBy(i => i.Id).ToArray();
+      object[] shown = lst.Items.ToArray();
+      TextLogEntry[] rows = entries.OrderBy(e => Array.FindIndex(shown, i => ((MyListItem)i).Entry == e)).ToArray();
 
       data.Filter = (selectedFilterCfg != null) ? selectedFilterCfg.Name : null;
       data.Host = this.host;

@@ -76,9 +76,9 @@ namespace ServerManager.Lib.Views.TextLogs
                 if (Entries == null)
                     return;
 
-                // Rows are sorted by time, with the message breaking ties; the text export keeps
-                // the array order.
-                foreach(TextLogEntry entry in Entries.OrderBy(e => e.DateTime).ThenBy(e => e.Message))
+                // Rows keep the array order, as the text and HTML exports do: the real-time view's
+                // are in the file's order, which their read times are not after Previous Page.
+                foreach(TextLogEntry entry in Entries)
                 {
                     WriteCsvEntry(sw, entry, hasCount);
                 }
