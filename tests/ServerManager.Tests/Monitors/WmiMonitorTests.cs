@@ -191,11 +191,12 @@ namespace ServerManager.Tests.Monitors
             }
         }
 
-        // A subscribed Process or Windows Service monitor stops its WMI event watches when its subscription ends: they
-        // were left polling (a thread each, "WMI event watch") after every re-subscription.
+        // A subscribed Process, Windows Service or event log monitor stops its WMI event watches when its subscription
+        // ends: they were left polling (a thread each, "WMI event watch") after every re-subscription.
         [Theory]
         [InlineData(TemplateTypes.Process)]
         [InlineData(TemplateTypes.WindowsService)]
+        [InlineData(TemplateTypes.EventLogMonitor)]
         public void SubscribedMonitorStopsItsWatchesWhenItEnds(TemplateTypes type)
         {
             // A registered (stopped) service for the Windows Service monitor to watch.
@@ -212,11 +213,13 @@ namespace ServerManager.Tests.Monitors
                 tc.BaseCfg.Scan = false;
                 if (type == TemplateTypes.Process)
                     ((ProcessTemplateCfg)tc.BaseCfg).Options = ProcessOptions.FIRE_STOPPED;
-                else
+                else if (type == TemplateTypes.WindowsService)
                 {
                     ((WindowsServiceTemplateCfg)tc.BaseCfg).ServiceKey = name;
                     ((WindowsServiceTemplateCfg)tc.BaseCfg).Options = WindowsServiceOptions.FIRE_STOPPED;
                 }
+                else
+                    ((ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor.EventLogMonitorTemplateCfg)tc.BaseCfg).AddLog("Application");
                 BaseMonitor monitor = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null);
                 string[] before = watches(), mine = null;
                 monitor.Start();

@@ -242,6 +242,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 				}
 				finally
 				{
+					if (watcher != null)
+						watcher.Stop();
 					Status(Priority.Info, "Stopped.");
 					if (observer != null)
 						observer.Complete(this);
