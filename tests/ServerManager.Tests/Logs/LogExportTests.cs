@@ -93,6 +93,66 @@ namespace ServerManager.Tests.Logs
         sv.Initialize(dats);
         view = sv;
       }
+      SaveThroughDialog(view, type);
+      string text = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(Path.Combine(dir, "view" + ext)));
+      if (ext == ".pdf")
+        Assert.StartsWith("%PDF", text);
+      if (ext == ".html")
+        Assert.Contains(eventLog ? "bad block" : "su: login failed", text);
+    }
+
+    // Export in the real-time view of a .log file (File > Open, jobs 43, 45): the lines the view read from the file are
+    // written to the file picked in the dialog, under the view's host and file.
+    [Fact]
+    public void OpenedTextLogIsExportedWithItsHostAndFile()
+    {
+      string log = Path.Combine(dir, "app.log");
+      File.WriteAllLines(log, new[] { "boot", "disk ok", "halt" });
+      using (var view = new TextLogCtrl())
+      {
+        WindowThread window = Open(view, log);
+        var lst = (ListControl)typeof(TextLogCtrl).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        Action next;
+        while (lst.Items.Count < 3 && window.Queue.TryTake(out next, 10000))
+          next();
+        SaveThroughDialog(view, "CSV files");
+        StopReader(view);
+      }
+      string[] csv = File.ReadAllLines(Path.Combine(dir, "view.csv"));
+      Assert.Equal("Computer,web1", csv[0]);
+      Assert.Equal("Log," + log, csv[1]);
+      Assert.Equal(new[] { ",boot", ",disk ok", ",halt" }, csv.Skip(5).Select(l => l.Substring(l.LastIndexOf(","))).ToArray());
+    }
+
+    // Previous Page in the real-time view of a .log (jobs 41, 43): the page read last is placed in front of the rows
+    // read before it, and Export writes the rows in the view's order, the file's, not in the order they were read.
+    [Fact]
+    public void TextLogPageReadAfterTheRowsBelowItIsExportedInTheViewsOrder()
+    {
+      string log = Path.Combine(dir, "app.log");
+      File.WriteAllLines(log, Enumerable.Range(1, 2500).Select(i => "FLD-" + i.ToString("0000")));
+      using (var view = new TextLogCtrl())
+      {
+        WindowThread window = Open(view, log);
+        var lc = (ServerManager.Lib.Forms.LoadingCircle)typeof(TextLogCtrl).GetField("lc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        Action next;
+        while (lc.Active && window.Queue.TryTake(out next, 10000))
+          next();
+        // The first press selects the first row, the second reads the page before it.
+        view.ViewPreviousPage();
+        view.ViewPreviousPage();
+        while (lc.Active && window.Queue.TryTake(out next, 10000))
+          next();
+        SaveThroughDialog(view, "CSV files");
+        StopReader(view);
+      }
+      string[] csv = File.ReadAllLines(Path.Combine(dir, "view.csv"));
+      Assert.Equal(Enumerable.Range(1201, 800).Select(i => ",FLD-" + i.ToString("0000")).ToArray(), csv.Skip(5).Select(l => l.Substring(l.LastIndexOf(","))).ToArray());
+    }
+
+    // The view's Export through the Save dialog, as the type picked there to dir\view.
+    private void SaveThroughDialog(Control view, string type)
+    {
       using (var timer = new Timer { Interval = 100 })
       {
         timer.Tick += delegate
@@ -116,100 +176,26 @@ namespace ServerManager.Tests.Logs
         timer.Start();
         view.GetType().GetMethod("Export", BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null).Invoke(view, null);
       }
-      string text = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(Path.Combine(dir, "view" + ext)));
-      if (ext == ".pdf")
-        Assert.StartsWith("%PDF", text);
-      if (ext == ".html")
-        Assert.Contains(eventLog ? "bad block" : "su: login failed", text);
     }
 
-    // Export in the real-time view of a .log file (File > Open, jobs 43, 45): the lines the view read from the file are
-    // written to the file picked in the dialog, under the view's host and file.
-    [Fact]
-    public void OpenedTextLogIsExportedWithItsHostAndFile()
+    // Opens the .log in the view as web1's. The reader reports its entries to the thread that opened the view, as to
+    // the client's window: here to the returned queue.
+    private WindowThread Open(TextLogCtrl view, string log)
     {
-      string log = Path.Combine(dir, "app.log");
-      File.WriteAllLines(log, new[] { "boot", "disk ok", "halt" });
-      using (var view = new TextLogCtrl())
-      {
-        view.Initialize(dats, null, DateTime.Now);
-        // The reader reports its entries to the thread that opened the view, as to the client's window.
-        var window = new WindowThread();
-        var old = System.Threading.SynchronizationContext.Current;
-        System.Threading.SynchronizationContext.SetSynchronizationContext(window);
-        try { view.SetCfg("web1", log, null); }
-        finally { System.Threading.SynchronizationContext.SetSynchronizationContext(old); }
-        var lst = (ListControl)typeof(TextLogCtrl).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
-        Action next;
-        while (lst.Items.Count < 3 && window.Queue.TryTake(out next, 10000))
-          next();
-        ExportAsCsv(view);
-        // Stops the reader as closing the view does.
-        ((System.ComponentModel.BackgroundWorker)typeof(TextLogCtrl).GetField("t", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).CancelAsync();
-        ((System.Threading.AutoResetEvent)typeof(TextLogCtrl).GetField("threadEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Set();
-      }
-      string[] csv = File.ReadAllLines(Path.Combine(dir, "view.csv"));
-      Assert.Equal("Computer,web1", csv[0]);
-      Assert.Equal("Log," + log, csv[1]);
-      Assert.Equal(new[] { ",boot", ",disk ok", ",halt" }, csv.Skip(5).Select(l => l.Substring(l.LastIndexOf(","))).ToArray());
+      view.Initialize(dats, null, DateTime.Now);
+      var window = new WindowThread();
+      var old = System.Threading.SynchronizationContext.Current;
+      System.Threading.SynchronizationContext.SetSynchronizationContext(window);
+      try { view.SetCfg("web1", log, null); }
+      finally { System.Threading.SynchronizationContext.SetSynchronizationContext(old); }
+      return window;
     }
 
-    // Previous Page in the real-time view of a .log (jobs 41, 43): the page read last is placed in front of the rows
-    // read before it, and Export writes the rows in the view's order, the file's, not in the order they were read.
-    [Fact]
-    public void TextLogPageReadAfterTheRowsBelowItIsExportedInTheViewsOrder()
+    // Stops the reader as closing the view does.
+    private static void StopReader(TextLogCtrl view)
     {
-      string log = Path.Combine(dir, "app.log");
-      File.WriteAllLines(log, Enumerable.Range(1, 2500).Select(i => "FLD-" + i.ToString("0000")));
-      using (var view = new TextLogCtrl())
-      {
-        view.Initialize(dats, null, DateTime.Now);
-        var window = new WindowThread();
-        var old = System.Threading.SynchronizationContext.Current;
-        System.Threading.SynchronizationContext.SetSynchronizationContext(window);
-        try { view.SetCfg("web1", log, null); }
-        finally { System.Threading.SynchronizationContext.SetSynchronizationContext(old); }
-        var lc = (ServerManager.Lib.Forms.LoadingCircle)typeof(TextLogCtrl).GetField("lc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
-        Action next;
-        while (lc.Active && window.Queue.TryTake(out next, 10000))
-          next();
-        // The first press selects the first row, the second reads the page before it.
-        view.ViewPreviousPage();
-        view.ViewPreviousPage();
-        while (lc.Active && window.Queue.TryTake(out next, 10000))
-          next();
-        ExportAsCsv(view);
-        ((System.ComponentModel.BackgroundWorker)typeof(TextLogCtrl).GetField("t", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).CancelAsync();
-        ((System.Threading.AutoResetEvent)typeof(TextLogCtrl).GetField("threadEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Set();
-      }
-      string[] csv = File.ReadAllLines(Path.Combine(dir, "view.csv"));
-      Assert.Equal(Enumerable.Range(1201, 800).Select(i => ",FLD-" + i.ToString("0000")).ToArray(), csv.Skip(5).Select(l => l.Substring(l.LastIndexOf(","))).ToArray());
-    }
-
-    // The view's Export, as CSV to dir\view.csv through the Save dialog.
-    private void ExportAsCsv(TextLogCtrl view)
-    {
-      using (var timer = new Timer { Interval = 100 })
-      {
-        timer.Tick += delegate
-        {
-          foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList())
-          {
-            // Export: the type list, then the file name; "Would you like to open ...?" or an error is closed.
-            ComboBox[] boxes = f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox)).ToArray();
-            if (boxes.Length != 2)
-            {
-              f.Close();
-              continue;
-            }
-            boxes[0].SelectedIndex = boxes[0].Items.Cast<object>().ToList().FindIndex(i => i.ToString().StartsWith("CSV files"));
-            boxes[1].Text = Path.Combine(dir, "view");
-            f.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
-          }
-        };
-        timer.Start();
-        typeof(TextLogCtrl).GetMethod("Export", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
-      }
+      ((System.ComponentModel.BackgroundWorker)typeof(TextLogCtrl).GetField("t", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).CancelAsync();
+      ((System.Threading.AutoResetEvent)typeof(TextLogCtrl).GetField("threadEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Set();
     }
 
     // The window's thread: what the view's reader posts it waits in its queue until the window takes it.

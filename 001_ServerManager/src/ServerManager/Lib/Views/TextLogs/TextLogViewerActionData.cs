@@ -5,7 +5,6 @@ using ServerManager.Lib.IO;
 using ServerManager.Lib.Logs.TextLogs.Entries;
 using System;
 using System.IO;
-using System.Linq;
 
 namespace ServerManager.Lib.Views.TextLogs
 {
