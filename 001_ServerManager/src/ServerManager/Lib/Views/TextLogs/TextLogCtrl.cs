@@ -1291,8 +1291,8 @@ namespace ServerManager.Lib.Views.TextLogs
 
     /// <summary>
     /// The entries with this view's host, file and filter, in the order the view lists them (the
-    /// file's), ranged from the first and last. A line's DateTime is the time it was read, so a
-    /// page read by Previous Page is later than the rows after it.
+    /// file's), ranged from their earliest and latest time. A line's DateTime is the time it was
+    /// read, so a page read by Previous Page is later than the rows after it.
     /// </summary>
     private TextLogViewerActionData GetActionData(List<TextLogEntry> entries)
     {
@@ -1309,8 +1309,8 @@ namespace ServerManager.Lib.Views.TextLogs
 
       if(rows.Length > 0)
       {
-        data.FromTicks = rows[0].DateTime.Ticks;
-        data.ToTicks = rows[rows.Length - 1].DateTime.Ticks;
+        data.FromTicks = rows.Min(e => e.DateTime.Ticks);
+        data.ToTicks = rows.Max(e => e.DateTime.Ticks);
       }
       return data;
     }
