@@ -256,8 +256,9 @@ namespace ServerManager.Lib.Ipc.Client
 
             try
             {
-                // Single
-                if(selectedCfgs.Count == 1)
+                // Single, while it is the selected item or its name is typed (no item selected).
+                // Picking another item sets that item's text before SelectedIndexChanged runs.
+                if(selectedCfgs.Count == 1 && (cbxIpcServers.SelectedItem == null || cbxIpcServers.SelectedItem == selectedCfgs[0]))
                 {
                     // Renames only when exactly one connection is selected. Under "(All)" the
                     // combo text is never written to any name.
