@@ -115,6 +115,15 @@ namespace ServerManager.Tests.Core
             Assert.Contains("Details: Disk C: is full", conversation);
         }
 
+        // "a; b" lists two addresses: no empty recipient is kept beside them.
+        [Fact]
+        public void Email_AddressesSeparatedBySemicolonAndSpace_KeepNoEmptyAddress()
+        {
+            EmailCfg email = NewAction<EmailCfg>(ActionTypes.Email);
+            email.AddAddresses("ops@example.test; boss@example.test");
+            Assert.Equal(new[] { "ops@example.test", "boss@example.test" }, email.Addresses);
+        }
+
         // A monitor's error alert in the default HTML mail: the MonitorError template filled with
         // the host, monitor, state and message, its state image sent inline.
         [Fact]

@@ -350,7 +350,7 @@ namespace ServerManager.Lib.Actions.Email
         /// </summary>
         public void AddAddresses(string value)
         {
-            string[] addresses = value.Split(new char[] { ',', ' ', ';' });
+            string[] addresses = value.Split(new char[] { ',', ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string address in addresses)
             {
                 AddAddress(address);
