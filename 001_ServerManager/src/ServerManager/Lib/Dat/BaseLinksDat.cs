@@ -295,10 +295,8 @@ namespace ServerManager.Lib.Dat
 			Dictionary<uint, List<uint>> returnItems = new Dictionary<uint, List<uint>>();
 			lock (synchObject) {
 				List<uint> rms = null;
-				// A key that holds several of the listed values appears several times in this
-				// list. Each repeat gets an empty list, so returnItems.Add throws on the second
-				// time.
-				List<uint> items2Remove = (from i in items from n in i.Value where valueList.Contains(n) select i.Key).ToList();
+				// A key that holds several of the listed values appears only once in this list.
+				List<uint> items2Remove = (from i in items from n in i.Value where valueList.Contains(n) select i.Key).Distinct().ToList();
 				foreach (uint keyId in items2Remove) {
 					List<uint> returnValueIds = new List<uint>();
 					returnItems.Add(keyId, returnValueIds);
