@@ -581,8 +581,9 @@ namespace ServerManager.Lib.Dat
             }
         }
         /// <summary>
-        /// Returns true once the clipboard item has been handled. If the item came from another
-        /// server, or will not unpack as the expected type, a copy is stored in the target group.
+        /// Returns true once the clipboard item has been handled. An item from another server
+        /// throws; if it will not unpack as the expected type, nothing is pasted and false is
+        /// returned.
         /// If it came from this server and already sits in the target group, it is duplicated.
         /// Otherwise the user picks Yes to duplicate into the group or No to link the existing item
         /// to the group too. Any other answer cancels and returns false.
@@ -639,11 +640,9 @@ namespace ServerManager.Lib.Dat
                 }
                 else
                 {
-                    // Reached when the clipboard data will not unpack as the expected type. The
-                    // copy is then built from the null result.
-                    AutoConfigCfg acff = new AutoConfigCfg(this, autoConfigCfg, true);
-                    acff.GroupAssignmentsCfg.MoveGroup(0, targetGroupCfg.Id);
-                    AutoConfigsDat.SetItem(acff, true);
+                    // Reached when the clipboard data will not unpack as the expected type, so
+                    // there is nothing to paste.
+                    return false;
                 }
                 return true;
             }
