@@ -1366,7 +1366,7 @@ namespace ServerManager.Lib.Dat
                     }
                     foreach (string logName in textLogList)
                     {
-                        dats.IpcClient.DeleteLogRepositoryItem(new RepositoryTextLogId(dpCfg, hostCfg.Name, logName));
+                        dats.IpcClient.DeleteLogRepositoryItem(new RepositoryTextLogId(dpCfg, hostCfg.Host, logName));
                     }
                     return true;
                 }
