@@ -117,11 +117,14 @@ namespace ServerManager.Lib.Dat
 
             foreach (ulong assignment in groupIds)
             {
-                // Only the low 32 bits are used because group Ids are 32-bit; the result is added
-                // even if GetItem returns null.
+                // Only the low 32 bits are used because group Ids are 32-bit; groups that no longer
+                // resolve are skipped.
                 uint groupId = (uint)assignment;
                 MonitorGroupCfg groupCfg = (MonitorGroupCfg)dats.MonitorGroupsDat.GetItem(groupId);
-                monitorGroups.Add(groupCfg);
+                if (groupCfg != null)
+                {
+                    monitorGroups.Add(groupCfg);
+                }
             }
 
             return monitorGroups;
