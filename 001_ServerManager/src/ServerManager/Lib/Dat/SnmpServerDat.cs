@@ -198,9 +198,8 @@ namespace ServerManager.Lib.Dat
                 if (previousOid != newOid)
                 {
                     mappings.Remove(previousOid);
-                    // Add throws if newOid is already a key, and by then previousOid has already
-                    // been removed.
-                    mappings.Add(newOid, alias);
+                    // If newOid is already a key, its alias is replaced.
+                    mappings[newOid] = alias;
                     isDirty = true;
                 }
                 else
