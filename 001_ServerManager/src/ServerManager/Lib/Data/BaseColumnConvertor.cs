@@ -53,6 +53,7 @@ namespace ServerManager.Lib.Data
 			this.backgroundStatusForm = backgroundStatusForm;
 			this.observer = observer;
 			lastError = null;
+			canceled = false;
 			t = new BackgroundWorker();
 			t.DoWork += new DoWorkEventHandler(DoWork);
 			t.ProgressChanged += new ProgressChangedEventHandler(ProgressChanged);
@@ -122,6 +123,11 @@ namespace ServerManager.Lib.Data
 				if (lastError != null)
 				{
 					throw lastError;
+				}
+
+				if (e.Error != null)
+				{
+					throw e.Error;
 				}
 
 				string message = "Conversion complete.";
