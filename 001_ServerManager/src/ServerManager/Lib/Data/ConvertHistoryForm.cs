@@ -247,14 +247,15 @@ namespace ServerManager.Lib.Data
 					throw new Exception(CANCELED);
 				}
 
-				// Only History, LogRepository and ArchiveLogRepository sources are set to
-				// Undefined and saved here, together with the target's new role. For other roles
+				// Only History, LogRepository, ArchiveLogRepository and AuxilaryLogRepository sources
+				// are set to Undefined and saved here, together with the target's new role. For other roles
 				// nothing is written to dataProvidersDat in this method.
 				switch (src.Role)
 				{
 					case DataProviderRoles.History:
 					case DataProviderRoles.LogRepository:
 					case DataProviderRoles.ArchiveLogRepository:
+					case DataProviderRoles.AuxilaryLogRepository:
 						owner.Status(Priority.Info, string.Format("Setting source role to '{0}'...", new object[] { DataProviderRoles.Undefined }));
 						src.Role = DataProviderRoles.Undefined;
 						dataProvidersDat.SetItem(src, false);
