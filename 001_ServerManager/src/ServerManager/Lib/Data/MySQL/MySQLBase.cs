@@ -75,8 +75,9 @@ namespace ServerManager.Lib.Data.MySQL
 
         void Open(string connectionString)
         {
-            c = new MySqlConnection(connectionString);
-            c.Open();
+            MySqlConnection conn = new MySqlConnection(connectionString);
+            conn.Open();
+            c = conn;
         }
 
         public void OpenRoot()

@@ -94,8 +94,9 @@ namespace ServerManager.Lib.Data.Oracle
         {
             // Execute, ExecuteNonQuery, ExecuteQuery and BeginTransaction call this only when c is
             // null.
-            c = new OracleConnection(GetConnectionString(false));
-            c.Open();
+            OracleConnection conn = new OracleConnection(GetConnectionString(false));
+            conn.Open();
+            c = conn;
         }
 
         /// <summary>

@@ -106,8 +106,9 @@ namespace ServerManager.Lib.Data.SqlServer
 
         void Open(string connectionString)
         {
-            c = new SqlConnection(connectionString);
-            c.Open();
+            SqlConnection conn = new SqlConnection(connectionString);
+            conn.Open();
+            c = conn;
         }
 
         /// <summary>
