@@ -158,8 +158,16 @@ namespace ServerManager.Lib.DirectoryServices {
             try {
                 this.SetWaitCursor();
                 // Ticking a node loads its whole subtree, which may take many directory queries,
-                // hence the wait cursor.
-                this.PopulateAllChildTreeNodes(e.Node);
+                // hence the wait cursor. Unticking clears the children, and each child's own
+                // AfterCheck clears the levels below it.
+                if(e.Node.Checked) {
+                    this.PopulateAllChildTreeNodes(e.Node);
+                }
+                else {
+                    foreach(TreeNode tnChild in e.Node.Nodes) {
+                        tnChild.Checked = false;
+                    }
+                }
             }
             catch(Exception err) {
                 CBMessageBox.Show(err);
