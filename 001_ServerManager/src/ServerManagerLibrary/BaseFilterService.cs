@@ -1362,6 +1362,7 @@ namespace ServerManagerLibrary
             {
                 int min = 0;
                 int max = 0;
+                bool seen = false;
                 foreach (string n in a)
                 {
                     string[] m = n.Split('-');
@@ -1379,7 +1380,7 @@ namespace ServerManagerLibrary
                                 y = x;
                                 x = i;
                             }
-                            if (min == 0)
+                            if (!seen)
                             {
                                 min = x;
                             }
@@ -1387,9 +1388,10 @@ namespace ServerManagerLibrary
                             {
                                 min = Math.Min(x, min);
                             }
-                            if (max == 0)
+                            if (!seen)
                             {
                                 max = y;
+                                seen = true;
                             }
                             else
                             {
@@ -1405,7 +1407,7 @@ namespace ServerManagerLibrary
                         try
                         {
                             int x = Convert.ToInt32(n);
-                            if (min == 0)
+                            if (!seen)
                             {
                                 min = x;
                             }
@@ -1413,9 +1415,10 @@ namespace ServerManagerLibrary
                             {
                                 min = Math.Min(x, min);
                             }
-                            if (max == 0)
+                            if (!seen)
                             {
                                 max = x;
+                                seen = true;
                             }
                             else
                             {
@@ -1500,6 +1503,7 @@ namespace ServerManagerLibrary
             {
                 Int64 min = 0;
                 Int64 max = 0;
+                bool seen = false;
                 foreach (string n in a)
                 {
                     string[] m = n.Split('-');
@@ -1515,7 +1519,7 @@ namespace ServerManagerLibrary
                                 y = x;
                                 x = i;
                             }
-                            if (min == 0)
+                            if (!seen)
                             {
                                 min = x;
                             }
@@ -1523,9 +1527,10 @@ namespace ServerManagerLibrary
                             {
                                 min = Math.Min(x, min);
                             }
-                            if (max == 0)
+                            if (!seen)
                             {
                                 max = y;
+                                seen = true;
                             }
                             else
                             {
@@ -1541,7 +1546,7 @@ namespace ServerManagerLibrary
                         try
                         {
                             int x = Convert.ToInt32(n);
-                            if (min == 0)
+                            if (!seen)
                             {
                                 min = x;
                             }
@@ -1549,9 +1554,10 @@ namespace ServerManagerLibrary
                             {
                                 min = Math.Min(x, min);
                             }
-                            if (max == 0)
+                            if (!seen)
                             {
                                 max = x;
+                                seen = true;
                             }
                             else
                             {
@@ -1631,6 +1637,7 @@ namespace ServerManagerLibrary
             {
                 UInt64 min = 0;
                 UInt64 max = 0;
+                bool seen = false;
                 foreach (string n in a)
                 {
                     string[] m = n.Split('-');
@@ -1646,7 +1653,7 @@ namespace ServerManagerLibrary
                                 y = x;
                                 x = i;
                             }
-                            if (min == 0)
+                            if (!seen)
                             {
                                 min = x;
                             }
@@ -1654,9 +1661,10 @@ namespace ServerManagerLibrary
                             {
                                 min = Math.Min(x, min);
                             }
-                            if (max == 0)
+                            if (!seen)
                             {
                                 max = y;
+                                seen = true;
                             }
                             else
                             {
@@ -1672,7 +1680,7 @@ namespace ServerManagerLibrary
                         try
                         {
                             UInt64 x = Convert.ToUInt64(n);
-                            if (min == 0)
+                            if (!seen)
                             {
                                 min = x;
                             }
@@ -1680,9 +1688,10 @@ namespace ServerManagerLibrary
                             {
                                 min = Math.Min(x, min);
                             }
-                            if (max == 0)
+                            if (!seen)
                             {
                                 max = x;
+                                seen = true;
                             }
                             else
                             {

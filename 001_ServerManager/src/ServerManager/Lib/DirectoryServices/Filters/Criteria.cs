@@ -288,9 +288,9 @@ namespace ServerManager.Lib.DirectoryServices.Filters
 			// Operation is comparative, we calculate min and max of entire FCfg
 			if (operation == "<" || operation == "<=" || operation == ">" || operation == ">=") 
 			{
-				// Zero doubles as "not yet set", so a list containing 0 cannot pin min or max at
-				// 0; for "0,5" min and max both end as 5.
+				// A flag records whether min and max have been set yet, so 0 is a usable bound.
 				int min=0, max=0;
+				bool seen = false;
 				foreach (String value in strValues)
 				{
 					// An entry with a leading minus sign splits into more or fewer than two parts,
@@ -309,7 +309,7 @@ namespace ServerManager.Lib.DirectoryServices.Filters
 								high = low;
 								low = temp;
 							}
-							if (min==0) 
+							if (!seen) 
 							{
 								min = low;
 							} 
@@ -317,9 +317,10 @@ namespace ServerManager.Lib.DirectoryServices.Filters
 							{
 								min = Math.Min(low, min);
 							}
-							if (max==0) 
+							if (!seen) 
 							{
 								max = high;
+								seen = true;
 							} 
 							else 
 							{
@@ -333,7 +334,7 @@ namespace ServerManager.Lib.DirectoryServices.Filters
 						try 
 						{
 							int intValue = Convert.ToInt32(value);
-							if (min==0) 
+							if (!seen) 
 							{
 								min = intValue;
 							} 
@@ -341,9 +342,10 @@ namespace ServerManager.Lib.DirectoryServices.Filters
 							{
 								min = Math.Min(intValue, min);
 							}
-							if (max==0) 
+							if (!seen) 
 							{
 								max = intValue;
+								seen = true;
 							} 
 							else 
 							{
@@ -669,6 +671,9 @@ namespace ServerManager.Lib.DirectoryServices.Filters
 			Criteria other = obj as Criteria;
 
 			if (other == null)
+				return false;
+
+			if (attribute != other.Attribute)
 				return false;
 
 			if (dataType != other.DataType)
