@@ -743,8 +743,8 @@ namespace ServerManager.Lib.DirectoryServices.Filters
             // data type rebuilds the operand list, so the operand must be set last.
             this.cbxDataType.SelectedItem = c.DataType;
             this.cbxOperand.Text = c.Operand;
-            this.chkMatchCase.Checked = false;
-            this.chkUseRegEx.Checked = false;
+            this.chkMatchCase.Checked = c.MatchCase;
+            this.chkUseRegEx.Checked = c.UseRegEx;
 
             switch (c.DataType)
             {
