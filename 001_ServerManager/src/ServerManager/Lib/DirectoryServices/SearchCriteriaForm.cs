@@ -96,7 +96,7 @@ namespace ServerManager.Lib.DirectoryServices
 		{
 			try
 			{
-				selectedHosts.Clear();
+				lock (selectedHosts) selectedHosts.Clear();
 				lstHosts.Items.Clear();
 			}
 			catch (Exception ex)
@@ -176,7 +176,7 @@ namespace ServerManager.Lib.DirectoryServices
 			{
 				foreach (MyListItem i in lstHosts.SelectedItems)
 				{
-					selectedHosts.Remove(i.Host);
+					lock (selectedHosts) selectedHosts.Remove(i.Host);
 					i.Remove();
 				}
 
@@ -379,7 +379,7 @@ namespace ServerManager.Lib.DirectoryServices
 							}
 						}
 					}
-					else
+					else if (recursive)
 					{
 						// Recursively call for OUs etc.
 						Recurse(child);
@@ -402,10 +402,13 @@ namespace ServerManager.Lib.DirectoryServices
 		{
 			host = host.ToUpper();
 
-			if (!selectedHosts.Contains(host))
+			lock (selectedHosts)
 			{
-				selectedHosts.Add(host);
-				t.ReportProgress(0, host);
+				if (!selectedHosts.Contains(host))
+				{
+					selectedHosts.Add(host);
+					t.ReportProgress(0, host);
+				}
 			}
 		}
 
