@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using ServerManager.Lib.Email.Imap;
+using ServerManager.Lib.Email.Pop3;
 using ServerManager.Lib.Logging;
 using Xunit;
 
@@ -100,6 +101,41 @@ namespace ServerManager.Tests.Monitors
                 }, server.Commands.ToArray());
                 Assert.DoesNotContain(observer.Sent, s => s.Contains("pa\\\"ss"));
             }
+        }
+
+        // The e-mail monitor's POP3 round (job 3): the test message's subject is read with TOP,
+        // whose headers come in the same packet as its status line.
+        [Fact]
+        public void EmailMonitorPop3Round_ReadsTheSubject()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Thread thread = new Thread(() =>
+            {
+                using (TcpClient c = listener.AcceptTcpClient())
+                using (NetworkStream s = c.GetStream())
+                using (StreamReader r = new StreamReader(s, Encoding.ASCII))
+                {
+                    string line;
+                    byte[] greeting = Encoding.ASCII.GetBytes("+OK ready\r\n");
+                    s.Write(greeting, 0, greeting.Length);
+                    while ((line = r.ReadLine()) != null)
+                    {
+                        string reply = line.StartsWith("TOP") ? "+OK\r\nSubject: guid-1\r\n\r\n.\r\n" : "+OK\r\n";
+                        byte[] b = Encoding.ASCII.GetBytes(reply);
+                        s.Write(b, 0, b.Length);
+                        if (line == "QUIT") break;
+                    }
+                }
+            });
+            thread.IsBackground = true;
+            thread.Start();
+
+            Pop3Client client = new Pop3Client("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, false, "monitor", "pass");
+            client.Connect();
+            Assert.Equal("guid-1", client.GetSubject(1));
+            client.Disconnect();
+            listener.Stop();
         }
 
         // A refused login fails the check with the server's text and leaves no open session.

@@ -398,7 +398,7 @@ public class Pop3Client
 
 	protected bool ReadLine(out string response)
 	{
-		response = this.sslStreamReader.ReadLine();
+		response = ReadLineAsAscii(this.sslStream);
 
 		if (response == null)
 			throw new Exception("Socket timeout");
