@@ -429,8 +429,8 @@ namespace ServerManager.Lib.Forms {
                 if (source.Parent == target
                   || (source.Parent == target.Parent 
                     && source.GetType() == target.GetType() 
-                    && source.GetType() != source.Parent.GetType() 
-                    && !source.Parent.GetType().IsSubclassOf(source.GetType()))) {
+                    && (source.Parent == null || source.GetType() != source.Parent.GetType()) 
+                    && (source.Parent == null || !source.Parent.GetType().IsSubclassOf(source.GetType())))) {
                   return;
                 }
 
@@ -482,7 +482,12 @@ namespace ServerManager.Lib.Forms {
       // The first data format whose object type is registered wins. The timer that scrolls during
       // the drag starts only in that case.
       foreach (string format in e.Data.GetFormats()) {
-        Type objType = e.Data.GetData(format).GetType();
+        object data = e.Data.GetData(format);
+        if (data == null) {
+          continue;
+        }
+
+        Type objType = data.GetType();
         if (this.SetDragSourceNodeType(objType)) {
           break;
         }
@@ -549,8 +554,8 @@ namespace ServerManager.Lib.Forms {
           if (this.draggedTreeNode.Parent == target
             || (this.draggedTreeNode.Parent == target.Parent 
               && this.draggedTreeNode.GetType() == target.GetType() 
-              && this.draggedTreeNode.GetType() != this.draggedTreeNode.Parent.GetType()
-              && !this.draggedTreeNode.Parent.GetType().IsSubclassOf(this.draggedTreeNode.GetType()))) {
+              && (this.draggedTreeNode.Parent == null || this.draggedTreeNode.GetType() != this.draggedTreeNode.Parent.GetType())
+              && (this.draggedTreeNode.Parent == null || !this.draggedTreeNode.Parent.GetType().IsSubclassOf(this.draggedTreeNode.GetType())))) {
             this.RemoveDragDropEffects(target);
             return;
           }
