@@ -113,7 +113,7 @@ namespace ServerManager.Lib.Forms
 		
 		protected virtual void OnNextClick()
 		{
-			if (currentPageIndex < (pages.Count))
+			if (currentPageIndex < (pages.Count - 1))
 			{
                 // Read before the index moves, so the outgoing page's data is handed to the
                 // incoming one.
