@@ -97,7 +97,7 @@ namespace ServerManager.Lib.Forms
         [DefaultValue(typeof(StringAlignment), "StringAlignment.Center")]
         public StringAlignment TitleAlignment
         {
-            get { return StringAlignment.Center; }
+            get { return this.titleAlignment; }
             set
             {
                 this.titleAlignment = value;
@@ -140,7 +140,7 @@ namespace ServerManager.Lib.Forms
 
         private void DrawTitle(Graphics g)
         {
-            if (String.IsNullOrEmpty(this.title)) { return; }
+            if (String.IsNullOrEmpty(this.title)) { this.titleHeight = 0; return; }
 
             int width = this.Width - 2 * this.titlePadding;
             StringFormat format = new StringFormat();
@@ -152,8 +152,8 @@ namespace ServerManager.Lib.Forms
             // The title row includes padding above and below. For example, a 15px line with
             // padding 4 gives a 23px row.
             this.titleHeight += 2 * this.titlePadding;
-            // With Center alignment, the string is centered on the point Width / 2.
-            g.DrawString(this.title, this.titleFont, Brushes.Black, this.Width / 2, this.titlePadding, format);
+            // The string is aligned within the padded title area.
+            g.DrawString(this.title, this.titleFont, Brushes.Black, new RectangleF(this.titlePadding, this.titlePadding, width, this.titleHeight - 2 * this.titlePadding), format);
         }
 
         private void DrawLabels(Graphics g)
@@ -222,7 +222,7 @@ namespace ServerManager.Lib.Forms
                     float ratio = (float)col.Value / (float)max;
 
                     float width = barSpace * ratio;
-                    if (width > 0f)
+                    if (width > 0f && this.rowHeight > 2)
                     {
                         int height = this.rowHeight - 2;
 
@@ -334,6 +334,7 @@ namespace ServerManager.Lib.Forms
 
                 this.columns.Add(col);
             }
+            this.Invalidate();
         }
     }
 
