@@ -241,7 +241,7 @@ namespace ServerManager.Lib.History
                         long remainder;
                         // Convert.ToInt64 rounds the rate. For example, free space 1,000 at 300
                         // per day gives 3 remainder 100, reported as 4 days.
-                        numDays = Math.DivRem((long)freeSpace, Convert.ToInt64(this.dailyCR), out remainder);
+                        numDays = Math.DivRem((long)freeSpace, Math.Max(1L, Convert.ToInt64(this.dailyCR)), out remainder);
 
                         // Round up to the next day
                         if (remainder > 0)
@@ -285,7 +285,7 @@ namespace ServerManager.Lib.History
                     if (this.dailyCR > 0)
                     {
                         long remainder;
-                        numDays = Math.DivRem((long)freeSpace, Convert.ToInt64(this.dailyCR), out remainder);
+                        numDays = Math.DivRem((long)freeSpace, Math.Max(1L, Convert.ToInt64(this.dailyCR)), out remainder);
 
                         // Round up to the next day
                         if (remainder > 0)
