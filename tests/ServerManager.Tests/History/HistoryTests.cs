@@ -161,6 +161,17 @@ namespace ServerManager.Tests.History
       Assert.Equal("LDAP server unavailable", history.GetHistory(true, 10).Single().Message);
     }
 
+    // A chart's "Last year" range reads the previous calendar year, not the last twelve months.
+    private void LastYearIsThePreviousCalendarYear()
+    {
+      int year = DateTime.Now.Year;
+      IHistory history = HistoryFactory.Create(host, template, observer);
+      history.Append(Result(new DateTime(year - 1, 6, 1), MonitorStates.Error, "last June"));
+      history.Append(Result(new DateTime(year, 1, 1, 0, 0, 1), MonitorStates.OK, "this New Year"));
+      var lastYear = new DateCriteriaCfg { Value = ServerManager.Lib.DateTimeRange.DateTimeRanges.LAST_YEAR };
+      Assert.Equal(new[] { "last June" }, history.GetHistory(lastYear).Select(r => r.Message));
+    }
+
     [Fact]
     public void FileSystemHistory()
     {
@@ -169,6 +180,7 @@ namespace ServerManager.Tests.History
       WriteReadAndTruncate();
       WriteReadCollection();
       AutoConfigFailuresOnly();
+      LastYearIsThePreviousCalendarYear();
     }
 
     [Fact]

@@ -335,9 +335,9 @@ namespace ServerManager.Lib.History
 					before = yesterday;
 					break;
 				case DateTimeRanges.LAST_YEAR:
-					// Rolling year ending tomorrow at midnight, not the previous calendar year.
-					after = yesterday.AddYears(-1);
-					before = yesterday;
+					// Previous calendar year from 1 January up to 1 January of the current year.
+					after = new DateTime(dt.Year - 1, 1, 1);
+					before = new DateTime(dt.Year, 1, 1);
 					break;
 				case DateTimeRanges.LAST_X_HOURS:
 					// dt keeps its time of day here, so the window starts exactly lastXHours
