@@ -48,7 +48,7 @@ namespace ServerManager.Lib.History.MySql
                 // maxRowCount goes into the query unescaped as the row limit; the trigger variant
                 // is chosen when info results are hidden.
                 string sqlFormat = hideInfoResults ? MySqlResources.QUERY_COLLECTION_TOP_DESC_TRIGGER : MySqlResources.QUERY_COLLECTION_TOP_DESC;
-                string sql = string.Format(sqlFormat, maxRowCount, table, EscapeString(netName, 260));
+                string sql = string.Format(sqlFormat, maxRowCount == -1 ? int.MaxValue : maxRowCount, table, EscapeString(netName, 260));
 
                 foreach (DataRow dr in ExecuteQuery(sql).Rows)
                     items.Add((BaseCollectionMonitorResultItem)ReadResult(dr));

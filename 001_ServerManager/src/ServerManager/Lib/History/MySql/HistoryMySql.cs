@@ -158,7 +158,7 @@ namespace ServerManager.Lib.History.MySql
             try
             {
                 string query = hideInfoResults ? MySqlResources.QUERY_GENERIC_TOP_DESC_TRIGGER : MySqlResources.QUERY_GENERIC_TOP_DESC;
-                string cmd = String.Format( query, maxRowCount, table );
+                string cmd = String.Format( query, maxRowCount == -1 ? int.MaxValue : maxRowCount, table );
                 foreach( DataRow dr in ExecuteQuery( cmd ).Rows )
                     list.Add( ReadResult( dr ) );
             }

@@ -45,7 +45,7 @@ namespace ServerManager.Lib.History.Oracle
 					: OracleResources.QUERY_COLLECTION_TOP_DESC;
 				// The row limit comes first in the format arguments, then the table, then the key
 				// escaped to 260 characters.
-				sql = string.Format(sql, maxRowCount, this.table, EscapeString(key, 260));
+				sql = string.Format(sql, maxRowCount == -1 ? int.MaxValue : maxRowCount, this.table, EscapeString(key, 260));
 
 				foreach (System.Data.DataRow dr in this.ExecuteQuery(sql).Rows)
 				{

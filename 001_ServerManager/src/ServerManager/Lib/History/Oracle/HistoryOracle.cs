@@ -196,7 +196,7 @@ namespace ServerManager.Lib.History.Oracle
                     OracleResources.QUERY_GENERIC_TOP_DESC;
                 // The placeholder order is {0} for the row limit and {1} for the table name,
                 // unlike the other queries where the table is {0}.
-                sql = string.Format(sql, maxRowCount, table);
+                sql = string.Format(sql, maxRowCount == -1 ? int.MaxValue : maxRowCount, table);
                 foreach (DataRow dr in ExecuteQuery(sql).Rows)
                 {
                     records.Add(ReadResult(dr));

@@ -181,7 +181,7 @@ namespace ServerManager.Lib.History.SqlServer
             {
                 string sql = hideInfoResults ? SqlServerResources.QUERY_GENERIC_TOP_DESC_TRIGGER : SqlServerResources.QUERY_GENERIC_TOP_DESC;
                 // {0} is the row limit and {1} the table, the reverse of the other queries.
-                sql = string.Format(sql, maxRowCount, table);
+                sql = string.Format(sql, maxRowCount == -1 ? int.MaxValue : maxRowCount, table);
 
                 DataTable dt = ExecuteQuery(sql);
                 foreach (DataRow dr in dt.Rows)
