@@ -203,7 +203,16 @@ namespace ServerManager.Lib.History.MySql
             try
             {
                 foreach( BaseResult result in records )
-                    this.Append( result );
+                {
+                    try
+                    {
+                        this.Append( result );
+                    }
+                    catch( Exception ex )
+                    {
+                        observer.Status( Priority.Error, String.Format( "Unable to import history.  {0}", ex.Message ) );
+                    }
+                }
             }
             catch( Exception ex )
             {

@@ -248,7 +248,16 @@ namespace ServerManager.Lib.History.Oracle
 			try
 			{
 				foreach (BaseResult record in records)
-					Append(record);
+				{
+					try
+					{
+						Append(record);
+					}
+					catch (System.Exception ex)
+					{
+						observer.Status(Priority.Error, string.Format("Unable to import history.  {0}", ex.Message));
+					}
+				}
 			}
 			catch (System.Exception ex)
 			{

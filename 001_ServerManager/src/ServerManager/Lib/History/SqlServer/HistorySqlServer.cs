@@ -232,8 +232,8 @@ namespace ServerManager.Lib.History.SqlServer
         }
 
         /// <summary>
-        /// Append already reports most failures itself; this catch covers the rest and stops the
-        /// import at the first such failure.
+        /// Append already reports most failures itself; a failure it rethrows is reported here and
+        /// the import moves on to the next record.
         /// </summary>
         public void Import(List<BaseResult> records)
         {
@@ -241,7 +241,14 @@ namespace ServerManager.Lib.History.SqlServer
             {
                 foreach (BaseResult result in records)
                 {
-                    Append(result);
+                    try
+                    {
+                        Append(result);
+                    }
+                    catch (Exception e)
+                    {
+                        observer.Status(Priority.Error, string.Format("Unable to import history.  {0}", e.Message));
+                    }
                 }
             }
             catch (Exception e)
