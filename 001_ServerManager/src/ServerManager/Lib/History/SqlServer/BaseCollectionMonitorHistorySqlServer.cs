@@ -38,6 +38,7 @@ namespace ServerManager.Lib.History.SqlServer
         public List<BaseCollectionMonitorResultItem> GetHistory(string netName, bool hideInfoResults, int maxRowCount)
         {
             if (!hideInfoResults && maxRowCount == -1) return GetHistory(netName);
+            if (maxRowCount == -1) maxRowCount = int.MaxValue;
 
             List<BaseCollectionMonitorResultItem> items = new List<BaseCollectionMonitorResultItem>();
             try
