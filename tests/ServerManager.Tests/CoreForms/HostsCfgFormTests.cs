@@ -45,5 +45,24 @@ namespace ServerManager.Tests.CoreForms
                 Assert.Equal("bob n3w CORP", string.Join(" ", read.HostsDat.GetItem("srv2").User, read.HostsDat.GetItem("srv2").Pswd, read.HostsDat.GetItem("srv2").Domain));
             }
         }
+
+        [Fact]
+        public void EmailAddresses_TypedAsShown_AreStoredWithoutEmptyOnes()
+        {
+            using (new ServiceDataFolder())
+            {
+                Dats dats = new Dats();
+                dats.HostsDat.SetItems(new[] { new HostCfg(dats, "srv1") }.ToList(), true);
+
+                using (HostsCfgForm form = new HostsCfgForm(dats, dats.HostsDat.Items.Where(h => h.Host == "srv1").ToList()))
+                {
+                    Field(form, "txtEmail").Text = "ops@corp.example, dba@corp.example";
+                    typeof(HostsCfgForm).GetMethod("btnOK_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(form, new object[] { null, EventArgs.Empty });
+                }
+
+                Assert.Equal(new[] { "ops@corp.example", "dba@corp.example" }, new Dats().HostsDat.GetItem("srv1").EmailAddresses);
+            }
+        }
     }
 }

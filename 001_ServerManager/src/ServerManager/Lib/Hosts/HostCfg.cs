@@ -373,7 +373,7 @@ namespace ServerManager.Lib.Hosts
 
     public void AddEmailAddresses(string value)
     {
-      string[] vs = value.Split(new char[] { ',', ' ', ';' });
+      string[] vs = value.Split(new char[] { ',', ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
 
       foreach (string v in vs)
         AddEmailAddress(v);
@@ -1192,7 +1192,7 @@ namespace ServerManager.Lib.Hosts
       }
       catch (Exception)
       {
-        Renci.SshNet.KeyboardInteractiveConnectionInfo iconnInfo = new Renci.SshNet.KeyboardInteractiveConnectionInfo(name, SftpClientCfg.User);
+        Renci.SshNet.KeyboardInteractiveConnectionInfo iconnInfo = new Renci.SshNet.KeyboardInteractiveConnectionInfo(name, (int)this.SftpClientCfg.Port, SftpClientCfg.User);
         iconnInfo.AuthenticationPrompt += SftpAuthenticationPrompt;
         result = new Renci.SshNet.SftpClient(iconnInfo);
         result.Connect();
