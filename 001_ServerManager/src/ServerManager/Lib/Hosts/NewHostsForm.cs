@@ -371,7 +371,7 @@ namespace ServerManager.Lib.Hosts
                 // and pressing OK works without Add.
                 if (items.Count == 0)
                 {
-                    if (!string.IsNullOrEmpty(cbx.Text))
+                    if (!string.IsNullOrEmpty(cbx.Text.Trim()))
                     {
                         AddItem(cbx.Text.Trim());
                     }
