@@ -37,6 +37,7 @@ namespace ServerManager.Lib.IO
             InitializeComponent();
             SetFileType(fileType);
             SetSaveOption(saveOption);
+            FileTypeChanged(this, EventArgs.Empty);
             chkUnicode.Checked = unicode;
         }
 
