@@ -167,6 +167,7 @@ namespace ServerManager.Lib.IO
 		public void Scan() {
 			Exception = null;
 			isScanned = true;
+			IsDeviceNotReady = false;
 			try {
 				// Available seems to indicate the amount available by the caller.
 				// TotalNumber is the disk size, and Free is how much free space is left.
@@ -176,9 +177,12 @@ namespace ServerManager.Lib.IO
 					if (ACCESS_DENIED == lastError) {
 						throw new UnauthorizedAccessException(GetMessageWithException(lastError));
 					}
-					// A drive that is not ready sets the flag instead of throwing here.
+					// A drive that is not ready sets the flag and Exception instead of throwing here.
 					if (DEVICE_NOT_READY == lastError) {
 						IsDeviceNotReady = true;
+						dataIsValid = false;
+						Exception = new Exception(GetMessageWithException(lastError));
+						return;
 					} else {
 						string error = GetMessageWithException(lastError);
 						throw new Exception(string.Format("Unable to get free disk space.  Share: {0}  Username: {1}  Error: {2}"

@@ -333,6 +333,11 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
                 // Scan the network volume for size info
                 di.Scan();
 
+                if (di.Exception != null)
+                {
+                    throw di.Exception;
+                }
+
                 MyDirectoryInfo di2 = new MyDirectoryInfo(new System.IO.DirectoryInfo(uncPath), false);
                 if (!System.IO.Directory.Exists(di2.AccessPath))
                     throw new System.IO.DirectoryNotFoundException();

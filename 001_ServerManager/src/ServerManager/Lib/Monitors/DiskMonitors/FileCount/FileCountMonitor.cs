@@ -386,6 +386,11 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
             {
                 di.Scan();
 
+                if (di.Exception != null)
+                {
+                    throw di.Exception;
+                }
+
                 DirectoryInfo directoryInfo = new DirectoryInfo(path);
 
                 // When not-found errors are ignored, a missing directory falls through and is
