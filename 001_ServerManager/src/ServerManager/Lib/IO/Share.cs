@@ -329,6 +329,10 @@ namespace ServerManager.Lib.IO
 				if (path.EndsWith(@"\")) {
 					path = path.Remove(path.Length - 1, 1);
 				}
+				// A share on a subfolder such as "D:\data\logs" resolves to its drive "D:".
+				if (path.Length > 2 && ':' == path[1]) {
+					path = path.Substring(0, 2);
+				}
 				return path;
 			}
 			throw new Exception("Share not found.");
