@@ -33,5 +33,25 @@ namespace ServerManager.Tests.Client
         }
       }
     }
+
+    // Picking "(All)" shows differing encryption keys as blank and leaves each connection's key as it was.
+    [Fact]
+    public void PickingAllKeepsEachEncryptionKey()
+    {
+      using (new TempDats())
+      {
+        IpcServersDat.CreateInstance();
+        var office = new IpcServerCfg { Name = "Office", Host = "127.0.0.1", EncryptKey = "k1" };
+        var lab = new IpcServerCfg { Name = "Lab", Host = "127.0.0.2", EncryptKey = "k2" };
+        IpcServersDat.Instance.SetItems(new[] { office, lab }.ToList(), true);
+        using (var form = new IpcServerConnectForm(office))
+        {
+          form.Show();
+          var combo = (ComboBox)form.Controls.Find("cbxIpcServers", true)[0];
+          combo.SelectedItem = "(All)";
+          Assert.Equal(new[] { "k1", "k2" }, combo.Items.OfType<IpcServerCfg>().Select(i => i.EncryptKey));
+        }
+      }
+    }
   }
 }

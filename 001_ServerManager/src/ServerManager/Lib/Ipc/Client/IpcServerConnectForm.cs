@@ -441,6 +441,9 @@ namespace ServerManager.Lib.Ipc.Client
 
         private void txtEncryptKey_TextChanged(object sender, EventArgs e)
         {
+            if (!initialized)
+                return;
+
             try
             {
                 foreach (var cfg in selectedCfgs)
