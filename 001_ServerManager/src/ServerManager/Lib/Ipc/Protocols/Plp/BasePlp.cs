@@ -227,7 +227,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Plp
 				{
 					byte[] plpHdr;
 
-					if( encrypt == true && decryptor != null )
+					if( encrypt == true && encryptor != null )
 					{
 						// we need crypt
 						plpHdr = new byte[HEADER_LEN + LENGTH_LEN];
