@@ -2319,10 +2319,21 @@ namespace ServerManager.Lib.Legacy.LM
                 blockCfg.EmailType = legacyCfg.useHtml ? ServerManager.Lib.Actions.Email.EmailTypes.HTML : ServerManager.Lib.Actions.Email.EmailTypes.Text;
             }
 
-            // This branch creates a new ActionCfg. When both options are set, the File action
-            // replaces the Email one and only the file action is attached.
+            // This branch creates a new ActionCfg. When both options are set, the Email action is
+            // stored and attached first, so both actions are attached.
             if (legacyCfg.writeToFile)
             {
+                if (actionCfg != null)
+                {
+                    var emailActionCfg = Set(actionCfg);
+                    if (emailActionCfg.IsNew)
+                        emailActionCfg.GroupAssignmentsCfg.MoveGroup(actionGroupCfg.Id);
+                    else
+                        emailActionCfg.GroupAssignmentsCfg.AddGroup(actionGroupCfg.Id);
+
+                    reportCfg.CompleteActionIdsCfg.AddId(emailActionCfg.Id);
+                }
+
                 actionCfg = new ActionCfg(dats);
                 var blockCfg = new ServerManager.Lib.Actions.File.FileCfg(actionCfg);
                 actionCfg.BaseCfg = blockCfg;
