@@ -506,11 +506,19 @@ namespace ServerManager.Lib.LogRepository.FileSystem
                 int count = 0;
                 while ( e != null )
                 {
-                    // This assumes newest-first order: the first entry read gives LatestDT and the
-                    // last gives OldestDT.
+                    // In newest-first order the first entry read gives LatestDT and the last gives
+                    // OldestDT. Oldest-first order is the reverse.
                     if ( count == 0 )
+                    {
+                        if ( this.IsAscending )
+                            retVal.OldestDT = e.DateTime;
+                        else
+                            retVal.LatestDT = e.DateTime;
+                    }
+                    if ( this.IsAscending )
                         retVal.LatestDT = e.DateTime;
-                    retVal.OldestDT = e.DateTime;
+                    else
+                        retVal.OldestDT = e.DateTime;
                     count++;
                     e = this.GetNext();
                 }
@@ -1051,6 +1059,7 @@ namespace ServerManager.Lib.LogRepository.FileSystem
             }
             catch ( AbandonedMutexException e )
             {
+                this.mutexRefCount++;
                 Logger.Log(Priority.Warning, string.Format( "[File System Event Log Repository] {0}\r\nStacktrace:\r\n{1}", e.Message, e.StackTrace ));
             }
 		}
