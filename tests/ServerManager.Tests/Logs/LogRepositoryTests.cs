@@ -181,6 +181,11 @@ namespace ServerManager.Tests.Logs
       Assert.Equal(2, page.Count);
       Assert.Equal(3, total);
       Assert.Equal(2, start);
+      // A page ending after the newest entry starts at the newest.
+      rep.Open();
+      Assert.Equal(3, rep.GetRange(Day1.AddDays(5), 10, out start, out total).Count);
+      rep.Close();
+      Assert.Equal(1, start);
     }
 
     // A new service (or the setup wizard's "file system" choice) has no provider set: entries go to the file

@@ -411,6 +411,8 @@ namespace ServerManager.Lib.LogRepository.FileSystem
 
             totalCount = index;
 
+            if (!beyondLatestDT) startPosition = totalCount;
+
             startPosition = totalCount - startPosition + 1;
 
             if (list.Count == 0)
@@ -978,6 +980,8 @@ namespace ServerManager.Lib.LogRepository.FileSystem
             }
             catch (System.Threading.AbandonedMutexException ex)
             {
+                // An abandoned mutex is still acquired by this thread.
+                mutexRefCount++;
                 Logger.Log(Priority.Warning, String.Format("[File System Syslog Repository] {0}\r\nStacktrace:\r\n{1}", ex.Message, ex.StackTrace));
             }
         }
