@@ -819,6 +819,7 @@ namespace ServerManager.Lib.LogRepository.FileSystem
             }
             catch (System.Threading.AbandonedMutexException e)
             {
+                _mutexRefCount++;
                 Logger.Log(ServerManager.Lib.Logging.Priority.Error, string.Format("[File System Event Log Repository] {0}\r\nStacktrace:\r\n{1}", e.Message, e.StackTrace));
             }
         }
