@@ -448,7 +448,7 @@ namespace ServerManager.Lib.LogRepository.MySql
             {
                 //-- Build the entry instance
                 if (auxiliary == null) { entry = new CBEventLogEntry(log, dataTable.Rows[0]); }
-                else { entry = new CBEventLogEntry(auxiliary, dataTable.Rows[0]); }
+                else { entry = new CBEventLogEntry(auxiliary, log, dataTable.Rows[0]); }
             }
 
             // Null is returned both when the table is missing and when it has no rows.
@@ -485,7 +485,7 @@ namespace ServerManager.Lib.LogRepository.MySql
             {
                 //-- Build the latest entry instance
                 if (auxiliary == null) { latestEntry = new CBEventLogEntry(log, dataTable.Rows[0]); }
-                else { latestEntry = new CBEventLogEntry(auxiliary, dataTable.Rows[0]); }
+                else { latestEntry = new CBEventLogEntry(auxiliary, log, dataTable.Rows[0]); }
 
                 // We may have more than one entry with the same date, so retrieve all entries with the same date as the latest entry.
                 cmd = string.Format(MySqlResources.QUERY_LATEST_ENTRIES, table, MySQLBase.FormatDateTime(latestEntry.DateTime));
@@ -503,7 +503,7 @@ namespace ServerManager.Lib.LogRepository.MySql
                     {
                         //-- Build the individual entries
                         if (auxiliary == null) { list.Add(new CBEventLogEntry(log, row)); }
-                        else { list.Add(new CBEventLogEntry(auxiliary, row)); }
+                        else { list.Add(new CBEventLogEntry(auxiliary, log, row)); }
                     }
                 }
                 else
@@ -834,6 +834,7 @@ namespace ServerManager.Lib.LogRepository.MySql
                     CreateUserTable(db, table);
                     db.Execute(query);
                 }
+                else { throw; }
             }
         }
 

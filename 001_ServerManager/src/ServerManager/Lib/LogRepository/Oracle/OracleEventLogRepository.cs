@@ -183,9 +183,9 @@ namespace ServerManager.Lib.LogRepository.Oracle {
                 } 
                 if(dataReader.Read()) {
                     if(auxiliary == null) {
-                        return new OracleCBEventLogEntry(host, dataReader);
+                        return new OracleCBEventLogEntry(log, dataReader);
                     } else {
-                        return new OracleCBEventLogEntry(host, auxiliary, dataReader);
+                        return new OracleCBEventLogEntry(auxiliary, log, dataReader);
                     }
                 } else {
                     dataReader.Close();
@@ -250,9 +250,9 @@ namespace ServerManager.Lib.LogRepository.Oracle {
             DataTable dt = db.ExecuteQuery(sql);
             if(dt.Rows.Count > 0) {
                 if(auxiliary == null) {
-                    latestEntry = new OracleCBEventLogEntry(host, dt.Rows[0]);
+                    latestEntry = new OracleCBEventLogEntry(log, dt.Rows[0]);
                 } else {
-                    latestEntry = new OracleCBEventLogEntry(host, auxiliary, dt.Rows[0]);
+                    latestEntry = new OracleCBEventLogEntry(auxiliary, log, dt.Rows[0]);
                 }
                 sql = string.Format(OracleResources.QUERY_LATEST_ENTRIES, table, OracleBase.FormatDateTime(latestEntry.DateTime));
                 dt = db.ExecuteQuery(sql);
@@ -264,7 +264,7 @@ namespace ServerManager.Lib.LogRepository.Oracle {
                         if(auxiliary == null) {
                             latestList.Add(new OracleCBEventLogEntry(log, dr));
                         } else {
-                            latestList.Add(new OracleCBEventLogEntry(log, auxiliary, dr));
+                            latestList.Add(new OracleCBEventLogEntry(auxiliary, log, dr));
                         }
                     }
                     foreach(CBEventLogEntry entry in latestList) {
@@ -292,7 +292,7 @@ namespace ServerManager.Lib.LogRepository.Oracle {
                 if(auxiliary == null) {
                     latestEntry = new OracleCBEventLogEntry(log, dt.Rows[0]);
                 } else {
-                    latestEntry = new OracleCBEventLogEntry(auxiliary, dt.Rows[0]);
+                    latestEntry = new OracleCBEventLogEntry(auxiliary, log, dt.Rows[0]);
                 }
                 sql = string.Format(OracleResources.QUERY_LATEST_ENTRIES, table, OracleBase.FormatDateTime(latestEntry.DateTime));
                 dt = db.ExecuteQuery(sql);
@@ -304,7 +304,7 @@ namespace ServerManager.Lib.LogRepository.Oracle {
                         if(auxiliary == null) {
                             latestList.Add(new OracleCBEventLogEntry(log, dr));
                         } else {
-                            latestList.Add(new OracleCBEventLogEntry(auxiliary, dr));
+                            latestList.Add(new OracleCBEventLogEntry(auxiliary, log, dr));
                         }
                     }
                 } else {

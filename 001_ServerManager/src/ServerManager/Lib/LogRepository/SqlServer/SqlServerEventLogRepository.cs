@@ -433,7 +433,7 @@ namespace ServerManager.Lib.LogRepository.SqlServer
                 if (auxiliary == null)
                     lastEntry = new CBEventLogEntry(log, dt.Rows[0]);
                 else
-                    lastEntry = new CBEventLogEntry(auxiliary, dt.Rows[0]);
+                    lastEntry = new CBEventLogEntry(auxiliary, log, dt.Rows[0]);
             }
             return lastEntry;
         }
@@ -454,7 +454,7 @@ namespace ServerManager.Lib.LogRepository.SqlServer
                 if (auxiliary == null)
                     latestEntry = new CBEventLogEntry(log, dt.Rows[0]);
                 else
-                    latestEntry = new CBEventLogEntry(auxiliary, dt.Rows[0]);
+                    latestEntry = new CBEventLogEntry(auxiliary, log, dt.Rows[0]);
 
                 sql = String.Format(SqlServerResources.QUERY_LATEST_ENTRIES, table, SqlServerBase.FormatDateTime(latestEntry.DateTime));
                 dt = db.ExecuteQuery(sql);
@@ -468,7 +468,7 @@ namespace ServerManager.Lib.LogRepository.SqlServer
                         if (auxiliary == null)
                             lastEntries.Add(new CBEventLogEntry(log, drEntry));
                         else
-                            lastEntries.Add(new CBEventLogEntry(auxiliary, drEntry));
+                            lastEntries.Add(new CBEventLogEntry(auxiliary, log, drEntry));
                     }
                 }
                 else {
