@@ -417,7 +417,7 @@ namespace ServerManager.Lib.LogRepository.Oracle {
                         // Matching ids are collected first and deleted only after the reader is
                         // disposed, so rows are not deleted while the reader is still open over
                         // them.
-                        using(dataReader = db.ExecuteReader(sql)) {
+                        using(var dataReader = db.ExecuteReader(sql)) {
                             while(dataReader.Read()) {
                                 CBEventLogEntry entry = new OracleCBEventLogEntry(log, dataReader);
                                 if(filterCfg.BaseCfg.IsMatch(entry)) { 
