@@ -234,7 +234,13 @@ namespace ServerManager.Lib.LogRepository
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = this.DataProviderCfg == null ? 0 : this.DataProviderCfg.Id.GetHashCode();
+                hash = hash * 31 + (this.Host == null ? 0 : this.Host.GetHashCode());
+                hash = hash * 31 + (this.Log == null ? 0 : this.Log.GetHashCode());
+                return hash;
+            }
         }
 
         /// <summary>

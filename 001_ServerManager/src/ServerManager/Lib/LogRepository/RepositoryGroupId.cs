@@ -139,7 +139,11 @@ namespace ServerManager.Lib.LogRepository
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = this.DataProviderCfg == null ? 0 : this.DataProviderCfg.Id.GetHashCode();
+                return hash * 31 + (this.GroupCfg == null ? 0 : this.GroupCfg.Id.GetHashCode());
+            }
         }
     }
 }

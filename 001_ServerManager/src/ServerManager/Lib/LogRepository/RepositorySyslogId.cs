@@ -211,7 +211,11 @@ namespace ServerManager.Lib.LogRepository
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = this.DataProviderCfg == null ? 0 : this.DataProviderCfg.Id.GetHashCode();
+                return hash * 31 + (this.Host == null ? 0 : this.Host.GetHashCode());
+            }
         }
     }
 }
