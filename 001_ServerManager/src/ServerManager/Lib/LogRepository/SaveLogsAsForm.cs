@@ -232,6 +232,7 @@ namespace ServerManager.Lib.LogRepository
 				// Parsing the combo text works because the items are FileTypes values whose text
 				// matches the enum names.
 				fileType = (FileTypes)Enum.Parse(typeof(FileTypes), cbxType.Text);
+				if (chkEncrypt.Checked && string.IsNullOrEmpty(txtEncryptKey.Text)) throw new Exception("Please specify an encryption key or clear the encrypt option.");
 				// An override template must exist, or the whole save aborts before any log is
 				// exported. Otherwise the first non-null list picks the default template: event
 				// logs, then syslogs, then text logs.
