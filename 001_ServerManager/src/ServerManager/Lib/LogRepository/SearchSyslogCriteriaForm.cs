@@ -448,7 +448,7 @@ namespace ServerManager.Lib.LogRepository
 						}
 						AddHostCfg(hostCfg);
 					}
-					else
+					else if (recursive)
 					{
 						Recurse(childTN);
 					}

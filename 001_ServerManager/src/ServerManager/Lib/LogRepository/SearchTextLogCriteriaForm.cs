@@ -631,8 +631,10 @@ namespace ServerManager.Lib.LogRepository
                         continue;
                     }
 
-                    // Any node that is not a host is treated as a container and descended into.
-                    Recurse(tn);
+                    // Any node that is not a host is treated as a container and descended into
+                    // when sub-folders are searched.
+                    if (recursive)
+                        Recurse(tn);
                 }
             }
             catch (Exception exc)
