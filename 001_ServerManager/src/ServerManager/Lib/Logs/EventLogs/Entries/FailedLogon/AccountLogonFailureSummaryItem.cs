@@ -128,14 +128,14 @@ namespace ServerManager.Lib.Logs.EventLogs.Entries.FailedLogon
 
 								/// <summary>
 								/// Lowercased parts keep the hash consistent with the
-								/// case-insensitive Equals; a null string field throws here.
+								/// case-insensitive Equals; a null user or workstation is hashed as empty text.
 								/// </summary>
 								public override int GetHashCode()
 								{
 												return Entry.DisplayHost.ToLower().GetHashCode()
 																^ Entry.EventId.GetHashCode()
-																^ UserName.ToLower().GetHashCode()
-																^ ClientWorkstation.ToLower().GetHashCode()
+																^ ( UserName ?? string.Empty ).ToLower().GetHashCode()
+																^ ( ClientWorkstation ?? string.Empty ).ToLower().GetHashCode()
 																^ Failure.GetHashCode();
 								}
 				}

@@ -63,16 +63,16 @@ namespace ServerManager.Lib.Logs.EventLogs.Entries.FailedLogon
 								}
 
 								/// <summary>
-								/// A null reason, user or workstation makes this throw, even though
+								/// A null reason, user or workstation is hashed as empty text, since
 								/// Equals accepts nulls.
 								/// </summary>
 								public override int GetHashCode()
 								{
 												return Entry.DisplayHost.ToLower().GetHashCode()
 																^ Entry.EventId.GetHashCode()
-																^ UserName.ToLower().GetHashCode()
-																^ ClientWorkstation.ToLower().GetHashCode()
-																^ Failure.ToLower().GetHashCode();
+																^ ( UserName ?? string.Empty ).ToLower().GetHashCode()
+																^ ( ClientWorkstation ?? string.Empty ).ToLower().GetHashCode()
+																^ ( Failure ?? string.Empty ).ToLower().GetHashCode();
 								}
 				}
 }

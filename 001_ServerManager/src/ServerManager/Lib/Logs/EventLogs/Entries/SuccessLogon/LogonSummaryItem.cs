@@ -69,15 +69,15 @@ namespace ServerManager.Lib.Logs.EventLogs.Entries.SuccessLogon
 
 								/// <summary>
 								/// Lowercasing each part keeps the hash consistent with the
-								/// case-insensitive Equals; a null host, user or workstation throws
-								/// here.
+								/// case-insensitive Equals; a null user or workstation is hashed as
+								/// empty text.
 								/// </summary>
 								public override int GetHashCode()
 								{
 												return Entry.DisplayHost.ToLower().GetHashCode()
 																^ Entry.EventId.GetHashCode()
-																^ UserName.ToLower().GetHashCode()
-																^ ClientWorkstation.ToLower().GetHashCode();
+																^ ( UserName ?? string.Empty ).ToLower().GetHashCode()
+																^ ( ClientWorkstation ?? string.Empty ).ToLower().GetHashCode();
 								}
 				}
 }
