@@ -126,6 +126,24 @@ namespace ServerManager.Tests.Core
             }
         }
 
+        // Copy To appends this filter's criteria to another filter; editing them there leaves this filter as it was.
+        [Fact]
+        public void CopiedCriteria_EditedInTheOtherFilter_LeaveThisFilterAsItWas()
+        {
+            using (new ServiceDataFolder())
+            {
+                Dats dats = new Dats();
+                FilterCfg filterCfg = NewSimpleFilter(dats);
+                FilterCfg other = new FilterCfg(dats, FilterTypes.EventLogSimple, 0) { Name = "Other" };
+
+                other.BaseCfg.AppendCriteria(filterCfg.BaseCfg);
+                ((SimpleFilterCfg)other.BaseCfg).Criteria[0].Source = "Ntfs";
+                dats.FiltersDat.SetItem(other, true);
+
+                AssertMatches(new Dats().FiltersDat.GetItem("Disk and logons").BaseCfg);
+            }
+        }
+
         // The editor's Modify changes a criterion in place and only repaints; after a Delete the list is laid
         // out again, so a message that grew to wrap gets its full height.
         [Fact]

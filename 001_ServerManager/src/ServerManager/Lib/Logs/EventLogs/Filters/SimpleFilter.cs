@@ -110,15 +110,15 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
 
         /// <summary>
         /// Items are added one by one through AddItem, so the 255 limit can throw partway through,
-        /// leaving the earlier items already added. The same criterion objects are added, not
-        /// copies.
+        /// leaving the earlier items already added. Each criterion is copied, so the two filters
+        /// do not share criterion objects.
         /// </summary>
         public override void AppendCriteria(BaseFilterCfg baseFilterCfg)
         {
             SimpleFilterCfg cfg = (SimpleFilterCfg) baseFilterCfg;
             foreach (SimpleFilterCriteriaCfg itm in cfg.Criteria)
             {
-                this.AddItem(itm);
+                this.AddItem(new SimpleFilterCriteriaCfg(itm));
             }
         }
         

@@ -60,11 +60,11 @@ namespace ServerManager.Lib.Logs.Syslogs.Filters
             if (c.group.Children.Count == 1)
             {
                 foreach (BaseCriteria child in c.Group.Children.Values)
-                    this.group.AddChild(child);
+                    this.group.AddChild(child is BaseCriteriaGroup ? CreateCriteriaGroup(this.group, (BaseCriteriaGroup)child) : this.group.CreateCriteria(this.group, child));
             }
             else
             {
-                this.group.AddChild(c.Group);
+                this.group.AddChild(CreateCriteriaGroup(this.group, c.Group));
                 BaseCriteriaGroup newGroup = new CriteriaGroup(this.group, true);
                 this.group.AddChild(newGroup);
             }
