@@ -6,10 +6,12 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Filters;
 using ServerManager.Lib.LogRepository;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs;
 using ServerManager.Lib.Logs.EventLogs.Entries;
+using ServerManager.Lib.Logs.EventLogs.Filters;
 using ServerManager.Lib.Logs.Evt;
 using Xunit;
 
@@ -40,8 +42,8 @@ namespace ServerManager.Tests.Logs
     {
       public readonly List<string> Messages = new List<string>();
 
-      public Importer(Dats dats, string file, string host, bool clear)
-        : base(dats, new[] { file }, host != null, host, "System", clear, null)
+      public Importer(Dats dats, string file, string host, bool clear, FilterCfg filter = null)
+        : base(dats, new[] { file }, host != null, host, "System", clear, filter)
       {
         t = new BackgroundWorker { WorkerReportsProgress = true };
         t.ProgressChanged += (s, e) => Messages.Add(((LogMessage)e.UserState).Message);
@@ -120,6 +122,20 @@ namespace ServerManager.Tests.Logs
       Assert.Equal(new[] { "bad block" }, stored[1].InsertionStrings);
       Assert.Equal(T0.AddMinutes(1).ToLocalTime(), stored[1].DateTime);
       Assert.Empty(Stored("OLDPC"));
+    }
+
+    // With a filter, the entries it lets through are imported and the rest counted as filtered out.
+    [Fact]
+    public void FilteredImportReportsTheImportedAndFilteredOutCounts()
+    {
+      string file = WriteEvt("old.evt", Tuple.Create(7u, (ushort)1, "bad block"), Tuple.Create(9u, (ushort)4, "started"), Tuple.Create(11u, (ushort)1, "reset"));
+      var filter = new FilterCfg(dats, FilterTypes.EventLogSimple, 0);
+      ((SimpleFilterCfg)filter.BaseCfg).AddItem(new SimpleFilterCriteriaCfg(new SimpleFilterCriteriaCfg { Event = "7" }));
+
+      var importer = new Importer(dats, file, null, false, filter);
+
+      Assert.Contains("old.evt - Imported '1' entries.  Filtered out '2' entries.", importer.Messages);
+      Assert.Single(Stored("OLDPC"));
     }
 
     [Theory]

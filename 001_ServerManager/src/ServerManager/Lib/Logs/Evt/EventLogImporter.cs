@@ -238,7 +238,7 @@ namespace ServerManager.Lib.Logs.Evt
 
                                     if (outputCnt > 0)
                                     {
-                                        Status(Priority.Notice, String.Format("{0} - Imported '{1}' entries.  Filtered out '{2}' entries.", fileInfo.Name, cnt, outputCnt));
+                                        Status(Priority.Notice, String.Format("{0} - Imported '{1}' entries.  Filtered out '{2}' entries.", fileInfo.Name, outputCnt, cnt - outputCnt));
                                     }
                                     else
                                     {
