@@ -612,8 +612,7 @@ namespace ServerManager.Lib.Logs.Filters
 							break;
 						case CriteriaType.Flag:
 							// If cbxFlag matches none of these texts, IntValue keeps its previous
-							// value. The 1, 2 and 3 written here are read back at PopulateCriteria
-							// through CriteriaFlag.
+							// value. The 1, 2 and 3 written here are read back at PopulateCriteria.
 							if ( cbxFlag.Text == "Flagged" )
 							{
 								criteria.IntValue = 2; // flagged
@@ -1138,7 +1137,12 @@ namespace ServerManager.Lib.Logs.Filters
 					CheckEnums( typeof( Priority ), c.ByteValues );
 					break;
 				case CriteriaType.Flag:
-					cbxFlag.Text = ( (CriteriaFlag) (byte) c.IntValue ).ToString();
+					if ( c.IntValue == 1 )
+						cbxFlag.Text = "Not Flagged";
+					else if ( c.IntValue == 3 )
+						cbxFlag.Text = "Flag Complete";
+					else
+						cbxFlag.Text = ( (CriteriaFlag) (byte) c.IntValue ).ToString();
 					break;
 			} // end of switch
 

@@ -530,9 +530,9 @@ namespace ServerManager.Lib.Logs.TextLogs.Filters
 							                        dtTimeOfDayValue.Value.Minute, dtTimeOfDayValue.Value.Second);
 							break;
 						case CriteriaType.Flag:
-							// These numbers are read back in PopulateCriteria through
-							// CriteriaFlag, so the two must stay in step. If the text matches none
-							// of the three, IntValue keeps its previous value.
+							// These numbers are read back in PopulateCriteria, so the two must
+							// stay in step. If the text matches none of the three, IntValue keeps
+							// its previous value.
 							if (cbxFlag.Text == "Flagged")
 							{
 								c.IntValue = 2;
@@ -1218,8 +1218,13 @@ namespace ServerManager.Lib.Logs.TextLogs.Filters
 					                                      Convert.ToInt32(c.Value.Substring(6, 2)));
 					break;
 				case CriteriaType.Flag:
-					// IntValue is narrowed to a byte before the cast to CriteriaFlag.
-					cbxFlag.Text = ((CriteriaFlag) (byte) c.IntValue).ToString();
+					if (c.IntValue == 1)
+						cbxFlag.Text = "Not Flagged";
+					else if (c.IntValue == 3)
+						cbxFlag.Text = "Flag Complete";
+					else
+						// IntValue is narrowed to a byte before the cast to CriteriaFlag.
+						cbxFlag.Text = ((CriteriaFlag) (byte) c.IntValue).ToString();
 					break;
 			}
 
