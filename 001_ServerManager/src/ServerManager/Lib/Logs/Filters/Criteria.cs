@@ -1079,7 +1079,7 @@ namespace ServerManager.Lib.Logs.Filters
         }
 
         /// <summary>
-        /// Column is not compared, so two column criteria that differ only by column count as
+        /// Column is compared too, so two column criteria that differ only by column are not
         /// equal.
         /// </summary>
         public override bool Equals(object obj)
@@ -1121,6 +1121,10 @@ namespace ServerManager.Lib.Logs.Filters
                 return false;
             }
             if(useRegEx != rhs.useRegEx)
+            {
+                return false;
+            }
+            if(this.column != rhs.column)
             {
                 return false;
             }
