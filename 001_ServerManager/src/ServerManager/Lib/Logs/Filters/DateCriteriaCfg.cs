@@ -356,8 +356,9 @@ namespace ServerManager.Lib.Logs.Filters
                     this.before = cur;
                     break;
                 case DateTimeRanges.LAST_YEAR:
-                    this.after = cur.AddYears(-1);
-                    this.before = cur;
+                    dt = new DateTime(dt.Year, 1, 1);
+                    this.after = dt.AddYears(-1);
+                    this.before = dt;
                     break;
                 case DateTimeRanges.LAST_X_HOURS:
                     // Counts back from dt including its time of day, unlike the day-based ranges.
