@@ -435,11 +435,14 @@ namespace ServerManager.Lib.Logs.TextLogs.Filters
                 }
             }
 
+            if (headerColumns == null)
+                throw new Exception(Properties.Resources.STR_NO_ENTRIES_FOUND);
+
             this.columnFilterCfgs.Clear();
             for(int i=0; i<headerColumns.Length; i++)
             {
-                // Column indexes are stored as a byte, so columns past index 255 are not added.
-                if (i > 255) break;
+                // Column indexes and the column count are stored as a byte, so at most 255 columns are added.
+                if (i > 254) break;
 
                 // Find the column type
                 if (IsDecimalArray(columns[i]))
