@@ -290,9 +290,9 @@ namespace ServerManager.Lib.Monitors.AccountLockout
 
                             NotifyListeners(actionData);
                         }
-
-                        if (signalComplete) { observer.Complete(this); }
                     }
+
+                    if (signalComplete) { observer.Complete(this); }
                 }
 
                 // State goes to listeners after every run that saves state, whether it succeeded
@@ -399,7 +399,8 @@ namespace ServerManager.Lib.Monitors.AccountLockout
                 TimeSpan defaultLockoutDuration = DirectoryServicesHelper.GetDefaultLockoutDuration(adEntry);
                 Status(Priority.Debug, "Default Lockout Duration: " + defaultLockoutDuration.ToString());
 
-                foreach (SearchResult user in DirectoryServicesHelper.GetUserAccountsWithLockoutHistory(adEntry).FindAll())
+                using (SearchResultCollection users = DirectoryServicesHelper.GetUserAccountsWithLockoutHistory(adEntry).FindAll())
+                foreach (SearchResult user in users)
                 {
                     // get lockout duration to determine if account lockout is still in duration time span
                     // this can be overwritten by a 'Fined-Grained Password Policy' that overwrites
