@@ -412,12 +412,14 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
                         // read from a file path. The file is deleted in the finally, even when
                         // parsing fails.
                         tempFileLocalPath = Path.GetTempFileName();
+                        bool downloaded = false;
                         try
                         {
                             using (FileStream fileStream = ServerManager.Lib.IO.CBFile.Open(tempFileLocalPath, FileMode.Create, FileAccess.Write, FileShare.None))
                             {
                                 sftpClient.DownloadFile(fileName, fileStream);
                             }
+                            downloaded = true;
                         }
                         catch (Exception e)
                         {
@@ -429,8 +431,11 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
                             }
                             resultItem.Message = String.Format("Unable to download file.  {0}", e.Message);
                         }
-                        cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(
-                            System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(tempFileLocalPath));
+                        if (downloaded)
+                        {
+                            cert = new System.Security.Cryptography.X509Certificates.X509Certificate2(
+                                System.Security.Cryptography.X509Certificates.X509Certificate.CreateFromSignedFile(tempFileLocalPath));
+                        }
                     }
                     finally
                     {
