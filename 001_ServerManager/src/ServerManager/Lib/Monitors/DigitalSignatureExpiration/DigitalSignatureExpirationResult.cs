@@ -68,7 +68,7 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
         protected override BaseCollectionMonitorResultItem CreateResultItem(string key, MonitorStates monitorState,
             string message)
         {
-            return new DigitalSignatureExpirationResultItem(key, MonitorStates.Clear, null);
+            return new DigitalSignatureExpirationResultItem(key, monitorState, message);
         }
 
         public override BaseCollectionMonitorResultItem ReadResultItem(BinaryReader br)
