@@ -96,7 +96,6 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner
                     string.Empty,
                     string.Empty,
                     string.Empty,
-                    string.Empty,
                     this.message,
                     this.StartTimeString
                 });
@@ -109,8 +108,8 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner
                     item.MonitorState.ToString(),
                     hostCfg.LongDisplay,
                     item.Key,
-                    item.FileCountBeforeString,
                     item.NumberOfFilesDeletedString,
+                    item.SizeOfFilesDeletedString,
                     item.TriggerMessage,
                     this.StartTimeString
                 });
