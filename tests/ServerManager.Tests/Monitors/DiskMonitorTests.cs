@@ -4,6 +4,7 @@ using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.FileSystem;
 using ServerManager.Lib.Hosts;
+using ServerManager.Lib.IO;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.DiskMonitors.DirectorySize;
@@ -61,6 +62,34 @@ namespace ServerManager.Tests.Monitors
                 // Job 34: the alert cleared by hand, as the service does for a client.
                 TemplateFactory.GetState(host, tc).ClearMonitorState(DateTime.Now, "cleared by test", new TempDats.Messages());
                 Assert.InRange(TemplateFactory.GetState(host, tc).MonitorState, MonitorStates.Clear, MonitorStates.OK);
+            }
+        }
+
+        // Job 3, Directory Size: "changes by 100%" alerts on the run after the directory has doubled in size.
+        [Fact]
+        public void DirectorySize_Doubled_AlertsAtAChangeOf100Percent()
+        {
+            using (TempDats t = new TempDats())
+            {
+                string watched = Directory.CreateDirectory(Path.Combine(t.Dir, "watched")).FullName;
+                File.WriteAllBytes(Path.Combine(watched, "a.bin"), new byte[4096]);
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.DirectorySize);
+                DirectorySizeTemplateCfg cfg = (DirectorySizeTemplateCfg)tc.BaseCfg;
+                cfg.DirectoriesCfg.AddDirectory(watched);
+                cfg.CriticalSizeCfg.DeltaEnabled = true;
+                cfg.CriticalSizeCfg.DeltaThreshold = 100;
+                cfg.CriticalSizeCfg.DeltaUnits = SizeThresholdUnits.Percent;
+                t.Dats.TemplatesDat.SetItem(tc, true);
+                SystemStatus.Load();
+                Func<MonitorResult> run = () => TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal(MonitorStates.OK, run().MonitorState);
+                File.WriteAllBytes(Path.Combine(watched, "b.bin"), new byte[4096]);
+                MonitorResult result = run();
+
+                Assert.Equal(MonitorStates.Critical, result.MonitorState);
+                Assert.Contains("Increased in size by 100%.", result.Message);
             }
         }
 

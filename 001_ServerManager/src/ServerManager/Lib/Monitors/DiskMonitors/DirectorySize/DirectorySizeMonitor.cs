@@ -370,10 +370,10 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
                 item.LastKnownDirectorySize = (ulong)(lastItemResult != null ? lastItemResult.DirectorySize : 0);
 
                 // Compares the new size with the last one: a 100 MB last size and a 200 MB new
-                // size give 50, not 100. A shrink from 200 to 100 gives -100. When the current
+                // size give 100. A shrink from 200 to 100 gives -50. When the last
                 // size is 0, the percentage stays unchanged.
-                if (di2.Size > 0)
-                    item.DeltaPercent = (int)(100 * (1 - ((decimal)item.LastKnownDirectorySize / (decimal)di2.Size)));
+                if (item.LastKnownDirectorySize > 0)
+                    item.DeltaPercent = (int)(100 * (((decimal)di2.Size / (decimal)item.LastKnownDirectorySize) - 1));
 
                 // If the directory shrank, the ulong subtraction wraps around, and the cast to
                 // long turns the result back into the negative change.

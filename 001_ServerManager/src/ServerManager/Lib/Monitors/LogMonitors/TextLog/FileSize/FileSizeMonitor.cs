@@ -389,12 +389,12 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 				// baseline and the delta is zero.
 				resultItem.LastKnownSize = lastResultItem != null ? lastResultItem.Size : resultItem.Size;
 
-				if (resultItem.Size > 0)
+				if (resultItem.LastKnownSize > 0)
 				{
-					// The percentage is taken against the current size, not the previous one:
-					// growing from 50 to 100 bytes gives 50%, and shrinking from 100 to 50 gives
-					// -100%. It is skipped at size 0 to avoid dividing by zero.
-					resultItem.DeltaPercent = (int)(100 * (1 - (decimal)resultItem.LastKnownSize / (decimal)resultItem.Size));
+					// The percentage is taken against the previous size: growing from 50 to 100
+					// bytes gives 100%, and shrinking from 100 to 50 gives -50%. It is skipped at a
+					// previous size of 0 to avoid dividing by zero.
+					resultItem.DeltaPercent = (int)(100 * ((decimal)resultItem.Size / (decimal)resultItem.LastKnownSize - 1));
 				}
 
 				// Unsigned subtraction cast to long: a shrink from 100 to 40 bytes wraps and casts
