@@ -148,7 +148,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
                 longMessage.AppendFormat("Time:      {0}\r\n", DateTime.Now.ToString());
                 longMessage.AppendFormat("Host:      {0}\r\n", container.HostCfg.LongDisplay);
                 longMessage.AppendFormat("Template:  {0}\r\n", container.TemplateCfg.Name);
-                longMessage.AppendFormat(Message);
+                longMessage.Append(Message);
             }
             else
             {
