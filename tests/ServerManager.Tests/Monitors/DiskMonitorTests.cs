@@ -93,6 +93,31 @@ namespace ServerManager.Tests.Monitors
             }
         }
 
+        // Job 3, Directory Watcher with subdirectories: each run keeps watching the subdirectories of a watched directory.
+        [Fact]
+        public void DirectoryWatcher_KeepsWatchingSubdirectoriesOnTheNextRun()
+        {
+            using (TempDats t = new TempDats())
+            {
+                string watched = Directory.CreateDirectory(Path.Combine(t.Dir, "watched")).FullName;
+                Directory.CreateDirectory(Path.Combine(watched, "sub"));
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, TemplateTypes.DirectoryWatcher);
+                var cfg = (ServerManager.Lib.Templates.DiskMonitors.DirectoryWatcher.DirectoryWatcherTemplateCfg)tc.BaseCfg;
+                cfg.DirectoriesCfg.AddDirectory(watched);
+                cfg.IncludeSubDirectories = true;
+                t.Dats.TemplatesDat.SetItem(tc, true);
+                SystemStatus.Load();
+                BaseMonitor monitor = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null);
+                var watchers = (System.Collections.IDictionary)monitor.GetType().GetField("monitors", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(monitor);
+
+                monitor.Execute(false, true, true);
+                monitor.Execute(false, true, true);
+
+                Assert.Equal(2, watchers.Count);
+            }
+        }
+
         // Job 3: a disk, a directory or a text log that is not there is the monitor's error (its
         // item carries the failure), not an OK with the failure as message.
         [Theory]

@@ -481,6 +481,10 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 		{
 			lock (synchObject)
 			{
+				if (signalStop)
+				{
+					return;
+				}
 				try
 				{
 					bool fireErrorActions = false;
@@ -519,7 +523,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 								{
 									if (mi.Directory.StartsWith(dir))
 									{
-										if (mi.Directory[dir.Length] == '\\')
+										if (mi.Directory[dir.Length] == '\\' || mi.Directory[dir.Length] == Path.DirectorySeparatorChar || dir.EndsWith("\\") || dir.EndsWith(Path.DirectorySeparatorChar.ToString()))
 										{
 											exists = Directory.Exists(mi.Directory);
 											break;
