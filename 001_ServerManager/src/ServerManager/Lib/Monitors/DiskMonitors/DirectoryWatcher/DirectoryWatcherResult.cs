@@ -89,7 +89,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 		protected override BaseCollectionMonitorResultItem CreateResultItem
 			(string key, MonitorStates monitorState, string message)
 		{
-			return new DirectoryWatcherResultItem(key, MonitorStates.Unknown, null);
+			return new DirectoryWatcherResultItem(key, monitorState, message);
 		}
 
 		public override BaseCollectionMonitorResultItem ReadResultItem(BinaryReader br)
