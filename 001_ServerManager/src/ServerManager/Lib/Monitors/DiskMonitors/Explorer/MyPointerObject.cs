@@ -37,8 +37,9 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
 
 
         /// <summary>
-        /// Lowers this node and every ancestor by one file of this size. The size must not exceed
-        /// any of their Size totals, or the ulong wraps round.
+        /// Lowers this node and its recursed ancestors, up to the first one not recursed, by one
+        /// file of this size. The size must not exceed any of their Size totals, or the ulong
+        /// wraps round.
         /// </summary>
         public void Decrement(ulong size) {
             if (FileSystemTreeNode.Recursed) {
@@ -46,7 +47,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
                 FileSystemTreeNode.MyDirectoryInfo.Size -= size;
 
                 FileSystemTreeNode tempNode = FileSystemTreeNode.Parent as FileSystemTreeNode;
-                while (tempNode != null) {
+                while (tempNode != null && tempNode.Recursed) {
                     tempNode.MyDirectoryInfo.FileCount--;
                     tempNode.MyDirectoryInfo.Size -= size;
                     tempNode = tempNode.Parent as FileSystemTreeNode;
