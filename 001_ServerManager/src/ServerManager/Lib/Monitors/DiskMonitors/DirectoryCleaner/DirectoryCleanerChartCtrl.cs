@@ -26,6 +26,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner
         /// history was used. It is read on the UI thread in ProgressChanged.
         /// </summary>
         private bool recalculateDateTimeRangeAndNotifyUser = false;
+        private bool executePending;
         private string location;
 
         public DirectoryCleanerChartCtrl() : base()
@@ -60,8 +61,8 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner
 
         private void Execute()
         {
-            // A request made while a load is running is dropped rather than queued.
-            if (this.t != null && this.t.IsBusy) return;
+            // A request made while a load is running is run again once that load completes.
+            if (this.t != null && this.t.IsBusy) { this.executePending = true; return; }
 
             this.pnlDetail.Visible = false;
             this.waitingCtrl.Wait(true);
@@ -74,8 +75,9 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner
             this.t.DoWork += new DoWorkEventHandler(DoWork);
             this.t.ProgressChanged += new ProgressChangedEventHandler(ProgressChanged);
             this.t.WorkerReportsProgress = true;
+            this.t.RunWorkerCompleted += delegate { if (this.executePending) { this.executePending = false; this.Execute(); } };
             // The result comes back through ReportProgress, whose ProgressChanged handler runs on
-            // the UI thread, not through RunWorkerCompleted.
+            // the UI thread; RunWorkerCompleted only starts a load requested meanwhile.
             this.t.RunWorkerAsync();
         }
 
@@ -123,6 +125,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryCleaner
             {
                 // Set even on failure, when it may still be null if the location lookup itself
                 // threw.
+                if (this.executePending) return;
                 this.txtLocation.Text = this.location;
 
                 List<BaseCollectionMonitorResultItem> list = e.UserState as List<BaseCollectionMonitorResultItem>;

@@ -18,6 +18,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
         private DateCriteriaCfg dcCfg;
 		private BackgroundWorker t;
         private bool recalculateDateTimeRangeAndNotifyUser;
+        private bool executePending;
 
         private string location;
 
@@ -62,7 +63,10 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
 		private void Execute()
 		{
 			if (this.t != null && this.t.IsBusy)
+            {
+                this.executePending = true;
                 return;
+            }
 
             this.pnlDetail.Visible = false;
 			this.waitingCtrl.Wait(true);
@@ -75,7 +79,24 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
 			this.t.DoWork += new DoWorkEventHandler(this.DoWork);
 			this.t.ProgressChanged += new ProgressChangedEventHandler(this.ProgressChanged);
 			this.t.WorkerReportsProgress = true;
+			this.t.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.RunWorkerCompleted);
 			this.t.RunWorkerAsync();
+		}
+
+		private void RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			if (this.executePending)
+			{
+				this.executePending = false;
+				try
+				{
+					this.Execute();
+				}
+				catch (Exception ex)
+				{
+					this.waitingCtrl.Complete(ex.Message);
+				}
+			}
 		}
 
 		private void DoWork(object sender, DoWorkEventArgs e)
@@ -114,6 +135,9 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
 		{
 			try
 			{
+                if (this.executePending)
+                    return;
+
                 this.txtLocation.Text = this.location;
 
 				List<BaseCollectionMonitorResultItem> records = e.UserState as List<BaseCollectionMonitorResultItem>;

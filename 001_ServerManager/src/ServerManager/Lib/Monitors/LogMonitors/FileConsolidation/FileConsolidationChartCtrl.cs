@@ -18,6 +18,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 
 		BackgroundWorker t;
 		bool recalculateDateTimeRangeAndNotifyUser;
+		bool executePending;
 		string location;
 		#region Constructors
 		public FileConsolidationChartCtrl()
@@ -48,9 +49,9 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 		#endregion
 		void Execute()
 		{
-			// Only one load runs at a time, so a click while the worker is busy is ignored rather
-			// than queued.
-			if (t != null && t.IsBusy) { return; }
+			// Only one load runs at a time, so a request while the worker is busy is run again once
+			// that load completes.
+			if (t != null && t.IsBusy) { executePending = true; return; }
 			pnlDetail.Visible = false;
 			waitingCtrl.Wait(true);
 
@@ -65,6 +66,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 			t.DoWork += new DoWorkEventHandler(DoWork);
 			t.ProgressChanged += new ProgressChangedEventHandler(ProgressChanged);
 			t.WorkerReportsProgress = true;
+			t.RunWorkerCompleted += delegate { if (executePending) { executePending = false; Execute(); } };
 			t.RunWorkerAsync();
 		}
 
@@ -98,6 +100,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 		{
 			try
 			{
+				if (executePending) { return; }
 				txtLocation.Text = location;
 				List<BaseCollectionMonitorResultItem> list = e.UserState as List<BaseCollectionMonitorResultItem>;
 				if (list != null)

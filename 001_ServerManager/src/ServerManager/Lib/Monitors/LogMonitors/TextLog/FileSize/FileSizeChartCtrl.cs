@@ -38,6 +38,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 		/// was used instead. It is read on the UI thread in ProgressChanged.
 		/// </summary>
 		private bool recalculateDateTimeRangeAndNotifyUser;
+		private bool executePending;
 
         private string location;
 
@@ -87,10 +88,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 
 		private void Execute()
 		{
-			// Only one load runs at a time. A call made while the worker is busy is ignored.
+			// Only one load runs at a time. A call made while the worker is busy is run again once
+			// that load completes.
 			if (t != null)
 			{
-				if (t.IsBusy) return;
+				if (t.IsBusy) { executePending = true; return; }
 			}
 
 			pnlDetail.Visible = false;
@@ -105,6 +107,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 			t.DoWork += new DoWorkEventHandler(DoWork);
 			t.ProgressChanged += new ProgressChangedEventHandler(ProgressChanged);
 			t.WorkerReportsProgress = true;
+			t.RunWorkerCompleted += delegate { if (executePending) { executePending = false; Execute(); } };
 			t.RunWorkerAsync();
 		}
 
@@ -129,7 +132,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 					this.recalculateDateTimeRangeAndNotifyUser = true;
                 }
                 // Both results and errors go through ReportProgress, so they are handled on the UI
-                // thread. This call marks completion; RunWorkerCompleted is not used.
+                // thread. RunWorkerCompleted only starts a load requested meanwhile.
                 t.ReportProgress(100, items);
             }
             catch (Exception ex)
@@ -141,6 +144,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
         {
             try
             {
+                if (executePending) return;
                 txtLocation.Text = location;
 
                 // UserState holds either the item list or the exception from DoWork.
