@@ -480,6 +480,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Consolidation
                 // would otherwise read.
                 mgmtObjEnumerator = null;
                 drsEnumerator = null;
+                reader = null;
 
                 if (rel != null)
                 {
