@@ -60,6 +60,13 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 
     public EventLogMonitorResultItem(EventLogMonitorResultItem itemResult) : base(itemResult)
     {
+      NumberOfEntriesDownloaded = itemResult.NumberOfEntriesDownloaded;
+      NumberOfDuplicateEntriesDownloaded = itemResult.NumberOfDuplicateEntriesDownloaded;
+      NumberOfEntriesWritten = itemResult.NumberOfEntriesWritten;
+      NumberOfEntriesFiltered = itemResult.NumberOfEntriesFiltered;
+      DownloadFromDT = itemResult.DownloadFromDT;
+      if (itemResult.LastEntries != null)
+        LastEntries = new List<CBEventLogEntry>(itemResult.LastEntries);
     }
 
     public EventLogMonitorResultItem(BaseCollectionMonitorResult result) : base(result)
