@@ -736,7 +736,7 @@ namespace ServerManager.Lib
                 filterImpl.SynchronizeObjectPointer(new HostTemplateContainer(hostCfg, templateCfg), logCfg, diskAssignmentCfg);
                 Status(observer, Priority.Debug, "Updated filter/action configuration.  " + string.Format("Filter: '{0}'  Action(s): '{1}'", filterImpl.FilterCfg, diskAssignmentCfg.ActionNames));
               }
-              else if (!filterImpl.Container.TemplateCfg.Equals(templateCfg))
+              else if (!filterImpl.Container.TemplateCfg.Equals(templateCfg) || !filterImpl.Container.HostCfg.Equals(hostCfg))
               {
                 filterImpl.SynchronizeObjectPointer(new HostTemplateContainer(hostCfg, templateCfg), logCfg, diskAssignmentCfg);
                 Status(observer, Priority.Debug, "Updated filter/action template pointer.  " + string.Format("Filter: '{0}'  Action(s): '{1}'", filterImpl.FilterCfg, diskAssignmentCfg.ActionNames));

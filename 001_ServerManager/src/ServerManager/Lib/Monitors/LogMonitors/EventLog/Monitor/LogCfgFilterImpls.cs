@@ -160,9 +160,9 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
                                         string.Format("Updated filter/action configuration.  Filter: '{0}'  Action(s): '{1}'",
                                                        filterImpl.FilterCfg, logCfgFilterActionAssignmentCfg.ActionNames));
                     }
-                    else if (!filterImpl.Container.TemplateCfg.Equals(templateCfg))
+                    else if (!filterImpl.Container.TemplateCfg.Equals(templateCfg) || !filterImpl.Container.HostCfg.Equals(hostCfg))
                     {
-                        // Only the template object changed; the filter is pointed at the new one.
+                        // Only the template or host object changed; the filter is pointed at the new one.
                         filterImpl.SynchronizeObjectPointer(new HostTemplateContainer(hostCfg, templateCfg), logCfg, logCfgFilterActionAssignmentCfg);
                         Status(observer, Priority.Debug,
                                         string.Format("Updated filter/action template pointer.  Filter: '{0}'  Action(s): '{1}'",

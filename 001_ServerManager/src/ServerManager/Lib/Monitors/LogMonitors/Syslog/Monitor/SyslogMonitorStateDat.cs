@@ -768,7 +768,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.Syslog.Monitor
 									fi.SynchronizeObjectPointer(new HostTemplateContainer(hostCfg, templateCfg), syFaaCfg);
 									Status(Priority.Debug, string.Format("Updated filter/action configuration.  Filter: '{0}'  Action(s): '{1}'", fi.FilterCfg, syFaaCfg.ActionNames));
 								}
-								else if (!fi.Container.TemplateCfg.Equals(templateCfg))
+								else if (!fi.Container.TemplateCfg.Equals(templateCfg) || !fi.Container.HostCfg.Equals(hostCfg))
 								{
 									fi.SynchronizeObjectPointer(new HostTemplateContainer(hostCfg, templateCfg), syFaaCfg);
 									Status(Priority.Debug, string.Format("Updated filter/action template pointer.  Filter: '{0}'  Action(s): '{1}'", fi.FilterCfg, syFaaCfg.ActionNames));

@@ -164,7 +164,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
                         filterImpl.SynchronizeObjectPointer(new HostTemplateContainer(hostCfg, templateCfg), maskCfg, newtaacfg);
                         this.Status(observer, Priority.Debug, string.Format("Updated filter/action configuration.  Filter: '{0}'  Action(s): '{1}'", filterImpl.FilterCfg, newtaacfg.ActionNames));
                     }
-                    else if (!filterImpl.Container.TemplateCfg.Equals(templateCfg))
+                    else if (!filterImpl.Container.TemplateCfg.Equals(templateCfg) || !filterImpl.Container.HostCfg.Equals(hostCfg))
                     {
                         filterImpl.SynchronizeObjectPointer(new HostTemplateContainer(hostCfg, templateCfg), maskCfg, newtaacfg);
                         this.Status(observer, Priority.Debug, string.Format("Updated filter/action template pointer.  Filter: '{0}'  Action(s): '{1}'", filterImpl.FilterCfg, newtaacfg.ActionNames));

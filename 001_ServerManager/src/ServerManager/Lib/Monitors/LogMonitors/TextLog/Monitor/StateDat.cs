@@ -966,7 +966,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
                                 i.SynchronizeObjectPointer(new HostTemplateContainer(hostCfg, templateCfg), maskCfg, filterActionAssignmentCfg);
                                 Status(observer, Priority.Debug, string.Format("Updated filter/action configuration.  Filter: '{0}'  Action(s): '{1}'", i.FilterCfg, filterActionAssignmentCfg.ActionNames));
                             }
-                            else if (!i.Container.TemplateCfg.Equals(templateCfg))
+                            else if (!i.Container.TemplateCfg.Equals(templateCfg) || !i.Container.HostCfg.Equals(hostCfg))
                             {
                                 i.SynchronizeObjectPointer(new HostTemplateContainer(hostCfg, templateCfg), maskCfg, filterActionAssignmentCfg);
                                 Status(observer, Priority.Debug, string.Format("Updated filter/action template pointer.  Filter: '{0}'  Action(s): '{1}'", i.FilterCfg, filterActionAssignmentCfg.ActionNames));
