@@ -107,12 +107,14 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 				this.ShutdownProcesses();
 				this.ShutdownServices();
 
+				try
+				{
 				// Iterate through each root target directory ...
 
 				foreach (string path in typeCfg.DirectoriesCfg.GetConfiguredDirectories(this.hostCfg))
 				{
-					// A cancel thrown here skips StartServices and StartProcesses, so anything
-					// stopped above stays stopped.
+					// A cancel thrown here still reaches StartServices and StartProcesses in the
+					// finally block below.
 					if (this.signalStop)
 					{
 						// Halt execution if the signal stop flag is set ...
@@ -166,9 +168,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 									outputFileName = di.Name;
 								}
 
-								// The zip path is built from the configured OutputDirectory text
-								// without tag replacement, unlike the per-file copies.
-								outputFileName = String.Format(@"{0}\{1}", typeCfg.OutputDirectory, outputFileName);
+								// The zip path is built from the tag-stripped output directory.
+								outputFileName = String.Format(@"{0}\{1}", rActualOutputDirectory, outputFileName);
 								outputFileName = CBFile.Compress(this.filesToZip, outputFileName);
 
 								if (typeCfg.Encrypt && !String.IsNullOrEmpty(typeCfg.EncryptKey))
@@ -218,8 +219,12 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 
 				// Restart happens before target pruning, so services are not held down while old
 				// output files are deleted.
-				this.StartServices();
-				this.StartProcesses();
+				}
+				finally
+				{
+					this.StartServices();
+					this.StartProcesses();
+				}
 
 				// Perform target deleting...
 
@@ -235,7 +240,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 					targetResultItem.NumberOfFilesCopied += item.NumberOfFilesCopied;
 					targetResultItem.SizeOfFilesCopied += item.SizeOfFilesCopied;
 				}
-				targetResultItem.Size = RenneNor.GetDirectorySize(actualOutputDirectory, true).Size;
+				targetResultItem.Size = RenneNor.GetDirectorySize(rActualOutputDirectory, true).Size;
 			}
 
 			targetResultItem.MonitorState = MonitorStates.OK;
@@ -380,7 +385,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 					// Source pruning only applies when not in single-zip mode. It uses
 					// SourceMaxDays, and a file counts as deleted only when the delete reports
 					// success.
-					if (this.typeCfg.SourceDeleteFiles && sourceFI.LastWriteTime < this.sourceMinimumDT)
+					if (!this.typeCfg.Move && this.typeCfg.SourceDeleteFiles && sourceFI.LastWriteTime < this.sourceMinimumDT)
 					{
 						fileLength = sourceFI.Length;
 						if (ServerManager.Lib.IO.CBFile.Delete(sourceFI.FullName))
