@@ -490,6 +490,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog
 
 				foreach (ActionImpl i in actionImpls)
 				{
+					if (!i.FilterActionAssignementCfg.ActionIdsCfg.Equals(newFaaCfg.ActionIdsCfg)) continue;
 					if (!i.FilterActionAssignementCfg.Equals(newFaaCfg))
 					{
 						i.FilterActionAssignementCfg = newFaaCfg;

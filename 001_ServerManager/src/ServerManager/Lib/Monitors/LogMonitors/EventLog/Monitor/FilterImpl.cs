@@ -464,6 +464,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 
 				foreach (ActionImpl i in actionImpls)
 				{
+					if (!i.FilterActionAssignementCfg.ActionIdsCfg.Equals(newFaaCfg.ActionIdsCfg)) continue;
 					if (!i.FilterActionAssignementCfg.Equals(newFaaCfg))
 					{
 						i.FilterActionAssignementCfg = newFaaCfg;

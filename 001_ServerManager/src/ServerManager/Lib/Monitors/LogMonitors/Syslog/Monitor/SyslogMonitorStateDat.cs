@@ -441,6 +441,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.Syslog.Monitor
 			lock (synchObject)
 			{
 				this.container = container;
+				FilterCfg oldFilterCfg = filterCfg;
+				SyslogMonitorTemplateCfg syMntrCfg = container.TemplateCfg.BaseCfg as SyslogMonitorTemplateCfg;
 
 				if (!filterCfg.Equals(newFaaCfg.FilterCfg))
 				{
@@ -449,6 +451,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.Syslog.Monitor
 
 				foreach (ActionImpl i in actionImpls)
 				{
+					SyslogFilterActionAssignmentCfg cur = i.FilterActionAssignementCfg as SyslogFilterActionAssignmentCfg;
+					if (syMntrCfg == null || cur == null || !newFaaCfg.Equals(syMntrCfg.GetFilterActionAssignmentCfg(oldFilterCfg, cur.ActionIdsCfg))) continue;
 					if (!i.FilterActionAssignementCfg.Equals(newFaaCfg))
 					{
 						i.FilterActionAssignementCfg = newFaaCfg;
