@@ -200,6 +200,10 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
                     {
                         filterImpl = new FilterImpl(dats, new HostTemplateContainer(hostCfg, templateCfg), maskCfg, filterCfg, observer);
                         filterImpls.Add(filterCfg.Id, filterImpl);
+                        foreach (string fileName in fileNames)
+                        {
+                            filterImpl.AddFile(fileName);
+                        }
                     }
                     else
                     {
