@@ -61,9 +61,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 
 		protected override BaseCollectionMonitorResultItem CreateResultItem(string key, MonitorStates monitorState, string message)
 		{
-			// Always creates an Initialized item with no message, whatever state and message are
-			// passed in.
-			return new FileSizeResultItem(key, MonitorStates.Initialized, null);
+			// Creates an item with the state and message passed in.
+			return new FileSizeResultItem(key, monitorState, message);
 		}
 
 		public override BaseCollectionMonitorResultItem ReadResultItem(BinaryReader br)
