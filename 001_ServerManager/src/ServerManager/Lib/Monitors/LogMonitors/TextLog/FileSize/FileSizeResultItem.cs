@@ -60,7 +60,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 		{
 			this.Size = itemResult.Size;
 			this.DeltaPercent = itemResult.DeltaPercent;
-			this.DeltaPercent = itemResult.DeltaPercent;
+			this.DeltaSize = itemResult.DeltaSize;
+			this.LastKnownSize = itemResult.LastKnownSize;
 			this.Threshold = itemResult.Threshold;
 		}
 
