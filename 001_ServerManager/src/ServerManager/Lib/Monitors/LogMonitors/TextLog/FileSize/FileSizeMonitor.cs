@@ -254,8 +254,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 
 							NotifyListeners(actionData);
 						}
-						if (auto) observer.Complete(this);
 					}
+					if (auto) observer.Complete(this);
 				}
 
 				if (saveStateAndFireActions) NotifyListeners(state);

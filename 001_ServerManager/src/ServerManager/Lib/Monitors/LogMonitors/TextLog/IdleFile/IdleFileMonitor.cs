@@ -197,6 +197,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.IdleFile
 					{
 						Status( Priority.Error, ex.Message );
 						result.Exception = ex;
+						result.MonitorState = MonitorStates.Error;
 					}
 					else
 					{
@@ -305,13 +306,13 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.IdleFile
 							// Notify observers of status
 							NotifyListeners( tempActionData );
 						}
-
-                        // In the failure path the observer is completed only when state was saved.
-                        if( synchrounousCall )
-                        {
-                            observer.Complete( this );
-                        }
 					}
+
+                    // In the failure path the observer is completed for every synchronous call.
+                    if( synchrounousCall )
+                    {
+                        observer.Complete( this );
+                    }
 				}
 
 				// Report status to all the listeners that the state has changed
