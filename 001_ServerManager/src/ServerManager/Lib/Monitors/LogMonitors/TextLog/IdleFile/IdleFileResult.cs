@@ -69,7 +69,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.IdleFile
 
         protected override BaseCollectionMonitorResultItem CreateResultItem( String key, MonitorStates monitorState, String message )
         {
-            return new IdleFileResultItem( key, MonitorStates.Initialized, null );
+            return new IdleFileResultItem( key, monitorState, message );
         }
 
         public override BaseCollectionMonitorResultItem ReadResultItem( BinaryReader br )
