@@ -80,6 +80,30 @@ namespace ServerManager.Tests.Monitors
             }
         }
 
+        // Job 3 with entries ended by a delimiter: the text after the last delimiter waits for the
+        // next read, so an entry written in two parts is still matched.
+        [Fact]
+        public void TextLog_EntryWrittenInTwoParts_Alerts()
+        {
+            using (TempDats t = new TempDats())
+            {
+                string log = Path.Combine(t.Dir, "app.log");
+                File.WriteAllText(log, "service started;ERR");
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = TextLogTemplate(t, host, log, faa => { });
+                EntryPatternCfg pattern = ((TextLogMonitorTemplateCfg)tc.BaseCfg).MaskCfgs[0].EntryPatternCfg;
+                pattern.DelimitLines = true;
+                pattern.DelimiterType = DelimiterTypes.ENDS_WITH_NO_CRLF;
+                pattern.EndDelimiter = ";";
+                TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+
+                File.AppendAllText(log, "OR disk full;");
+                MonitorResult result = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, null).Execute(false, true, true);
+
+                Assert.Equal(MonitorStates.Critical, result.MonitorState);
+            }
+        }
+
         // Job 4: the timer rule "fewer than 1 matching entry in a minute". The service's timer
         // finds no entry after the minute: Critical and the actions run. With an entry, and before
         // the minute is over, nothing fires.

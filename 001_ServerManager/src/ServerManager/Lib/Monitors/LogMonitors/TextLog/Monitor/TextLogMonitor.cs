@@ -157,12 +157,23 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 
             try
             {
+                if (hostCfg.SftpClientCfg.Enabled)
+                {
+                    sftpClient = hostCfg.CreateSftpClient();
+                }
+
                 // Passes the item to ExecuteCollectionItemImpl through the base Execute overload.
                 this.collectionItem = item;
                 return Execute(false, true, true);
             }
             finally
             {
+                if (sftpClient != null)
+                {
+                    sftpClient.Disconnect();
+                    sftpClient = null;
+                }
+
                 typeState.UnLock();
             }
         }
@@ -894,6 +905,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
                                 // recorded and a file of 5400 bytes, only the last 400 bytes are
                                 // read.
                                 sr.BaseStream.Seek(lastKnownFileSize, SeekOrigin.Begin);
+                                resultItem.PendingSingleLineData = lastResultItem.PendingSingleLineData;
                             }
                         }
                     }
