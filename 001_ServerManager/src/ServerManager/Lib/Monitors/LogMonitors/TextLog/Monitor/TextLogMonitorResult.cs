@@ -140,7 +140,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 							sb.AppendLine();
 						string msg = item.Message;
 						// The key is only prefixed when the message does not already contain it.
-						if (msg.Contains(item.Key))
+						if (msg != null && msg.Contains(item.Key))
 							sb.Append(msg);
 						else
 							sb.Append(string.Format("'{0}': {1}", item.LogId, msg));
