@@ -26,9 +26,9 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog
 			// With no match the reader stays at the start of the file.
 			if (cnt > 0)
 			{
-				// Start-delimited records with an empty delimiter record the matching line count,
+				// Start-delimited records record the matching line count,
 				// so the reader can be replayed line by line.
-				if (cfg.DelimitLines && cfg.DelimiterType == DelimiterTypes.IS_NOT_DELIMITED)
+				if (cfg.DelimitLines && cfg.DelimiterType == DelimiterTypes.STARTS_WITH)
 				{
 					// Advance through some reads
 					for (int i = 0; i < lineNumber; i++)
@@ -176,7 +176,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog
 							(Compare(collectedLines, lastLine) == 0))
 						{
 							cnt++;
-							lineNumber = (recordCnt - 1);
+							// The final record runs to the end of the file, so all its lines are replayed.
+							lineNumber = recordCnt;
 							if (maxCount > 0)
 							{
 								return cnt;
