@@ -64,6 +64,9 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.ActiveDirectory
 				}
 			}
 
+			// Binding here surfaces an unreachable server or rejected credentials as an exception.
+			entry.RefreshCache();
+
 			// The message reports entry.Path, the string the entry was built from.
 			result.Message = string.Format( "Successfully connected to {0}", entry.Path );
 
