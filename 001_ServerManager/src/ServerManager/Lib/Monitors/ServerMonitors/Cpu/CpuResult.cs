@@ -103,7 +103,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
 						return true;
 				
 					case MonitorStates.Clear:
-						return Detail.IsValid;
+						return Detail != null && Detail.IsValid;
 						
 				}
 				return false;
