@@ -59,6 +59,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Email
                     try
                     {
                         int stat = client.Stat();
+                        bool found = false;
                         // Walks message numbers from the highest down and stops after deleting the
                         // first subject match. An error on a single message is logged, and the
                         // scan goes on.
@@ -70,6 +71,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Email
                                 if (receivedSubject == subject)
                                 {
                                     client.Dele(i);
+                                    found = true;
                                     break;
                                 }
                             }
@@ -77,6 +79,10 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Email
                             {
                                 StatusVerbose(Priority.Error, string.Format("Message ID: {0}  Error: {1}", i, ex.Message));
                             }
+                        }
+                        if (!found)
+                        {
+                            throw new MonitorException("Test email message was not received.");
                         }
                     }
                     finally
@@ -101,6 +107,10 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Email
                         {
                             client.SetFlag(list[0].ToString(), "\\Deleted", false);
                             client.Expunge();    
+                        }
+                        else
+                        {
+                            throw new MonitorException("Test email message was not received.");
                         }
                     }
                     finally
