@@ -256,14 +256,14 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ftp
 
       // Ticks are 100 ns, so 10,000,000 ticks make one second. Example: 1,000,000 bytes in 2 s is
       // 8,000,000 bits, which logs 4.00 Mbit/s and returns 4,000,000.
-      decimal diffSecs = Decimal.Divide(tx2.Ticks - tx1.Ticks, 10000000);
-      decimal bits = size * 8;
+      decimal diffSecs = Decimal.Divide(Math.Max(tx2.Ticks - tx1.Ticks, 1L), 10000000);
+      decimal bits = (decimal)size * 8;
       decimal diffSizes = Decimal.Divide(bits, 1000000) / diffSecs;
       string rate = diffSizes.ToString("#,##0.00");
       status(Priority.Info, String.Format("Uploaded {0} at {1} Mbit/s", outputFilename, rate));
 
       // Returns bits per second, not Mbit/s.
-      return (uint)Decimal.Divide(bits, diffSecs);
+      return (uint)Math.Min(Decimal.Divide(bits, diffSecs), uint.MaxValue);
     }
     
     public uint Retr(string inputFileName, string outputFullPath)
@@ -277,12 +277,12 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ftp
 
       DateTime tx2 = DateTime.Now;
 
-      decimal diffSecs = Decimal.Divide(tx2.Ticks - tx1.Ticks, 10000000);
-      decimal bits = size * 8;
+      decimal diffSecs = Decimal.Divide(Math.Max(tx2.Ticks - tx1.Ticks, 1L), 10000000);
+      decimal bits = (decimal)size * 8;
       decimal diffSizes = Decimal.Divide(bits, 1000000) / diffSecs;
       string rate = diffSizes.ToString("#,##0.00");
       status(Priority.Info, String.Format("Downloaded {0} at {1} Mbit/s", inputFileName, rate));
-      return (uint)Decimal.Divide(bits, diffSecs);
+      return (uint)Math.Min(Decimal.Divide(bits, diffSecs), uint.MaxValue);
     }
 
     /// <summary>
