@@ -320,7 +320,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ftp {
 			int iend;
 			int count;
 			
-			// Each record is cut at '\n', so the last record must also end with one. The '\r'
+			// Each record is cut at '\n', or at the end of the string for the last one. The '\r'
 			// before it is removed by the Trim of the name.
 			count = countLine(strlist) - skip;
 			if (DEBUG) {
@@ -343,6 +343,9 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ftp {
 			
 			for (int i = 0; i < count; i++) {
 				iend = strlist.Substring(ibegin).IndexOf('\n');
+				if (iend == -1) {
+					iend = strlist.Length - ibegin;
+				}
 				str = strlist.Substring(ibegin, (ibegin + iend)-ibegin);
 				if (DEBUG) {
 					System.Console.Out.WriteLine("FtpListResult: " + str);
@@ -425,6 +428,9 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ftp {
 			
 			for (int i = 0; i < count; i++) {
 				iend = strlist.Substring(ibegin).IndexOf('\n');
+				if (iend == -1) {
+					iend = strlist.Length - ibegin;
+				}
 				String t = strlist.Substring(ibegin, (ibegin + iend) - ibegin);
 				ibegin = ibegin + iend + 1;
 
