@@ -37,13 +37,13 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Odbc
                     DataTable dt = new DataTable("tmp");
                     da.Fill(dt);
 
-                    // cfg.ConnectionString is copied into the status message as is, including any
-                    // credentials it holds.
-                    result.Message = String.Format("Successfully executed SQL command on {0}/{1}\r\nResults:\r\n\r\n{2}", hostCfg.Host, cfg.ConnectionString, DBBase.DataTableToString(dt));
+                    // cfg.ConnectionString is copied into the status message without any
+                    // password it holds.
+                    result.Message = String.Format("Successfully executed SQL command on {0}/{1}\r\nResults:\r\n\r\n{2}", hostCfg.Host, StripPassword(cfg.ConnectionString), DBBase.DataTableToString(dt));
                 }
                 else
                 {
-                    result.Message = String.Format("Successfully connected to {0}/{1}", hostCfg.Host, cfg.ConnectionString);
+                    result.Message = String.Format("Successfully connected to {0}/{1}", hostCfg.Host, StripPassword(cfg.ConnectionString));
                 }
 
                 Status(Logging.Priority.Info, result.Message);
@@ -62,6 +62,14 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Odbc
             conn.Open();
 
             return conn;
+        }
+
+        private static string StripPassword(string connectionString)
+        {
+            OdbcConnectionStringBuilder builder = new OdbcConnectionStringBuilder(connectionString);
+            builder.Remove("PWD");
+            builder.Remove("Password");
+            return builder.ConnectionString;
         }
     }
 }
