@@ -187,8 +187,8 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter
                 // stays.
                 if (int.TryParse(txtRtInterval.Text.Trim(), out seconds))
                 {
-                    intervalTicks = seconds * 1000;
-                    perfChart.Interval = (int)intervalTicks;
+                    intervalTicks = seconds * TimeSpan.TicksPerSecond;
+                    perfChart.Interval = seconds * 1000;
                 }
             }
             catch (Exception ex)

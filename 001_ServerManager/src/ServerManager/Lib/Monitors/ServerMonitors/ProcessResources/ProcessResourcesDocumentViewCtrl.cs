@@ -316,16 +316,15 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.ProcessResources
 			{
 				// Validate the entered number.
 				int interval;
-				// Text that does not parse leaves the interval and the charts unchanged. Seconds
-				// are multiplied by 1000, so 5 becomes 5000. The same value is passed to the sleep
-				// in Run and to every chart.
+				// Text that does not parse leaves the interval and the charts unchanged. The sleep
+				// in Run gets the interval in ticks, every chart in milliseconds (5 becomes 5000).
 				if (int.TryParse(txtRtInterval.Text.Trim(), out interval)) 
 				{
-					intervalTicks = interval * 1000;
-					perfChartCpu.Interval = (int) intervalTicks;
-					perfChartMemory.Interval = (int) intervalTicks;
-					perfChartThreads.Interval = (int) intervalTicks;
-					perfChartHandles.Interval = (int) intervalTicks;
+					intervalTicks = interval * TimeSpan.TicksPerSecond;
+					perfChartCpu.Interval = interval * 1000;
+					perfChartMemory.Interval = interval * 1000;
+					perfChartThreads.Interval = interval * 1000;
+					perfChartHandles.Interval = interval * 1000;
 				}
 			}
 			catch (Exception ex)
