@@ -50,6 +50,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ping
 		protected override MonitorResult Execute()
 		{
 			PingResult result = new PingResult();
+			Socket socket = null;
 			// Only MonitorException is caught here. Timeout, socket, DNS, checksum and payload
 			// errors pass up to the caller.
 			try
@@ -91,7 +92,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ping
                 packet[3] = (byte)(checksum);
 
 				// Send and receive the packet.
-                Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Raw, ProtocolType.Icmp);
+                socket = new Socket(AddressFamily.InterNetwork, SocketType.Raw, ProtocolType.Icmp);
                 // Both timeouts are in milliseconds, the same unit as cfg.Timeout.
                 socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, (int)cfg.Timeout);
                 socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, (int)cfg.Timeout);
@@ -189,6 +190,11 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ping
 				result.Exception = new MonitorException (String.Format ("Degraded network performance detected while pinging {0}. {1}", hostCfg.LongDisplay, me.Message));
 				result.MonitorState = MonitorStates.Critical;
                 Status (Priority.Alert, result.Exception.Message);
+			}
+			finally
+			{
+				if (socket != null)
+					socket.Close();
 			}
 			return result;
 		}
