@@ -30,7 +30,19 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.SslCertExpiration {
 				WebRequest wr = WebRequest.Create(url);
 				// The request is made only so the TLS handshake fills the service point
 				// certificate; the response body is discarded.
-				wr.GetResponse().Close();
+				try {
+					wr.GetResponse().Close();
+				} catch(WebException webEx) {
+					// An error status or an untrusted certificate still leaves the handshake result
+					// on the service point.
+					if(webEx.Status != WebExceptionStatus.ProtocolError &&
+						webEx.Status != WebExceptionStatus.TrustFailure) {
+						throw;
+					}
+					if(webEx.Response != null) {
+						webEx.Response.Close();
+					}
+				}
 
 				// The service point is looked up by the same URL, so it is the one the request
 				// used.
