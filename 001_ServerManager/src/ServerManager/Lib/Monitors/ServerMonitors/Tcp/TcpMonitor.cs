@@ -23,7 +23,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Tcp {
 			TcpTemplateCfg cfg = (TcpTemplateCfg)this.templateCfg.BaseCfg;
 
 			try {
-				Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				using(Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp)) {
 				// cfg.Timeout is passed in milliseconds, as the socket option expects; it bounds
 				// the Receive and Send calls but not Connect.
 				s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, (int)cfg.Timeout);
@@ -54,6 +54,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Tcp {
 					}
 				} else {
 					result.Message = string.Format("Successfully connected to {0}:{1}", hostCfg.Host, cfg.Port);
+				}
 				}
 			} catch(SocketException ex) {
 				// The inner message is surfaced when present, otherwise the SocketException is
