@@ -126,7 +126,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Throughput
 		{
 			// Results for every monitor arrive here, so anything not matching the shown host and
 			// template ids is ignored.
-			if( updatedState.HostCfg.Id == container.HostCfg.Id && updatedState.TemplateCfg.Id == container.TemplateCfg.Id )
+			if( container != null && updatedState.HostCfg.Id == container.HostCfg.Id && updatedState.TemplateCfg.Id == container.TemplateCfg.Id )
 			{
 				// The event can fire off the UI thread. The call is re-posted to the UI thread,
 				// where it passes the same id check again.
@@ -281,7 +281,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Throughput
 
 			// The gauge puts the minimum at its midpoint (50). For example, with a 10 Mbit/s
 			// minimum, 5 Mbit/s gives 25 on a red dial, 10 gives 50 and 30 gives 150 capped to
-			// 100, both on green. A zero minimum makes decimal.Divide throw DivideByZeroException.
+			// 100, both on green. A zero minimum shows 100 on a green dial.
 			if( result.DownloadBitsPerSecond < templateCfg.MinimumDownloadBitsPerSecond )
 			{
 				// calculate as a percent of 50%
@@ -293,7 +293,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Throughput
 			}
 			else
 			{
-				decimal percent = decimal.Divide( result.DownloadBitsPerSecond, templateCfg.MinimumDownloadBitsPerSecond );
+				decimal percent = templateCfg.MinimumDownloadBitsPerSecond == 0 ? 2m : decimal.Divide( result.DownloadBitsPerSecond, templateCfg.MinimumDownloadBitsPerSecond );
 				percent = 100m * decimal.Divide( percent, 2m );
 				percent = Math.Min( percent, 100 );
 
@@ -312,7 +312,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Throughput
 			}
 			else
 			{
-				decimal percent = decimal.Divide( result.UploadBitsPerSecond, templateCfg.MinimumUploadBitsPerSecond );
+				decimal percent = templateCfg.MinimumUploadBitsPerSecond == 0 ? 2m : decimal.Divide( result.UploadBitsPerSecond, templateCfg.MinimumUploadBitsPerSecond );
 				percent = 100m * decimal.Divide( percent, 2m );
 				percent = Math.Min( percent, 100 );
 
