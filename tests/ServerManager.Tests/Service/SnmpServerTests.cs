@@ -82,6 +82,35 @@ namespace ServerManager.Tests.Service
             Assert.True(ServiceDataFolder.WaitUntil(() => TemplateFactory.GetState(host, template).MonitorState == MonitorStates.Critical));
         }
 
+        // The Critical state a trap leaves clears by itself once the template's auto-clear time has passed.
+        [Fact]
+        public void Trap_alert_clears_itself_after_the_auto_clear_time()
+        {
+            var dats = new Dats();
+            ipcServer = ServiceDataFolder.StartIpcServer(dats, false, "");
+            dats.SnmpServerDat.DnsLookup = false;
+            dats.SnmpServerDat.SaveAll = true;
+            dats.SnmpServerDat.BindAddress = "127.0.0.1";
+            dats.SnmpServerDat.Port = ServiceDataFolder.FreePort(SocketType.Dgram, ProtocolType.Udp);
+            snmpServer = new SnmpServer(dats);
+            snmpServer.Refresh();
+            SendTrap(dats.SnmpServerDat.Port);
+            Assert.True(ServiceDataFolder.WaitUntil(() => dats.HostsDat.GetItem("127.0.0.1")?.GetActiveTemplateCfg(TemplateTypes.SnmpTrap) != null));
+            HostCfg host = dats.HostsDat.GetItem("127.0.0.1");
+            TemplateCfg template = host.GetActiveTemplateCfg(TemplateTypes.SnmpTrap);
+            var rules = ((ServerManager.Lib.Templates.SnmpTraps.SnmpTrapTemplateCfg)template.BaseCfg).TriggerActionsCfg.ActionRulesCfg;
+            rules.AutoClear = true;
+            rules.Frequency = 5;
+            rules.Units = ServerManager.Lib.Actions.ClearFrequencyUnits.Minutes;
+
+            monitor = template.CreateMonitor(host, DateTime.Now, this);
+            monitor.Start();
+            SendTrap(dats.SnmpServerDat.Port);
+            Assert.True(ServiceDataFolder.WaitUntil(() => TemplateFactory.GetState(host, template).MonitorState == MonitorStates.Critical));
+            monitor.ClearMonitorState(DateTime.Now.AddMinutes(10));
+            Assert.Equal(MonitorStates.Clear, TemplateFactory.GetState(host, template).MonitorState);
+        }
+
         // Job 41: an open SNMP Trap Viewer's subscription is made again when the client reconnects to a restarted service.
         [Fact]
         public void Trap_viewer_gets_traps_again_after_the_service_restarts()

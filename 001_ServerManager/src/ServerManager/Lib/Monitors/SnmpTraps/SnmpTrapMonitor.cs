@@ -53,7 +53,7 @@ namespace ServerManager.Lib.Monitors.SnmpTraps
             return typeState.MonitorState;
         }
         /// <summary>
-        /// Trigger and Warning are both cleared with the trigger action rules, and Error with the
+        /// Trigger, Warning and Critical are cleared with the trigger action rules, and Error with the
         /// error action rules. Any other state is left unchanged.
         /// </summary>
         public override void ClearMonitorState(DateTime now)
@@ -62,6 +62,7 @@ namespace ServerManager.Lib.Monitors.SnmpTraps
             {
                 case MonitorStates.Trigger:
                 case MonitorStates.Warning:
+                case MonitorStates.Critical:
                     ClearMonitorState(typeCfg.TriggerActionsCfg.ActionRulesCfg, typeState, now);
                     break;
                 case MonitorStates.Error:
