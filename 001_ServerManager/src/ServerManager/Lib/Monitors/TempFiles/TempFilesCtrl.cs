@@ -527,10 +527,11 @@ namespace ServerManager.Lib.Monitors.TempFiles
 
       private void SelectAll(bool select)
       {
-         // Acts on whichever view has focus now; when neither has it, nothing happens.
-         if (this.tvw.Focused)
+         // Acts on the view that last raised its Enter event, as Delete does; until either view
+         // has been entered, the tree is used.
+         if ((object)this.lastFocusedView != (object)this.lst)
             this.tvw.CheckAll(select);
-         else if (this.lst.Focused)
+         else
          {
             if (select)
                this.lst.SelectedItems.AddRange(this.lst.Items.ToArray());
