@@ -341,5 +341,35 @@ namespace ServerManager.Tests.Monitors
                 }
             }
         }
+
+        // A system TMP kept unexpanded (REG_EXPAND_SZ, as Windows keeps %SystemRoot%\TEMP) is scanned at the
+        // folder it names.
+        [Fact]
+        public void TempFilesMonitorExpandsTheSystemTempFolderTheRegistryNames()
+        {
+            const string envKey = @"System\CurrentControlSet\Control\Session Manager\Environment";
+            using (TempDats t = new TempDats())
+            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(envKey))
+            {
+                object saved = k.GetValue("TMP", null, RegistryValueOptions.DoNotExpandEnvironmentNames);
+                RegistryValueKind savedKind = saved == null ? RegistryValueKind.String : k.GetValueKind("TMP");
+                string temp = Directory.CreateDirectory(Path.Combine(t.Dir, "Temp")).FullName;
+                File.WriteAllText(Path.Combine(temp, "a.tmp"), "aaaa");
+                Environment.SetEnvironmentVariable("SMTEST_TEMP_ROOT", t.Dir);
+                k.SetValue("TMP", Path.Combine("%SMTEST_TEMP_ROOT%", "Temp"), RegistryValueKind.ExpandString);
+                try
+                {
+                    SystemStatus.Load();
+                    HostCfg host = t.AddHost("localhost");
+                    TempFilesResult r = (TempFilesResult)Run(host, t.AddTemplate(host, TemplateTypes.TempFiles));
+                    Assert.Equal(1UL, r.FileCountBefore);
+                }
+                finally
+                {
+                    if (saved == null) k.DeleteValue("TMP"); else k.SetValue("TMP", saved, savedKind);
+                    Environment.SetEnvironmentVariable("SMTEST_TEMP_ROOT", null);
+                }
+            }
+        }
     }
 }

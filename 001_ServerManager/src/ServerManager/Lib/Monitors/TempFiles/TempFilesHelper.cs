@@ -93,14 +93,8 @@ namespace ServerManager.Lib.Monitors.TempFiles {
 					if (rc == 0) {
 						string sid = ByteHelper.ToHexString((byte[])outParams["uValue"]);
 						// Local path
-						inParams = regMc.GetMethodParameters("GetStringValue");
-						inParams["hDefKey"] = HKEY_LOCAL_MACHINE;
-						inParams["sSubKeyName"] = string.Format(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\ProfileList\{0}", subkey);
-						inParams["sValueName"] = "ProfileImagePath";
-						outParams = regMc.InvokeMethod("GetStringValue", inParams, null);
-						rc = Convert.ToUInt32(outParams["ReturnValue"]);
-						if (rc == 0) {
-							string localPath = outParams["sValue"].ToString();
+						string localPath = ExpandRegistryStringValue(regMc, HKEY_LOCAL_MACHINE, string.Format(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion\ProfileList\{0}", subkey), "ProfileImagePath");
+						if (localPath != null) {
 							if (!localPathBySid.ContainsKey(sid)) {
 								localPathBySid.Add(sid, localPath);
 							}
@@ -155,17 +149,26 @@ namespace ServerManager.Lib.Monitors.TempFiles {
 			return string.Format(@"\\{0}\{1}$\{2}", hostCfg.Host, driveLetter, pathMinusDriveLetter);
 		}
 		/// <summary>
-		/// Returns null when the value is missing or the call fails. Despite the name, nothing is
-		/// expanded here.
+		/// Returns null when the value is missing or the call fails. Environment variable
+		/// references are expanded on the target host.
 		/// </summary>
 		private string ExpandRegistryStringValue(ManagementClass mc, uint hkey, string key, string value) {
-			ManagementBaseObject inParams = mc.GetMethodParameters("GetStringValue");
+			ManagementBaseObject inParams = mc.GetMethodParameters("GetExpandedStringValue");
 			inParams["hDefKey"] = hkey;
 			inParams["sSubKeyName"] = key;
 			inParams["sValueName"] = value;
 
-			ManagementBaseObject outParams = mc.InvokeMethod("GetStringValue", inParams, null);
+			ManagementBaseObject outParams = mc.InvokeMethod("GetExpandedStringValue", inParams, null);
 			uint rc = Convert.ToUInt32(outParams["ReturnValue"]);
+			if (rc == 0) {
+				return outParams["sValue"].ToString();
+			}
+			inParams = mc.GetMethodParameters("GetStringValue");
+			inParams["hDefKey"] = hkey;
+			inParams["sSubKeyName"] = key;
+			inParams["sValueName"] = value;
+			outParams = mc.InvokeMethod("GetStringValue", inParams, null);
+			rc = Convert.ToUInt32(outParams["ReturnValue"]);
 			if (rc == 0) {
 				return outParams["sValue"].ToString();
 			}
