@@ -62,7 +62,14 @@ namespace ServerManager.Lib.Monitors.TempFiles {
 		public TempFilesResult(BaseResult result) : base(result) { }
 
 		public override MonitorResult CreateCopy() {
-			return new TempFilesResult(this);
+			TempFilesResult copy = new TempFilesResult(this);
+			copy.NumberOfTempDirectories = NumberOfTempDirectories;
+			copy.SizeBefore = SizeBefore;
+			copy.SizeOfFilesDeleted = SizeOfFilesDeleted;
+			copy.FileCountBefore = FileCountBefore;
+			copy.NumberOfFilesDeleted = NumberOfFilesDeleted;
+			copy.NumberOfSubDirectoriesDeleted = NumberOfSubDirectoriesDeleted;
+			return copy;
 		}
 
 		public override ResultTypes Type {
