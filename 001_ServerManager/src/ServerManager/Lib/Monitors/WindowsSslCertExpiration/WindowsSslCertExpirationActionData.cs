@@ -43,7 +43,7 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration
                 // appended files get it only once.
                 if (writeHeader == true || saveOptions != SaveOptions.APPEND)
                 {
-                    sw.WriteLine("Date,Time,Status,Host,Template,Message,Issued To,Issued By,Expiration Date,Name,Thumbprint");
+                    sw.WriteLine("Date,Time,Status,Host,Template,Message,Key,Issued To,Issued By,Expiration Date,Name,Thumbprint");
                 }
 
                 // With no items a single short row is written, holding only the first six columns.
@@ -60,7 +60,7 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration
                 {
                     foreach (WindowsSslCertExpirationResultItem resultItem in Result.Items)
                     {
-                        // The format has twelve placeholders against eleven header columns;
+                        // The format has twelve placeholders matching the twelve header columns;
                         // resultItem.Key sits between Message and Issued To.
                         sw.WriteLine(string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},{11}",
                                                    CsvHelper.Escape(now.ToShortDateString()),
