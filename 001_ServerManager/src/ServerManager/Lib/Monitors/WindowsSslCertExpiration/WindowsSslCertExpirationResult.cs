@@ -56,12 +56,11 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration
         }
 
         /// <summary>
-        /// Ignores the state and message it is given, so every item built here is Critical with no
-        /// message.
+        /// Builds an item with the state and message it is given.
         /// </summary>
         protected override BaseCollectionMonitorResultItem CreateResultItem(string key, MonitorStates monitorState, string message )
         {
-            return new WindowsSslCertExpirationResultItem(key, MonitorStates.Critical, null);
+            return new WindowsSslCertExpirationResultItem(key, monitorState, message);
         }
 
         public override BaseCollectionMonitorResultItem ReadResultItem(BinaryReader br)
