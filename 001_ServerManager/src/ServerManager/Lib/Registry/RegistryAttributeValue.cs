@@ -379,7 +379,38 @@ namespace ServerManager.Lib.Registry
 
     public override int GetHashCode ()
     {
-      return base.GetHashCode ();
+      // Uses only the field that Equals compares for the attribute's type.
+      int hash = 17;
+      switch (attribute.DataType)
+      {
+        case RegistryValueKind.String:
+        case RegistryValueKind.ExpandString:
+          return strValue == null ? 0 : strValue.GetHashCode ();
+        case RegistryValueKind.MultiString:
+          if (strValues != null)
+          {
+            foreach (string s in strValues)
+            {
+              hash = unchecked (hash * 31 + (s == null ? 0 : s.GetHashCode ()));
+            }
+          }
+          return hash;
+        case RegistryValueKind.DWord:
+          return uint32Value.GetHashCode ();
+        case RegistryValueKind.QWord:
+          return uint64Value.GetHashCode ();
+        case RegistryValueKind.Binary:
+          if (binaryValue != null)
+          {
+            foreach (byte b in binaryValue)
+            {
+              hash = unchecked (hash * 31 + b);
+            }
+          }
+          return hash;
+        default:
+          return 0;
+      }
     }
   }
 }
