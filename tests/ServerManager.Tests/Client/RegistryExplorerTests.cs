@@ -44,6 +44,23 @@ namespace ServerManager.Tests.Client
       }
     }
 
+    // Deleting a key in the explorer removes its whole tree, sub-keys of sub-keys included.
+    [Fact]
+    public void DeleteKeyRemovesSubKeysOfSubKeys()
+    {
+      string key = @"Software\SmTest" + Guid.NewGuid().ToString("N");
+      Registry.CurrentUser.CreateSubKey(key + @"\Child\GrandChild").Close();
+      try
+      {
+        RegistryHelper.DeleteKey(new ManagementScope(@"\\localhost\root\default"), @"HKEY_CURRENT_USER\" + key);
+        Assert.Null(Registry.CurrentUser.OpenSubKey(key));
+      }
+      finally
+      {
+        Registry.CurrentUser.DeleteSubKeyTree(key, false);
+      }
+    }
+
     // Find with the host node selected (no key) searches the whole registry; the empty start path
     // used to fail to parse ("Must specify valid information for parsing in the string.").
     [Fact]

@@ -57,7 +57,7 @@ namespace ServerManager.Lib.Registry
         }
 
         /// <summary>
-        /// Direct subkeys are deleted before the key itself, because the provider's DeleteKey does
+        /// Subkeys are deleted recursively before the key itself, because the provider's DeleteKey does
         /// not remove a key that still has subkeys.
         /// </summary>
         public static void DeleteKey(ManagementScope ms, string key)
@@ -67,9 +67,9 @@ namespace ServerManager.Lib.Registry
             ManagementClass mo = new ManagementClass(ms, new ManagementPath(MGMT_PATH), new ObjectGetOptions());
             foreach (string subKey in EnumerateKeys(ms, mo, root, path))
             {
-                // The child's full key is rebuilt as a string so the private overload can parse it
-                // again into a root and a path.
-                DeleteKey(ms, mo, key + @"\" + subKey);
+                // The child's full key is rebuilt as a string so the public overload can parse it
+                // again into a root and a path, and delete its own subkeys first.
+                DeleteKey(ms, key + @"\" + subKey);
             }
             DeleteKey(ms, mo, key);
         }
