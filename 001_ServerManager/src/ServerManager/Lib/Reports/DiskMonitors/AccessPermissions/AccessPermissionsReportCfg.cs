@@ -248,6 +248,11 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 					{
 						// We need to get the local path of this remote shared directory.  This needs to be done once per access share.
 						SetRemoteLocalPath(accessPath);
+						if (remoteLocalPath == null)
+						{
+							Status(Lib.Logging.Priority.Notice, string.Format("Unable to find share.  Directory: {0}", accessPath));
+							continue;
+						}
 					}
 					//
 					DirectoryInfo di = new DirectoryInfo(accessPath);
@@ -660,10 +665,11 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 				ManagementObjectSearcher mos= new ManagementObjectSearcher(scope, sq);
 				ManagementObjectCollection moc= mos.Get();
 				//
+				this.remoteLocalPath = null;
 				foreach (ManagementObject mo in moc)
 				{
-					// Only the first matching share is used; if none matches, the previous value
-					// stays in place.
+					// Only the first matching share is used; if none matches, the value stays
+					// null.
 					this.remoteLocalPath = (string)mo["Path"];
 					break;
 				}
