@@ -152,8 +152,9 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 				}
 				else
 				{
-					// Remove column if present
-					if(columns.Contains(OWNER)) columns.Remove(OWNER);
+					// Remove the marker column if present, leaving the rights column in place
+					int ownerIndex = columns.LastIndexOf(OWNER);
+					if(ownerIndex >= 0 && !(cfg.OptionsCfg.AccessMask && ownerIndex == clmRightsIndex)) columns.RemoveAt(ownerIndex);
 				}
 			}
 		}
