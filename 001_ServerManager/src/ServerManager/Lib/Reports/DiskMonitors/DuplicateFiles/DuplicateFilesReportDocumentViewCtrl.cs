@@ -354,6 +354,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
                     if (DialogResult.Yes != CBMessageBox.AskYesQuestion(
                         String.Format(Resources.CONFIRM_DELETE_FILES, GetDeleteMessage(itemList))))
                     {
+                        this.SetDefaultCursor();
                         return;
                     }
 
