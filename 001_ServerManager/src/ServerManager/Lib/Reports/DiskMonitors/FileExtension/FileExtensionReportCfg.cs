@@ -273,6 +273,11 @@ namespace ServerManager.Lib.Reports.DiskMonitors.FileExtension
           }
           catch( Exception e)
           {
+            if (signalStop)
+            {
+              throw;
+            }
+
             Status(Priority.Notice, string.Format("Unable to calculate size.  Directory: {0}\\{1}  Error: {2}",
               di.FullName,
               d.Name,
@@ -282,6 +287,11 @@ namespace ServerManager.Lib.Reports.DiskMonitors.FileExtension
       }
       catch( Exception e)
       {
+        if (signalStop)
+        {
+          throw;
+        }
+
         Status(Priority.Notice, string.Format("Unable to calculate size.  Directory: {0}  Error: {1}", di.FullName, e.Message));
       }
     }
