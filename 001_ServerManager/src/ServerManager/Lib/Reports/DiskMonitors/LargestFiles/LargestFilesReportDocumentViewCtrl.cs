@@ -358,6 +358,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
                 if (DialogResult.Yes != CBMessageBox.AskYesQuestion(
                     String.Format(Properties.Resources.CONFIRM_DELETE_FILES,this.GetDeleteMessage(selectedItems))))
                 {
+                    this.SetDefaultCursor();
                     return;
                 }
 

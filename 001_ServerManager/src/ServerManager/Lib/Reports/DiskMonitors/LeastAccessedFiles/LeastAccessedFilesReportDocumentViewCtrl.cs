@@ -421,6 +421,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LeastAccessedFiles
 
                 if (DialogResult.Yes != CBMessageBox.AskYesQuestion(string.Format(Resources.CONFIRM_DELETE_FILES, this.GetDeleteMessage(items))))
                 {
+                    this.SetDefaultCursor();
                     return;
                 }
 
