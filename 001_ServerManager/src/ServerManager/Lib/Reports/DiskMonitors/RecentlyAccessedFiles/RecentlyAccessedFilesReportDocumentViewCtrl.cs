@@ -423,6 +423,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.RecentlyAccessedFiles
                 // Any answer but Yes cancels. The question lists at most 20 paths.
                 if (DialogResult.Yes != CBMessageBox.AskYesQuestion(String.Format(Resources.CONFIRM_DELETE_FILES, GetDeleteMessage(items))))
                 {
+                    this.SetDefaultCursor();
                     return;
                 }
 
