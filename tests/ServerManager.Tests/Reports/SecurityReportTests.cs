@@ -70,5 +70,43 @@ namespace ServerManager.Tests.Reports
         Assert.Contains(expected, csv);
       }
     }
+
+    // A repository group picked for the report reads its hosts' events from that group's repository (here an
+    // auxiliary one), not from the primary repository.
+    [Fact]
+    public void SecurityReportReadsAGroupsHostsFromTheGroupsRepository()
+    {
+      using (var data = new ReportTestData())
+      {
+        data.Provider(ServerManager.Lib.Data.DataProviderRoles.LogRepository);
+        var aux = new ServerManager.Lib.Data.DataProviderCfg(data.Dats, ServerManager.Lib.Data.DataProviderTypes.FileSystem);
+        aux.SetRole(ServerManager.Lib.Data.DataProviderRoles.AuxilaryLogRepository);
+        var fs = (ServerManager.Lib.Data.FileSystem.FileSystemDataProviderCfg)aux.BaseCfg;
+        fs.Path = Directory.CreateDirectory(Path.Combine(data.Dir, "Auxiliary")).FullName;
+        data.Dats.DataProvidersDat.SetItem(aux, true);
+        var group = new ServerManager.Lib.Groups.HostGroupCfg(data.Dats, "Branch");
+        data.Dats.HostGroupsDat.SetItem(group, true);
+        var host = new HostCfg(data.Dats, "dc1");
+        host.GroupAssignmentsCfg.MoveGroup(group.Id);
+        data.Dats.HostsDat.SetItem(host, true);
+
+        var log = new FileSystemEventLogRepository(host.Key, "Security", fs);
+        log.StartSession();
+        log.WriteToSession(Event(4740, DateTime.Now.AddHours(-1), "A user account was locked out.|Subject:|\tAccount Name:\tDC1$|Account That Was Locked Out:|\tAccount Name:\tbob|Additional Information:|\tCaller Computer Name:\tPC9"));
+        bool stop = false;
+        log.CommitSession(ref stop);
+        log.CloseSession();
+
+        var report = data.NewReport(ReportTypes.AccountLockout);
+        ((ServerManager.Lib.Reports.LogMonitors.BaseEventLogReportCfg)report.BaseCfg).AddRepGroup(new ServerManager.Lib.LogRepository.RepositoryGroupId(aux, group));
+        report.CompleteActionIdsCfg.AddId(data.FileAction("lockouts.csv").Id);
+        var status = new StatusLog();
+        report.BaseCfg.Initialize(status);
+        var result = report.BaseCfg.Execute();
+
+        Assert.True(result.Exception == null, result.Exception + "\n" + status);
+        Assert.Contains("PC9", File.ReadAllText(Path.Combine(data.Dir, "out", "lockouts.csv")));
+      }
+    }
   }
 }

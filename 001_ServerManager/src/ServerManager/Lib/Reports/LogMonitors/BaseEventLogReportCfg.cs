@@ -468,11 +468,10 @@ namespace ServerManager.Lib.Reports.LogMonitors {
 			repLogIds.AddRange(this.repLogIds); // Repository Collections
 
 			foreach (RepositoryGroupId repHostGroupId in this.repGroupIds) { // Repository Directories
-				// Group hosts are paired with the primary data provider, not the group's own
-				// provider.
+				// Group hosts are paired with the group's own data provider.
 				foreach (HostCfg hostCfg in repHostGroupId.GroupCfg.GetAssignedHostTree()) {
 					foreach (string log in logs) {
-						repLogIds.Add(new RepositoryEventLogId(dataProviderCfg, hostCfg.Key, log));
+						repLogIds.Add(new RepositoryEventLogId(repHostGroupId.DataProviderCfg, hostCfg.Key, log));
 					}
 				}
 			}

@@ -188,7 +188,7 @@ namespace ServerManager.Lib.Reports.LogMonitors {
 
 			foreach (RepositoryGroupId repHostGroupId in this.repGroupIds) { // Repository Directories
 				foreach (HostCfg hostCfg in repHostGroupId.GroupCfg.GetAssignedHostTree()) {
-					repLogIds.Add(new RepositoryEventLogId(dataProviderCfg, hostCfg.Key, "Security"));
+					repLogIds.Add(new RepositoryEventLogId(repHostGroupId.DataProviderCfg, hostCfg.Key, "Security"));
 				}
 			}
 
