@@ -544,7 +544,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
                     // can match.
                     if (dateCriteriaCfg.ContinueReading(entry.TimeGenerated) == false)
                     {
-                        return;
+                        break;
                     }
 
                     if (dateCriteriaCfg.IsMatch(entry.TimeGenerated) == false)
