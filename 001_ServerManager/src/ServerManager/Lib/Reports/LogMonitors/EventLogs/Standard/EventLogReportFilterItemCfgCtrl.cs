@@ -345,6 +345,8 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
 		//********************************************************************
 		private void cbxFilterOption_SelectedIndexChanged(object sender, EventArgs e)
 		{
+			if(!initialized) return;
+
 			try
 			{
 				foreach(EventLogReportCfg reportCfg in typeCfgs)
@@ -396,13 +398,12 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
 			{
 				foreach(EventLogReportCfg reportCfg in typeCfgs)
 				{
-					// The loop stops at the first report whose AddFilter returns true, and
-					// ValueChanged is raised only then. An id unknown to FiltersDat changes
+					// The filter is added to every report, and ValueChanged is raised if any
+					// AddFilter returned true. An id unknown to FiltersDat changes
 					// nothing.
 					if(reportCfg.AddFilter(appItemCfg))
 					{
 						found = true;
-						break;
 					}
 				}
 			}
@@ -425,12 +426,11 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
 			{
 				foreach(EventLogReportCfg reportCfg in typeCfgs)
 				{
-					// The loop stops at the first report whose RemoveFilter returns true, and
-					// ValueChanged fires only if one did.
+					// The filter is removed from every report, and ValueChanged fires if any
+					// RemoveFilter returned true.
 					if(reportCfg.RemoveFilter(itemCfg))
 					{
 						found = true;
-						break;
 					}
 				}
 			}

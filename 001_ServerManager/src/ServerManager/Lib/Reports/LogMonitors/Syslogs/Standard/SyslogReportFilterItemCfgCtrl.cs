@@ -193,6 +193,8 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard
 
         private void cbxFilterOption_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (!initialized) return;
+
             try
             {
                 foreach (SyslogReportCfg typeCfg in typeCfgs)
@@ -231,7 +233,6 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard
                     if (typeCfg.AddFilter(cfg))
                     {
                         changed = true;
-                        break;
                     }
                 }
             }
@@ -255,7 +256,6 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard
                     if (typeCfg.RemoveFilter(cfg))
                     {
                         changed = true;
-                        break;
                     }
                 }
             }

@@ -55,8 +55,8 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
                     .Select(i => { return i.BaseCfg as TextLogReportCfg; })
                     .ToList();
 
-                // While false, the frequency-rule handlers return early, so filling the controls
-                // does not write back into the configs.
+                // While false, the frequency-rule and filter option handlers return early, so
+                // filling the controls does not write back into the configs.
                 initialized = false;
 
                 PopulateControls();
@@ -211,6 +211,8 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 
         private void cbxFilterOption_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (!initialized) return;
+
             try
             {
                 foreach (TextLogReportCfg typeCfg in typeCfgs)
