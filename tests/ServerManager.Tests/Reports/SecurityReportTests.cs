@@ -71,6 +71,40 @@ namespace ServerManager.Tests.Reports
       }
     }
 
+    // Latest sessions only: a user whose name is stored in two spellings gets one row per logon type.
+    [Fact]
+    public void LatestLogonSessionsListAUserOnceWhateverTheCase()
+    {
+      using (var data = new ReportTestData())
+      {
+        var fs = data.Provider(ServerManager.Lib.Data.DataProviderRoles.LogRepository);
+        var host = new HostCfg(data.Dats, "dc1");
+        data.Dats.HostsDat.SetItem(host, true);
+
+        DateTime t = DateTime.Now.AddHours(-2);
+        var log = new FileSystemEventLogRepository(host.Key, "Security", fs);
+        log.StartSession();
+        log.WriteToSession(Event(4624, t, "An account was successfully logged on.|Subject:|\tAccount Name:\tDC1$|Logon Type:\t10|New Logon:|\tAccount Name:\tbob|\tAccount Domain:\tCORP|\tLogon ID:\t0x3E7|Process Information:|\tProcess Name:\tC:\\Windows\\System32\\winlogon.exe|Network Information:|\tWorkstation Name:\tPC1|\tSource Network Address:\t10.0.0.5"));
+        log.WriteToSession(Event(4624, t.AddMinutes(5), "An account was successfully logged on.|Subject:|\tAccount Name:\tDC1$|Logon Type:\t10|New Logon:|\tAccount Name:\tBOB|\tAccount Domain:\tCORP|\tLogon ID:\t0x3E8|Process Information:|\tProcess Name:\tC:\\Windows\\System32\\latest.exe|Network Information:|\tWorkstation Name:\tPC2|\tSource Network Address:\t10.0.0.6"));
+        bool stop = false;
+        log.CommitSession(ref stop);
+        log.CloseSession();
+
+        var report = data.NewReport(ReportTypes.LogonSessions);
+        ((ServerManager.Lib.Reports.LogMonitors.LogonSessions.LogonSessionsReportCfg)report.BaseCfg).OnlyShowLatest = true;
+        report.AssignHost(host);
+        report.CompleteActionIdsCfg.AddId(data.FileAction("sessions.csv").Id);
+        var status = new StatusLog();
+        report.BaseCfg.Initialize(status);
+        var result = report.BaseCfg.Execute();
+
+        Assert.True(result.Exception == null, result.Exception + "\n" + status);
+        string csv = File.ReadAllText(Path.Combine(data.Dir, "out", "sessions.csv"));
+        Assert.True(csv.Split(new[] { "latest.exe" }, StringSplitOptions.None).Length == 2, csv + status);   // one row
+        Assert.DoesNotContain("winlogon.exe", csv);
+      }
+    }
+
     // A repository group picked for the report reads its hosts' events from that group's repository (here an
     // auxiliary one), not from the primary repository.
     [Fact]

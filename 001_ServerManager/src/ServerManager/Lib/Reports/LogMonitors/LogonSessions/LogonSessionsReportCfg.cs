@@ -597,7 +597,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.LogonSessions {
                             // names compare case-insensitively. Example: sessions for bob typed 2
                             // at 09:00, 10 at 11:00 and 2 at 12:00 leave two rows, the 12:00 type
                             // 2 and the 11:00 type 10.
-                            foreach (string user in logonSessionEntries.Select(i => i.UserName).Distinct()) {
+                            foreach (string user in logonSessionEntries.Select(i => i.UserName).Distinct(StringComparer.CurrentCultureIgnoreCase)) {
                                 foreach (int logonType in logonSessionEntries.Where(i => (string.Compare(i.UserName, user, true) == 0)).OrderByDescending(i => i.LogonDT).Select(i => i.LogonType).Distinct()) {
                                     LogonSessionEntry e = logonSessionEntries.Where(i => ((string.Compare(i.UserName, user, true) == 0) && (i.LogonType == logonType))).OrderByDescending(i => i.LogonDT).First();
                                     finalList.Add(e);
