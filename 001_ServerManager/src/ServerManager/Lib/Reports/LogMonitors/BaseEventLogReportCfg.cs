@@ -162,13 +162,14 @@ namespace ServerManager.Lib.Reports.LogMonitors {
 					} else {
 						string[] tokens = hostKey.Split( '\\');
 						dataProviderId = Convert.ToUInt32( tokens[0]);
+						if ( dataProviderMappings.ContainsKey( dataProviderId)) dataProviderId = dataProviderMappings[dataProviderId].Id;
 						hKey = tokens[1];
 					}
 					// Each computer is paired with every imported log name, so 3 computers and 2
 					// logs give 6 repository entries.
 					foreach ( string log in cfg.Logs) {
-						// The raw id from the entry is looked up directly here, not through
-						// dataProviderMappings as in the check above.
+						// The entry's id, translated through dataProviderMappings when mapped, is
+						// looked up here.
 						DataProviderCfg dpc = reportCfg.Dats.DataProvidersDat.GetItem( dataProviderId);
 						if ( dpc != null) {
 							repLogIds.Add( new RepositoryEventLogId( dpc, hKey, log));
@@ -184,6 +185,7 @@ namespace ServerManager.Lib.Reports.LogMonitors {
 					} else {
 						string[] tokens = hostGroupName.Split( '\\');
 						dataProviderId = Convert.ToUInt32( tokens[0]);
+						if ( dataProviderMappings.ContainsKey( dataProviderId)) dataProviderId = dataProviderMappings[dataProviderId].Id;
 						hKey = tokens[1];
 					}
 					DataProviderCfg dpc = reportCfg.Dats.DataProvidersDat.GetItem( dataProviderId);

@@ -130,7 +130,8 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs
                     }
                 }
             }
-            // In this style the raw provider id from the entry is looked up in DataProvidersDat.
+            // In this style the entry's provider id, translated through dataProviderMappings when
+            // mapped, is looked up in DataProvidersDat.
             // Entries whose provider or group is not found there are dropped without notice.
             if (hasUnmappedProviders)
             {
@@ -149,6 +150,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs
                         // second backslash is ignored.
                         string[] pair = host.Split('\\');
                         providerId = Convert.ToUInt32(pair[0]);
+                        if (dataProviderMappings.ContainsKey(providerId)) providerId = dataProviderMappings[providerId].Id;
                         h = pair[1];
                     }
                     Data.DataProviderCfg dataProviderCfg2 = reportCfg.Dats.DataProvidersDat.GetItem(providerId);
@@ -170,6 +172,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs
                     {
                         string[] pair = group.Split('\\');
                         providerId = Convert.ToUInt32(pair[0]);
+                        if (dataProviderMappings.ContainsKey(providerId)) providerId = dataProviderMappings[providerId].Id;
                         g = pair[1];
                     }
                     Data.DataProviderCfg dataProviderCfg2 = reportCfg.Dats.DataProvidersDat.GetItem(providerId);
