@@ -450,11 +450,11 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard
             {
                 for (SyslogEntry entry = repLog.GetNext() ; entry != null ; entry = repLog.GetNext())
                 {
-                    // When the date criteria say reading can stop, the method returns at once. The
+                    // When the date criteria say reading can stop, the loop ends at once. The
                     // finally block still closes the log, and the trailing cache flush below still
                     // runs.
                     if (!dateCriteriaCfg.ContinueReading(entry.DateTime))
-                        return;
+                        break;
 
                     if (dateCriteriaCfg.IsMatch(entry.DateTime) && !dayTimeXCfg.IsMatch(entry.DateTime))
                     {
