@@ -461,18 +461,13 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
 			IEnumerable<UInt32> filterCfgIds =
 				typeCfgs.SelectMany(i => i.FilterItemCfgs, (i, n) => n.FilterCfgId).Distinct();
 
-			IEnumerable<ReportFilterItemCfg> itemCfgs =
-				typeCfgs.SelectMany(i => i.FilterItemCfgs, (i, n) => n);
-
 			List<FilterCfgItem> items = new List<FilterCfgItem>();
 			foreach(UInt32 filterCfgId in filterCfgIds)
 			{
 				FilterCfg itemCfg = dats.FiltersDat.GetItem(filterCfgId);
 				if(itemCfg != null)
 				{
-					// The flattened list is materialised again for each filter id, because it is a
-					// deferred query over all reports' items.
-					items.Add(new FilterCfgItem(itemCfg, GetCheckState(itemCfg, itemCfgs.ToList())));
+					items.Add(new FilterCfgItem(itemCfg, GetCheckState(itemCfg)));
 				}
 			}
 
@@ -484,39 +479,17 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
 		/// Gets the state of the check box.
 		/// </summary>
 		/// <param name="filterCfg">The filter CFG.</param>
-		/// <param name="items">The items.</param>
 		/// <returns></returns>
 		//********************************************************************
-		private CheckState GetCheckState(FilterCfg filterCfg, List<ReportFilterItemCfg> items)
+		private CheckState GetCheckState(FilterCfg filterCfg)
 		{
-			bool uncheckedOn = false;
-			bool checkedOn = false;
-			CheckState returnState = CheckState.Unchecked;
+			// Checked when every report has the filter, Unchecked when none has it, else
+			// Indeterminate.
+			int count = typeCfgs.Count(t => t.FilterItemCfgs.Any(n => n.FilterCfgId == filterCfg.Id));
 
-			// Every item in the list counts, including items that belong to other filters. For
-			// example, ids [5,5] against filter 5 give Checked, [5,7] give Indeterminate, and an
-			// empty list gives Unchecked.
-			foreach(ReportFilterItemCfg itemCfg in items)
-			{
-				if(itemCfg.FilterCfgId == filterCfg.Id)
-				{
-					checkedOn = true;
-					returnState = CheckState.Checked;
-				}
-				else
-				{
-					uncheckedOn = true;
-					returnState = CheckState.Unchecked;
-				}
+			if(count == 0) return CheckState.Unchecked;
 
-				if(checkedOn && uncheckedOn)
-				{
-					returnState = CheckState.Indeterminate;
-					break;
-				}
-			}
-
-			return returnState;
+			return count == typeCfgs.Count ? CheckState.Checked : CheckState.Indeterminate;
 		}
 
 		//********************************************************************

@@ -274,7 +274,6 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard
         private List<FilterCfgItem> GetFilterCfgItems()
         {
             var cfgIds = typeCfgs.SelectMany(i => { return i.FilterItemCfgs; }, (i, n) => { return n.FilterCfgId; }).Distinct();
-            var filterItemCfgs = typeCfgs.SelectMany(i => { return i.FilterItemCfgs; }, (i, n) => { return n; });
 
             List<FilterCfgItem> items = new List<FilterCfgItem>();
 
@@ -284,40 +283,20 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs.Standard
                 
                 if(cfg != null)
                 {
-                    items.Add(new FilterCfgItem(cfg, GetCheckState(cfg, filterItemCfgs.ToList())));
+                    items.Add(new FilterCfgItem(cfg, GetCheckState(cfg)));
                 }
             }
             
             return items.OrderBy(i => { return i.FilterCfg.Name; }).ToList();
         }
 
-        private CheckState GetCheckState(FilterCfg filterCfg, List<ReportFilterItemCfg> items)
+        private CheckState GetCheckState(FilterCfg filterCfg)
         {
-            bool other = false;
-            bool self = false;
-            CheckState state = CheckState.Unchecked;
+            int count = typeCfgs.Count(t => t.FilterItemCfgs.Any(n => n.FilterCfgId == filterCfg.Id));
 
-            foreach (ReportFilterItemCfg itemCfg in items)
-            {
-                if (itemCfg.FilterCfgId == filterCfg.Id)
-                {
-                    self = true;
-                    state = CheckState.Checked;
-                }
-                else
-                {
-                    other = true;
-                    state = CheckState.Unchecked;
-                }
+            if (count == 0) return CheckState.Unchecked;
 
-                if (self && other)
-                {
-                    state = CheckState.Indeterminate;
-                    break;
-                }
-            }
-
-            return state;
+            return count == typeCfgs.Count ? CheckState.Checked : CheckState.Indeterminate;
         }
         
         public void OnSelectedFilteredChanged(object sender, List<FilterCfgItem> selectedItems)

@@ -249,11 +249,10 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
             {
                 foreach (TextLogReportCfg typeCfg in typeCfgs)
                 {
-                    // This stops at the first report whose AddFilter returns true.
+                    // Every report is given the filter; any report whose AddFilter returns true marks a change.
                     if (typeCfg.AddFilter(cfg))
                     {
                         changed = true;
-                        break;
                     }
                 }
             }
@@ -274,11 +273,10 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
             {
                 foreach (TextLogReportCfg typeCfg in typeCfgs)
                 {
-                    // This stops at the first report whose RemoveFilter returns true.
+                    // The filter is removed from every report; any report whose RemoveFilter returns true marks a change.
                     if (typeCfg.RemoveFilter(cfg))
                     {
                         changed = true;
-                        break;
                     }
                 }
             }
@@ -297,8 +295,8 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
         private List<FilterCfgItem> GetFilterCfgItems()
         {
             var cfgIds = typeCfgs.SelectMany(i => { return i.FilterItemCfgs; }, (i, n) => { return n.FilterCfgId; }).Distinct();
-            // This is the flat list of item configs from every report. GetCheckState checks each
-            // filter against all of them, not per report.
+            // This is the flat list of item configs from every report. The check states below are
+            // worked out per report instead.
             var filterItemCfgs = typeCfgs.SelectMany(i => { return i.FilterItemCfgs; }, (i, n) => { return n; });
 
             List<FilterCfgItem> items = new List<FilterCfgItem>();
@@ -310,12 +308,21 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
                 // Ids with no entry in FiltersDat are left out of the list.
                 if(cfg != null)
                 {
-                    items.Add(new FilterCfgItem(cfg, GetCheckState(cfg, filterItemCfgs.ToList())));
+                    items.Add(new FilterCfgItem(cfg, GetReportsCheckState(cfg)));
                 }
             }
             
             // Sorted by filter name for display.
             return items.OrderBy(i => { return i.FilterCfg.Name; }).ToList();
+        }
+
+        private CheckState GetReportsCheckState(FilterCfg filterCfg)
+        {
+            int count = typeCfgs.Count(t => t.FilterItemCfgs.Any(n => n.FilterCfgId == filterCfg.Id));
+
+            if (count == 0) return CheckState.Unchecked;
+
+            return count == typeCfgs.Count ? CheckState.Checked : CheckState.Indeterminate;
         }
 
         private CheckState GetCheckState(FilterCfg filterCfg, List<ReportFilterItemCfg> items)
