@@ -12,6 +12,7 @@ namespace ServerManager.Lib.Reports
         #region Private Fields
 
         private BaseReportCfgCtrl reportCfgCtrl;
+        private ReportTypes reportCfgCtrlType;
         private Dats dats;
 
         #endregion
@@ -122,10 +123,18 @@ namespace ServerManager.Lib.Reports
                         assignmentCtrl.Visible = true;
                         break;
                 }
-                // The type-specific control is created only once, from the first report's type.
-                // Later assignments only pass it the new list.
-                if (reportCfgCtrl == null)
+                // The type-specific control is created from the first report's type and replaced
+                // when that type changes. Later assignments of the same type only pass it the new list.
+                if (reportCfgCtrl == null || reportCfgCtrlType != cfgs[0].BaseCfg.Type)
                 {
+                    if (reportCfgCtrl != null)
+                    {
+                        reportCfgCtrl.HostReportAssignmentsChanged -= new EventHandler(OnHostReportAssignmentsChanged);
+                        reportCfgCtrl.ValueChanged -= new EventHandler(OnValueChanged);
+                        pnlCtrl.Controls.Clear();
+                        reportCfgCtrl.Dispose();
+                    }
+                    reportCfgCtrlType = cfgs[0].BaseCfg.Type;
                     reportCfgCtrl = ReportFactory.GetReportCfgCtrl(cfgs[0].BaseCfg.Type);
                     // Dats is supplied before the handlers and Values are attached, so the control
                     // has it before any events arrive.
