@@ -200,8 +200,9 @@ namespace ServerManager.Lib.Reports
                 ReportTreeNode node = tvw.SelectedNode as ReportTreeNode;
                 if (node != null)
                 {
-                    // Only this report is added, and the form closes at once; SelectReports is not
-                    // called here.
+                    // Earlier picks are dropped and only this report is returned; the form closes
+                    // at once and SelectReports is not called here.
+                    values.Clear();
                     if (!values.Contains(node.Cfg))
                     {
                         values.Add(node.Cfg);
