@@ -139,6 +139,8 @@ namespace ServerManager.Lib.Reports.Summary
             this.dats.IpcClient.ClearAlert(this.srItem.HostCfg.Id,
                     this.srItem.TemplateCfg.Id);
             this.srItem.LoadResult();
+            this.result = (CpuResult)this.srItem.Result;
+            this.PopulateStateCtrl();
             this.Invalidate();
         }
 
