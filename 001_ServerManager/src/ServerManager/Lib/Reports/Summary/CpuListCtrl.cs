@@ -109,7 +109,7 @@ namespace ServerManager.Lib.Reports.Summary
 				item => (((MyListItem)item).Result.AverageLoadString);
 			
 			this.maxColumn = new Column("max", "Maximum", 80,
-				item => (((MyListItem)item).Result.AverageLoad));
+				item => (((MyListItem)item).Result.MaxLoad));
 			this.maxColumn.Alignment = BinaryComponents.SuperList.Alignment.TopCenter;
 			this.maxColumn.ColumnItemFormattedAccessor =
 				item => (((MyListItem)item).Result.MaxLoadString);
