@@ -430,6 +430,12 @@ namespace ServerManager.Lib.Reports.Summary
 			this.dats.IpcClient.ClearAlert(srItem.HostCfg.Id, srItem.TemplateCfg.Id);
 			//refresh data in memory
 			this.srItem.LoadResult();
+			DirectorySizeResultItem result = ((DirectorySizeResult)this.srItem.Result).GetResult(itemResult.Key) as DirectorySizeResultItem;
+			if (result != null)
+			{
+				this.itemResult = result;
+				this.PopulateStateCtrl();
+			}
 
 			//repopulate and redraw controls
 			this.Invalidate();

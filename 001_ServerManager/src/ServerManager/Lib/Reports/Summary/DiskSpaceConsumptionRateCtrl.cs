@@ -227,6 +227,11 @@ namespace ServerManager.Lib.Reports.Summary {
 		private void ClearAlert() {
 			this.dats.IpcClient.ClearAlert(this.srItem.HostCfg.Id, this.srItem.TemplateCfg.Id);
 			this.srItem.LoadResult();
+			DiskSpaceResultItem i = ((DiskSpaceResult)this.srItem.Result).GetResult(itemResult.Key) as DiskSpaceResultItem;
+			if (i != null) {
+				this.itemResult = i;
+				this.PopulateStateCtrl();
+			}
 			this.Invalidate();
 		}
 
