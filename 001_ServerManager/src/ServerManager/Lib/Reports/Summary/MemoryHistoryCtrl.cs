@@ -134,6 +134,8 @@ namespace ServerManager.Lib.Reports.Summary
       // repainted.
       dats.IpcClient.ClearAlert(srItem.HostCfg.Id, srItem.TemplateCfg.Id);
       srItem.LoadResult();
+      result = (MemoryResult)srItem.Result;
+      PopulateStateCtrl();
       this.Invalidate();
     }
 
