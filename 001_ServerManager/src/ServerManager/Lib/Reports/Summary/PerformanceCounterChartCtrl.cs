@@ -120,6 +120,7 @@ namespace ServerManager.Lib.Reports.Summary
                     list = this.dats.IpcClient.GetHistory(
                         this.srItem.HostCfg,
                         this.srItem.TemplateCfg);
+                    list = ZedGraphHelper.RemoveInformationalRecords(list);
                     if (list == null || list.Count < 2)
                     {
                         throw new Exception(

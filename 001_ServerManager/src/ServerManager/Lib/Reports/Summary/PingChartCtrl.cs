@@ -113,6 +113,7 @@ namespace ServerManager.Lib.Reports.Summary {
         // that also has fewer than two does the load fail.
         if(results == null || results.Count < 2) {
           results = dats.IpcClient.GetHistory(srItem.HostCfg, srItem.TemplateCfg);
+          results = History.ZedGraphHelper.RemoveInformationalRecords(results);
           if(results == null || results.Count < 2) {
             throw new Exception("Sorry there has not been enough data collected to generate the chart or consumption rate.  Please try again after the software has scanned the disk several times.");
           }
