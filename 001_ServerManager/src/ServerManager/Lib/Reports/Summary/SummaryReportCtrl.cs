@@ -288,7 +288,11 @@ namespace ServerManager.Lib.Reports.Summary
 			lblTimeVal.Text = DateTime.Now.ToString();
 
 			this.lstHosts.Items.Clear();
+			Control[] oldCtrls = new Control[this.pnl.Controls.Count];
+			this.pnl.Controls.CopyTo(oldCtrls, 0);
 			this.pnl.Controls.Clear();
+			foreach (Control oldCtrl in oldCtrls)
+				oldCtrl.Dispose();
 
 			// Distinct keeps first occurrences of the already sorted sequence, so the host list
 			// stays alphabetical. Hosts with the same display string share one entry.
