@@ -349,7 +349,7 @@ namespace ServerManager.Lib.Schedules
 			// and next week.
 			DateTime now = DateTime.Now;
 			TimeSpan diff = new TimeSpan(now.Ticks - dt.Ticks);
-			int weeks = 1 + (diff.Days / 7);
+			int weeks = 1 + (int)Math.Floor(diff.TotalDays / 7);
 			dt = dt.AddDays(7 * weeks);
 			return Contains(dt);
 		}
