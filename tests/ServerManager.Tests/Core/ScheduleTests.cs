@@ -45,6 +45,15 @@ namespace ServerManager.Tests.Core
             Assert.Equal(Base.AddDays(1), daily.CalculateNextTime(Base));
         }
 
+        // Monthly on day 31, run at 10:12 on Jan 31: the next run is the last day of February.
+        [Fact]
+        public void MonthlyOnADayFebruaryLacks_NextRunIsFebruarysLastDay()
+        {
+            DateTime jan31 = new DateTime(2026, 1, 31, 10, 12, 0);
+            FixedScheduleCfg monthly = new FixedScheduleCfg { FrequencyType = FrequencyTypes.Monthly, DayOfMonth = 31, TimeOfDay = new TimeOfDay(10, 12, jan31) };
+            Assert.Equal(new DateTime(2026, 2, 28, 10, 12, 0), monthly.CalculateNextTime(jan31));
+        }
+
         private static SM.Schedule.ScheduleCfg Legacy(string schedule)
         {
             MemoryStream ms = new MemoryStream();

@@ -1208,14 +1208,17 @@ namespace ServerManager.Lib.Schedules
                                                          this.timeOfDay.Hour, this.timeOfDay.Minute, 0);
                             dt = dt.AddDays(diffDays);
 
-                            // Adds the length of the base month, not of the next one. Day 31
-                            // reached on Jan 31 moves 31 days on, to Mar 3 in a year with a 28-day
-                            // February.
+                            // Moves to the same day of the next month, or to its last day when
+                            // that month is shorter or the day is 0. Day 31 reached on Jan 31
+                            // moves to Feb 28 in a year with a 28-day February.
                             if ((dtBase.Ticks - dt.Ticks) >= 0)
                             {
-                                TimeSpan ts = new TimeSpan(daysInThisMonth, 0, 0, 0);
+                                DateTime nextMonth = new DateTime(dtBase.Year, dtBase.Month, 1).AddMonths(1);
+                                int daysInNextMonth = DateTime.DaysInMonth(nextMonth.Year, nextMonth.Month);
+                                int nextDay = (this.dayOfMonth == 0 || this.dayOfMonth > daysInNextMonth) ? daysInNextMonth : this.dayOfMonth;
 
-                                dt = dt.Add(ts);
+                                dt = new DateTime(nextMonth.Year, nextMonth.Month, nextDay,
+                                                    this.timeOfDay.Hour, this.timeOfDay.Minute, 0);
                             }
 
                             return dt;
@@ -1244,8 +1247,9 @@ namespace ServerManager.Lib.Schedules
         {
             // The interval is measured between the first two slots after the default DateTime, in
             // year 1, not around the real date. Every 30 seconds gives 30 seconds and every 2
-            // hours gives 2 hours. Monthly gives 31 days, the length of January, except day 1 at
-            // 00:00, which gives 28.
+            // hours gives 2 hours. Monthly gives 31 days, the length of January, for days 1 to 28,
+            // except day 1 at 00:00, which gives 28; later days and day 0 give less, as the
+            // February slot is held to its last day.
             DateTime s1 = CalculateNextTimeImpl(new DateTime());
             DateTime s2 = CalculateNextTimeImpl(s1);
             return new TimeSpan(s2.Ticks - s1.Ticks);
