@@ -72,7 +72,10 @@ namespace ServerManager.Lib.Schedules {
 			InitializeComponent();
 
 			//Populate FrequencyTypes
-			cbxType.DataSource = Enum.GetValues(typeof(FrequencyTypes));
+			foreach (FrequencyTypes type in Enum.GetValues(typeof(FrequencyTypes))) {
+				cbxType.Items.Add(type);
+			}
+			cbxType.SelectedIndex = 0;
 
 			//Populate TimeOfDay and TimeOfWeek dateTimePicker controls.
 			DateTime now = DateTime.Now;
