@@ -30,11 +30,12 @@ namespace ServerManager.Lib.Schedules
          {
             // The stored item is looked up by Id, and the control gets a new ScheduleCfg built
             // from it rather than the stored instance.
-            cfg = this.dats.SchedulesDat.GetItem(cfg.Id);
-            if (cfg != null)
+            ScheduleCfg stored = this.dats.SchedulesDat.GetItem(cfg.Id);
+            if (stored != null)
             {
-               cfg = new ScheduleCfg(this.dats, cfg);
+               cfg = stored;
             }
+            cfg = new ScheduleCfg(this.dats, cfg);
 
             this.Text = String.Format("Schedule Properties - [{0}]",
                cfg.Name);
