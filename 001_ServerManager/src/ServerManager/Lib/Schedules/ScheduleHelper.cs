@@ -26,8 +26,8 @@ namespace ServerManager.Lib.Schedules {
             throw new Exception(string.Format(Properties.Resources.STR_NO_SCHEDULE_ASSIGNED_TO_TEMPLATE, templateCfg));
           }
           ScheduleCfg failureScheduleCfg = templateCfg.Dats.SchedulesDat.GetItem(btCfg.SchedulesCfg.FailureScheduleId);
-          if (failureScheduleCfg == null) {
-            // Without a failure schedule, failing hosts use the main schedule.
+          if (failureScheduleCfg == null || !btCfg.SchedulesCfg.FailureFrequencyEnabled) {
+            // Without a failure schedule or with failure frequency disabled, failing hosts use the main schedule.
             failureScheduleCfg = scheduleCfg;
           }
           // Monitor schedules must not be ranges.
