@@ -47,12 +47,13 @@ namespace ServerManager.Lib.Schedules
         return;
       }
 
-      // User and parent closes close straight away. Any other reason first asks to save, and
+      // Parent closes close straight away. Any other reason first asks to save, and
       // choosing Cancel there keeps the window open.
       TabbedMdiWindowCloseReason tabbedMdiWindowCloseReason = ((TabbedMdiWindowClosingEventArgs)e).Reason;
       switch (tabbedMdiWindowCloseReason)
       {
         case TabbedMdiWindowCloseReason.UserClosing:
+          break;
         case TabbedMdiWindowCloseReason.ParentClosing:
           {
             base.Close(e);
