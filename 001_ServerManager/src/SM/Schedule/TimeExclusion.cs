@@ -170,8 +170,8 @@ namespace SM.Schedule
             {
                 DateTime now = DateTime.Now;
                 now = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0, 0);
-                TimeOfDay day = new TimeOfDay(this.xbegin, now);
-                TimeOfDay day2 = new TimeOfDay(this.xend, now);
+                TimeOfDay day = new TimeOfDay(this.xbegin, now.AddHours(8.0));
+                TimeOfDay day2 = new TimeOfDay(this.xend, now.AddHours(17.0));
                 if (day.dt.Ticks == day2.dt.Ticks)
                 {
                     throw new Exception("Invalid exclusion time period. Start exclusion time can not be equal to stop exclusion time.");

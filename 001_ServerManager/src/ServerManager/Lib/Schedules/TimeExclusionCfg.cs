@@ -169,7 +169,7 @@ namespace ServerManager.Lib.Schedules
 
         #region Methods
         /// <summary>
-        /// Empty strings default to midnight here, not 08:00/17:00, so two empty times throw. An
+        /// Empty strings default to 08:00 for begin and 17:00 for end. An
         /// end earlier than the begin is moved to the next day: 22:00 and 06:00 give "Excluding
         /// 22:00 - 06:00" in the culture's short time format.
         /// </summary>
@@ -182,8 +182,8 @@ namespace ServerManager.Lib.Schedules
                 DateTime dt = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
 
                 //Get begin & end date
-                TimeOfDay begin = new TimeOfDay(xbegin, dt);
-                TimeOfDay end = new TimeOfDay(xend, dt);
+                TimeOfDay begin = new TimeOfDay(xbegin, dt.AddHours(8));
+                TimeOfDay end = new TimeOfDay(xend, dt.AddHours(17));
 
                 //Compare
                 if (begin.dt.Ticks == end.dt.Ticks)
