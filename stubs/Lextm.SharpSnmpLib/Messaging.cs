@@ -162,7 +162,7 @@ namespace Lextm.SharpSnmpLib.Messaging
             byte[] privParams = new byte[0];
             ISnmpData scopedData = scoped;
             if (priv)
-                scopedData = new OctetString(Privacy.Encrypt(scoped.ToBytes(), EngineId.GetRaw(), EngineBoots, out privParams));
+                scopedData = new OctetString(Privacy.Encrypt(scoped.ToBytes(), EngineId.GetRaw(), EngineBoots, EngineTime, out privParams));
             Sequence usm = new Sequence(new ISnmpData[] { EngineId, new Integer32(EngineBoots), new Integer32(EngineTime), UserName,
                 new OctetString(auth ? new byte[12] : new byte[0]), new OctetString(privParams) });
             Sequence header = new Sequence(new ISnmpData[] { new Integer32(MessageId), new Integer32(MaxSize), new OctetString(new[] { (byte)Level }), new Integer32(3) });
@@ -361,7 +361,8 @@ namespace Lextm.SharpSnmpLib.Messaging
             Sequence scoped = top[3] as Sequence;
             if ((level & Levels.Privacy) != 0)
             {
-                byte[] clear = privacy.Decrypt(((OctetString)top[3]).GetRaw(), engineId.GetRaw(), ((OctetString)usm[5]).GetRaw());
+                byte[] clear = privacy.Decrypt(((OctetString)top[3]).GetRaw(), engineId.GetRaw(),
+                    ((Integer32)usm[1]).ToInt32(), ((Integer32)usm[2]).ToInt32(), ((OctetString)usm[5]).GetRaw());
                 scoped = (Sequence)Ber.Read(new MemoryStream(clear));
             }
             PduData scopedPdu = (PduData)scoped[2];

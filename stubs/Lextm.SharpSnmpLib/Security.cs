@@ -1,5 +1,6 @@
 // Stand-in for Lextm.SharpSnmpLib.Security, which no package registry serves here: the SNMPv3
-// user-based security model of RFC 3414 (MD5/SHA1 keys and HMAC-96, DES-CBC privacy), written
+// user-based security model of RFC 3414 (MD5/SHA1 keys and HMAC-96, DES-CBC privacy) and AES-CFB
+// privacy of RFC 3826, written
 // from the callers' needs.
 using System;
 using System.Collections.Generic;
@@ -116,9 +117,9 @@ namespace Lextm.SharpSnmpLib.Security
         bool Encrypts { get; }
 
         /// <summary>Encrypts the scoped PDU; privacyParameters gets the salt to send.</summary>
-        byte[] Encrypt(byte[] scopedPdu, byte[] engineId, int engineBoots, out byte[] privacyParameters);
+        byte[] Encrypt(byte[] scopedPdu, byte[] engineId, int engineBoots, int engineTime, out byte[] privacyParameters);
 
-        byte[] Decrypt(byte[] data, byte[] engineId, byte[] privacyParameters);
+        byte[] Decrypt(byte[] data, byte[] engineId, int engineBoots, int engineTime, byte[] privacyParameters);
     }
 
     /// <summary>No privacy: the scoped PDU goes in clear text.</summary>
@@ -135,13 +136,13 @@ namespace Lextm.SharpSnmpLib.Security
         public IAuthenticationProvider AuthenticationProvider { get; private set; }
         public bool Encrypts { get { return false; } }
 
-        public byte[] Encrypt(byte[] scopedPdu, byte[] engineId, int engineBoots, out byte[] privacyParameters)
+        public byte[] Encrypt(byte[] scopedPdu, byte[] engineId, int engineBoots, int engineTime, out byte[] privacyParameters)
         {
             privacyParameters = new byte[0];
             return scopedPdu;
         }
 
-        public byte[] Decrypt(byte[] data, byte[] engineId, byte[] privacyParameters) { return data; }
+        public byte[] Decrypt(byte[] data, byte[] engineId, int engineBoots, int engineTime, byte[] privacyParameters) { return data; }
     }
 
     /// <summary>CBC-DES privacy (RFC 3414 8).</summary>
@@ -170,7 +171,7 @@ namespace Lextm.SharpSnmpLib.Security
             return des;
         }
 
-        public byte[] Encrypt(byte[] scopedPdu, byte[] engineId, int engineBoots, out byte[] privacyParameters)
+        public byte[] Encrypt(byte[] scopedPdu, byte[] engineId, int engineBoots, int engineTime, out byte[] privacyParameters)
         {
             int n = System.Threading.Interlocked.Increment(ref salt);
             privacyParameters = new[] { (byte)(engineBoots >> 24), (byte)(engineBoots >> 16), (byte)(engineBoots >> 8), (byte)engineBoots,
@@ -182,13 +183,64 @@ namespace Lextm.SharpSnmpLib.Security
                 return t.TransformFinalBlock(padded, 0, padded.Length);
         }
 
-        public byte[] Decrypt(byte[] data, byte[] engineId, byte[] privacyParameters)
+        public byte[] Decrypt(byte[] data, byte[] engineId, int engineBoots, int engineTime, byte[] privacyParameters)
         {
             if (privacyParameters.Length != 8 || data.Length % 8 != 0)
                 throw new SnmpException("Bad DES privacy parameters");
             using (DES des = Create(engineId, privacyParameters))
             using (ICryptoTransform t = des.CreateDecryptor())
                 return t.TransformFinalBlock(data, 0, data.Length);
+        }
+    }
+
+    /// <summary>CFB-AES-128 privacy (RFC 3826): the key is the first 16 bytes of the localized key,
+    /// the IV is engineBoots, engineTime and the 8-byte salt.</summary>
+    public sealed class AESPrivacyProvider : IPrivacyProvider
+    {
+        private static long salt = new Random().Next();
+        private readonly byte[] phrase;
+
+        public AESPrivacyProvider(OctetString phrase, IAuthenticationProvider auth)
+        {
+            this.phrase = phrase.GetRaw();
+            AuthenticationProvider = auth;
+        }
+
+        public IAuthenticationProvider AuthenticationProvider { get; private set; }
+        public bool Encrypts { get { return true; } }
+
+        private byte[] Cfb(byte[] data, byte[] engineId, int engineBoots, int engineTime, byte[] saltBytes, bool encrypt)
+        {
+            byte[] iv = BitConverter.GetBytes(engineBoots).Reverse().Concat(BitConverter.GetBytes(engineTime).Reverse()).Concat(saltBytes).ToArray();
+            byte[] result = new byte[data.Length];
+            using (Aes aes = Aes.Create())
+            {
+                aes.Mode = CipherMode.ECB;
+                aes.Padding = PaddingMode.None;
+                aes.Key = AuthenticationProvider.PasswordToKey(phrase, engineId).Take(16).ToArray();
+                using (ICryptoTransform t = aes.CreateEncryptor())
+                    for (int i = 0; i < data.Length; i += 16)
+                    {
+                        byte[] stream = t.TransformFinalBlock(iv, 0, 16);
+                        for (int j = i; j < Math.Min(i + 16, data.Length); j++)
+                            result[j] = (byte)(data[j] ^ stream[j - i]);
+                        Buffer.BlockCopy(encrypt ? result : data, i, iv, 0, Math.Min(16, data.Length - i));
+                    }
+            }
+            return result;
+        }
+
+        public byte[] Encrypt(byte[] scopedPdu, byte[] engineId, int engineBoots, int engineTime, out byte[] privacyParameters)
+        {
+            privacyParameters = BitConverter.GetBytes(System.Threading.Interlocked.Increment(ref salt)).Reverse().ToArray();
+            return Cfb(scopedPdu, engineId, engineBoots, engineTime, privacyParameters, true);
+        }
+
+        public byte[] Decrypt(byte[] data, byte[] engineId, int engineBoots, int engineTime, byte[] privacyParameters)
+        {
+            if (privacyParameters.Length != 8)
+                throw new SnmpException("Bad AES privacy parameters");
+            return Cfb(data, engineId, engineBoots, engineTime, privacyParameters, false);
         }
     }
 

@@ -93,7 +93,7 @@ namespace ServerManager.Lib.Snmp
                         break;
                     case PrivacyMethods.AES:
                         level |= Levels.Privacy | Levels.Reportable;
-                        privProvider = new DefaultPrivacyProvider(authProvider);
+                        privProvider = new AESPrivacyProvider(new OctetString(snmpClientCfg.PrivacyPassphrase), authProvider);
                         break;
                     default:
                         privProvider = new DefaultPrivacyProvider(authProvider);
@@ -193,7 +193,7 @@ namespace ServerManager.Lib.Snmp
                         break;
                     case PrivacyMethods.AES:
                         level |= Levels.Privacy | Levels.Reportable;
-                        privProvider = new DefaultPrivacyProvider(authProvider);
+                        privProvider = new AESPrivacyProvider(new OctetString(snmpClientCfg.PrivacyPassphrase), authProvider);
                         break;
                     default:
                         privProvider = new DefaultPrivacyProvider(authProvider);
