@@ -142,7 +142,7 @@ namespace ServerManager.Lib.StartupWizard
 
         protected virtual void OnNextClick()
         {
-            if (this.currentPageIndex < this.pages.Count)
+            if (this.currentPageIndex < this.pages.Count - 1)
             {
                 // The data is read before the index moves so it can be handed to the next page.
                 Object[] userData = this.currentPageCtrl.GetUserData();
