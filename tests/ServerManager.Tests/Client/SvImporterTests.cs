@@ -86,6 +86,28 @@ namespace ServerManager.Tests.Client
       }
     }
 
+    // Run again (Back, then Next on the execute page), the import builds templates for its own
+    // file's hosts only and counts this run alone.
+    [Fact]
+    public void ASecondDiskImportCountsAndBuildsOnlyItsOwnHosts()
+    {
+      using (var t = new TempDats())
+      {
+        var hostGroup = new HostGroupCfg(t.Dats, "Imported");
+        t.Dats.HostGroupsDat.AddItem(hostGroup, true);
+        var cfg = new DiskImporterCfg(t.Dats) { FileName = Path.Combine(t.Dir, "disks.txt"), TemplateType = TemplateTypes.DiskSpace };
+        File.WriteAllText(cfg.FileName, "\\\\srv1\\d$\r\n\\\\srv2\\e$\r\n");
+        cfg.HostGroupsCfg.Ids.Add(hostGroup.Id);
+        cfg.TemplateGroupCfg = (TemplateGroupCfg)t.Dats.TemplateGroupsDat.GetItem("Sample Templates");
+        cfg.Execute(this, ref cancel);
+
+        File.WriteAllText(cfg.FileName, "\\\\srv3\\f$\r\n");
+        cfg.Execute(this, ref cancel);
+        Assert.Single(cfg.TemplateCfgs);
+        Assert.Equal("Info: ========== Import complete: 1 hosts added, 0 host updated, 1 templates added, 0 errored ==========", messages.Last());
+      }
+    }
+
     // A bad line is named by its place in the file, counting the good lines and the lines
     // skipped before the start line.
     [Theory]

@@ -117,6 +117,9 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 			this.numberOfHostsAdded = 0;
 			this.numberOfHostsUpdated = 0;
 			this.numberOfErrors = 0;
+			this.numberOfTemplatesAdded = 0;
+			this.hashSet.Clear();
+			this.templateCfgs.Clear();
 			// CSV and TXT each have their own path; any other file type imports nothing.
 			FileTypes fileType = FileTypeHelper.GetFileType(this.FileName);
 			if (fileType == FileTypes.CSV)
