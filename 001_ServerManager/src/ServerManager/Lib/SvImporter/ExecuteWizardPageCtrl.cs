@@ -49,6 +49,9 @@ namespace ServerManager.Lib.SvImporter
 				{
 					throw new Exception("Import already in progress.");
 				}
+				cancel = false;
+				btnCancel.Text = "Cancel";
+				btnCancel.Enabled = true;
 				t = new BackgroundWorker();
 				t.DoWork += new DoWorkEventHandler(DoWork);
 				t.ProgressChanged += new ProgressChangedEventHandler(ProgressChanged);
@@ -97,6 +100,7 @@ namespace ServerManager.Lib.SvImporter
 				// The exception goes through ReportProgress so ProgressChanged shows it on the UI
 				// thread. The worker then completes normally and RunWorkerCompleted still runs.
 				t.ReportProgress(100, ex);
+				e.Result = ex;
 			}
 		}
 
@@ -129,10 +133,11 @@ namespace ServerManager.Lib.SvImporter
 			try
 			{
 				// Disabled for good, because this run can no longer be canceled.
-				btnCancel.Text = (!cancel) ? "Complete" : "Canceled";
+				bool failed = e.Result is Exception;
+				btnCancel.Text = failed ? "Failed" : ((!cancel) ? "Complete" : "Canceled");
 				btnCancel.Enabled = false;
-				// Only a disk import that was not canceled goes on to template configuration.
-				if (!cancel && cfg is DiskImporterCfg)
+				// Only a disk import that was not canceled and did not fail goes on to template configuration.
+				if (!failed && !cancel && cfg is DiskImporterCfg)
 				{
 					CBMessageBox.ShowInformation("Successfully imported.  You will now be re-directed to configure your new templates.");
 					new ServerManager.Lib.Templates.TemplateCfgForm(cfg.Dats, ((DiskImporterCfg)cfg).TemplateCfgs).ShowDialog(this);
