@@ -219,7 +219,13 @@ namespace ServerManager.Lib.Templates
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (mask == null ? 0 : mask.GetHashCode());
+                hash = hash * 31 + (friendlyName == null ? 0 : friendlyName.GetHashCode());
+                return hash;
+            }
         }
 
         public override string ToString()
