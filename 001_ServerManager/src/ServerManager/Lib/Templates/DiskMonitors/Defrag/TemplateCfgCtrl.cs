@@ -176,6 +176,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Defrag
             this.tabCtrl.SelectedIndex = 0;
             this.tabCtrl.Size = new System.Drawing.Size(640, 480);
             this.tabCtrl.TabIndex = 0;
+            this.tabCtrl.SelectedIndexChanged += new EventHandler(this.tabCtrl_SelectedIndexChanged);
 
             this.tpGeneral.Controls.Add(this.generalCtrl);
             this.tpGeneral.Location = new System.Drawing.Point(4, 22);
