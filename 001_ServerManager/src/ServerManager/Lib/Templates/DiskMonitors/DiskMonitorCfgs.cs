@@ -237,7 +237,8 @@ namespace ServerManager.Lib.Templates.DiskMonitors
 
 		/// <summary>
 		/// Works on the stored paths as they are, without host resolution, running the file-system
-		/// calls under impersonation for the parent's server.
+		/// calls under impersonation for each path's server (the parent's server when monitoring
+		/// subdirectories).
 		/// </summary>
 		public List<string> GetConfiguredDirectories()
 		{
@@ -247,11 +248,11 @@ namespace ServerManager.Lib.Templates.DiskMonitors
 			{
 				if (ignoreDirectoryNotFoundErrors)
 				{
-					Share share = new Share(parentDirectory);
-					using (Impersonation impersonation = new Impersonation(dats.HostsDat.GetItem(share.Server)))
+					paths = new List<string>();
+					foreach (string directory in directories)
 					{
-						paths = new List<string>();
-						foreach (string directory in directories)
+						Share share = new Share(directory);
+						using (Impersonation impersonation = new Impersonation(dats.HostsDat.GetItem(share.Server)))
 						{
 							if (Directory.Exists(directory))
 							{
