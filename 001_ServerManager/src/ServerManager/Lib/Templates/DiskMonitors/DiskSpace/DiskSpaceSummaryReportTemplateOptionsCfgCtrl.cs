@@ -309,6 +309,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       this.dtRangeCtrl.Name = "dtRangeCtrl";
       this.dtRangeCtrl.Size = new System.Drawing.Size(232, 72);
       this.dtRangeCtrl.TabIndex = 4;
+      this.dtRangeCtrl.ValueChanged += this.dtRangeCtrl_ValueChanged;
       // 
       // lblDateTimeRange
       // 
