@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using BinaryComponents.SuperList;
+using ServerManager.Lib.Templates.LogMonitors;
 using ServerManager.Lib.Templates.LogMonitors.EventLog;
 using ServerManager.Lib.Templates.LogMonitors.EventLog.Monitor;
 using ServerManager.Tests.Client;
@@ -29,6 +31,22 @@ namespace ServerManager.Tests.Templates
                 ListControl lst = (ListControl)typeof(MonitorActionsCtrl)
                     .GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ctrl);
                 Assert.Equal(1, lst.Items.Count);
+            }
+        }
+
+        // Move To Top on the middle rule keeps the order numbers gapless, so Move Up on the last rule then swaps it
+        // with the rule above it.
+        [Fact]
+        public void MoveUpAfterMoveToTopSwapsWithTheRuleAbove()
+        {
+            using (TempDats temp = new TempDats())
+            {
+                BaseFilterActionAssignmentCfgCollection rules = new LogCfg(temp.Dats, "Application", false).FilterActionAssignmentCfgCollection;
+                for (uint i = 0; i < 3; i++)
+                    rules.Add(new EventLogFilterActionAssignmentCfg(temp.Dats) { FilterId = i + 1, SortValue = (int)i });
+                rules.MoveToTop(rules[1]);
+                rules.MoveUp(rules[2]);
+                Assert.Equal(new uint[] { 2, 3, 1 }, rules.Items.Select(r => r.FilterId));
             }
         }
     }

@@ -166,7 +166,7 @@ namespace ServerManager.Lib.Templates.LogMonitors
             {
                 if (((faaCfg != items[i]) && (items[i] != faaCfg)) && (items[i].SortValue > 0))
                 {
-                    items[i].SortValue = i - 1;
+                    items[i].SortValue = (i > index) ? i - 1 : i;
                 }
             }
         }
@@ -212,7 +212,7 @@ namespace ServerManager.Lib.Templates.LogMonitors
             {
                 if ((faaCfg != items[i]) && (items[i] != faaCfg))
                 {
-                    items[i].SortValue = i + 1;
+                    items[i].SortValue = ((index < 0) || (i < index)) ? i + 1 : i;
                 }
             }
         }
