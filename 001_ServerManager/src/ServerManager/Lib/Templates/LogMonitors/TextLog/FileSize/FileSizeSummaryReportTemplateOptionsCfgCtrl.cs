@@ -98,7 +98,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize
             try
             {
                 // write values from member variables
-                foreach (FileSizeSummaryReportTemplateOptionsCfg cfg in cfgs)
+                foreach (FileSizeSummaryReportTemplateOptionsCfg cfg in typeCfgs)
                 {
                     // Indeterminate matches neither case, so every config keeps its own ShowChart
                     // value.
