@@ -51,7 +51,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.IdleFile
         }
 
         /// <summary>
-        /// Local matching. When not-found errors are ignored, no matches gives an empty list.
+        /// Matches the mask against the host's UNC path. When not-found errors are ignored, no matches gives an empty list.
         /// Otherwise, when nothing matched, the mask's parent folder is checked, and the method
         /// throws only when that folder is missing. If the folder exists, an empty list comes back
         /// without error.
@@ -61,7 +61,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.IdleFile
             List<String> files = new List<String>();
 
             // Compile the host filename pattern.
-            files.AddRange( PathPatternFileFinder.GetMatchingFiles( String.Empty, this.Key ) );
+            files.AddRange( PathPatternFileFinder.GetMatchingFiles( String.Empty, hostCfg.GetUncPath( this.Key ) ) );
 
             if( ignoreFileNotFoundErrors == false )
             {
