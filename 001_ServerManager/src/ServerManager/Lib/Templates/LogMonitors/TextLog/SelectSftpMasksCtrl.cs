@@ -224,15 +224,15 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
 		#region ValidateMask
 		private bool ValidateMask(String mask,bool showResults)
 		{
-			// Adding via btnAddPath passes showResults false, and a missing hostCfg also ends
-			// here, so the text is accepted without touching the host. Only the test path queries
-			// it.
-			if(!showResults || this.hostCfg == null)
-				return true;
-
 			String maskName = RenneNor.EscapePath(mask);
 			if(String.IsNullOrEmpty(maskName))
 				throw new Exception("Invalid directory or file.");
+
+			// Adding via btnAddPath passes showResults false, and a missing hostCfg also ends
+			// here, so a non-empty text is accepted without touching the host. Only the test path
+			// queries it.
+			if(!showResults || this.hostCfg == null)
+				return true;
 				
 			if(CBFile.IsMask(maskName))
 			{

@@ -203,7 +203,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
                     if( DialogResult.Yes == CBMessageBox.AskYesQuestion( Properties.Resources.CONFIRM_ADD_MASK ) )
                     {
                         // The add path calls ValidateMask with showResults false, so the mask is
-                        // not checked or listed a second time.
+                        // not looked up or listed a second time.
                         this.btnAddPath_Click( sender, e );
                     }
                 }
@@ -227,17 +227,17 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
 
         private bool ValidateMask( string mask, bool showResults )
         {
-            // Only a test (showResults true) checks the file system. Adding, and any path under
-            // the \\HOSTNAME\ placeholder, passes without a check.
-            if (!showResults || mask.StartsWith(@"\\HOSTNAME\"))
-                return true;
-
             // An empty escaped path throws, so the error is shown in a message box.
             string fileName = RenneNor.EscapePath(mask);
             if (string.IsNullOrEmpty(fileName))
             {
                 throw new Exception("Invalid directory or file.");
             }
+
+            // Only a test (showResults true) checks the file system. Adding, and any path under
+            // the \\HOSTNAME\ placeholder, passes without that check.
+            if (!showResults || mask.StartsWith(@"\\HOSTNAME\"))
+                return true;
 
             // It's a file mask
             if (CBFile.IsMask(fileName))
