@@ -48,5 +48,21 @@ namespace ServerManager.Tests.Templates
                 Assert.True(tc.BaseCfg.Scan);
             }
         }
+
+        // A server typed into the NTP editor's server box (not one of the listed ones) is the template's server.
+        [Fact]
+        public void NtpTypedServerIsStored()
+        {
+            using (TempDats t = new TempDats())
+            using (TemplateCfgCtrl editor = new TemplateCfgCtrl())
+            {
+                TemplateCfg tc = t.AddTemplate(null, TemplateTypes.Ntp);
+                editor.Initialize(t.Dats);
+                editor.Values = new System.Collections.Generic.List<TemplateCfg> { tc };
+
+                editor.Controls.Find("cbxNtpServer", true).OfType<ComboBox>().Single().Text = "ntp.example.org";
+                Assert.Equal("ntp.example.org", ((ServerManager.Lib.Templates.Ntp.NtpTemplateCfg)tc.BaseCfg).NtpServer);
+            }
+        }
     }
 }

@@ -445,6 +445,7 @@ namespace ServerManager.Lib.Templates.Ntp
 			this.cbxNtpServer.Size = new Size(344, 21);
 			this.cbxNtpServer.TabIndex = 2;
 			this.cbxNtpServer.SelectedIndexChanged += new EventHandler(this.cbxServer_SelectedIndexChanged);
+			this.cbxNtpServer.TextChanged += new EventHandler(this.cbxServer_SelectedIndexChanged);
 			// 
 			// lblServer
 			// 
