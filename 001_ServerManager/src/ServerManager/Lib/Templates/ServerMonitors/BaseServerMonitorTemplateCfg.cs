@@ -193,7 +193,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors
 
         /// <summary>
         /// Same reference returns early. Otherwise the base fields must match before the type check
-        /// and the error-actions comparison.
+        /// and the error-actions and error-rate comparisons.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -214,6 +214,15 @@ namespace ServerManager.Lib.Templates.ServerMonitors
             }
 
             if (!this.ErrorActionsCfg.Equals(sscfg.ErrorActionsCfg))
+            {
+                return false;
+            }
+
+            // ErrorRateCfg has no Equals of its own, so its settings are compared here.
+            if (this.errorRateCfg.ErrorRateEnabled != sscfg.ErrorRateCfg.ErrorRateEnabled
+                || this.errorRateCfg.ErrorRateUnits != sscfg.ErrorRateCfg.ErrorRateUnits
+                || this.errorRateCfg.ErrorRatePeriodValue != sscfg.ErrorRateCfg.ErrorRatePeriodValue
+                || this.errorRateCfg.ErrorRateThresholdValue != sscfg.ErrorRateCfg.ErrorRateThresholdValue)
             {
                 return false;
             }
