@@ -327,6 +327,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Cpu
             this.dtRangeCtrl.Name = "dtRangeCtrl";
             this.dtRangeCtrl.Size = new System.Drawing.Size(232, 72);
             this.dtRangeCtrl.TabIndex = 4;
+            this.dtRangeCtrl.ValueChanged += new System.EventHandler(this.dtRangeCtrl_ValueChanged);
             // 
             // CpuSummaryReportTemplateOptionsCfgCtrl
             // 
