@@ -161,7 +161,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Dnsbl
                 CBMessageBox.Show( ex );
             }
 
-            SetWaitCursor();
+            SetDefaultCursor();
         }
 
         /// <summary>
