@@ -226,9 +226,11 @@ namespace ServerManager.Lib.Templates.ServerMonitors
                     this.recoveryActionIdsCfgs = FkIdsCfgEnumerable.ToList();
                 }
 
+                this.initialized = false;
+
                 PopulateControls();
 
-                // This is set only after PopulateControls, so filling the controls on the first
+                // This is set only after PopulateControls, so filling the controls on any
                 // assignment raises no ValueChanged and writes nothing back.
                 this.initialized = true;
             }

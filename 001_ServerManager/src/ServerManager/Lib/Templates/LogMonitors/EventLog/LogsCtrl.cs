@@ -21,7 +21,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog
         /// <summary>
         /// Stays false until Values is first assigned. This keeps
         /// chkIgnoreLogNotFoundErrors_CheckStateChanged from changing the configs during designer
-        /// setup or the first population.
+        /// setup or any population.
         /// </summary>
         private bool initialized=false;
 
@@ -67,8 +67,9 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog
                 } else {
                     cfgs = value;
                 }
-                // Populating runs before initialized is set. The first time the check box is set
-                // from the configs, its handler returns early and does not write the value back.
+                // Populating runs with initialized cleared. Each time the check box is set from
+                // the configs, its handler returns early and does not write the value back.
+                initialized = false;
                 PopulateControls();
                 initialized = true;
             }
