@@ -170,8 +170,8 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DirectorySize
 
 			try
 			{
-        // The typed loop variable casts each entry in cfgs.
-        foreach (DirectorySizeSummaryReportTemplateOptionsCfg cfg in cfgs)
+        // Iterates typeCfgs, the entries of this options type only.
+        foreach (DirectorySizeSummaryReportTemplateOptionsCfg cfg in typeCfgs)
         {
           switch (chkShowConsumptionRate.CheckState)
           {

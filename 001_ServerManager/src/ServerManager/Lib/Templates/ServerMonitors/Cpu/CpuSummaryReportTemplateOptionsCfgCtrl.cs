@@ -52,7 +52,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Cpu
             {
                 // Update all cfgs
                 CpuSummarySortableColumns val = (CpuSummarySortableColumns)cbxSortBy.SelectedItem;
-                foreach (CpuSummaryReportTemplateOptionsCfg typeCfg in cfgs)
+                foreach (CpuSummaryReportTemplateOptionsCfg typeCfg in typeCfgs)
                 {
                     typeCfg.SortBy = val;
                 }
@@ -75,7 +75,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Cpu
             {
                 // Update all cfgs
                 SortOrders val = (SortOrders)cbxSortOrder.SelectedItem;
-                foreach (CpuSummaryReportTemplateOptionsCfg typeCfg in cfgs)
+                foreach (CpuSummaryReportTemplateOptionsCfg typeCfg in typeCfgs)
                 {
                     typeCfg.SortOrder = val;
                 }
@@ -104,7 +104,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Cpu
                 // Update all cfgs
                 bool val;
 
-                foreach (CpuSummaryReportTemplateOptionsCfg typeCfg in cfgs)
+                foreach (CpuSummaryReportTemplateOptionsCfg typeCfg in typeCfgs)
                 {
                     // The indeterminate state matches neither case, so each cfg keeps its own
                     // ShowHistory until the box is fully checked or unchecked.

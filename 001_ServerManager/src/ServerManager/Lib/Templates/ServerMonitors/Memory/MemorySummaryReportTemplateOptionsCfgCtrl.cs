@@ -140,7 +140,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Memory
 
 			try
 			{
-				foreach (MemorySummaryReportTemplateOptionsCfg cfg in cfgs)
+				foreach (MemorySummaryReportTemplateOptionsCfg cfg in typeCfgs)
 				{
 					// Indeterminate matches neither case, so each config's ShowHistory stays as it
 					// was. Turning history on also gives a config default date criteria if it had

@@ -85,7 +85,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter
 
 			try
 			{
-				foreach (PerformanceCounterSummaryReportTemplateOptionsCfg cfg in cfgs)
+				foreach (PerformanceCounterSummaryReportTemplateOptionsCfg cfg in typeCfgs)
 				{
 					// An indeterminate state matches neither case, so each config keeps its own
 					// ShowChart value.

@@ -88,7 +88,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Ping
 
 			try
 			{
-				foreach (PingSummaryReportTemplateOptionsCfg cfg in cfgs)
+				foreach (PingSummaryReportTemplateOptionsCfg cfg in typeCfgs)
 				{
 					// Indeterminate matches no case, so each config keeps its own ShowChart value.
 					switch (chkShowChart.CheckState)
