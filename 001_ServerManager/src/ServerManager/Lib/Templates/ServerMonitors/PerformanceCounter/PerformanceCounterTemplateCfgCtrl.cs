@@ -74,8 +74,8 @@ namespace ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter
 				IEnumerable<PerformanceCounterTemplateCfg> performanceCfgs = cfgs.Where(i => i.BaseCfg is PerformanceCounterTemplateCfg).Select(i => i.BaseCfg as PerformanceCounterTemplateCfg);
 				typeCfgs = performanceCfgs.ToList();
 
-				// Handlers that check initialized (operand, trigger, value) skip the writes that
-				// loading the controls would otherwise cause.
+				// Handlers that check initialized (category, instance, counter, operand, trigger,
+				// value) skip the writes that loading the controls would otherwise cause.
 				initialized = false;
 				PopulateControls();
 				initialized = true;
@@ -163,6 +163,8 @@ namespace ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter
 		{
 			try
 			{
+				if (!initialized) return;
+
 				SetWaitCursor();
 				// Instance and counter belong to the old category, so every cfg drops them before
 				// the lists are refilled.
@@ -192,6 +194,8 @@ namespace ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter
 		{
 			try
 			{
+				if (!initialized) return;
+
 				SetWaitCursor();
 				// The counter list depends on category and instance together, so changing the
 				// instance clears the counter.
@@ -216,6 +220,8 @@ namespace ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter
 		{
 			try
 			{
+				if (!initialized) return;
+
 				SetWaitCursor();
 				foreach (PerformanceCounterTemplateCfg typeCfg in typeCfgs)
 				{
