@@ -295,9 +295,6 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
         private List<FilterCfgItem> GetFilterCfgItems()
         {
             var cfgIds = typeCfgs.SelectMany(i => { return i.FilterItemCfgs; }, (i, n) => { return n.FilterCfgId; }).Distinct();
-            // This is the flat list of item configs from every report. The check states below are
-            // worked out per report instead.
-            var filterItemCfgs = typeCfgs.SelectMany(i => { return i.FilterItemCfgs; }, (i, n) => { return n; });
 
             List<FilterCfgItem> items = new List<FilterCfgItem>();
 
@@ -308,7 +305,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
                 // Ids with no entry in FiltersDat are left out of the list.
                 if(cfg != null)
                 {
-                    items.Add(new FilterCfgItem(cfg, GetReportsCheckState(cfg)));
+                    items.Add(new FilterCfgItem(cfg, GetCheckState(cfg)));
                 }
             }
             
@@ -316,45 +313,13 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
             return items.OrderBy(i => { return i.FilterCfg.Name; }).ToList();
         }
 
-        private CheckState GetReportsCheckState(FilterCfg filterCfg)
+        private CheckState GetCheckState(FilterCfg filterCfg)
         {
             int count = typeCfgs.Count(t => t.FilterItemCfgs.Any(n => n.FilterCfgId == filterCfg.Id));
 
             if (count == 0) return CheckState.Unchecked;
 
             return count == typeCfgs.Count ? CheckState.Checked : CheckState.Indeterminate;
-        }
-
-        private CheckState GetCheckState(FilterCfg filterCfg, List<ReportFilterItemCfg> items)
-        {
-            // Worked through the items in order. With filter 1 and item ids [1, 1] the result is
-            // Checked, [1, 2] gives Indeterminate, and [2, 3] or an empty list gives Unchecked.
-            // Once both a match and a non-match have been seen, the loop stops.
-            bool other = false;
-            bool self = false;
-            CheckState state = CheckState.Unchecked;
-
-            foreach (ReportFilterItemCfg itemCfg in items)
-            {
-                if (itemCfg.FilterCfgId == filterCfg.Id)
-                {
-                    self = true;
-                    state = CheckState.Checked;
-                }
-                else
-                {
-                    other = true;
-                    state = CheckState.Unchecked;
-                }
-
-                if (self && other)
-                {
-                    state = CheckState.Indeterminate;
-                    break;
-                }
-            }
-
-            return state;
         }
         
         public void OnSelectedFilteredChanged(object sender, List<FilterCfgItem> selectedItems)
