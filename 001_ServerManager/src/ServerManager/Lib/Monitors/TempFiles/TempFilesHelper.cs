@@ -153,24 +153,17 @@ namespace ServerManager.Lib.Monitors.TempFiles {
 		/// references are expanded on the target host.
 		/// </summary>
 		private string ExpandRegistryStringValue(ManagementClass mc, uint hkey, string key, string value) {
-			ManagementBaseObject inParams = mc.GetMethodParameters("GetExpandedStringValue");
-			inParams["hDefKey"] = hkey;
-			inParams["sSubKeyName"] = key;
-			inParams["sValueName"] = value;
+			// A value that is not REG_EXPAND_SZ is read again as a plain string.
+			foreach (string method in new[] { "GetExpandedStringValue", "GetStringValue" }) {
+				ManagementBaseObject inParams = mc.GetMethodParameters(method);
+				inParams["hDefKey"] = hkey;
+				inParams["sSubKeyName"] = key;
+				inParams["sValueName"] = value;
 
-			ManagementBaseObject outParams = mc.InvokeMethod("GetExpandedStringValue", inParams, null);
-			uint rc = Convert.ToUInt32(outParams["ReturnValue"]);
-			if (rc == 0) {
-				return outParams["sValue"].ToString();
-			}
-			inParams = mc.GetMethodParameters("GetStringValue");
-			inParams["hDefKey"] = hkey;
-			inParams["sSubKeyName"] = key;
-			inParams["sValueName"] = value;
-			outParams = mc.InvokeMethod("GetStringValue", inParams, null);
-			rc = Convert.ToUInt32(outParams["ReturnValue"]);
-			if (rc == 0) {
-				return outParams["sValue"].ToString();
+				ManagementBaseObject outParams = mc.InvokeMethod(method, inParams, null);
+				if (Convert.ToUInt32(outParams["ReturnValue"]) == 0) {
+					return outParams["sValue"].ToString();
+				}
 			}
 			return null;
 		}
