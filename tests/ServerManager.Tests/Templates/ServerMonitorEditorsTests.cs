@@ -64,5 +64,21 @@ namespace ServerManager.Tests.Templates
                 Assert.Equal("ntp.example.org", ((ServerManager.Lib.Templates.Ntp.NtpTemplateCfg)tc.BaseCfg).NtpServer);
             }
         }
+
+        // A process name typed into the Process Resources editor (not picked from the list) is the template's process.
+        [Fact]
+        public void ProcessResourcesTypedNameIsStored()
+        {
+            using (TempDats t = new TempDats())
+            using (TemplateCfgCtrl editor = new TemplateCfgCtrl())
+            {
+                TemplateCfg tc = t.AddTemplate(null, TemplateTypes.ProcessResources);
+                editor.Initialize(t.Dats);
+                editor.Values = new System.Collections.Generic.List<TemplateCfg> { tc };
+
+                editor.Controls.Find("cbxProcess", true).OfType<ComboBox>().Single().Text = "notepad.exe";
+                Assert.Equal("notepad.exe", ((ServerManager.Lib.Templates.ServerMonitors.ProcessResources.ProcessResourcesTemplateCfg)tc.BaseCfg).FileName);
+            }
+        }
     }
 }

@@ -178,8 +178,8 @@ namespace ServerManager.Lib.Templates.ServerMonitors.ProcessResources
     }
 
     /// <summary>
-    /// Wired to SelectedIndexChanged, not TextChanged, so it runs only when an item is picked from
-    /// the list.
+    /// Wired to TextChanged, so it runs when an item is picked from the list and when a name is
+    /// typed.
     /// </summary>
     private void cbxProcess_TextChanged(object sender, EventArgs e)
     {
@@ -704,7 +704,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.ProcessResources
       this.cbxProcess.Sorted = true;
       this.cbxProcess.TabIndex = 2;
       this.cbxProcess.DropDown += new System.EventHandler(this.cbxProcess_DropDown);
-      this.cbxProcess.SelectedIndexChanged += new System.EventHandler(this.cbxProcess_TextChanged);
+      this.cbxProcess.TextChanged += new System.EventHandler(this.cbxProcess_TextChanged);
       //
       // selectHostCtrl
       //
