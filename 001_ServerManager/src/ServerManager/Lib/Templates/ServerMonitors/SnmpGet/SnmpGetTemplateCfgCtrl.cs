@@ -468,7 +468,8 @@ namespace ServerManager.Lib.Templates.ServerMonitors.SnmpGet
             CBControl.SetTextBox(this.typeCfgs.Select(i => i.Oid).ToList<string>(), this.txtOid);
             CBControl.SetTextBox(this.typeCfgs.Select(i => i.Name).ToList<string>(), this.txtName);
 
-            // If any config is not new, the data type is locked. Nothing here enables it again.
+            // If any config is not new, the data type is locked. Otherwise it is enabled.
+            this.cbxDataType.Enabled = true;
             foreach (var oidCfg in this.cfgs)
                 if (!oidCfg.IsNew)
                     this.cbxDataType.Enabled = false;
