@@ -125,7 +125,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors
 
             // Placeholder only; the first config's type replaces it when i is 0.
             var ttc = TemplateTypes.Ping;
-            var onlyIdenticalTemplates = true;
+            var onlyIdenticalTemplates = this.cfgs.Count > 0;
             for (int i = 0; i < this.cfgs.Count; i++)
             {
                 if (i == 0)
