@@ -165,8 +165,8 @@ namespace ServerManager.Lib.Reports
 
 
         /// <summary>
-        /// Reads the packet format written by SerializeToPacket. Each flag must match whether the
-        /// sender wrote that list. When a flag is false, that list is not read and stays null.
+        /// Reads the packet format written by SerializeToPacket, which writes both lists. When a
+        /// flag is false, that list is not kept and stays null.
         /// </summary>
         public ReportCfg(Dats dats, BinaryReader br, bool loadHostAssignments, bool loadHostGroupAssignments)
         : base(dats, dats.ReportGroupsDat, br)
@@ -207,6 +207,13 @@ namespace ServerManager.Lib.Reports
                     uint id = br.ReadUInt32();
                     assignedHostIds.Add(id);
                 }
+            }
+            else if (loadHostGroupAssignments)
+            {
+                // Step over the host ids so the group count is read from its own place.
+                int count = br.ReadInt32();
+                for (int i = 0; i < count; i++)
+                    br.ReadUInt32();
             }
 
             if (loadHostGroupAssignments)

@@ -146,8 +146,8 @@ namespace ServerManager.Lib.Templates
         /// <summary>
         /// Packet layout, as written by SerializeToPacket: the same header and body, then a host id
         /// count with the ids, then a host-group id count with the ids. The groups come after the
-        /// hosts. A reader that skips hosts but reads groups would take the host count as the group
-        /// count. A list whose flag is false is left unset here.
+        /// hosts. A reader that skips hosts but reads groups steps over the host ids first. A list
+        /// whose flag is false is left unset here.
         /// </summary>
         public TemplateCfg(Dats dats, BinaryReader br, bool loadHostAssignments, bool loadHostGroupAssignments)
             : base(dats, dats.TemplateGroupsDat, br)
@@ -177,6 +177,15 @@ namespace ServerManager.Lib.Templates
                 for (int i = 0; i < count; ++i)
                 {
                     assignedHostIds.Add(br.ReadUInt32());
+                }
+            }
+            else if (loadHostGroupAssignments)
+            {
+                // Step over the host ids so the group count is read from its own place.
+                int count = br.ReadInt32();
+                for (int i = 0; i < count; ++i)
+                {
+                    br.ReadUInt32();
                 }
             }
             if (loadHostGroupAssignments)
