@@ -249,7 +249,7 @@ namespace ServerManager.Lib.Templates.WindowsSslCertExpiration
           certs.Add(item.Cert); 
         }
 
-        if (RightMouseButtonClicked != null)
+        if (e.Button == MouseButtons.Right && RightMouseButtonClicked != null)
         {
           RightMouseButtonClicked(certs);
         }

@@ -106,8 +106,8 @@ namespace ServerManager.Lib.Templates.WindowsSslCertExpiration
         }
 
         /// <summary>
-        /// This fires on every mouse button and passes every selected certificate, and an empty
-        /// list when nothing is selected. Subscribers are not told which button was released.
+        /// This fires on the right mouse button only and passes every selected certificate, and an
+        /// empty list when nothing is selected.
         /// </summary>
         private void lst_MouseUp(object sender, MouseEventArgs e)
         {
@@ -116,7 +116,7 @@ namespace ServerManager.Lib.Templates.WindowsSslCertExpiration
                 List<X509Certificate2> certs = new List<X509Certificate2>();
                 foreach (RowIdentifier item in this.SelectedItems)
                     certs.Add(((MyListItem)item.Items[0]).Cert);
-                if (this.RightMouseButtonClicked != null)
+                if (e.Button == MouseButtons.Right && this.RightMouseButtonClicked != null)
                     RightMouseButtonClicked(certs);
             }
             catch (Exception ex)
