@@ -243,9 +243,8 @@ namespace ServerManager.Lib.TreeNodes
 
             // Check to see if it is a background thread
             BaseTemplateTypeCfg baseTemplateCfg = templateCfg.BaseCfg;
-            // If BaseCfg is null, the first test is false, so RequiresDedicatedThread is then
-            // called on null and throws.
-            if ((baseTemplateCfg != null && baseTemplateCfg.Scan == false) || baseTemplateCfg.RequiresDedicatedThread(monitorState))
+            // If BaseCfg is null, the thread check is skipped and the plain state icon is kept.
+            if (baseTemplateCfg != null && (baseTemplateCfg.Scan == false || baseTemplateCfg.RequiresDedicatedThread(monitorState)))
             {
                 // The thread offset is added only when a dedicated thread is required; a Scan
                 // value of false on its own changes nothing.
@@ -279,7 +278,7 @@ namespace ServerManager.Lib.TreeNodes
 
             // Check to see if it is a background thread
             BaseTemplateTypeCfg baseTemplateCfg = templateCfg.BaseCfg;
-            if ((baseTemplateCfg != null && baseTemplateCfg.Scan == false) || baseTemplateCfg.RequiresDedicatedThread(e.MonitorState))
+            if (baseTemplateCfg != null && (baseTemplateCfg.Scan == false || baseTemplateCfg.RequiresDedicatedThread(e.MonitorState)))
             {
                 if (baseTemplateCfg.RequiresDedicatedThread(e.MonitorState))
                 {
