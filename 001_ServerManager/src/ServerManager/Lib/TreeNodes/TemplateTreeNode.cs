@@ -41,7 +41,7 @@ namespace ServerManager.Lib.TreeNodes
       Text = cfg.Name;
       //Add place holder node so we can display the children arrow but don't load the children 
       //until the node is expanded. Only add if not being used as a drop-down.
-      if ((mainForm != null) && (parentTN.Branch is TemplateGroupTreeNode)) Nodes.Add(new EmptyTreeNode(mainForm)); 
+      if ((mainForm != null) && (parentTN != null) && (parentTN.Branch is TemplateGroupTreeNode)) Nodes.Add(new EmptyTreeNode(mainForm)); 
     }
     public TemplateCfg Cfg
     {
@@ -66,6 +66,7 @@ namespace ServerManager.Lib.TreeNodes
     public void AfterLabelEdit(NodeLabelEditEventArgs e)
     {
       //if the user canceled the edit then e.Label will be null.
+      if (e.Label == null) return;
       var curCfg = new TemplateCfg(cfg);
       curCfg.Name = e.Label;
       cfg.Dats.TemplatesDat.SetItem(curCfg, true);
