@@ -66,8 +66,8 @@ namespace ServerManager.Lib.TreeNodes
 			// placeholder, throws InvalidCastException.
 			foreach (TextLogMonitorMaskItemTreeNode etiTn in this.Nodes)
 			{
-				// The id here uses HostCfg.Name, whereas the file node's own id uses HostCfg.Host.
-				rlis.Add(new RepositoryTextLogId(dpCfg, container.HostCfg.Name, etiTn.FileName));
+				// The id here uses HostCfg.Host, as the file node's own id does.
+				rlis.Add(new RepositoryTextLogId(dpCfg, container.HostCfg.Host, etiTn.FileName));
 			}
 
 			// An empty mask fails with a "no entries" message and does not open an empty merge.
