@@ -501,11 +501,11 @@ namespace ServerManager.Lib.Views.EventLogs
                     }
                 case CollapseOrderTypes.Oldest:
                     {
-                        // Oldest keeps the earliest entry of each group, and groups only by source
-                        // and event id. Here the same event from different hosts or logs folds
-                        // into one row.
+                        // Oldest keeps the earliest entry of each group, and groups by host, log,
+                        // source and event id. Here the same event from different hosts or logs
+                        // stays as separate rows.
                         var collapsed = from i in items.OrderBy(i => i.Entry.DateTime)
-                                        group i by new { i.Entry.Source, i.Entry.EventId } into Record
+                                        group i by new { i.Entry.Host, i.Log, i.Entry.Source, i.Entry.EventId } into Record
                                         select new { Record.Key, Record };
                         foreach (var group in collapsed)
                         {
