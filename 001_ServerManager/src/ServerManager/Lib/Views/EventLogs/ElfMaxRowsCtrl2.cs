@@ -689,6 +689,7 @@ namespace ServerManager.Lib.Views.EventLogs
 
                 if (!RePopulate())
                 {
+                    this.selectedFilterCfg = selectedFilterCfgOld;
                     selectFilterCommand.Text = selectedFilterCfgOld.Name;
                     return;
                 }
@@ -705,6 +706,7 @@ namespace ServerManager.Lib.Views.EventLogs
 
                 if (!RePopulate())
                 {
+                    this.selectedFilterCfg = selectedFilterCfgOld;
                     if (selectedFilterCfgOld == null)
                     {
                         selectFilterCommand.SelectedIndex = 0;

@@ -603,6 +603,7 @@ namespace ServerManager.Lib.Views.EventLogs
                 if (!RePopulate())
                 {
                     // A refused read puts the previous filter's name back in the combo.
+                    selectedFilterCfg = oldFilterCfg;
                     bcc.Text = oldFilterCfg.Name;
                 }
             }
@@ -611,6 +612,7 @@ namespace ServerManager.Lib.Views.EventLogs
                 selectedFilterCfg = newFilterCfg;
                 if (!RePopulate())
                 {
+                    selectedFilterCfg = oldFilterCfg;
                     if (oldFilterCfg == null)
                     {
                         bcc.SelectedIndex = 0;

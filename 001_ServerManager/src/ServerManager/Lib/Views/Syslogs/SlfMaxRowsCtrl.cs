@@ -607,6 +607,7 @@ namespace ServerManager.Lib.Views.Syslogs
                 if (!RePopulate())
                 {
                     // Set the selected index back to the selected filter state.
+                    selectedFilterCfg = oldFilter;
                     cbCmd.Text = oldFilter.Name;
                 }
             }
@@ -623,6 +624,7 @@ namespace ServerManager.Lib.Views.Syslogs
 
                 if (!RePopulate())
                 {
+                    selectedFilterCfg = oldFilter;
                     if (oldFilter == null)
                     {
                         // Select no filter.

@@ -470,6 +470,7 @@ public class SyslogConsolidationMaxRowsCtrl : BaseSyslogViewCtrl, ISyslogReaderC
 		if (newValue==null && selectedFilterCfg != null) {
 			selectedFilterCfg=newValue;
 			if (!RePopulate()) {
+				selectedFilterCfg=originalValue;
 				((BarCommand)selectedFilterCommand).Text=originalValue.Name;
 				return;
 			}
@@ -483,6 +484,7 @@ public class SyslogConsolidationMaxRowsCtrl : BaseSyslogViewCtrl, ISyslogReaderC
 			// A refused read (one already pending) puts the combobox back: to the first item if
 			// there was no filter, or to the previous filter's name.
 			if (!RePopulate()) {
+				selectedFilterCfg=originalValue;
 				if (originalValue==null) {
 					selectedFilterCommand.SelectedIndex=0;
 				} else {

@@ -430,6 +430,7 @@ namespace ServerManager.Lib.Views.TextLogs
 				if(!RePopulate())
 				{
 					// prevFilterCfg is non-null in this branch, so its name can be restored.
+					selectedFilterCfg=prevFilterCfg;
 					command.Text=prevFilterCfg.Name;
 				}
 			}
@@ -440,6 +441,7 @@ namespace ServerManager.Lib.Views.TextLogs
 				if(!RePopulate())
 				{
 					//Select the previously selected filter
+					selectedFilterCfg=prevFilterCfg;
 					if(prevFilterCfg==null) command.SelectedIndex=0;
 					else command.Text=prevFilterCfg.Name;
 				}
