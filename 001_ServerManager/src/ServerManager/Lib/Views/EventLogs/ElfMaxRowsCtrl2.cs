@@ -1276,7 +1276,7 @@ namespace ServerManager.Lib.Views.EventLogs
             if (pageLatestPosition == 0)
                 return;
 
-            if (pageLatestPosition == totalEntryCount)
+            if (pageOldestPosition == totalEntryCount)
                 return;
 
             lc.Active = true;

@@ -1110,9 +1110,9 @@ namespace ServerManager.Lib.Views.EventLogs
             if (lc.Active) { return; }
             // A latest position of 0 means no page has arrived yet (see ResetPaging).
             if (pageLatestPosition == 0) { return; }
-            // If the newest entry on this page is already the last consolidated entry, nothing
+            // If the oldest entry on this page is already the last consolidated entry, nothing
             // follows it.
-            if (pageLatestPosition == totalEntryCount) { return; }
+            if (pageOldestPosition == totalEntryCount) { return; }
             lc.Active = true;
             // The next page starts just past the oldest entry shown. With a range of 1 - 10000 the
             // read starts at 10001.

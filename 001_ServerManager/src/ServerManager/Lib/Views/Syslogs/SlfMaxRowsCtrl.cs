@@ -1091,7 +1091,7 @@ namespace ServerManager.Lib.Views.Syslogs
                 return;
             }
 
-            if (pageLatestPosition == totalEntryCount)
+            if (pageOldestPosition == totalEntryCount)
             {
                 return;
             }

@@ -786,7 +786,7 @@ public class SyslogConsolidationMaxRowsCtrl : BaseSyslogViewCtrl, ISyslogReaderC
 		if (pageLatestPosition==0) {
 			return;
 		}
-		if (pageLatestPosition==totalEntryCount) {
+		if (pageOldestPosition==totalEntryCount) {
 			return;
 		}
 		lc.Active=true;

@@ -661,7 +661,7 @@ namespace ServerManager.Lib.Views.TextLogs
 
 			//Do not go beyond the end of file
 			if(pageLatestPosition==0) return;
-			if(pageLatestPosition==totalEntryCount) return;
+			if(pageOldestPosition==totalEntryCount) return;
 
 			lc.Active=true;
 
