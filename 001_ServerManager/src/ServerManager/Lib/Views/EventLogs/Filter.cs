@@ -279,6 +279,9 @@ namespace ServerManager.Lib.Views.EventLogs
 			// For the most part assume that this is a 'normal' wildcard string and convert into 
 			//	a Regex string
             
+			// Replace '\' with '\\' (this must come first)
+			mask = mask.Replace("\\","\\\\");
+
 			// Change the '[' to indicate just that (But don't
 			//	allow a character range)
 			mask = mask.Replace("[","\\[");
