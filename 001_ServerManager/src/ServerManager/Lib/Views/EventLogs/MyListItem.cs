@@ -158,8 +158,8 @@ namespace ServerManager.Lib.Views.EventLogs
     }
     public void SerializeOut(BinaryWriter bw)
     {
-      // Writes the entry, then the duplicate count (0 when there are none), then each duplicate's
-      // entry.
+      // Writes the entry, then the duplicate count (0 when there are none), then each duplicate in
+      // the same layout.
       cbEventLogEntry.SerializeOutToPacket(bw);
       if (this.Duplicates == null || this.Duplicates.Count == 0)
       {
@@ -170,7 +170,7 @@ namespace ServerManager.Lib.Views.EventLogs
         bw.Write(this.Duplicates.Count);
         foreach (MyListItem m in this.Duplicates)
         {
-          m.cbEventLogEntry.SerializeOut(bw);
+          m.SerializeOut(bw);
         }
       }
     }
