@@ -608,13 +608,13 @@ namespace ServerManager.Lib.Views.Syslogs
 				}
 
 				// Equal After and Before times are accepted. Only a reversed range is rejected.
-				if (chkAfter.Checked && chkBefore.Checked && dtAfter.Value > dtBefore.Value)
+				if (cbxTime.Text == "Specify time" && chkAfter.Checked && chkBefore.Checked && dtAfter.Value > dtBefore.Value)
 				{
 					throw new Exception("The after time is greater than the before time.");
 				}
 
-				filter.UseAfter = chkAfter.Checked;
-				filter.UseBefore = chkBefore.Checked;
+				filter.UseAfter = cbxTime.Text == "Specify time" && chkAfter.Checked;
+				filter.UseBefore = cbxTime.Text == "Specify time" && chkBefore.Checked;
 				// Both times are copied even when unchecked. UseAfter and UseBefore decide whether
 				// they apply.
 				filter.After = dtAfter.Value;
