@@ -904,7 +904,7 @@ namespace ServerManager.Lib.Views.EventLogs
                 if (this.IsLevelShown(entry))
                 {
                     this.lst.AddItem(new MyListItem(entry), true);
-                    if (this.lst.Items.Count == MAX_ROWS)
+                    if (this.lst.Items.Count >= MAX_ROWS)
                     {
                         this.TruncateListViewItems();
                     }

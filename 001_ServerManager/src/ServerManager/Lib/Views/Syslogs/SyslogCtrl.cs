@@ -979,7 +979,7 @@ namespace ServerManager.Lib.Views.Syslogs
 						showWarning && (entry.Priority == Priority.Notice || entry.Priority == Priority.Warning))
 					{
 						lst.AddItem(new MyListItem(entry), true);
-						if (lst.Items.Count == MAX_ROWS)
+						if (lst.Items.Count >= MAX_ROWS)
 						{
 							this.TruncateListViewItems();
 						}
