@@ -82,8 +82,9 @@ namespace ServerManager.Lib.Views.Syslogs
             {
                 bw.Write(Items.Count);
                 // The reader expects this byte only when the count is non-zero. An empty list
-                // writes 0 followed by 0, and the reader takes the second 0 as the next field.
-                bw.Write((byte)0); // MyListItem constructor version byte version
+                // writes only the count.
+                if (Items.Count > 0)
+                    bw.Write((byte)0); // MyListItem constructor version byte version
                 foreach (MyListItem myListItem in Items)
                 {
                     myListItem.SerializeOut(bw);
