@@ -79,9 +79,12 @@ namespace ServerManager.Lib.Views.Syslogs
             else
             {
                 bw.Write(Items.Count);
-                // This byte is written even for an empty list, but the reader skips it when the
-                // count is 0, so the stream goes out of step.
-                bw.Write((byte)0); // MyListItem constructor version byte version
+                // This byte is written only when items follow, matching the reader, which skips it
+                // when the count is 0.
+                if (Items.Count > 0)
+                {
+                    bw.Write((byte)0); // MyListItem constructor version byte version
+                }
                 foreach (MyListItem myListItem in Items)
                 {
                     myListItem.SerializeOut(bw);
