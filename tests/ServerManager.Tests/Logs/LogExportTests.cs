@@ -138,6 +138,10 @@ namespace ServerManager.Tests.Logs
         Action next;
         while (lc.Active && window.Queue.TryTake(out next, 10000))
           next();
+        // Last Page lists 2101-2500.
+        typeof(TextLogCtrl).GetMethod("ViewLastPage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+        while (lc.Active && window.Queue.TryTake(out next, 10000))
+          next();
         // The first press selects the first row, the second reads the page before it.
         view.ViewPreviousPage();
         view.ViewPreviousPage();
@@ -147,7 +151,26 @@ namespace ServerManager.Tests.Logs
         StopReader(view);
       }
       string[] csv = File.ReadAllLines(Path.Combine(dir, "view.csv"));
-      Assert.Equal(Enumerable.Range(1201, 800).Select(i => ",FLD-" + i.ToString("0000")).ToArray(), csv.Skip(5).Select(l => l.Substring(l.LastIndexOf(","))).ToArray());
+      Assert.Equal(Enumerable.Range(1701, 800).Select(i => ",FLD-" + i.ToString("0000")).ToArray(), csv.Skip(5).Select(l => l.Substring(l.LastIndexOf(","))).ToArray());
+    }
+
+    // Opening a .log longer than one read batch (400 entries) lists it from its first entry, up to 2000 rows.
+    [Fact]
+    public void OpenedTextLogListsItsFirstEntries()
+    {
+      string log = Path.Combine(dir, "app.log");
+      File.WriteAllLines(log, Enumerable.Range(1, 1000).Select(i => "FLD-" + i.ToString("0000")));
+      using (var view = new TextLogCtrl())
+      {
+        WindowThread window = Open(view, log);
+        var lc = (ServerManager.Lib.Forms.LoadingCircle)typeof(TextLogCtrl).GetField("lc", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        var lst = (ListControl)typeof(TextLogCtrl).GetField("lst", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view);
+        Action next;
+        while (lc.Active && window.Queue.TryTake(out next, 10000))
+          next();
+        Assert.Equal(Enumerable.Range(1, 1000).Select(i => "FLD-" + i.ToString("0000")).ToArray(), lst.Items.ToArray().Cast<ServerManager.Lib.Views.TextLogs.MyListItem>().Select(m => m.Entry.Message).ToArray());
+        StopReader(view);
+      }
     }
 
     // The view's Export through the Save dialog, as the type picked there to dir\view.

@@ -1169,6 +1169,7 @@ namespace ServerManager.Lib.Views.TextLogs
     {
       lock(this.pendingCmds)
       {
+        this.signalTailStop = false;
         this.isTailing = true;
         this.pendingCmds.Enqueue(new CmdObject(Cmds.START_TAIL));
         this.threadEvent.Set();
@@ -1869,7 +1870,7 @@ namespace ServerManager.Lib.Views.TextLogs
           chunk.Add(item);
           if(chunk.Count == READ_CHUNK)
           {
-            this.t.ReportProgress(0, new ThreadData(this.threadEntryCount, chunk, Cmds.INIT_STATUS));
+            this.t.ReportProgress(0, new ThreadData(this.threadEntryCount, chunk, Cmds.INIT_STATUS, false, entriesRead < READ_CHUNK));
             // Sleep(1) yields so the UI thread can process the report.
             System.Threading.Thread.Sleep(1);
             // A new list is started because the reported one now belongs to the UI.
@@ -1885,7 +1886,7 @@ namespace ServerManager.Lib.Views.TextLogs
 
         if(chunk.Count > 0)
         {
-          this.t.ReportProgress(0, new ThreadData(this.threadEntryCount, chunk, Cmds.INIT_STATUS));
+          this.t.ReportProgress(0, new ThreadData(this.threadEntryCount, chunk, Cmds.INIT_STATUS, false, entriesRead < READ_CHUNK));
           System.Threading.Thread.Sleep(1);
         }
 
@@ -1914,6 +1915,10 @@ namespace ServerManager.Lib.Views.TextLogs
               count++;
             }
           }
+          else
+          {
+            break;
+          }
         }
 
         // Rewound so that later commands start from the known position 0.
@@ -1941,8 +1946,8 @@ namespace ServerManager.Lib.Views.TextLogs
         return;
       }
 
-      // clearPreviousEntries is true, so each batch replaces the rows already listed.
-      DisplayEntries(chunk, false, true);
+      // Only the first batch clears the rows already listed; later batches are appended.
+      DisplayEntries(chunk, false, rd.ClearPreviousEntries);
     }
 
     private void InitComplete(ThreadData rd)
@@ -2009,6 +2014,7 @@ namespace ServerManager.Lib.Views.TextLogs
       catch(Exception ex)
       {
         Status(Priority.Error, string.Format("Error reading file.  {0}", ex.Message));
+        this.t.ReportProgress(0, new ThreadData(this.threadEntryCount, Cmds.READ_PAGE_COMPLETE));
       }
     }
 
@@ -2147,6 +2153,7 @@ namespace ServerManager.Lib.Views.TextLogs
       catch(Exception ex)
       {
         Status(Priority.Error, string.Format("Error reading file.  {0}", ex.Message));
+        this.t.ReportProgress(0, new ThreadData(this.threadEntryCount, Cmds.FIND_COMPLETE));
       }
     }
 
@@ -2233,6 +2240,7 @@ namespace ServerManager.Lib.Views.TextLogs
       catch(Exception ex)
       {
         Status(Priority.Error, string.Format("Error reading previous page.  {0}", ex.Message));
+        this.t.ReportProgress(0, new ThreadData(new List<MyListItem>(), Cmds.READ_PREVIOUS_PAGE_COMPLETE));
       }
     }
 
@@ -2312,6 +2320,7 @@ namespace ServerManager.Lib.Views.TextLogs
       catch(Exception ex)
       {
         Status(Priority.Error, string.Format("Error reading file.  {0}", ex.Message));
+        this.t.ReportProgress(0, new ThreadData(this.threadEntryCount, Cmds.READ_LAST_PAGE_COMPLETE));
       }
     }
 
@@ -2337,7 +2346,6 @@ namespace ServerManager.Lib.Views.TextLogs
     {
       try
       {
-        this.signalTailStop = false;
         Status(Priority.Info, "Initializing tail...");
 
         ReadLastPage();
@@ -2465,7 +2473,10 @@ namespace ServerManager.Lib.Views.TextLogs
         {
           break;
         }
-        this.ReadEntry();
+        if(this.ReadEntry() == null)
+        {
+          break;
+        }
       }
     }
 
@@ -2489,7 +2500,8 @@ namespace ServerManager.Lib.Views.TextLogs
           // ENDS_WITH_NO_CRLF: the text is read character by character, so the delimiter may end
           // mid-line. Text read up to end of stream is kept in lastReadLine and placed in front
           // once the delimiter arrives.
-          string text = string.Empty;
+          string text = this.lastReadLine ?? string.Empty;
+          this.lastReadLine = null;
           while(!this.sr.EndOfStream)
           {
             int x = this.sr.Read();
