@@ -108,8 +108,8 @@ namespace ServerManagerLibrary {
         }
 
         /// <summary>
-        /// Adds or removes the literal "Owner" cell without changing the clm* indices, so stored
-        /// indices can point at a shifted cell afterwards.
+        /// Adds or removes the literal "Owner" cell without changing the clm* indices; an "Owner"
+        /// cell at the mask index is replaced with the mask text instead of being removed.
         /// </summary>
         public bool IsOwner {
             get { return isOwner; }
@@ -122,8 +122,12 @@ namespace ServerManagerLibrary {
                     }
                 }
                 else {
-                    if (columns.Contains(OWNER)) {
-                        columns.Remove(OWNER);
+                    int ownerIndex = columns.IndexOf(OWNER);
+                    if (ownerIndex > -1 && ownerIndex == clmPermissions) {
+                        columns[ownerIndex] = Enum.Format(typeof(AccessMask), accessMask, "g");
+                    }
+                    else if (ownerIndex > -1) {
+                        columns.RemoveAt(ownerIndex);
                     }
                 }
             }
@@ -390,7 +394,7 @@ namespace ServerManagerLibrary {
             // as dt.Columns.
             foreach (DataColumnEx dcx in dt.Columns) {
                 if (dcx.Key == "HOST") {
-                    items.Add(hostModel.ToString());
+                    items.Add(hostModel == null ? null : hostModel.ToString());
                 }
                 else if (dcx.Key == "PATH") {
                     items.Add(this.Path);
