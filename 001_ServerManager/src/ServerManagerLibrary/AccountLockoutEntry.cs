@@ -234,7 +234,7 @@ namespace ServerManagerLibrary
 
 			if (buf.Contains("{HOST}"))
 			{
-				buf = buf.Replace("{HOST}", Entry.DisplayHost);
+				buf = buf.Replace("{HOST}", isHtml ? System.Net.WebUtility.HtmlEncode(Entry.DisplayHost) : Entry.DisplayHost);
 			}
 
 			if (buf.Contains("{LOCKED}"))
@@ -245,17 +245,17 @@ namespace ServerManagerLibrary
 
 			if (buf.Contains("{USER}"))
 			{
-				buf = buf.Replace("{USER}", Account);
+				buf = buf.Replace("{USER}", isHtml ? System.Net.WebUtility.HtmlEncode(Account) : Account);
 			}
 
 			if (buf.Contains("{CALLER_HOST}"))
 			{
-				buf = buf.Replace("{CALLER_HOST}", CallerComputerName);
+				buf = buf.Replace("{CALLER_HOST}", isHtml ? System.Net.WebUtility.HtmlEncode(CallerComputerName) : CallerComputerName);
 			}
 
 			if (buf.Contains("{UNLOCKED_BY}"))
 			{
-				buf = buf.Replace("{UNLOCKED_BY}", LastUnlockedBy);
+				buf = buf.Replace("{UNLOCKED_BY}", isHtml ? System.Net.WebUtility.HtmlEncode(LastUnlockedBy) : LastUnlockedBy);
 			}
 
 			if (buf.Contains("{UNLOCK_DATE_TIME}"))

@@ -332,7 +332,7 @@ namespace ServerManagerLibrary
         {
             if (buf.Contains("{HOST}"))
             {
-                buf = buf.Replace("{HOST}", this.Host);
+                buf = buf.Replace("{HOST}", isHtml ? System.Net.WebUtility.HtmlEncode(this.Host) : this.Host);
             }
 
             if (buf.Contains("{DATE}"))
@@ -347,17 +347,17 @@ namespace ServerManagerLibrary
 
             if (buf.Contains("{LOG}"))
             {
-                buf = buf.Replace("{LOG}", this.Log);
+                buf = buf.Replace("{LOG}", isHtml ? System.Net.WebUtility.HtmlEncode(this.Log) : this.Log);
             }
 
             if (buf.Contains("{MESSAGE}"))
             {
-                buf = buf.Replace("{MESSAGE}", this.Message);
+                buf = buf.Replace("{MESSAGE}", isHtml ? System.Net.WebUtility.HtmlEncode(this.Message) : this.Message);
             }
 
             if (buf.Contains("{NOTES}"))
             {
-                buf = buf.Replace("{NOTES}", this.Notes);
+                buf = buf.Replace("{NOTES}", isHtml ? System.Net.WebUtility.HtmlEncode(this.Notes) : this.Notes);
             }
 
             if (buf.Contains("{FLAG}"))
@@ -391,7 +391,7 @@ namespace ServerManagerLibrary
                     {
                         // A null column value replaces its tag with empty text.
                         string val = kvp.Value?.Value?.ToString();
-                        buf = buf.Replace(key, val);
+                        buf = buf.Replace(key, isHtml ? System.Net.WebUtility.HtmlEncode(val) : val);
                     }
                 }
             }

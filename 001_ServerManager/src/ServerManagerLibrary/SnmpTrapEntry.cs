@@ -449,7 +449,7 @@ namespace ServerManagerLibrary
             // is used instead of whatever the base would put there.
             if (buf.Contains("{MESSAGE}"))
             {
-                buf = buf.Replace("{MESSAGE}", Value);
+                buf = buf.Replace("{MESSAGE}", isHtml ? System.Net.WebUtility.HtmlEncode(Value) : Value);
             }
 
             // The SNMP-specific tags are replaced after the base pass, so any of these tags that
@@ -458,27 +458,27 @@ namespace ServerManagerLibrary
 
             if (buf.Contains("{TRAP_OID}"))
             {
-                buf = buf.Replace("{TRAP_OID}", TrapOid);
+                buf = buf.Replace("{TRAP_OID}", isHtml ? System.Net.WebUtility.HtmlEncode(TrapOid) : TrapOid);
             }
 
             if (buf.Contains("{TRAP_NAME}"))
             {
-                buf = buf.Replace("{TRAP_NAME}", TrapName);
+                buf = buf.Replace("{TRAP_NAME}", isHtml ? System.Net.WebUtility.HtmlEncode(TrapName) : TrapName);
             }
 
             if (buf.Contains("{OID}"))
             {
-                buf = buf.Replace("{OID}", Oid);
+                buf = buf.Replace("{OID}", isHtml ? System.Net.WebUtility.HtmlEncode(Oid) : Oid);
             }
 
             if (buf.Contains("{OID_NAME}"))
             {
-                buf = buf.Replace("{OID_NAME}", VariableName);
+                buf = buf.Replace("{OID_NAME}", isHtml ? System.Net.WebUtility.HtmlEncode(VariableName) : VariableName);
             }
 
             if (buf.Contains("{VALUE}"))
             {
-                buf = buf.Replace("{VALUE}", Value);
+                buf = buf.Replace("{VALUE}", isHtml ? System.Net.WebUtility.HtmlEncode(Value) : Value);
             }
 
             if (buf.Contains("{DATA_TYPE}"))
