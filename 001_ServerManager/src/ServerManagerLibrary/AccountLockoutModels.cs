@@ -151,7 +151,7 @@ namespace ServerManagerLibrary
             model.Columns = new ListModel<ColumnModel>(new ColumnModel[] {
 				new ColumnModel("LEVEL_IMAGE", null, XPlatformShared.Data.DataTableDataTypes.StateImage, true),
 				new ColumnModel("LEVEL", XPlatformShared.Data.DataTableDataTypes.String, true),
-				new ColumnModel("DOMAIN", XPlatformShared.Data.DataTableDataTypes.DateTime, true),
+				new ColumnModel("DOMAIN", XPlatformShared.Data.DataTableDataTypes.String, true),
 				new ColumnModel("HOST", XPlatformShared.Data.DataTableDataTypes.String, true),
 				new ColumnModel("USER", XPlatformShared.Data.DataTableDataTypes.UrlString, true),
 				new ColumnModel("LOCKOUT_TIME", XPlatformShared.Data.DataTableDataTypes.DateTime, true),
