@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 
 using EvriVio;
 using EvriVio.EventLogEntryModels;
@@ -230,8 +231,8 @@ namespace ServerManagerLibrary
 		}
 
 		/// <summary>
-		/// escapeForHtml is unused; values are inserted as they are, and a null field makes its tag
-		/// disappear.
+		/// When escapeForHtml is set, text values are HTML-encoded before insertion, and a null field
+		/// makes its tag disappear.
 		/// </summary>
 		public string ReplaceTags(string buf, bool escapeForHtml)
 		{
@@ -252,7 +253,7 @@ namespace ServerManagerLibrary
 
 			if (buf.Contains("{HOST}"))
 			{
-				buf = buf.Replace("{HOST}", Entry.DisplayHost);
+				buf = buf.Replace("{HOST}", Encode(Entry.DisplayHost, escapeForHtml));
 			}
 
 			if (buf.Contains("{EVENT}"))
@@ -264,35 +265,40 @@ namespace ServerManagerLibrary
 
 			if (buf.Contains("{DESCRIPTION}"))
 			{
-				buf = buf.Replace("{DESCRIPTION}", Description);
+				buf = buf.Replace("{DESCRIPTION}", Encode(Description, escapeForHtml));
 			}
 
 			if (buf.Contains("{USER}"))
 			{
-				buf = buf.Replace("{USER}", UserName);
+				buf = buf.Replace("{USER}", Encode(UserName, escapeForHtml));
 			}
 
 			if (buf.Contains("{DOMAIN}"))
 			{
-				buf = buf.Replace("{DOMAIN}", Domain);
+				buf = buf.Replace("{DOMAIN}", Encode(Domain, escapeForHtml));
 			}
 
 			if (buf.Contains("{CALLER_USER}"))
 			{
-				buf = buf.Replace("{CALLER_USER}", CallerUserName);
+				buf = buf.Replace("{CALLER_USER}", Encode(CallerUserName, escapeForHtml));
 			}
 
 			if (buf.Contains("{CALLER_DOMAIN}"))
 			{
-				buf = buf.Replace("{CALLER_DOMAIN}", CallerDomain);
+				buf = buf.Replace("{CALLER_DOMAIN}", Encode(CallerDomain, escapeForHtml));
 			}
 
 			if (buf.Contains("{CALLER_HOST}"))
 			{
-				buf = buf.Replace("{CALLER_HOST}", CallerWorkstation);
+				buf = buf.Replace("{CALLER_HOST}", Encode(CallerWorkstation, escapeForHtml));
 			}
 
 			return buf;
+		}
+
+		private static string Encode(string value, bool escapeForHtml)
+		{
+			return escapeForHtml ? WebUtility.HtmlEncode(value) : value;
 		}
 	}
 }
