@@ -137,12 +137,16 @@ namespace ServerManagerLibrary
             }
             set
             {
-                // Only clearing is passed through; setting true changes neither the base flag nor
-                // the type model.
+                // Clearing is passed through to the type model as well; setting true marks only
+                // the base flag.
                 if (value != true)
                 {
                     base.IsDirty = false;
                     if (TypeModel != null) TypeModel.IsDirty = false;
+                }
+                else
+                {
+                    base.IsDirty = true;
                 }
             }
         }
