@@ -503,7 +503,12 @@ namespace ServerManagerLibrary
                         DataRowEx row = new DataRowEx(DataTable, item.ToRow(DataTable));
                         row.SetExtendedProperty("Id", item);
                         DataTable.AddRow(row);
-                        list.Add(new AuditItemViewModel(this, DataTable.Columns, row, item));
+                        AuditItemViewModel itemViewModel = new AuditItemViewModel(this, DataTable.Columns, row, item);
+                        if (availableUsers != null)
+                        {
+                            itemViewModel.SetAvailableUsers(availableUsers);
+                        }
+                        list.Add(itemViewModel);
                     }
                 }
 
