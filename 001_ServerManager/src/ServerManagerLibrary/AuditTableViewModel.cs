@@ -289,7 +289,7 @@ namespace ServerManagerLibrary
         }
         protected virtual DataRowViewModel CreateInstance(DataTableEx dt, uint id, DataRowEx row)
         {
-            return new DataRowViewModel(this, ++id, dt.Columns, row);
+            return new DataRowViewModel(this, id, dt.Columns, row);
         }
 
         #region Paging

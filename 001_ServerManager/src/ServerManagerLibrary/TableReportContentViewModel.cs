@@ -457,7 +457,7 @@ namespace ServerManagerLibrary
 
         protected virtual DataRowViewModel CreateInstance(DataTableEx dt, uint id, DataRowEx row)
         {
-            return new DataRowViewModel(this, id + 1, dt.Columns, row);
+            return new DataRowViewModel(this, id, dt.Columns, row);
         }
 
         #endregion
