@@ -68,12 +68,12 @@ namespace ServerManagerLibrary
             {
                 return true;
             }
-            // An invalid name raises an error notice for the field, but HasErrors is then reset
-            // and the method still returns true, so the name never blocks validation here.
+            // An invalid name raises an error notice for the field and fails validation.
             if (!Model.IsNameValid())
             {
                 HasErrors = true;
                 RaiseErrorsChanged(this, "Name");
+                return false;
             }
             if (HasErrors)
             {
