@@ -87,6 +87,7 @@ namespace ServerManagerLibrary
 			}
 
 			NotifyPropertyChanged(nameof(EnableEdit));
+			NotifyPropertyChanged(nameof(EnableCopy));
 		}
 
 		public List<object> SelectedItems
@@ -115,6 +116,7 @@ namespace ServerManagerLibrary
 			}
 
 			NotifyPropertyChanged(nameof(EnableEdit));
+			NotifyPropertyChanged(nameof(EnableCopy));
 		}
 
 		/// <summary>
@@ -139,6 +141,7 @@ namespace ServerManagerLibrary
 		{
 			NotifyPropertyChanged(nameof(ItemVMs));
 			NotifyPropertyChanged(nameof(EnableEdit));
+			NotifyPropertyChanged(nameof(EnableCopy));
 			NotifyPropertyChanged(nameof(EnableClear));
 			NotifyPropertyChanged(nameof(DisplayListBox));
 			NotifyPropertyChanged(nameof(HideListBox));

@@ -123,6 +123,7 @@ namespace ServerManagerLibrary
         {
             NotifyPropertyChanged("ItemVMs");
             NotifyPropertyChanged("EnableEdit");
+            NotifyPropertyChanged("EnableCopy");
             NotifyPropertyChanged("EnableClear");
             NotifyPropertyChanged("DisplayListBox");
             NotifyPropertyChanged("HideListBox");
