@@ -173,6 +173,7 @@ namespace ServerManagerLibrary
             {
                 T tViewModel = (T)sender;
                 ItemVMs.Remove(tViewModel);
+                NotifiyPropertiesChanged();
             }
         }
 
