@@ -170,8 +170,8 @@ namespace ServerManagerLibrary
 			if (this is BaseCriteriaGroup)
 			{
 				// This reads the sibling just after this group; when this group is the last child
-				// the index is out of range.
-				BaseCriteriaGroup g = p.Children[Sequence + 1] as BaseCriteriaGroup;
+				// there is no such sibling.
+				BaseCriteriaGroup g = p.Children.ContainsKey(Sequence + 1) ? p.Children[Sequence + 1] as BaseCriteriaGroup : null;
 				if (g != null)
 				{
 					p.RemoveChild(this);
