@@ -153,6 +153,7 @@ namespace ServerManagerLibrary {
 							nextGroup.InsertChild(-1, group2);
 							childCriteriaBase.Parent = nextGroup;
 							nextGroup.InsertChild(0, group2End);
+							group2End.Parent = nextGroup;
 							return;
 						}
 					}
