@@ -306,7 +306,7 @@ namespace ServerManagerLibrary
                     // Zero means nothing is loaded; reaching the total count means the last entry
                     // is on screen.
                     if (PageCollectionVM.PageLatestPosition == 0) return;
-                    if (PageCollectionVM.PageLatestPosition == PageCollectionVM.TotalEntryCount) return;
+                    if (PageCollectionVM.PageOldestPosition == PageCollectionVM.TotalEntryCount) return;
                         // The next page starts just after the oldest entry on the current one.
                         readerParams = new EventLogReaderParams(LogReaderStates.FilteredPage,
                             LogViewerPageType,
