@@ -538,18 +538,18 @@ namespace ServerManagerLibrary
 
             this.OnTriggerActionIdsModel = new FkIdsModel(br);
 
-            // Critical ids are stored from version 2 on; version 0 and 1 streams get an empty
-            // list. The on recover list that follows is read for every version.
+            // Critical and recovery ids are stored from version 2 on; version 0 and 1 streams get
+            // empty lists.
             if (version > VERSION_1)
             {
                 this.OnCriticalActionIdsModel = new FkIdsModel(br);
+                this.OnRecoverActionIdsModel = new FkIdsModel(br);
             }
             else
             {
                 this.OnCriticalActionIdsModel = new FkIdsModel();
+                this.OnRecoverActionIdsModel = new FkIdsModel();
             }
-
-            this.OnRecoverActionIdsModel = new FkIdsModel(br);
 
             // Version 3 gave trigger recovery its own list. Older streams build it from the on
             // recover ids just read, so objects saved before then load with the same ids in both
