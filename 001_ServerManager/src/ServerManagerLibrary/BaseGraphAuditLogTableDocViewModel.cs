@@ -275,7 +275,7 @@ namespace ServerManagerLibrary
                     case LogViewerPageTypes.Entries:
                         if (PageCollectionVM.PageLatestPosition == 0) { return; }
                         // The page already reaches the last entry.
-                        if (PageCollectionVM.PageLatestPosition == PageCollectionVM.TotalEntryCount) { return; }
+                        if (PageCollectionVM.PageOldestPosition == PageCollectionVM.TotalEntryCount) { return; }
 
                         // The next page starts just past the current page's oldest position. With
                         // an oldest position of 50, the read starts at 51.
