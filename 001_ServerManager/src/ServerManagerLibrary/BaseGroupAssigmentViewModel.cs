@@ -77,7 +77,7 @@ namespace ServerManagerLibrary
             return 1;
          }
 
-         return Model.ToString().CompareTo(bank.ToString());
+         return Model.ToString().CompareTo(bank.Model.ToString());
       }
    }
 }
