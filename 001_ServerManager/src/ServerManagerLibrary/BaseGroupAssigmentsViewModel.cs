@@ -264,7 +264,7 @@ namespace ServerManagerLibrary
         {
             if (model.Type != type)
             {
-                yield return null;
+                yield break;
             }
             
             if (groupModels.ContainsKey(model.Id))
