@@ -213,9 +213,9 @@ namespace ServerManagerLibrary
                         return;
                     }
 
-                    // This compares the page's latest position with the total count.
-                    // EnableNextPage instead uses the oldest position.
-                    if (PageCollectionVM.PageLatestPosition == PageCollectionVM.TotalEntryCount)
+                    // This compares the page's oldest position with the total count.
+                    // EnableNextPage also uses the oldest position.
+                    if (PageCollectionVM.PageOldestPosition == PageCollectionVM.TotalEntryCount)
                     {
                         return; // Cannot go past last entry
                     }
