@@ -253,8 +253,8 @@ namespace ServerManagerLibrary
                         return;
                     }
 
-                    // Compares the latest position, while EnableNextPage uses the oldest position.
-                    if (PageCollectionVM.PageLatestPosition == PageCollectionVM.TotalEntryCount)
+                    // Compares the oldest position, as EnableNextPage does.
+                    if (PageCollectionVM.PageOldestPosition == PageCollectionVM.TotalEntryCount)
                     {
                         return; // Cannot go past last entry
                     }
