@@ -219,11 +219,11 @@ namespace ServerManagerLibrary
                 {
                     return Model["Name"];
                 }
-                // Any error query for TypeVM reports the type error message, whatever the state of
-                // TypeVM.
+                // An error query for TypeVM reports the type error message when TypeVM is missing
+                // or has errors.
                 if (columnName == "TypeVM")
                 {
-                    return Resources.VALIDATION_ERROR_TYPE;
+                    return (TypeVM == null || TypeVM.HasErrors) ? Resources.VALIDATION_ERROR_TYPE : null;
                 }
                 return Model[columnName];
             }
