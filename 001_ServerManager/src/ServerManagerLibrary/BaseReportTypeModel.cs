@@ -45,9 +45,8 @@ namespace ServerManagerLibrary {
         }
 
         public virtual IEnumerable<uint> GetReferencedFilterIds() {
-            // The default yields a single id of 0 rather than an empty sequence, so callers see
-            // one entry even for report types without filters.
-            yield return 0;
+            // The default yields an empty sequence for report types without filters.
+            yield break;
         }
 
         public virtual void ReplaceReferencedFilterIds(Dictionary<uint, FilterModel> kvps) {
@@ -61,11 +60,10 @@ namespace ServerManagerLibrary {
         }
 
         /// <summary>
-        /// Returns null, not an empty sequence, and is not virtual, so callers must handle null for
-        /// every report type.
+        /// Returns an empty sequence by default; a subclass that uses actions overrides it.
         /// </summary>
-        public IEnumerable<uint> GetReferencedActionIds() {
-            return null;
+        public virtual IEnumerable<uint> GetReferencedActionIds() {
+            yield break;
         }
 
         public virtual void ReplaceReferencedActionIds(Dictionary<uint, ActionModel> kvps) {
