@@ -213,8 +213,8 @@ namespace ServerManagerLibrary
                     break;
                 case LogViewerPageTypes.Entries:
                     if (PageCollectionVM.PageLatestPosition == 0) return;
-                    // Entries mode stops once the page's latest position reaches the total count.
-                    if (PageCollectionVM.PageLatestPosition == PageCollectionVM.TotalEntryCount) return;
+                    // Entries mode stops once the page's oldest position reaches the total count.
+                    if (PageCollectionVM.PageOldestPosition >= PageCollectionVM.TotalEntryCount) return;
 
                     readerParams = new SnmpTrapReaderParams(LogReaderStates.Timeout, LogViewerPageType,
                         PageCollectionVM.PageOldestPosition + 1, PageCollectionVM.PageSize, autoAdvance, Filter);
