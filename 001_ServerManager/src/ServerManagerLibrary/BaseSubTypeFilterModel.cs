@@ -154,7 +154,7 @@ namespace ServerManagerLibrary
             if (type != m.Type)
                 return false;
 
-            return TypeModel.Equals(m.TypeModel);
+            return object.Equals(TypeModel, m.TypeModel);
         }
 
         public override int GetHashCode() => base.GetHashCode();
