@@ -306,7 +306,7 @@ namespace ServerManagerLibrary
                         {
                             return;
                         }
-                        if (PageCollectionVM.PageLatestPosition == PageCollectionVM.TotalEntryCount)
+                        if (PageCollectionVM.PageOldestPosition == PageCollectionVM.TotalEntryCount)
                         {
                             return;
                         }
