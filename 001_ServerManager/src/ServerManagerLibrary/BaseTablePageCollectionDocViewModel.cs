@@ -177,10 +177,10 @@ namespace ServerManagerLibrary
                                 , Resources.DISPLAYING, ItemVMs.Count
                                 , Resources.FILTERED, PageCollectionVM.FilteredCount);
 
-                        // A span under 1000 days shows the single newest date. A wider span shows
+                        // A span under one day shows the single newest date. A wider span shows
                         // a range. Zero ticks is handled above as "no date", so a date of
                         // DateTime.MinValue never reaches this comparison.
-                        if (dtFirst.Value.Ticks - dtLast.Value.Ticks < TimeSpan.TicksPerDay * 1000)
+                        if (dtFirst.Value.Ticks - dtLast.Value.Ticks < TimeSpan.TicksPerDay)
                             return string.Format("{0}: {1} {2} {3}    {4}: {5}    {6}: {7}    {8}: {9}"
                                 , Resources.PAGE, PageCollectionVM.CurrentPage, Resources.OF, PageCollectionVM.TotalPages
                                 , Resources.DATE, dtFirst.Value.ToShortDateString()
