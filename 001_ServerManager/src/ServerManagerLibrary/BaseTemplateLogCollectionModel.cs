@@ -435,8 +435,8 @@ namespace ServerManagerLibrary
                 return false;
             }
 
-            // Throws when this TypeModel is null.
-            if (!TypeModel.Equals(model.TypeModel))
+            // Either TypeModel may be null.
+            if (!Equals(TypeModel, model.TypeModel))
             {
                 return false;
             }

@@ -309,7 +309,7 @@ namespace ServerManagerLibrary
             if (model == null) return false;
 
             if (this.dropEmptyReports != model.dropEmptyReports) return false;
-            return this.TypeModel.Equals(model.TypeModel);
+            return Equals(this.TypeModel, model.TypeModel);
         }
 
         public override int GetHashCode()

@@ -539,7 +539,7 @@ namespace ServerManagerLibrary
                 (isAgentTemplate == model.isAgentTemplate) &&
                 IdleRulesModel.Equals(model.IdleRulesModel) &&
                 OnIdleActionIdsModel.Equals(model.OnIdleActionIdsModel) &&
-                TypeModel.Equals(model.TypeModel);
+                Equals(TypeModel, model.TypeModel);
         }
 
         public override int GetHashCode()
