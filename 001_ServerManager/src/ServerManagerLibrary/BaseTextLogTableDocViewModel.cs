@@ -281,7 +281,7 @@ namespace ServerManagerLibrary
 					case LogViewerPageTypes.Entries:
 						if (PageCollectionVM.PageLatestPosition == 0)
 							return; // next command is disabled
-						if (PageCollectionVM.PageLatestPosition == PageCollectionVM.TotalEntryCount)
+						if (PageCollectionVM.PageOldestPosition >= PageCollectionVM.TotalEntryCount)
 							return;
 
 						readerParams = new TextLogReaderParams(
