@@ -27,11 +27,11 @@ namespace ServerManagerLibrary
                 itemModels.AddRange(mims);
             }
 
-            // With one distinct name, that name becomes the caption; with more, an "all" caption
-            // is used. With no disks at all, First throws.
+            // With one distinct name, that name becomes the caption; otherwise an "all" caption
+            // is used.
             var collection = itemModels.Select(i => i.Name).Distinct();
 
-            return new BaseBatchDiskMonitorItemViewModel<DiskMonitorBaseItemModel>(collection.Count() > 1 ? Resources.PARENTHESIS_ALL : collection.First(), itemModels);
+            return new BaseBatchDiskMonitorItemViewModel<DiskMonitorBaseItemModel>(collection.Count() != 1 ? Resources.PARENTHESIS_ALL : collection.First(), itemModels);
         }
 
         public override ISelectedItemViewModel CreateDiskItemViewModel(XPlatformShared.BaseViewModel sender, DiskMonitorBaseItemModel itemModel)

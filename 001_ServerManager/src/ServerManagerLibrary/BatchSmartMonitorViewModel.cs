@@ -15,8 +15,8 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Pools the disk items of all templates. It is named "(All)" only when they span more than
-        /// one distinct name, otherwise after that single disk. With no items, First throws.
+        /// Pools the disk items of all templates. It is named "(All)" unless they share exactly
+        /// one distinct name, in which case it is named after that single disk.
         /// </summary>
         public override ISelectedItemViewModel CreateAllSelectedItemViewModel()
         {
@@ -29,7 +29,7 @@ namespace ServerManagerLibrary
             }
 
             var names = itemModels.Select(i => i.Name).Distinct();
-            var name = names.Count() > 1 ? Resources.PARENTHESIS_ALL : names.First();
+            var name = names.Count() != 1 ? Resources.PARENTHESIS_ALL : names.First();
 
             return new BaseBatchDiskMonitorItemViewModel<DiskMonitorBaseItemModel>(name, itemModels);
         }
