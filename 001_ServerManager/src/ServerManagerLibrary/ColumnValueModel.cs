@@ -119,8 +119,7 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Level is stored as given, but the stream writes a byte only when Value is a byte, so a
-        /// Level value is written as 0.
+        /// Level is stored as given, and the stream writes it as a single byte.
         /// </summary>
         public ColumnValueModel(Level value) : this()
         {
@@ -229,6 +228,10 @@ namespace ServerManagerLibrary
                     if (this.Value is byte byteValue)
                     {
                         bw.Write(byteValue);
+                    }
+                    else if (this.Value is Level levelValue)
+                    {
+                        bw.Write((byte)levelValue);
                     }
                     else
                     {
