@@ -701,7 +701,7 @@ namespace ServerManagerLibrary
 		{
 			get
 			{
-				if (Criteria.CriteriaType == CriteriaType.Kvps)
+				if (Criteria.CriteriaType == CriteriaType.Kvps || Criteria.CriteriaType == CriteriaType.GroupKvps)
 				{
 					if (Criteria.GenericPropertyModel.DataType == DataTableDataTypes.DateTime)
 					{
@@ -733,6 +733,7 @@ namespace ServerManagerLibrary
 						}
 
 						return new DateTime(now.Year, now.Month, now.Day, System.Convert.ToInt32(Criteria.Value.Substring(0, 2)), System.Convert.ToInt32(Criteria.Value.Substring(3, 2)), System.Convert.ToInt32(Criteria.Value.Substring(6, 2)));
+					case CriteriaType.GroupKvps:
 					case CriteriaType.Kvps:
 						if (Criteria.GenericPropertyModel.DataType == DataTableDataTypes.DateTime)
 						{
@@ -751,7 +752,7 @@ namespace ServerManagerLibrary
 			{
 				Criteria.Value = $"{value.Hour:00}:{value.Minute:00}:{value.Second:00}";
 
-				if (Criteria.CriteriaType == CriteriaType.Kvps)
+				if (Criteria.CriteriaType == CriteriaType.Kvps || Criteria.CriteriaType == CriteriaType.GroupKvps)
 				{
 					if (Criteria.GenericPropertyModel.DataType == DataTableDataTypes.DateTime)
 					{
