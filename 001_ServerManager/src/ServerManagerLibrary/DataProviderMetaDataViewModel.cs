@@ -94,6 +94,7 @@ namespace ServerManagerLibrary
                 // DisplayError notifications instead of being rethrown.
                 model = await MainViewModel.Instance.GetDataProviderMetaDataModel(roleType);
                 ProcessModel();
+                NotifyPropertyChanged("DisplayTable");
             }
             catch(Exception exc)
             {
