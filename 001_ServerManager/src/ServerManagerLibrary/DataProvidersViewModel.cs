@@ -280,6 +280,11 @@ namespace ServerManagerLibrary
         {
             foreach (TreeNodeViewModel vm in Children)
             {
+                if (vm is DataProviderViewModel dataProvider && dataProvider.Id != logModel.DataProviderId)
+                {
+                    continue;
+                }
+
                 OnLogRepositoryItemCreatedRecursive(vm, logModel);
             }
         }
@@ -322,6 +327,11 @@ namespace ServerManagerLibrary
         {
             foreach (TreeNodeViewModel vm in Children)
             {
+                if (vm is DataProviderViewModel dataProvider && dataProvider.Id != model.DataProviderId)
+                {
+                    continue;
+                }
+
                 OnLogRepositoryItemDeletedRecursive(vm, model);
             }
         }
