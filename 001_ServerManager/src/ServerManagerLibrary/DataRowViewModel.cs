@@ -59,9 +59,9 @@ namespace ServerManagerLibrary
                     FlagIndex = i;
                 }
                 // For most types Values keeps the raw cell and DisplayValues the formatted text,
-                // null when the cell is not the expected type. LEVEL and FLAG add to Values only
-                // when the cell has the right type, so later Values indexes can fall out of step
-                // with the columns.
+                // null when the cell is not the expected type. LEVEL and FLAG keep the raw cell in
+                // Values even when it is not the expected type, so Values stays in step with the
+                // columns.
                 switch (col.DataType)
                 {
                     case DataTableDataTypes.LEVEL:
@@ -71,6 +71,10 @@ namespace ServerManagerLibrary
                             {
                                 this.Values.Add(level);
                                 this.ImageStyle = level.ImageStyle();
+                            }
+                            else
+                            {
+                                this.Values.Add(obj);
                             }
                             this.DisplayValues.Add(null);
                             break;
@@ -82,6 +86,10 @@ namespace ServerManagerLibrary
                             {
                                 this.Values.Add(flag);
                                 this.FlagImageStyle = flag.ImageStyle();
+                            }
+                            else
+                            {
+                                this.Values.Add(obj);
                             }
                             this.DisplayValues.Add(null);
                             break;
@@ -364,8 +372,8 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// DATE_TIME cells are stored in DisplayValues as strings, so this cast returns a value
-        /// only when the TIME column is of another type that keeps a DateTime.
+        /// DATE_TIME cells are stored in DisplayValues as strings, so the raw cell in Values is
+        /// read instead; null when the TIME cell does not hold a DateTime.
         /// </summary>
         public DateTime? Time
         {
@@ -376,7 +384,7 @@ namespace ServerManagerLibrary
                 {
                     if (col.Key == "TIME")
                     {
-                        return DisplayValues[i] as DateTime?;
+                        return Values[i] as DateTime?;
                     }
                     i++;
                 }
