@@ -14,6 +14,7 @@ namespace ServerManagerLibrary
         public Action OnComplete { get; set; }
 
         public DataTableEx DataTable { get; private set; }
+        private DataTableEx shownTable;
         public bool SyncFromState { get; set; } = true;
 
         public bool IsEnabled { get; private set; } = true;
@@ -38,8 +39,8 @@ namespace ServerManagerLibrary
 
         /// <summary>
         /// The first model is stored and OnComplete fires only once. Rows are rebuilt when this is
-        /// the stored instance or its columns or rows differ; otherwise they are updated in place
-        /// by index.
+        /// the previously shown instance or its columns or rows differ from it; otherwise they are
+        /// updated in place by index.
         /// </summary>
         public void SetModel(DataTableEx dt)
         {
@@ -48,7 +49,9 @@ namespace ServerManagerLibrary
                 DataTable = dt;
                 OnComplete?.Invoke();
             }
-            if (DataTable == dt || DataTable.EqualsColumnsAndRows(dt) == false)
+            var previous = shownTable;
+            shownTable = dt;
+            if (previous == null || previous == dt || previous.EqualsColumnsAndRows(dt) == false)
             {
                 List<DynamicDataRowViewModel> items = new List<DynamicDataRowViewModel>();
                 foreach (var row in dt.Rows)
