@@ -78,8 +78,7 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Equality goes by Model, yet GetHashCode uses the base hash, so equal nodes may hash
-        /// differently in sets or dictionaries.
+        /// Equality and GetHashCode both go by Model.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -105,7 +104,7 @@ namespace ServerManagerLibrary
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return Model.GetHashCode();
         }
     }
 }
