@@ -121,7 +121,22 @@ namespace ServerManagerLibrary {
 			this.IncludeFilesVM.NotifyPropertyChanged(nameof(this.IncludeFilesVM.AvailableItems));
 			this.ExcludeFilesVM.NotifyPropertyChanged(nameof(this.ExcludeFilesVM.AvailableItems));
 		}
+		private bool? CommonValue(Func<T, bool?> selector) {
+			bool? result = null;
+			bool first = true;
+			foreach (T iModel in this.Models) {
+				bool? value = selector(iModel);
+				if (!first && result != value) {
+					return null;
+				}
+				result = value;
+				first = false;
+			}
+			return result;
+		}
+
 		public bool? MonitorSubDirectories {
+			get { return this.CommonValue(m => m.MonitorSubDirectories); }
 			set {
 				foreach (T iModel in this.Models) {
 					if ((iModel.MonitorSubDirectories != value) && value.HasValue) {
@@ -135,6 +150,7 @@ namespace ServerManagerLibrary {
 		}
 
 		public bool? Recurse {
+			get { return this.CommonValue(m => m.Recurse); }
 			set {
 				foreach (T iModel in this.Models) {
 					if ((iModel.Recurse != value) && value.HasValue) {
