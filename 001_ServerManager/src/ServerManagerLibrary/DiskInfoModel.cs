@@ -35,7 +35,7 @@ namespace ServerManagerLibrary {
         /// </summary>
         public Int32 PercentFree {
             get {
-                return Convert.ToInt32(100 * Decimal.Divide(this.Free, this.Capacity));
+                return this.Capacity == 0 ? 0 : Convert.ToInt32(100 * Decimal.Divide(this.Free, this.Capacity));
             }
         }
 
