@@ -563,12 +563,11 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Only the base hash is used, so models that differ only in these fields share a hash,
-        /// which still agrees with Equals.
+        /// Built from the main limit only, so models that Equals reports equal share a hash.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return maxThreshold.GetHashCode() ^ maxUnits.GetHashCode();
         }
 
         #endregion
