@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ServerManagerLibrary
 {
@@ -161,12 +162,9 @@ namespace ServerManagerLibrary
         /// <summary>
         /// True only when the max check is enabled and its unit is Percent.
         /// </summary>
-        public bool? IsMaxOrEnabled => MaxEnabled != null 
-                                       && MaxEnabled != null
-                                       && MaxEnabled.Value == true
-                                       && MaxUnitId.HasValue
-                                       && MaxUnitId != null 
-                                       && MaxUnitId.Value == (int) SizeThresholdUnitTypes.Percent;
+        public bool? IsMaxOrEnabled => itemModels.Count > 0
+                                       && itemModels.All(m => m.MaxEnabled == true
+                                                              && m.MaxUnits == SizeThresholdUnitTypes.Percent);
 
         public bool? MaxOrEnabled
         {
