@@ -59,11 +59,12 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Write-only setters push the value to every model; a null value is ignored, so a mixed
+        /// Setters push the value to every model; a null value is ignored, so a mixed
         /// selection is not overwritten by an empty field.
         /// </summary>
         public string TestHost
         {
+            get { var v = Models.Cast<DnsMonitorModel>().Select(m => m.TestHost).Distinct().ToList(); if (v.Count == 1) return v[0]; return null; }
             set
             {
                 if (value == null) return;
@@ -77,6 +78,7 @@ namespace ServerManagerLibrary
 
         public string TestValue
         {
+            get { var v = Models.Cast<DnsMonitorModel>().Select(m => m.TestValue).Distinct().ToList(); if (v.Count == 1) return v[0]; return null; }
             set
             {
                  if (value == null) return;
@@ -88,10 +90,11 @@ namespace ServerManagerLibrary
             }
         }
         /// <summary>
-        /// QuestionType and QuestionClass have no getter.
+        /// QuestionType and QuestionClass read as null when the models disagree.
         /// </summary>
         public QuestionType? QuestionType
         {
+            get { var v = Models.Cast<DnsMonitorModel>().Select(m => m.QuestionType).Distinct().ToList(); if (v.Count == 1) return v[0]; return null; }
             set
             {
                 if (value == null) return;
@@ -104,6 +107,7 @@ namespace ServerManagerLibrary
         }
         public QuestionClass? QuestionClass
         {
+            get { var v = Models.Cast<DnsMonitorModel>().Select(m => m.QuestionClass).Distinct().ToList(); if (v.Count == 1) return v[0]; return null; }
             set
             {
                 if (value == null) return;
