@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -20,6 +21,7 @@ namespace ServerManagerLibrary
 
         public bool? MatchName
         {
+            get { return GetMatch(m => m.MatchName); }
             set
             {
                 if (value == null)
@@ -36,6 +38,7 @@ namespace ServerManagerLibrary
 
         public bool? MatchSize
         {
+            get { return GetMatch(m => m.MatchSize); }
             set
             {
                 if (value == null)
@@ -52,6 +55,7 @@ namespace ServerManagerLibrary
 
         public bool? MatchModifiedDate
         {
+            get { return GetMatch(m => m.MatchModifiedDate); }
             set
             {
                 if (value == null)
@@ -68,6 +72,7 @@ namespace ServerManagerLibrary
 
         public bool? MatchContentsHash
         {
+            get { return GetMatch(m => m.MatchContentsHash); }
             set
             {
                 if (value == null)
@@ -82,6 +87,26 @@ namespace ServerManagerLibrary
             }
         }
         
+        private bool? GetMatch(Func<DuplicateFilesReportModel, bool> selector)
+        {
+            bool? result = null;
+            bool first = true;
+            foreach (DuplicateFilesReportModel model in Models)
+            {
+                bool current = selector(model);
+                if (first)
+                {
+                    result = current;
+                    first = false;
+                }
+                else if (result != current)
+                {
+                    return null;
+                }
+            }
+            return result;
+        }
+
         #endregion Properties
     }
 }
