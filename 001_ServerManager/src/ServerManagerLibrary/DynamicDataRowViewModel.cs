@@ -461,6 +461,7 @@ namespace ServerManagerLibrary {
                 Value = Math.Min(this.GaugeValue, 100),
                 Max = 100
             };
+            this.OnPropertyChanged("GaugeVM");
         }
 
         public bool IsChartEnabled {
