@@ -65,6 +65,16 @@ namespace ServerManagerLibrary
 
 		public Nullable<int> DelimiterTypeId
 		{
+			get
+			{
+				Nullable<int> result = null;
+				for (int i = 0; i < models.Count; i++)
+				{
+					if (i > 0 && (int?)models[i].DelimiterType != result) return null;
+					result = (int?)models[i].DelimiterType;
+				}
+				return result;
+			}
 			set
 			{
 				foreach (var model in models)
@@ -75,14 +85,26 @@ namespace ServerManagerLibrary
 					}
 				}
 				this.OnPropertyChanged("DelimiterTypeId");
-				// Type id 3 gets a date-format default delimiter so the field is not left empty.
-				if ((DelimiterTypeId == 3) && (Delimiter == null))
-					Delimiter = "yyyy-MM-dd";
+				// Type id 3 gets a date-format default delimiter where a model's field is empty.
+				foreach (var model in models)
+					if (((int)model.DelimiterType == 3) && (model.Delimiter == null))
+						model.Delimiter = "yyyy-MM-dd";
+				this.OnPropertyChanged("Delimiter");
 			}
 		}
 
 		public string Delimiter
 		{
+			get
+			{
+				string result = null;
+				for (int i = 0; i < models.Count; i++)
+				{
+					if (i > 0 && models[i].Delimiter != result) return null;
+					result = models[i].Delimiter;
+				}
+				return result;
+			}
 			set
 			{
 				foreach (var model in models)
@@ -150,7 +172,7 @@ namespace ServerManagerLibrary
 		{
             foreach (var model in models)
             {
-                // Fails when any model that delimits lines has an empty shared delimiter.
+                // Fails when any model that delimits lines has an empty delimiter.
                 if (model.DelimitLines && !IsDelimiterValid())
                     return false;
             }
@@ -171,8 +193,8 @@ namespace ServerManagerLibrary
 		{
 			foreach (var model in models)
             {
-                // Checks the single shared Delimiter for each model, not each model's own value.
-                if (model.DelimitLines && string.IsNullOrEmpty(this.Delimiter)) 
+                // Checks each model's own delimiter, so models with different delimiters pass.
+                if (model.DelimitLines && string.IsNullOrEmpty(model.Delimiter)) 
                     return false;
             }
 
