@@ -22,6 +22,22 @@ namespace ServerManagerLibrary
         /// </summary>
         public bool? ShowAll 
         {
+            get
+            {
+                bool? result = null;
+                foreach (EventLogAccountLockoutReportModel model in Models)
+                {
+                    if (result == null)
+                    {
+                        result = model.ShowAll;
+                    }
+                    else if (result.Value != model.ShowAll)
+                    {
+                        return null;
+                    }
+                }
+                return result;
+            }
             set
             {
                 if (value == null)
@@ -39,6 +55,11 @@ namespace ServerManagerLibrary
 
         public bool? ShowCurrent 
         {
+            get
+            {
+                bool? all = ShowAll;
+                return all == null ? (bool?)null : !all.Value;
+            }
             set
             {
                 if (value == null)
