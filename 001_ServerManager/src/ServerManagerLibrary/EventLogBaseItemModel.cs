@@ -130,11 +130,14 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// The hash comes from the base class, not from Name or IsApplicationLog.
+        /// The hash comes from Name and IsApplicationLog, the same fields Equals compares.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return ((Name != null ? Name.GetHashCode() : 0) * 397) ^ IsApplicationLog.GetHashCode();
+            }
         }
 
         #endregion Override Methods
