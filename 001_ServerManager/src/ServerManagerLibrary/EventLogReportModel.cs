@@ -90,6 +90,14 @@ namespace ServerManagerLibrary
         public EventLogReportModel(ReportModel parent, BaseLogReportModel model)
             : base(parent, model)
         {
+            if (EventLogItemsReportModel == null)
+            {
+                EventLogItemsReportModel = new EventLogItemsReportModel();
+            }
+            if (EvtxFilesModel == null)
+            {
+                EvtxFilesModel = new StringListModel();
+            }
         }
 
         #endregion
