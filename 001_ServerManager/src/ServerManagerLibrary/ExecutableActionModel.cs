@@ -358,7 +358,17 @@ namespace ServerManagerLibrary
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + this.isHostSet.GetHashCode();
+                hash = hash * 31 + this.hostId.GetHashCode();
+                hash = hash * 31 + (this.fileName == null ? 0 : this.fileName.GetHashCode());
+                hash = hash * 31 + (this.arguments == null ? 0 : this.arguments.GetHashCode());
+                hash = hash * 31 + this.executableActionType.GetHashCode();
+                hash = hash * 31 + this.wait.GetHashCode();
+                return hash;
+            }
         }
 
         #endregion
