@@ -113,7 +113,7 @@ namespace ServerManagerLibrary
 
     /// <summary>
     /// The report counts as dirty when the base or any nested model is dirty. Setting false clears
-    /// the base and LogonTypesModel flags; setting true sets only the base flag.
+    /// the base, LogonTypesModel and column layout flags; setting true sets only the base flag.
     /// </summary>
     public override bool IsDirty
     {
@@ -137,7 +137,13 @@ namespace ServerManagerLibrary
       {
         base.IsDirty = value;
         if (!value)
+        {
           LogonTypesModel.IsDirty = value;
+          ColumnsModel4625.IsDirty = value;
+          ColumnsModel4768.IsDirty = value;
+          ColumnsModel4771.IsDirty = value;
+          ColumnsModel4776.IsDirty = value;
+        }
       }
     }
 
