@@ -307,10 +307,18 @@ namespace ServerManagerLibrary
         {
             if (!string.IsNullOrEmpty(this.fileName))
             {
-                FileInfo fileInfo = new FileInfo(this.FileName);
+                FileInfo fileInfo;
+                try
+                {
+                    fileInfo = new FileInfo(this.FileName);
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
 
-                // FileInfo may throw here on a malformed path, and unlike the name builder, this
-                // method does not catch it.
+                // FileInfo may throw here on a malformed path; like the name builder, this
+                // method catches it, and reports the path as invalid.
                 if (fileInfo.Extension.Equals(".html", StringComparison.InvariantCultureIgnoreCase) ||
                     fileInfo.Extension.Equals(".htm", StringComparison.InvariantCultureIgnoreCase) ||
                     fileInfo.Extension.Equals(".pdf", StringComparison.InvariantCultureIgnoreCase))
