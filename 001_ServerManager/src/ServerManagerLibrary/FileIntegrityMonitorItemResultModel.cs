@@ -444,7 +444,7 @@ namespace ServerManagerLibrary
             get
             {
                 if (IsValid)
-                    return BaselineAccessPermissions != AccessPermissions;
+                    return BaseLinePermissionsAsciiTable() != CurrentPermissionsAsciiTable();
                 else
                     return false;
             }
