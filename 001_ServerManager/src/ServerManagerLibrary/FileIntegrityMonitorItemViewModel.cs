@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace ServerManagerLibrary
@@ -17,12 +18,34 @@ namespace ServerManagerLibrary
         {
         }
 
+        private bool? GetShared(Func<FileIntegrityMonitorItemModel, bool> selector)
+        {
+            bool? result = null;
+            bool first = true;
+            foreach (var m in this.Models)
+            {
+                bool v = selector(m);
+                if (first)
+                {
+                    result = v;
+                    first = false;
+                }
+                else if (result != v)
+                {
+                    return null;
+                }
+            }
+
+            return result;
+        }
+
         /// <summary>
-        /// These properties are write-only. A null value, as a mixed selection could send, leaves
+        /// Getters return the value shared by all models, or null when they differ. A null value, as a mixed selection could send, leaves
         /// every model unchanged. A non-null value is copied to all models, then change is raised.
         /// </summary>
         public bool? Created
         {
+            get { return this.GetShared(m => m.Created); }
             set
             {
                 if (value == null) return;
@@ -38,6 +61,7 @@ namespace ServerManagerLibrary
 
         public bool? Modified
         {
+            get { return this.GetShared(m => m.Modified); }
             set
             {
                 if (value == null) return;
@@ -53,6 +77,7 @@ namespace ServerManagerLibrary
 
         public bool? Accessed
         {
+            get { return this.GetShared(m => m.Accessed); }
             set
             {
                 if (value == null) return;
@@ -68,6 +93,7 @@ namespace ServerManagerLibrary
 
         public bool? ReadOnly
         {
+            get { return this.GetShared(m => m.ReadOnly); }
             set
             {
                 if (value == null) return;
@@ -83,6 +109,7 @@ namespace ServerManagerLibrary
 
         public bool? Hidden
         {
+            get { return this.GetShared(m => m.Hidden); }
             set
             {
                 if (value == null) return;
@@ -98,6 +125,7 @@ namespace ServerManagerLibrary
 
         public bool? Permissions
         {
+            get { return this.GetShared(m => m.Permissions); }
             set
             {
                 if (value == null) return;
@@ -113,6 +141,7 @@ namespace ServerManagerLibrary
 
         public bool? Contents
         {
+            get { return this.GetShared(m => m.Contents); }
             set
             {
                 if (value == null) return;
@@ -128,6 +157,7 @@ namespace ServerManagerLibrary
 
         public bool? ContentsHash
         {
+            get { return this.GetShared(m => m.ContentsHash); }
             set
             {
                 if (value == null) return;
@@ -143,6 +173,7 @@ namespace ServerManagerLibrary
 
         public bool? Size
         {
+            get { return this.GetShared(m => m.Size); }
             set
             {
                 if (value == null) return;
