@@ -244,11 +244,11 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// The hash comes from the base only, so items equal here still share a hash.
+        /// The hash comes from the name only, so items equal here still share a hash.
         /// </summary>
         public override Int32 GetHashCode()
         {
-            return base.GetHashCode();
+            return Name == null ? 0 : Name.GetHashCode();
         }
 
     }

@@ -164,8 +164,10 @@ namespace ServerManagerLibrary
 			var model = obj as FileItemModel;
 			if (model != null)
 			{
-				// The base name is not compared here. Two items with different names but equal
-				// lists and flag compare equal.
+				// The base part is compared first, so items with different names are not equal.
+				if (!base.Equals(model))
+					return false;
+
 				if (usePreviousDay != model.usePreviousDay)
 					return false;
 
@@ -183,7 +185,7 @@ namespace ServerManagerLibrary
 		/// <inheritdoc />
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Name == null ? 0 : Name.GetHashCode();
 		}
 	}
 }
