@@ -129,10 +129,13 @@ namespace ServerManagerLibrary
                         }
                     }
 
-                    // This indexing assumes a chart exists for the caption and that Size has a
-                    // value for data-valid results.
-                    var varModel = new VariableModel(r.Caption, BinarySize.ConvertToUnits(r.Size.Value, units[r.Caption]));
-                    ht[r.Caption].Add(srm.StartTime, varModel);
+                    // This indexing assumes a chart exists for the caption; results without a
+                    // Size add no point.
+                    if (r.Size.HasValue)
+                    {
+                        var varModel = new VariableModel(r.Caption, BinarySize.ConvertToUnits(r.Size.Value, units[r.Caption]));
+                        ht[r.Caption].Add(srm.StartTime, varModel);
+                    }
                 }
             }
 
