@@ -186,7 +186,7 @@ namespace ServerManagerLibrary
             base.SerializeOut(bw);
 
             bw.Write((byte)VERSION_0);
-            bw.Write(path);
+            bw.Write(path ?? string.Empty);
 
             isDirty = false;
         }

@@ -178,7 +178,7 @@ namespace ServerManagerLibrary
 
             // Always writes version 1, including both timeouts.
             bw.Write((byte)VERSION_1);
-            bw.Write(path);
+            bw.Write(path ?? string.Empty);
 
             bw.Write(connectionTimeout);
             bw.Write(commandTimeout);
