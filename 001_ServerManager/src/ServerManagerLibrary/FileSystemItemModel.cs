@@ -139,7 +139,14 @@ namespace ServerManagerLibrary {
             return true;
         }
 
-        public override int GetHashCode() { return base.GetHashCode(); }
+        public override int GetHashCode() {
+            unchecked {
+                int hash = this.Type.GetHashCode();
+                hash = hash * 31 + (this.Name?.GetHashCode() ?? 0);
+                hash = hash * 31 + (this.displayValue?.GetHashCode() ?? 0);
+                return hash;
+            }
+        }
 
         public override string ToString() {
             return this.Name;
