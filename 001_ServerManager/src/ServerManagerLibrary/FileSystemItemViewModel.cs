@@ -344,7 +344,7 @@ namespace ServerManagerLibrary
             get
             {
                 List<Object> selectedItems = new List<Object>();
-                foreach (FileSystemListItemViewModel childVM in ListItemVMs)
+                foreach (FileSystemListItemViewModel childVM in ListItemVMs ?? Enumerable.Empty<FileSystemListItemViewModel>())
                 {
                     if (childVM.IsSelected == true) { selectedItems.Add(childVM); }
                 }
@@ -354,6 +354,7 @@ namespace ServerManagerLibrary
 
         public void ClearSelectedItems()
         {
+            if (ListItemVMs == null) { return; }
             foreach (FileSystemListItemViewModel childVM in ListItemVMs)
             {
                 childVM.IsSelected = false;
