@@ -134,7 +134,7 @@ namespace ServerManagerLibrary
 
 		public override Int32 GetHashCode()
 		{
-			return base.GetHashCode();
+			return enabled.GetHashCode();
 		}
 	}
 }
