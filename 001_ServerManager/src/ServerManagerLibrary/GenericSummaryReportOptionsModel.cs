@@ -52,6 +52,10 @@ namespace ServerManagerLibrary
         public GenericSummaryReportOptionsModel(SummaryReportGroupOptionsModel model)
             : base(model)
         {
+            if (Options == null)
+            {
+                Options = new Dictionary<string, bool>();
+            }
         }
         #endregion
 
@@ -132,6 +136,7 @@ namespace ServerManagerLibrary
             // A duplicate key in the stream makes Options.Add throw.
             int optionCount = br.ReadByte();
 
+            Options = new Dictionary<string, bool>();
             for (int i = 0; i < optionCount; i++)
             {
                 Options.Add(br.ReadString(),
