@@ -129,8 +129,8 @@ namespace ServerManagerLibrary
                                     {
                                         group = items[0].Trim();
                                         // The group was just trimmed, so this check only fails on
-                                        // an empty result, which would throw on group[0].
-                                        if (!char.IsWhiteSpace(group[0]))
+                                        // an empty result, which is skipped.
+                                        if (group.Length > 0 && !char.IsWhiteSpace(group[0]))
                                         {
                                             if (!this.Values.ContainsKey(group))
                                             {
@@ -244,12 +244,13 @@ namespace ServerManagerLibrary
             // has a dictionary?
             if (br.ReadBoolean())
             {
+                this.Values = this.Values ?? new Dictionary<string, Dictionary<string, string>>();
                 int groupCount = br.ReadInt32();
                 for (int x = 0; x < groupCount; x++)
                 {
                     string group = br.ReadString();
-                    // Values is created lazily, so a stream whose flag is true but whose group
-                    // count is zero still yields an empty dictionary, not null.
+                    // Values is created before the loop, so a stream whose flag is true but whose
+                    // group count is zero still yields an empty dictionary, not null.
                     if (this.Values == null)
                     {
                         this.Values = new Dictionary<string, Dictionary<string, string>>();
