@@ -612,23 +612,23 @@ namespace ServerManagerLibrary
             // handle non group ViewModels
 
 			HostViewModel hostVM = vm as HostViewModel;
-            // Host, template and report objects are only deleted when the folder is not under
+            // Host, template and report objects are only deleted when the folder is under
             // their own root. Actions, filters, schedules, providers and directory services are
             // deleted wherever they are found. Because the checks are not exclusive, an object
             // matching more than one type is deleted once per match.
-            if ((hostVM != null) && !(root is HostsViewModel))
+            if ((hostVM != null) && (root is HostsViewModel))
             {
 				await MainViewModel.Instance.DeleteModel<HostModel>(hostVM.Model);
 			}
 
 			TemplateViewModel templateVM = vm as TemplateViewModel;
-			if ((templateVM != null) && !(root is TemplatesViewModel))
+			if ((templateVM != null) && (root is TemplatesViewModel))
 			{
 				await MainViewModel.Instance.DeleteModel<TemplateModel>(templateVM.Model);
 			}
 
 			ReportViewModel reportVM = vm as ReportViewModel;
-			if ((reportVM != null) && !(root is ReportsViewModel))
+			if ((reportVM != null) && (root is ReportsViewModel))
 			{
 				await MainViewModel.Instance.DeleteModel<ReportModel>(reportVM.Model);
 			}
