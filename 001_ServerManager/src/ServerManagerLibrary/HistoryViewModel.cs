@@ -924,7 +924,7 @@ namespace ServerManagerLibrary
                             return;
                         }
 
-                        if (PageCollectionVM.PageLatestPosition == PageCollectionVM.TotalEntryCount)
+                        if (PageCollectionVM.PageOldestPosition == PageCollectionVM.TotalEntryCount)
                         {
                             return;
                         }
