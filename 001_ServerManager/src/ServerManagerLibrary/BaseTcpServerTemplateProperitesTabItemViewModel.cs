@@ -71,15 +71,16 @@ namespace ServerManagerLibrary
 						// as it is.
 						if (model.Port == model.DEFAULT_SSL_PORT)
 						{
-							UseSsl = true;
+							model.UseSsl = true;
 						}
 						if (model.Port == model.DEFAULT_PORT)
 						{
-							UseSsl = false;
+							model.UseSsl = false;
 						}
 					}
 				}
 				OnPropertyChanged(nameof(Port));
+				OnPropertyChanged(nameof(UseSsl));
 			}
 		}
 

@@ -103,19 +103,21 @@ namespace ServerManagerLibrary
 							// other port leaves them as they are.
 							if (m.FtpClientModel.Port == m.FtpClientModel.DEFAULT_SSL_PORT)
 							{
-								UseSsl = true;
-								EncryptionModeId = (int)TREncryptionMode.EXPLICIT;
+								m.FtpClientModel.UseSsl = true;
+								m.FtpClientModel.EncryptionMode = TREncryptionMode.EXPLICIT;
 							}
 
 							if (m.FtpClientModel.Port == m.FtpClientModel.DEFAULT_PORT)
 							{
-								UseSsl = false;
-								EncryptionModeId = (int)TREncryptionMode.NONE;
+								m.FtpClientModel.UseSsl = false;
+								m.FtpClientModel.EncryptionMode = TREncryptionMode.NONE;
 							}
 						}
 					}
 
 					NotifyPropertyChanged("Port");
+					OnPropertyChanged(nameof(UseSsl));
+					OnPropertyChanged(nameof(EncryptionModeId));
 				}
 			}
 		}
