@@ -171,6 +171,11 @@ namespace ServerManagerLibrary
             HostInventoryReportModel model = baseModel as HostInventoryReportModel;
             if (model != null)
             {
+                hideInfoResults = model.hideInfoResults;
+                hideErrorResults = model.hideErrorResults;
+                macAddress = model.macAddress;
+                localIp = model.localIp;
+                remoteIp = model.remoteIp;
                 statusImage = model.statusImage;
                 status = model.status;
                 host = model.host;
