@@ -429,7 +429,7 @@ namespace ServerManagerLibrary
                                     if (this.GetChild<TreeNodeViewModel>(fileMonitorItemResultModel.Key, fileMonitorItemResultModel.Caption) == null)
                                     {
                                         logType = logCollectionModel.LogType;
-                                        LogRepositoryLogViewModel logVM = new LogRepositoryLogViewModel(this, logType, this.MonitorModel.Host, fileMonitorItemResultModel.Key, fileMonitorItemResultModel.FileName, fileMonitorItemResultModel, this.Template);
+                                        LogRepositoryLogViewModel logVM = new LogRepositoryLogViewModel(this, logType, this.MonitorModel.Host, fileMonitorItemResultModel.Key, fileMonitorItemResultModel.Caption, fileMonitorItemResultModel, this.Template);
                                         this.AddChild(logVM);
                                         sort = true;
                                     }
@@ -661,7 +661,7 @@ namespace ServerManagerLibrary
                 TemplateViewModel templateVM = vm as TemplateViewModel;
                 if (templateVM != null)
                 {
-                    if (nodeModel.Type == NodeTypes.template && nodeModel.Id == templateVM.Model.Id)
+                    if (nodeModel != null && nodeModel.Type == NodeTypes.template && nodeModel.Id == templateVM.Model.Id)
                     {
                         return true;
                     }

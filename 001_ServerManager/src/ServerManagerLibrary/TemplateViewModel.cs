@@ -357,7 +357,7 @@ namespace ServerManagerLibrary
                                 {
                                     if (GetChild<TreeNodeViewModel>(fileResultModel.Key, fileResultModel.Caption) == null)
                                     {
-                                        LogRepositoryLogViewModel logVM = new LogRepositoryLogViewModel(this, templateLogCollectionModel.LogType, MonitorModel.Host, fileResultModel.Key, fileResultModel.FileName, fileResultModel, Model);
+                                        LogRepositoryLogViewModel logVM = new LogRepositoryLogViewModel(this, templateLogCollectionModel.LogType, MonitorModel.Host, fileResultModel.Key, fileResultModel.Caption, fileResultModel, Model);
                                         AddChild(logVM);
                                         sort = true;
                                     }
@@ -528,7 +528,7 @@ namespace ServerManagerLibrary
             foreach (var nodeModel in nodeModels)
             {
                 HostViewModel hostVM;
-                if ((hostVM = vm as HostViewModel) != null && nodeModel.Type == NodeTypes.host && nodeModel.Id == hostVM.Model.Id)
+                if ((hostVM = vm as HostViewModel) != null && nodeModel != null && nodeModel.Type == NodeTypes.host && nodeModel.Id == hostVM.Model.Id)
                     return true;
             }
             return false;
