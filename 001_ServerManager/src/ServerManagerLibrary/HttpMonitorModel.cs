@@ -324,7 +324,7 @@ namespace ServerManagerLibrary
 					Port,
 					document);
 			}
-			return "https://" + host + document;
+			return string.Format("https://{0}:{1}{2}", host, Port, document);
 		}
 
 		/// <summary>
