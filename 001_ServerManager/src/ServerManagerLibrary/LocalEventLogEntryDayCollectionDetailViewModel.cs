@@ -159,6 +159,8 @@ namespace ServerManagerLibrary
                         PageCollectionVM.TotalPages = Math.Max(d.MoveToPage, PageCollectionVM.TotalPages);
                     }
 
+                    noEntries = entries.Count == 0;
+
                     return new EventLogRepositoryReadResponse(
                         LogReaderStates.AT_END,
                         endDT, beginDT,
@@ -166,7 +168,7 @@ namespace ServerManagerLibrary
                         PageCollectionVM.TotalPages,
                         noEntries,
                         d.AutoAdvance,
-                        PageCollectionVM.TotalEntryCount,
+                        totalEntryCount,
                         notApplicableCount,
                         entries);
                 }
