@@ -447,14 +447,14 @@ namespace ServerManagerLibrary
 
         public override bool References(TemplateModel model)
         {
-            if(model.TypeModel is ITemplateReferencesModel refModel)
+            if(TypeModel is ITemplateReferencesModel refModel)
                 return refModel.References(model) ;
             return false;
         }
 
         public override void RemoveReferences(TemplateModel model)
         {
-            if(model.TypeModel is ITemplateReferencesModel refModel)
+            if(TypeModel is ITemplateReferencesModel refModel)
             {
                 refModel.RemoveReferences(model);
             }
