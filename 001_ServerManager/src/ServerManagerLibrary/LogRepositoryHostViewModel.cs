@@ -65,6 +65,9 @@ namespace ServerManagerLibrary
                 case LogTypes.SnmpTrap:
                     LoadChildrenEx(models[4], LogTypes.SnmpTrap);
                     return;
+                case LogTypes.Monitor:
+                    LoadChildrenEx(models[5], LogTypes.Monitor);
+                    return;
             }
 
             LoadChildrenEx(models[0], LogTypes.EventLog);
