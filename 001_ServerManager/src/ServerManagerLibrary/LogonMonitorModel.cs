@@ -546,9 +546,10 @@ namespace ServerManagerLibrary
             if (null == cmd)
                 return false;
 
-            // LogonTypesModel and the base class fields are not part of this comparison.
+            // The base class fields are not part of this comparison.
             if (success != cmd.success) return false;
             if (!EventIdsModel.Equals(cmd.EventIdsModel)) return false;
+            if (!LogonTypesModel.Equals(cmd.LogonTypesModel)) return false;
             if (!UserFiltersModel.Equals(cmd.UserFiltersModel)) return false;
             if (!FilterIds.Equals(cmd.FilterIds)) return false;
             if (filterOption != cmd.filterOption) return false;
