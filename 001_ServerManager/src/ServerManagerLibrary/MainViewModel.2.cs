@@ -619,9 +619,8 @@ namespace ServerManagerLibrary
         public ReportsViewModel GetReportViewModels()
         {
             ReportsViewModel vm = new ReportsViewModel();
-            // Every top-level child is cast to ReportViewModel, so a report group at the top level
-            // makes this throw InvalidCastException.
-            foreach (ReportViewModel node in ReportVMs.Children)
+            // Only top-level reports are listed; report groups at the top level are skipped.
+            foreach (ReportViewModel node in ReportVMs.Children.OfType<ReportViewModel>())
             {
                 vm.AddChild(new ReportViewModel(vm, node.Model, true), false);
             }
