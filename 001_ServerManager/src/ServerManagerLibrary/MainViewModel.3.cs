@@ -965,9 +965,9 @@ namespace ServerManagerLibrary
         /// </summary>
         public void ViewDataTable(LogRepositoryLogViewModel logVM)
         {
-            // The switch runs once per open document. For a log type without a case, such as
-            // DirectoryService or Audit, default throws as soon as any document is open. With no
-            // documents open, the second switch does nothing for those types.
+            // The switch runs once per open document. For a log type without a case, default
+            // throws as soon as any document is open. DirectoryService and Audit match no
+            // document, and the second switch does nothing for those types.
             foreach (DocumentViewModel viewModel in DocumentVMs)
             {
                 switch (logVM.LogType)
@@ -1021,6 +1021,10 @@ namespace ServerManagerLibrary
                             OpenDocumentView(viewModel);
                             return;
                         }
+                        break;
+
+                    case LogTypes.DirectoryService:
+                    case LogTypes.Audit:
                         break;
 
                     default:
