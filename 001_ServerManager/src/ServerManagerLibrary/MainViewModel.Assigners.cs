@@ -293,10 +293,12 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// This reads the exclusion list for the host by direct indexing.
+        /// A host with no exclusion list yields nothing.
         /// </summary>
         public IEnumerable<TemplateModel> GetTemplateExclusions(HostModel hostModel)
         {
+            if (!cd.HostTemplateExclusionLinks.Links.ContainsKey(hostModel.Id))
+                yield break;
             foreach (var id in cd.HostTemplateExclusionLinks.Links[hostModel.Id])
             {
                 var m=  TemplateVMs.GetObjectModel(id);
