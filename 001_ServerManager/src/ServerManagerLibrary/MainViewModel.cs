@@ -424,8 +424,9 @@ namespace ServerManagerLibrary
                 // are dropped.
                 throw lastException;
             });
-            // The result is stored in the public CD property. IsConnected, IpcHostName,
-            // IpcServerModel and IpcCommandAppDataPath read the cd field.
+            // The result is stored in the cd field and the public CD property. IsConnected,
+            // IpcHostName, IpcServerModel and IpcCommandAppDataPath read the cd field.
+            this.cd = cd;
             CD = cd;
         }
 
