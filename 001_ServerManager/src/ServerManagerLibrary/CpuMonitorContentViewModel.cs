@@ -71,9 +71,13 @@ namespace ServerManagerLibrary
                         }
                     }
                     this.ProcessModel();
-                    NotifyPropertyChanged("Color");
-                    NotifyPropertyChanged("Value");
                 }
+                else
+                {
+                    MetaData?.Clear();
+                }
+                NotifyPropertyChanged("Color");
+                NotifyPropertyChanged("Value");
 
                 // Set to false even when no CPU result was found, so the view stops waiting either
                 // way.

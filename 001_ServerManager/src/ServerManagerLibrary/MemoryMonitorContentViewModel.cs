@@ -74,9 +74,12 @@ namespace ServerManagerLibrary
                         }
                     
                     ProcessModel();
-                    NotifyPropertyChanged(nameof(Color));
-                    NotifyPropertyChanged(nameof(Value));
                 }
+                else
+                    MetaData?.Clear();
+
+                NotifyPropertyChanged(nameof(Color));
+                NotifyPropertyChanged(nameof(Value));
                 
                 // Cleared even when no memory result was found, so the view stops waiting either
                 // way.
