@@ -20,13 +20,18 @@ namespace ServerManagerLibrary
 
             try
             {
-                // A failed query drops this sample silently; IsWaitingForResult is not reset on
-                // that path.
+                // A failed query is shown and drops this sample; IsWaitingForResult is reset so
+                // the next poll can run.
                 byte result = await MainViewModel.Instance.GetMemoryLoad(MonitorVM.Host);
                 results = result;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MainViewModel.Instance.Context.Post((x) =>
+                {
+                    Commands.DisplayException.Invoke(ex);
+                    IsWaitingForResult = false;
+                }, null);
                 return;
             }
 
