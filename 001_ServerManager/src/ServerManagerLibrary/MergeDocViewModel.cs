@@ -19,6 +19,7 @@ namespace ServerManagerLibrary
         LogTypes logType;
         TreeNodeViewModel vm;
         BaseLogViewerOptionsViewModel optionsVM;
+        bool reloadPending;
 
         // Properties
         public PolymorphicType<FilterTypes>[] AvailableLogTypes
@@ -221,10 +222,11 @@ namespace ServerManagerLibrary
 
         async Task LoadAsync()
         {
-            // A load already running makes a second request drop out. The log type change it
-            // carries is not applied to the tree.
+            // A load already running defers a second request. The load runs again when the
+            // current one ends, so the latest log type is applied to the tree.
             if (IsWaitingForResult)
             {
+                reloadPending = true;
                 return;
             }
 
@@ -296,6 +298,11 @@ namespace ServerManagerLibrary
             finally
             {
                 IsWaitingForResult = false;
+                if (reloadPending)
+                {
+                    reloadPending = false;
+                    LoadAsync().FireAndForget();
+                }
             }
         }
 
