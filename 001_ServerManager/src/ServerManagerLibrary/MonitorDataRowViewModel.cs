@@ -90,11 +90,11 @@ namespace ServerManagerLibrary
 
             // message column
             if (DataTable.GetColumnFromKey("MESSAGE") != null)
-                cells.Add(status.SResultModel.Message);
+                cells.Add(rm.DisplayMessage);
 
             // trigger message column
             if (DataTable.GetColumnFromKey("TRIGGER_MESSAGE") != null)
-                cells.Add(status.SResultModel.TriggerMessage);
+                cells.Add(rm.TriggerMessage);
 
             DataRowEx row = new DataRowEx(DataTable, cells);
 
