@@ -93,7 +93,7 @@ namespace ServerManagerLibrary
             {
                 // Unsaved when either the base model or the group model has changes.
                 if (Model.IsDirty) return true;
-                if (GroupModel.IsDirty) return true;
+                if (GroupModel?.IsDirty == true) return true;
 
                 return false;
             }
@@ -105,7 +105,8 @@ namespace ServerManagerLibrary
                 if (!value)
                 {
                     Model.IsDirty = false;
-                    GroupModel.IsDirty = false;
+                    if (GroupModel != null)
+                        GroupModel.IsDirty = false;
                 }
             }
         }
