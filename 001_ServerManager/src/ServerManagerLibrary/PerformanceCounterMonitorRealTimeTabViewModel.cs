@@ -31,8 +31,13 @@ namespace ServerManagerLibrary
 				// lost.
 				value = (float)result;
 			}
-			catch (Exception)
+			catch (Exception ex)
             {
+				MainViewModel.Instance.Context.Post((x) =>
+				{
+					Commands.DisplayException.Invoke(ex);
+					IsWaitingForResult = false;
+				}, null);
                 return;
             }
 
