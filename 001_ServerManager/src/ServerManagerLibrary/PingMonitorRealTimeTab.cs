@@ -85,12 +85,15 @@ namespace ServerManagerLibrary
 
             DateTime now = DateTime.Now;
 
-            seriesModels.Add(new PingSeriesModel { DateTime = now, Value = result });
-
-            // With MAX_VALUES 60, the series keeps at most 62 points, dropping the oldest.
-            if (seriesModels.Count > MAX_VALUES + 2)
+            lock (seriesModels)
             {
-                seriesModels.RemoveAt(0);
+                seriesModels.Add(new PingSeriesModel { DateTime = now, Value = result });
+
+                // With MAX_VALUES 60, the series keeps at most 62 points, dropping the oldest.
+                if (seriesModels.Count > MAX_VALUES + 2)
+                {
+                    seriesModels.RemoveAt(0);
+                }
             }
 
             // Listener and axis updates are posted to the UI context because bound properties must
