@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Collections.Generic;
+using System.Linq;
 using XPlatformShared.Data;
 
 namespace ServerManagerLibrary
@@ -77,6 +78,7 @@ namespace ServerManagerLibrary
         /// </summary>
         public string FileName
         {
+            get { return Models.FirstOrDefault()?.Key; }
             set
             {
                 if (value != null)
