@@ -105,6 +105,9 @@ namespace ServerManagerLibrary
         {
             get
             {
+                if (ListItemVMs == null)
+                    return null;
+
                 foreach (RegistryListItemViewModel item in ListItemVMs)
                     if (item.IsSelected)
                         return item;
@@ -224,6 +227,9 @@ namespace ServerManagerLibrary
             {
                 List<object> selectedItems = new List<object>();
 
+                if (ListItemVMs == null)
+                    return selectedItems;
+
                 foreach (RegistryListItemViewModel item in ListItemVMs)
                     if (item.IsSelected)
                         selectedItems.Add(item);
@@ -233,6 +239,9 @@ namespace ServerManagerLibrary
         }
         public void ClearSelectedItems()
         {
+            if (ListItemVMs == null)
+                return;
+
             foreach (RegistryListItemViewModel item in ListItemVMs)
                 item.IsSelected = false;
         }
