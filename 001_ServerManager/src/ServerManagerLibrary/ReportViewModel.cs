@@ -114,7 +114,7 @@ namespace ServerManagerLibrary
         #region Child Management
         /// <summary>
         /// Refreshes the children: it adds group and host assignments under the reports tree, drops
-        /// report children missing from the server's list, then adds or updates host children from
+        /// host children missing from the server's list, then adds or updates host children from
         /// that list.
         /// </summary>
         protected override async Task LoadChildren()
@@ -140,17 +140,17 @@ namespace ServerManagerLibrary
 
                 var sort = false;
                 var models = await MainViewModel.Instance.GetModels(this);
-                List<ReportViewModel> childrenToRemove = null;
+                List<HostViewModel> childrenToRemove = null;
                 // Children to remove are collected first and removed afterwards, because removing
                 // them while enumerating Children would invalidate the loop.
                 foreach (var child in Children)
                 {
-                    var rvm = child as ReportViewModel;
-                    // Contains only matches host models, so any ReportViewModel child fails the
-                    // check and is removed here.
+                    var rvm = child as HostViewModel;
+                    // Contains only matches host models, so a host child missing from the server's
+                    // list fails the check and is removed here.
                     if (rvm != null && !Contains(rvm, models))
                     {
-                        if (childrenToRemove == null) childrenToRemove = new List<ReportViewModel>();
+                        if (childrenToRemove == null) childrenToRemove = new List<HostViewModel>();
                         childrenToRemove.Add(rvm);
                     }
                 }
@@ -159,7 +159,7 @@ namespace ServerManagerLibrary
                 {
                     foreach (var rvm in childrenToRemove)
                     {
-                        MainViewModel.Instance.ReportVMs.RemoveObjectViewModel(rvm);
+                        MainViewModel.Instance.HostVMs.RemoveObjectViewModel(rvm);
                         RemoveChild(rvm);
                     }
                 }
@@ -208,7 +208,7 @@ namespace ServerManagerLibrary
         protected override bool Contains(TreeNodeViewModel vm, NodeModel[] nodeModels)
         {
             foreach (var nodeModel in nodeModels)
-                if (vm is HostViewModel && nodeModel.Type == NodeTypes.host && nodeModel.Id == vm.Id) return true;
+                if (vm is HostViewModel && nodeModel != null && nodeModel.Type == NodeTypes.host && nodeModel.Id == vm.Id) return true;
             return false;
         }
 
