@@ -225,7 +225,7 @@ namespace ServerManagerLibrary
                     return new BaseCollectionResultModel(br);
 
                 case ResultTypes.SnmpTrapMonitor:
-                    return new BaseListCollectionResultModel();
+                    return new BaseListCollectionResultModel(br);
 
                 case ResultTypes.EventLogBackupItem:
                 case ResultTypes.KeyItem:
