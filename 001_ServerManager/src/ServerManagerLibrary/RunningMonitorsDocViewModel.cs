@@ -59,9 +59,13 @@ namespace ServerManagerLibrary
                 foreach (var runningExecutableStatusModel in runningExecutableStatusModels)
                 {
                     // Both lookups are dereferenced just below, so a row for a host or template
-                    // not yet loaded here throws and stops the whole load.
+                    // not yet loaded here is skipped.
                     var hostVM = MainViewModel.Instance.HostVMs.GetObjectViewModel(runningExecutableStatusModel.HostId);
                     var templateVM = MainViewModel.Instance.TemplateVMs.GetObjectViewModel(runningExecutableStatusModel.ObjectId);
+                    if (hostVM == null || templateVM == null)
+                    {
+                        continue;
+                    }
 
                     // monitor view model requires both a host model and a monitor model
                     hostVM.MonitorModel = new MonitorModel(hostVM.Model, templateVM.Model);
@@ -162,6 +166,10 @@ namespace ServerManagerLibrary
 
             var hostVM = MainViewModel.Instance.HostVMs.GetObjectViewModel(model.HostId);
             var templateVM = MainViewModel.Instance.TemplateVMs.GetObjectViewModel(model.ObjectId);
+            if (hostVM == null || templateVM == null)
+            {
+                return;
+            }
 
             // monitor view model requires both a host model and a monitor model
             hostVM.MonitorModel = new MonitorModel(hostVM.Model, templateVM.Model);
