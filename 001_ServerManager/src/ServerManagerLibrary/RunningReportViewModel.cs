@@ -172,7 +172,7 @@ namespace ServerManagerLibrary
                 return -1;
             }
 
-            var ret = ReportModel.Name.CompareTo(other.ReportModel.Name);
+            var ret = String.Compare(Report, other.Report);
             if (ret != 0)
             {
                 return ret;
