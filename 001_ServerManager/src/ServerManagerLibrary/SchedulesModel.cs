@@ -331,7 +331,14 @@ namespace ServerManagerLibrary
     /// <returns>The hash code for the object.</returns>
     public override int GetHashCode()
     {
-      return(base.GetHashCode());
+      unchecked
+      {
+        int hash = 17;
+        hash = hash*31 + scheduleId.GetHashCode();
+        hash = hash*31 + errorFrequencyEnabled.GetHashCode();
+        hash = hash*31 + errorScheduleId.GetHashCode();
+        return(hash);
+      }
     }
 
     #endregion  // End of Member Functions
