@@ -62,9 +62,9 @@ namespace ServerManagerLibrary
         base.Update(sender);
         return;
       }
-      // Opens a properties document for every listed item that is an action; other items are
-      // skipped.
-      foreach (var itemVM in ItemVMs)
+      // Opens a properties document for every selected entry that is an action; entries that
+      // are not selected are skipped.
+      foreach (var itemVM in SelectedItemVMs)
       {
         if (itemVM is ActionViewModel actionVM)
           MainViewModel.Instance.ViewDoc(actionVM);
