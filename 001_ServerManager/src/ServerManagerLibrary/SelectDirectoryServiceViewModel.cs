@@ -12,7 +12,7 @@ namespace ServerManagerLibrary
         {
             this.vm = vm;
             // Runs the one-time setup, subscribing to tree updates and choosing a default
-            // selection.
+            // selection when none is stored.
             InitializationComplete();
         }
 
@@ -32,7 +32,8 @@ namespace ServerManagerLibrary
             {
                 base.InitializationComplete();
                 MainViewModel.Instance.DirectoryServiceVMs.OnTreeUpdated += OnTreeUpdated;
-                SelectedId = MainViewModel.Instance.DirectoryServiceVMs.DefaultValue;
+                if (vm.DirectoryServiceId == 0)
+                    SelectedId = MainViewModel.Instance.DirectoryServiceVMs.DefaultValue;
             }
 
             InitializeVMs();
