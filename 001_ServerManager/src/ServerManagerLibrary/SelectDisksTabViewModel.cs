@@ -234,6 +234,12 @@ namespace ServerManagerLibrary
 
         public int? ScanMethodTypeId
         {
+            get
+            {
+                // Null when the templates disagree on the scan method.
+                var values = TypeModels.Select(t => (int) (byte) t.ScanMethodType).Distinct().ToList();
+                return values.Count == 1 ? values[0] : (int?) null;
+            }
             set
             {
                 // Null means mixed values and changes nothing.
@@ -479,7 +485,10 @@ namespace ServerManagerLibrary
                         ItemVMs.Add(diskItem);
                     }
 
-                    SelectedDiskVMs.Add(CreateDiskItemViewModel(this, itemModel));
+                    if (!SelectedDiskVMs.Any(i => i.Name == itemModel.Name))
+                    {
+                        SelectedDiskVMs.Add(CreateDiskItemViewModel(this, itemModel));
+                    }
                 }
             }
         }
