@@ -498,7 +498,7 @@ namespace ServerManagerLibrary {
 
     private void Iniialize() {
       serverConfiguration.ReceiveTimeout = 30;
-      serverConfiguration.TlsConfiguration.AllowCertificateChainErrors = true;
+      serverConfiguration.TlsConfiguration.AllowCertificateChainErrors = false;
       serverConfiguration.TlsConfiguration.AllowSelfSignedCertificate = true;
     }
 
