@@ -183,10 +183,16 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Write-only; writes the key to every model being edited. A null value changes nothing.
+        /// Reads the key shared by every model being edited, or null when they differ; writes the
+        /// key to every model being edited. A null value changes nothing.
         /// </summary>
         public string ServiceKey
         {
+            get
+            {
+                var keys = Models.Cast<ServiceMonitorModel>().Select(m => m.Key).Distinct().ToList();
+                return keys.Count == 1 ? keys[0] : null;
+            }
             set
             {
                 if (value == null)
@@ -223,6 +229,11 @@ namespace ServerManagerLibrary
 
         public string ServiceName
         {
+            get
+            {
+                var names = Models.Cast<ServiceMonitorModel>().Select(m => m.ServiceName).Distinct().ToList();
+                return names.Count == 1 ? names[0] : null;
+            }
             set
             {
                 if (value == null)
