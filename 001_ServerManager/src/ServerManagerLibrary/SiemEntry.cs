@@ -127,13 +127,13 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// The text entry is not stored in TextLogEntry, so ToRow and Level will not find it for
-        /// this instance.
+        /// The text entry is stored in TextLogEntry, so ToRow finds it for this instance.
         /// </summary>
         public SiemEntry(HostLog hostLog, TextLogEntry e, string auxiliary = null)
             : this(hostLog, LogTypes.TextLog)
         {
             this.auxiliary = auxiliary;
+            TextLogEntry = e;
             Id = e.Id;
             message = e.Message;
             dt = e.DateTime;
