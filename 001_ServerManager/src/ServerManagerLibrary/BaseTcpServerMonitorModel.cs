@@ -295,8 +295,8 @@ namespace ServerManagerLibrary
 
         public override int GetHashCode()
         {
-            // Left to the base hash, which does not read the fields compared in Equals.
-            return base.GetHashCode();
+            // Built from the port, which Equals compares, so equal models hash the same.
+            return port.GetHashCode();
         }
     }
 }

@@ -363,8 +363,12 @@ namespace ServerManagerLibrary
         		return false;
         	}
         	
-            // Only the three SMTP settings are compared here. Base settings play no part in the
-            // result.
+            // Base settings are compared first, then the three SMTP settings.
+            if (!base.Equals(obj))
+            {
+                return false;
+            }
+
             if (securityType != a.securityType)
             {
                 return false;
