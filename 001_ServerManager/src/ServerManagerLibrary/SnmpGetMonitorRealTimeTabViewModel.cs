@@ -89,6 +89,8 @@ namespace ServerManagerLibrary
                 return;
             }
             var now = DateTime.Now;
+            lock (seriesModels)
+            {
             seriesModels.Add(new SnmpGetSeriesModel
             {
                 DateTime = now,
@@ -99,7 +101,8 @@ namespace ServerManagerLibrary
             if (seriesModels.Count > MAX_VALUES + 2)
             {
                 seriesModels.RemoveAt(0);
-            }           
+            }
+            }
             // Events and axis changes are posted to the UI context because this code runs off the
             // UI thread.
             MainViewModel.Instance.Context.Post(x =>
