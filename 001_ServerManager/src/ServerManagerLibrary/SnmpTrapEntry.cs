@@ -212,10 +212,10 @@ namespace ServerManagerLibrary
                                 Variable.ULongValue = ULongValue;
                                 break;
                             case SnmpDataTypes.TimeSpan:
-                                // The as-cast to TimeSpan? can only succeed for a boxed TimeSpan,
-                                // yet this branch runs only when the cell is a string. The Value
+                                // TimeSpanValue parses the Value just assigned above, so it yields
+                                // TimeSpan.Zero when the text is not a valid TimeSpan. The Value
                                 // is then overwritten with the cell's ToString text.
-                                Variable.TimeSpanValue = vm.Values[i] as TimeSpan?;
+                                Variable.TimeSpanValue = TimeSpanValue;
                                 Value = vm.Values[i].ToString();
                                 break;
                         }
@@ -312,7 +312,7 @@ namespace ServerManagerLibrary
             bw.WriteString(Oid);
             bw.Write((byte) DataType);
             bw.Write(dateTime.Ticks);
-            bw.Write(Value);
+            bw.Write(Value ?? string.Empty);
             bw.WriteString(Notes);
             bw.Write((byte) Flag);
         }
