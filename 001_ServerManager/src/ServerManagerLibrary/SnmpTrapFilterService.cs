@@ -23,8 +23,8 @@ namespace ServerManagerLibrary
 
 		/// <summary>
 		/// The numeric value criteria parse both the criteria value and the entry value on every
-		/// call, so a value that is not a number of the chosen type throws rather than returning
-		/// false.
+		/// call; a criteria value that is not a number of the chosen type throws, while an entry
+		/// value that is not one does not match.
 		/// </summary>
 		private bool IsMatchEx(Criteria c, SnmpTrapEntry e)
 		{
@@ -50,18 +50,18 @@ namespace ServerManagerLibrary
 					return MatchString(c, e.Value);
 
 				case CriteriaType.SnmpIntValue:
-					return MatchInt32(c, Int32.Parse(c.Value), Int32.Parse(e.Value));
+					return Int32.TryParse(e.Value, out Int32 intEntryValue) && MatchInt32(c, Int32.Parse(c.Value), intEntryValue);
 
 				case CriteriaType.SnmpUIntValue:
-					return MatchUInt32(c, UInt32.Parse(c.Value), UInt32.Parse(e.Value));
+					return UInt32.TryParse(e.Value, out UInt32 uintEntryValue) && MatchUInt32(c, UInt32.Parse(c.Value), uintEntryValue);
 
 				case CriteriaType.SnmpULongValue:
-					return MatchUInt64(c, UInt64.Parse(c.Value), UInt64.Parse(e.Value));
+					return UInt64.TryParse(e.Value, out UInt64 ulongEntryValue) && MatchUInt64(c, UInt64.Parse(c.Value), ulongEntryValue);
 
 				case CriteriaType.SnmpTimeSpanValue:
 					// Time spans compare by tick count, so values in different text formats but
 					// equal duration match.
-					return MatchInt64(c, TimeSpan.Parse(c.Value).Ticks, TimeSpan.Parse(e.Value).Ticks);
+					return TimeSpan.TryParse(e.Value, out TimeSpan timeSpanEntryValue) && MatchInt64(c, TimeSpan.Parse(c.Value).Ticks, timeSpanEntryValue.Ticks);
 
 				default:
 					return base.IsMatchEx(c, e);
