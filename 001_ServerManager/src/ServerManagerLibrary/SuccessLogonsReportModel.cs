@@ -112,7 +112,7 @@ namespace ServerManagerLibrary
 
         /// <summary>
         /// Dirty when the base or any child model reports changes. Setting true goes only to the
-        /// base; clearing also clears LogonTypesModel.
+        /// base; clearing also clears LogonTypesModel and the per-event column sets.
         /// </summary>
         public override bool IsDirty
         {
@@ -159,6 +159,10 @@ namespace ServerManagerLibrary
                 if (!value)
                 {
                     LogonTypesModel.IsDirty = value;
+                    ColumnsModel4624.IsDirty = value;
+                    ColumnsModel4634.IsDirty = value;
+                    ColumnsModel4647.IsDirty = value;
+                    ColumnsModel4768.IsDirty = value;
                 }
             }
         }
