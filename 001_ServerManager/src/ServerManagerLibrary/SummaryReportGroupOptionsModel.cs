@@ -212,11 +212,11 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Uses the base hash, so two models that are Equal may still hash differently.
+        /// Hashes on the template type only, so two models that are Equal hash the same.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.templateType.GetHashCode();
         }
     }
 }
