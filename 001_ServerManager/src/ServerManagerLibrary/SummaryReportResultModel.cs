@@ -76,7 +76,7 @@ namespace ServerManagerLibrary
         /// </summary>
         /// <param name="summaryReportResult">original</param>
         public SummaryReportResultModel(SummaryReportResultModel summaryReportResult)
-            : this(summaryReportResult.TypeModel, summaryReportResult.Host, summaryReportResult.Template)
+            : this(summaryReportResult.TypeModel, summaryReportResult.Host, summaryReportResult.Template, summaryReportResult.MonitorStatus)
         {
         }
         #endregion
