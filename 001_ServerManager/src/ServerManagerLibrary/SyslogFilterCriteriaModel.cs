@@ -383,11 +383,10 @@ namespace ServerManagerLibrary
             regProcessId = RegExExtentions.CreateInstance(processIds);
             regMessageId = RegExExtentions.CreateInstance(messageIds);
 
-            // The data pattern is built directly from the converted string, so a data string that
-            // converts to an invalid pattern throws here instead of in the factory.
+            // The data pattern is built through the same shared factory as the id patterns.
             if (data != null)
             {
-                regData = new Regex(data.ToRegEx());
+                regData = RegExExtentions.CreateInstance(data);
             }
             else
             {
@@ -400,8 +399,7 @@ namespace ServerManagerLibrary
         #region Compare
 
         /// <summary>
-        /// The four pattern strings are not compared, so two criteria differing only in patterns
-        /// count as equal.
+        /// The severity flags and the four pattern strings are all compared.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -445,6 +443,11 @@ namespace ServerManagerLibrary
                 return false;
             }
             if (debug != model.debug)
+            {
+                return false;
+            }
+            if (applications != model.applications || processIds != model.processIds ||
+                messageIds != model.messageIds || data != model.data)
             {
                 return false;
             }
