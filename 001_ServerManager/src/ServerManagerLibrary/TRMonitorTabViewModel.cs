@@ -104,9 +104,11 @@ namespace ServerManagerLibrary
                     if (Models.Count > 0)
                     {
                         // Initial paths come from Models[0] only.
+                        SelectUploadDirectoryVM?.Dispose();
                         SelectUploadDirectoryVM = new SelectFileViewModel(hostModel) { FileSelectionMode = FileSelectionModeTypes.All, Title=Resources.TEMPLATE_TR_MONITOR_SELECT_PATH_TO_UPLOAD, Path = Models[0].DestinationUploadPath };
                         SelectUploadDirectoryVM.PropertyChanged += delegate (object _sender, PropertyChangedEventArgs args) { if (args.PropertyName == "Path") { DestinationUploadPath = SelectUploadDirectoryVM.Path; } };
                         NotifyPropertyChanged(nameof(SelectUploadDirectoryVM));
+                        SelectDownloadFileVM?.Dispose();
                         SelectDownloadFileVM = new SelectFileViewModel(hostModel) { FileSelectionMode = FileSelectionModeTypes.File , Title = Resources.TEMPLATE_TR_MONITOR_SELECT_FILE_TO_DOWNLOAD, Path = Models[0].DownloadSourceFilePath };
                         SelectDownloadFileVM.PropertyChanged += delegate (object _sender, PropertyChangedEventArgs args) { if (args.PropertyName == "Path") { DownloadSourceFilePath = SelectDownloadFileVM.Path; } };
                         NotifyPropertyChanged(nameof(SelectDownloadFileVM));
@@ -114,10 +116,12 @@ namespace ServerManagerLibrary
                 }
                 else
                 {
-                    SelectUploadFileVM?.Dispose();
+                    SelectUploadDirectoryVM?.Dispose();
                     SelectUploadDirectoryVM = null;
-                    SelectDownloadDirectoryVM?.Dispose();
-                    SelectDownloadDirectoryVM = null;
+                    NotifyPropertyChanged(nameof(SelectUploadDirectoryVM));
+                    SelectDownloadFileVM?.Dispose();
+                    SelectDownloadFileVM = null;
+                    NotifyPropertyChanged(nameof(SelectDownloadFileVM));
                 }
             }
         }
