@@ -358,9 +358,7 @@ namespace ServerManagerLibrary
             foreach( MonitorDataRowViewModel child in ItemVMs )
                 if( child.HostVM.Id == hostVM.Id )
                 {
-                    if( string.IsNullOrEmpty( child.Key ) && string.IsNullOrEmpty( key ) )
-                        return child;
-                    else if( child.Key == key )
+                    if( ( string.IsNullOrEmpty( child.Key ) && string.IsNullOrEmpty( key ) ) || child.Key == key )
                     {
                         if( string.IsNullOrEmpty( child.FileName ) && string.IsNullOrEmpty( fileName ) )
                             return child;
