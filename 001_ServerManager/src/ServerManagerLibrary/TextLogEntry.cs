@@ -400,7 +400,7 @@ namespace ServerManagerLibrary
 
     /// <summary>
     /// Two entries are equal when the messages match and the times are equal or differ only a
-    /// little, measured with the modulo check below.
+    /// little, measured with the tick difference check below.
     /// </summary>
     public override bool Equals(object obj)
     {
@@ -414,9 +414,9 @@ namespace ServerManagerLibrary
 
       if (tle.dt != this.dt)
       {
-        // The remainder of one tick count divided by the other must fall between 0 and 9999, which
+        // The difference between the two tick counts must fall between 0 and 9999, which
         // is under one millisecond.
-        var ticks = tle.dt.Ticks % this.dt.Ticks;
+        var ticks = Math.Abs(tle.dt.Ticks - this.dt.Ticks);
 
         if (ticks < 0 || ticks >= 10000)
           return false;
