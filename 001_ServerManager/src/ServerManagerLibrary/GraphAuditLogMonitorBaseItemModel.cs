@@ -366,8 +366,7 @@ namespace ServerManagerLibrary
     }
 
     /// <summary>
-    /// Only FilterId is compared; a filter used only as a proximity filter does not count as
-    /// referenced here.
+    /// FilterId and ProximityFilterId are both compared.
     /// </summary>
     public virtual bool References(FilterModel model)
     {
@@ -375,7 +374,7 @@ namespace ServerManagerLibrary
       {
         uint? filterId = filterActionModel.FilterId;
         uint id = model.Id;
-        if (filterId.GetValueOrDefault() == id & filterId.HasValue)
+        if (filterId.GetValueOrDefault() == id & filterId.HasValue || filterActionModel.ProximityFilterId == id)
           return true;
       }
       return false;
@@ -392,7 +391,7 @@ namespace ServerManagerLibrary
       {
         uint? filterId = filterActionModel.FilterId;
         uint id = model.Id;
-        if (filterId.GetValueOrDefault() == id & filterId.HasValue)
+        if (filterId.GetValueOrDefault() == id & filterId.HasValue || filterActionModel.ProximityFilterId == id)
         {
           if (filterActionModelList == null)
             filterActionModelList = new List<FilterActionModel>();

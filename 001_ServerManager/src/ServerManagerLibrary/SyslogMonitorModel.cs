@@ -302,12 +302,12 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Checks only the main FilterId. Proximity filter references are not counted here.
+        /// Checks the main FilterId and the ProximityFilterId.
         /// </summary>
         public bool References(FilterModel model)
         {
             foreach (FilterActionModel filterActionModel in FilterActionModels.Items)
-                if (filterActionModel.FilterId == model.Id)
+                if (filterActionModel.FilterId == model.Id || filterActionModel.ProximityFilterId == model.Id)
                     return true;
 
             return false;
@@ -322,7 +322,7 @@ namespace ServerManagerLibrary
             List<FilterActionModel> removeFilterActionModels = null;
             foreach (FilterActionModel filterActionModel in FilterActionModels.Items)
             {
-                if (filterActionModel.FilterId == model.Id)
+                if (filterActionModel.FilterId == model.Id || filterActionModel.ProximityFilterId == model.Id)
                 {
                     if (removeFilterActionModels == null)
                         removeFilterActionModels = new List<FilterActionModel>();

@@ -431,7 +431,7 @@ namespace ServerManagerLibrary
         public bool References(FilterModel model)
         {
             foreach (FilterActionModel filterActionModel in FilterActionModels.Items)
-                if (filterActionModel.FilterId == model.Id)
+                if (filterActionModel.FilterId == model.Id || filterActionModel.ProximityFilterId == model.Id)
                     return true;
             return false;
         }
@@ -442,7 +442,7 @@ namespace ServerManagerLibrary
             // enumerating would break the loop.
             List<FilterActionModel> filterActionModels = null;
             foreach (FilterActionModel filterActionModel in FilterActionModels.Items)
-                if (filterActionModel.FilterId == model.Id)
+                if (filterActionModel.FilterId == model.Id || filterActionModel.ProximityFilterId == model.Id)
                 {
                     if (filterActionModels == null)
                         filterActionModels = new List<FilterActionModel>();
