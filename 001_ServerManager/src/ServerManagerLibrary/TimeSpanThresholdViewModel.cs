@@ -139,8 +139,7 @@ namespace ServerManagerLibrary
 		/// </summary>
 		private void Initialize()
 		{
-			// OperandTypeId has no getter in this class, so the value passed here resolves through
-			// the base class rather than the setter below.
+			// OperandTypeId reads the operand shared by all models, or null when they differ.
 			SelectOperandVM = new SelectPolymorphicTypeViewModel(availableOperandVMs, OperandTypeId);
 			// Selecting an operand in the selector is pushed into every model through
 			// OperandTypeId.
@@ -236,6 +235,11 @@ namespace ServerManagerLibrary
 		/// </summary>
 		public int? OperandTypeId
 		{
+			get
+			{
+				var ids = models.Select(m => (int)m.OperandType).Distinct().ToList();
+				return ids.Count == 1 ? ids[0] : (int?)null;
+			}
 			set
 			{
 				if (!value.HasValue) return;
@@ -276,6 +280,11 @@ namespace ServerManagerLibrary
 		/// </summary>
 		public int? UnitId
 		{
+			get
+			{
+				var ids = models.Select(m => (int)m.Units).Distinct().ToList();
+				return ids.Count == 1 ? ids[0] : (int?)null;
+			}
 			set
 			{
 				if (!value.HasValue) return;
