@@ -1291,7 +1291,7 @@ namespace ServerManagerLibrary
 			{
 				if (childVM is GroupViewModel groupVM)
 				{
-					if ((object)groupVM.Model is T)
+					if (groupVM is T)
 					{
 						if (!Contains(allModels, groupVM.Model))
 						{
