@@ -193,7 +193,7 @@ namespace ServerManagerLibrary
 
                 if (column != null && column.Enabled)
                 {
-                    l.Add(Model.Certificate.Subject);
+                    l.Add(Model?.Certificate.Subject);
                 }
             }
 
@@ -202,7 +202,7 @@ namespace ServerManagerLibrary
 
                 if (column != null && column.Enabled)
                 {
-                    l.Add(Model.Certificate.NotAfter);
+                    l.Add(Model?.Certificate.NotAfter);
                 }
             }
 
@@ -220,7 +220,7 @@ namespace ServerManagerLibrary
 
                 if (column != null && column.Enabled)
                 {
-                    l.Add(Model.Certificate.Issuer);
+                    l.Add(Model?.Certificate.Issuer);
                 }
             }
 
@@ -229,7 +229,7 @@ namespace ServerManagerLibrary
 
                 if (column != null && column.Enabled)
                 {
-                    l.Add(Model.Certificate.FriendlyName);
+                    l.Add(Model?.Certificate.FriendlyName);
                 }
             }
 
