@@ -43,7 +43,21 @@ namespace ServerManagerLibrary
         /// Gets the execute command.
         /// </summary>
         /// <value>The execute command.</value>
-        public System.Windows.Input.ICommand ExecuteCommand => new AsyncCommand(InitializeAsync);
+        public System.Windows.Input.ICommand ExecuteCommand => new AsyncCommand(ExecuteAsync);
+
+        /// <summary>
+        /// Cancels the running reports, or starts a new load when none is running.
+        /// </summary>
+        private Task ExecuteAsync()
+        {
+            if (IsWaitingForResult)
+            {
+                eventLogReportsCts?.Cancel();
+                return Task.FromResult(0);
+            }
+
+            return InitializeAsync();
+        }
 
         /// <summary>
         /// Gets the vector execute style.
@@ -119,8 +133,7 @@ namespace ServerManagerLibrary
         /// </summary>
         private async Task InitializeAsync()
         {
-            // Re-entry guard: a second click or a range change during a run is ignored rather than
-            // queued.
+            // Re-entry guard: a range change during a run is ignored rather than queued.
             if (IsWaitingForResult)
             {
                 return;
