@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using XPlatformShared.Protocols;
 
@@ -116,6 +117,7 @@ namespace ServerManagerLibrary
         /// </summary>
         public bool? Enabled
         {
+            get { return Common(m => (bool?)m.SftpClientModel.Enabled); }
             set
             {
                 // Null stands for "mixed" across several hosts; ignoring it leaves each host's own
@@ -165,6 +167,7 @@ namespace ServerManagerLibrary
         /// </summary>
         public string User
         {
+            get { return Common(m => m.SftpClientModel.User); }
             set
             {
                 // Null leaves each host's value in place; an empty string is still written and
@@ -188,6 +191,7 @@ namespace ServerManagerLibrary
         /// </summary>
         public string Pswd
         {
+            get { return Common(m => m.SftpClientModel.Pswd); }
             set
             {
                 if (value == null)
@@ -209,6 +213,7 @@ namespace ServerManagerLibrary
         /// </summary>
         public string KeyFileName
         {
+            get { return Common(m => m.SftpClientModel.KeyFileName); }
             set
             {
                 if (value == null)
@@ -289,11 +294,18 @@ namespace ServerManagerLibrary
             return true;
         }
 
+        private T Common<T>(Func<HostModel, T> selector)
+        {
+            // The shared value of all edited hosts, or the default when they differ.
+            var values = models.Select(selector).Distinct().ToList();
+            return values.Count == 1 ? values[0] : default(T);
+        }
+
         private bool IsUserValue()
         {
-            // When Enabled is null (mixed) or true, a user name is required; when false, any value
+            // When Enabled is null (mixed) or true, each host needs a user name; when false, any value
             // passes.
-            return !Enabled.HasValue || Enabled.Value ? !String.IsNullOrEmpty(User) : true;
+            return !Enabled.HasValue || Enabled.Value ? models.All(m => !String.IsNullOrEmpty(m.SftpClientModel.User)) : true;
         }
 
         private string UserError()
@@ -313,7 +325,7 @@ namespace ServerManagerLibrary
         {
             // Uses the same rule as the user name: a password is required unless the feature is
             // disabled.
-            return !Enabled.HasValue || Enabled.Value ? !String.IsNullOrEmpty(Pswd) : true;
+            return !Enabled.HasValue || Enabled.Value ? models.All(m => !String.IsNullOrEmpty(m.SftpClientModel.Pswd)) : true;
         }
 
         private string PswdError()
