@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using XPlatformShared.Protocols;
 
@@ -119,6 +120,23 @@ namespace ServerManagerLibrary
         /// </summary>
         public bool? Enabled
         {
+            get
+            {
+                if (models.Count == 0)
+                {
+                    return null;
+                }
+
+                bool? result = models[0].SnmpClientModel.Enabled;
+                foreach (var m in models)
+                {
+                    if (m.SnmpClientModel.Enabled != result)
+                    {
+                        return null;
+                    }
+                }
+                return result;
+            }
             set
             {
                 if (!value.HasValue)
@@ -331,6 +349,23 @@ namespace ServerManagerLibrary
         /// </summary>
         public string CommunityGet
         {
+            get
+            {
+                if (models.Count == 0)
+                {
+                    return null;
+                }
+
+                var result = models[0].SnmpClientModel.CommunityGet;
+                foreach (var m in models)
+                {
+                    if (m.SnmpClientModel.CommunityGet != result)
+                    {
+                        return null;
+                    }
+                }
+                return result;
+            }
             set
             {
                 if (value == null)
@@ -352,6 +387,23 @@ namespace ServerManagerLibrary
         /// </summary>
         public string CommunitySet
         {
+            get
+            {
+                if (models.Count == 0)
+                {
+                    return null;
+                }
+
+                var result = models[0].SnmpClientModel.CommunitySet;
+                foreach (var m in models)
+                {
+                    if (m.SnmpClientModel.CommunitySet != result)
+                    {
+                        return null;
+                    }
+                }
+                return result;
+            }
             set
             {
                 if (value == null)
@@ -606,8 +658,8 @@ namespace ServerManagerLibrary
 
         private bool IsCommunityGetValid()
         {
-            // When Enabled is null or true, a community is required; when false, any value passes.
-            return !Enabled.HasValue || Enabled.Value ? !String.IsNullOrEmpty(CommunityGet) : true;
+            // When Enabled is null or true, each host needs a community; when false, any value passes.
+            return !Enabled.HasValue || Enabled.Value ? models.All(m => !String.IsNullOrEmpty(m.SnmpClientModel.CommunityGet)) : true;
         }
 
         private string ValidateCommunityGet()
@@ -625,7 +677,7 @@ namespace ServerManagerLibrary
 
         private bool IsCommunitySetValid()
         {
-            return !Enabled.HasValue || Enabled.Value ? !String.IsNullOrEmpty(CommunitySet) : true;
+            return !Enabled.HasValue || Enabled.Value ? models.All(m => !String.IsNullOrEmpty(m.SnmpClientModel.CommunitySet)) : true;
         }
 
         private string ValidateCommunitySet()
