@@ -304,9 +304,11 @@ namespace ServerManagerLibrary
             bool orderChanged = false;
             for (int i = 0; i < sortedList.Count; i++)
             {
-                // IndexOf finds the first equal item, so duplicates or items with custom equality
-                // can be moved to the wrong slot.
-                int listIndex = this.IndexOf(sortedList[i]);
+                // Search from i for the first equal item, so duplicates are not taken back out of
+                // the slots already filled.
+                int listIndex = i;
+                while (!EqualityComparer<T>.Default.Equals(this.Items[listIndex], sortedList[i]))
+                    listIndex++;
                 if (listIndex != i)
                 {
                     // Each Move raises its own Move event. Positions before i are already final,

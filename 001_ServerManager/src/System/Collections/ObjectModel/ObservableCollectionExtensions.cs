@@ -62,9 +62,13 @@ namespace System.Collections.ObjectModel
 
             for (int i = 0; i < sortableList.Count; i++)
             {
-                // IndexOf finds the first equal item; because earlier positions are already fixed,
+                // Search from i for the first equal item; because earlier positions are already fixed,
                 // duplicates still land in order.
-                var oldIndex = collection.IndexOf(sortableList[i]);
+                var oldIndex = i;
+                while (!EqualityComparer<T>.Default.Equals(collection[oldIndex], sortableList[i]))
+                {
+                    oldIndex++;
+                }
                 if (oldIndex != i)
                 {
                     collection.Move(oldIndex, i);
