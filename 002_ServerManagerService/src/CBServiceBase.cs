@@ -64,24 +64,24 @@ namespace ServerManager.Service
         
         #region Internal Methods
         [DllImport("advapi32.dll")]
-        public static extern int OpenSCManager(string lpMachineName, string lpSCDB, int scParameter);
+        public static extern IntPtr OpenSCManager(string lpMachineName, string lpSCDB, int scParameter);
 
         [DllImport("Advapi32.dll")]
-        public static extern int CreateService(int SC_HANDLE, string lpSvcName, string lpDisplayName,
+        public static extern IntPtr CreateService(IntPtr SC_HANDLE, string lpSvcName, string lpDisplayName,
             int dwDesiredAccess, int dwServiceType, int dwStartType, int dwERRControl, string lpPathName,
-            string lpLoadOrderGroup, int lpdwTagId, string lpDependencies, string lpServiceStartName, string lpPassword);
+            string lpLoadOrderGroup, IntPtr lpdwTagId, string lpDependencies, string lpServiceStartName, string lpPassword);
 
         [DllImport("advapi32.dll")]
-        public static extern void CloseServiceHandle(int SCHANDLE);
+        public static extern void CloseServiceHandle(IntPtr SCHANDLE);
 
         [DllImport("advapi32.dll")]
-        public static extern int StartService(int SVHANDLE, int dwNumServiceArgs, string lpServiceArgVectors);
+        public static extern int StartService(IntPtr SVHANDLE, int dwNumServiceArgs, string lpServiceArgVectors);
 
         [DllImport("advapi32.dll")]
-        public static extern int OpenService(int SCHANDLE, string lpSvcName, int dwNumServiceArgs);
+        public static extern IntPtr OpenService(IntPtr SCHANDLE, string lpSvcName, int dwNumServiceArgs);
 
         [DllImport("advapi32.dll")]
-        public static extern int DeleteService(int SVHANDLE);
+        public static extern int DeleteService(IntPtr SVHANDLE);
 
         [DllImport("kernel32.dll", EntryPoint="GetLastError")]
         public static extern int GetLastError();
@@ -422,15 +422,15 @@ namespace ServerManager.Service
                                             SERVICE_CHANGE_CONFIG | SERVICE_QUERY_STATUS |
                                             SERVICE_ENUMERATE_DEPENDENTS | SERVICE_START | SERVICE_STOP | SERVICE_PAUSE_CONTINUE |
                                             SERVICE_INTERROGATE | SERVICE_USER_DEFINED_CONTROL);
-            int hSCManager = 0;
-            int hService = 0;
+            IntPtr hSCManager = IntPtr.Zero;
+            IntPtr hService = IntPtr.Zero;
             try
             {
                 Logger.Log(Priority.Notice, "Installing the " + this.ServiceName + " service...");
 
                 string InstallPath = Assembly.GetEntryAssembly().Location;
                 hSCManager = OpenSCManager(null, null, SC_MANAGER_CREATE_SERVICE);
-                if (hSCManager == 0)
+                if (hSCManager == IntPtr.Zero)
                 {
                     throw new Exception("Unable to open Windows Service Control Manager.");
                 }
@@ -438,8 +438,8 @@ namespace ServerManager.Service
                 // Registers the service to start automatically under the default account, with the
                 // entry assembly's path as the binary.
                 hService = CreateService(hSCManager, ServiceName, ServiceName, SERVICE_ALL_ACCESS, SERVICE_WIN32_OWN_PROCESS,
-                                SERVICE_AUTO_START, SERVICE_ERROR_NORMAL, InstallPath, null, 0, null, null, null);
-                if (hService == 0)
+                                SERVICE_AUTO_START, SERVICE_ERROR_NORMAL, InstallPath, null, IntPtr.Zero, null, null, null);
+                if (hService == IntPtr.Zero)
                 {
                     // The native error code is read right after CreateService so that no other
                     // call changes it first.
@@ -473,20 +473,20 @@ namespace ServerManager.Service
         {
             const int GENERIC_WRITE = 0x40000000;
             const int DELETE = 0x10000;
-            int hSCManager = 0;
-            int hService = 0;
+            IntPtr hSCManager = IntPtr.Zero;
+            IntPtr hService = IntPtr.Zero;
             try
             {
                 Logger.Log(Priority.Notice, "Uninstalling the " + this.ServiceName + " service.");
 
                 hSCManager = OpenSCManager(null, null, GENERIC_WRITE);
-                if (hSCManager == 0)
+                if (hSCManager == IntPtr.Zero)
                 {
                     throw new Exception("Unable to open Windows Service Control Manager.");
                 }
 
                 hService = OpenService(hSCManager, ServiceName, DELETE);
-                if (hService == 0)
+                if (hService == IntPtr.Zero)
                 {
                     throw new Exception("Unable to open service.");
                 }
