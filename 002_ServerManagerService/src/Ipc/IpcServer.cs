@@ -251,6 +251,10 @@ namespace ServerManager.Service.Ipc
             {
                 Logger.LogUnhandledException(ex);
             }
+            finally
+            {
+                isReaderThreadRunning = false;
+            }
         }
 
         private void CloseSession(Session session)
