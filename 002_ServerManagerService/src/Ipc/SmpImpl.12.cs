@@ -701,7 +701,8 @@ namespace ServerManager.Service.Ipc
                         // The id is removed before UnSubscribeFromSyslogServer runs, because that
                         // call detaches the handlers only when the watch list is already empty.
                         syslogWatchers.Remove(hostCfg.Id);
-                        UnSubscribeFromSyslogServer();
+                        if (!isSubscribedToSyslog)
+                            UnSubscribeFromSyslogServer();
                         Status(
                             Priority.Info,
                             string.Format("Unsubscribed from '{0}\\Syslog' messages.", hostCfg.Host));
@@ -861,7 +862,8 @@ namespace ServerManager.Service.Ipc
                         // The id is removed first so UnSubscribeFromSnmpServer sees the updated
                         // watch list.
                         snmpWatchers.Remove(hostCfg.Id);
-                        UnSubscribeFromSnmpServer();
+                        if (!isSubscribedToSnmpTraps)
+                            UnSubscribeFromSnmpServer();
                         Status(
                             Priority.Info,
                             string.Format("Unsubscribed from '{0}\\SNMP' traps.", hostCfg.Host));
