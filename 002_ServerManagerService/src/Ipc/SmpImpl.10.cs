@@ -167,7 +167,7 @@ namespace ServerManager.Service.Ipc
 															SyslogEntry replicatedEntry = item.cache.HandleEntry(entry) as SyslogEntry;
 															if (replicatedEntry != null && !replicatedEntry.Filtered)
 															{
-																listItems.Add(new MyListItem(entry));
+																listItems.Add(new MyListItem(replicatedEntry));
 																replicatedEntry.Filtered = true;
 															}
 														}

@@ -160,14 +160,13 @@ namespace ServerManager.Service.Ipc
                                                         {
                                                             // The cache can hand back a different entry than the
                                                             // one just read. Filtered is set on the returned
-                                                            // entry, but the current entry is what goes into the
-                                                            // list.
+                                                            // entry, and that entry is what goes into the list.
                                                             TextLogEntry tle2 = rfi.cache.HandleEntry(tle) as TextLogEntry;
                                                             if (tle2 != null)
                                                             {
                                                                 if (!tle2.Filtered)
                                                                 {
-                                                                    textLogEntriesList.Add(new MyListItem(tle, t));
+                                                                    textLogEntriesList.Add(new MyListItem(tle2, t));
                                                                     tle2.Filtered = true;
                                                                 }
                                                             }

@@ -155,7 +155,7 @@ namespace ServerManager.Service.Ipc
                                                             {
                                                                 if (!efEntry.Filtered)
                                                                 {
-                                                                    myEntries.Add(new EventLogListItem(entry));
+                                                                    myEntries.Add(new EventLogListItem(efEntry));
                                                                     efEntry.Filtered = true;
                                                                 }
                                                             }
