@@ -86,11 +86,12 @@ namespace ServerManager.Service.Ipc
 			else
 			{
 				// Compares only the part after the last-level backslash with the member names of
-				// the local Administrators group, ignoring case. For "HOST\jdoe", "jdoe" is
-				// matched against each member's Name.
+				// the local Administrators group, ignoring case, and only for this machine's
+				// accounts: for "HOST\jdoe", "jdoe" is matched against each member's Name when HOST
+				// is this machine; an account of another machine or domain matches no member.
 				string testUserName = userName;
 				int i = userName.IndexOf('\\');
-				if (i > -1) testUserName = userName.Substring(i + 1);
+				if (i > -1) testUserName = userName.Substring(0, i).Equals(Environment.MachineName, StringComparison.InvariantCultureIgnoreCase) ? userName.Substring(i + 1) : null;
 
 				// FirstOrDefault yields null when no member matches, and IsNullOrEmpty treats that
 				// as denial. GetGroupMembers throws if the group cannot be found, because GetGroup
