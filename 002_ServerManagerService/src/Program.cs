@@ -613,20 +613,23 @@ namespace ServerManager.Service
         {
           if (monitor.RequiresManagementScope)
           {
-            if (cachedManagementScopes.ContainsKey(monitor.HostCfg.Id))
+            lock (cachedManagementScopes)
             {
-              if (monitor.ManagementScope == null)
+              if (cachedManagementScopes.ContainsKey(monitor.HostCfg.Id))
               {
-                cachedManagementScopes.Remove(monitor.HostCfg.Id);
+                if (monitor.ManagementScope == null)
+                {
+                  cachedManagementScopes.Remove(monitor.HostCfg.Id);
+                }
+                else
+                {
+                  cachedManagementScopes[monitor.HostCfg.Id] = monitor.ManagementScope;
+                }
               }
-              else
+              else if ((monitor.ManagementScope != null))
               {
-                cachedManagementScopes[monitor.HostCfg.Id] = monitor.ManagementScope;
+                cachedManagementScopes.Add(monitor.HostCfg.Id, monitor.ManagementScope);
               }
-            }
-            else if ((monitor.ManagementScope != null))
-            {
-              cachedManagementScopes.Add(monitor.HostCfg.Id, monitor.ManagementScope);
             }
           }
 
@@ -707,9 +710,12 @@ namespace ServerManager.Service
                 // Complete yet, and no second run is started.
                 if (!executingMonitors.ContainsKey(monitor.HashCode))
                 {
-                  if (monitor.RequiresManagementScope && cachedManagementScopes.ContainsKey(hostCfg.Id))
+                  lock (cachedManagementScopes)
                   {
-                    monitor.ManagementScope = cachedManagementScopes[hostCfg.Id];
+                    if (monitor.RequiresManagementScope && cachedManagementScopes.ContainsKey(hostCfg.Id))
+                    {
+                      monitor.ManagementScope = cachedManagementScopes[hostCfg.Id];
+                    }
                   }
 
                   monitor.ClearMonitorState(now);
@@ -811,9 +817,12 @@ namespace ServerManager.Service
           }
         }
 
-        if (monitor.RequiresManagementScope && cachedManagementScopes.ContainsKey(hostCfg.Id))
+        lock (cachedManagementScopes)
         {
-          monitor.ManagementScope = cachedManagementScopes[hostCfg.Id];
+          if (monitor.RequiresManagementScope && cachedManagementScopes.ContainsKey(hostCfg.Id))
+          {
+            monitor.ManagementScope = cachedManagementScopes[hostCfg.Id];
+          }
         }
 
         // An on-demand request can use a dedicated-thread monitor only if its template supports
