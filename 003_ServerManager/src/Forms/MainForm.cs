@@ -108,6 +108,11 @@ namespace ServerManager.Forms
                         }
                     }
 
+                    if (!(cadDirInfo.Exists))
+                    {
+                        cadDirInfo.Create();
+                    }
+
                     // Moves each legacy .dat file into the common application data folder under
                     // the same name.
                     foreach (FileInfo FileInfo in datFileInfos)
