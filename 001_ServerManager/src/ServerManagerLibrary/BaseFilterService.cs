@@ -1177,12 +1177,13 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Same operand rules as MatchString, but the target comes only from the KeyValueDictionary
-        /// lookup of c.StringValue, and case-insensitive equality lower-cases both sides.
+        /// Same operand rules as MatchString, but the target comes from the KeyValueDictionary
+        /// lookup of c.StringValue, or c.StringValue itself when there is no entry, and
+        /// case-insensitive equality lower-cases both sides.
         /// </summary>
         protected bool IsMatch(GenericComplexCriteria c, string v)
         {
-            string t = KeyValueDictionary.Get(c.StringValue);
+            string t = KeyValueDictionary.Get(c.StringValue) ?? c.StringValue;
             string o = c.Operand;
 
             if (c.MatchCase)
@@ -1545,7 +1546,7 @@ namespace ServerManagerLibrary
                     {
                         try
                         {
-                            int x = Convert.ToInt32(n);
+                            Int64 x = Convert.ToInt64(n);
                             if (!seen)
                             {
                                 min = x;
@@ -1625,14 +1626,14 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// UInt64 version of the list and range comparison. Its targets come only from
-        /// KeyValueDictionary.
+        /// UInt64 version of the list and range comparison. Without a KeyValueDictionary entry,
+        /// c.ULongValue alone is used.
         /// </summary>
         protected bool IsMatch(GenericComplexCriteria c, UInt64 v)
         {
             string o = c.Operand;
             string k = KeyValueDictionary.Get(c.StringValue);
-            string[] a = k == null ? null : k.Split(',');
+            string[] a = k == null ? new[] { c.ULongValue.ToString() } : k.Split(',');
             if (o == "<" || o == "<=" || o == ">" || o == ">=")
             {
                 UInt64 min = 0;
