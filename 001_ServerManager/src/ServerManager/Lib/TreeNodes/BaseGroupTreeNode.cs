@@ -153,10 +153,6 @@ namespace ServerManager.Lib.TreeNodes
             {
                 BaseGroupTreeNode baseGroupTN = (BaseGroupTreeNode)baseSourceTN;
 
-                // A group cannot become its own parent or a child of one of its subgroups.
-                for(TreeNode ancestorTN = this; ancestorTN != null; ancestorTN = ancestorTN.Parent)
-                    if(ancestorTN == baseGroupTN) return;
-
                 baseGroupTN.Cfg.ParentId = this.GroupId;
 
                 if(this.GroupsDat.Save())

@@ -294,8 +294,12 @@ namespace ServerManager.Lib.TreeNodes {
 
     // Public Methods (1) 
 
+    /// <summary>
+    /// True when node is this node or one of its ancestors, so a node is never moved onto itself or
+    /// into its own subtree.
+    /// </summary>
     public bool IsTreeNodeParent(BaseTreeNode node) {
-      for (BaseTreeNode tn = Parent as BaseTreeNode; tn != null; tn = tn.Parent as BaseTreeNode) {
+      for (BaseTreeNode tn = this; tn != null; tn = tn.Parent as BaseTreeNode) {
         if (tn == node) {
           return true;
         }

@@ -319,10 +319,6 @@ namespace ServerManager.Lib.TreeNodes
             HostGroupTreeNode hgTN = srcTN as HostGroupTreeNode;
             if (hgTN != null)
             {
-                // A group cannot become its own parent or a child of one of its subgroups.
-                for (System.Windows.Forms.TreeNode ancestorTN = this; ancestorTN != null; ancestorTN = ancestorTN.Parent)
-                    if (ancestorTN == hgTN) return;
-
                 // The change is made on a copy of the groups dat, and the whole dat is sent only
                 // if reparenting actually changed the group. Dropping a group onto its current
                 // parent sends nothing.

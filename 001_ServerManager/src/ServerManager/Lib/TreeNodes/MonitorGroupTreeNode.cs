@@ -149,10 +149,6 @@ namespace ServerManager.Lib.TreeNodes
             MonitorGroupTreeNode mgtn = srcTN as MonitorGroupTreeNode;
             if (mgtn != null)
             {
-                // A group cannot become its own parent or a child of one of its subgroups.
-                for (TreeNode ancestorTN = this; ancestorTN != null; ancestorTN = ancestorTN.Parent)
-                    if (ancestorTN == mgtn) return;
-
                 // Edits a copy of the group table, so the local data stays unchanged until the
                 // server accepts the new table.
                 MonitorGroupsDat dat = new MonitorGroupsDat(cfg.Dats.MonitorGroupsDat);

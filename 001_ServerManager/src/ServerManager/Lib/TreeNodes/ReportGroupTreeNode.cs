@@ -265,9 +265,6 @@ namespace ServerManager.Lib.TreeNodes
                         ReportGroupTreeNode srcTN4 = baseSourceTN as ReportGroupTreeNode;
                         if (srcTN4 == null)
                             return;
-                        // A group cannot become its own parent or a child of one of its subgroups.
-                        for (TreeNode ancestorTN = this; ancestorTN != null; ancestorTN = ancestorTN.Parent)
-                            if (ancestorTN == srcTN4) return;
                         // Re-parents a whole group. The save and expand are skipped when setting
                         // ParentId left the dat clean.
                         srcTN4.Cfg.ParentId = GroupId;
