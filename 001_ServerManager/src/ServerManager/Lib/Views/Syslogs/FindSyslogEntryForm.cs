@@ -613,8 +613,8 @@ namespace ServerManager.Lib.Views.Syslogs
 					throw new Exception("The after time is greater than the before time.");
 				}
 
-				filter.UseAfter = cbxTime.Text == "Specify time" && chkAfter.Checked;
-				filter.UseBefore = cbxTime.Text == "Specify time" && chkBefore.Checked;
+				filter.UseAfter = chkAfter.Checked;
+				filter.UseBefore = chkBefore.Checked;
 				// Both times are copied even when unchecked. UseAfter and UseBefore decide whether
 				// they apply.
 				filter.After = dtAfter.Value;
