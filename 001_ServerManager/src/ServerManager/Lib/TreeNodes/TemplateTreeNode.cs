@@ -65,8 +65,7 @@ namespace ServerManager.Lib.TreeNodes
     }
     public void AfterLabelEdit(NodeLabelEditEventArgs e)
     {
-      //if the user canceled the edit then e.Label will be null.
-      if (e.Label == null) return;
+      // A cancelled edit (e.Label null) never gets here: MainForm.tvwNav_AfterLabelEdit skips it.
       var curCfg = new TemplateCfg(cfg);
       curCfg.Name = e.Label;
       cfg.Dats.TemplatesDat.SetItem(curCfg, true);
