@@ -121,7 +121,7 @@ namespace ServerManagerLibrary {
 			this.IncludeFilesVM.NotifyPropertyChanged(nameof(this.IncludeFilesVM.AvailableItems));
 			this.ExcludeFilesVM.NotifyPropertyChanged(nameof(this.ExcludeFilesVM.AvailableItems));
 		}
-		private bool? CommonValue(Func<T, bool?> selector) {
+		protected bool? CommonValue(Func<T, bool?> selector) {
 			bool? result = null;
 			bool first = true;
 			foreach (T iModel in this.Models) {

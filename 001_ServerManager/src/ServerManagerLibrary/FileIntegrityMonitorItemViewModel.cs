@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace ServerManagerLibrary
@@ -18,34 +17,13 @@ namespace ServerManagerLibrary
         {
         }
 
-        private bool? GetShared(Func<FileIntegrityMonitorItemModel, bool> selector)
-        {
-            bool? result = null;
-            bool first = true;
-            foreach (var m in this.Models)
-            {
-                bool v = selector(m);
-                if (first)
-                {
-                    result = v;
-                    first = false;
-                }
-                else if (result != v)
-                {
-                    return null;
-                }
-            }
-
-            return result;
-        }
-
         /// <summary>
         /// Getters return the value shared by all models, or null when they differ. A null value, as a mixed selection could send, leaves
         /// every model unchanged. A non-null value is copied to all models, then change is raised.
         /// </summary>
         public bool? Created
         {
-            get { return this.GetShared(m => m.Created); }
+            get { return this.CommonValue(m => m.Created); }
             set
             {
                 if (value == null) return;
@@ -61,7 +39,7 @@ namespace ServerManagerLibrary
 
         public bool? Modified
         {
-            get { return this.GetShared(m => m.Modified); }
+            get { return this.CommonValue(m => m.Modified); }
             set
             {
                 if (value == null) return;
@@ -77,7 +55,7 @@ namespace ServerManagerLibrary
 
         public bool? Accessed
         {
-            get { return this.GetShared(m => m.Accessed); }
+            get { return this.CommonValue(m => m.Accessed); }
             set
             {
                 if (value == null) return;
@@ -93,7 +71,7 @@ namespace ServerManagerLibrary
 
         public bool? ReadOnly
         {
-            get { return this.GetShared(m => m.ReadOnly); }
+            get { return this.CommonValue(m => m.ReadOnly); }
             set
             {
                 if (value == null) return;
@@ -109,7 +87,7 @@ namespace ServerManagerLibrary
 
         public bool? Hidden
         {
-            get { return this.GetShared(m => m.Hidden); }
+            get { return this.CommonValue(m => m.Hidden); }
             set
             {
                 if (value == null) return;
@@ -125,7 +103,7 @@ namespace ServerManagerLibrary
 
         public bool? Permissions
         {
-            get { return this.GetShared(m => m.Permissions); }
+            get { return this.CommonValue(m => m.Permissions); }
             set
             {
                 if (value == null) return;
@@ -141,7 +119,7 @@ namespace ServerManagerLibrary
 
         public bool? Contents
         {
-            get { return this.GetShared(m => m.Contents); }
+            get { return this.CommonValue(m => m.Contents); }
             set
             {
                 if (value == null) return;
@@ -157,7 +135,7 @@ namespace ServerManagerLibrary
 
         public bool? ContentsHash
         {
-            get { return this.GetShared(m => m.ContentsHash); }
+            get { return this.CommonValue(m => m.ContentsHash); }
             set
             {
                 if (value == null) return;
@@ -173,7 +151,7 @@ namespace ServerManagerLibrary
 
         public bool? Size
         {
-            get { return this.GetShared(m => m.Size); }
+            get { return this.CommonValue(m => m.Size); }
             set
             {
                 if (value == null) return;
