@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using XPlatformShared.Protocols;
@@ -16,6 +17,15 @@ namespace ServerManagerLibrary
 		/// </summary>
 		protected List<HostModel> models;
 		protected IIsWaitingForResultViewModel parentVM;
+
+		/// <summary>
+		/// The shared value of all edited hosts, or the default when they differ.
+		/// </summary>
+		protected T Common<T>(Func<HostModel, T> selector)
+		{
+			var values = models.Select(selector).Distinct().ToList();
+			return values.Count == 1 ? values[0] : default(T);
+		}
 
 		#region IHelpTopic Overrides
 

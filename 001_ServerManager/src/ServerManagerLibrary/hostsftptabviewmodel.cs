@@ -294,13 +294,6 @@ namespace ServerManagerLibrary
             return true;
         }
 
-        private T Common<T>(Func<HostModel, T> selector)
-        {
-            // The shared value of all edited hosts, or the default when they differ.
-            var values = models.Select(selector).Distinct().ToList();
-            return values.Count == 1 ? values[0] : default(T);
-        }
-
         private bool IsUserValue()
         {
             // When Enabled is null (mixed) or true, each host needs a user name; when false, any value

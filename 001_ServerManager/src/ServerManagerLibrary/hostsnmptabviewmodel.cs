@@ -120,23 +120,7 @@ namespace ServerManagerLibrary
         /// </summary>
         public bool? Enabled
         {
-            get
-            {
-                if (models.Count == 0)
-                {
-                    return null;
-                }
-
-                bool? result = models[0].SnmpClientModel.Enabled;
-                foreach (var m in models)
-                {
-                    if (m.SnmpClientModel.Enabled != result)
-                    {
-                        return null;
-                    }
-                }
-                return result;
-            }
+            get { return Common(m => (bool?)m.SnmpClientModel.Enabled); }
             set
             {
                 if (!value.HasValue)
@@ -349,23 +333,7 @@ namespace ServerManagerLibrary
         /// </summary>
         public string CommunityGet
         {
-            get
-            {
-                if (models.Count == 0)
-                {
-                    return null;
-                }
-
-                var result = models[0].SnmpClientModel.CommunityGet;
-                foreach (var m in models)
-                {
-                    if (m.SnmpClientModel.CommunityGet != result)
-                    {
-                        return null;
-                    }
-                }
-                return result;
-            }
+            get { return Common(m => m.SnmpClientModel.CommunityGet); }
             set
             {
                 if (value == null)
@@ -387,23 +355,7 @@ namespace ServerManagerLibrary
         /// </summary>
         public string CommunitySet
         {
-            get
-            {
-                if (models.Count == 0)
-                {
-                    return null;
-                }
-
-                var result = models[0].SnmpClientModel.CommunitySet;
-                foreach (var m in models)
-                {
-                    if (m.SnmpClientModel.CommunitySet != result)
-                    {
-                        return null;
-                    }
-                }
-                return result;
-            }
+            get { return Common(m => m.SnmpClientModel.CommunitySet); }
             set
             {
                 if (value == null)
