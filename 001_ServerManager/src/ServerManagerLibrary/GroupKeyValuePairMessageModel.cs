@@ -244,17 +244,13 @@ namespace ServerManagerLibrary
             // has a dictionary?
             if (br.ReadBoolean())
             {
+                // Values is created before the loop, so a stream whose flag is true but whose
+                // group count is zero still yields an empty dictionary, not null.
                 this.Values = this.Values ?? new Dictionary<string, Dictionary<string, string>>();
                 int groupCount = br.ReadInt32();
                 for (int x = 0; x < groupCount; x++)
                 {
                     string group = br.ReadString();
-                    // Values is created before the loop, so a stream whose flag is true but whose
-                    // group count is zero still yields an empty dictionary, not null.
-                    if (this.Values == null)
-                    {
-                        this.Values = new Dictionary<string, Dictionary<string, string>>();
-                    }
                     if (!this.Values.ContainsKey(group))
                     {
                         this.Values.Add(group, new Dictionary<string, string>());
