@@ -441,13 +441,7 @@ namespace ServerManagerLibrary
 
         public bool IsAccessPermissionsTriggered
         {
-            get
-            {
-                if (IsValid)
-                    return BaseLinePermissionsAsciiTable() != CurrentPermissionsAsciiTable();
-                else
-                    return false;
-            }
+            get { return IsPermissionsTriggered; }
         }
 
         /// <summary>
