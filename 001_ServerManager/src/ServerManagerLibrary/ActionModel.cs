@@ -139,15 +139,8 @@ namespace ServerManagerLibrary
             {
                 // Clearing is passed through to the type model as well; setting true marks only
                 // the base flag.
-                if (value != true)
-                {
-                    base.IsDirty = false;
-                    if (TypeModel != null) TypeModel.IsDirty = false;
-                }
-                else
-                {
-                    base.IsDirty = true;
-                }
+                base.IsDirty = value;
+                if (!value && TypeModel != null) TypeModel.IsDirty = false;
             }
         }
 

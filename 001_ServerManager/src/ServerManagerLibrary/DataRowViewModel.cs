@@ -67,30 +67,18 @@ namespace ServerManagerLibrary
                     case DataTableDataTypes.LEVEL:
                         {
                             var obj = row[i];
+                            this.Values.Add(obj);
                             if (obj is XPlatformShared.Level level)
-                            {
-                                this.Values.Add(level);
                                 this.ImageStyle = level.ImageStyle();
-                            }
-                            else
-                            {
-                                this.Values.Add(obj);
-                            }
                             this.DisplayValues.Add(null);
                             break;
                         }
                     case DataTableDataTypes.FLAG:
                         {
                             var obj = row[i];
+                            this.Values.Add(obj);
                             if (obj is FlagTypes flag)
-                            {
-                                this.Values.Add(flag);
                                 this.FlagImageStyle = flag.ImageStyle();
-                            }
-                            else
-                            {
-                                this.Values.Add(obj);
-                            }
                             this.DisplayValues.Add(null);
                             break;
                         }
