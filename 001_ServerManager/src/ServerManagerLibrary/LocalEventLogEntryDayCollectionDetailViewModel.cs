@@ -99,7 +99,6 @@ namespace ServerManagerLibrary
                     DateTime beginDT = new DateTime(beginTicks);
                     List<CBEventLogEntry> entries = new List<CBEventLogEntry>();
 
-                    bool noEntries = true;
                     int totalEntryCount = 0;
 
                     reader.Open(beginDT, endDT);
@@ -159,14 +158,12 @@ namespace ServerManagerLibrary
                         PageCollectionVM.TotalPages = Math.Max(d.MoveToPage, PageCollectionVM.TotalPages);
                     }
 
-                    noEntries = entries.Count == 0;
-
                     return new EventLogRepositoryReadResponse(
                         LogReaderStates.AT_END,
                         endDT, beginDT,
                         d.MoveToPage,
                         PageCollectionVM.TotalPages,
-                        noEntries,
+                        entries.Count == 0,
                         d.AutoAdvance,
                         totalEntryCount,
                         notApplicableCount,

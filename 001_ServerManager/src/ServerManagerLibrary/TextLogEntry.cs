@@ -418,7 +418,7 @@ namespace ServerManagerLibrary
         // is under one millisecond.
         var ticks = Math.Abs(tle.dt.Ticks - this.dt.Ticks);
 
-        if (ticks < 0 || ticks >= 10000)
+        if (ticks >= 10000)
           return false;
       }
 
