@@ -47,8 +47,8 @@ namespace ServerManagerLibrary
 
         public ConnectionData CD
         {
-            get;
-            set;
+            get { return cd; }
+            set { cd = value; }
         }
 
         /// <summary>
@@ -424,9 +424,8 @@ namespace ServerManagerLibrary
                 // are dropped.
                 throw lastException;
             });
-            // The result is stored in the cd field and the public CD property. IsConnected,
-            // IpcHostName, IpcServerModel and IpcCommandAppDataPath read the cd field.
-            this.cd = cd;
+            // The result is stored through the public CD property in the cd field, which
+            // IsConnected, IpcHostName, IpcServerModel and IpcCommandAppDataPath read.
             CD = cd;
         }
 
