@@ -485,11 +485,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.EventLogs.Standard
 		{
 			// Checked when every report has the filter, Unchecked when none has it, else
 			// Indeterminate.
-			int count = typeCfgs.Count(t => t.FilterItemCfgs.Any(n => n.FilterCfgId == filterCfg.Id));
-
-			if(count == 0) return CheckState.Unchecked;
-
-			return count == typeCfgs.Count ? CheckState.Checked : CheckState.Indeterminate;
+			return CBControl.GetCheckState(typeCfgs.Select(t => t.FilterItemCfgs.Any(n => n.FilterCfgId == filterCfg.Id)).ToList());
 		}
 
 		//********************************************************************

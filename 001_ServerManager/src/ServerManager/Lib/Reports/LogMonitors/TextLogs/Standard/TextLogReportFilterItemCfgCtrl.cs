@@ -315,11 +315,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 
         private CheckState GetCheckState(FilterCfg filterCfg)
         {
-            int count = typeCfgs.Count(t => t.FilterItemCfgs.Any(n => n.FilterCfgId == filterCfg.Id));
-
-            if (count == 0) return CheckState.Unchecked;
-
-            return count == typeCfgs.Count ? CheckState.Checked : CheckState.Indeterminate;
+            return CBControl.GetCheckState(typeCfgs.Select(t => t.FilterItemCfgs.Any(n => n.FilterCfgId == filterCfg.Id)).ToList());
         }
         
         public void OnSelectedFilteredChanged(object sender, List<FilterCfgItem> selectedItems)
