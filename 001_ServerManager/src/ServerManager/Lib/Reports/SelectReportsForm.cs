@@ -203,10 +203,7 @@ namespace ServerManager.Lib.Reports
                     // Earlier picks are dropped and only this report is returned; the form closes
                     // at once and SelectReports is not called here.
                     values.Clear();
-                    if (!values.Contains(node.Cfg))
-                    {
-                        values.Add(node.Cfg);
-                    }
+                    values.Add(node.Cfg);
 
                     DialogResult = DialogResult.OK;
                 }
