@@ -62,22 +62,19 @@ namespace ServerManager.Lib.Registry
         /// </summary>
         public static void DeleteKey(ManagementScope ms, string key)
         {
-            string path;
-            RegistryRootKeys root = Parse(key, out path);
-            ManagementClass mo = new ManagementClass(ms, new ManagementPath(MGMT_PATH), new ObjectGetOptions());
-            foreach (string subKey in EnumerateKeys(ms, mo, root, path))
-            {
-                // The child's full key is rebuilt as a string so the public overload can parse it
-                // again into a root and a path, and delete its own subkeys first.
-                DeleteKey(ms, key + @"\" + subKey);
-            }
-            DeleteKey(ms, mo, key);
+            DeleteKey(ms, new ManagementClass(ms, new ManagementPath(MGMT_PATH), new ObjectGetOptions()), key);
         }
 
         private static void DeleteKey(ManagementScope ms, ManagementClass mo, string key)
         {
             string path;
             RegistryRootKeys root = Parse(key, out path);
+            foreach (string subKey in EnumerateKeys(ms, mo, root, path))
+            {
+                // The child's full key is rebuilt as a string so this overload can parse it
+                // again into a root and a path, and delete its own subkeys first.
+                DeleteKey(ms, mo, key + @"\" + subKey);
+            }
             ManagementBaseObject parameters = mo.GetMethodParameters(DELETEKEY);
             parameters[HDEFKEY] = (uint)root;
             parameters[SSUBKEYNAME] = path;
