@@ -96,7 +96,7 @@ namespace ServerManager.Lib.DirectoryServices
 		{
 			try
 			{
-				lock (selectedHosts) selectedHosts.Clear();
+				selectedHosts.Clear();
 				lstHosts.Items.Clear();
 			}
 			catch (Exception ex)
@@ -176,7 +176,7 @@ namespace ServerManager.Lib.DirectoryServices
 			{
 				foreach (MyListItem i in lstHosts.SelectedItems)
 				{
-					lock (selectedHosts) selectedHosts.Remove(i.Host);
+					selectedHosts.Remove(i.Host);
 					i.Remove();
 				}
 
@@ -267,7 +267,8 @@ namespace ServerManager.Lib.DirectoryServices
 
 				if (s != null)
 				{
-					lstHosts.Items.Add(new MyListItem(s));
+					if (selectedHosts.Add(s))
+						lstHosts.Items.Add(new MyListItem(s));
 					return;
 				}
 
@@ -395,21 +396,12 @@ namespace ServerManager.Lib.DirectoryServices
 		}
 
 		/// <summary>
-		/// Runs on the worker thread. Only names not seen before are sent to the UI, so each host
-		/// gets a single row.
+		/// Runs on the worker thread. The name goes to the UI thread, which keeps selectedHosts, so
+		/// each host gets a single row.
 		/// </summary>
 		private void AddComputerName(string host)
 		{
-			host = host.ToUpper();
-
-			lock (selectedHosts)
-			{
-				if (!selectedHosts.Contains(host))
-				{
-					selectedHosts.Add(host);
-					t.ReportProgress(0, host);
-				}
-			}
+			t.ReportProgress(0, host.ToUpper());
 		}
 
 		private void AsyncStatus(Priority pri, string msg)
