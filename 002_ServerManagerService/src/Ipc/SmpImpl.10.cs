@@ -362,7 +362,7 @@ namespace ServerManager.Service.Ipc
 		}
 		private void SendConsolidatedSyslog(UInt16 commandId, SyslogOutputData outputData)
 		{
-			BinaryWriter bw = base.GetBinaryWriter((UInt16)ConsolidatedSyslogConstants.GET_EVENT_LOG, commandId);
+			BinaryWriter bw = base.GetBinaryWriter(ConsolidatedSyslogConstants.GET_EVENT_LOG, commandId);
 			outputData.SerializeOut(bw);
 			plp.Send((MemoryStream)bw.BaseStream);
 		}
@@ -526,7 +526,7 @@ namespace ServerManager.Service.Ipc
 		}
 		private void SendConsolidatedSyslog(UInt16 commandId, SyslogOutputMaxRowData outputData)
 		{
-			BinaryWriter bw = base.GetBinaryWriter((UInt16)ConsolidatedSyslogConstants.GET_EVENT_LOG_TOP, commandId);
+			BinaryWriter bw = base.GetBinaryWriter(ConsolidatedSyslogConstants.GET_EVENT_LOG_TOP, commandId);
 			outputData.SerializeOut(bw);
 			plp.Send((MemoryStream)bw.BaseStream);
 		}
@@ -542,7 +542,7 @@ namespace ServerManager.Service.Ipc
 			// byte, Int32 id, then the entry body.
 			SLFVersion slfVersion = (SLFVersion)br.ReadByte();
 			Int32 commandId = br.ReadInt32();
-			SyslogEntry log = new SyslogEntry((SLFVersion)slfVersion, br);
+			SyslogEntry log = new SyslogEntry(slfVersion, br);
 			// The separately sent id overrides whatever the entry body carried, so the store
 			// locates the entry by this id.
 			log.Id = commandId;
@@ -560,7 +560,7 @@ namespace ServerManager.Service.Ipc
 			RepositorySyslogId repLogId = new RepositorySyslogId(IpcServer.Dats, br);
 			SLFVersion slfVersion = (SLFVersion)br.ReadByte();
 			Int32 commandId = br.ReadInt32();
-			SyslogEntry log = new SyslogEntry((SLFVersion)slfVersion, br);
+			SyslogEntry log = new SyslogEntry(slfVersion, br);
 			log.Id = commandId;
 			IRepositorySyslog repository = SyslogRepositoryFactory.Create(repLogId.Host, repLogId.DataProviderCfg);
 			repository.SetNotes(log);

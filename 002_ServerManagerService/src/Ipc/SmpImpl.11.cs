@@ -303,7 +303,7 @@ namespace ServerManager.Service.Ipc
 
         private void SendConsolidatedTextLog(ushort commandId, TextLogOutputData outputData)
         {
-            BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedTextLogConstants.GET_EVENT_LOG, commandId);
+            BinaryWriter bw = GetBinaryWriter(ConsolidatedTextLogConstants.GET_EVENT_LOG, commandId);
             outputData.SerializeOut(bw);
             plp.Send((MemoryStream)bw.BaseStream);
         }
@@ -427,7 +427,7 @@ namespace ServerManager.Service.Ipc
 
         private void SendConsolidatedTextLog(ushort commandId, TextLogOutputMaxRowData outputData)
         {
-            BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedTextLogConstants.GET_EVENT_LOG_TOP, commandId);
+            BinaryWriter bw = GetBinaryWriter(ConsolidatedTextLogConstants.GET_EVENT_LOG_TOP, commandId);
             outputData.SerializeOut(bw);
             plp.Send((MemoryStream)bw.BaseStream);
         }

@@ -393,7 +393,7 @@ namespace ServerManager.Service.Ipc
                         // A null or empty list is written as a count of 0 so the client can always
                         // read three counts in the same order.
                         if (reportActionData.DomainItems==null || reportActionData.DomainItems.Count<=0)
-                            bw.Write((int)0);
+                            bw.Write(0);
                         else
                         {
                             bw.Write(reportActionData.DomainItems.Count);
@@ -401,7 +401,7 @@ namespace ServerManager.Service.Ipc
                                 item.SerializeOut(bw);
                         }
                         if (reportActionData.LocalItems == null || reportActionData.LocalItems.Count <= 0)
-                            bw.Write((int)0);
+                            bw.Write(0);
                         else
                         {
                             bw.Write(reportActionData.LocalItems.Count);
@@ -409,7 +409,7 @@ namespace ServerManager.Service.Ipc
                                 item.SerializeOut(bw);
                         }
                         if (reportActionData.ErrorItems== null || reportActionData.ErrorItems.Count <= 0)
-                            bw.Write((int)0);
+                            bw.Write(0);
                         else
                         {
                             bw.Write(reportActionData.ErrorItems.Count);
@@ -768,7 +768,7 @@ namespace ServerManager.Service.Ipc
                 {//send it regardless
                     // Pushed messages carry command id 0 because they answer no single request.
                     // The host id comes first, then a zero byte, then the entry.
-                    var putMsgBw = GetBinaryWriter((ushort)SmpCommands.RecvSyslogEntry, (ushort)0);
+                    var putMsgBw = GetBinaryWriter((ushort)SmpCommands.RecvSyslogEntry, 0);
                     putMsgBw.Write(hostCfg.Id);
                     putMsgBw.Write((byte)0);
                     entry.SerializeOut(putMsgBw);
@@ -782,7 +782,7 @@ namespace ServerManager.Service.Ipc
                     {
                         if (v == hostCfg.Id)
                         {//is being watched
-                            var putMsgBw = GetBinaryWriter((ushort)SmpCommands.RecvSyslogEntry, (ushort)0);
+                            var putMsgBw = GetBinaryWriter((ushort)SmpCommands.RecvSyslogEntry, 0);
                             putMsgBw.Write(v);
                             putMsgBw.Write((byte)0);
                             entry.SerializeOut(putMsgBw);

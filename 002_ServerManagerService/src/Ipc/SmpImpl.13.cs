@@ -71,7 +71,7 @@ namespace ServerManager.Service.Ipc
 			{
 				if (isSubscribedToSnmpTraps)
 				{
-					var bw = GetBinaryWriter((ushort) SmpCommands.SnmpTrapReceived, (ushort) 0);
+					var bw = GetBinaryWriter((ushort) SmpCommands.SnmpTrapReceived, 0);
 					bw.Write(hostCfg.Id);
 					bw.Write((byte) 0);
 					bw.WriteUInts(oid.ToNumerical());
@@ -90,7 +90,7 @@ namespace ServerManager.Service.Ipc
 					{
 						if (id == hostCfg.Id)
 						{
-							var bw = GetBinaryWriter((ushort) SmpCommands.SnmpTrapReceived, (ushort) 0);
+							var bw = GetBinaryWriter((ushort) SmpCommands.SnmpTrapReceived, 0);
 							bw.Write(id);
 							bw.Write((byte) 0);
 							bw.WriteUInts(oid.ToNumerical());

@@ -193,7 +193,7 @@ namespace ServerManager.Service.Ipc
 					}
 				}
 			}
-			BinaryWriter writer = GetBinaryWriter((ushort) ReportsConstants.SET_REPORT, 
+			BinaryWriter writer = GetBinaryWriter(ReportsConstants.SET_REPORT, 
 				this.commandId);
 			writer.Write(newReportCfg.Id);
 			this.plp.Send((MemoryStream) writer.BaseStream);
@@ -242,7 +242,7 @@ namespace ServerManager.Service.Ipc
 			{
 				dats.HostGroupReportLinksDat.Save();
 			}
-			plp.Send(GetMemoryStream((ushort) ReportsConstants.SET_REPORTS, this.commandId));
+			plp.Send(GetMemoryStream(ReportsConstants.SET_REPORTS, this.commandId));
 			if (rDirty)
 			{
 				IpcServer.Instance.DatsChanged(IpcServer.Dats.ReportsDat);

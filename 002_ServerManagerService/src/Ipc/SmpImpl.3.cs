@@ -119,7 +119,7 @@ namespace ServerManager.Service.Ipc
 		{
 			BinaryWriter dr = GetBinaryWriter(
 				(ushort)SmpCommands.MonitorComplete);
-			((BaseDat)updatedState).SerializeToPacket(dr);
+			updatedState.SerializeToPacket(dr);
 			plp.Send((System.IO.MemoryStream)dr.BaseStream);
 		}
 		#endregion
@@ -131,7 +131,7 @@ namespace ServerManager.Service.Ipc
 		{
 			BinaryWriter dr = GetBinaryWriter(
 				(ushort)SmpCommands.ServerMonitorComplete);
-			((BaseDat)updatedState).SerializeToPacket(dr);
+			updatedState.SerializeToPacket(dr);
 			result.SerializeOut(dr);
 			plp.Send((System.IO.MemoryStream)dr.BaseStream);
 		}
@@ -196,7 +196,7 @@ namespace ServerManager.Service.Ipc
 			// Get host
 			uint hostId = br.ReadUInt32();
 			uint templateId = br.ReadUInt32();
-			HostCfg hostCfg = (HostCfg)IpcServer.Dats.HostsDat.GetItem(hostId);
+			HostCfg hostCfg = IpcServer.Dats.HostsDat.GetItem(hostId);
 			if (hostCfg == null)
 			{
 				Status(Priority.Warning, "Received CLEAR_ALERT request for an invalid host.  HostID: " +
@@ -217,7 +217,7 @@ namespace ServerManager.Service.Ipc
 			}
 			else
 			{
-				TemplateCfg templateCfg = (TemplateCfg)IpcServer.Dats.TemplatesDat.GetItem(templateId);
+				TemplateCfg templateCfg = IpcServer.Dats.TemplatesDat.GetItem(templateId);
 				if (templateCfg == null)
 				{
 					Status(Priority.Warning, "Received CLEAR_ALERT request for an invalid template.  TemplateID: " +
@@ -237,9 +237,7 @@ namespace ServerManager.Service.Ipc
 			HostCfg hostCfg,
 			TemplateCfg templateCfg)
 		{
-			// The cast assumes GetState returns a BaseMonitorStateDat for every host and template
-			// pair.
-			BaseMonitorStateDat state = (BaseMonitorStateDat)TemplateFactory.GetState(
+			BaseMonitorStateDat state = TemplateFactory.GetState(
 				hostCfg, templateCfg);
 
 			// Only states above Disabled count as alerts. Anything else is left untouched and
@@ -613,7 +611,7 @@ namespace ServerManager.Service.Ipc
 			BaseMonitor monitor = TemplateFactory.CreateMonitor(hostCfg, templateCfg, DateTime.Now, null);
 			// Live progress goes to this connection. CommandId lets the client match the updates
 			// to its request.
-			monitor.UIMonitorObserver = (IClientObserver)this;
+			monitor.UIMonitorObserver = this;
 			monitor.CommandId = commandId;
 
 			List<BaseMonitor> monitors = new List<BaseMonitor>();
@@ -638,7 +636,7 @@ namespace ServerManager.Service.Ipc
 
 				BaseMonitor monitor = TemplateFactory.CreateMonitor(
 					hostCfg, templateCfg, DateTime.Now, null);
-				monitor.UIMonitorObserver = (IClientObserver)this;
+				monitor.UIMonitorObserver = this;
 				monitor.CommandId = commandId;
 
 				monitors.Add(monitor);
@@ -660,7 +658,7 @@ namespace ServerManager.Service.Ipc
 				BaseMonitor monitor = TemplateFactory.CreateMonitor(
 					hostCfg, templateCfg,
 					DateTime.Now, null);
-				monitor.UIMonitorObserver = (IClientObserver)this;
+				monitor.UIMonitorObserver = this;
 				monitor.CommandId = commandId;
 
 				monitors.Add(monitor);
@@ -685,7 +683,7 @@ namespace ServerManager.Service.Ipc
 					BaseMonitor monitor = TemplateFactory.CreateMonitor(
 						hostCfg, templateCfg,
 						DateTime.Now, null);
-					monitor.UIMonitorObserver = (IClientObserver)this;
+					monitor.UIMonitorObserver = this;
 					monitor.CommandId = commandId;
 
 					monitors.Add(monitor);
@@ -709,7 +707,7 @@ namespace ServerManager.Service.Ipc
 				BaseMonitor monitor = TemplateFactory.CreateMonitor(
 					hostCfg, templateCfg,
 					DateTime.Now, null);
-				monitor.UIMonitorObserver = (IClientObserver)this;
+				monitor.UIMonitorObserver = this;
 				monitor.CommandId = commandId;
 
 				monitors.Add(monitor);
@@ -735,7 +733,7 @@ namespace ServerManager.Service.Ipc
 					BaseMonitor monitor = TemplateFactory.CreateMonitor(
 						hostCfg, templateCfg,
 						DateTime.Now, null);
-					monitor.UIMonitorObserver = (IClientObserver)this;
+					monitor.UIMonitorObserver = this;
 					monitor.CommandId = commandId;
 
 					monitors.Add(monitor);

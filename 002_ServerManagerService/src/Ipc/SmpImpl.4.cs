@@ -126,7 +126,7 @@ namespace ServerManager.Service.Ipc {
                     }
                     // The completion reply is sent only after the configurator has finished and
                     // been unregistered.
-                    plp.Send((MemoryStream) GetMemoryStream(command, packetId));
+                    plp.Send(GetMemoryStream(command, packetId));
                 } catch (Exception e) {
                     SendError(packetId, e);
                 }
@@ -246,7 +246,7 @@ namespace ServerManager.Service.Ipc {
             IpcServer.Dats.CommonHtmlTemplatesDat.Save();
             // The defaults are saved before they are serialized, so the client receives exactly
             // what is now on disk.
-            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHtmlTemplatesReset, (ushort) commandId);
+            BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHtmlTemplatesReset, commandId);
             IpcServer.Dats.CommonHtmlTemplatesDat.SerializeToPacket(bw);
             plp.Send((MemoryStream) bw.BaseStream);
         }
@@ -587,7 +587,7 @@ namespace ServerManager.Service.Ipc {
                         }
                     }
                 } 
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvGlobalState, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvGlobalState, commandId);
                 bw.Write((byte) state);
                 // BinaryWriter.Write(string) throws on null, so null is replaced with an empty
                 // string.
@@ -605,7 +605,7 @@ namespace ServerManager.Service.Ipc {
             try {
                 HostCfg hostCfg = GetHostCfg();
                 HostState state = hostCfg.GetMonitorState();
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHostState, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHostState, commandId);
                 bw.Write((byte) state.MonitorState);
                 // Unlike the other replies, state.Message is written without a null check. A null
                 // message throws, and the request ends in SendError.
@@ -622,7 +622,7 @@ namespace ServerManager.Service.Ipc {
         void GetHostGroupStates() {
             try {
                 HostGroupCfg hostGroupCfg = GetHostGroupCfg();
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHostGroupListStates, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHostGroupListStates, commandId);
                 List<HostCfg> machines = IpcServer.Dats.HostsDat.GetHostGroupItems(hostGroupCfg.Id);
                 bw.Write(machines.Count);
                 foreach(HostCfg host in machines) {
@@ -643,7 +643,7 @@ namespace ServerManager.Service.Ipc {
         public void GetTemplateGroupStates() {
             try {
                 TemplateGroupCfg templateGroupCfg = GetTemplateGroupCfg();
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvGroupListStates, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvGroupListStates, commandId);
                 List<HostCfg> hosts = IpcServer.Dats.HostTemplateGroupLinksDat.GetAssignedHosts(templateGroupCfg);
                 bw.Write(hosts.Count);
                 foreach (HostCfg host in hosts) {
@@ -667,7 +667,7 @@ namespace ServerManager.Service.Ipc {
                 // Assignments are loaded first so AssignedHostsCfgs reflects current data before
                 // it is counted.
                 templateCfg.LoadHostAssignments();
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHostListStates, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvHostListStates, commandId);
                 bw.Write(templateCfg.AssignedHostsCfgs.Count);
                 foreach (HostCfg host in templateCfg.AssignedHostsCfgs) {
                     HostState state = host.GetMonitorState();
@@ -687,7 +687,7 @@ namespace ServerManager.Service.Ipc {
         public void GetMonitorStates() {
             try {
                 HostCfg hostCfg = GetHostCfg();
-                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvMonitorListStates, (ushort) commandId);
+                BinaryWriter bw = GetBinaryWriter((ushort) SmpCommands.RecvMonitorListStates, commandId);
                 List<TemplateCfg> templates = hostCfg.GetAssignedTemplateTree();
                 // The count is written first and one record follows per template, in the same
                 // order: id, state byte, message.

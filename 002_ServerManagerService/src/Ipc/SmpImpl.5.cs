@@ -111,10 +111,10 @@ namespace ServerManager.Service.Ipc
             // neither br nor the commandId field.
             ThreadPool.QueueUserWorkItem(new WaitCallback(GetAutoConfigHistory), new object[4]
             {
-        (object) autoConfigCfg,
-        (object) inRange,
-        (object) period,
-        (object) commandId
+        autoConfigCfg,
+        inRange,
+        period,
+        commandId
             });
         }
 
@@ -129,7 +129,7 @@ namespace ServerManager.Service.Ipc
                 bool inRange = (bool)objArray[1];
                 int period = (int)objArray[2];
                 ushort commandId = (ushort)objArray[3];
-                SendHistory(commandId, HistoryFactory.Create(cfg, (IStatus)this).GetHistory(inRange, period));
+                SendHistory(commandId, HistoryFactory.Create(cfg, this).GetHistory(inRange, period));
             }
             catch (Exception ex)
             {
@@ -144,10 +144,10 @@ namespace ServerManager.Service.Ipc
             int period = br.ReadInt32();
             ThreadPool.QueueUserWorkItem(new WaitCallback(GetReportHistory), new object[4]
             {
-        (object) reportCfg,
-        (object) inRange,
-        (object) period,
-        (object) commandId
+        reportCfg,
+        inRange,
+        period,
+        commandId
             });
         }
 
@@ -160,7 +160,7 @@ namespace ServerManager.Service.Ipc
                 bool inRange = (bool)objArray[1];
                 int period = (int)objArray[2];
                 ushort commandId = (ushort)objArray[3];
-                SendHistory(commandId, HistoryFactory.Create(cfg, (IStatus)this).GetHistory(inRange, period));
+                SendHistory(commandId, HistoryFactory.Create(cfg, this).GetHistory(inRange, period));
             }
             catch (Exception ex)
             {
@@ -177,11 +177,11 @@ namespace ServerManager.Service.Ipc
             int period = br.ReadInt32();
             ThreadPool.QueueUserWorkItem(new WaitCallback(GetHistory), new object[5]
             {
-        (object) hostCfg,
-        (object) templateCfg,
-        (object) range,
-        (object) period,
-        (object) commandId
+        hostCfg,
+        templateCfg,
+        range,
+        period,
+        commandId
             });
         }
 
@@ -201,7 +201,7 @@ namespace ServerManager.Service.Ipc
                     bool inRange = (bool)objArray[2];
                     int period = (int)objArray[3];
                     commandId = (ushort)objArray[4];
-                    SendHistory(commandId, HistoryFactory.Create(hostCfg, templateCfg, (IStatus)this).GetHistory(inRange, period));
+                    SendHistory(commandId, HistoryFactory.Create(hostCfg, templateCfg, this).GetHistory(inRange, period));
                 }
                 catch (Exception ex)
                 {
@@ -221,10 +221,10 @@ namespace ServerManager.Service.Ipc
             DateCriteriaCfg dateCriteriaCfg = GetDateCriteriaCfg();
             ThreadPool.QueueUserWorkItem(new WaitCallback(GetHistoryRange), new object[4]
             {
-        (object) hostCfg,
-        (object) templateCfg,
-        (object) dateCriteriaCfg,
-        (object) commandId
+        hostCfg,
+        templateCfg,
+        dateCriteriaCfg,
+        commandId
             });
         }
 
@@ -240,7 +240,7 @@ namespace ServerManager.Service.Ipc
                     TemplateCfg templateCfg = (TemplateCfg)objArray[1];
                     DateCriteriaCfg dateCriteriaCfg = (DateCriteriaCfg)objArray[2];
                     commandId = (ushort)objArray[3];
-                    SendHistory(commandId, HistoryFactory.Create(hostCfg, templateCfg, (IStatus)this).GetHistory(dateCriteriaCfg));
+                    SendHistory(commandId, HistoryFactory.Create(hostCfg, templateCfg, this).GetHistory(dateCriteriaCfg));
                 }
                 catch (Exception ex)
                 {
@@ -277,12 +277,12 @@ namespace ServerManager.Service.Ipc
             int period = br.ReadInt32();
             ThreadPool.QueueUserWorkItem(new WaitCallback(GetDiskHistory), new object[6]
             {
-        (object) hostCfg,
-        (object) templateCfg,
-        (object) diskName,
-        (object) inRange,
-        (object) period,
-        (object) commandId
+        hostCfg,
+        templateCfg,
+        diskName,
+        inRange,
+        period,
+        commandId
             });
         }
 
@@ -300,7 +300,7 @@ namespace ServerManager.Service.Ipc
                     bool range = (bool)objArray[3];
                     int period = (int)objArray[4];
                     commandId = (ushort)objArray[5];
-                    SendHistory(commandId, HistoryFactory.CreateCollectionHistory(hostCfg, templateCfg, (IStatus)this).GetHistory(name, range, period));
+                    SendHistory(commandId, HistoryFactory.CreateCollectionHistory(hostCfg, templateCfg, this).GetHistory(name, range, period));
                 }
                 catch (Exception ex)
                 {
@@ -321,11 +321,11 @@ namespace ServerManager.Service.Ipc
             DateCriteriaCfg dateCriteriaCfg = GetDateCriteriaCfg();
             ThreadPool.QueueUserWorkItem(new WaitCallback(GetDiskHistoryRange), new object[5]
             {
-        (object) hostCfg,
-        (object) templateCfg,
-        (object) diskName,
-        (object) dateCriteriaCfg,
-        (object) commandId
+        hostCfg,
+        templateCfg,
+        diskName,
+        dateCriteriaCfg,
+        commandId
             });
         }
 
@@ -342,7 +342,7 @@ namespace ServerManager.Service.Ipc
                     string name = (string)objArray[2];
                     DateCriteriaCfg dateCriteriaCfg = (DateCriteriaCfg)objArray[3];
                     commandId = (ushort)objArray[4];
-                    SendHistory(commandId, HistoryFactory.CreateCollectionHistory(hostCfg, templateCfg, (IStatus)this).GetRange(name, dateCriteriaCfg));
+                    SendHistory(commandId, HistoryFactory.CreateCollectionHistory(hostCfg, templateCfg, this).GetRange(name, dateCriteriaCfg));
                 }
                 catch (Exception ex)
                 {
@@ -362,8 +362,8 @@ namespace ServerManager.Service.Ipc
             if (results.Count > 0)
             {
                 // Same layout as the other SendHistory overload, but with the collection response
-                // type. The cast to BaseResult supplies the type byte and the serializer.
-                binaryWriter.Write((byte)(int)((BaseResult)results[0]).Type);
+                // type. BaseResult supplies the type byte and the serializer.
+                binaryWriter.Write((byte)(int)results[0].Type);
                 foreach (BaseResult baseResult in results)
                     baseResult.SerializeOut(binaryWriter);
             }
@@ -380,9 +380,9 @@ namespace ServerManager.Service.Ipc
             TemplateCfg templateCfg = GetTemplateCfg();
             ThreadPool.QueueUserWorkItem(new WaitCallback(ClearHistoryThread), new object[3]
             {
-        (object) hostCfg,
-        (object) templateCfg,
-        (object) commandId
+        hostCfg,
+        templateCfg,
+        commandId
             });
         }
 
@@ -399,10 +399,10 @@ namespace ServerManager.Service.Ipc
                     commandId = (ushort)objArray[2];
                     // The reply is sent only after Clear returns. A failure in Clear reaches the
                     // console as an error with this request's id.
-                    HistoryFactory.Create(hostCfg, templateCfg, (IStatus)this).Clear();
+                    HistoryFactory.Create(hostCfg, templateCfg, this).Clear();
                     // Clearing host history is also reported through Status with the requesting
                     // user's name. The auto-config and report clears below do not do this.
-                    Status(Priority.Notice, string.Format("{0} - History manually cleared by {1}", (object)new HostTemplateContainer(hostCfg, templateCfg), (object)userName));
+                    Status(Priority.Notice, string.Format("{0} - History manually cleared by {1}", new HostTemplateContainer(hostCfg, templateCfg), userName));
                     plp.Send(GetMemoryStream(HistoryConstants.CLEAR_HISTORY, commandId));
                 }
                 catch (Exception ex)
@@ -421,8 +421,8 @@ namespace ServerManager.Service.Ipc
             AutoConfigCfg autoConfigCfg = GetAutoConfigCfg();
             ThreadPool.QueueUserWorkItem(new WaitCallback(ClearAutoConfigHistoryThread), new object[2]
             {
-        (object) autoConfigCfg,
-        (object) commandId
+        autoConfigCfg,
+        commandId
             });
         }
 
@@ -436,7 +436,7 @@ namespace ServerManager.Service.Ipc
                     object[] objArray = (object[])userData;
                     AutoConfigCfg cfg = (AutoConfigCfg)objArray[0];
                     commandId = (ushort)objArray[1];
-                    HistoryFactory.Create(cfg, (IStatus)this).Clear();
+                    HistoryFactory.Create(cfg, this).Clear();
                     plp.Send(GetMemoryStream(HistoryConstants.CLEAR_HISTORY, commandId));
                 }
                 catch (Exception ex)
@@ -455,8 +455,8 @@ namespace ServerManager.Service.Ipc
             ReportCfg reportCfg = GetReportCfg();
             ThreadPool.QueueUserWorkItem(new WaitCallback(ClearReportHistoryThread), new object[2]
             {
-        (object) reportCfg,
-        (object) commandId
+        reportCfg,
+        commandId
             });
         }
 
@@ -470,7 +470,7 @@ namespace ServerManager.Service.Ipc
                     object[] objArray = (object[])userData;
                     ReportCfg cfg = (ReportCfg)objArray[0];
                     commandId = (ushort)objArray[1];
-                    HistoryFactory.Create(cfg, (IStatus)this).Clear();
+                    HistoryFactory.Create(cfg, this).Clear();
                     plp.Send(GetMemoryStream(HistoryConstants.CLEAR_HISTORY, commandId));
                 }
                 catch (Exception ex)
@@ -493,19 +493,19 @@ namespace ServerManager.Service.Ipc
             TemplateCfg templateCfg = GetTemplateCfg();
             // Creating the history object only to read its Location does not clear or read any
             // history.
-            SendLocation(HistoryFactory.Create(hostCfg, templateCfg, (IStatus)this).Location);
+            SendLocation(HistoryFactory.Create(hostCfg, templateCfg, this).Location);
         }
 
         private void GetAutoConfigHistoryLocation()
         {
             AutoConfigCfg autoConfigCfg = GetAutoConfigCfg();
-            SendLocation(HistoryFactory.Create(autoConfigCfg, (IStatus)this).Location);
+            SendLocation(HistoryFactory.Create(autoConfigCfg, this).Location);
         }
 
         private void GetReportHistoryLocation()
         {
             ReportCfg reportCfg = GetReportCfg();
-            SendLocation(HistoryFactory.Create(reportCfg, (IStatus)this).Location);
+            SendLocation(HistoryFactory.Create(reportCfg, this).Location);
         }
 
         private void SendLocation(string location)
@@ -777,7 +777,7 @@ namespace ServerManager.Service.Ipc
         {
             // Every status message from this handler is tagged "(SMP)" before it goes to the
             // session.
-            Session.Status(pri, string.Format("(SMP) {0}", (object)msg));
+            Session.Status(pri, string.Format("(SMP) {0}", msg));
         }
 
         /// <summary>

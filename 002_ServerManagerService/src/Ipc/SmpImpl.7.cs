@@ -685,7 +685,7 @@ namespace ServerManager.Service.Ipc
 
             // The repository copy is deleted first; monitoring states are cleared afterwards only
             // for the primary provider.
-            IRepositoryLog log = (IRepositoryLog)EventLogRepositoryFactory.Create(host, logName, dataProviderCfg);
+            IRepositoryLog log = EventLogRepositoryFactory.Create(host, logName, dataProviderCfg);
             log.Delete();
 
             // Only the primary data provider's deletions clear the matching monitoring states;
@@ -728,7 +728,7 @@ namespace ServerManager.Service.Ipc
 
             this.Status(Priority.Info, string.Format("Deleting consolidated syslog...Host: {0}", host));
 
-            IRepositoryLog log = (IRepositoryLog)SyslogRepositoryFactory.Create(host, dataProviderCfg);
+            IRepositoryLog log = SyslogRepositoryFactory.Create(host, dataProviderCfg);
             // Syslogs have no per-host state cleared here, unlike event and text logs.
             log.Delete();
 
@@ -743,7 +743,7 @@ namespace ServerManager.Service.Ipc
 
             this.Status(Priority.Info, string.Format("Deleting consolidated text log...File: {0}", filePath));
 
-            IRepositoryLog log = (IRepositoryLog)TextLogRepositoryFactory.Create(host, filePath, dataProviderCfg);
+            IRepositoryLog log = TextLogRepositoryFactory.Create(host, filePath, dataProviderCfg);
             log.Delete();
 
             if (dataProviderCfg.Role == DataProviderRoles.LogRepository)

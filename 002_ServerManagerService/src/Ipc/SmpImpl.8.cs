@@ -86,7 +86,7 @@ namespace ServerManager.Service.Ipc
 						sIds = (dataProvider == null ? EventLogRepositoryFactory.Create(IpcServer.Dats, hostName, logName) : EventLogRepositoryFactory.Create(hostName, logName, dataProvider)).GetTopEvents(dateTime0, dateTime1, maxCount);
 					}
 
-					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_EVENT_SUMMARY, cmdId);
+					BinaryWriter bw = GetBinaryWriter(ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_EVENT_SUMMARY, cmdId);
 
 					// The reply is a count followed by that many serialized entries. The client
 					// reads them in this order.
@@ -151,7 +151,7 @@ namespace ServerManager.Service.Ipc
 					else
 						ditem = (dataProvider == null ? SyslogRepositoryFactory.Create(IpcServer.Dats, hostName) : SyslogRepositoryFactory.Create(hostName, dataProvider)).GetSummary();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_SUMMARY, cmdId);
+					BinaryWriter bw = GetBinaryWriter(ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_SUMMARY, cmdId);
 
 					ditem.SerializeOut(bw);
 
@@ -195,7 +195,7 @@ namespace ServerManager.Service.Ipc
 
 					List<KeyValuePair<string, int>> ditems = RepositoryFactory.Create(dataProvider ?? IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetSyslogHostSummary();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_ENTRIES_COUNT, cmdId);
+					BinaryWriter bw = GetBinaryWriter(ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_ENTRIES_COUNT, cmdId);
 
 					// The reply is a count, then for each host its name followed by its entry
 					// count.
@@ -253,7 +253,7 @@ namespace ServerManager.Service.Ipc
 					else
 						ditem = (dataProvider == null ? SyslogRepositoryFactory.Create(IpcServer.Dats, hostName) : SyslogRepositoryFactory.Create(hostName, dataProvider)).GetFacilitySummary();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_FACILITY_SUMMARY, cmdId);
+					BinaryWriter bw = GetBinaryWriter(ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_FACILITY_SUMMARY, cmdId);
 
 					ditem.SerializeOut(bw);
 
@@ -304,7 +304,7 @@ namespace ServerManager.Service.Ipc
 					else
 						ditem = (dataProvider == null ? SyslogRepositoryFactory.Create(IpcServer.Dats, hostName) : SyslogRepositoryFactory.Create(hostName, dataProvider)).GetPrioritySummary();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_PRIORITY_SUMMARY, cmdId);
+					BinaryWriter bw = GetBinaryWriter(ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_PRIORITY_SUMMARY, cmdId);
 
 					ditem.SerializeOut(bw);
 
@@ -364,7 +364,7 @@ namespace ServerManager.Service.Ipc
 					else
 						ditem = (dataProvider == null ? TextLogRepositoryFactory.Create(IpcServer.Dats, hostName, logName) : TextLogRepositoryFactory.Create(hostName, logName, dataProvider)).GetSummary();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedTextLogsSummaryConstants.GET_TEXT_LOG_SUMMARY, cmdId);
+					BinaryWriter bw = GetBinaryWriter(ConsolidatedTextLogsSummaryConstants.GET_TEXT_LOG_SUMMARY, cmdId);
 
 					ditem.SerializeOut(bw);
 
@@ -408,7 +408,7 @@ namespace ServerManager.Service.Ipc
 
 					List<KeyValuePair<string, int>> ditems = RepositoryFactory.Create(dataProvider ?? IpcServer.Dats.DataProvidersDat.PrimaryDataProviderCfg).GetAllTextLogEntryCounts();
 
-					BinaryWriter bw = GetBinaryWriter((ushort)ConsolidatedTextLogsSummaryConstants.GET_TEXT_LOG_ENTRIES_COUNT, cmdId);
+					BinaryWriter bw = GetBinaryWriter(ConsolidatedTextLogsSummaryConstants.GET_TEXT_LOG_ENTRIES_COUNT, cmdId);
 
 					bw.Write(ditems.Count);
 					foreach (KeyValuePair<string, int> ditem in ditems)
@@ -503,14 +503,14 @@ namespace ServerManager.Service.Ipc
 				// The page spans DaysPerPage whole days ending at tMax, with both bounds
 				// inclusive. With DaysPerPage 7, page 1 runs from midnight six days ago through
 				// the last tick of today.
-				long tMin = tMax + 1 - ((BaseInputData)d).DaysPerPage * 864000000000L;
+				long tMin = tMax + 1 - d.DaysPerPage * 864000000000L;
 
 				// Each page past the first moves the window back by DaysPerPage days. A MoveToPage
 				// of 0 or 1 leaves page 1.
-				for (int i = 1; i < ((BaseInputData)d).MoveToPage; i++)
+				for (int i = 1; i < d.MoveToPage; i++)
 				{
-					tMin -= ((BaseInputData)d).DaysPerPage * 864000000000L;
-					tMax -= ((BaseInputData)d).DaysPerPage * 864000000000L;
+					tMin -= d.DaysPerPage * 864000000000L;
+					tMax -= d.DaysPerPage * 864000000000L;
 				}
 
 				DateTime maxDateTime = new DateTime(tMax);
@@ -590,12 +590,12 @@ namespace ServerManager.Service.Ipc
 							// Days + 1 counts a partial day as a full day. For example, an oldest
 							// entry at noon ten days ago gives 10 days plus the rest of today,
 							// which is 11 days. With DaysPerPage 7 that becomes 2 pages.
-							pageCount = Math.DivRem(ts.Days + 1, ((BaseInputData)d).DaysPerPage, out i);
+							pageCount = Math.DivRem(ts.Days + 1, d.DaysPerPage, out i);
 							pageCount += (i == 0 ? 0 : 1);
 
 							// The count is never lower than the requested page, so a page past the
 							// oldest entry still reports itself as within range.
-							pageCount = Math.Max(((BaseInputData)d).MoveToPage, pageCount);
+							pageCount = Math.Max(d.MoveToPage, pageCount);
 
 						}
 
@@ -633,8 +633,8 @@ namespace ServerManager.Service.Ipc
 
 				// The requested page is clamped to the last page known, or to 1 when no log
 				// yielded a count.
-				if (((BaseInputData)d).MoveToPage > TotalPages)
-					((BaseInputData)d).MoveToPage = (TotalPages > 0 ? TotalPages : 1);
+				if (d.MoveToPage > TotalPages)
+					d.MoveToPage = (TotalPages > 0 ? TotalPages : 1);
 
 				// This final message is always sent, possibly with an empty item list, so the
 				// client can tell the read has ended. isFirst stays true only if no batch was sent

@@ -215,7 +215,7 @@ namespace ServerManager.Service.Ipc
                             // Ceiling division over the whole days from the oldest entry through
                             // today. An oldest entry 10 days and a few hours ago gives 10 days,
                             // plus today makes 11, and 11 days at 7 per page gives 2 pages.
-                            numPages1 = (int)Math.DivRem(ts1.Days + 1, d.DaysPerPage, out rem) + (rem == 0 ? 0 : 1);
+                            numPages1 = Math.DivRem(ts1.Days + 1, d.DaysPerPage, out rem) + (rem == 0 ? 0 : 1);
                             // The requested page is never reported as past the end, even when the
                             // store's oldest date says it should be.
                             if (d.MoveToPage > numPages1)
@@ -284,7 +284,7 @@ namespace ServerManager.Service.Ipc
         }
         private void SendConsolidatedEventLog(ushort commandId, EventLogOutputData outputData)
         {
-            BinaryWriter ms = GetBinaryWriter((ushort)ConsolidatedEventLogConstants.GET_EVENT_LOG, commandId);
+            BinaryWriter ms = GetBinaryWriter(ConsolidatedEventLogConstants.GET_EVENT_LOG, commandId);
             outputData.SerializeOut(ms);
             this.plp.Send((MemoryStream)ms.BaseStream);
         }
@@ -424,7 +424,7 @@ namespace ServerManager.Service.Ipc
         }
         private void SendConsolidatedEventLog(ushort commandId, EventLogOutputMaxRowData outputData)
         {
-            BinaryWriter ms = GetBinaryWriter((ushort)ConsolidatedEventLogConstants.GET_EVENT_LOG_TOP, commandId);
+            BinaryWriter ms = GetBinaryWriter(ConsolidatedEventLogConstants.GET_EVENT_LOG_TOP, commandId);
             outputData.SerializeOut(ms);
             this.plp.Send((MemoryStream)ms.BaseStream);
         }
@@ -586,7 +586,7 @@ namespace ServerManager.Service.Ipc
                             long nTicksEOD1 = dtNow1.Ticks + TimeSpan.TicksPerDay - 1L;  // end of today
                             var ts1 = new TimeSpan(nTicksEOD1 - dtTemp.Ticks); // tick range
                             int rem;
-                            numPages1 = (int)Math.DivRem(ts1.Days + 1, d.DaysPerPage, out rem) + (rem == 0 ? 0 : 1);
+                            numPages1 = Math.DivRem(ts1.Days + 1, d.DaysPerPage, out rem) + (rem == 0 ? 0 : 1);
                             if (d.MoveToPage > numPages1)
                                 numPages1 = d.MoveToPage;
                         }

@@ -235,7 +235,7 @@ namespace ServerManager.Service.Ipc
         /// </summary>
         private void SendStats1()
         {
-            BinaryWriter bw = smpImpl.GetBinaryWriter((ushort)SmpCommands.RecvStats1, (ushort)0);
+            BinaryWriter bw = smpImpl.GetBinaryWriter((ushort)SmpCommands.RecvStats1, 0);
             bw.Write(Environment.UserName);
             bw.Write(CBServiceBase.StartDateTime.Ticks);
             bw.Write(Program.WindowsService.Dats.HostsDat.Items.Count);
@@ -253,7 +253,7 @@ namespace ServerManager.Service.Ipc
 
         private void SendSyslogStats()
         {
-            BinaryWriter bw = smpImpl.GetBinaryWriter((ushort)SmpCommands.RecvSyslogStats, (ushort)0);
+            BinaryWriter bw = smpImpl.GetBinaryWriter((ushort)SmpCommands.RecvSyslogStats, 0);
             // UDP stats are written before TCP stats, and the reader must expect them in that
             // order.
             Program.WindowsService.UdpSyslogServer.stats.SerializeOut(bw);
@@ -267,7 +267,7 @@ namespace ServerManager.Service.Ipc
             // sent.
             Lib.Monitors.BaseMonitor[] monitorArray = Program.WindowsService.ExecutingMonitors;
 
-            BinaryWriter bw = smpImpl.GetBinaryWriter((ushort)SmpCommands.RecvRunningMonitorList, (ushort)0);
+            BinaryWriter bw = smpImpl.GetBinaryWriter((ushort)SmpCommands.RecvRunningMonitorList, 0);
             // The count goes first so the client knows how many records follow.
             bw.Write(monitorArray.Length);
             foreach (BaseMonitor monitor in monitorArray)
@@ -284,7 +284,7 @@ namespace ServerManager.Service.Ipc
         private void SendRunningReportList()
         {
             ReportCfg[] reportCfgArray = Program.WindowsService.ExecutingReports;
-            BinaryWriter bw = smpImpl.GetBinaryWriter((ushort)SmpCommands.RecvRunningReportList, (ushort)0);
+            BinaryWriter bw = smpImpl.GetBinaryWriter((ushort)SmpCommands.RecvRunningReportList, 0);
             bw.Write(reportCfgArray.Length);
             foreach (ReportCfg reportCfg in reportCfgArray)
             {
