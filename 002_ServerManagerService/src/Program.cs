@@ -388,53 +388,53 @@ namespace ServerManager.Service
       var now = DateTime.Now;
 
       if (
-        (object)baseDat == (object)dats.HostTemplateLinksDat ||
-        (object)baseDat == (object)dats.HostGroupTemplateLinksDat ||
-        (object)baseDat == (object)dats.HostTemplateGroupLinksDat ||
-        (object)baseDat == (object)dats.HostGroupTemplateGroupLinksDat ||
+        baseDat == dats.HostTemplateLinksDat ||
+        baseDat == dats.HostGroupTemplateLinksDat ||
+        baseDat == dats.HostTemplateGroupLinksDat ||
+        baseDat == dats.HostGroupTemplateGroupLinksDat ||
 
-        (object)baseDat == (object)dats.HostGroupsDat ||
-        (object)baseDat == (object)dats.TemplateGroupsDat ||
+        baseDat == dats.HostGroupsDat ||
+        baseDat == dats.TemplateGroupsDat ||
 
-        (object)baseDat == (object)dats.HostsDat ||
-        (object)baseDat == (object)dats.TemplatesDat ||
-        (object)baseDat == (object)dats.SchedulesDat)
+        baseDat == dats.HostsDat ||
+        baseDat == dats.TemplatesDat ||
+        baseDat == dats.SchedulesDat)
       {
         UpdateMonitorSchedules(now);
         RefreshMonitors(now);
       }
 
       if (
-        (object)baseDat == (object)dats.AutoConfigsDat ||
-        (object)baseDat == (object)dats.SchedulesDat)
+        baseDat == dats.AutoConfigsDat ||
+        baseDat == dats.SchedulesDat)
       {
         UpdateAutoConfigSchedules(now);
       }
 
       if (
-        (object)baseDat == (object)dats.ReportsDat ||
-        (object)baseDat == (object)dats.SchedulesDat)
+        baseDat == dats.ReportsDat ||
+        baseDat == dats.SchedulesDat)
       {
         UpdateReportSchedules(now);
       }
 
       if (
-        (object)baseDat == (object)dats.ActionsDat ||
-        (object)baseDat == (object)dats.FiltersDat ||
-        (object)baseDat == (object)dats.TemplatesDat ||
-        (object)baseDat == (object)dats.SchedulesDat)
+        baseDat == dats.ActionsDat ||
+        baseDat == dats.FiltersDat ||
+        baseDat == dats.TemplatesDat ||
+        baseDat == dats.SchedulesDat)
       {
         SystemStatus.SynchronizeTimerCallbackStateDats(this);
       }
 
-      if ((object)baseDat == (object)dats.SyslogServerDat)
+      if (baseDat == dats.SyslogServerDat)
       {
         // Not awaited, so the IPC handler returns at once while both syslog listeners stop and
         // rebind with the new settings.
         TaskUtilities.FireAndForget( Restart() );
       }
 
-      if ((object)baseDat == (object)dats.SnmpServerDat)
+      if (baseDat == dats.SnmpServerDat)
       {
         snmpServer.Refresh();
       }
