@@ -31,8 +31,7 @@ namespace ServerManager.Service.Ipc
 			{
 				lock (this.sessions)
 				{
-					var result = this.sessions.ToList();
-					return result;
+					return this.sessions.ToList();
 				}
 			}
 		}
