@@ -283,7 +283,7 @@ namespace ServerManager.Service.Ipc
 					var dataProviderCfg = (DataProviderCfg) userData1[0];
 					commandId = (ushort) userData1[1];
 					dataProviderCfg.Initialize(commandId, this);
-					plp.Send(GetMemoryStream((ushort) 864,
+					plp.Send(GetMemoryStream(DataProvidersConstants.INITIALIZE_DATA_PROVIDER,
 						commandId));
 				}
 				catch (Exception ex)
@@ -315,7 +315,7 @@ namespace ServerManager.Service.Ipc
 					var dataProviderCfg = (DataProviderCfg) userData1[0];
 					commandId = (ushort) userData1[1];
 					dataProviderCfg.Test(commandId, this);
-					plp.Send(GetMemoryStream((ushort) 865, commandId));
+					plp.Send(GetMemoryStream(DataProvidersConstants.TEST_DATA_PROVIDER, commandId));
 				}
 				catch (Exception ex)
 				{
@@ -346,7 +346,7 @@ namespace ServerManager.Service.Ipc
 					var dataProviderCfg = (DataProviderCfg) userData1[0];
 					commandId = (ushort) userData1[1];
 					dataProviderCfg.ConvertTables(commandId, this);
-					plp.Send(GetMemoryStream((ushort) 864,
+					plp.Send(GetMemoryStream(DataProvidersConstants.INITIALIZE_DATA_PROVIDER,
 						commandId));
 				}
 				catch (Exception ex)

@@ -372,7 +372,7 @@ namespace ServerManager.Service.Ipc
 
                     // Reply order: the tree, then the matched path, then the hive name. The client
                     // must read them in that order.
-                    BinaryWriter bw = GetBinaryWriter(2330, commandId);
+                    BinaryWriter bw = GetBinaryWriter(WmiConstants.SEARCH_REGISTRY, commandId);
                     tree.SerializeOut(bw);
                     bw.WriteString(path);
                     bw.WriteString(hiveName);
@@ -433,7 +433,7 @@ namespace ServerManager.Service.Ipc
                 {
                     commandId = (ushort)((object[])userData)[0];
 
-                    BinaryWriter bw = GetBinaryWriter(2561, commandId);
+                    BinaryWriter bw = GetBinaryWriter(ConfigConstants.GET_DATA_PROVIDER_STATS, commandId);
 
                     // A count, then for each provider its id, its status and the reason that
                     // GetStatus gave. A list with no providers sends just the count 0.

@@ -159,7 +159,7 @@ namespace ServerManager.Service.Ipc
                     }
 
                     // Build response
-                    bw = base.GetBinaryWriter((ushort)2818, rspCmdId);
+                    bw = base.GetBinaryWriter(TestingConstants.TEST_WINDOWS_CREDENTIALS, rspCmdId);
 
                     bw.Write(success);
 
@@ -593,7 +593,7 @@ namespace ServerManager.Service.Ipc
 
                     List<string> textLogNames = RepositoryFactory.Create(dataProviderCfg).GetTextLogs(host);
 
-                    BinaryWriter bw = base.GetBinaryWriter((ushort)3092, rspCmdId);
+                    BinaryWriter bw = base.GetBinaryWriter(TextLogEntriesConstants.GET_COMPUTER_TEXT_LOG_LIST, rspCmdId);
                     bw.Write(textLogNames.Count);
 
                     foreach (string fileName in textLogNames)
@@ -648,7 +648,7 @@ namespace ServerManager.Service.Ipc
                     // host names.
                     List<string> syslogHosts = RepositoryFactory.Create(dataProviderCfg).GetSyslogs();
 
-                    BinaryWriter bw = base.GetBinaryWriter((ushort)3090, rspCmdId);
+                    BinaryWriter bw = base.GetBinaryWriter(SyslogsConstants.GET_SYSLOG_LIST, rspCmdId);
                     bw.Write(syslogHosts.Count);
 
                     foreach (string host in syslogHosts)
