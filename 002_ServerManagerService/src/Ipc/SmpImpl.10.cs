@@ -29,17 +29,17 @@ namespace ServerManager.Service.Ipc
 				// 24 * 36000000000 ticks is one day, since 36000000000 ticks is one hour. So dt2
 				// is the last tick of today, 23:59:59.9999999, and the page window is inclusive at
 				// both ends.
-				Int64 dt2 = now.Ticks + (24 * 36000000000) - 1;
+				Int64 dt2 = now.Ticks + (24 * TimeSpan.TicksPerHour) - 1;
 				// dt1 is midnight at the start of the page's first day. With DaysPerPage 7, page 1
 				// runs from midnight six days ago to the end of today.
-				Int64 dt1 = dt2 + 1 - (d.DaysPerPage * 864000000000);
+				Int64 dt1 = dt2 + 1 - (d.DaysPerPage * TimeSpan.TicksPerDay);
 				// Each step moves the whole window back by DaysPerPage days, so page numbers start
 				// at 1. With DaysPerPage 7 and MoveToPage 3, the window covers days 14 to 20
 				// before today.
 				for (Int32 i = 1; i < d.MoveToPage; i++)
 				{
-					dt1 -= d.DaysPerPage * 864000000000;
-					dt2 -= d.DaysPerPage * 864000000000;
+					dt1 -= d.DaysPerPage * TimeSpan.TicksPerDay;
+					dt2 -= d.DaysPerPage * TimeSpan.TicksPerDay;
 				}
 				DateTime dateTimeE = new DateTime(dt2);
 				DateTime dateTimeS = new DateTime(dt1);
@@ -245,7 +245,7 @@ namespace ServerManager.Service.Ipc
 						{
 							now = DateTime.Now;
 							now = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
-							Int64 dt3 = now.Ticks + (24 * 36000000000) - 1;
+							Int64 dt3 = now.Ticks + (24 * TimeSpan.TicksPerHour) - 1;
 							TimeSpan ts = new TimeSpan(dt3 - dt.Ticks);
 							Int32 xx;
 							// This is a ceiling division of the days in the store by DaysPerPage.
@@ -426,7 +426,7 @@ namespace ServerManager.Service.Ipc
 					{
 						// 863999999999 ticks is one day minus one tick, so the range is taken from
 						// the last tick of the start day.
-						DateTime dt = d.StartDateTime.AddTicks(863999999999);
+						DateTime dt = d.StartDateTime.AddTicks(TimeSpan.TicksPerDay - 1);
 						ClientStatus(
 							commandId,
 							String.Format("Retrieving and filtering entries from {0}...", d.StartDateTime.ToString())
@@ -614,14 +614,14 @@ namespace ServerManager.Service.Ipc
 				DateTime now = DateTime.Now;
 				now = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
 				//  dt2 is 23:59:59:9999999
-				Int64 dt2 = now.Ticks + (24 * 36000000000) - 1;
+				Int64 dt2 = now.Ticks + (24 * TimeSpan.TicksPerHour) - 1;
 				//  dt1 is 00:00:00  d.DaysPer_Page predicated on 24 hour cycle.
-				Int64 dt1 = dt2 + 1 - (d.DaysPerPage * 864000000000);
+				Int64 dt1 = dt2 + 1 - (d.DaysPerPage * TimeSpan.TicksPerDay);
 
 				for (Int32 i = 1; i < d.MoveToPage; i++)
 				{
-					dt1 -= d.DaysPerPage * 864000000000;
-					dt2 -= d.DaysPerPage * 864000000000;
+					dt1 -= d.DaysPerPage * TimeSpan.TicksPerDay;
+					dt2 -= d.DaysPerPage * TimeSpan.TicksPerDay;
 				}
 
 				DateTime dateTimeE = new DateTime(dt2);
@@ -700,7 +700,7 @@ namespace ServerManager.Service.Ipc
 						{
 							now = DateTime.Now;
 							now = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
-							Int64 dt3 = now.Ticks + (24 * 36000000000) - 1;
+							Int64 dt3 = now.Ticks + (24 * TimeSpan.TicksPerHour) - 1;
 							TimeSpan ts = new TimeSpan(dt3 - dt.Ticks);
 							Int32 xx;
 							mp = Math.DivRem(ts.Days + 1, d.DaysPerPage, out xx) + (xx == 0 ? 0 : 1);

@@ -37,19 +37,19 @@ namespace ServerManager.Service.Ipc
                 DateTime dt;
                 dt = DateTime.Now;
                 dt = new DateTime(dt.Year, dt.Month, dt.Day, 0, 0, 0);
-                long endTicks = dt.Ticks + 864000000000 - 1;
+                long endTicks = dt.Ticks + TimeSpan.TicksPerDay - 1;
                 // 864000000000 ticks is one day (24 * 3600 * 10^7 ticks). The window ends at the
                 // last tick of today and spans DaysPerPage whole days, so with DaysPerPage 3 page
                 // 1 covers the day before yesterday at midnight through the end of today.
-                long startTicks = endTicks + 1 - d.DaysPerPage * 864000000000;
+                long startTicks = endTicks + 1 - d.DaysPerPage * TimeSpan.TicksPerDay;
 
                 // Each page step moves the whole window back by DaysPerPage days. Page 1 is the
                 // newest window, so MoveToPage 4 with DaysPerPage 3 starts nine days earlier than
                 // page 1.
                 for (int x = 1; x < d.MoveToPage; x++)
                 {
-                    startTicks -= d.DaysPerPage * 864000000000;
-                    endTicks -= d.DaysPerPage * 864000000000;
+                    startTicks -= d.DaysPerPage * TimeSpan.TicksPerDay;
+                    endTicks -= d.DaysPerPage * TimeSpan.TicksPerDay;
                 }
 
                 DateTime endTime = new DateTime(endTicks);
@@ -227,7 +227,7 @@ namespace ServerManager.Service.Ipc
                         {
                             dt = DateTime.Now;
                             dt = new DateTime(dt.Year, dt.Month, dt.Day, 0, 0, 0);
-                            long endOfTodayTicks = dt.Ticks + 864000000000 - 1;
+                            long endOfTodayTicks = dt.Ticks + TimeSpan.TicksPerDay - 1;
                             // With DaysPerPage 3 and the oldest entry 7 days before the end of
                             // today, ts.Days + 1 is 8, and 8 / 3 is 2 with remainder 2, so mp is
                             // 3. mp is never smaller than the requested page.
@@ -368,7 +368,7 @@ namespace ServerManager.Service.Ipc
                     // page. In both cases the repository reports the page it started at.
                     if (d.StartDateTime.Ticks > 0)
                     {
-                        DateTime time = d.StartDateTime.AddTicks(863999999999);
+                        DateTime time = d.StartDateTime.AddTicks(TimeSpan.TicksPerDay - 1);
                         ClientStatus(commandId, String.Format("Retrieving and filtering entries from {0}...", d.StartDateTime.ToString()));
                         tles = t.GetRange(time, d.DaysPerPage, out currentPage, out mostRecentRecord);
                     }

@@ -499,18 +499,18 @@ namespace ServerManager.Service.Ipc
 				// 864000000000 ticks is one day (10,000,000 ticks per second times 86,400
 				// seconds), so tMax is the last tick of today in local time. Page 1 always ends at
 				// the end of today, not at the current moment.
-				long tMax = dt.Ticks + 864000000000L - 1;
+				long tMax = dt.Ticks + TimeSpan.TicksPerDay - 1;
 				// The page spans DaysPerPage whole days ending at tMax, with both bounds
 				// inclusive. With DaysPerPage 7, page 1 runs from midnight six days ago through
 				// the last tick of today.
-				long tMin = tMax + 1 - d.DaysPerPage * 864000000000L;
+				long tMin = tMax + 1 - d.DaysPerPage * TimeSpan.TicksPerDay;
 
 				// Each page past the first moves the window back by DaysPerPage days. A MoveToPage
 				// of 0 or 1 leaves page 1.
 				for (int i = 1; i < d.MoveToPage; i++)
 				{
-					tMin -= d.DaysPerPage * 864000000000L;
-					tMax -= d.DaysPerPage * 864000000000L;
+					tMin -= d.DaysPerPage * TimeSpan.TicksPerDay;
+					tMax -= d.DaysPerPage * TimeSpan.TicksPerDay;
 				}
 
 				DateTime maxDateTime = new DateTime(tMax);
@@ -582,7 +582,7 @@ namespace ServerManager.Service.Ipc
 						{
 							dt = DateTime.Now;
 							dt = new DateTime(dt.Year, dt.Month, dt.Day, 0, 0, 0);
-							long tMaxTmp = dt.Ticks + 864000000000L - 1;
+							long tMaxTmp = dt.Ticks + TimeSpan.TicksPerDay - 1;
 
 							TimeSpan ts = new TimeSpan(tMaxTmp - oldest.Ticks);
 
