@@ -100,9 +100,7 @@ namespace ServerManager.Lib.Export {
 				panel.Height = 20;
 				panel.BackColor = Color.White;
 
-				// Loads are truncated to whole percent before drawing, so an average of 73.9 is
-				// drawn as 73.
-				using (Bitmap b = UtilizationBar.GetBitmap(panel.CreateGraphics(), panel.ClientRectangle, (int)result.AverageLoad, 0, (int)cfg.MaximumLoadPercentage)) {
+				using (Bitmap b = UtilizationBar.GetBitmap(panel.CreateGraphics(), panel.ClientRectangle, result.AverageLoad, 0, cfg.MaximumLoadPercentage)) {
 					// When no bitmap is produced, no file is written.
 					if (b != null) {
 						b.SaveJPG100(fileName);
@@ -173,9 +171,7 @@ namespace ServerManager.Lib.Export {
 				panel.Height = 20;
 				panel.BackColor = Color.White;
 
-				// Memory load is truncated to an int in the same way as CPU load, for example 88.6
-				// becomes 88.
-				using (Bitmap b = UtilizationBar.GetBitmap(panel.CreateGraphics(), panel.ClientRectangle, (int)result.Load, 0, (int)cfg.MaximumLoadPercentage)) {
+				using (Bitmap b = UtilizationBar.GetBitmap(panel.CreateGraphics(), panel.ClientRectangle, result.Load, 0, cfg.MaximumLoadPercentage)) {
 					if (b != null) {
 						b.SaveJPG100(fileName);
 					}

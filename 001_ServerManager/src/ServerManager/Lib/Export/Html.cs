@@ -330,9 +330,8 @@ namespace ServerManager.Lib.Export
             string row=isOdd ? html7.OddEntrySection.Value : html7.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.FileCountItemResult, row, true);
             row=AddDiskMonitorStatusImage(row, sortContainer.FileCountItemResult.MonitorState);
-            // The null is cast so that the overload taking date criteria is chosen. No date range
-            // is applied here.
-            row=GenerateImages(sortContainer.SummaryReportItem.Container, sortContainer.FileCountItemResult, (DateCriteriaCfg)null, row);
+            // No date range is applied here.
+            row=GenerateImages(sortContainer.SummaryReportItem.Container, sortContainer.FileCountItemResult, null, row);
             sw.Write(row);
             isOdd=!isOdd;
           }
