@@ -39,7 +39,7 @@ namespace BinaryComponents.SuperList
             this.MoveBehaviour = MoveToGroupBehaviour.Move;
         }
         public Column(string name, string caption, int width, ColumnItemValueAccessorEx valueAccessorEx, object userData)
-            : this(name, caption, width, (ColumnItemValueAccessor)null)
+            : this(name, caption, width, null)
         {
             this.valueAccessorEx = valueAccessorEx;
             this.UserData = userData;

@@ -254,7 +254,7 @@ namespace System.Management
                 values["FileSystem"] = mount[2];
                 values["Capacity"] = (ulong)di.TotalSize;
                 values["FreeSpace"] = (ulong)di.AvailableFreeSpace;
-                values["BlockSize"] = stat == null ? (object)null : (ulong)stat[0];
+                values["BlockSize"] = stat == null ? null : (ulong)stat[0];
                 yield return values;
             }
         }

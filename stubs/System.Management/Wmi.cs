@@ -1336,7 +1336,7 @@ namespace System.Management
             if (string.Equals(s, "NULL", StringComparison.OrdinalIgnoreCase))
                 return null;
             bool b;
-            return bool.TryParse(s, out b) ? (object)b : s;
+            return bool.TryParse(s, out b) ? b : s;
         }
     }
 }

@@ -145,7 +145,7 @@ namespace ActiproSoftware.UIStudio.Bar
         public BarButtonLink(BarButtonCommand command) : base(command) { }
         internal override ToolStripItem CreateItem(BarManager manager, bool inMenu)
         {
-            ToolStripItem item = inMenu ? (ToolStripItem)new ToolStripMenuItem() : new ToolStripButton();
+            ToolStripItem item = inMenu ? new ToolStripMenuItem() : new ToolStripButton();
             item.Click += delegate { this.PerformClick(manager); };
             return item;
         }
@@ -175,7 +175,7 @@ namespace ActiproSoftware.UIStudio.Bar
 
         internal override ToolStripItem CreateItem(BarManager manager, bool inMenu)
         {
-            ToolStripDropDownItem item = inMenu ? (ToolStripDropDownItem)new ToolStripMenuItem() : new ToolStripDropDownButton();
+            ToolStripDropDownItem item = inMenu ? new ToolStripMenuItem() : new ToolStripDropDownButton();
             // A placeholder keeps the arrow shown until the real items are made on opening.
             item.DropDownItems.Add(new ToolStripMenuItem());
             item.DropDownOpening += delegate
