@@ -15,7 +15,6 @@ using ServerManager.Lib.IO;
 using System.Reflection;
 using ServerManager.Lib.History;
 using ServerManager.Lib.Hosts;
-using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.DiskMonitors.DiskSpace;
@@ -29,7 +28,7 @@ namespace ServerManager.Tests.History
   // back as the detail view asks for it, and cut by the service's daily truncation.
   public class HistoryTests : IDisposable
   {
-    private readonly Dats dats = new Dats((IpcClient)null);   // in memory: nothing is read or saved
+    private readonly Dats dats = new Dats(null);   // in memory: nothing is read or saved
     private readonly HostCfg host;
     private readonly TemplateCfg template;
     private readonly Observer observer = new Observer();

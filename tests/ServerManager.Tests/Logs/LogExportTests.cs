@@ -241,7 +241,7 @@ namespace ServerManager.Tests.Logs
       IRepositorySyslog rep = SyslogRepositoryFactory.Create(dats, "10.1.1.1");
       foreach (SyslogEntry e in SyslogView().Entries)
         rep.Append(e);
-      object overrideData = ext == "csv" ? (object)false
+      object overrideData = ext == "csv" ? false
         : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HtmlTemplates", "syslog.html");
       string file = FileExportFactory.Export(dats, Path.Combine(dir, "saved." + ext), rep, overrideData, null);
 

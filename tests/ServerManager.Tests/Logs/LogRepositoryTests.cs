@@ -110,7 +110,7 @@ namespace ServerManager.Tests.Logs
     // Stores that read no files, with a file system repository in the given folder as the primary.
     internal static Dats NewDats(string dir)
     {
-      var dats = new Dats((IpcClient)null);
+      var dats = new Dats(null);
       var dp = new DataProviderCfg(dats, DataProviderTypes.FileSystem);
       dp.SetRole(DataProviderRoles.LogRepository);
       ((FileSystemDataProviderCfg)dp.BaseCfg).Path = dir;

@@ -4,7 +4,6 @@ using System.Reflection;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Data.SqlServer;
-using ServerManager.Lib.Ipc.Client;
 using ServerManager.Lib.LogRepository.SqlServer;
 using Xunit;
 
@@ -26,7 +25,7 @@ namespace ServerManager.Tests.Logs
     [Fact]
     public void LMSqlServerReachesTheConnection()
     {
-      var cfg = (SqlServerDataProviderCfg)new DataProviderCfg(new Dats((IpcClient)null), DataProviderTypes.SqlServer).BaseCfg;
+      var cfg = (SqlServerDataProviderCfg)new DataProviderCfg(new Dats(null), DataProviderTypes.SqlServer).BaseCfg;
       cfg.Host = "localhost,1";   // nothing listens there
       cfg.Database = "sm_logs";
       cfg.User = "sa";
