@@ -247,12 +247,12 @@ namespace ServerManager.Service.Ipc
 							now = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
 							Int64 dt3 = now.Ticks + (24 * TimeSpan.TicksPerHour) - 1;
 							TimeSpan ts = new TimeSpan(dt3 - dt.Ticks);
-							Int32 xx;
+							Int32 remainder;
 							// This is a ceiling division of the days in the store by DaysPerPage.
 							// Example: oldest entry at midnight 9 days ago gives ts.Days 9, so 10
 							// days in all. With DaysPerPage 7 that is 1 page with remainder 3, so
 							// 2 pages. DaysPerPage must be at least 1.
-							mp = Math.DivRem(ts.Days + 1, d.DaysPerPage, out xx) + (xx == 0 ? 0 : 1);
+							mp = Math.DivRem(ts.Days + 1, d.DaysPerPage, out remainder) + (remainder == 0 ? 0 : 1);
 							// The count never goes below the page being viewed, so a page the
 							// client requested stays reachable.
 							mp = Math.Max(d.MoveToPage, mp);
@@ -702,8 +702,8 @@ namespace ServerManager.Service.Ipc
 							now = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0);
 							Int64 dt3 = now.Ticks + (24 * TimeSpan.TicksPerHour) - 1;
 							TimeSpan ts = new TimeSpan(dt3 - dt.Ticks);
-							Int32 xx;
-							mp = Math.DivRem(ts.Days + 1, d.DaysPerPage, out xx) + (xx == 0 ? 0 : 1);
+							Int32 remainder;
+							mp = Math.DivRem(ts.Days + 1, d.DaysPerPage, out remainder) + (remainder == 0 ? 0 : 1);
 							mp = Math.Max(d.MoveToPage, mp);
 						}
 						maxPage = Math.Max(maxPage, mp);

@@ -279,9 +279,9 @@ namespace ServerManager.Service.Ipc
 				ushort commandId = 0;
 				try
 				{
-					var userData1 = (object[]) userData;
-					var dataProviderCfg = (DataProviderCfg) userData1[0];
-					commandId = (ushort) userData1[1];
+					var args = (object[]) userData;
+					var dataProviderCfg = (DataProviderCfg) args[0];
+					commandId = (ushort) args[1];
 					dataProviderCfg.Initialize(commandId, this);
 					plp.Send(GetMemoryStream(DataProvidersConstants.INITIALIZE_DATA_PROVIDER,
 						commandId));
@@ -311,9 +311,9 @@ namespace ServerManager.Service.Ipc
 				ushort commandId = 0;
 				try
 				{
-					var userData1 = (object[]) userData;
-					var dataProviderCfg = (DataProviderCfg) userData1[0];
-					commandId = (ushort) userData1[1];
+					var args = (object[]) userData;
+					var dataProviderCfg = (DataProviderCfg) args[0];
+					commandId = (ushort) args[1];
 					dataProviderCfg.Test(commandId, this);
 					plp.Send(GetMemoryStream(DataProvidersConstants.TEST_DATA_PROVIDER, commandId));
 				}
@@ -342,9 +342,9 @@ namespace ServerManager.Service.Ipc
 				ushort commandId = 0;
 				try
 				{
-					var userData1 = (object[]) userData;
-					var dataProviderCfg = (DataProviderCfg) userData1[0];
-					commandId = (ushort) userData1[1];
+					var args = (object[]) userData;
+					var dataProviderCfg = (DataProviderCfg) args[0];
+					commandId = (ushort) args[1];
 					dataProviderCfg.ConvertTables(commandId, this);
 					plp.Send(GetMemoryStream(DataProvidersConstants.INITIALIZE_DATA_PROVIDER,
 						commandId));

@@ -563,26 +563,26 @@ namespace ServerManager.Service.Ipc {
                 }
                 foreach (AutoConfigCfg autoConfigCfg in IpcServer.Dats.AutoConfigsDat.Items) {
                     if(autoConfigCfg.EnableDisableCfg.Enabled) {
-                        AutoConfigStateDat state1 = SystemStatus.GetState(autoConfigCfg);
-                        if(state1.AutoConfigState == AutoConfigStates.Error) {
+                        AutoConfigStateDat autoConfigStateDat = SystemStatus.GetState(autoConfigCfg);
+                        if(autoConfigStateDat.AutoConfigState == AutoConfigStates.Error) {
                             errorCount += 1;
                             if(state <= GlobalStates.Alert) {
                                 // An auto configurator in Alert raises the global state to Rearm,
                                 // not Alert.
                                 state = GlobalStates.Rearm;
-                                message = state1.Message;
+                                message = autoConfigStateDat.Message;
                             }
                         }
                     }
                 }
                 foreach (ReportCfg reportCfg in IpcServer.Dats.ReportsDat.Items) {
                     if (reportCfg.EnableDisableCfg.Enabled) {
-                        ReportStateDat state1 = SystemStatus.GetState(reportCfg);
-                        if (state1.ReportState == ReportStates.Error) {
+                        ReportStateDat reportStateDat = SystemStatus.GetState(reportCfg);
+                        if (reportStateDat.ReportState == ReportStates.Error) {
                             errorCount += 1;
                             if (state <= GlobalStates.Alert) {
                                 state = GlobalStates.Rearm;
-                                message = state1.Message;
+                                message = reportStateDat.Message;
                             }
                         }
                     }

@@ -124,11 +124,11 @@ namespace ServerManager.Service.Ipc
             {
                 // The array indexes must match the order in which GetAutoConfigHistory() built the
                 // array. A reordered entry fails its cast and ends in the log, not in a reply.
-                object[] objArray = (object[])userData;
-                AutoConfigCfg cfg = (AutoConfigCfg)objArray[0];
-                bool inRange = (bool)objArray[1];
-                int period = (int)objArray[2];
-                ushort commandId = (ushort)objArray[3];
+                object[] args = (object[])userData;
+                AutoConfigCfg cfg = (AutoConfigCfg)args[0];
+                bool inRange = (bool)args[1];
+                int period = (int)args[2];
+                ushort commandId = (ushort)args[3];
                 SendHistory(commandId, HistoryFactory.Create(cfg, this).GetHistory(inRange, period));
             }
             catch (Exception ex)
@@ -155,11 +155,11 @@ namespace ServerManager.Service.Ipc
         {
             try
             {
-                object[] objArray = (object[])userData;
-                ReportCfg cfg = (ReportCfg)objArray[0];
-                bool inRange = (bool)objArray[1];
-                int period = (int)objArray[2];
-                ushort commandId = (ushort)objArray[3];
+                object[] args = (object[])userData;
+                ReportCfg cfg = (ReportCfg)args[0];
+                bool inRange = (bool)args[1];
+                int period = (int)args[2];
+                ushort commandId = (ushort)args[3];
                 SendHistory(commandId, HistoryFactory.Create(cfg, this).GetHistory(inRange, period));
             }
             catch (Exception ex)
@@ -195,12 +195,12 @@ namespace ServerManager.Service.Ipc
                 ushort commandId = 0;
                 try
                 {
-                    object[] objArray = (object[])userData;
-                    HostCfg hostCfg = (HostCfg)objArray[0];
-                    TemplateCfg templateCfg = (TemplateCfg)objArray[1];
-                    bool inRange = (bool)objArray[2];
-                    int period = (int)objArray[3];
-                    commandId = (ushort)objArray[4];
+                    object[] args = (object[])userData;
+                    HostCfg hostCfg = (HostCfg)args[0];
+                    TemplateCfg templateCfg = (TemplateCfg)args[1];
+                    bool inRange = (bool)args[2];
+                    int period = (int)args[3];
+                    commandId = (ushort)args[4];
                     SendHistory(commandId, HistoryFactory.Create(hostCfg, templateCfg, this).GetHistory(inRange, period));
                 }
                 catch (Exception ex)
@@ -235,11 +235,11 @@ namespace ServerManager.Service.Ipc
                 ushort commandId = 0;
                 try
                 {
-                    object[] objArray = (object[])userData;
-                    HostCfg hostCfg = (HostCfg)objArray[0];
-                    TemplateCfg templateCfg = (TemplateCfg)objArray[1];
-                    DateCriteriaCfg dateCriteriaCfg = (DateCriteriaCfg)objArray[2];
-                    commandId = (ushort)objArray[3];
+                    object[] args = (object[])userData;
+                    HostCfg hostCfg = (HostCfg)args[0];
+                    TemplateCfg templateCfg = (TemplateCfg)args[1];
+                    DateCriteriaCfg dateCriteriaCfg = (DateCriteriaCfg)args[2];
+                    commandId = (ushort)args[3];
                     SendHistory(commandId, HistoryFactory.Create(hostCfg, templateCfg, this).GetHistory(dateCriteriaCfg));
                 }
                 catch (Exception ex)
@@ -293,13 +293,13 @@ namespace ServerManager.Service.Ipc
                 ushort commandId = 0;
                 try
                 {
-                    object[] objArray = (object[])userData;
-                    HostCfg hostCfg = (HostCfg)objArray[0];
-                    TemplateCfg templateCfg = (TemplateCfg)objArray[1];
-                    string name = (string)objArray[2];
-                    bool range = (bool)objArray[3];
-                    int period = (int)objArray[4];
-                    commandId = (ushort)objArray[5];
+                    object[] args = (object[])userData;
+                    HostCfg hostCfg = (HostCfg)args[0];
+                    TemplateCfg templateCfg = (TemplateCfg)args[1];
+                    string name = (string)args[2];
+                    bool range = (bool)args[3];
+                    int period = (int)args[4];
+                    commandId = (ushort)args[5];
                     SendHistory(commandId, HistoryFactory.CreateCollectionHistory(hostCfg, templateCfg, this).GetHistory(name, range, period));
                 }
                 catch (Exception ex)
@@ -336,12 +336,12 @@ namespace ServerManager.Service.Ipc
                 ushort commandId = 0;
                 try
                 {
-                    object[] objArray = (object[])userData;
-                    HostCfg hostCfg = (HostCfg)objArray[0];
-                    TemplateCfg templateCfg = (TemplateCfg)objArray[1];
-                    string name = (string)objArray[2];
-                    DateCriteriaCfg dateCriteriaCfg = (DateCriteriaCfg)objArray[3];
-                    commandId = (ushort)objArray[4];
+                    object[] args = (object[])userData;
+                    HostCfg hostCfg = (HostCfg)args[0];
+                    TemplateCfg templateCfg = (TemplateCfg)args[1];
+                    string name = (string)args[2];
+                    DateCriteriaCfg dateCriteriaCfg = (DateCriteriaCfg)args[3];
+                    commandId = (ushort)args[4];
                     SendHistory(commandId, HistoryFactory.CreateCollectionHistory(hostCfg, templateCfg, this).GetRange(name, dateCriteriaCfg));
                 }
                 catch (Exception ex)
@@ -393,10 +393,10 @@ namespace ServerManager.Service.Ipc
                 ushort commandId = 0;
                 try
                 {
-                    object[] objArray = (object[])userData;
-                    HostCfg hostCfg = (HostCfg)objArray[0];
-                    TemplateCfg templateCfg = (TemplateCfg)objArray[1];
-                    commandId = (ushort)objArray[2];
+                    object[] args = (object[])userData;
+                    HostCfg hostCfg = (HostCfg)args[0];
+                    TemplateCfg templateCfg = (TemplateCfg)args[1];
+                    commandId = (ushort)args[2];
                     // The reply is sent only after Clear returns. A failure in Clear reaches the
                     // console as an error with this request's id.
                     HistoryFactory.Create(hostCfg, templateCfg, this).Clear();
@@ -433,9 +433,9 @@ namespace ServerManager.Service.Ipc
                 ushort commandId = 0;
                 try
                 {
-                    object[] objArray = (object[])userData;
-                    AutoConfigCfg cfg = (AutoConfigCfg)objArray[0];
-                    commandId = (ushort)objArray[1];
+                    object[] args = (object[])userData;
+                    AutoConfigCfg cfg = (AutoConfigCfg)args[0];
+                    commandId = (ushort)args[1];
                     HistoryFactory.Create(cfg, this).Clear();
                     plp.Send(GetMemoryStream(HistoryConstants.CLEAR_HISTORY, commandId));
                 }
@@ -467,9 +467,9 @@ namespace ServerManager.Service.Ipc
                 ushort commandId = 0;
                 try
                 {
-                    object[] objArray = (object[])userData;
-                    ReportCfg cfg = (ReportCfg)objArray[0];
-                    commandId = (ushort)objArray[1];
+                    object[] args = (object[])userData;
+                    ReportCfg cfg = (ReportCfg)args[0];
+                    commandId = (ushort)args[1];
                     HistoryFactory.Create(cfg, this).Clear();
                     plp.Send(GetMemoryStream(HistoryConstants.CLEAR_HISTORY, commandId));
                 }
@@ -830,13 +830,13 @@ namespace ServerManager.Service.Ipc
             // The entry count is written as a single byte. Only the low eight bits survive the
             // cast, so 256 entries would be read as 0.
             binaryWriter.Write((byte)exList.Count);
-            foreach (object[] objArray in exList)
+            foreach (object[] entry in exList)
             {
                 // Each entry is written as string, string, ushort, in that order. The unboxing
                 // casts throw if CpuHelper returns other types in these slots.
-                binaryWriter.Write((string)objArray[0]);
-                binaryWriter.Write((string)objArray[1]);
-                binaryWriter.Write((ushort)objArray[2]);
+                binaryWriter.Write((string)entry[0]);
+                binaryWriter.Write((string)entry[1]);
+                binaryWriter.Write((ushort)entry[2]);
             }
             plp.Send((MemoryStream)binaryWriter.BaseStream);
         }

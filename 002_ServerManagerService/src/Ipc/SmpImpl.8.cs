@@ -42,8 +42,8 @@ namespace ServerManager.Service.Ipc
 					ServerManager.Lib.Data.DataProviderCfg dataProvider = (ServerManager.Lib.Data.DataProviderCfg)parray[1];
 					string hostName = (string)parray[2];
 					string logName = (string)parray[3];
-					DateTime dateTime0 = (DateTime)parray[4];
-					DateTime dateTime1 = (DateTime)parray[5];
+					DateTime fromDT = (DateTime)parray[4];
+					DateTime toDT = (DateTime)parray[5];
 					ushort maxCount = (ushort)parray[6];
 
 					List<SourceIdentifier> sIds = new List<SourceIdentifier>();
@@ -58,7 +58,7 @@ namespace ServerManager.Service.Ipc
 							{
 								try
 								{
-									List<SourceIdentifier> sidsTmp = EventLogRepositoryFactory.Create(kvp.Key, lgName, dataProvider).GetTopEvents(dateTime0, dateTime1, maxCount);
+									List<SourceIdentifier> sidsTmp = EventLogRepositoryFactory.Create(kvp.Key, lgName, dataProvider).GetTopEvents(fromDT, toDT, maxCount);
 									sIds.AddRange(sidsTmp);
 								}
 								catch (Exception ex)
@@ -83,7 +83,7 @@ namespace ServerManager.Service.Ipc
 					{
 						// The reply holds whatever the single repository returns, without
 						// re-sorting or trimming here.
-						sIds = (dataProvider == null ? EventLogRepositoryFactory.Create(IpcServer.Dats, hostName, logName) : EventLogRepositoryFactory.Create(hostName, logName, dataProvider)).GetTopEvents(dateTime0, dateTime1, maxCount);
+						sIds = (dataProvider == null ? EventLogRepositoryFactory.Create(IpcServer.Dats, hostName, logName) : EventLogRepositoryFactory.Create(hostName, logName, dataProvider)).GetTopEvents(fromDT, toDT, maxCount);
 					}
 
 					BinaryWriter bw = GetBinaryWriter(ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_EVENT_SUMMARY, cmdId);

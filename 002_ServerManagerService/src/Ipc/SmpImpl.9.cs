@@ -199,30 +199,30 @@ namespace ServerManager.Service.Ipc
                         }
 
                         // get total page count
-                        int numPages1 = 1;
+                        int logPageCount = 1;
                         DateTime dtTemp = repLog.GetOldestDateTime(); // database query
                         // Zero ticks means the store reported no oldest date, so the result counts
                         // as a single page.
                         if (dtTemp.Ticks == 0)
-                            numPages1 = 1;
+                            logPageCount = 1;
                         else
                         {
-                            DateTime dtNow1 = DateTime.Now;
-                            dtNow1 = new DateTime(dtNow1.Year, dtNow1.Month, dtNow1.Day, 0, 0, 0); // set to today at midnight
-                            long nTicksEOD1 = dtNow1.Ticks + TimeSpan.TicksPerDay - 1L;  // end of today
-                            var ts1 = new TimeSpan(nTicksEOD1 - dtTemp.Ticks); // tick range
+                            DateTime today = DateTime.Now;
+                            today = new DateTime(today.Year, today.Month, today.Day, 0, 0, 0); // set to today at midnight
+                            long endOfTodayTicks = today.Ticks + TimeSpan.TicksPerDay - 1L;  // end of today
+                            var ts = new TimeSpan(endOfTodayTicks - dtTemp.Ticks); // tick range
                             int rem;
                             // Ceiling division over the whole days from the oldest entry through
                             // today. An oldest entry 10 days and a few hours ago gives 10 days,
                             // plus today makes 11, and 11 days at 7 per page gives 2 pages.
-                            numPages1 = Math.DivRem(ts1.Days + 1, d.DaysPerPage, out rem) + (rem == 0 ? 0 : 1);
+                            logPageCount = Math.DivRem(ts.Days + 1, d.DaysPerPage, out rem) + (rem == 0 ? 0 : 1);
                             // The requested page is never reported as past the end, even when the
                             // store's oldest date says it should be.
-                            if (d.MoveToPage > numPages1)
-                                numPages1 = d.MoveToPage;
+                            if (d.MoveToPage > logPageCount)
+                                logPageCount = d.MoveToPage;
                         }
                         // Across several logs, the deepest log sets the page count.
-                        numPages = Math.Max(numPages, numPages1);
+                        numPages = Math.Max(numPages, logPageCount);
                     }
                     catch (Exception ex)
                     {
@@ -306,12 +306,12 @@ namespace ServerManager.Service.Ipc
             {
                 // commandId is unpacked first so that a later failure can still be answered with
                 // SendError. The outer catch only logs, because even sending the error may fail.
-                object[] userData1 = (object[])userData;
-                ushort commandId = (ushort)userData1[0];
+                object[] args = (object[])userData;
+                ushort commandId = (ushort)args[0];
                 try
                 {
-                    RepositoryEventLogId repLogId = (RepositoryEventLogId)userData1[1];
-                    EventLogInputData d = (EventLogInputData)userData1[2];
+                    RepositoryEventLogId repLogId = (RepositoryEventLogId)args[1];
+                    EventLogInputData d = (EventLogInputData)args[2];
                     ReadMaxRowPage(commandId, repLogId, d);
                 }
                 catch (Exception ex)
@@ -487,12 +487,12 @@ namespace ServerManager.Service.Ipc
         {
             try
             {
-                object[] userData1 = (object[])userData;
-                ushort commandId = (ushort)userData1[0];
+                object[] args = (object[])userData;
+                ushort commandId = (ushort)args[0];
                 try
                 {
-                    List<RepositorySyslogId> repLogIds = (List<RepositorySyslogId>)userData1[1];
-                    SyslogInputData d = (SyslogInputData)userData1[2];
+                    List<RepositorySyslogId> repLogIds = (List<RepositorySyslogId>)args[1];
+                    SyslogInputData d = (SyslogInputData)args[2];
                     ReadPage(commandId, repLogIds, d);
                 }
                 catch (Exception ex)
@@ -575,22 +575,22 @@ namespace ServerManager.Service.Ipc
                         }
 
                         // get total page count
-                        int numPages1 = 1;
+                        int logPageCount = 1;
                         DateTime dtTemp = rep.GetOldestDateTime(); // database query
                         if (dtTemp.Ticks == 0)
-                            numPages1 = 1;
+                            logPageCount = 1;
                         else
                         {
-                            DateTime dtNow1 = DateTime.Now;
-                            dtNow1 = new DateTime(dtNow1.Year, dtNow1.Month, dtNow1.Day, 0, 0, 0); // set to today at midnight
-                            long nTicksEOD1 = dtNow1.Ticks + TimeSpan.TicksPerDay - 1L;  // end of today
-                            var ts1 = new TimeSpan(nTicksEOD1 - dtTemp.Ticks); // tick range
+                            DateTime today = DateTime.Now;
+                            today = new DateTime(today.Year, today.Month, today.Day, 0, 0, 0); // set to today at midnight
+                            long endOfTodayTicks = today.Ticks + TimeSpan.TicksPerDay - 1L;  // end of today
+                            var ts = new TimeSpan(endOfTodayTicks - dtTemp.Ticks); // tick range
                             int rem;
-                            numPages1 = Math.DivRem(ts1.Days + 1, d.DaysPerPage, out rem) + (rem == 0 ? 0 : 1);
-                            if (d.MoveToPage > numPages1)
-                                numPages1 = d.MoveToPage;
+                            logPageCount = Math.DivRem(ts.Days + 1, d.DaysPerPage, out rem) + (rem == 0 ? 0 : 1);
+                            if (d.MoveToPage > logPageCount)
+                                logPageCount = d.MoveToPage;
                         }
-                        numPages = Math.Max(numPages, numPages1);
+                        numPages = Math.Max(numPages, logPageCount);
                     }
                     catch (Exception ex)
                     {
@@ -650,12 +650,12 @@ namespace ServerManager.Service.Ipc
         {
             try
             {
-                object[] userData1 = (object[])userData;
-                ushort commandId = (ushort)userData1[0];
+                object[] args = (object[])userData;
+                ushort commandId = (ushort)args[0];
                 try
                 {
-                    List<RepositorySyslogId> repLogIds = (List<RepositorySyslogId>)userData1[1];
-                    SyslogReportInputData d = (SyslogReportInputData)userData1[2];
+                    List<RepositorySyslogId> repLogIds = (List<RepositorySyslogId>)args[1];
+                    SyslogReportInputData d = (SyslogReportInputData)args[2];
                     ReadPage(commandId, repLogIds, d);
                 }
                 catch (Exception ex)
