@@ -541,11 +541,11 @@ namespace ServerManager.Service.Ipc
 			// The read order must match the client's write order: repository id, format version
 			// byte, Int32 id, then the entry body.
 			SLFVersion slfVersion = (SLFVersion)br.ReadByte();
-			Int32 commandId = br.ReadInt32();
+			Int32 recordNumber = br.ReadInt32();
 			SyslogEntry log = new SyslogEntry(slfVersion, br);
 			// The separately sent id overrides whatever the entry body carried, so the store
 			// locates the entry by this id.
-			log.Id = commandId;
+			log.Id = recordNumber;
 			IRepositorySyslog repository = SyslogRepositoryFactory.Create(repLogId.Host, repLogId.DataProviderCfg);
 			repository.SetFlag(log);
 			plp.Send(GetMemoryStream());
@@ -559,9 +559,9 @@ namespace ServerManager.Service.Ipc
 
 			RepositorySyslogId repLogId = new RepositorySyslogId(IpcServer.Dats, br);
 			SLFVersion slfVersion = (SLFVersion)br.ReadByte();
-			Int32 commandId = br.ReadInt32();
+			Int32 recordNumber = br.ReadInt32();
 			SyslogEntry log = new SyslogEntry(slfVersion, br);
-			log.Id = commandId;
+			log.Id = recordNumber;
 			IRepositorySyslog repository = SyslogRepositoryFactory.Create(repLogId.Host, repLogId.DataProviderCfg);
 			repository.SetNotes(log);
 			// The empty reply acknowledges the request. It is sent only if the store call did not

@@ -620,9 +620,9 @@ namespace ServerManager.Service.Ipc
                     }
                     try
                     {
-                        SuccessLogonsReportCfg fl = (SuccessLogonsReportCfg)rc.BaseCfg;
-                        fl.Initialize(this, commandId);
-                        List<DataTable> tables = fl.GetDataTables();
+                        SuccessLogonsReportCfg sl = (SuccessLogonsReportCfg)rc.BaseCfg;
+                        sl.Initialize(this, commandId);
+                        List<DataTable> tables = sl.GetDataTables();
 
                         SerializeOut(tables, command, commandId);
                     }

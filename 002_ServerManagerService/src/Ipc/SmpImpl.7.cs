@@ -1084,10 +1084,10 @@ namespace ServerManager.Service.Ipc
             // so they are compared as sent.
             DateTime fromDT = new DateTime(this.br.ReadInt64());
             DateTime toDT = new DateTime(this.br.ReadInt64());
-            // The levels arrive as a 16-bit value and are passed on unchanged to the pool thread.
-            ushort logLevels = this.br.ReadUInt16();
+            // The maximum count arrives as a 16-bit value and is passed on unchanged to the pool thread.
+            ushort maxCount = this.br.ReadUInt16();
 
-            ThreadPool.QueueUserWorkItem(new WaitCallback(this.GetEventLogsEventSummary), new object[] { commandId, dataProviderCfg, host, logName, fromDT, toDT, logLevels });
+            ThreadPool.QueueUserWorkItem(new WaitCallback(this.GetEventLogsEventSummary), new object[] { commandId, dataProviderCfg, host, logName, fromDT, toDT, maxCount });
         }
     }
 }
