@@ -127,10 +127,6 @@ namespace ServerManager.Service
     /// </summary>
     protected override void MyOnStop()
     {
-      Dictionary<uint, ReportCfg> _executingReports;
-      Dictionary<uint, AutoConfigCfg> _executingAutoConfigs;
-      Dictionary<ulong, BaseMonitor> _executingMonitors;
-
       //Shutdown IPC server
       if (ipcServer != null)
       {
@@ -155,10 +151,9 @@ namespace ServerManager.Service
 
       ShutdownMonitors(false);
 
-      // The dictionary is copied to a local only so the lock target is plain; it is the same
-      // object as the field. ToList snapshots the values because Complete callbacks may remove
-      // entries while stop is being signalled.
-      lock (_executingReports = executingReports)
+      // ToList snapshots the values because Complete callbacks may remove entries while stop is
+      // being signalled.
+      lock (executingReports)
       {
         foreach (var r in executingReports.Values.ToList())
         {
@@ -166,7 +161,7 @@ namespace ServerManager.Service
         }
       }
 
-      lock (_executingAutoConfigs = executingAutoConfigs)
+      lock (executingAutoConfigs)
       {
         foreach (var a in executingAutoConfigs.Values.ToList())
         {
@@ -191,7 +186,7 @@ namespace ServerManager.Service
       bool stillExecuting = true;
       while (stillExecuting)
       {
-        lock (_executingMonitors = executingMonitors)
+        lock (executingMonitors)
         {
           stillExecuting = executingMonitors.Count > 0;
         }
@@ -202,7 +197,7 @@ namespace ServerManager.Service
       stillExecuting = true;
       while (stillExecuting)
       {
-        lock (_executingReports = executingReports)
+        lock (executingReports)
         {
           stillExecuting = executingReports.Count > 0;
         }
@@ -213,7 +208,7 @@ namespace ServerManager.Service
       stillExecuting = true;
       while (stillExecuting)
       {
-        lock (_executingAutoConfigs = executingAutoConfigs)
+        lock (executingAutoConfigs)
         {
           stillExecuting = executingAutoConfigs.Count > 0;
         }
