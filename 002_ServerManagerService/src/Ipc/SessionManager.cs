@@ -92,8 +92,8 @@ namespace ServerManager.Service.Ipc
 						// The wait is measured from the previous tick value rather than from now,
 						// keeping a steady three-second cadence; signalClose is passed by ref so
 						// the wait can end when Stop sets it.
-						var _now = CBThread.Sleep(now.Ticks, 3000 * TimeSpan.TicksPerMillisecond, ref this.signalClose);
-						now = new DateTime(_now);
+						var nextTicks = CBThread.Sleep(now.Ticks, 3000 * TimeSpan.TicksPerMillisecond, ref this.signalClose);
+						now = new DateTime(nextTicks);
 					}
 					catch (Exception e)
 					{
