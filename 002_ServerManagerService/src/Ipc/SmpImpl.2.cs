@@ -43,7 +43,7 @@ namespace ServerManager.Service.Ipc
 				IpcServer.Dats.HostTemplateLinksDat, IpcServer.Dats.HostTemplateExclusionLinksDat,
 				IpcServer.Dats.HostTemplateGroupLinksDat, IpcServer.Dats.HostGroupTemplateLinksDat,
 				IpcServer.Dats.HostGroupTemplateGroupLinksDat);
-			// The previous copy must be read before SetItem replaces it. After line 45 GetItem
+			// The previous copy must be read before SetItem replaces it. After SetItem, GetItem
 			// returns the new template, and every change would then look like no change.
 			TemplateCfg previousTemplateCfg = IpcServer.Dats.TemplatesDat.GetItem(
 				newTemplateCfg.Id);
@@ -174,7 +174,7 @@ namespace ServerManager.Service.Ipc
 			// The scratch ReportsDat is filled and then dropped, and no CheckLicenses call
 			// follows.
 			new ReportsDat(IpcServer.Dats).SetItem(newReportCfg, false);
-			// The previous copy is read before line 145 overwrites it, as in SetTemplate.
+			// The previous copy is read before SetItem overwrites it, as in SetTemplate.
 			ReportCfg previousReportCfg = IpcServer.Dats.ReportsDat.GetItem(
 				newReportCfg.Id);
 			IpcServer.Dats.ReportsDat.SetItem(newReportCfg, true);
@@ -273,7 +273,7 @@ namespace ServerManager.Service.Ipc
 			if (baseDat != null)
 			{
 				// The stream position is saved because the license dry run consumes the dat data.
-				// Each case seeks back so that baseDat.Load at line 322 reads the same bytes
+				// Each case seeks back so that baseDat.Load below reads the same bytes
 				// again.
 				long datPosition = br.BaseStream.Position;
 				// Only host, template, group and link files get a license dry run. Any other type
@@ -550,7 +550,7 @@ namespace ServerManager.Service.Ipc
 					}
 				}
 				// A new template that is enabled resets all its assigned hosts to OK. A new
-				// template that is disabled marks them Unknown at line 460. So every new template
+				// template that is disabled marks them Unknown above. So every new template
 				// causes exactly one of the two.
 				if (previousCfg == null || !previousCfg.EnableDisableCfg.Enabled ||
 					previousCfg.EnableDisableCfg.Disabled)
