@@ -35,14 +35,14 @@ namespace ServerManager.Lib.Export {
                                 if(logGroupsForHost.Count() > 0) {
                                     sw.Write(host.HeaderValue.Replace(GROUP_BY_HOST_TAG, entryHost));
                                     foreach(var entryLog in logGroupsForHost) {
-                                        var cr = entries.Where(e => e.Host == entryHost && e.Log == entryLog)
+                                        var groupEntries = entries.Where(e => e.Host == entryHost && e.Log == entryLog)
                                                         .OrderByDescending(e => e.DateTime.Ticks);
                                         // The inner header and footer replace both the host and
                                         // log tags; the outer host header and footer replace only
                                         // the host tag.
                                         sw.Write(ReplaceGroupTags(log.HeaderValue, entryHost, entryLog));
-                                        foreach(var cr1 in cr) {
-                                            WriteEntry(cr1);
+                                        foreach(var entry in groupEntries) {
+                                            WriteEntry(entry);
                                         }
                                         sw.Write(ReplaceGroupTags(log.FooterValue, entryHost, entryLog));
                                     }
@@ -51,10 +51,10 @@ namespace ServerManager.Lib.Export {
                             }
                         } else {
                             foreach(var entryHost in entries.OrderBy(e => e.Host).Select(e => e.Host).Distinct().ToArray()) {
-                                var cr = entries.Where(e => e.Host == entryHost).OrderByDescending(e => e.DateTime.Ticks);
+                                var groupEntries = entries.Where(e => e.Host == entryHost).OrderByDescending(e => e.DateTime.Ticks);
                                 sw.Write(host.HeaderValue.Replace(GROUP_BY_HOST_TAG, entryHost));
-                                foreach(var cr1 in cr) {
-                                    WriteEntry(cr1);
+                                foreach(var entry in groupEntries) {
+                                    WriteEntry(entry);
                                 }
                                 sw.Write(host.FooterValue.Replace(GROUP_BY_HOST_TAG, entryHost));
                             }
@@ -70,11 +70,11 @@ namespace ServerManager.Lib.Export {
                                 if(hostGroupsForLog.Count() > 0) {
                                     sw.Write(log.HeaderValue.Replace(GROUP_BY_LOG_TAG, entryLog));
                                     foreach(var entryHost in hostGroupsForLog) {
-                                        var cr = entries.Where(e => e.Host == entryHost && e.Log == entryLog)
+                                        var groupEntries = entries.Where(e => e.Host == entryHost && e.Log == entryLog)
                                                         .OrderByDescending(e => e.DateTime.Ticks);
                                         sw.Write(ReplaceGroupTags(host.HeaderValue, entryHost, entryLog));
-                                        foreach(var cr1 in cr) {
-                                            WriteEntry(cr1);
+                                        foreach(var entry in groupEntries) {
+                                            WriteEntry(entry);
                                         }
                                         sw.Write(ReplaceGroupTags(host.FooterValue, entryHost, entryLog));
                                     }
@@ -83,10 +83,10 @@ namespace ServerManager.Lib.Export {
                             }
                         } else {
                             foreach(var entryLog in entries.OrderBy(e => e.Log).Select(e => e.Log).Distinct()) {
-                                var cr = entries.Where(e => e.Log == entryLog).OrderByDescending(e => e.DateTime.Ticks);
+                                var groupEntries = entries.Where(e => e.Log == entryLog).OrderByDescending(e => e.DateTime.Ticks);
                                 sw.Write(log.HeaderValue.Replace(GROUP_BY_LOG_TAG, entryLog));
-                                foreach(var cr1 in cr) {
-                                    WriteEntry(cr1);
+                                foreach(var entry in groupEntries) {
+                                    WriteEntry(entry);
                                 }
                                 sw.Write(log.FooterValue.Replace(GROUP_BY_LOG_TAG, entryLog));
                             }

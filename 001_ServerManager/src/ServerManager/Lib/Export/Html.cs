@@ -47,13 +47,13 @@ namespace ServerManager.Lib.Export
         // Defrag, directory cleaner and file consolidation results are sorted by cfg and use the
         // directory-monitor status icons. None of them gets an error table or charts.
         case TemplateTypes.Defrag:
-          SummaryReportItemHtml html=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DefragSummaryReportItem.FullPath);
-          sw.WriteLine(html.Header);
+          SummaryReportItemHtml htmlDefrag=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DefragSummaryReportItem.FullPath);
+          sw.WriteLine(htmlDefrag.Header);
           foreach (DefragSortContainer sortContainer in cfg.SortDefragSummaryReportItems(summaryItems))
           {
             // Odd and even rows come from separate template sections, so the stripe styling lives
             // in the template and not in code.
-            string row=isOdd?html.OddEntrySection.Value:html.EvenEntrySection.Value;
+            string row=isOdd?htmlDefrag.OddEntrySection.Value:htmlDefrag.EvenEntrySection.Value;
             // The trailing true is passed to every ReplaceTags call in this method, so the tag
             // replacement here behaves the same way as in every other table.
             row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.DefragResultItem, row, true);
@@ -61,37 +61,37 @@ namespace ServerManager.Lib.Export
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html.Footer);
+          sw.WriteLine(htmlDefrag.Footer);
           break;
         #endregion
         #region DIRECTORY CLEANER
         case TemplateTypes.DirectoryCleaner:
-          SummaryReportItemHtml html2=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DirectoryCleanerSummaryReportItem.FullPath);
-          sw.WriteLine(html2.Header);
+          SummaryReportItemHtml htmlDirectoryCleaner=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DirectoryCleanerSummaryReportItem.FullPath);
+          sw.WriteLine(htmlDirectoryCleaner.Header);
           foreach (DirectoryCleanerSortContainer sortContainer in cfg.SortDirectoryCleanerSummaryReportItems(summaryItems))
           {
-            string row=isOdd ? html2.OddEntrySection.Value : html2.EvenEntrySection.Value;
+            string row=isOdd ? htmlDirectoryCleaner.OddEntrySection.Value : htmlDirectoryCleaner.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.DirectoryCleanerResultItem, row, true);
             row=AddDirectoryMonitorStatusImage(row, sortContainer.DirectoryCleanerResultItem.MonitorState);
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html2.Footer);
+          sw.WriteLine(htmlDirectoryCleaner.Footer);
           break;
         #endregion
         #region FILE CONSOLIDATION
         case TemplateTypes.FileConsolidation:
-          SummaryReportItemHtml html3=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.FileConsolidationSummaryReportItem.FullPath);
-          sw.WriteLine(html3.Header);
+          SummaryReportItemHtml htmlFileConsolidation=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.FileConsolidationSummaryReportItem.FullPath);
+          sw.WriteLine(htmlFileConsolidation.Header);
           foreach (FileConsolidationSortContainer sortContainer in cfg.SortFileConsolidationSummaryReportItems(summaryItems))
           {
-            string row=isOdd ? html3.OddEntrySection.Value : html3.EvenEntrySection.Value;
+            string row=isOdd ? htmlFileConsolidation.OddEntrySection.Value : htmlFileConsolidation.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.FileConsolidationResultItem, row, true);
             row=AddDirectoryMonitorStatusImage(row, sortContainer.FileConsolidationResultItem.MonitorState);
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html3.Footer);
+          sw.WriteLine(htmlFileConsolidation.Footer);
           break;
         #endregion
         #region DIRECTORY SIZE
@@ -106,28 +106,28 @@ namespace ServerManager.Lib.Export
           {
             directorySizeTemplateOptionsCfg=new DirectorySizeSummaryReportTemplateOptionsCfg();
           }
-          List< DirectorySizeSortContainer> sortedSummaryItems2=cfg.SortDirectorySizeSummaryReportItems(summaryItems);
-          SummaryReportItemHtml html4;
+          List< DirectorySizeSortContainer> sortedDirectorySizeItems=cfg.SortDirectorySizeSummaryReportItems(summaryItems);
+          SummaryReportItemHtml htmlDirectorySize;
           // The subdirectory layout needs live results from this run, so it is used only when cfg
           // executes the monitor. Otherwise the flat table is written even when ShowSubDirectories
           // is set.
           if(cfg.ExecuteMonitor && directorySizeTemplateOptionsCfg.ShowSubDirectories)
           {
-            html4=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.SubDirectorySizeSummaryReportItem.FullPath);
-            foreach(DirectorySizeSortContainer sortContainer in sortedSummaryItems2)
+            htmlDirectorySize=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.SubDirectorySizeSummaryReportItem.FullPath);
+            foreach(DirectorySizeSortContainer sortContainer in sortedDirectorySizeItems)
             {
               SummaryReportItem summaryItem=sortContainer.SummaryReportItem;
               DirectorySizeResult result=(DirectorySizeResult)summaryItem.Result;
               DirectorySizeResultItem directorySizeResultItem=sortContainer.DirectorySizeItemResult;
               // In this layout the header is filled per directory with that directory's own values
               // and status icon, so each directory starts its own table.
-              string row=ReplacementTag.ReplaceTags(summaryItem.HostCfg, directorySizeResultItem, html4.Header, true);
+              string row=ReplacementTag.ReplaceTags(summaryItem.HostCfg, directorySizeResultItem, htmlDirectorySize.Header, true);
               row=AddDirectoryMonitorStatusImage(row, directorySizeResultItem.MonitorState);
               sw.Write(row);
               // This local flag restarts striping for each directory block, independent of the
               // flag the other tables share.
               bool isOdd=true;
-              string rowTemplate=html4.EvenEntrySection.Value;
+              string rowTemplate=htmlDirectorySize.EvenEntrySection.Value;
               // The monitored directory itself is written first, always with the even template. A
               // null subdirectory marks this parent row.
               WriteDirectorySizeSubDirectoryRow(summaryItem, rowTemplate, directorySizeResultItem, null);
@@ -135,11 +135,11 @@ namespace ServerManager.Lib.Export
               // alternation going after the even parent row.
               foreach(MyDirectoryInfo subDirectoryInfo in directorySizeResultItem.SubDirectories)
               {
-                rowTemplate=isOdd?html4.OddEntrySection.Value:html4.EvenEntrySection.Value;
+                rowTemplate=isOdd?htmlDirectorySize.OddEntrySection.Value:htmlDirectorySize.EvenEntrySection.Value;
                 WriteDirectorySizeSubDirectoryRow(summaryItem, rowTemplate, directorySizeResultItem, subDirectoryInfo);
                 isOdd=!isOdd;
               }
-              sw.WriteLine(html4.Footer);
+              sw.WriteLine(htmlDirectorySize.Footer);
             }
           }
           else
@@ -150,7 +150,7 @@ namespace ServerManager.Lib.Export
             {
               List<DirectorySizeSortContainer> includeContainers=new List<DirectorySizeSortContainer>();
               List<DirectorySizeSortContainer> excludeContainers=new List<DirectorySizeSortContainer>();
-              foreach(DirectorySizeSortContainer container in sortedSummaryItems2)
+              foreach(DirectorySizeSortContainer container in sortedDirectorySizeItems)
               {
                 switch(container.DirectorySizeItemResult.MonitorState)
                 {
@@ -187,15 +187,15 @@ namespace ServerManager.Lib.Export
 
               // The list is replaced with the working results so that failed items do not appear a
               // second time in the rate table.
-              sortedSummaryItems2=includeContainers;
-              html4=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DirectorySizeConsumptionRateSummaryReportItem.FullPath);
+              sortedDirectorySizeItems=includeContainers;
+              htmlDirectorySize=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DirectorySizeConsumptionRateSummaryReportItem.FullPath);
             }
             else
             {
-              html4=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DirectorySizeSummaryReportItem.FullPath);
+              htmlDirectorySize=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DirectorySizeSummaryReportItem.FullPath);
             }
-            sw.WriteLine(html4.Header);
-            foreach(DirectorySizeSortContainer sortContainer in sortedSummaryItems2)
+            sw.WriteLine(htmlDirectorySize.Header);
+            foreach(DirectorySizeSortContainer sortContainer in sortedDirectorySizeItems)
             {
               ConsumptionRateHelper consumptionRateHelper=null;
               // A rate helper is built only for results that have a history key. With an empty or
@@ -207,7 +207,7 @@ namespace ServerManager.Lib.Export
                 directorySizeTemplateOptionsCfg.DateCriteriaCfg.UpdateTimes(DateTime.Now);
                 consumptionRateHelper=new ConsumptionRateHelper(sortContainer.SummaryReportItem.HostCfg, sortContainer.SummaryReportItem.TemplateCfg, sortContainer.DirectorySizeItemResult.Key, directorySizeTemplateOptionsCfg.DateCriteriaCfg);
               }
-              string row=isOdd ? html4.OddEntrySection.Value : html4.EvenEntrySection.Value;
+              string row=isOdd ? htmlDirectorySize.OddEntrySection.Value : htmlDirectorySize.EvenEntrySection.Value;
               row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.DirectorySizeItemResult, directorySizeTemplateOptionsCfg, consumptionRateHelper, row, true);
               row=AddMonitorStatusImage(row, sortContainer.DirectorySizeItemResult.MonitorState);
               // Charts use the same date criteria as the rate columns, so both cover the same
@@ -216,24 +216,24 @@ namespace ServerManager.Lib.Export
               sw.Write(row);
               isOdd=!isOdd;
             }
-            sw.WriteLine(html4.Footer);
+            sw.WriteLine(htmlDirectorySize.Footer);
           }
           break;
         #endregion
         #region DIRECTORY WATCHER
         // Directory watcher rows use the generic status icons and have no charts or error table.
         case TemplateTypes.DirectoryWatcher:
-          SummaryReportItemHtml html5=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DirectoryWatcherSummaryReportItem.FullPath);
-          sw.WriteLine(html5.Header);
+          SummaryReportItemHtml htmlDirectoryWatcher=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DirectoryWatcherSummaryReportItem.FullPath);
+          sw.WriteLine(htmlDirectoryWatcher.Header);
           foreach (DirectoryWatcherSortContainer sortContainer in cfg.SortDirectoryWatcherSummaryReportItems(summaryItems))
           {
-            string row=isOdd ? html5.OddEntrySection.Value : html5.EvenEntrySection.Value;
+            string row=isOdd ? htmlDirectoryWatcher.OddEntrySection.Value : htmlDirectoryWatcher.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.DirectoryWatcherResultItem, row, true);
             row=AddMonitorStatusImage(row, sortContainer.DirectoryWatcherResultItem.MonitorState);
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html5.Footer);
+          sw.WriteLine(htmlDirectoryWatcher.Footer);
 
           break;
         #endregion
@@ -247,31 +247,31 @@ namespace ServerManager.Lib.Export
           {
             diskSpaceTemplateOptionsCfg=new DiskSpaceSummaryReportTemplateOptionsCfg();
           }
-          List<DiskSpaceSortContainer> sortedSummaryItems=cfg.SortDiskSpaceSummaryReportItems(summaryItems);
-          SummaryReportItemHtml html6;
-          List<DiskSpaceSortContainer> includeContainers2=new List<DiskSpaceSortContainer>();
-          List<DiskSpaceSortContainer> excludeContainers2=new List<DiskSpaceSortContainer>();
-          foreach(DiskSpaceSortContainer container in sortedSummaryItems)
+          List<DiskSpaceSortContainer> sortedDiskSpaceItems=cfg.SortDiskSpaceSummaryReportItems(summaryItems);
+          SummaryReportItemHtml htmlDiskSpace;
+          List<DiskSpaceSortContainer> includeDiskSpaceContainers=new List<DiskSpaceSortContainer>();
+          List<DiskSpaceSortContainer> excludeDiskSpaceContainers=new List<DiskSpaceSortContainer>();
+          foreach(DiskSpaceSortContainer container in sortedDiskSpaceItems)
           {
             switch(container.DiskSpaceItemResult.MonitorState)
             {
               case MonitorStates.Disabled:
               case MonitorStates.Unavailable:
               case MonitorStates.Error:
-                excludeContainers2.Add(container);
+                excludeDiskSpaceContainers.Add(container);
                 break;
               default:
-                includeContainers2.Add(container);
+                includeDiskSpaceContainers.Add(container);
                 break;
             }
           }
           // Failed drives get their own table ahead of the main one, whichever main template is
           // chosen.
-          if(excludeContainers2.Count > 0)
+          if(excludeDiskSpaceContainers.Count > 0)
           {
             SummaryReportItemHtml excludeResultsReport=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DiskMonitorErrorSummaryReportItem.FullPath);
             sw.WriteLine(excludeResultsReport.Header);
-            foreach(DiskSpaceSortContainer sortContainer in excludeContainers2)
+            foreach(DiskSpaceSortContainer sortContainer in excludeDiskSpaceContainers)
             {
               string row=isOdd ? excludeResultsReport.OddEntrySection.Value : excludeResultsReport.EvenEntrySection.Value;
               row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.DiskSpaceItemResult, row, true);
@@ -284,19 +284,19 @@ namespace ServerManager.Lib.Export
 
           // From here on only working results remain, so the main table never lists a failed
           // drive.
-          sortedSummaryItems=includeContainers2;
+          sortedDiskSpaceItems=includeDiskSpaceContainers;
           // The rate template is chosen only by the option. Rows without a history key still use
           // it, with a null helper.
           if(diskSpaceTemplateOptionsCfg.ShowConsumptionRate)
           {
-            html6=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DiskSpaceConsumptionRateSummaryReportItem.FullPath);
+            htmlDiskSpace=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DiskSpaceConsumptionRateSummaryReportItem.FullPath);
           }
           else
           {
-            html6=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DiskSpaceSummaryReportItem.FullPath);
+            htmlDiskSpace=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DiskSpaceSummaryReportItem.FullPath);
           }
-          sw.WriteLine(html6.Header);
-          foreach(DiskSpaceSortContainer sortContainer in sortedSummaryItems)
+          sw.WriteLine(htmlDiskSpace.Header);
+          foreach(DiskSpaceSortContainer sortContainer in sortedDiskSpaceItems)
           {
             ConsumptionRateHelper consumptionRateHelper=null;
             // A history key is required because the rate is looked up by that key for the row's
@@ -308,7 +308,7 @@ namespace ServerManager.Lib.Export
               diskSpaceTemplateOptionsCfg.DateCriteriaCfg.UpdateTimes(DateTime.Now);
               consumptionRateHelper=new ConsumptionRateHelper(sortContainer.SummaryReportItem.HostCfg, sortContainer.SummaryReportItem.TemplateCfg, sortContainer.DiskSpaceItemResult.Key, diskSpaceTemplateOptionsCfg.DateCriteriaCfg);
             }
-            string row=isOdd ? html6.OddEntrySection.Value : html6.EvenEntrySection.Value;
+            string row=isOdd ? htmlDiskSpace.OddEntrySection.Value : htmlDiskSpace.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.DiskSpaceItemResult, diskSpaceTemplateOptionsCfg, consumptionRateHelper, row, true);
             row=AddDiskMonitorStatusImage(row, sortContainer.DiskSpaceItemResult.MonitorState);
             // The helper is passed to image generation as well, so the chart and the rate columns
@@ -317,17 +317,17 @@ namespace ServerManager.Lib.Export
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html6.Footer);
+          sw.WriteLine(htmlDiskSpace.Footer);
           break;
         #endregion
         #region FILE COUNT
         // File count rows get disk-monitor icons and images, but no error table or options.
         case TemplateTypes.FileCount:
-          SummaryReportItemHtml html7=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.FileCountSummaryReportItem.FullPath);
-          sw.WriteLine(html7.Header);
+          SummaryReportItemHtml htmlFileCount=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.FileCountSummaryReportItem.FullPath);
+          sw.WriteLine(htmlFileCount.Header);
           foreach (FileCountSortContainer sortContainer in cfg.SortFileCountSummaryReportItems(summaryItems))
           {
-            string row=isOdd ? html7.OddEntrySection.Value : html7.EvenEntrySection.Value;
+            string row=isOdd ? htmlFileCount.OddEntrySection.Value : htmlFileCount.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.FileCountItemResult, row, true);
             row=AddDiskMonitorStatusImage(row, sortContainer.FileCountItemResult.MonitorState);
             // No date range is applied here.
@@ -335,7 +335,7 @@ namespace ServerManager.Lib.Export
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html7.Footer);
+          sw.WriteLine(htmlFileCount.Footer);
           break;
         #endregion
         #region FILE SIZE
@@ -348,13 +348,13 @@ namespace ServerManager.Lib.Export
           {
             fileSizeTemplateOptionsCfg = new ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize.FileSizeSummaryReportTemplateOptionsCfg();
           }
-          List<FileSizeSortContainer> sortedSummaryItems3 = cfg.SortFileSizeSummaryReportItems(summaryItems);
-          SummaryReportItemHtml html8;
+          List<FileSizeSortContainer> sortedFileSizeItems = cfg.SortFileSizeSummaryReportItems(summaryItems);
+          SummaryReportItemHtml htmlFileSize;
           if (fileSizeTemplateOptionsCfg.ShowChart)
           {
             List<FileSizeSortContainer> includeContainers = new List<FileSizeSortContainer>();
             List<FileSizeSortContainer> excludeContainers = new List<FileSizeSortContainer>();
-            foreach (FileSizeSortContainer container in sortedSummaryItems3)
+            foreach (FileSizeSortContainer container in sortedFileSizeItems)
             {
               switch (container.FileSizeItemResult.MonitorState)
               {
@@ -385,15 +385,15 @@ namespace ServerManager.Lib.Export
             }
 
             // Only working results are charted, so a failed file never gets an empty chart.
-            sortedSummaryItems3 = includeContainers;
-            html8 = new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.FileSizeChartSummaryReportItem.FullPath);
+            sortedFileSizeItems = includeContainers;
+            htmlFileSize = new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.FileSizeChartSummaryReportItem.FullPath);
           }
           else
           {
-            html8 = new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.FileSizeSummaryReportItem.FullPath);
+            htmlFileSize = new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.FileSizeSummaryReportItem.FullPath);
           }
-          sw.WriteLine(html8.Header);
-          foreach (FileSizeSortContainer sortContainer in sortedSummaryItems3)
+          sw.WriteLine(htmlFileSize.Header);
+          foreach (FileSizeSortContainer sortContainer in sortedFileSizeItems)
           {
             // The window is re-anchored only for rows with a history key. Rows without one still
             // pass the date criteria to image generation, with whatever times it held last.
@@ -401,7 +401,7 @@ namespace ServerManager.Lib.Export
             {
               fileSizeTemplateOptionsCfg.DateCriteriaCfg.UpdateTimes(DateTime.Now);
             }
-            string row = isOdd ? html8.OddEntrySection.Value : html8.EvenEntrySection.Value;
+            string row = isOdd ? htmlFileSize.OddEntrySection.Value : htmlFileSize.EvenEntrySection.Value;
             // The options are not passed to ReplaceTags here, unlike disk space and directory
             // size.
             row = ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.FileSizeItemResult, row, true);
@@ -410,7 +410,7 @@ namespace ServerManager.Lib.Export
             sw.Write(row);
             isOdd = !isOdd;
           }
-          sw.WriteLine(html8.Footer);
+          sw.WriteLine(htmlFileSize.Footer);
           break;
         #endregion
         #region PING
@@ -424,7 +424,7 @@ namespace ServerManager.Lib.Export
           }
           // The filtered list replaces the parameter, and later steps see only these items.
           summaryItems=cfg.FilterItems(summaryItems);
-          SummaryReportItemHtml html9;
+          SummaryReportItemHtml htmlPing;
           if(pingTemplateOptionsCfg.ShowChart)
           {
             List<SummaryReportItem> includeContainers=new List<SummaryReportItem>();
@@ -474,24 +474,24 @@ namespace ServerManager.Lib.Export
 
             // The chart table then receives only working ping results.
             summaryItems=includeContainers;
-            html9=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.PingChartSummaryReportItem.FullPath);
+            htmlPing=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.PingChartSummaryReportItem.FullPath);
           }
           else
           {
-            html9=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.SummaryReportItem.FullPath);
-            if(html9.Header.Contains("{OBJECT}"))
+            htmlPing=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.SummaryReportItem.FullPath);
+            if(htmlPing.Header.Contains("{OBJECT}"))
             {
-              html9.Header=html9.Header.Replace("{OBJECT}", "Host");
+              htmlPing.Header=htmlPing.Header.Replace("{OBJECT}", "Host");
             }
           }
-          sw.WriteLine(html9.Header);
+          sw.WriteLine(htmlPing.Header);
 
           // The window is set once before the loop, so every ping row and chart covers the same
           // period. Rows written later are not re-anchored to a later time.
           if(pingTemplateOptionsCfg.ShowChart) pingTemplateOptionsCfg.DateCriteriaCfg.UpdateTimes(DateTime.Now);
           foreach (SummaryReportItem item in summaryItems)
           {
-            string row=isOdd?html9.OddEntrySection.Value:html9.EvenEntrySection.Value;
+            string row=isOdd?htmlPing.OddEntrySection.Value:htmlPing.EvenEntrySection.Value;
             // The result is cast to PingResult without a check. This relies on items of this
             // template type always holding ping results.
             row=ReplacementTag.ReplaceTags(item.HostCfg, (PingResult)item.Result, pingTemplateOptionsCfg, row, true);
@@ -501,7 +501,7 @@ namespace ServerManager.Lib.Export
             isOdd=!isOdd;
           }
 
-          sw.WriteLine(html9.Footer);
+          sw.WriteLine(htmlPing.Footer);
           break;
         #endregion
         #region PERFORMANCE COUNTER
@@ -515,7 +515,7 @@ namespace ServerManager.Lib.Export
           }
           // The filtered list replaces the parameter, and later steps see only these items.
           summaryItems=cfg.FilterItems(summaryItems);
-          SummaryReportItemHtml html10;
+          SummaryReportItemHtml htmlPerfCounter;
           if(perfCounterTemplateOptionsCfg.ShowChart)
           {
             List<SummaryReportItem> includeContainers=new List<SummaryReportItem>();
@@ -561,23 +561,23 @@ namespace ServerManager.Lib.Export
 
             // Only working counters go into the chart table.
             summaryItems=includeContainers;
-            html10=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.PerformanceCounterChartSummaryReportItem.FullPath);
+            htmlPerfCounter=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.PerformanceCounterChartSummaryReportItem.FullPath);
           }
           else
           {
-            html10=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.SummaryReportItem.FullPath);
-            if(html10.Header.Contains("{OBJECT}"))
+            htmlPerfCounter=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.SummaryReportItem.FullPath);
+            if(htmlPerfCounter.Header.Contains("{OBJECT}"))
             {
-              html10.Header=html10.Header.Replace("{OBJECT}", "Host");
+              htmlPerfCounter.Header=htmlPerfCounter.Header.Replace("{OBJECT}", "Host");
             }
           }
-          sw.WriteLine(html10.Header);
+          sw.WriteLine(htmlPerfCounter.Header);
 
           // A single date window is set for all rows, so their charts line up in time.
           if(perfCounterTemplateOptionsCfg.ShowChart) perfCounterTemplateOptionsCfg.DateCriteriaCfg.UpdateTimes(DateTime.Now);
           foreach (SummaryReportItem item in summaryItems)
           {
-            string row=isOdd?html10.OddEntrySection.Value:html10.EvenEntrySection.Value;
+            string row=isOdd?htmlPerfCounter.OddEntrySection.Value:htmlPerfCounter.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(item.HostCfg, (PerformanceCounterResult)item.Result, perfCounterTemplateOptionsCfg, row, true);
             row=AddMonitorStatusImage(row, item.Result.MonitorState);
             row=GenerateImages(item.Container, (PerformanceCounterResult)item.Result, perfCounterTemplateOptionsCfg.DateCriteriaCfg, row);
@@ -585,7 +585,7 @@ namespace ServerManager.Lib.Export
             isOdd=!isOdd;
           }
 
-          sw.WriteLine(html10.Footer);
+          sw.WriteLine(htmlPerfCounter.Footer);
           break;
         #endregion
         #region CPU
@@ -598,11 +598,11 @@ namespace ServerManager.Lib.Export
           {
             cpuTemplateOptionsCfg=new CpuSummaryReportTemplateOptionsCfg();
           }
-          List<SummaryReportItem> sortedSummaryItems4=cfg.SortCpuSummaryReportItems(summaryItems);
-          SummaryReportItemHtml html11;
-          List<SummaryReportItem> includeContainers3=new List<SummaryReportItem>();
-          List<SummaryReportItem> excludeContainers3=new List<SummaryReportItem>();
-          foreach(SummaryReportItem item in sortedSummaryItems4)
+          List<SummaryReportItem> sortedCpuItems=cfg.SortCpuSummaryReportItems(summaryItems);
+          SummaryReportItemHtml htmlCpu;
+          List<SummaryReportItem> includeCpuContainers=new List<SummaryReportItem>();
+          List<SummaryReportItem> excludeCpuContainers=new List<SummaryReportItem>();
+          foreach(SummaryReportItem item in sortedCpuItems)
           {
             if(cfg.QueryAddResult(item.Result.MonitorState))
             {
@@ -611,15 +611,15 @@ namespace ServerManager.Lib.Export
                 case MonitorStates.Disabled:
                 case MonitorStates.Unavailable:
                 case MonitorStates.Error:
-                  excludeContainers3.Add(item);
+                  excludeCpuContainers.Add(item);
                   break;
                 default:
-                  includeContainers3.Add(item);
+                  includeCpuContainers.Add(item);
                   break;
               }
             }
           }
-          if (excludeContainers3.Count > 0)
+          if (excludeCpuContainers.Count > 0)
           {
             SummaryReportItemHtml excludeResultsReport = new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.SummaryReportItem.FullPath);
             if (excludeResultsReport.Header.Contains("{OBJECT}"))
@@ -627,7 +627,7 @@ namespace ServerManager.Lib.Export
               excludeResultsReport.Header = excludeResultsReport.Header.Replace("{OBJECT}", "Host");
             }
             sw.WriteLine(excludeResultsReport.Header);
-            foreach (SummaryReportItem item in excludeContainers3)
+            foreach (SummaryReportItem item in excludeCpuContainers)
             {
               string row = isOdd ? excludeResultsReport.OddEntrySection.Value : excludeResultsReport.EvenEntrySection.Value;
               // The cast fixes which ReplaceTags overload runs. This relies on items of this type
@@ -640,28 +640,28 @@ namespace ServerManager.Lib.Export
             sw.WriteLine(excludeResultsReport.Footer);
           }
 
-          sortedSummaryItems4=includeContainers3;
+          sortedCpuItems=includeCpuContainers;
           // The history template only changes the layout. The same date criteria are passed to
           // image generation either way, and the window is not re-anchored here.
           if(cpuTemplateOptionsCfg.ShowHistory)
           {
-            html11=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.CpuHistorySummaryReportItem.FullPath);
+            htmlCpu=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.CpuHistorySummaryReportItem.FullPath);
           }
           else
           {
-            html11=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.CpuSummaryReportItem.FullPath);
+            htmlCpu=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.CpuSummaryReportItem.FullPath);
           }
-          sw.WriteLine(html11.Header);
-          foreach (SummaryReportItem item in sortedSummaryItems4)
+          sw.WriteLine(htmlCpu.Header);
+          foreach (SummaryReportItem item in sortedCpuItems)
           {
-            string row=isOdd?html11.OddEntrySection.Value:html11.EvenEntrySection.Value;
+            string row=isOdd?htmlCpu.OddEntrySection.Value:htmlCpu.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(item.HostCfg, (CpuResult)item.Result, cpuTemplateOptionsCfg, row, true);
             row=AddMonitorStatusImage(row, item.Result.MonitorState);
             row=GenerateImages(item.Container, (CpuResult)item.Result, cpuTemplateOptionsCfg.DateCriteriaCfg, row);
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html11.Footer);
+          sw.WriteLine(htmlCpu.Footer);
           break;
         #endregion
         #region MEMORY
@@ -674,11 +674,11 @@ namespace ServerManager.Lib.Export
           {
             memoryTemplateOptionsCfg=new MemorySummaryReportTemplateOptionsCfg();
           }
-          List<SummaryReportItem> sortedSummaryItems5=cfg.SortMemorySummaryReportItems(summaryItems);
-          SummaryReportItemHtml html12;
-          List<SummaryReportItem> includeContainers4=new List<SummaryReportItem>();
-          List<SummaryReportItem> excludeContainers4=new List<SummaryReportItem>();
-          foreach(SummaryReportItem item in sortedSummaryItems5)
+          List<SummaryReportItem> sortedMemoryItems=cfg.SortMemorySummaryReportItems(summaryItems);
+          SummaryReportItemHtml htmlMemory;
+          List<SummaryReportItem> includeMemoryContainers=new List<SummaryReportItem>();
+          List<SummaryReportItem> excludeMemoryContainers=new List<SummaryReportItem>();
+          foreach(SummaryReportItem item in sortedMemoryItems)
           {
             if(cfg.QueryAddResult(item.Result.MonitorState))
             {
@@ -687,15 +687,15 @@ namespace ServerManager.Lib.Export
                 case MonitorStates.Disabled:
                 case MonitorStates.Unavailable:
                 case MonitorStates.Error:
-                  excludeContainers4.Add(item);
+                  excludeMemoryContainers.Add(item);
                   break;
                 default:
-                  includeContainers4.Add(item);
+                  includeMemoryContainers.Add(item);
                   break;
               }
             }
           }
-          if(excludeContainers4.Count>0)
+          if(excludeMemoryContainers.Count>0)
           {
             SummaryReportItemHtml excludeResultsReport=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.SummaryReportItem.FullPath);
             if(excludeResultsReport.Header.Contains("{OBJECT}"))
@@ -703,7 +703,7 @@ namespace ServerManager.Lib.Export
               excludeResultsReport.Header=excludeResultsReport.Header.Replace("{OBJECT}", "Host");
             }
             sw.WriteLine(excludeResultsReport.Header);
-            foreach(SummaryReportItem item in excludeContainers4)
+            foreach(SummaryReportItem item in excludeMemoryContainers)
             {
               string row=isOdd?excludeResultsReport.OddEntrySection.Value:excludeResultsReport.EvenEntrySection.Value;
               row=ReplacementTag.ReplaceTags(item.HostCfg, (MemoryResult)item.Result, row, true);
@@ -716,78 +716,78 @@ namespace ServerManager.Lib.Export
 
           // Failed memory results have already been written, so only working ones remain for the
           // main table.
-          sortedSummaryItems5=includeContainers4;
+          sortedMemoryItems=includeMemoryContainers;
           if(memoryTemplateOptionsCfg.ShowHistory)
           {
-            html12=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.MemoryHistorySummaryReportItem.FullPath);
+            htmlMemory=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.MemoryHistorySummaryReportItem.FullPath);
           }
           else
           {
-            html12=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.MemorySummaryReportItem.FullPath);
+            htmlMemory=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.MemorySummaryReportItem.FullPath);
           }
-          sw.WriteLine(html12.Header);
-          foreach (SummaryReportItem item in sortedSummaryItems5)
+          sw.WriteLine(htmlMemory.Header);
+          foreach (SummaryReportItem item in sortedMemoryItems)
           {
-            string row=isOdd?html12.OddEntrySection.Value:html12.EvenEntrySection.Value;
+            string row=isOdd?htmlMemory.OddEntrySection.Value:htmlMemory.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(item.HostCfg, (MemoryResult)item.Result, memoryTemplateOptionsCfg, row, true);
             row=AddMonitorStatusImage(row, item.Result.MonitorState);
             row=GenerateImages(item.Container, (MemoryResult)item.Result, memoryTemplateOptionsCfg.DateCriteriaCfg, row);
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html12.Footer);
+          sw.WriteLine(htmlMemory.Footer);
           break;
         #endregion
         #region WINDOWS SSL CERTIFICATE EXPIRATION
         // Certificate rows use the image overload that takes no date criteria, so no time window
         // applies to them.
         case TemplateTypes.WindowsSslCertExpiration:
-          SummaryReportItemHtml html13=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.WindowsSslCertificateExpirationSummaryReportItem.FullPath);
-          sw.WriteLine(html13.Header);
+          SummaryReportItemHtml htmlSslCert=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.WindowsSslCertificateExpirationSummaryReportItem.FullPath);
+          sw.WriteLine(htmlSslCert.Header);
           foreach (WindowsSslCertExpirationSortContainer sortContainer in cfg.SortWindowsSslCertExpirationSummaryReportItems(summaryItems))
           {
-            string row=isOdd ? html13.OddEntrySection.Value : html13.EvenEntrySection.Value;
+            string row=isOdd ? htmlSslCert.OddEntrySection.Value : htmlSslCert.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.WindowsSslCertExpirationItemResult, row, true);
             row=AddMonitorStatusImage(row, sortContainer.WindowsSslCertExpirationItemResult.MonitorState);
             row=GenerateImages(sortContainer.SummaryReportItem.Container, sortContainer.WindowsSslCertExpirationItemResult, row);
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html13.Footer);
+          sw.WriteLine(htmlSslCert.Footer);
           break;
         #endregion
         #region DIGITAL SIGNATURE EXPIRATION
         // Signature expiry rows are handled like certificate rows: sorted by cfg, images with no
         // date window.
         case TemplateTypes.DigitalSignatureExpiration:
-          SummaryReportItemHtml html14=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DigitalSignatureExpirationSummaryReportItem.FullPath);
-          sw.WriteLine(html14.Header);
+          SummaryReportItemHtml htmlDigitalSignature=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.DigitalSignatureExpirationSummaryReportItem.FullPath);
+          sw.WriteLine(htmlDigitalSignature.Header);
           foreach (DigitalSignatureExpirationSortContainer sortContainer in cfg.SortDigitalSignatureExpirationSummaryReportItems(summaryItems))
           {
-            string row=isOdd ? html14.OddEntrySection.Value : html14.EvenEntrySection.Value;
+            string row=isOdd ? htmlDigitalSignature.OddEntrySection.Value : htmlDigitalSignature.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.DigitalSignatureExpirationItemResult, row, true);
             row=AddMonitorStatusImage(row, sortContainer.DigitalSignatureExpirationItemResult.MonitorState);
             row=GenerateImages(sortContainer.SummaryReportItem.Container, sortContainer.DigitalSignatureExpirationItemResult, row);
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html14.Footer);
+          sw.WriteLine(htmlDigitalSignature.Footer);
           break;
         #endregion
         #region ACCOUNT LOCKOUT
         // Account lockout rows get only a status icon, with no images.
         case TemplateTypes.AccountLockout:
-          SummaryReportItemHtml html15=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.AccountLockoutSummaryReportItem.FullPath);
-          sw.WriteLine(html15.Header);
+          SummaryReportItemHtml htmlAccountLockout=new SummaryReportItemHtml(dats.CommonHtmlTemplatesDat.AccountLockoutSummaryReportItem.FullPath);
+          sw.WriteLine(htmlAccountLockout.Header);
           foreach (AccountLockoutSortContainer sortContainer in cfg.SortAccountLockoutSummaryReportItems(summaryItems))
           {
-            string row=isOdd ? html15.OddEntrySection.Value : html15.EvenEntrySection.Value;
+            string row=isOdd ? htmlAccountLockout.OddEntrySection.Value : htmlAccountLockout.EvenEntrySection.Value;
             row=ReplacementTag.ReplaceTags(sortContainer.SummaryReportItem.HostCfg, sortContainer.AccountLockoutItemResult, row, true);
             row=AddMonitorStatusImage(row, sortContainer.AccountLockoutItemResult.MonitorState);
             sw.Write(row);
             isOdd=!isOdd;
           }
-          sw.WriteLine(html15.Footer);
+          sw.WriteLine(htmlAccountLockout.Footer);
           break;
         #endregion
         #region OTHER
