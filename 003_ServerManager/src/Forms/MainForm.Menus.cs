@@ -129,16 +129,16 @@ namespace ServerManager.Forms
             if (DialogResult.OK == gf.ShowDialog(this))
             {
                 //create a Template Group
-                var uggw = new TemplateGroupCfg(dats, gf.GroupName);
+                var cfg = new TemplateGroupCfg(dats, gf.GroupName);
 
                 //is there a node is selected
                 if (tgtn != null)
                 {
-                    uggw.ParentId = tgtn.GroupId;
+                    cfg.ParentId = tgtn.GroupId;
                 }
 
                 //add group
-                dats.TemplateGroupsDat.AddItem(uggw, true);
+                dats.TemplateGroupsDat.AddItem(cfg, true);
 
                 if (tgtn != null)
                 {
@@ -424,11 +424,11 @@ namespace ServerManager.Forms
 
         private void StartServiceVerbose()
         {
-            var a = new[]
+            var args = new[]
                           {
                               "-v"
                           };
-            StartService(a);
+            StartService(args);
         }
 
         private void StartService(string[] args)
