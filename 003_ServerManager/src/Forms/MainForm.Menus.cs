@@ -265,7 +265,7 @@ namespace ServerManager.Forms
 
         private void HelpTutorials()
         {
-            CBHelpNavigator.Show(157);
+            CBHelpNavigator.Show(HelpTopics.TUTORIALS);
         }
 
         private void Register()
