@@ -47,7 +47,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 
 		private void Form_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show(78);
+			CBHelpNavigator.Show(HelpTopics.IMPORT_A_DISK_LIST);
 		}
 		
 		#endregion

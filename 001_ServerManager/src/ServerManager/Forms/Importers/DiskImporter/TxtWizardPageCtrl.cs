@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using ServerManager.Lib.Forms;
 using ServerManager.Lib.IO;
+using ServerManager.Lib.TreeNodes;
 
 namespace ServerManager.Lib.SvImporter.DiskImporter
 {
@@ -85,7 +86,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 				this.Share = new Share(path);
 				this.Text = this.Share.ToString();
 				// Disk shares and other shares get different icons.
-				this.ImageIndex = (this.Share.IsDiskShare) ? 61 : 69;
+				this.ImageIndex = (this.Share.IsDiskShare) ? (int)ImageIndexes.DISK : (int)ImageIndexes.SHARE;
 			}
 		}
 
