@@ -14,7 +14,7 @@ using ServerManager.Lib.Templates;
 namespace ServerManager.Lib.Monitors
 {
     /// <summary>
-    /// "Run monitors now" from the client (job 33): asks the service to run the given monitors
+    /// "Run monitors now" from the client: asks the service to run the given monitors
     /// and shows the log messages the service sends back while they run, in the status form that
     /// drives it. Cancel asks the service to stop the run.
     /// </summary>

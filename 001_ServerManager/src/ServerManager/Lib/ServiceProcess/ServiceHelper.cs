@@ -1,7 +1,7 @@
 namespace ServerManager.Lib.ServiceProcess
 {
     /// <summary>
-    /// Service names of the older products whose configurations can be imported (job 31). The
+    /// Service names of the older products whose configurations can be imported. The
     /// names are those of the products' data folders (SM.Dat.BaseDat).
     /// </summary>
     public static class ServiceHelper

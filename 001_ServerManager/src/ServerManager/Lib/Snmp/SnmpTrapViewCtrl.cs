@@ -11,7 +11,7 @@ using ServerManager.Lib.Hosts;
 namespace ServerManager.Lib.Snmp
 {
     /// <summary>
-    /// Live view of the SNMP traps the service receives (job 41): time, sender, enterprise and
+    /// Live view of the SNMP traps the service receives: time, sender, enterprise and
     /// variables of each trap, newest last. The view subscribes to all senders' traps while open.
     /// </summary>
     public class SnmpTrapViewCtrl : BaseDocumentViewCtrl

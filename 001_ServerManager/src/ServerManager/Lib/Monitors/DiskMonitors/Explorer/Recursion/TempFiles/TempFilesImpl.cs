@@ -29,7 +29,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.Recursion.TempFiles
     }
 
     /// <summary>
-    /// The temporary files report (job 38): finds the host's temporary directories (system, user
+    /// The temporary files report: finds the host's temporary directories (system, user
     /// profiles, Internet Explorer caches) and walks each of them under the host's credentials,
     /// building one checked tree node per directory with its whole sub-tree, its files and its
     /// totals. The view opens when the walk ends (Yes).
