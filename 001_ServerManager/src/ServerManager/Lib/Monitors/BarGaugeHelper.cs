@@ -216,12 +216,12 @@ namespace ServerManager.Lib.Monitors
 		public static Bitmap GenerateCpuBitmap(Graphics g, Rectangle rect, CpuTemplateCfg cfg, CpuResult result)
 		{
 			// Loads are truncated to whole percent.
-			return UtilizationBar.GetBitmap(g, rect, (int)result.MaxLoad, 0, (int)cfg.MaximumLoadPercentage);
+			return UtilizationBar.GetBitmap(g, rect, result.MaxLoad, 0, cfg.MaximumLoadPercentage);
 		}
 
 		public static Bitmap GenerateMemoryBitmap(Graphics g, Rectangle rect, MemoryTemplateCfg cfg, MemoryResult result)
 		{
-			return UtilizationBar.GetBitmap(g, rect, (int)result.Load, 0, (int)cfg.MaximumLoadPercentage);
+			return UtilizationBar.GetBitmap(g, rect, result.Load, 0, cfg.MaximumLoadPercentage);
 		}
 
 		public static Bitmap GenerateExpirationBitmap(Graphics g, Rectangle rect, ushort days, X509Certificate2 cert)
@@ -239,13 +239,13 @@ namespace ServerManager.Lib.Monitors
 					// The warning marker is where the final `days` days of validity begin. For
 					// example, 365 days of validity with days = 30 gives 92, because GetPercentOf
 					// rounds up.
-					warningIndicator = GetPercentOf((ulong)span.Ticks - ((ulong)days * (ulong)TimeSpan.TicksPerDay), (ulong)span.Ticks);
+					warningIndicator = GetPercentOf((ulong)span.Ticks - (days * (ulong)TimeSpan.TicksPerDay), (ulong)span.Ticks);
 					errorIndicator = 100;
 				}
 				else if (now < cert.NotBefore)
 				{
 					percent = 0;
-					warningIndicator = GetPercentOf((ulong)span.Ticks - ((ulong)days * (ulong)TimeSpan.TicksPerDay), (ulong)span.Ticks);
+					warningIndicator = GetPercentOf((ulong)span.Ticks - (days * (ulong)TimeSpan.TicksPerDay), (ulong)span.Ticks);
 					errorIndicator = 100;
 				}
 				else if (now > cert.NotAfter)
@@ -254,7 +254,7 @@ namespace ServerManager.Lib.Monitors
 					// the end.
 					TimeSpan span2 = new TimeSpan(now.Ticks - cert.NotBefore.Ticks);
 					percent = 100;
-					warningIndicator = GetPercentOf((ulong)span.Ticks - ((ulong)days * (ulong)TimeSpan.TicksPerDay), (ulong)span2.Ticks);
+					warningIndicator = GetPercentOf((ulong)span.Ticks - (days * (ulong)TimeSpan.TicksPerDay), (ulong)span2.Ticks);
 					errorIndicator = GetPercentOf((ulong)span.Ticks, (ulong)span2.Ticks);
 				}
 			}
@@ -272,7 +272,7 @@ namespace ServerManager.Lib.Monitors
 				return 0;
 			// Truncating the complement rounds the result up: 1 of 3 gives 100 - 66 = 34. A d of 0
 			// gives 0, and n above d gives more than 100, for example 3 of 2 gives 150.
-			return 100 - (int)(100 * (1 - ((decimal)n / (decimal)d)));
+			return 100 - (int)(100 * (1 - ((decimal)n / d)));
 		}
 
 		#endregion //utility methods

@@ -47,11 +47,11 @@ namespace ServerManager.Lib.Monitors {
     }
 
     public BaseCollectionMonitorResultItem(BaseCollectionMonitorResultItem itemResult):
-    base((BaseResult)itemResult) {
+    base(itemResult) {
       Key = itemResult.Key;
     }
 
-    public BaseCollectionMonitorResultItem(BaseCollectionMonitorResult result):base((BaseResult)result) {}
+    public BaseCollectionMonitorResultItem(BaseCollectionMonitorResult result):base(result) {}
 
     public override void SerializeOut(BinaryWriter bw) {
       base.SerializeOut(bw);

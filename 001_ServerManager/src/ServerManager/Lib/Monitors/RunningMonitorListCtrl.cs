@@ -294,7 +294,7 @@ namespace ServerManager.Lib.Monitors
             {
                 foreach (RowIdentifier rowIdentifier in SelectedItems)
                 {
-                    RunningMonitor rm = (RunningMonitor)(((object[])rowIdentifier.Items)[ 0 ]);
+                    RunningMonitor rm = (RunningMonitor)rowIdentifier.Items[ 0 ];
                     // The flag is set locally at once so the icon changes immediately. The next
                     // pushed list overwrites it with the reported value.
                     rm.SignaledToStop = true;

@@ -11,7 +11,7 @@ namespace ServerManager.Lib.Monitors.AccountLockout
 {
     public class StateDat : BaseCollectionMonitorStateDat
     {
-        const byte VERSION_1 = (byte)1;
+        const byte VERSION_1 = 1;
 
         public StateDat(HostCfg hostCfg, TemplateCfg templateCfg) : base(hostCfg, templateCfg)
         {

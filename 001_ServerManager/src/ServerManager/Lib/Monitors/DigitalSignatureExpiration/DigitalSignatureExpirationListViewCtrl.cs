@@ -267,7 +267,7 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
             public override void Paint(GraphicsSettings gs, Rectangle clipRect)
             {
                 Image image = ImageIndexHelper.GetMonitorImage(((MyListItem)Item).MonitorState);
-                gs.Graphics.DrawImage(image, (int)(this.HostBasedRectangle.X + 2), this.HostBasedRectangle.Y);
+                gs.Graphics.DrawImage(image, this.HostBasedRectangle.X + 2, this.HostBasedRectangle.Y);
             }
         }
 

@@ -389,7 +389,7 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
         }
 
         public DigitalSignatureExpirationResultItem(DigitalSignatureExpirationResultItem itemResult)
-            : base((BaseFileResultItem)itemResult)
+            : base(itemResult)
         {
             // The copy shares the same certificate instance rather than cloning it.
             this.Cert = itemResult.Cert;

@@ -144,7 +144,7 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
         /// </summary>
         public MonitorResult GetLastItemResult(string key, string fileName)
         {
-            DigitalSignatureExpirationResult digitalSignatureExpirationResult = (MonitorResult)result as DigitalSignatureExpirationResult;
+            DigitalSignatureExpirationResult digitalSignatureExpirationResult = result as DigitalSignatureExpirationResult;
             if (digitalSignatureExpirationResult != null)
             {
                 List<BaseCollectionMonitorResultItem> results = digitalSignatureExpirationResult.GetResults(key);

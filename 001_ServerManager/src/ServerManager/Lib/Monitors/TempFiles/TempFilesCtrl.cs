@@ -529,7 +529,7 @@ namespace ServerManager.Lib.Monitors.TempFiles
       {
          // Acts on the view that last raised its Enter event, as Delete does; until either view
          // has been entered, the tree is used.
-         if ((object)this.lastFocusedView != (object)this.lst)
+         if (this.lastFocusedView != this.lst)
             this.tvw.CheckAll(select);
          else
          {
@@ -732,7 +732,7 @@ namespace ServerManager.Lib.Monitors.TempFiles
          // Uses the view that last raised its Enter event, not the one focused now, because
          // clicking the Delete button or a bar command takes focus from both views. Until either
          // view has been entered, the field is null and the tree's selected nodes are used.
-         if ((object)this.lastFocusedView == (object)this.lst)
+         if (this.lastFocusedView == this.lst)
          {
             // get the selected list items
             List<BaseListItem> selectedItems = new List<BaseListItem>();

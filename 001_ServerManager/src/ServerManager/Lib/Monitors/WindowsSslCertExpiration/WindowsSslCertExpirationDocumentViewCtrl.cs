@@ -160,7 +160,7 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration {
 		}
 
 		private void PopulateWindowsSslCerts() {
-			X509Certificate2[] certs = (X509Certificate2[])dats.IpcClient.GetWindowsSslCerts(container.HostCfg);
+			X509Certificate2[] certs = dats.IpcClient.GetWindowsSslCerts(container.HostCfg);
 			lst.SetValues((WindowsSslCertExpirationTemplateCfg)container.TemplateCfg.BaseCfg, certs);
 		}
 

@@ -59,15 +59,15 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
             switch (state.MonitorState)
             {
                 case MonitorStates.Warning:
-                    ClearMonitorState(typeCfg.WarningActionsCfg.ActionRulesCfg, (BaseMonitorStateDat)state, now);
+                    ClearMonitorState(typeCfg.WarningActionsCfg.ActionRulesCfg, state, now);
                     break;
 
                 case MonitorStates.Critical:
-                    ClearMonitorState(typeCfg.CriticalActionsCfg.ActionRulesCfg, (BaseMonitorStateDat)state, now);
+                    ClearMonitorState(typeCfg.CriticalActionsCfg.ActionRulesCfg, state, now);
                     break;
 
                 case MonitorStates.Error:
-                    ClearMonitorState(typeCfg.ErrorActionsCfg.ActionRulesCfg, (BaseMonitorStateDat)state, now);
+                    ClearMonitorState(typeCfg.ErrorActionsCfg.ActionRulesCfg, state, now);
                     break;
             }
         }
@@ -344,7 +344,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
 
                 // A block size of 0 means files are counted by their logical size rather than
                 // their size on disk.
-                ulong blockSize = typeCfg.CalculateSizeOnDisk ? (ulong)di.Share.GetBlockSize(Dats) : 0;
+                ulong blockSize = typeCfg.CalculateSizeOnDisk ? di.Share.GetBlockSize(Dats) : 0;
 
                 RecurseSize recurse = new RecurseSize(typeCfg, blockSize, this);
                 List<MyDirectoryInfo> subDirectories = new List<MyDirectoryInfo>();
@@ -366,14 +366,14 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
                 DirectorySizeResultItem lastItemResult = (DirectorySizeResultItem)state.GetLastItemResult(uncPath);
                 // A value of 0 means there was no previous scan. The change checks below rely on
                 // this.
-                item.LastKnownUsedSpace = (ulong)(lastItemResult != null ? lastItemResult.UsedSpace : 0);
-                item.LastKnownDirectorySize = (ulong)(lastItemResult != null ? lastItemResult.DirectorySize : 0);
+                item.LastKnownUsedSpace = lastItemResult != null ? lastItemResult.UsedSpace : 0;
+                item.LastKnownDirectorySize = lastItemResult != null ? lastItemResult.DirectorySize : 0;
 
                 // Compares the new size with the last one: a 100 MB last size and a 200 MB new
                 // size give 100. A shrink from 200 to 100 gives -50. When the last
                 // size is 0, the percentage stays unchanged.
                 if (item.LastKnownDirectorySize > 0)
-                    item.DeltaPercent = (int)(100 * (((decimal)di2.Size / (decimal)item.LastKnownDirectorySize) - 1));
+                    item.DeltaPercent = (int)(100 * (((decimal)di2.Size / item.LastKnownDirectorySize) - 1));
 
                 // If the directory shrank, the ulong subtraction wraps around, and the cast to
                 // long turns the result back into the negative change.
@@ -462,7 +462,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
                             item.Threshold = string.Format("{0}%", cfg.DeltaThreshold);
                             // Both growth and shrinkage count. The threshold is inclusive (>=),
                             // unlike the strict > used for the size limits.
-                            if ((int)Math.Abs(item.DeltaPercent) >= (int)cfg.DeltaThreshold)
+                            if (Math.Abs(item.DeltaPercent) >= (int)cfg.DeltaThreshold)
                             {
                                 item.MonitorState = MonitorStates.Critical;
                                 item.Exception = new MonitorException(string.Format("{0} in size by {1}%.", item.DeltaPercent >= 0 ? "Increased" : "Decreased", item.DeltaPercent));

@@ -409,7 +409,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
             }
             // Decimal division keeps the fraction before scaling, and the cast truncates. For
             // example, 199 of 200 gives 99 and 1 of 3 gives 33.
-            return (int)(100M * ((decimal)numerator / (decimal)denominator));
+            return (int)(100M * ((decimal)numerator / denominator));
         }
  
         #endregion

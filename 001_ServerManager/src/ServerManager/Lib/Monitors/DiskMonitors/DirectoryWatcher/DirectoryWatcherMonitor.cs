@@ -418,10 +418,10 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 					// 65536 bytes, larger than the default, to lower the chance that an internal
 					// buffer overflow drops events during bursts.
 					dwData.Watcher.InternalBufferSize = 64 * 1024;
-					dwData.Watcher.Changed += (FileSystemEventHandler)watcher_Changed;
-					dwData.Watcher.Created += (FileSystemEventHandler)watcher_Changed;
-					dwData.Watcher.Deleted += (FileSystemEventHandler)watcher_Changed;
-					dwData.Watcher.Renamed += (RenamedEventHandler)watcher_Renamed;
+					dwData.Watcher.Changed += watcher_Changed;
+					dwData.Watcher.Created += watcher_Changed;
+					dwData.Watcher.Deleted += watcher_Changed;
+					dwData.Watcher.Renamed += watcher_Renamed;
 					dwData.Watcher.EnableRaisingEvents = true;
 					monitors.Add(di.FullName, dwData);
 					Status(Priority.Info, String.Format("Monitoring sub-directory '{0}'...", di.FullName));
@@ -564,10 +564,10 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 									mi.Directory = dir;
 									mi.Watcher = new FileSystemWatcher(dir);
 									mi.Watcher.InternalBufferSize = 64 * 1024;
-									mi.Watcher.Changed += (FileSystemEventHandler)watcher_Changed;
-									mi.Watcher.Created += (FileSystemEventHandler)watcher_Changed;
-									mi.Watcher.Deleted += (FileSystemEventHandler)watcher_Changed;
-									mi.Watcher.Renamed += (RenamedEventHandler)watcher_Renamed;
+									mi.Watcher.Changed += watcher_Changed;
+									mi.Watcher.Created += watcher_Changed;
+									mi.Watcher.Deleted += watcher_Changed;
+									mi.Watcher.Renamed += watcher_Renamed;
 									mi.Watcher.EnableRaisingEvents = true;
 									monitors.Add(dir, mi);
 									// A fresh OK item replaces any earlier item for the directory,

@@ -652,7 +652,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
 			files.Add(new MyPointerObject(tn, tn.MyFileInfos));
 			if (tn.MyFileInfos != null)
 			{
-				files.Add(new MyPointerObject((FileSystemTreeNode)tn));
+				files.Add(new MyPointerObject(tn));
 			}
 		}
 

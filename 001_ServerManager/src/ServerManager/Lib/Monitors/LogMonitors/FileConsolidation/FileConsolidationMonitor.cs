@@ -437,7 +437,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 			{
 				for (int i = typeCfg.ProcessItems.Count - 1; i >= 0; i--)
 				{
-					FileConsolidationTemplateCfg.ProcessItem item = (FileConsolidationTemplateCfg.ProcessItem)typeCfg.ProcessItems[i];
+					FileConsolidationTemplateCfg.ProcessItem item = typeCfg.ProcessItems[i];
 
 					string buf = (!String.IsNullOrEmpty(item.Args)) ? String.Format("{0} {1}", item.FullPath, item.Args) : item.FullPath;
 					this.Status(Priority.Info, String.Format("Starting '{0}'...", buf));
@@ -466,7 +466,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 							DateTime now = DateTime.Now;
 							// Timeout is in seconds and is converted to ticks. For example, 30 s
 							// gives 300,000,000 ticks.
-							long timeout = ((int)typeCfg.Timeout * TimeSpan.TicksPerSecond);
+							long timeout = (typeCfg.Timeout * TimeSpan.TicksPerSecond);
 							while (service.State != "Stopped")
 							{
 								if (now.Ticks + timeout < DateTime.Now.Ticks)
@@ -504,7 +504,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 			{
 				for (int i = typeCfg.ServiceItems.Count - 1; i >= 0; i--)
 				{
-					FileConsolidationTemplateCfg.ServiceItem item = (FileConsolidationTemplateCfg.ServiceItem)typeCfg.ServiceItems[i];
+					FileConsolidationTemplateCfg.ServiceItem item = typeCfg.ServiceItems[i];
 
 					Service service = new Service(this.managementScope, item.Key);
 					if (service != null)

@@ -234,14 +234,14 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
                         {
                             foreach (object[] item in dats.IpcClient.GetCpuLoad(container.HostCfg))
                             {
-                                result.Add( (int)(ushort)item[2] );
+                                result.Add( (ushort)item[2] );
                             }
                         }
                         else
                         {
                             foreach (CpuItemResult item in ServerManager.Lib.Wmi.CpuHelper.Get(managementScope))
                             {
-                                result.Add( (int)item.LoadPercentage );
+                                result.Add( item.LoadPercentage );
                             }
                         }
                         // Results go through ReportProgress so the chart is only touched on the UI
@@ -290,7 +290,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
                     // Lines are created in enumeration order, and the worker later adds values by
                     // position. Both queries must therefore list processors in the same order.
                     this.perfChart.AddLine(String.Format("{0} - {1}", item[0], ((string)item[1]).Trim()), colors[j++]);
-                    this.perfChart.AddValue(count++, (decimal)(ushort)item[2]);
+                    this.perfChart.AddValue(count++, (ushort)item[2]);
                     if (j + 1 == colors.Length)
                         j = 0;
                 }
@@ -301,7 +301,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
                 foreach (object[] item in ServerManager.Lib.Wmi.CpuHelper.GetEx(this.managementScope))
                 {
                     this.perfChart.AddLine(String.Format("{0} - {1}", item[0], ((string)item[1]).Trim()), colors[j++]);
-                    this.perfChart.AddValue(count++, (decimal)(ushort)item[2]);
+                    this.perfChart.AddValue(count++, (ushort)item[2]);
                     if (j + 1 == colors.Length)
                         j = 0;
                 }

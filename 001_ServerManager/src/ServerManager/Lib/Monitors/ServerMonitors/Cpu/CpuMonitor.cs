@@ -377,7 +377,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
 
             foreach (ProcessItem p in values)
             {
-                decimal adjustedCpu = (decimal)p.PercentProcessorTime / (decimal)divisor;
+                decimal adjustedCpu = (decimal)p.PercentProcessorTime / divisor;
                 adjustedCpu = Math.Round(adjustedCpu);
 
                 // Values are sorted descending, so once one rounds to 0% every later one does too.

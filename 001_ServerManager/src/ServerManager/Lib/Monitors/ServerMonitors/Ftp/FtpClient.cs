@@ -461,7 +461,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ftp
       {
         if (1 == clientSocket.Receive(buffer, bytes, 1, SocketFlags.None))
         {
-          if (bytes > 0 && buffer[bytes]==(byte)10 && buffer[bytes-1]==(byte)13)
+          if (bytes > 0 && buffer[bytes]==10 && buffer[bytes-1]==13)
           {
             try 
             {

@@ -447,10 +447,10 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.ProcessResources
 		private void PopulateRealTimeCharts(object[] values)
 		{
 			// Add CPU.
-			perfChartCpu.AddValue(0, (decimal) (byte) values[0]);
+			perfChartCpu.AddValue(0, (byte) values[0]);
 
 			// Add Memory.
-			decimal memory = (decimal)(ulong)values[1];
+			decimal memory = (ulong)values[1];
 			SizeThresholdUnits units = BinarySize.Format(ref memory);
 			
 			// If the units have changed, recreate the chart.
@@ -469,10 +469,10 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.ProcessResources
 			perfChartMemory.AddValue(0, memory);
 
 			// Add Threads.
-			perfChartThreads.AddValue(0, (decimal) (uint) values[2]);
+			perfChartThreads.AddValue(0, (uint) values[2]);
 
 			// Add Handles.
-			perfChartHandles.AddValue(0, (decimal)(uint) values[3]);
+			perfChartHandles.AddValue(0, (uint) values[3]);
 		}
 
 		/// <summary>

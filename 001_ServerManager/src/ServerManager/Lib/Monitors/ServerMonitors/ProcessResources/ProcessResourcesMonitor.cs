@@ -152,7 +152,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.ProcessResources
 			// This reduces to 100 * processMemory / Total, truncated by the byte cast. A Total of
 			// 8,000,000 and processMemory of 2,000,000 give 25. A Total of zero throws
 			// DivideByZeroException.
-			return (byte)((decimal)100 - ((decimal)100 * (decimal)(info.Total - processMemory) / (decimal)info.Total));
+			return (byte)(100 - (100 * (decimal)(info.Total - processMemory) / info.Total));
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Tcp {
 				s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, (int)cfg.Timeout);
 				s.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.SendTimeout, (int)cfg.Timeout);
 				// Only IPv4 is used; a host resolving only to IPv6 fails here.
-				s.Connect(hostCfg.Host, (int)cfg.Port);
+				s.Connect(hostCfg.Host, cfg.Port);
 
 				if(cfg.Read) {
 					StringBuilder sb = new StringBuilder();

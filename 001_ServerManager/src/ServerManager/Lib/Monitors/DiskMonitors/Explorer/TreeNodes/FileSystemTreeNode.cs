@@ -155,7 +155,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
                 myFileInfos = new List<MyFileInfo>();
             }
             // Each file records the drive's block size, presumably for on-disk size rounding.
-            myFileInfos.Add(new MyFileInfo(fi, (ulong)di.BlockSize));
+            myFileInfos.Add(new MyFileInfo(fi, di.BlockSize));
         }
 
         public void ViewDuplicateFilesReport()
@@ -230,7 +230,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
             myFileInfos = new List<MyFileInfo>();
             foreach ( FileInfo fi in fileInfos )
             {
-                myFileInfos.Add(new MyFileInfo(fi, (ulong)di.BlockSize));
+                myFileInfos.Add(new MyFileInfo(fi, di.BlockSize));
             }
         }
 

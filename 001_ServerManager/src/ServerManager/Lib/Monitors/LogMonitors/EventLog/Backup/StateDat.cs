@@ -93,7 +93,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Backup
                 }
 
                 // Subscribers are notified even when no item needed clearing.
-                MonitorCompleteSubscriptions.Fire(this as BaseMonitorStateDat);
+                MonitorCompleteSubscriptions.Fire(this);
             }
 
             return (EventLogBackupResult)result;

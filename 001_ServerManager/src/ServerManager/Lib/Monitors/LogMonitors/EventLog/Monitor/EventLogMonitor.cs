@@ -390,7 +390,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 			lastResultItem = null;
 
 			NotifyListeners(templateCfg, result.MonitorState, result.ShortMessage);
-			NotifyListeners((BaseMonitorStateDat)typeState);
+			NotifyListeners(typeState);
 		}
 
 		Templates.LogMonitors.EventLog.Monitor.LogCfg GetLogCfg(CBEventLogEntry e)
@@ -454,7 +454,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 			SaveState(typeState, result, false, false);
 
 			NotifyListeners(templateCfg, result.MonitorState, result.ShortMessage);
-			NotifyListeners((BaseMonitorStateDat)typeState);
+			NotifyListeners(typeState);
 		}
 
 		string WmiCmd

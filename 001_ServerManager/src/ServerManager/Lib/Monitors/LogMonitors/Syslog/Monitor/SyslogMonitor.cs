@@ -179,7 +179,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.Syslog.Monitor
             SaveState(typeState, result, true, false);
 
             NotifyListeners(templateCfg, result.MonitorState, result.ShortMessage);
-            NotifyListeners((BaseMonitorStateDat)typeState);
+            NotifyListeners(typeState);
         }
 
         /// <summary>

@@ -394,7 +394,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 					// The percentage is taken against the previous size: growing from 50 to 100
 					// bytes gives 100%, and shrinking from 100 to 50 gives -50%. It is skipped at a
 					// previous size of 0 to avoid dividing by zero.
-					resultItem.DeltaPercent = (int)(100 * ((decimal)resultItem.Size / (decimal)resultItem.LastKnownSize - 1));
+					resultItem.DeltaPercent = (int)(100 * ((decimal)resultItem.Size / resultItem.LastKnownSize - 1));
 				}
 
 				// Unsigned subtraction cast to long: a shrink from 100 to 40 bytes wraps and casts
@@ -449,7 +449,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 							ulong sizeInBytes = BinarySize.ConvertToBytes(sizeCfg.DeltaThreshold, units);
 							resultItem.Threshold = string.Format("{0} {1}", sizeCfg.DeltaThreshold, sizeCfg.DeltaUnits.ToString());
 
-							if (Math.Abs((decimal)resultItem.DeltaSize) >= (decimal)sizeInBytes)
+							if (Math.Abs((decimal)resultItem.DeltaSize) >= sizeInBytes)
 							{
 								resultItem.MonitorState = MonitorStates.Critical;
 								resultItem.Exception = new MonitorException(string.Format("{0} in size by {1}.",

@@ -89,8 +89,8 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.IdleFile
 			// initialization
 			TextMessageParser tmp = new TextMessageParser(buf);
 
-			// The cast makes the overload taking the base action data the one chosen.
-			return tmp.ReplaceTags((MonitorActionData)this);
+			// The overload taking the base action data is the one chosen.
+			return tmp.ReplaceTags(this);
 		}
 
 		public override void Export(global::ServerManager.Lib.Export.Html html)

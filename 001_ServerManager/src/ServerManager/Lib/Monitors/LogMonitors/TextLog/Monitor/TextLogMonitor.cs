@@ -129,7 +129,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
                 case MonitorStates.Unavailable:
                 case MonitorStates.Warning:
                 case MonitorStates.Disabled:
-                    ClearMonitorState(typeCfg.ErrorActionsCfg.ActionRulesCfg, (BaseMonitorStateDat)typeState, now);
+                    ClearMonitorState(typeCfg.ErrorActionsCfg.ActionRulesCfg, typeState, now);
                     break;
             }
         }
