@@ -437,7 +437,7 @@ namespace ServerManager.Lib.Reports
 
 
             //host assignments should not be written to the dat.  These are put in the database
-            bw.Write((Int32)assignedHostIds.Count);
+            bw.Write(assignedHostIds.Count);
             foreach (uint id in assignedHostIds)
             {
                 bw.Write(id);
@@ -445,7 +445,7 @@ namespace ServerManager.Lib.Reports
 
 
             //host group assignments should not be written to the dat.  These are put in the database
-            bw.Write((Int32)assignedHostGroupIds.Count);
+            bw.Write(assignedHostGroupIds.Count);
             foreach (uint id in assignedHostGroupIds)
             {
                 bw.Write(id);

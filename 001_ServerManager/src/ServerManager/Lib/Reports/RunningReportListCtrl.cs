@@ -221,7 +221,7 @@ namespace ServerManager.Lib.Reports
             {
                 // Walk through the current list items.  If they are not part of the updated list then they must have
                 // been deleted.  Delete from the list controls items list.
-                foreach (RunningReport rr in (object[])Items.ToArray())
+                foreach (RunningReport rr in Items.ToArray())
                 {
                     bool found = false;
                     foreach (RunningReport rrTmp in items)
@@ -252,7 +252,7 @@ namespace ServerManager.Lib.Reports
                 foreach (RunningReport rrTmp in items)
                 {
                     bool found = false;
-                    foreach (RunningReport rr in (object[])Items.ToArray())
+                    foreach (RunningReport rr in Items.ToArray())
                     {
                         if (rr.IsEquievelent(rrTmp))
                         {
@@ -286,7 +286,7 @@ namespace ServerManager.Lib.Reports
                 foreach (RowIdentifier id in SelectedItems)
                 {
                     // Each row identifier holds the row's items; the first is taken as the report.
-                    RunningReport rr = (RunningReport)((object[])id.Items)[0];
+                    RunningReport rr = (RunningReport)id.Items[0];
                     rr.SignaledToStop = true;
 
                     dats.IpcClient.SignalReportToStop(rr.ReportCfg);

@@ -158,7 +158,7 @@ namespace ServerManager.Lib.Reports.AccountLockout
                 catch (Exception e)
                 {
                     Status(Priority.Error, string.Format("Unable to query the directory.  {0}", e.Message));
-                    data.ErrorItems.Add(new AccountLockoutReportItem((HostCfg)null, e));
+                    data.ErrorItems.Add(new AccountLockoutReportItem(null, e));
                 }
             }
 

@@ -35,7 +35,7 @@ namespace ServerManager.Lib.Reports.Summary
             this.imgClm = new Column("img", "Image", 20,
                 delegate(object item)
                 {
-                    return (object)((MyListItem)item).MonitorState;
+                    return ((MyListItem)item).MonitorState;
                 });
             this.imgClm.IsFixedWidth = true;
             this.imgClm.ShowHeaderSortArrow = false;

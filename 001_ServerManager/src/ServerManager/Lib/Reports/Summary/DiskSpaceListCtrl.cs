@@ -54,7 +54,7 @@ namespace ServerManager.Lib.Reports.Summary
 										MyListItem myItem = GetValidListItem(item);
 										if (null == myItem) return string.Empty;
 
-			                        	return (myItem.ItemResult as DiskSpaceResultItem).Key;
+			                        	return myItem.ItemResult.Key;
 			                        });
 			diskColumn.ColumnItemFormattedAccessor = 
 				delegate(object item)
@@ -62,7 +62,7 @@ namespace ServerManager.Lib.Reports.Summary
 					MyListItem myItem = GetValidListItem(item);
 					if (null == myItem) return string.Empty;
 
-					return (myItem.ItemResult as DiskSpaceResultItem).Caption;
+					return myItem.ItemResult.Caption;
 				};
 
 			freeColumn = new Column("free", "Free Space", 80,
@@ -71,7 +71,7 @@ namespace ServerManager.Lib.Reports.Summary
 										MyListItem myItem = GetValidListItem(item);
 										if (null == myItem) return (ulong)0;
 
-										return (myItem.ItemResult as DiskSpaceResultItem).FreeSpace;
+										return myItem.ItemResult.FreeSpace;
 			                        });
 			freeColumn.ColumnItemFormattedAccessor = 
 				delegate(object item)
@@ -79,7 +79,7 @@ namespace ServerManager.Lib.Reports.Summary
 					MyListItem myItem = GetValidListItem(item);
 					if (null == myItem) return string.Empty;
 
-					return (myItem.ItemResult as DiskSpaceResultItem).FreeSpaceString;
+					return myItem.ItemResult.FreeSpaceString;
 				};
 			freeColumn.Alignment = Alignment.Right;
 
@@ -89,7 +89,7 @@ namespace ServerManager.Lib.Reports.Summary
 			                               		MyListItem myItem = GetValidListItem(item);
 												if (null == myItem) return 0;
 
-												return (myItem.ItemResult as DiskSpaceResultItem).PercentFree;
+												return myItem.ItemResult.PercentFree;
 			                               });
 			freePercentColumn.ColumnItemFormattedAccessor = 
 				delegate(object item)
@@ -97,7 +97,7 @@ namespace ServerManager.Lib.Reports.Summary
 					MyListItem myItem = GetValidListItem(item);
 					if (null == myItem) return string.Empty;
 
-					return (myItem.ItemResult as DiskSpaceResultItem).PercentFreeString;
+					return myItem.ItemResult.PercentFreeString;
 				};
 			freePercentColumn.Alignment = Alignment.Center;
 
@@ -107,7 +107,7 @@ namespace ServerManager.Lib.Reports.Summary
 										MyListItem myItem = GetValidListItem(item);
 										if (null == myItem) return (ulong)0;
 
-										return (myItem.ItemResult as DiskSpaceResultItem).UsedSpace;
+										return myItem.ItemResult.UsedSpace;
 			                        });
 			usedColumn.ColumnItemFormattedAccessor = 
 				delegate(object item)
@@ -115,7 +115,7 @@ namespace ServerManager.Lib.Reports.Summary
 					MyListItem myItem = GetValidListItem(item);
 					if (null == myItem) return string.Empty;
 
-					return (myItem.ItemResult as DiskSpaceResultItem).UsedSpaceString;
+					return myItem.ItemResult.UsedSpaceString;
 				};
 			usedColumn.Alignment = Alignment.Right;
 
@@ -125,7 +125,7 @@ namespace ServerManager.Lib.Reports.Summary
 			                               		MyListItem myItem = GetValidListItem(item);
 												if (null == myItem) return 0;
 
-												return (myItem.ItemResult as DiskSpaceResultItem).PercentUsed;
+												return myItem.ItemResult.PercentUsed;
 			                               });
 			usedPercentColumn.ColumnItemFormattedAccessor = 
 				delegate(object item)
@@ -133,7 +133,7 @@ namespace ServerManager.Lib.Reports.Summary
 					MyListItem myItem = GetValidListItem(item);
 					if (null == myItem) return string.Empty;
 
-					return (myItem.ItemResult as DiskSpaceResultItem).PercentUsedString;
+					return myItem.ItemResult.PercentUsedString;
 				};
 			usedPercentColumn.Alignment = Alignment.Center;
 
@@ -143,7 +143,7 @@ namespace ServerManager.Lib.Reports.Summary
 											MyListItem myItem = GetValidListItem(item);
 											if (null == myItem) return (ulong)0;
 
-											return (myItem.ItemResult as DiskSpaceResultItem).Size;
+											return myItem.ItemResult.Size;
 			                            });
 			capacityColumn.ColumnItemFormattedAccessor = 
 				delegate(object item)
@@ -151,7 +151,7 @@ namespace ServerManager.Lib.Reports.Summary
 					MyListItem myItem = GetValidListItem(item);
 					if (null == myItem) return string.Empty;
 
-					return (myItem.ItemResult as DiskSpaceResultItem).SizeString;
+					return myItem.ItemResult.SizeString;
 				};
 			capacityColumn.Alignment = Alignment.Right;
 
@@ -163,7 +163,7 @@ namespace ServerManager.Lib.Reports.Summary
 										MyListItem myItem = GetValidListItem(item);
 										if (null == myItem) return 0;
 
-										return (myItem.ItemResult as DiskSpaceResultItem).PercentUsed;
+										return myItem.ItemResult.PercentUsed;
 			                         });
 		}
 

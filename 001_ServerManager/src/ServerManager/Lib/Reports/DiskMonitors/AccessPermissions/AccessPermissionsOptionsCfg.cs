@@ -179,7 +179,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
         /// </summary>
         public override void SerializeOut(BinaryWriter bw)
         {
-            bw.Write((byte)VERSION_1);
+            bw.Write(VERSION_1);
             bw.Write(this.HideRoot);
             bw.Write(this.IncludeSubDirs);
             bw.Write(this.IncludeFiles);

@@ -340,7 +340,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
                     List<CompressedFileInfo> cfis = hash[dfi];
                     // Header row for a name group: name, file count and total size, with no
                     // directory or date.
-                    dfris.Add(new DuplicateFilesReportItem(dfi.FileName, null, cfis.Count, (ulong)GetTotalSize(cfis), (DateTime)new DateTime(), null));
+                    dfris.Add(new DuplicateFilesReportItem(dfi.FileName, null, cfis.Count, GetTotalSize(cfis), new DateTime(), null));
 
                     foreach (CompressedFileInfo cfi in cfis)
                     {
@@ -412,7 +412,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
                     List<CompressedFileInfo> cfis = hash[dfi];
                     // Files in a date group can differ in size, so the header shows their total
                     // size and each detail row shows its own length.
-                    dfris.Add(new DuplicateFilesReportItem(null, null, cfis.Count, (ulong)GetTotalSize(cfis), dfi.ModifiedDate, null));
+                    dfris.Add(new DuplicateFilesReportItem(null, null, cfis.Count, GetTotalSize(cfis), dfi.ModifiedDate, null));
 
                     foreach (CompressedFileInfo cfi in cfis)
                     {

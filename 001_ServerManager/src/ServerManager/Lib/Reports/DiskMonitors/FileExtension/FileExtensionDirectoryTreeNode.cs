@@ -21,7 +21,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.FileExtension
 
     public override bool IsRepresentativeOf(object obj)
     {
-      return obj == (object)MyDirInfo;
+      return obj == MyDirInfo;
     }
 
     /// <summary>

@@ -190,7 +190,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.FileExtension
       }
 
       // Reparse points below the root are skipped so junctions are not followed.
-      if( !isHead && (((FileAttributes)di.Attributes) & FileAttributes.ReparsePoint) == FileAttributes.ReparsePoint)
+      if( !isHead && (di.Attributes & FileAttributes.ReparsePoint) == FileAttributes.ReparsePoint)
       {
         return;
       }

@@ -220,7 +220,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
 
       // Reparse points below the starting folder are skipped to avoid following junctions into
       // loops or other volumes. The head itself is always scanned.
-      if (!isHead && (((FileAttributes)di.Attributes) & FileAttributes.ReparsePoint) == FileAttributes.ReparsePoint)
+      if (!isHead && (di.Attributes & FileAttributes.ReparsePoint) == FileAttributes.ReparsePoint)
       {
         return;
       }

@@ -199,7 +199,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.RecentlyAccessedFiles
             // The version byte comes before max, and the reader rejects anything above VERSION_1.
             // A layout change needs a new version and matching reader support.
             bw.Write(VERSION_1);
-            bw.Write((UInt32)max);
+            bw.Write(max);
 
             // Stored state now matches memory, so the config is neither new nor dirty.
             isNew = false;

@@ -456,7 +456,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.LogonSessions {
 
                                         // Filters on logon type, first occurrence of the id, and
                                         // the user filter, in that order.
-                                        if (IsLogonTypeMatch((int)logonEntry1.LogonType) && !startEntries.ContainsKey(secId528) && IncludeUser(users, logonEntry1.UserName))
+                                        if (IsLogonTypeMatch(logonEntry1.LogonType) && !startEntries.ContainsKey(secId528) && IncludeUser(users, logonEntry1.UserName))
                                             startEntries.Add(secId528, logonEntry1);
                                         break;
 
@@ -464,14 +464,14 @@ namespace ServerManager.Lib.Reports.LogMonitors.LogonSessions {
                                         SecurityEntry540 logonEntry2 = new SecurityEntry540(entry);
                                         string secId540 = logonEntry2.LogonId.ToLower();
 
-                                        if (IsLogonTypeMatch((int)logonEntry2.LogonType) && !startEntries.ContainsKey(secId540) && IncludeUser(users, logonEntry2.UserName))
+                                        if (IsLogonTypeMatch(logonEntry2.LogonType) && !startEntries.ContainsKey(secId540) && IncludeUser(users, logonEntry2.UserName))
                                             startEntries.Add(secId540, logonEntry2);
                                         break;
 
                                     case 4624:
                                         SecurityEntry4624 logonEntry3 = new SecurityEntry4624(entry);
 
-                                        if (IsLogonTypeMatch((int)logonEntry3.LogonType)) {
+                                        if (IsLogonTypeMatch(logonEntry3.LogonType)) {
                                             string secId4624 = logonEntry3.LogonId.ToLower();
 
                                             if (!startEntries.ContainsKey(secId4624) && IncludeUser(users, logonEntry3.AccountName))

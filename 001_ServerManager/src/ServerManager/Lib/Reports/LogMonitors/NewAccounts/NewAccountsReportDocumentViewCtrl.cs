@@ -35,7 +35,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.NewAccounts
 
             // Create the fixed columns.
             Column computer = new Column("computer", "Computer", 100, new ColumnItemValueAccessor(item => ((NewAccountEntry)item).Entry.DisplayHost));
-            Column time = new Column("time", "Date and Time", 125, new ColumnItemValueAccessor(item => (object)((NewAccountEntry)item).Entry.DateTime));
+            Column time = new Column("time", "Date and Time", 125, new ColumnItemValueAccessor(item => ((NewAccountEntry)item).Entry.DateTime));
             // Grouping by time uses GroupByTime buckets rather than exact timestamps, and dragging
             // the column into the group area removes it from the columns.
             time.GroupItemAccessor = new ColumnItemValueAccessor(GroupByTime);

@@ -26,7 +26,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.ObjectAccess
             this.Image = Properties.Resources.audit_success;
             this.ShowUsers();
 
-            Column time = new Column("time", "Date and Time", 125, item => (object)((ObjectAccessEntry)item).Entry.DateTime);
+            Column time = new Column("time", "Date and Time", 125, item => ((ObjectAccessEntry)item).Entry.DateTime);
             time.GroupItemAccessor = GroupByTime;
             time.SortOrder = SortOrder.Descending;
             this.Lst.Columns.Add(new Column("computer", "Computer", 100, item => ((ObjectAccessEntry)item).Entry.DisplayHost));
@@ -37,7 +37,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.ObjectAccess
             this.Lst.Columns.Add(new Column("objectName", "Object", 200, item => ((ObjectAccessEntry)item).ObjectName));
             this.Lst.Columns.Add(new Column("process", "Process", 125, item => ((ObjectAccessEntry)item).Process));
             this.Lst.Columns.Add(new Column("accesses", "Accesses", 150, item => ((ObjectAccessEntry)item).Accesses));
-            this.Lst.Columns.Add(new Column("count", "Count", 60, item => (object)((ObjectAccessEntry)item).Count));
+            this.Lst.Columns.Add(new Column("count", "Count", 60, item => ((ObjectAccessEntry)item).Count));
         }
 
         public override void Initialize(Dats dats, BaseCfg baseCfg)

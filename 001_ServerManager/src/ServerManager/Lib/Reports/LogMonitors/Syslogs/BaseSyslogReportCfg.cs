@@ -409,7 +409,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs
         public override void SerializeOut(System.IO.BinaryWriter bw)
         {
             base.SerializeOut(bw);
-            bw.Write((byte)VERSION_2);
+            bw.Write(VERSION_2);
             this.dateCriteriaCfg.SerializeOut(bw);
             this.dayTimeXCfg.SerializeOut(bw);
             // Counts are written as ushort, the same width the reader expects.

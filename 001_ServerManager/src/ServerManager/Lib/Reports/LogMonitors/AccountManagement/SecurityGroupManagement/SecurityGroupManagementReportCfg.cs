@@ -104,7 +104,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.AccountManagement.SecurityGroupM
     {
       base.SerializeOut(bw);
       // Must stay in step with the reader: the byte goes after the base fields.
-      bw.Write((byte)VERSION_1);
+      bw.Write(VERSION_1);
       isNew = false;
       isDirty = false;
     }
