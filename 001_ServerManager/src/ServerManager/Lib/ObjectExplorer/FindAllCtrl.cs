@@ -90,7 +90,7 @@ namespace ServerManager.Lib.ObjectExplorer
             {
                 // Only the first selected row is acted on. An empty selection throws here and is
                 // reported by the catch below.
-                MyListItem item = (MyListItem)((object[])lst.SelectedItems[ 0 ].Items)[ 0 ];
+                MyListItem item = (MyListItem)lst.SelectedItems[ 0 ].Items[ 0 ];
                 // Group and log nodes are located in the tree rather than opened. This test must
                 // stay in step with the one in GetPopupButtons.
                 if(item.TreeNode is BaseGroupTreeNode || item.TreeNode is EventLogsTreeNode || item.TreeNode is TextLogsTreeNode)
@@ -155,7 +155,7 @@ namespace ServerManager.Lib.ObjectExplorer
 
             if(lst.SelectedItems.Count > 0)
             {
-                MyListItem item = (MyListItem)((object[])lst.SelectedItems[0].Items)[0];
+                MyListItem item = (MyListItem)lst.SelectedItems[0].Items[0];
 
                 // Same node test as the double-click handler, so the menu offers what a
                 // double-click would do.
@@ -192,7 +192,7 @@ namespace ServerManager.Lib.ObjectExplorer
         {
             if(lst.SelectedItems.Count > 0)
             {
-                MyListItem item = (MyListItem)((object[])lst.SelectedItems[0].Items)[0];
+                MyListItem item = (MyListItem)lst.SelectedItems[0].Items[0];
                 item.TreeNode.ViewProperties();
             }
         }
@@ -201,7 +201,7 @@ namespace ServerManager.Lib.ObjectExplorer
         {
             if(lst.SelectedItems.Count > 0)
             {
-                MyListItem item = (MyListItem)((object[])lst.SelectedItems[0].Items)[0];
+                MyListItem item = (MyListItem)lst.SelectedItems[0].Items[0];
                 // TreeView is null for a node no longer attached to a tree, which makes the next
                 // line throw.
                 TreeView tv = item.TreeNode.TreeView;
