@@ -98,7 +98,7 @@ namespace ServerManager.Lib.Registry
             // Otherwise the names are sorted with the default culture-aware string comparer.
             string[] outParameter = (string[])WmiHelper.InvokeMethod(ms, mo, ENUMKEY, parameters).Properties[SNAMES].Value;
             return ((outParameter == null) ? new string[0] : (from i in outParameter
-                                                              select i).OrderBy<string, string>((Func<string, string>)(i => i)).ToArray<string>());
+                                                              select i).OrderBy<string, string>(i => i).ToArray<string>());
         }
 
         public static RegistryAttribute[] EnumerateValues(ManagementScope ms, string key)
@@ -132,7 +132,7 @@ namespace ServerManager.Lib.Registry
             }
             // Sorting happens after pairing, so each name keeps its own type.
             return (from i in attributes
-                    select i).OrderBy<RegistryAttribute, string>((Func<RegistryAttribute, string>)(i => i.Name)).ToArray<RegistryAttribute>();
+                    select i).OrderBy<RegistryAttribute, string>(i => i.Name).ToArray<RegistryAttribute>();
         }
 
         public static RegistryAttributeValue GetValue(ManagementScope ms, string key, RegistryAttribute attribute)

@@ -638,7 +638,7 @@ namespace ServerManager.Lib.Registry.Explorer
 
                 if (!String.IsNullOrEmpty(searchForm.AttributeName))
                 {
-                    object[] items = (object[])lst.Items.ToArray();
+                    object[] items = lst.Items.ToArray();
                     foreach (AttributeValueListItem lvi in items)
                     {
                         // Only the first value whose name matches exactly is selected.
