@@ -99,8 +99,7 @@ namespace ServerManager.Lib.Monitors
 			{
 				// ToArray returns a snapshot, so callers such as FilterResultItems can remove
 				// items while they loop over it.
-				MonitorResult[] results = items.ToArray();
-				return results;
+				return items.ToArray();
 			}
 		}
 

@@ -389,8 +389,7 @@ namespace ServerManager.Lib.Monitors
                 {
                     // Only the two shutdown results stop the thread; any other result falls
                     // through to re-initialize.
-                    MonitorThreadStates cdmour = baseCfg.PendingDedicatedThreadExecution(GetMonitorState(), now);
-                    switch (cdmour)
+                    switch (baseCfg.PendingDedicatedThreadExecution(GetMonitorState(), now))
                     {
                         case MonitorThreadStates.SHUTDOWN_PER_SCHEDULE:
                             {

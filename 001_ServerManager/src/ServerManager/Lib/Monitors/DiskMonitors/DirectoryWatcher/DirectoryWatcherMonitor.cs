@@ -427,8 +427,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 					Status(Priority.Info, String.Format("Monitoring sub-directory '{0}'...", di.FullName));
 					// If listing children throws, this directory stays watched but its children
 					// are not.
-					DirectoryInfo[] dis = di.GetDirectories();
-					foreach (DirectoryInfo subdi in dis)
+					foreach (DirectoryInfo subdi in di.GetDirectories())
 					{
 						MonitorSubDirectory(subdi);
 					}
@@ -583,8 +582,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectoryWatcher
 									if (typeCfg.IncludeSubDirectories)
 									{
 										DirectoryInfo di = new DirectoryInfo(dir);
-										DirectoryInfo[] dis = di.GetDirectories();
-										foreach (DirectoryInfo subdi in dis)
+										foreach (DirectoryInfo subdi in di.GetDirectories())
 										{
 											MonitorSubDirectory(subdi);
 										}

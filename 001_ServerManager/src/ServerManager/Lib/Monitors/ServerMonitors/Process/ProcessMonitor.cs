@@ -287,9 +287,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Process
             try
             {
                 ManagementBaseObject pci = watcher.WaitForNextEvent();
-                Process host = new Process((ManagementBaseObject)pci["TargetInstance"]);
-
-                return host;
+                return new Process((ManagementBaseObject)pci["TargetInstance"]);
             }
             catch (ManagementException me)
             {

@@ -93,9 +93,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
                         list = new List<BaseDiskMonitorDiskItemTreeNode>();
                     }
 
-                    TemplateTypes t = container.TemplateCfg.BaseCfg.Type;
-
-                    switch (t)
+                    switch (container.TemplateCfg.BaseCfg.Type)
                     {
                         case TemplateTypes.DiskSpace:
                             list.Add(
