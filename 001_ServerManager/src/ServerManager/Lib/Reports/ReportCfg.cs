@@ -612,9 +612,7 @@ namespace ServerManager.Lib.Reports
             // directly and through a group appears once, in the first position found.
             var hosts = hostCfgs.OrderBy(i => i.Host);
             var distinctHosts = hosts.Distinct();
-            List<HostCfg> list = distinctHosts.ToList();
-
-            return list;
+            return distinctHosts.ToList();
         }
 
         /// <summary>
@@ -633,9 +631,7 @@ namespace ServerManager.Lib.Reports
 
             var hosts = hostCfgs.OrderBy(i => i.Host);
             var distinctHosts = hosts.Distinct();
-            List<HostCfg> list = distinctHosts.ToList();
-
-            return list;
+            return distinctHosts.ToList();
         }
 
         #endregion

@@ -142,8 +142,7 @@ namespace ServerManager.Lib.Reports.Summary
             {
                if (hcs.Column.Name == "img")
                {
-                   MonitorStateCellSection cs = new MonitorStateCellSection(host, hcs, item);
-                   return cs;
+                   return new MonitorStateCellSection(host, hcs, item);
                }
 
                 return new CellSection(host, hcs, item);

@@ -238,9 +238,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.FileExtension
           }
         }
 
-        DirectoryInfo[] dis = di.GetDirectories();
-
-        foreach( DirectoryInfo d in dis)
+        foreach( DirectoryInfo d in di.GetDirectories())
         {
           if (signalStop)
           {

@@ -292,9 +292,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
           }
         }
 
-        DirectoryInfo[] dis = di.GetDirectories();
-
-        foreach (DirectoryInfo d in dis)
+        foreach (DirectoryInfo d in di.GetDirectories())
         {
           if (signalStop)
           {

@@ -461,8 +461,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs
         {
             get
             {
-                List<IReportCategoryDefinition> subCategoryDefinitions = new List<IReportCategoryDefinition>( );
-                return subCategoryDefinitions;
+                return new List<IReportCategoryDefinition>( );
             }
         }
 

@@ -36,9 +36,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 				// once.
 				var enun = from i in this.TextLogReportCfg.RepLogIds orderby i.FullHost select i.FullHost;
 				var arr = enun.Distinct().ToArray();
-				var s = string.Join(", ", arr);
-
-				return s;
+				return string.Join(", ", arr);
 			}
 		}
 
@@ -48,9 +46,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 			{
 				var enun = from i in this.TextLogReportCfg.RepLogIds orderby i.FullHost select i.FullHost;
 				var arr = enun.Distinct().ToArray();
-				var s = string.Join("<br />", arr);
-
-				return s;
+				return string.Join("<br />", arr);
 			}
 		}
 
@@ -60,9 +56,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 			{
 				var enun = from i in this.TextLogReportCfg.RepLogIds orderby i.FullName select i.FullName;
 				var arr = enun.Distinct().ToArray();
-				var s = string.Join(", ", arr);
-
-				return s;
+				return string.Join(", ", arr);
 			}
 		}
 
@@ -72,9 +66,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 			{
 				IEnumerable<string> enun = from i in this.TextLogReportCfg.RepLogIds orderby i.FullName select i.FullName;
 				string[] arr = enun.Distinct().ToArray();
-				string s = string.Join("<br />", arr);
-
-				return s;
+				return string.Join("<br />", arr);
 			}
 		}
 
