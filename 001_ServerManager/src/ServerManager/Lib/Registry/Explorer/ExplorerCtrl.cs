@@ -638,8 +638,7 @@ namespace ServerManager.Lib.Registry.Explorer
 
                 if (!String.IsNullOrEmpty(searchForm.AttributeName))
                 {
-                    object[] items = lst.Items.ToArray();
-                    foreach (AttributeValueListItem lvi in items)
+                    foreach (AttributeValueListItem lvi in lst.Items.ToArray())
                     {
                         // Only the first value whose name matches exactly is selected.
                         if (lvi.Value.Attribute.Name == searchForm.AttributeName)
