@@ -174,10 +174,10 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration {
 			WindowsSslCertExpirationResult result = new WindowsSslCertExpirationResult();
 			WindowsSslCertExpirationTemplateCfg type = (WindowsSslCertExpirationTemplateCfg)templateCfg.BaseCfg;
 			Status(Priority.Info, "Discovering and checking SSL certificate expiration dates...");
-			X509Certificate2[] array = WindowsSslCertificateHelper.GetCertificates(hostCfg);
+			X509Certificate2[] certs = WindowsSslCertificateHelper.GetCertificates(hostCfg);
 			// One timestamp is taken for the validity tests on every certificate.
 			DateTime NOW = DateTime.Now;
-			foreach (X509Certificate2 cert in array) {
+			foreach (X509Certificate2 cert in certs) {
 				if (signalStop) throw new Exception(CANCELED_MSG);
 				if (type.ContainsExclusion(cert)) {
 					Status(Priority.Debug, string.Format("Ignoring '{0}' per exclusion list.", cert.Thumbprint));

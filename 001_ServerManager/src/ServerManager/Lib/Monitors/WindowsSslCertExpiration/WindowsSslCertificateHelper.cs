@@ -14,9 +14,9 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration {
 			using(new Impersonation(hostCfg)) {
 				X509Store xs = new X509Store(String.Format(@"\\{0}\My", hostCfg.Host), StoreLocation.LocalMachine);
 				xs.Open(OpenFlags.ReadOnly);
-				X509Certificate2[] array = new X509Certificate2[xs.Certificates.Count];
-				xs.Certificates.CopyTo(array, 0);
-				return (from i in array orderby i.NotAfter.Ticks select i).ToArray();
+				X509Certificate2[] certs = new X509Certificate2[xs.Certificates.Count];
+				xs.Certificates.CopyTo(certs, 0);
+				return (from i in certs orderby i.NotAfter.Ticks select i).ToArray();
 			}			
 		}
 

@@ -78,12 +78,12 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 				lastTimeStateCleared = now.Ticks;
 				dropNextRecoveryAction = false;
 				TextLogMonitorResult textLogMonitorResult = (TextLogMonitorResult)this.result;
-				List<TextLogMonitorResultItem> list2 = new List<TextLogMonitorResultItem>();
+				List<TextLogMonitorResultItem> copiedItems = new List<TextLogMonitorResultItem>();
 
 				foreach (TextLogMonitorResultItem item in textLogMonitorResult.Items)
 				{
 					TextLogMonitorResultItem r = new TextLogMonitorResultItem(item);
-					list2.Add(r);
+					copiedItems.Add(r);
 
 					if (r.MonitorState > MonitorStates.OK)
 					{
@@ -130,12 +130,12 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 				lastTimeStateCleared = now.Ticks;
 				dropNextRecoveryAction = false;
 				TextLogMonitorResult textLogMonitorResult = (TextLogMonitorResult)this.result;
-				List<TextLogMonitorResultItem> list2 = new List<TextLogMonitorResultItem>();
+				List<TextLogMonitorResultItem> copiedItems = new List<TextLogMonitorResultItem>();
 
 				foreach (TextLogMonitorResultItem item in textLogMonitorResult.Items)
 				{
 					TextLogMonitorResultItem r = new TextLogMonitorResultItem(item);
-					list2.Add(r);
+					copiedItems.Add(r);
 
 					if (r.MonitorState > MonitorStates.OK)
 					{
@@ -644,9 +644,9 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 									}
 									else
 									{
-										List<MaskCfgFilterImpls> l3 = GetMaskCfgFilterImpls(maskCfg1);
+										List<MaskCfgFilterImpls> existingImpls = GetMaskCfgFilterImpls(maskCfg1);
 
-										if (l3 == null || l3.Count == 0)
+										if (existingImpls == null || existingImpls.Count == 0)
 										{
 											MaskCfgFilterImpls impls = new MaskCfgFilterImpls(dats, hostCfg, templateCfg, maskCfg1, this);
 											maskCfgFilterImplss.Add(impls);
@@ -658,9 +658,9 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 								{
 									// mask or not ignores file not found errors.  a common example is when using date/time mask in file name
 									// if we dont add, change date, then notifications / recovery actions will not occur.
-									List<MaskCfgFilterImpls> l3 = GetMaskCfgFilterImpls(maskCfg1);
+									List<MaskCfgFilterImpls> existingImpls = GetMaskCfgFilterImpls(maskCfg1);
 
-									if (l3 == null || l3.Count == 0)
+									if (existingImpls == null || existingImpls.Count == 0)
 									{
 										MaskCfgFilterImpls impls = new MaskCfgFilterImpls(dats, hostCfg, templateCfg, maskCfg1, this);
 										maskCfgFilterImplss.Add(impls);
@@ -806,11 +806,11 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 
 					foreach (string j in i.FileNames)
 					{
-						TextLogMonitorResultItem item1 = new TextLogMonitorResultItem(i.MaskCfg.Name, j);
-						item1.Message = "Initialized";
-						item1.EndTime = item1.StartTime;
+						TextLogMonitorResultItem newItem = new TextLogMonitorResultItem(i.MaskCfg.Name, j);
+						newItem.Message = "Initialized";
+						newItem.EndTime = newItem.StartTime;
 
-						addList.Add(item1);
+						addList.Add(newItem);
 					}
 				}
 			}
