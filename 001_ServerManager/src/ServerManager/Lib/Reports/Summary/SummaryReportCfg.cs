@@ -367,13 +367,13 @@ namespace ServerManager.Lib.Reports.Summary
 			List<TemplateCfg> assignedTemplates = GetAssignedTemplates();
 			// The loop walks a snapshot, because removing from templateOptionsCfgs while
 			// enumerating it directly would throw.
-			List<BaseSummaryReportTemplateOptionsCfg> list1 = templateOptionsCfgs.ToList();
-			foreach (BaseSummaryReportTemplateOptionsCfg cfg1 in list1)
+			List<BaseSummaryReportTemplateOptionsCfg> snapshot = templateOptionsCfgs.ToList();
+			foreach (BaseSummaryReportTemplateOptionsCfg optionsCfg in snapshot)
 			{
 				bool foundIt = false;
-				foreach (TemplateCfg cfg2 in assignedTemplates)
+				foreach (TemplateCfg assignedTemplate in assignedTemplates)
 				{
-					if (cfg2.BaseCfg.Type == cfg1.Type)
+					if (assignedTemplate.BaseCfg.Type == optionsCfg.Type)
 					{
 						foundIt = true;
 						break;
@@ -381,7 +381,7 @@ namespace ServerManager.Lib.Reports.Summary
 				}
 
 				if (!foundIt)
-					templateOptionsCfgs.Remove(cfg1);
+					templateOptionsCfgs.Remove(optionsCfg);
 
 			}
 

@@ -314,10 +314,10 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 				method					= string.Format("Win32_LogicalFileSecuritySetting.Path=\"{0}\"", tempRemoteLocalPath);
 				mgmtPath.RelativePath	= method;
 				// Get the server object
-				ManagementObject obj	= new ManagementObject(mgmtPath);
-				obj.Scope				= scope;
+				ManagementObject securitySetting	= new ManagementObject(mgmtPath);
+				securitySetting.Scope				= scope;
 				// Execute the method
-				ManagementBaseObject results	= obj.InvokeMethod("GetSecurityDescriptor", null, null);
+				ManagementBaseObject results	= securitySetting.InvokeMethod("GetSecurityDescriptor", null, null);
 				//
 				if ((UInt32)results.Properties["ReturnValue"].Value == 0)
 				{

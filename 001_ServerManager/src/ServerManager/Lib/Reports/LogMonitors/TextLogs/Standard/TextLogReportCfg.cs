@@ -424,10 +424,10 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 
 				try
 				{
-					var obj = repLog.GetNext();
-					while (obj != null)
+					var nextEntry = repLog.GetNext();
+					while (nextEntry != null)
                     {
-                        TextLogEntry entry = obj as TextLogEntry;
+                        TextLogEntry entry = nextEntry as TextLogEntry;
 
                         // Reading stops at the first entry that falls outside the range in the
                         // log's read order.
@@ -499,7 +499,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 												// Any: an entry is added once, by its first match;
 												// with a frequency rule, whatever entry the cache
 												// returns is added instead of the current one.
-												if (itemCfg.filterCfg == null || itemCfg.filterCfg.BaseCfg.IsMatch(obj))
+												if (itemCfg.filterCfg == null || itemCfg.filterCfg.BaseCfg.IsMatch(nextEntry))
 												{
 													if (! itemCfg.FrequencyRuleCfg.Enabled)
 													{
@@ -556,7 +556,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 							}
 						}
 
-						obj = repLog.GetNext();
+						nextEntry = repLog.GetNext();
 					}
 				}
 
