@@ -427,7 +427,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.TextLogs.Standard
 					var nextEntry = repLog.GetNext();
 					while (nextEntry != null)
                     {
-                        TextLogEntry entry = nextEntry as TextLogEntry;
+                        TextLogEntry entry = nextEntry;
 
                         // Reading stops at the first entry that falls outside the range in the
                         // log's read order.
