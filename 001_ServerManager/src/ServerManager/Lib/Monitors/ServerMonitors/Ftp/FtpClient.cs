@@ -256,7 +256,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ftp
 
       // Ticks are 100 ns, so 10,000,000 ticks make one second. Example: 1,000,000 bytes in 2 s is
       // 8,000,000 bits, which logs 4.00 Mbit/s and returns 4,000,000.
-      decimal diffSecs = Decimal.Divide(Math.Max(tx2.Ticks - tx1.Ticks, 1L), 10000000);
+      decimal diffSecs = Decimal.Divide(Math.Max(tx2.Ticks - tx1.Ticks, 1L), TimeSpan.TicksPerSecond);
       decimal bits = (decimal)size * 8;
       decimal diffSizes = Decimal.Divide(bits, 1000000) / diffSecs;
       string rate = diffSizes.ToString("#,##0.00");
@@ -277,7 +277,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Ftp
 
       DateTime tx2 = DateTime.Now;
 
-      decimal diffSecs = Decimal.Divide(Math.Max(tx2.Ticks - tx1.Ticks, 1L), 10000000);
+      decimal diffSecs = Decimal.Divide(Math.Max(tx2.Ticks - tx1.Ticks, 1L), TimeSpan.TicksPerSecond);
       decimal bits = (decimal)size * 8;
       decimal diffSizes = Decimal.Divide(bits, 1000000) / diffSecs;
       string rate = diffSizes.ToString("#,##0.00");

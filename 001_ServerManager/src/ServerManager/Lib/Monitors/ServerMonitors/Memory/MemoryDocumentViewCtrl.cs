@@ -30,7 +30,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Memory
         /// <summary>
         /// Sampling interval in 100 ns ticks: 10,000,000 ticks is one second.
         /// </summary>
-        private long intervalTicks = 10000000L;
+        private long intervalTicks = TimeSpan.TicksPerSecond;
         private ManagementScope managementScope;
         private BackgroundWorker t;
         private long baseTicks;
@@ -170,9 +170,9 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Memory
         {
             try
             {
-                // seconds is widened to long by the long literal, so there is no int overflow.
+                // seconds is widened to long by the long constant, so there is no int overflow.
                 // Example: 5 s gives 50,000,000 ticks.
-                this.intervalTicks = seconds * 10000000L;
+                this.intervalTicks = seconds * TimeSpan.TicksPerSecond;
             }
             catch (Exception ex)
             {

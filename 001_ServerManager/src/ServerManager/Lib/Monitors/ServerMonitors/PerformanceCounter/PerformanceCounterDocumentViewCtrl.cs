@@ -31,7 +31,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter
         /// ProgressChanged, so the chart is only touched on the UI thread.
         /// </summary>
         private BackgroundWorker t       = null;
-        private long           intervalTicks   = 10000000L;
+        private long           intervalTicks   = TimeSpan.TicksPerSecond;
         private long           baseTicks       = 0;
         private PerformanceCounterTemplateCfg cfg;
 
