@@ -45,7 +45,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
             // shown.
             if (container == null)
             {
-                ImageIndex = SelectedImageIndex = 64;
+                ImageIndex = SelectedImageIndex = (int)ImageIndexHelper.TreeViewIcons.MONITOR_DISK;
                 return;
             }
 
@@ -57,7 +57,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
             if (!container.TemplateCfg.EnableDisableCfg.Enabled ||
                 container.TemplateCfg.EnableDisableCfg.Disabled)
             {
-                i = 62;
+                i = (int)ImageIndexHelper.TreeViewIcons.MONITOR_DISK_DISABLED;
                 s = container.TemplateCfg.EnableDisableCfg.EnabledStateString;
             }
             else
