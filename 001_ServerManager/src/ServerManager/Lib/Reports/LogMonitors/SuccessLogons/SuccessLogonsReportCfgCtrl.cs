@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using BinaryComponents.SuperList;
 using BinaryComponents.SuperList.Sections;
 using ServerManager.Lib.Forms;
+using SM.LogManager.Lib.Reports;
 
 namespace ServerManager.Lib.Reports.LogMonitors.SuccessLogons
 {
@@ -331,17 +332,17 @@ namespace ServerManager.Lib.Reports.LogMonitors.SuccessLogons
             // affect one flag per row. Array order is display order.
             var items = new[]
             {
-                new MyListItem(1u, GetCheckState(1u)),
-                new MyListItem(2u, GetCheckState(2u)),
-                new MyListItem(4u, GetCheckState(4u)),
-                new MyListItem(65536u, GetCheckState(65536u)),
-                new MyListItem(131072u, GetCheckState(131072u)),
-                new MyListItem(262144u, GetCheckState(262144u)),
-                new MyListItem(524288u, GetCheckState(524288u)),
-                new MyListItem(1048576u, GetCheckState(1048576u)),
-                new MyListItem(16777216u, GetCheckState(16777216u)),
-                new MyListItem(33554432u, GetCheckState(33554432u)),
-                new MyListItem(67108864u, GetCheckState(67108864u)),
+                new MyListItem(SuccessLogonReportTypes.ACCOUNT_LOGON_SUMMARY, GetCheckState(SuccessLogonReportTypes.ACCOUNT_LOGON_SUMMARY)),
+                new MyListItem(SuccessLogonReportTypes.ACCOUNT_LOGON_672, GetCheckState(SuccessLogonReportTypes.ACCOUNT_LOGON_672)),
+                new MyListItem(SuccessLogonReportTypes.ACCOUNT_LOGON_4768, GetCheckState(SuccessLogonReportTypes.ACCOUNT_LOGON_4768)),
+                new MyListItem(SuccessLogonReportTypes.LOGON_SUMMARY, GetCheckState(SuccessLogonReportTypes.LOGON_SUMMARY)),
+                new MyListItem(SuccessLogonReportTypes.LOGON_528, GetCheckState(SuccessLogonReportTypes.LOGON_528)),
+                new MyListItem(SuccessLogonReportTypes.LOGON_538, GetCheckState(SuccessLogonReportTypes.LOGON_538)),
+                new MyListItem(SuccessLogonReportTypes.LOGON_540, GetCheckState(SuccessLogonReportTypes.LOGON_540)),
+                new MyListItem(SuccessLogonReportTypes.LOGON_551, GetCheckState(SuccessLogonReportTypes.LOGON_551)),
+                new MyListItem(SuccessLogonReportTypes.LOGON_4624, GetCheckState(SuccessLogonReportTypes.LOGON_4624)),
+                new MyListItem(SuccessLogonReportTypes.LOGON_4634, GetCheckState(SuccessLogonReportTypes.LOGON_4634)),
+                new MyListItem(SuccessLogonReportTypes.LOGON_4647, GetCheckState(SuccessLogonReportTypes.LOGON_4647)),
             };
 
             lst.AddItems(items, true);
