@@ -47,7 +47,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs
         {
             Dat.Dats dats = reportCfg.Dats;
             byte version = br.ReadByte();
-            if ((version > 2) || (version == 0)) throw (new Exception("BaseSyslogReportCfg: Invalid version"));
+            if ((version > VERSION_2) || (version == 0)) throw (new Exception("BaseSyslogReportCfg: Invalid version"));
             this.dateCriteriaCfg = new ServerManager.Lib.History.DateCriteriaCfg(br);
             this.dayTimeXCfg = new ServerManager.Lib.Schedules.DayTimeXCfg(br);
             ushort count = br.ReadUInt16();
@@ -64,7 +64,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.Syslogs
                 }
             }
             // Only version 2 streams carry the group list. Version 1 data loads with no groups.
-            if (version > 1)
+            if (version > VERSION_1)
             {
                 count = br.ReadUInt16();
                 for (int i = 0; i < count; i++)
