@@ -121,7 +121,7 @@ namespace ServerManager.Lib.Reports.AccountLockout
       /// </summary>
       public override void Paint (GraphicsSettings gs, Rectangle clipRect)
       {
-        var img = MainFormHelper.IMainForm.TreeViewImageList.Images[45];
+        var img = MainFormHelper.IMainForm.TreeViewImageList.Images[(int)TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_CRITICAL];
         gs.Graphics.DrawImage (img, HostBasedRectangle.X + 2, HostBasedRectangle.Y);
       }
     }

@@ -128,7 +128,7 @@ namespace ServerManager.Lib.Reports.AccountLockout
             {
                 // Draws image 45 from the main form's tree view image list, 2 px in from the
                 // cell's left edge. The cell value is ignored.
-                Image img = MainFormHelper.IMainForm.TreeViewImageList.Images[45];
+                Image img = MainFormHelper.IMainForm.TreeViewImageList.Images[(int)TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_CRITICAL];
                 gs.Graphics.DrawImage(img, HostBasedRectangle.X + 2, this.HostBasedRectangle.Y);
             }
         }

@@ -176,7 +176,7 @@ namespace ServerManager.Lib.Reports.Summary
                 if (!this.srItem.TemplateCfg.EnableDisableCfg.Enabled ||
                     this.srItem.TemplateCfg.EnableDisableCfg.Disabled)
                 {
-                    this.imageIndex = 40;
+                    this.imageIndex = (int)TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED;
                     this.monitorState = MonitorStates.Disabled;
                     this.message = this.srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
                 }

@@ -213,7 +213,7 @@ namespace ServerManager.Lib.Reports.Summary
                 {
                     // Disabled defrag rows use a different icon index from the other summary
                     // lists.
-                    this.imageIndex = 62;
+                    this.imageIndex = (int)TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_DISABLED;
                     monitorState = MonitorStates.Disabled;
                     message = this.srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
                     return;

@@ -198,7 +198,7 @@ namespace ServerManager.Lib.Reports.Summary
       {
         if (!srItem.TemplateCfg.EnableDisableCfg.Enabled || srItem.TemplateCfg.EnableDisableCfg.Disabled)
         {
-          imageIndex = 40;
+          imageIndex = (int)TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED;
           monitorState = MonitorStates.Disabled;
           message = srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
           return;

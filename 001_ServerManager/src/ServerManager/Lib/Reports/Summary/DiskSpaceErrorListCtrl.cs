@@ -108,7 +108,7 @@ namespace ServerManager.Lib.Reports.Summary {
                 // state, and the enable configuration's text. No disk result is consulted in that
                 // case.
                 if (!srItem.TemplateCfg.EnableDisableCfg.Enabled || srItem.TemplateCfg.EnableDisableCfg.Disabled) {
-                    imageIndex = 62;
+                    imageIndex = (int)TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_DISABLED;
                     monitorState = MonitorStates.Disabled;
                     message = srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
                     return;

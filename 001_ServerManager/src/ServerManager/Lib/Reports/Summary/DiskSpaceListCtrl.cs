@@ -424,7 +424,7 @@ namespace ServerManager.Lib.Reports.Summary
 				// message regardless of the stored data.
 				if ((srItem.TemplateCfg.EnableDisableCfg.Enabled == false) || (srItem.TemplateCfg.EnableDisableCfg.Disabled))
 				{
-					imageIndex = 62;
+					imageIndex = (int)TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISK_DISABLED;
 					monitorState = MonitorStates.Disabled;
 					message = srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
 				}

@@ -65,7 +65,7 @@ namespace ServerManager.Lib.Reports.Summary {
 			/// </summary>
 			protected override void SetCells() {
 				if (!this.srItem.TemplateCfg.EnableDisableCfg.Enabled || this.srItem.TemplateCfg.EnableDisableCfg.Disabled) {
-					this.imageIndex = 40;
+					this.imageIndex = (int)TreeNodes.ImageIndexHelper.TreeViewIcons.MONITOR_DISABLED;
 					this.monitorState = MonitorStates.Disabled;
                     this.message = this.srItem.TemplateCfg.EnableDisableCfg.EnabledStateString;
 					return;
