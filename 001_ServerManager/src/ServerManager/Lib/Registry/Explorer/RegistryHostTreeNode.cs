@@ -24,7 +24,7 @@ namespace ServerManager.Lib.Registry.Explorer
         {
             Text = hostCfg.ToString();
             // Index into the main form's TreeView image list, which ExplorerCtrl assigns.
-            SelectedImageIndex = ImageIndex = 10;
+            SelectedImageIndex = ImageIndex = (int)ImageIndexHelper.TreeViewIcons.MONITOR_HOST;
         }
 
         public override bool IsRepresentativeOf(object obj)

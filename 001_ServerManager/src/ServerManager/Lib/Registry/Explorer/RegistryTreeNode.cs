@@ -21,7 +21,7 @@ namespace ServerManager.Lib.Registry.Explorer
 			this.dats = dats;
 			this.hostCfg = hostCfg;
 			this.Text = rootKey.ToString();
-			ImageIndex = SelectedImageIndex = 4;
+			ImageIndex = SelectedImageIndex = (int)TreeNodes.ImageIndexHelper.TreeViewIcons.FOLDER_CLOSED;
 			if (addEmptyNode)
 			{
 				Nodes.Add(new TreeNodes.EmptyTreeNode());
@@ -33,7 +33,7 @@ namespace ServerManager.Lib.Registry.Explorer
 			this.dats = dats;
 			this.hostCfg = hostCfg;
 			this.Text = key;
-			ImageIndex = SelectedImageIndex = 4;
+			ImageIndex = SelectedImageIndex = (int)TreeNodes.ImageIndexHelper.TreeViewIcons.FOLDER_CLOSED;
 			if (addEmptyNode)
 			{
 				Nodes.Add(new TreeNodes.EmptyTreeNode());
