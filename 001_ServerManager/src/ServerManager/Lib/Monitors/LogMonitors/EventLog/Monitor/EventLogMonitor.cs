@@ -728,7 +728,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Monitor
 				// XML.
 				TimeSpan ts = new TimeSpan(DateTime.Now.Ticks - startDT.Ticks);
 
-				string select = string.Format("*[System[TimeCreated[timediff(@SystemTime) &lt;= {0}]]]", ts.Ticks / 10000);
+				string select = string.Format("*[System[TimeCreated[timediff(@SystemTime) &lt;= {0}]]]", ts.Ticks / TimeSpan.TicksPerMillisecond);
 				string query = string.Format("<QueryList><Query Id=\"0\" Path=\"{0}\"><Select Path=\"{0}\">{1}</Select></Query></QueryList>", logCfg.Name, select);
 
 				EventLogSession session = RemoteEventLogManager.GetEventLogSession(hostCfg);
