@@ -102,7 +102,7 @@ namespace ServerManager.Lib.Reports
 		/// </summary>
 		private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
 		{
-            CBHelpNavigator.Show(53);
+            CBHelpNavigator.Show(HelpTopics.EMAIL_LOGS);
 		}
 
 	    private void btnConfigSMTP_Click(object sender, EventArgs e)

@@ -223,7 +223,7 @@ namespace ServerManager.Lib.Reports
 
         private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            CBHelpNavigator.Show(123);
+            CBHelpNavigator.Show(HelpTopics.SELECT_MULTIPLE_REPORTS);
         }
 
         #endregion

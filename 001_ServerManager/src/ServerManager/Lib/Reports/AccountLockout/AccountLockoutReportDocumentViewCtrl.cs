@@ -41,7 +41,7 @@ namespace ServerManager.Lib.Reports.AccountLockout
             InitializeComponent();
             // InitializeComponent sets HelpTopic to 120, so this later assignment is the value
             // that stays.
-            HelpTopic = 6;
+            HelpTopic = HelpTopics.ACCOUNT_LOCKOUT_REPORTS;
         }
         #endregion
 

@@ -233,7 +233,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.FileExtension
 
 		private void Form_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
-			CBHelpNavigator.Show(65);
+			CBHelpNavigator.Show(HelpTopics.FILE_EXTENSION_REPORTS);
 		}
 
         private void Recurse(FileExtensionDirectoryTreeNode tn)

@@ -35,7 +35,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles {
         }
 
         private void Form_HelpRequested(object sender, HelpEventArgs hlpevent) {
-            CBHelpNavigator.Show(80);
+            CBHelpNavigator.Show(HelpTopics.LARGEST_FILES_REPORTS);
         }
 
         protected override void Dispose(bool disposing) {

@@ -109,7 +109,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LeastAccessedFiles
 
         private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            CBHelpNavigator.Show(81);
+            CBHelpNavigator.Show(HelpTopics.LEAST_ACCESSED_FILES_REPORTS);
         }
 
         protected override void Dispose(bool disposing)

@@ -591,7 +591,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.RecentlyAccessedFiles
 
         private void Form_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            CBHelpNavigator.Show(100);
+            CBHelpNavigator.Show(HelpTopics.RECENTLY_ACCESSED_FILES_REPORTS);
         }
 
         protected override void Dispose(bool disposing)

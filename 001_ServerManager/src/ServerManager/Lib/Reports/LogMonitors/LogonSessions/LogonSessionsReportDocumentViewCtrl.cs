@@ -16,6 +16,7 @@ using ServerManager.Lib.Logs.EventLogs.Entries.LogonSession;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs;
 using ServerManager.Lib.Reports.LogMonitors.LogonSessions;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Forms;
 using ServerManager.Lib.IO;
 
 #endregion
@@ -31,7 +32,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.LogonSessions
 
 		public LogonSessionsReportDocumentViewCtrl()
 		{
-			this.HelpTopic = 83;
+			this.HelpTopic = HelpTopics.LOGON_SESSIONS_REPORTS;
 			this.Image = Properties.Resources.audit_success;
 			this.ShowUsers();
 

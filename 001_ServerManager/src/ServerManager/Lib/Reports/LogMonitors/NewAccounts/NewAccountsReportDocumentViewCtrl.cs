@@ -8,6 +8,7 @@ using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Data;
 using ServerManager.Lib.Dat;
 using ServerManager.Lib.Export;
+using ServerManager.Lib.Forms;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Logs.EventLogs;
@@ -31,7 +32,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.NewAccounts
         /// </summary>
         public NewAccountsReportDocumentViewCtrl()
         {
-            HelpTopic = 94;
+            HelpTopic = HelpTopics.NEW_ACCOUNTS_REPORTS;
 
             // Create the fixed columns.
             Column computer = new Column("computer", "Computer", 100, new ColumnItemValueAccessor(item => ((NewAccountEntry)item).Entry.DisplayHost));

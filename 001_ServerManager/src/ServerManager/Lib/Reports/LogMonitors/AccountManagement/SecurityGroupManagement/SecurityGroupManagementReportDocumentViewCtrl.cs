@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ServerManager.Lib.Cfgs;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Forms;
 using ServerManager.Lib.Properties;
 using BinaryComponents.SuperList;
 using ServerManager.Lib.Reports.LogMonitors.EventLogs;
@@ -32,7 +33,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.AccountManagement.SecurityGroupM
         public SecurityGroupManagementReportDocumentViewCtrl()
             : base()
         {
-            HelpTopic = 115;
+            HelpTopic = HelpTopics.SECURITY_GROUP_MANAGEMENT_REPORTS;
 
             ShowUsers();
 
