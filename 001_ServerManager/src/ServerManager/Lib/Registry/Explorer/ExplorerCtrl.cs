@@ -303,7 +303,7 @@ namespace ServerManager.Lib.Registry.Explorer
         private void ExplorerCtrl_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
             // Uses the same topic number as the HelpTopic in RegistryExplorerDocumentViewCtrl.
-            CBHelpNavigator.Show(101);
+            CBHelpNavigator.Show(HelpTopics.REGISTRY_EXPLORER);
         }
 
         private void Copy()

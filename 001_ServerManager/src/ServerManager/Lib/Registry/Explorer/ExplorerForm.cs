@@ -71,7 +71,7 @@ namespace ServerManager.Lib.Registry.Explorer
 
 		private void ExplorerForm_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
-			Lib.Forms.CBHelpNavigator.Show(101);
+			Lib.Forms.CBHelpNavigator.Show(Lib.Forms.HelpTopics.REGISTRY_EXPLORER);
 		}
 	}
 }

@@ -97,7 +97,7 @@ namespace ServerManager.Lib.Registry.Explorer
 
         protected override bool OnF1Pressed()
         {
-            CBHelpNavigator.Show(101);
+            CBHelpNavigator.Show(HelpTopics.REGISTRY_EXPLORER);
             // Returns true to mark F1 as handled.
             return true;
         }

@@ -223,7 +223,7 @@ namespace ServerManager.Lib.Registry.Explorer
 
         private void SearchCriteriaForm_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            CBHelpNavigator.Show(0x65);
+            CBHelpNavigator.Show(HelpTopics.REGISTRY_EXPLORER);
         }
     }
 }
