@@ -83,7 +83,7 @@ namespace ServerManager.Service.Ipc
             {
                 ServerManager.Lib.Templates.DiskMonitors.DiskSpace.NetNameCfg diskMonitorCfg = new ServerManager.Lib.Templates.DiskMonitors.DiskSpace.NetNameCfg(IpcServer.Dats, driveLetter);
 
-                List<MelroNor> nets = diskMonitorCfg.GetConfiguredNetNames(hostCfg, true, null, null);
+                List<MyDriveInfo> nets = diskMonitorCfg.GetConfiguredNetNames(hostCfg, true, null, null);
                 // If no configured drive matches, the code leaves the impersonation scope first
                 // and then throws "Disk not found."
                 if (nets.Count > 0)
@@ -91,7 +91,7 @@ namespace ServerManager.Service.Ipc
                     BinaryWriter bw = GetBinaryWriter(command, commandId);
                     // The count is written as a ushort here too.
                     bw.Write((ushort)nets.Count);
-                    foreach (MelroNor ni in nets)
+                    foreach (MyDriveInfo ni in nets)
                     {
                         ni.SerializeToPacket(bw);
                     }

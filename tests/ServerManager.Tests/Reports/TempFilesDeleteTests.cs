@@ -27,7 +27,7 @@ namespace ServerManager.Tests.Reports
         File.WriteAllText(Path.Combine(sub.FullName, "b.tmp"), "bb");
 
         // The tree as the temporary files scan builds it.
-        var drive = new MelroNor(new Share(temp.FullName));
+        var drive = new MyDriveInfo(new Share(temp.FullName));
         var root = new TempDirectoryTreeNode(data.Dats, drive, temp, false);
         root.AddFileInfo(new FileInfo(Path.Combine(temp.FullName, "a.tmp")));
         var child = new DirectoryTreeNode(data.Dats, drive, temp, sub, false, true);

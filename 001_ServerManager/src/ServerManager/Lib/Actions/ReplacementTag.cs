@@ -1256,14 +1256,14 @@ namespace ServerManager.Lib.Actions
 			if (buf.Contains(MESSAGE))
 				buf = buf.Replace(MESSAGE, item.Message);
 
-			return ReplaceTags(dats, item.MelroNor, item.CBDirectoryInfo, myDirInfo, buf);
+			return ReplaceTags(dats, item.MyDriveInfo, item.CBDirectoryInfo, myDirInfo, buf);
 		}
 
 		/// <summary>
 		/// Drive and directory tags for a report row. myDirInfo may be null, in which case the root
 		/// directory supplies the size and counts.
 		/// </summary>
-		private static string ReplaceTags(Dats dats, MelroNor myDriveInfo, MyDirectoryInfo myRootDirInfo, MyDirectoryInfo myDirInfo, string buf)
+		private static string ReplaceTags(Dats dats, MyDriveInfo myDriveInfo, MyDirectoryInfo myRootDirInfo, MyDirectoryInfo myDirInfo, string buf)
 		{
 			// Size and count tags describe the child directory when one is given, otherwise the
 			// root.

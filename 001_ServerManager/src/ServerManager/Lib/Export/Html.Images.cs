@@ -4,7 +4,7 @@ using System.Drawing;
 using ZedGraph;
 
 using CBFile = ServerManager.Lib.IO.CBFile;
-using MelroNor = ServerManager.Lib.IO.MelroNor;
+using MyDriveInfo = ServerManager.Lib.IO.MyDriveInfo;
 using MyDirectoryInfo = ServerManager.Lib.IO.MyDirectoryInfo;
 using ReplacementTag = ServerManager.Lib.Actions.ReplacementTag;
 using MonitorStates = ServerManager.Lib.Monitors.MonitorStates;
@@ -53,7 +53,7 @@ namespace ServerManager.Lib.Export
             }
             // Image generation runs last because it needs the row buffer with all other tags
             // already filled in.
-            buf = this.GenerateImages(summaryReportItem.Container, item.MelroNor, item.CBDirectoryInfo, mySubDirInfo, buf);
+            buf = this.GenerateImages(summaryReportItem.Container, item.MyDriveInfo, item.CBDirectoryInfo, mySubDirInfo, buf);
             sw.WriteLine(buf);
         }
 
@@ -480,7 +480,7 @@ namespace ServerManager.Lib.Export
 
         #region GenerateImages - Directory Image - used for CBDirInfo Consumption rate cBars
         private string GenerateImages(HostTemplateContainer container,
-		    MelroNor myDriveInfo,
+		    MyDriveInfo myDriveInfo,
 		    MyDirectoryInfo myDirInfo,
 		    MyDirectoryInfo mySubDirInfo,
 		    string buf)

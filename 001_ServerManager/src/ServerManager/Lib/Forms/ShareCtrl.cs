@@ -245,11 +245,11 @@ namespace ServerManager.Lib.Forms
                         throw new Exception("No shares available.");
                 }
 
-                List<MelroNor> myDriveInfos = new List<MelroNor>();
+                List<MyDriveInfo> myDriveInfos = new List<MyDriveInfo>();
 
                 foreach (Share share in sl.Values)
                 {
-                    MelroNor di = new MelroNor(share);
+                    MyDriveInfo di = new MyDriveInfo(share);
 
                     try
                     {
@@ -270,14 +270,14 @@ namespace ServerManager.Lib.Forms
                 //
                 List<DiskTreeNode> listTreeNodes = new List<DiskTreeNode>();
 
-                foreach (MelroNor di in myDriveInfos)
+                foreach (MyDriveInfo di in myDriveInfos)
                     listTreeNodes.Add(new DiskTreeNode(this.dats, di, this.showFiles, this.observer));
 
                 // false sorts before true, so disk shares come first and other shares follow; each
                 // group is ordered by the share's string form.
                 var je =
                      from i in listTreeNodes
-                     orderby !i.MelroNor.Share.IsDiskShare, i.MelroNor.Share.ToString()
+                     orderby !i.MyDriveInfo.Share.IsDiskShare, i.MyDriveInfo.Share.ToString()
                      select i;
 
                 tvw.Nodes.AddRange(je.ToArray<DiskTreeNode>());
@@ -414,12 +414,12 @@ namespace ServerManager.Lib.Forms
         //
         private abstract class FileSystemTreeNode : BaseTreeNode
         {
-            protected MelroNor di;
+            protected MyDriveInfo di;
             protected MyDirectoryInfo myDirInfo;
             protected bool showFiles;
             protected IStatus observer;
 
-            public FileSystemTreeNode(Dats dats, MelroNor di, bool showFiles, IStatus observer)
+            public FileSystemTreeNode(Dats dats, MyDriveInfo di, bool showFiles, IStatus observer)
                 : base(dats)
             {
                 this.di = di;
@@ -450,7 +450,7 @@ namespace ServerManager.Lib.Forms
                 }
             }
 
-            public MelroNor MelroNor
+            public MyDriveInfo MyDriveInfo
             {
                 get { return this.di; }
             }
@@ -547,7 +547,7 @@ namespace ServerManager.Lib.Forms
 
         private class DiskTreeNode : FileSystemTreeNode
         {
-            public DiskTreeNode(Dats dats, MelroNor di, bool showFiles, IStatus observer)
+            public DiskTreeNode(Dats dats, MyDriveInfo di, bool showFiles, IStatus observer)
                 : base(dats, di, showFiles, observer)
             {
                 this.Text = di.Caption;
@@ -654,7 +654,7 @@ namespace ServerManager.Lib.Forms
 
         private class DirectoryTreeNode : FileSystemTreeNode
         {
-            public DirectoryTreeNode(Dats dats, MelroNor myDriveInfo, DirectoryInfo directoryInfo, bool showFiles, IStatus observer)
+            public DirectoryTreeNode(Dats dats, MyDriveInfo myDriveInfo, DirectoryInfo directoryInfo, bool showFiles, IStatus observer)
                 : base(dats, myDriveInfo, showFiles, observer)
             {
                 this.Text = directoryInfo.Name;
@@ -668,7 +668,7 @@ namespace ServerManager.Lib.Forms
             /// The parent is used to build MyDirectoryInfo; RefreshChildren creates nodes only
             /// through this constructor.
             /// </summary>
-            public DirectoryTreeNode(Dats dats, MelroNor myDriveInfo, DirectoryInfo parent, DirectoryInfo directoryInfo, bool showFiles, IStatus observer)
+            public DirectoryTreeNode(Dats dats, MyDriveInfo myDriveInfo, DirectoryInfo parent, DirectoryInfo directoryInfo, bool showFiles, IStatus observer)
                 : base(dats, myDriveInfo, showFiles, observer)
             {
                 this.Text = directoryInfo.Name;

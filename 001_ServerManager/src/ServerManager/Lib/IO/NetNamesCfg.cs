@@ -168,15 +168,15 @@ namespace ServerManager.Lib.IO
 		/// are kept. Access denied propagates; any other failure on a share is only logged and that
 		/// share is left out.
 		/// </summary>
-		public List<MelroNor> GetConfiguredNetNames(HostCfg hostCfg, IStatus observer)
+		public List<MyDriveInfo> GetConfiguredNetNames(HostCfg hostCfg, IStatus observer)
 		{
-			List<MelroNor> melroNorList = new List<MelroNor>();
+			List<MyDriveInfo> myDriveInfoList = new List<MyDriveInfo>();
 			if (!scanAllDiskShares)
 			{
 				foreach (string NetName in netNames)
 				{
 					Share share = new Share(hostCfg, NetName);
-					melroNorList.Add(new MelroNor(share));
+					myDriveInfoList.Add(new MyDriveInfo(share));
 				}
 			}
 			else
@@ -193,21 +193,21 @@ namespace ServerManager.Lib.IO
 					{
 						if (share.IsDiskShare)
 						{
-							MelroNor MelroNor = new MelroNor(share);
-							MelroNor.Scan();
-							if (MelroNor.IsDeviceNotReady)
+							MyDriveInfo myDriveInfo = new MyDriveInfo(share);
+							myDriveInfo.Scan();
+							if (myDriveInfo.IsDeviceNotReady)
 							{
 								if (observer != null)
 									observer.Status(Priority.Debug, string.Format("Ignoring disk '{0}'.  Device not ready.", share.ToString()));
 							}
-							else if (MelroNor.IsReadOnly)
+							else if (myDriveInfo.IsReadOnly)
 							{
 								if (observer != null)
 									observer.Status(Priority.Debug, string.Format("Ignoring read-only disk '{0}'.", share.ToString()));
 							}
 							else
 							{
-								melroNorList.Add(MelroNor);
+								myDriveInfoList.Add(myDriveInfo);
 							}
 						}
 					}
@@ -226,7 +226,7 @@ namespace ServerManager.Lib.IO
 			}
 			// Disk shares sort first because false orders before true; the ties are then ordered
 			// by net name.
-			return melroNorList.OrderBy(i => !i.Share.IsDiskShare).ThenBy(i => i.Share.NetName).ToList();
+			return myDriveInfoList.OrderBy(i => !i.Share.IsDiskShare).ThenBy(i => i.Share.NetName).ToList();
 		}
 
 		public void ClearNetNames()

@@ -34,9 +34,9 @@ namespace ServerManager.Lib.TreeNodes
             else
             {
                 monitorState = GetSavedMonitorState(state, ref toolTip);
-                // The cast assumes this node's userData is always a MelroNor, as
+                // The cast assumes this node's userData is always a MyDriveInfo, as
                 // DiskMonitorTreeNode creates it.
-                imageIndex = ImageIndexHelper.GetDiskImageIndex(monitorState, ((MelroNor)userData).Share.IsDiskShare);
+                imageIndex = ImageIndexHelper.GetDiskImageIndex(monitorState, ((MyDriveInfo)userData).Share.IsDiskShare);
             }
 
             SetImageAndToolTip(imageIndex, toolTip);
@@ -223,7 +223,7 @@ namespace ServerManager.Lib.TreeNodes
 
             // Shares are matched to nodes by NetName, which is also the key each item node is
             // given.
-            List<MelroNor> driveInfos = new List<MelroNor>();
+            List<MyDriveInfo> driveInfos = new List<MyDriveInfo>();
             BaseCollectionMonitorResult result = (BaseCollectionMonitorResult)state.Result;
             if (result.Items.Count > 0)
             {
@@ -231,7 +231,7 @@ namespace ServerManager.Lib.TreeNodes
                 {
                     // When results come from the monitor result, only the key is known, so a Share
                     // is built from that key alone.
-                    driveInfos.Add(new MelroNor(new Share(item.Key)));
+                    driveInfos.Add(new MyDriveInfo(new Share(item.Key)));
                 }
             }
             else
@@ -273,7 +273,7 @@ namespace ServerManager.Lib.TreeNodes
                 if (bcmTN != null)
                 {
                     bool found = false;
-                    foreach (MelroNor cfgDir in driveInfos)
+                    foreach (MyDriveInfo cfgDir in driveInfos)
                     {
                         if (cfgDir.Share.NetName == bcmTN.Key)
                         {
@@ -294,7 +294,7 @@ namespace ServerManager.Lib.TreeNodes
             if (remTNs != null)
                 RemoveNodes(remTNs);
 
-            foreach (MelroNor share in driveInfos)
+            foreach (MyDriveInfo share in driveInfos)
             {
                 if (!ContainsRepresentative(share.Share.NetName))
                 {

@@ -2109,13 +2109,13 @@ namespace ServerManager.Lib.Ipc.Client {
 			}
 		}
 
-		public MelroNor[] GetDiskSpace(HostCfg hostCfg, string netName) {
+		public MyDriveInfo[] GetDiskSpace(HostCfg hostCfg, string netName) {
 			GetDiskSpaceCommand cmd = new GetDiskSpaceCommand(hostCfg, netName);
 			WaitForResponse(cmd);
 			return cmd.Dis;
 		}
 
-		public void OnDiskSpaceReceived(ushort commandId, MelroNor[] dis) {
+		public void OnDiskSpaceReceived(ushort commandId, MyDriveInfo[] dis) {
 			// get the command
 			Command cmd = GetCommand(commandId);
 			GetDiskSpaceCommand cmd2 = cmd as GetDiskSpaceCommand;

@@ -965,14 +965,14 @@ namespace ServerManager.Lib.Ipc.Client
         void RecvDiskSpace()
         {
             ushort count;
-            MelroNor[] driveInfo;
+            MyDriveInfo[] driveInfo;
 
             // The drive count is a ushort, unlike most lists here, which use an Int32 count.
             count = br.ReadUInt16();
-            driveInfo = new MelroNor[count];
+            driveInfo = new MyDriveInfo[count];
 
             for (ushort i = 0; i < count; i++)
-                driveInfo[i] = new MelroNor(br);
+                driveInfo[i] = new MyDriveInfo(br);
 
             this.Session.IpcClient.OnDiskSpaceReceived(commandId, driveInfo);
         }

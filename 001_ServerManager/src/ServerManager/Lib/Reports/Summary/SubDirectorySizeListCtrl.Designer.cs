@@ -401,7 +401,7 @@ namespace ServerManager.Lib.Reports.Summary
 				{
 					if(this.itemResult.CBDirectoryInfo == di)
 					{
-						return this.itemResult.MelroNor.Capacity;
+						return this.itemResult.MyDriveInfo.Capacity;
 					}
 					else
 					{
@@ -435,7 +435,7 @@ namespace ServerManager.Lib.Reports.Summary
 					return;
 				}
 
-				int percent = this.di.GetPercentOf(this.itemResult.MelroNor.Capacity);
+				int percent = this.di.GetPercentOf(this.itemResult.MyDriveInfo.Capacity);
 				SizeCfg cfg;
 				
 				// Check Critical State

@@ -200,7 +200,7 @@ namespace ServerManager.Lib.Reports.Summary
                 displayDirectory = ".\\";
                 // The monitored directory's percentage is taken of the drive capacity;
                 // subdirectories are taken of the monitored directory's size.
-                percent = itemResult.CBDirectoryInfo.GetPercentOf(itemResult.MelroNor.Capacity);
+                percent = itemResult.CBDirectoryInfo.GetPercentOf(itemResult.MyDriveInfo.Capacity);
             }
             else
             {

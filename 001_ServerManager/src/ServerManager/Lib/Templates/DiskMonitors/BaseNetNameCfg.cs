@@ -87,9 +87,9 @@ namespace ServerManager.Lib.Templates.DiskMonitors
         /// is ready, writable and not excluded. A named share that does not exist is left out
         /// when ignoreNetNameNotFoundErrors is set.
         /// </summary>
-        public List<MelroNor> GetConfiguredNetNames(HostCfg hostCfg, bool ignoreNetNameNotFoundErrors, List<string> exclusions, IStatus observer)
+        public List<MyDriveInfo> GetConfiguredNetNames(HostCfg hostCfg, bool ignoreNetNameNotFoundErrors, List<string> exclusions, IStatus observer)
         {
-            List<MelroNor> melroNors = new List<MelroNor>();
+            List<MyDriveInfo> myDriveInfos = new List<MyDriveInfo>();
             if (!string.IsNullOrEmpty(name))
             {
                 Share share = new Share(hostCfg, name);
@@ -100,9 +100,9 @@ namespace ServerManager.Lib.Templates.DiskMonitors
                 }
                 else
                 {
-                    melroNors.Add(new MelroNor(share));
+                    myDriveInfos.Add(new MyDriveInfo(share));
                 }
-                return melroNors;
+                return myDriveInfos;
             }
 
             foreach (Share share in ShareCollection.GetShares(hostCfg.Host))
@@ -118,21 +118,21 @@ namespace ServerManager.Lib.Templates.DiskMonitors
                 }
                 try
                 {
-                    MelroNor melroNor = new MelroNor(share);
-                    melroNor.Scan();
-                    if (melroNor.IsDeviceNotReady)
+                    MyDriveInfo myDriveInfo = new MyDriveInfo(share);
+                    myDriveInfo.Scan();
+                    if (myDriveInfo.IsDeviceNotReady)
                     {
                         if (observer != null)
                             observer.Status(Priority.Debug, string.Format("Ignoring disk '{0}'.  Device not ready.", share.ToString()));
                     }
-                    else if (melroNor.IsReadOnly)
+                    else if (myDriveInfo.IsReadOnly)
                     {
                         if (observer != null)
                             observer.Status(Priority.Debug, string.Format("Ignoring read-only disk '{0}'.", share.ToString()));
                     }
                     else
                     {
-                        melroNors.Add(melroNor);
+                        myDriveInfos.Add(myDriveInfo);
                     }
                 }
                 catch (UnauthorizedAccessException)
@@ -145,7 +145,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors
                         observer.Status(Priority.Debug, string.Format("Unable to scan disk '{0}'.  {1}", share.ToString(), ex.Message));
                 }
             }
-            return melroNors.OrderBy(i => i.Share.NetName).ToList();
+            return myDriveInfos.OrderBy(i => i.Share.NetName).ToList();
         }
 
         /// <summary>

@@ -13,6 +13,6 @@ namespace ServerManager.Lib.Templates.DiskMonitors
     {
         string Name { get; }
 
-        List<MelroNor> GetConfiguredNetNames(HostCfg hostCfg, bool ignoreNetNameNotFoundErrors, List<string> exclusions, IStatus observer);
+        List<MyDriveInfo> GetConfiguredNetNames(HostCfg hostCfg, bool ignoreNetNameNotFoundErrors, List<string> exclusions, IStatus observer);
     }
 }

@@ -95,7 +95,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 
 	public class GetDiskSpaceCommand : HostQueryCommand
 	{
-		public MelroNor[] Dis;
+		public MyDriveInfo[] Dis;
 
 		public GetDiskSpaceCommand(HostCfg hostCfg, string netName) : base(WmiConstants.GET_DISK_SPACE, hostCfg, netName)
 		{

@@ -49,7 +49,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Defrag
 
             foreach (NetNameCfg netNameCfg in typeCfg.NetNameCfgs)
             {
-                foreach (MelroNor di in netNameCfg.GetConfiguredNetNames(hostCfg, typeCfg.IgnoreNetNameNotFoundErrors, typeCfg.Exclusions, this))
+                foreach (MyDriveInfo di in netNameCfg.GetConfiguredNetNames(hostCfg, typeCfg.IgnoreNetNameNotFoundErrors, typeCfg.Exclusions, this))
                 {
                     if (signalStop)
                     {

@@ -315,7 +315,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
                         continue;
 
                     Status(Priority.Debug, string.Format("Scanning '{0}'...", uncPath));
-                    MelroNor drive = new MelroNor(new Share(uncPath));
+                    MyDriveInfo drive = new MyDriveInfo(new Share(uncPath));
                     Execute(result, drive, uncPath);
                 }
             }
@@ -324,7 +324,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
             return result;
         }
 
-        private void Execute(DirectorySizeResult result, MelroNor di, string uncPath)
+        private void Execute(DirectorySizeResult result, MyDriveInfo di, string uncPath)
         {
             try
             {

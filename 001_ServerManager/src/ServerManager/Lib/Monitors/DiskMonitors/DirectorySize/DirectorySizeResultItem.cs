@@ -31,7 +31,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
         public ulong FileCount;
         public ulong SubDirectoryCount;
 
-        public MelroNor MelroNor;
+        public MyDriveInfo MyDriveInfo;
         public MyDirectoryInfo CBDirectoryInfo;
         public List<MyDirectoryInfo> SubDirectories;
 
@@ -63,10 +63,10 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
             : base()
         { }
 
-        public DirectorySizeResultItem(string path, MelroNor melroNor)
+        public DirectorySizeResultItem(string path, MyDriveInfo myDriveInfo)
             : base(path)
         {
-            this.MelroNor = melroNor;
+            this.MyDriveInfo = myDriveInfo;
         }
 
         /// <summary>
@@ -75,17 +75,17 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
         /// <param name="cbDirectoryInfo"></param>
         public void Update(MyDirectoryInfo cbDirectoryInfo)
         {
-            // Requires MelroNor, which only the path constructor sets. SubDirectories is reset
+            // Requires MyDriveInfo, which only the path constructor sets. SubDirectories is reset
             // to an empty list for the caller to fill.
             MonitorState = MonitorStates.OK;
             this.CBDirectoryInfo = cbDirectoryInfo;
 
-            Size = MelroNor.Capacity;
-            UsedSpace = MelroNor.Used;
-            FreeSpace = MelroNor.Free;
+            Size = MyDriveInfo.Capacity;
+            UsedSpace = MyDriveInfo.Used;
+            FreeSpace = MyDriveInfo.Free;
 
-            PercentUsed = MelroNor.PercentUsed;
-            PercentFree = MelroNor.PercentFree;
+            PercentUsed = MyDriveInfo.PercentUsed;
+            PercentFree = MyDriveInfo.PercentFree;
 
             DirectorySize = cbDirectoryInfo.Size;
             FileCount = cbDirectoryInfo.FileCount;
@@ -133,7 +133,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
             {
                 if (MonitorState != MonitorStates.Error)
                 {
-                    MelroNor = new MelroNor(br);
+                    MyDriveInfo = new MyDriveInfo(br);
                     CBDirectoryInfo = new MyDirectoryInfo(br);
                     this.SubDirectories = new List<MyDirectoryInfo>();
                     int count = br.ReadInt32();
@@ -210,7 +210,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
             // reading.
             if (this.MonitorState != MonitorStates.Error)
             {
-                this.MelroNor.SerializeToPacket(bw);
+                this.MyDriveInfo.SerializeToPacket(bw);
                 this.CBDirectoryInfo.SerializeToPacket(bw);
                 bw.Write(this.SubDirectories.Count);
                 foreach (MyDirectoryInfo subDir in this.SubDirectories)

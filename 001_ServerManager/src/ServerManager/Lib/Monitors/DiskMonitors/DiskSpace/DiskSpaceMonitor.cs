@@ -347,7 +347,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DiskSpace
             {
                 foreach (NetNameCfg netNameCfg in typeCfg.NetNameCfgs)
                 {
-                    foreach (MelroNor di in netNameCfg.GetConfiguredNetNames(hostCfg, typeCfg.IgnoreNetNameNotFoundErrors, typeCfg.Exclusions, this))
+                    foreach (MyDriveInfo di in netNameCfg.GetConfiguredNetNames(hostCfg, typeCfg.IgnoreNetNameNotFoundErrors, typeCfg.Exclusions, this))
                     {
                         if (signalStop)
                         {
@@ -364,7 +364,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DiskSpace
             return result;
         }
 
-        private void Execute(DiskSpaceResult result, MelroNor di)
+        private void Execute(DiskSpaceResult result, MyDriveInfo di)
         {
             string netName = di.Share.NetName;
 

@@ -41,7 +41,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DiskSpace
         /// Items built from a live drive reading start in OK state and take the drive's own
         /// percentages.
         /// </summary>
-        public DiskSpaceResultItem(MelroNor di)
+        public DiskSpaceResultItem(MyDriveInfo di)
             : base(di.Share.NetName)
         {
             this.caption = di.Caption;

@@ -408,7 +408,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
 
 						// The server of the currently selected node is used for every item being
 						// deleted.
-						DeleteObjectsImpl impl = new DeleteObjectsImpl(currentNode.MelroNor.Share.Server, itemsToRemove);
+						DeleteObjectsImpl impl = new DeleteObjectsImpl(currentNode.MyDriveInfo.Share.Server, itemsToRemove);
 						BackgroundStatusForm form = new BackgroundStatusForm(impl);
 						form.ShowDialog(this);
 						SetDefaultCursor();

@@ -564,7 +564,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
 							}
 						}
 
-						DeleteObjectsImpl dOI = new DeleteObjectsImpl(fstn.MelroNor.Share.Server, files2Delete);
+						DeleteObjectsImpl dOI = new DeleteObjectsImpl(fstn.MyDriveInfo.Share.Server, files2Delete);
 						BackgroundStatusForm frm_status = new BackgroundStatusForm(dOI);
 						// Runs modally, so RemovedItems is complete before the counts are adjusted
 						// below.

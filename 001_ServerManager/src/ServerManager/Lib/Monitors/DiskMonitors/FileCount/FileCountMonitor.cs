@@ -362,7 +362,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
                     {
                         Status(Logging.Priority.Debug, string.Format("Scanning '{0}'...", path));
 
-                        MelroNor di = new MelroNor(new Share(path));
+                        MyDriveInfo di = new MyDriveInfo(new Share(path));
 
                         Execute(result, di, path);
 
@@ -380,7 +380,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
             return result;
         }
 
-        private void Execute(FileCountResult result, MelroNor di, string path)
+        private void Execute(FileCountResult result, MyDriveInfo di, string path)
         {
             try
             {

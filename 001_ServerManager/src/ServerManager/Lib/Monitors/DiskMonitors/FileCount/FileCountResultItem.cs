@@ -39,7 +39,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
 		{
         }
 
-        public FileCountResultItem(string path, MelroNor di, MyDirectoryInfo myDirInfo)
+        public FileCountResultItem(string path, MyDriveInfo di, MyDirectoryInfo myDirInfo)
             : base(path)
         {
             MonitorState = MonitorStates.OK;

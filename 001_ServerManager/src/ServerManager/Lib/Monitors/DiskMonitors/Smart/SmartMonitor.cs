@@ -331,7 +331,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Smart
 						throw new Exception(CANCELED_MSG);
 
 					// Find net names configured and matching exclusions.
-					foreach (MelroNor drive in netNameCfg.GetConfiguredNetNames(hostCfg, typeCfg.IgnoreNetNameNotFoundErrors, typeCfg.Exclusions, this))
+					foreach (MyDriveInfo drive in netNameCfg.GetConfiguredNetNames(hostCfg, typeCfg.IgnoreNetNameNotFoundErrors, typeCfg.Exclusions, this))
 					{
 						if (this.signalStop)
 							throw new Exception(CANCELED_MSG);

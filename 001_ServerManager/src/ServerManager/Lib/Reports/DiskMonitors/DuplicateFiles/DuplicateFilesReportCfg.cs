@@ -250,11 +250,11 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
                 this.ConfiguredDirectories.Add(share);
 
                 Share shareObj = new Share(share);
-                MelroNor melroNor = new MelroNor(shareObj);
+                MyDriveInfo myDriveInfo = new MyDriveInfo(shareObj);
                 if (this.calculateSizeOnDisk)
                 {
                     if (logVerbose) Status(Priority.Info, string.Format("Retrieving disk block size.  Share: {0}", share));
-                    melroNor.ScanBlockSize(Dats);
+                    myDriveInfo.ScanBlockSize(Dats);
                 }
 
                 // The scan runs under the credentials stored for the share's server.
@@ -263,7 +263,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
                     try
                     {
                         DirectoryInfo di = new DirectoryInfo(share);
-                        this.Recurse(di, true, false, melroNor.BlockSize);
+                        this.Recurse(di, true, false, myDriveInfo.BlockSize);
 
                         // remove initial record if only one record exists (no duplicates)
                         foreach (KeyValuePair<MyDuplicateFileInfo, int> kvp in initialHash)
@@ -282,7 +282,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
                         // here frees it before the second pass allocates file objects.
                         GC.Collect();
 
-                        this.Recurse(di, false, false, melroNor.BlockSize);
+                        this.Recurse(di, false, false, myDriveInfo.BlockSize);
                         GC.Collect();
                     }
                     catch (Exception e)

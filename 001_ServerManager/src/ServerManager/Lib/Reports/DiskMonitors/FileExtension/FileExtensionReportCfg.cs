@@ -155,7 +155,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.FileExtension
         ConfiguredDirectories.Add(dir);
 
         ServerManager.Lib.IO.Share share = new ServerManager.Lib.IO.Share(dir);
-        MelroNor drive = new MelroNor(share);
+        MyDriveInfo drive = new MyDriveInfo(share);
 
         // Block size is only fetched when size on disk is requested.
         if( calculateSizeOnDisk)

@@ -185,7 +185,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
         ConfiguredDirectories.Add(dir);
 
         ServerManager.Lib.IO.Share share = new ServerManager.Lib.IO.Share(dir);
-        MelroNor drive = new MelroNor(share);
+        MyDriveInfo drive = new MyDriveInfo(share);
 
         // Block size is only fetched when size on disk is wanted. Otherwise the drive's default
         // BlockSize is used.

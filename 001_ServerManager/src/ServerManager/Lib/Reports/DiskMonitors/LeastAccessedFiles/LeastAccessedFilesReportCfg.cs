@@ -218,7 +218,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LeastAccessedFiles
 
                 ConfiguredDirectories.Add(dir);
                 Share s = new Share(dir);
-                MelroNor di = new MelroNor(s);
+                MyDriveInfo di = new MyDriveInfo(s);
 
                 // The block size is scanned only when size on disk is wanted. Otherwise
                 // di.BlockSize is passed on as it is.

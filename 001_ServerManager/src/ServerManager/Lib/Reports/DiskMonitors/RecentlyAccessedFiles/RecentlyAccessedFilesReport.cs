@@ -307,7 +307,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.RecentlyAccessedFiles
                 ConfiguredDirectories.Add(cd);
 
                 Share share = new Share(cd);
-                MelroNor di = new MelroNor(share);
+                MyDriveInfo di = new MyDriveInfo(share);
 
                 if (calculateSizeOnDisk)
                 {
@@ -315,7 +315,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.RecentlyAccessedFiles
                     {
                         Status(Priority.Info, string.Format("Retrieving disk block size.  Share: {0}", cd));
                     }
-                    // When size on disk is off, di.BlockSize is passed as MelroNor left it.
+                    // When size on disk is off, di.BlockSize is passed as MyDriveInfo left it.
                     di.ScanBlockSize(Dats);
                 }
 

@@ -41,8 +41,8 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.Recursion
             this.treeNode = treeNode;
             // Read on the UI thread; the worker only touches these copies.
             this.rootPath = treeNode.MyDirectoryInfo.AccessPath;
-            this.server = treeNode.MelroNor.Share.Server;
-            this.blockSize = treeNode.MelroNor.BlockSize;
+            this.server = treeNode.MyDriveInfo.Share.Server;
+            this.blockSize = treeNode.MyDriveInfo.BlockSize;
         }
 
         public override Icon Icon

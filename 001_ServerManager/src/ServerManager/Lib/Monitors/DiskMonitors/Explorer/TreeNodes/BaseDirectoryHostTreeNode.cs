@@ -82,7 +82,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
 				// children.
 				if (!ContainsRepresentative(uncPath))
 				{
-					MelroNor driveInfo = new MelroNor(new Share(uncPath));
+					MyDriveInfo driveInfo = new MyDriveInfo(new Share(uncPath));
 
 					// Block-size scanning is per drive and only done when the user asked for size
 					// on disk.

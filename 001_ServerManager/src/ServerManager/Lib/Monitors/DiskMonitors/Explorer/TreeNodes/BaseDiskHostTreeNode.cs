@@ -30,7 +30,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         public override void RefreshChildren()
         {
             List<BaseDiskMonitorDiskItemTreeNode> list = null;
-			List<MelroNor> diskInfos = new List<MelroNor>();
+			List<MyDriveInfo> diskInfos = new List<MyDriveInfo>();
 
             var result = (BaseCollectionMonitorResult)state.Result;
 
@@ -42,7 +42,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
 					// path becomes \\srv\d$.
 					string uncPath = string.Format(@"\\{0}\{1}", container.HostCfg.Name, item.Key);
 
-					diskInfos.Add(new MelroNor(new Share(uncPath)));
+					diskInfos.Add(new MyDriveInfo(new Share(uncPath)));
                 }
             }
 			else
@@ -79,7 +79,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
 				}
 			}
 
-            foreach (MelroNor driveInfo in diskInfos)
+            foreach (MyDriveInfo driveInfo in diskInfos)
             {
                 if (!ContainsRepresentative(driveInfo.Share.NetName))
                 {
@@ -126,7 +126,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
                 if (itemNode != null)
                 {
 					bool found = false;
-					foreach (MelroNor driveInfo in diskInfos)
+					foreach (MyDriveInfo driveInfo in diskInfos)
 					{
 						// Compared against the node's Key, which must equal the net name it was
 						// created with for the node to survive.

@@ -13,7 +13,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         protected BaseCollectionMonitorStateDat state;
 
         protected BaseDiskMonitorDirectoryItemTreeNode(
-            MelroNor driveInfo,
+            MyDriveInfo driveInfo,
             DirectoryInfo dirInfo,
             HostTemplateContainer container,
             string uncPath,

@@ -24,7 +24,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         #region Constructors (1) 
 
         public BaseDiskMonitorDiskItemTreeNode(
-            MelroNor di,
+            MyDriveInfo di,
             HostTemplateContainer container,
             string netName,
             BaseCollectionMonitorStateDat state)

@@ -16,7 +16,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         #region Constructors (1) 
 
         public DirectorySizeTreeNode(
-            MelroNor driveInfo,
+            MyDriveInfo driveInfo,
             DirectoryInfo dirInfo,
             HostTemplateContainer container,
             string uncPath,

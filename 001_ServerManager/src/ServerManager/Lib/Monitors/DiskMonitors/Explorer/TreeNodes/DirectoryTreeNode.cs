@@ -23,12 +23,12 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         /// Convenience overload: adds a placeholder child so the node shows an expander, and makes
         /// no network calls when building MyDirectoryInfo.
         /// </summary>
-        public DirectoryTreeNode( Dats dats, MelroNor myDriveInfo, DirectoryInfo directoryInfo )
+        public DirectoryTreeNode( Dats dats, MyDriveInfo myDriveInfo, DirectoryInfo directoryInfo )
             : this( dats, myDriveInfo, directoryInfo, true, false )
         {
         }
 
-        public DirectoryTreeNode(Dats dats, MelroNor myDriveInfo, DirectoryInfo parent, DirectoryInfo directoryInfo)
+        public DirectoryTreeNode(Dats dats, MyDriveInfo myDriveInfo, DirectoryInfo parent, DirectoryInfo directoryInfo)
             : this(dats, myDriveInfo, parent, directoryInfo, true, false)
         {
         }
@@ -37,7 +37,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         /// Protected so only subclasses such as TempDirectoryTreeNode can choose the placeholder
         /// and network-call flags.
         /// </summary>
-        protected DirectoryTreeNode( Dats dats, MelroNor myDriveInfo, DirectoryInfo directoryInfo, bool addEmptyNode, bool makeNetworkCalls )
+        protected DirectoryTreeNode( Dats dats, MyDriveInfo myDriveInfo, DirectoryInfo directoryInfo, bool addEmptyNode, bool makeNetworkCalls )
             : base( dats, myDriveInfo, addEmptyNode )
         {
             Text = directoryInfo.Name;
@@ -47,7 +47,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
             SetImage();
         }
 
-        public DirectoryTreeNode(Dats dats, MelroNor myDriveInfo, DirectoryInfo parent, DirectoryInfo directoryInfo, bool addEmptyNode, bool makeNetworkCalls)
+        public DirectoryTreeNode(Dats dats, MyDriveInfo myDriveInfo, DirectoryInfo parent, DirectoryInfo directoryInfo, bool addEmptyNode, bool makeNetworkCalls)
             : base(dats, myDriveInfo, addEmptyNode)
         {
             Text = directoryInfo.Name;
@@ -61,7 +61,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         /// child, so the copy starts without children.
         /// </summary>
         public DirectoryTreeNode(DirectoryTreeNode src)
-            : base(src.Dats, src.MelroNor, false)
+            : base(src.Dats, src.MyDriveInfo, false)
         {
             Text = src.Text;
             ImageIndex = src.ImageIndex;
@@ -297,7 +297,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
     /// </summary>
     public class TempDirectoryTreeNode : DirectoryTreeNode
     {
-        public TempDirectoryTreeNode(Dats dats, MelroNor myDriveInfo, DirectoryInfo directoryInfo, bool addEmptyNode)
+        public TempDirectoryTreeNode(Dats dats, MyDriveInfo myDriveInfo, DirectoryInfo directoryInfo, bool addEmptyNode)
             : base(dats, myDriveInfo, directoryInfo, addEmptyNode, true)
         {
             Text = directoryInfo.FullName;

@@ -12,7 +12,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         #region Constructors (1) 
 
         public DirectoryWatcherTreeNode(
-            MelroNor driveInfo,
+            MyDriveInfo driveInfo,
             DirectoryInfo dirInfo,
             HostTemplateContainer container,
             string uncPath,

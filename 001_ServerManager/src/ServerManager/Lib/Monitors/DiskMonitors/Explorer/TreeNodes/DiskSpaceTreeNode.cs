@@ -15,7 +15,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         #region Constructors (1) 
 
         public DiskSpaceTreeNode(
-            MelroNor driveInfo,
+            MyDriveInfo driveInfo,
             HostTemplateContainer container,
             string netName,
             BaseCollectionMonitorStateDat state)

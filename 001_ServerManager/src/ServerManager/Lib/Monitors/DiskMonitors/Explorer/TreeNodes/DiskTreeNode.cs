@@ -14,7 +14,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
     {
         protected HostTemplateContainer container;
 
-        public DiskTreeNode( Dats dats, MelroNor di )
+        public DiskTreeNode( Dats dats, MyDriveInfo di )
             : base( dats, di, true )
         {
             Text = di.Caption;

@@ -15,7 +15,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         #region Constructors (1) 
 
         public FileCountTreeNode(
-            MelroNor driveInfo,
+            MyDriveInfo driveInfo,
             DirectoryInfo dirInfo,
             HostTemplateContainer container,
             string uncPath,

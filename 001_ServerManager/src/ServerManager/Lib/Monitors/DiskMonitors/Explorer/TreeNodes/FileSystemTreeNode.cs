@@ -20,7 +20,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
     /// </summary>
     public abstract class FileSystemTreeNode : BaseTreeNode
     {
-        protected MelroNor di;
+        protected MyDriveInfo di;
         protected MyDirectoryInfo myDirectoryInfo;
         protected bool recursed;
         protected List<MyFileInfo> myFileInfos;
@@ -29,7 +29,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
         /// The placeholder child lets the tree draw an expander before the real children are
         /// loaded.
         /// </summary>
-        public FileSystemTreeNode( Dats dats, MelroNor di, bool addEmptyNode )
+        public FileSystemTreeNode( Dats dats, MyDriveInfo di, bool addEmptyNode )
         {
             this.dats = dats;
             this.di = di;
@@ -100,7 +100,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.TreeNodes
             get { return di.PercentUsed; }
         }
 
-        public MelroNor MelroNor
+        public MyDriveInfo MyDriveInfo
         {
             get { return di; }
         }

@@ -121,7 +121,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.EventLog.Backup
             foreach (string p in paths)
             {
                 DirectoryInfo di = new DirectoryInfo(p);
-                rootNode = new DirectoryTreeNode(dats, new IO.MelroNor(new IO.Share(di.FullName)), di);
+                rootNode = new DirectoryTreeNode(dats, new IO.MyDriveInfo(new IO.Share(di.FullName)), di);
                 rootNodes.Add(rootNode);
             }
 

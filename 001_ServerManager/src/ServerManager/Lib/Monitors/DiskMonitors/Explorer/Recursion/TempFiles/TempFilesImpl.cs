@@ -92,7 +92,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.Recursion.TempFiles
                             t.ReportProgress(0, new LogMessage(Priority.Warning, string.Format("{0}: not found.", tempDirectory.AccessPath)));
                             continue;
                         }
-                        MelroNor driveInfo = new MelroNor(new Share(tempDirectory.AccessPath));
+                        MyDriveInfo driveInfo = new MyDriveInfo(new Share(tempDirectory.AccessPath));
                         TempDirectoryTreeNode node = new TempDirectoryTreeNode(hostCfg.Dats, driveInfo, dir, false);
                         Scan(node, dir, driveInfo);
                         tempDirectory.MyDirectoryInfo = node.MyDirectoryInfo;
@@ -111,7 +111,7 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer.Recursion.TempFiles
         /// with those of the whole sub-tree; a directory that cannot be read is reported and
         /// counts as empty.
         /// </summary>
-        private void Scan(FileSystemTreeNode node, DirectoryInfo dir, MelroNor driveInfo)
+        private void Scan(FileSystemTreeNode node, DirectoryInfo dir, MyDriveInfo driveInfo)
         {
             t.ReportProgress(0, new LogMessage(Priority.Debug, dir.FullName));
             MyDirectoryInfo info = node.MyDirectoryInfo;

@@ -14,10 +14,10 @@ namespace ServerManager.Lib.IO
 {
 	/// <summary>
 	/// This class is use to store and accumulate data
-	/// MelroNor stores an error from Scan in its Exception
+	/// MyDriveInfo stores an error from Scan in its Exception
 	/// member var before passing it on.
 	/// </summary>
-	public class MelroNor : IKeyCaptionPair
+	public class MyDriveInfo : IKeyCaptionPair
 	{
 		/// <summary>
 		/// Read-only bit in the file system flags from GetVolumeInformation.
@@ -92,7 +92,7 @@ namespace ServerManager.Lib.IO
         [DllImport("kernel32.dll", EntryPoint = "GetLastError")]
         public static extern int GetLastError();
 
-		public MelroNor(Share share) {
+		public MyDriveInfo(Share share) {
 			this.share = share;
 		}
 
@@ -100,7 +100,7 @@ namespace ServerManager.Lib.IO
         /// Field order must match SerializeToPacket exactly. The share is rebuilt from its ToString
         /// text, so a remark is not carried across.
         /// </summary>
-        public MelroNor(BinaryReader br) {
+        public MyDriveInfo(BinaryReader br) {
             share = new Share(br.ReadString());
             isScanned = br.ReadBoolean();
             dataIsValid = br.ReadBoolean();
