@@ -131,7 +131,7 @@ namespace ServerManager.Service
         {
             // For example, an entry assembly named Foo logs to Foo.log under the common
             // application data folder.
-            get { return string.Format(@"{0}\{1}.log", Lib.IO.RenneNor.CommonApplicationDataPath, Assembly.GetEntryAssembly().GetName().Name); }
+            get { return string.Format(@"{0}\{1}.log", Lib.IO.FileSystemHelper.CommonApplicationDataPath, Assembly.GetEntryAssembly().GetName().Name); }
         }
 
         /// <summary>
@@ -541,7 +541,7 @@ namespace ServerManager.Service
                 Exception e = (Exception)args.ExceptionObject;
                 // Written to its own file, separate from the main log, and appended with a fixed
                 // en-US timestamp format.
-                string outputFileName = string.Format(@"{0}\UnhandledException.log", Lib.IO.RenneNor.CommonApplicationDataPath);
+                string outputFileName = string.Format(@"{0}\UnhandledException.log", Lib.IO.FileSystemHelper.CommonApplicationDataPath);
                 DateTime dt = System.DateTime.Now;
                 CultureInfo provider = new CultureInfo("en-US");
                 string strToWrite = string.Format("<{0}> {1} {2}\r\n{3}", Priority.Error, dt.ToString("MM/dd/yyyy HH:mm:ss", provider), e.Message, e.StackTrace);

@@ -67,7 +67,7 @@ namespace ServerManager.Service
     {
       try
       {
-        RenneNor.Initialize();
+        FileSystemHelper.Initialize();
         new Program(args);
       }
       catch (Exception ex)

@@ -28,7 +28,7 @@ namespace ServerManager
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
 
-                RenneNor.Initialize();
+                FileSystemHelper.Initialize();
                 // commandline parameters
                 if (args != null)
                 {
@@ -46,16 +46,16 @@ namespace ServerManager
                 }
                 // The log goes into the user data folder before that folder is created below, so
                 // the start relies on Logger or an existing folder.
-                Logger.Start(String.Format("{0}\\{1}.log", RenneNor.UserApplicationDataPath, Assembly.GetEntryAssembly().GetName().Name));
+                Logger.Start(String.Format("{0}\\{1}.log", FileSystemHelper.UserApplicationDataPath, Assembly.GetEntryAssembly().GetName().Name));
                 // Trimmed on every start so the log does not grow without bound.
                 Logger.TruncateLogFile();
-                if (!Directory.Exists(RenneNor.CommonApplicationDataPath))
+                if (!Directory.Exists(FileSystemHelper.CommonApplicationDataPath))
                 {
-                    Directory.CreateDirectory(RenneNor.CommonApplicationDataPath);
+                    Directory.CreateDirectory(FileSystemHelper.CommonApplicationDataPath);
                 }
-                if (!Directory.Exists(RenneNor.UserApplicationDataPath))
+                if (!Directory.Exists(FileSystemHelper.UserApplicationDataPath))
                 {
-                    Directory.CreateDirectory(RenneNor.UserApplicationDataPath);
+                    Directory.CreateDirectory(FileSystemHelper.UserApplicationDataPath);
                 }
 
                 // Settings load only after the folders exist.

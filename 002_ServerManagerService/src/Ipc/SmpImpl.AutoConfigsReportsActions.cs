@@ -418,15 +418,15 @@ namespace ServerManager.Service.Ipc {
         }
 
         private void GetHtmlTemplateFiles() {
-            GetFiles(RenneNor.CustomHtmlTemplatePath);
+            GetFiles(FileSystemHelper.CustomHtmlTemplatePath);
         }
 
         private void AddHtmlTemplateFile() {
-            AddFile(RenneNor.CustomHtmlTemplatePath);
+            AddFile(FileSystemHelper.CustomHtmlTemplatePath);
         }
 
         private void DeleteHtmlTemplateFile() {
-            DeleteFile(RenneNor.CustomHtmlTemplatePath);
+            DeleteFile(FileSystemHelper.CustomHtmlTemplatePath);
         }
 
         private void GetHtmlTemplateFile() {
@@ -435,7 +435,7 @@ namespace ServerManager.Service.Ipc {
             string fileName = br.ReadString();
             // isCustom selects between the custom template folder and the built-in one. Either way
             // the name is confined to the chosen folder.
-            string completeFileName = GetFileNameInFolder(isCustom ? RenneNor.CustomHtmlTemplatePath : RenneNor.HtmlTemplatePath, fileName);
+            string completeFileName = GetFileNameInFolder(isCustom ? FileSystemHelper.CustomHtmlTemplatePath : FileSystemHelper.HtmlTemplatePath, fileName);
             BinaryWriter bw = GetBinaryWriter();
             bw.Write(fileName);
             using (FileStream s = new FileStream(completeFileName, FileMode.Open, FileAccess.Read)) {

@@ -563,13 +563,13 @@ namespace ServerManager.Service.Ipc
             Logger.Log(Priority.Info, string.Format("[Licensing] MAC address '{0}' retrieved.", (object)hostMac));
             // The license folder is created before Register is called, because Register is given
             // this path.
-            if (!Directory.Exists(RenneNor.LicensePath))
-                Directory.CreateDirectory(RenneNor.LicensePath);
+            if (!Directory.Exists(FileSystemHelper.LicensePath))
+                Directory.CreateDirectory(FileSystemHelper.LicensePath);
             
             Logger.Log(Priority.Info, "[Licensing] Calling service...");
             // Register and SetNodeCount may report a grace period instead of failing. That case is
             // passed to Status so it reaches the session.
-            ITALicense license = DalleTra.Licensing.Register(serial, email, hostMac, domain, hostName, RenneNor.LicensePath);
+            ITALicense license = DalleTra.Licensing.Register(serial, email, hostMac, domain, hostName, FileSystemHelper.LicensePath);
             if (license.IsInGracePeriod)
                 Status(Priority.Info, string.Format("[Licensing] Grace Period.  Serial Number: '{0}'", (object)license.SerialNumber));
             FileInfo fileInfo1 = new FileInfo(Assembly.GetEntryAssembly().Location);

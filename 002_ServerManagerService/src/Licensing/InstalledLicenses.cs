@@ -91,7 +91,7 @@ namespace ServerManager.Service.Licensing
 
             Items.Clear();
             demoExpired = false;
-            DirectoryInfo dirInfo = new DirectoryInfo(RenneNor.LicensePath);
+            DirectoryInfo dirInfo = new DirectoryInfo(FileSystemHelper.LicensePath);
             if (dirInfo.Exists)
             {
                 foreach (FileInfo fi in dirInfo.GetFiles("*.xml"))

@@ -559,12 +559,12 @@ namespace ServerManager.Forms
 
         private void BackupConfiguration()
         {
-            RenneNor.BackupDatFiles(this);
+            FileSystemHelper.BackupDatFiles(this);
         }
 
         private void RestoreConfiguration()
         {
-            if (RenneNor.RestoreDatFiles(this))
+            if (FileSystemHelper.RestoreDatFiles(this))
             {            
                 SetWaitCursor();
                 try

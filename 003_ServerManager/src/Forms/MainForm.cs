@@ -54,7 +54,7 @@ namespace ServerManager.Forms
         /// </summary>
         private void EvriVioToSMUpgrade()
         {
-            DirectoryInfo defDirInfo = new DirectoryInfo(RenneNor.LegacyCommonApplicationDataPath);
+            DirectoryInfo defDirInfo = new DirectoryInfo(FileSystemHelper.LegacyCommonApplicationDataPath);
 
             if (defDirInfo.Exists)
             {
@@ -78,7 +78,7 @@ namespace ServerManager.Forms
                     // The .dat, state and license files already in the new folders are deleted
                     // first, because File.Move throws when the destination file already exists.
                     // The legacy copies then replace them.
-                    DirectoryInfo cadDirInfo = new DirectoryInfo(RenneNor.CommonApplicationDataPath);
+                    DirectoryInfo cadDirInfo = new DirectoryInfo(FileSystemHelper.CommonApplicationDataPath);
 
                     if (cadDirInfo.Exists)
                     {
@@ -88,7 +88,7 @@ namespace ServerManager.Forms
                         }
                     }
 
-                    DirectoryInfo spDirInfo = new DirectoryInfo(RenneNor.StatePath);
+                    DirectoryInfo spDirInfo = new DirectoryInfo(FileSystemHelper.StatePath);
 
                     if (spDirInfo.Exists)
                     {
@@ -98,7 +98,7 @@ namespace ServerManager.Forms
                         }
                     }
 
-                    DirectoryInfo sLdirInfo = new DirectoryInfo(RenneNor.LicensePath);
+                    DirectoryInfo sLdirInfo = new DirectoryInfo(FileSystemHelper.LicensePath);
 
                     if (sLdirInfo.Exists)
                     {
@@ -121,7 +121,7 @@ namespace ServerManager.Forms
                     }
 
                     // If there are existing Common Application Data files for State, move those files into the new location:
-                    DirectoryInfo sPDirInfo = new DirectoryInfo(RenneNor.LegacyStatePath);
+                    DirectoryInfo sPDirInfo = new DirectoryInfo(FileSystemHelper.LegacyStatePath);
 
                     if (sPDirInfo.Exists)
                     {
@@ -144,7 +144,7 @@ namespace ServerManager.Forms
                     }
 
                     // If there are existing Common Application Data files for License, move those files into the new location:
-                    DirectoryInfo l4DirInfo = new DirectoryInfo(RenneNor.LegacyLicensePath);
+                    DirectoryInfo l4DirInfo = new DirectoryInfo(FileSystemHelper.LegacyLicensePath);
 
                     if (l4DirInfo.Exists)
                     {
@@ -211,8 +211,8 @@ namespace ServerManager.Forms
                 // teardown does not overwrite the user's saved toolbar and dock arrangement.
                 if (!(Disposing))
                 {
-                    barManager.SaveBarLayoutToFile(RenneNor.UserApplicationDataPath + "\\Toolbar4.xml", false);
-                    dockManager.SaveToolWindowLayoutToFile(RenneNor.UserApplicationDataPath + "\\DockManager2.xml");
+                    barManager.SaveBarLayoutToFile(FileSystemHelper.UserApplicationDataPath + "\\Toolbar4.xml", false);
+                    dockManager.SaveToolWindowLayoutToFile(FileSystemHelper.UserApplicationDataPath + "\\DockManager2.xml");
                 }
             }
             catch (Exception exc)

@@ -219,7 +219,7 @@ namespace ServerManager.Tests.History
     {
       dir = Path.Combine(Path.GetTempPath(), "history-" + Guid.NewGuid().ToString("N"));
       foreach (string field in new[] { "commonApplicationDataPath", "userApplicationDataPath" })
-        typeof(RenneNor).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, dir);
+        typeof(FileSystemHelper).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, dir);
       try
       {
         var local = new Dats();
@@ -242,7 +242,7 @@ namespace ServerManager.Tests.History
       }
       finally
       {
-        RenneNor.Initialize();
+        FileSystemHelper.Initialize();
       }
     }
 

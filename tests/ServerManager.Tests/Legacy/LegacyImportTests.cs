@@ -37,16 +37,16 @@ namespace ServerManager.Tests.Legacy
     {
       legacy = Path.Combine(dir, "legacy");
       Directory.CreateDirectory(legacy);
-      // RenneNor has no setter for its data folders: point them at the temp folder.
+      // FileSystemHelper has no setter for its data folders: point them at the temp folder.
       foreach (string field in new[] { "commonApplicationDataPath", "userApplicationDataPath" })
-        typeof(RenneNor).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Path.Combine(dir, "sm"));
+        typeof(FileSystemHelper).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Path.Combine(dir, "sm"));
       foreach (LegacyApplication app in new[] { LegacyApplication.ISM, LegacyApplication.DM, LegacyApplication.LM })
         SM.Dat.BaseDat.SetDirectory(app, legacy);
     }
 
     public void Dispose()
     {
-      RenneNor.Initialize();
+      FileSystemHelper.Initialize();
       Directory.Delete(dir, true);
     }
 

@@ -215,7 +215,7 @@ namespace ServerManager.Tests.Monitors
             {
                 string log = Path.Combine(t.Dir, "app.log");
                 File.WriteAllText(log, "one\n");
-                Assert.Equal(new[] { log }, BaseMaskCfg.GetMatchingFiles(t.AddHost(), RenneNor.GetGenericUncPath(log), false));
+                Assert.Equal(new[] { log }, BaseMaskCfg.GetMatchingFiles(t.AddHost(), FileSystemHelper.GetGenericUncPath(log), false));
             }
         }
 

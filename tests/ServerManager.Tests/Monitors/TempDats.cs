@@ -10,7 +10,7 @@ using ServerManager.Lib.Templates;
 namespace ServerManager.Tests.Monitors
 {
     /// <summary>
-    /// The service's stores (Dats) in a temp folder: RenneNor's data folders are pointed there
+    /// The service's stores (Dats) in a temp folder: FileSystemHelper's data folders are pointed there
     /// before the stores open their files (MONO_IOMAP=all maps the backslashes of their paths).
     /// </summary>
     internal sealed class TempDats : IDisposable
@@ -18,7 +18,7 @@ namespace ServerManager.Tests.Monitors
         public readonly string Dir;
         public readonly Dats Dats;
         private static readonly FieldInfo[] Paths = Array.ConvertAll(new[] { "commonApplicationDataPath", "userApplicationDataPath", "legacyCommonApplicationDataPath", "legacyUserApplicationDataPath" },
-            f => typeof(RenneNor).GetField(f, BindingFlags.NonPublic | BindingFlags.Static));
+            f => typeof(FileSystemHelper).GetField(f, BindingFlags.NonPublic | BindingFlags.Static));
         private readonly object[] saved = new object[4];
 
         public TempDats()

@@ -37,10 +37,10 @@ namespace ServerManager.Tests.Reports
 
     private readonly object common, user;
 
-    // Points one of RenneNor's data folders at the given folder; answers the folder it had.
+    // Points one of FileSystemHelper's data folders at the given folder; answers the folder it had.
     private static object SetDataPath(string field, object value)
     {
-      var f = typeof(RenneNor).GetField(field, BindingFlags.NonPublic | BindingFlags.Static);
+      var f = typeof(FileSystemHelper).GetField(field, BindingFlags.NonPublic | BindingFlags.Static);
       object old = f.GetValue(null);
       f.SetValue(null, value);
       return old;

@@ -13,7 +13,7 @@ using ServerManager.Service.Ipc;
 namespace ServerManager.Tests.Service
 {
     /// <summary>
-    /// Points the common and the user data folder (RenneNor) at a temp folder for one test, so the Dats,
+    /// Points the common and the user data folder (FileSystemHelper) at a temp folder for one test, so the Dats,
     /// Config.xml and the log repository of the service are written there; afterwards the folders are set back and it is deleted.
     /// </summary>
     public sealed class ServiceDataFolder : IDisposable
@@ -22,8 +22,8 @@ namespace ServerManager.Tests.Service
 
         private static readonly FieldInfo[] fields =
         {
-            typeof(RenneNor).GetField("commonApplicationDataPath", BindingFlags.Static | BindingFlags.NonPublic),
-            typeof(RenneNor).GetField("userApplicationDataPath", BindingFlags.Static | BindingFlags.NonPublic),
+            typeof(FileSystemHelper).GetField("commonApplicationDataPath", BindingFlags.Static | BindingFlags.NonPublic),
+            typeof(FileSystemHelper).GetField("userApplicationDataPath", BindingFlags.Static | BindingFlags.NonPublic),
         };
         private readonly object[] previous = new object[fields.Length];
 

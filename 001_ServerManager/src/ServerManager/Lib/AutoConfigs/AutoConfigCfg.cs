@@ -436,7 +436,7 @@ namespace ServerManager.Lib.AutoConfigs
 		/// </summary>
 		public static string GetStateFileName(uint autoConfigId)
 		{
-			return string.Format(@"{0}\State\auto-configurator-{1}.state", RenneNor.CommonApplicationDataPath, autoConfigId);
+			return string.Format(@"{0}\State\auto-configurator-{1}.state", FileSystemHelper.CommonApplicationDataPath, autoConfigId);
 		}
 
 		/// <summary>

@@ -375,7 +375,7 @@ namespace ServerManager.Lib.AutoConfigs
         {
             get
             {
-                return RenneNor.UserApplicationDataPath + @"\AutoConfigHistoryListViewCtrl.xml";
+                return FileSystemHelper.UserApplicationDataPath + @"\AutoConfigHistoryListViewCtrl.xml";
             }
         }
 

@@ -461,7 +461,7 @@ namespace ServerManager.Lib.Dat
                 actionCfg = AddAction(ActionTypes.Sound, desktopGroup);
                 ((SoundCfg)(actionCfg.BaseCfg)).AddHost(hostCfg);
                 // Its sample sound ships beside the programs and is played from the data folder.
-                string shippedWav = RenneNor.InstallDirectory + @"\Sounds\alert.wav", alertWav = SoundCfg.SoundDataPath + @"\alert.wav";
+                string shippedWav = FileSystemHelper.InstallDirectory + @"\Sounds\alert.wav", alertWav = SoundCfg.SoundDataPath + @"\alert.wav";
                 if (System.IO.File.Exists(shippedWav) && !System.IO.File.Exists(alertWav)) { Directory.CreateDirectory(SoundCfg.SoundDataPath); System.IO.File.Copy(shippedWav, alertWav); }
 
                 actionCfg = AddAction(ActionTypes.MessageBox, desktopGroup);

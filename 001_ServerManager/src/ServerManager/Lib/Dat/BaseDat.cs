@@ -82,7 +82,7 @@ namespace ServerManager.Lib.Dat
         {
             this.dats = dats;
             this.fileName = isFullPath ? fileName
-                : Path.Combine(isCommon ? RenneNor.CommonApplicationDataPath : RenneNor.UserApplicationDataPath, fileName);
+                : Path.Combine(isCommon ? FileSystemHelper.CommonApplicationDataPath : FileSystemHelper.UserApplicationDataPath, fileName);
 
             if (File.Exists(this.fileName))
             {

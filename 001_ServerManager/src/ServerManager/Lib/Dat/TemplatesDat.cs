@@ -1058,9 +1058,9 @@ namespace ServerManager.Lib.Dat {
                 FileConsolidationTemplateCfg fileConsolidationCfg = (FileConsolidationTemplateCfg)cfg.BaseCfg;
                 // This backs up the application's own *.dat files into a single compressed zip,
                 // and keeps the backups for 30 days.
-                fileConsolidationCfg.DirectoriesCfg.AddDirectory(RenneNor.CommonApplicationDataPath);
+                fileConsolidationCfg.DirectoriesCfg.AddDirectory(FileSystemHelper.CommonApplicationDataPath);
                 fileConsolidationCfg.AddMask("*.dat");
-                fileConsolidationCfg.OutputDirectory = RenneNor.DefaultBackupDirectory;
+                fileConsolidationCfg.OutputDirectory = FileSystemHelper.DefaultBackupDirectory;
                 fileConsolidationCfg.FileNameTag = "Server_Manager_Configuration_Backup_{DATE}_{TIME}";
                 fileConsolidationCfg.Compress = true;
                 fileConsolidationCfg.SingleZipFile = true;

@@ -1013,94 +1013,94 @@ namespace ServerManager.Lib.Dat
         }
 
         /// <summary>
-        /// These template paths are built from RenneNor.HtmlTemplatePath rather than the stored
+        /// These template paths are built from FileSystemHelper.HtmlTemplatePath rather than the stored
         /// htmlTemplatePath, so they do not follow the user's saved folder.
         /// </summary>
         public static string SaveEventLogViewAsHtmlTemplate
         {
-            get { return RenneNor.HtmlTemplatePath + "\\event-log-view.html"; }
+            get { return FileSystemHelper.HtmlTemplatePath + "\\event-log-view.html"; }
         }
 
         public static string SaveEventLogViewHideDuplicatesAsHtmlTemplate
         {
-            get { return RenneNor.HtmlTemplatePath + "\\event-log-hide-duplicates-view.html"; }
+            get { return FileSystemHelper.HtmlTemplatePath + "\\event-log-hide-duplicates-view.html"; }
         }
 
         public static string SaveSyslogViewAsHtmlTemplate
         {
-            get { return RenneNor.HtmlTemplatePath + "\\syslog-view.html"; }
+            get { return FileSystemHelper.HtmlTemplatePath + "\\syslog-view.html"; }
         }
 
         public static string SaveSyslogViewHideDuplicatesAsHtmlTemplate
         {
-            get { return RenneNor.HtmlTemplatePath + "\\syslog-hide-duplicates-view.html"; }
+            get { return FileSystemHelper.HtmlTemplatePath + "\\syslog-hide-duplicates-view.html"; }
         }
 
         public static string SaveTextLogViewAsHtmlTemplate
         {
-            get { return RenneNor.HtmlTemplatePath + "\\text-log-view.html"; }
+            get { return FileSystemHelper.HtmlTemplatePath + "\\text-log-view.html"; }
         }
 
         public static string SaveTextLogViewHideDuplicatesAsHtmlTemplate
         {
-            get { return RenneNor.HtmlTemplatePath + "\\text-log-hide-duplicates-view.html"; }
+            get { return FileSystemHelper.HtmlTemplatePath + "\\text-log-hide-duplicates-view.html"; }
         }
 
         public static string SaveEventLogAsHtmlTemplate
         {
-            get { return RenneNor.HtmlTemplatePath + "\\event-log.html"; }
+            get { return FileSystemHelper.HtmlTemplatePath + "\\event-log.html"; }
         }
 
         public static string SaveSyslogAsHtmlTemplate
         {
-            get { return RenneNor.HtmlTemplatePath + "\\syslog.html"; }
+            get { return FileSystemHelper.HtmlTemplatePath + "\\syslog.html"; }
         }
 
         public static string SaveTextLogAsHtmlTemplate
         {
-            get { return RenneNor.HtmlTemplatePath + "\\text-log.html"; }
+            get { return FileSystemHelper.HtmlTemplatePath + "\\text-log.html"; }
         }
         #endregion
 
         #region Methods
         private static string DefaultOpenPath
         {
-            get { return RenneNor.MyDocumentsPath; }
+            get { return FileSystemHelper.MyDocumentsPath; }
         }
 
         private static string DefaultCbxPath
         {
-            get { return RenneNor.DefaultBackupDirectory; }
+            get { return FileSystemHelper.DefaultBackupDirectory; }
         }
 
         private static string DefaultEvtPath
         {
-            get { return RenneNor.DefaultBackupDirectory; }
+            get { return FileSystemHelper.DefaultBackupDirectory; }
         }
 
         private static string DefaultZipPath
         {
-            get { return RenneNor.DefaultBackupDirectory; }
+            get { return FileSystemHelper.DefaultBackupDirectory; }
         }
 
         private static string DefaultSignedPath
         {
-            get { return RenneNor.DefaultBackupDirectory; }
+            get { return FileSystemHelper.DefaultBackupDirectory; }
         }
 
         private static string DefaultTxtPath
         {
-            get { return RenneNor.CommonApplicationDataPath; }
+            get { return FileSystemHelper.CommonApplicationDataPath; }
         }
 
         private static string DefaultHtmlTemplatePath
         {
-            get { return RenneNor.CustomHtmlTemplatePath; }
+            get { return FileSystemHelper.CustomHtmlTemplatePath; }
         }
 
         private static string DefaultCertificatePath
         {
-            get { return RenneNor.MyDocumentsPath; }
+            get { return FileSystemHelper.MyDocumentsPath; }
         }
 
         private static string DefaultSoundPath
@@ -1112,22 +1112,22 @@ namespace ServerManager.Lib.Dat
         {
             // The braces hold placeholder tokens and are kept literally in the stored path. For
             // example, a result might be "<Documents>\{HOST}\{LOG}_{DATE}__{TIME}".
-            get { return RenneNor.MyDocumentsPath + "\\{HOST}\\{LOG}_{DATE}__{TIME}"; }
+            get { return FileSystemHelper.MyDocumentsPath + "\\{HOST}\\{LOG}_{DATE}__{TIME}"; }
         }
 
         private static string DefaultCsvPath
         {
-            get { return RenneNor.MyDocumentsPath; }
+            get { return FileSystemHelper.MyDocumentsPath; }
         }
 
         private static string DefaultConfigBakPath
         {
-            get { return RenneNor.DefaultBackupDirectory; }
+            get { return FileSystemHelper.DefaultBackupDirectory; }
         }
 
         private static string DefaultExportDatPath
         {
-            get { return RenneNor.DefaultBackupDirectory; }
+            get { return FileSystemHelper.DefaultBackupDirectory; }
         }
 
         /// <summary>

@@ -144,7 +144,7 @@ namespace ServerManager.Lib.Dat
         /// </summary>
         protected override void Initialize()
         {
-            if (String.IsNullOrEmpty(path)) Path = RenneNor.CommonApplicationDataPath + "\\WebServer";
+            if (String.IsNullOrEmpty(path)) Path = FileSystemHelper.CommonApplicationDataPath + "\\WebServer";
             if (String.IsNullOrEmpty(url)) Url = DefaultUrl;
         }
 

@@ -190,7 +190,7 @@ namespace ServerManager.Lib.Dat
                 DataProviderCfg cfg = new DataProviderCfg(dats, DataProviderTypes.FileSystem);
                 cfg.SetRole(role);
                 var fs = (Data.FileSystem.FileSystemDataProviderCfg)cfg.BaseCfg;
-                fs.Path = Path.Combine(IO.RenneNor.CommonApplicationDataPath ?? string.Empty, role.ToString());
+                fs.Path = Path.Combine(IO.FileSystemHelper.CommonApplicationDataPath ?? string.Empty, role.ToString());
                 Directory.CreateDirectory(fs.Path);
                 SetItem(cfg, false);
             }

@@ -61,7 +61,7 @@ namespace ServerManager.Lib.Data
 
         private string ListCtrlFileName
         {
-            get { return string.Format(@"{0}\DataProvidersSummaryList.xml", RenneNor.UserApplicationDataPath); }
+            get { return string.Format(@"{0}\DataProvidersSummaryList.xml", FileSystemHelper.UserApplicationDataPath); }
         }
 
         public void Initialize(IpcServerTreeNode ipcServerTreeNode)

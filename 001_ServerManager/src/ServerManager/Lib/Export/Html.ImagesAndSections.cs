@@ -449,12 +449,12 @@ namespace ServerManager.Lib.Export {
 				DirectoryInfo dir = outputFileInfo.Directory;
 				foreach (string file in filesToCopy) {
 					// Referenced files are copied into the output page's directory and are read
-					// from RenneNor.HtmlImagePath under the same relative name.
+					// from FileSystemHelper.HtmlImagePath under the same relative name.
 					string fullPath = string.Format("{0}\\{1}", dir.FullName, file);
 					// Files that already exist in the output directory are left untouched and only
 					// logged.
 					if (!File.Exists(fullPath)) {
-						File.Copy(string.Format("{0}\\{1}", RenneNor.HtmlImagePath, file), fullPath, true);
+						File.Copy(string.Format("{0}\\{1}", FileSystemHelper.HtmlImagePath, file), fullPath, true);
 					}
 					else {
 						Logger.Log(Priority.Notice, "CopyReferencedFiles - Already Exists");

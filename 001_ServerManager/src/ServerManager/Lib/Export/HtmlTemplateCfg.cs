@@ -42,7 +42,7 @@ namespace ServerManager.Lib.Export
                 overriddenValue = br.ReadString();
                 // An override whose file no longer exists in the custom template folder falls back
                 // to the default. The setter also clears the stored name.
-                if (!File.Exists(RenneNor.CustomHtmlTemplatePath + "\\" + overriddenValue))
+                if (!File.Exists(FileSystemHelper.CustomHtmlTemplatePath + "\\" + overriddenValue))
                 {
                     OverrideDefault = false;
                 }
@@ -118,7 +118,7 @@ namespace ServerManager.Lib.Export
             {
                 // Default templates live in HtmlTemplatePath and overrides in
                 // CustomHtmlTemplatePath.
-                return (!overrideDefault ? RenneNor.HtmlTemplatePath : RenneNor.CustomHtmlTemplatePath) + "\\" +
+                return (!overrideDefault ? FileSystemHelper.HtmlTemplatePath : FileSystemHelper.CustomHtmlTemplatePath) + "\\" +
                     (!overrideDefault ? defaultValue : overriddenValue);
             }
         }

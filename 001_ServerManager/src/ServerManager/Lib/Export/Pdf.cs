@@ -90,7 +90,7 @@ namespace ServerManager.Lib.Export
             pdfConverter.SavePdfFromHtmlFileToFile(
                 html.FileName,
                 fileName);
-            RenneNor.Delete(tempPath);
+            FileSystemHelper.Delete(tempPath);
         }
     }
 }

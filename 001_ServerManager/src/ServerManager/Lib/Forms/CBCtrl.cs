@@ -129,7 +129,7 @@ namespace ServerManager.Lib.Forms
         {
             get
             {
-                return string.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, Name);
+                return string.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, Name);
             }
         }
 
@@ -137,14 +137,14 @@ namespace ServerManager.Lib.Forms
         {
             get
             {
-                return string.Format("{0}\\{1}Dock.xml", RenneNor.UserApplicationDataPath, Name);
+                return string.Format("{0}\\{1}Dock.xml", FileSystemHelper.UserApplicationDataPath, Name);
             }
         }
 
 
         private string GetSerializeFileName(string key)
         {
-            return string.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, key);
+            return string.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, key);
         }
 
 

@@ -64,7 +64,7 @@ namespace ServerManager.Lib.Forms
 
 		private string SerializeFileName
 		{
-			get { return string.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, Name); }
+			get { return string.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, Name); }
 		}
 	}
 }

@@ -49,7 +49,7 @@ namespace ServerManager.Lib.Forms
             {
                 // The file is named after the form's Name, so forms with the same Name share one
                 // file.
-                return String.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, this.Name);
+                return String.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, this.Name);
             }
         }
 

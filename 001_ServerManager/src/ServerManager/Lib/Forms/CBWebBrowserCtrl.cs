@@ -109,7 +109,7 @@ namespace ServerManager.Lib.Forms
 			stream.Read(bytes, 0, bytes.Length);
 
 			string fileName = String.Format(@"{0}\{1}",
-				RenneNor.UserApplicationDataPath,
+				FileSystemHelper.UserApplicationDataPath,
 				src
 				);
 

@@ -544,7 +544,7 @@ namespace ServerManager.Lib.Hosts
     {
       // The file is keyed by both ids. For example, host 12 with template 7 gives "<common
       // data>\State\12-7.state".
-      return string.Format(@"{0}\State\{1}-{2}.state", RenneNor.CommonApplicationDataPath, hostId, templateId);
+      return string.Format(@"{0}\State\{1}-{2}.state", FileSystemHelper.CommonApplicationDataPath, hostId, templateId);
     }
     #endregion
 

@@ -12,7 +12,7 @@ namespace ServerManager.Lib.IO
     {
         public static bool IsMask(HostCfg hostCfg, string mask)
         {
-            return IsMask(RenneNor.GetUncPathFromGenericPath(hostCfg, RenneNor.EscapePath(mask)));
+            return IsMask(FileSystemHelper.GetUncPathFromGenericPath(hostCfg, FileSystemHelper.EscapePath(mask)));
         }
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace ServerManager.Lib.IO
         /// </summary>
         public static void Exists(HostCfg hostCfg, string fileName)
         {
-            string path = RenneNor.GetUncPathFromGenericPath(hostCfg, RenneNor.EscapePath(fileName));
+            string path = FileSystemHelper.GetUncPathFromGenericPath(hostCfg, FileSystemHelper.EscapePath(fileName));
             if (!File.Exists(path))
             {
                 throw new FileNotFoundException(String.Format("The file '{0}' was not found on '{1}'.", fileName, hostCfg.Host), path);

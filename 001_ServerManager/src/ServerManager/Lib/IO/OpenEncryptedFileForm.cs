@@ -53,7 +53,7 @@ namespace ServerManager.Lib.IO
         {
             try
             {
-                RenneNor.SelectFolder(txtTarget);
+                FileSystemHelper.SelectFolder(txtTarget);
             }
             catch (Exception x)
             {

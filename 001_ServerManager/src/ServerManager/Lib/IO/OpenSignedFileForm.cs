@@ -72,7 +72,7 @@ namespace ServerManager.Lib.IO
 		{
 			try
 			{
-				RenneNor.SelectFolder(txtTarget);
+				FileSystemHelper.SelectFolder(txtTarget);
 			}
 			catch (Exception x) { CBMessageBox.Show(x); }
 		}

@@ -127,7 +127,7 @@ namespace ServerManager.Lib.Ipc
             try
             {
                 Dictionary<string, string> dic = new Dictionary<string, string>();
-                string path = RenneNor.CommonApplicationDataPath + @"\Config.xml";
+                string path = FileSystemHelper.CommonApplicationDataPath + @"\Config.xml";
 
                 if (File.Exists(path))
                 {
@@ -175,7 +175,7 @@ namespace ServerManager.Lib.Ipc
         /// </summary>
         public void Save()
         {
-            using (XmlTextWriter tw = new XmlTextWriter(RenneNor.CommonApplicationDataPath + @"\Config.xml", Encoding.UTF8))
+            using (XmlTextWriter tw = new XmlTextWriter(FileSystemHelper.CommonApplicationDataPath + @"\Config.xml", Encoding.UTF8))
             {
                 tw.Formatting = System.Xml.Formatting.Indented;
 

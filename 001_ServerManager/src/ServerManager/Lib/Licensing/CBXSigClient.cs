@@ -18,9 +18,9 @@ namespace ServerManager.Lib.Licensing
 
 		public static string StringToFile(ApplicationName appName, string xml)
 		{
-			if(!Directory.Exists(RenneNor.LicensePath))
+			if(!Directory.Exists(FileSystemHelper.LicensePath))
 			{
-				Directory.CreateDirectory(RenneNor.LicensePath);
+				Directory.CreateDirectory(FileSystemHelper.LicensePath);
 			}
 			
 			string lFileName;
@@ -28,23 +28,23 @@ namespace ServerManager.Lib.Licensing
 			switch(appName)
 			{
 				case ApplicationName.CBLogManager:
-					lFileName=String.Format(@"{0}\lm_license.xml",RenneNor.LicensePath);
+					lFileName=String.Format(@"{0}\lm_license.xml",FileSystemHelper.LicensePath);
 					break;
 
 				case ApplicationName.DiskMonitor:
-					lFileName=String.Format(@"{0}\dm_license.xml",RenneNor.LicensePath);
+					lFileName=String.Format(@"{0}\dm_license.xml",FileSystemHelper.LicensePath);
 					break;
 
 				case ApplicationName.InternetServerMonitor:
-					lFileName=String.Format(@"{0}\ism_license.xml",RenneNor.LicensePath);
+					lFileName=String.Format(@"{0}\ism_license.xml",FileSystemHelper.LicensePath);
 					break;
 
 				case ApplicationName.ServerManager:
-					lFileName=String.Format(@"{0}\sm_license.xml",RenneNor.LicensePath);
+					lFileName=String.Format(@"{0}\sm_license.xml",FileSystemHelper.LicensePath);
 					break;
 
 				default:
-					lFileName=String.Format(@"{0}\{1}_license.xml",RenneNor.LicensePath,appName);
+					lFileName=String.Format(@"{0}\{1}_license.xml",FileSystemHelper.LicensePath,appName);
 					break;
 			}
 

@@ -153,8 +153,8 @@ namespace ServerManager.Lib.Licensing
 					byte[] readBuffer = new byte[8092];
 					int totalBytesRead = 0;
 
-					string filename = RenneNor.CommonApplicationDataPath + "\\" + cvi.FileName;
-					string baseDir = System.IO.Path.GetFullPath(RenneNor.CommonApplicationDataPath + "\\");
+					string filename = FileSystemHelper.CommonApplicationDataPath + "\\" + cvi.FileName;
+					string baseDir = System.IO.Path.GetFullPath(FileSystemHelper.CommonApplicationDataPath + "\\");
 					if(!System.IO.Path.GetFullPath(filename).StartsWith(baseDir, StringComparison.OrdinalIgnoreCase))
 						throw new Exception("Invalid file name '" + cvi.FileName + "'.");
 

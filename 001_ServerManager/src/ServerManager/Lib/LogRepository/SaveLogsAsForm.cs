@@ -134,7 +134,7 @@ namespace ServerManager.Lib.LogRepository
 		private void btnPath_Click(object sender, EventArgs e)
 		{
 			try {
-				RenneNor.SelectFolder(txtPath);
+				FileSystemHelper.SelectFolder(txtPath);
 			}
 			catch (Exception ex) {
 				CBMessageBox.Show(ex);
@@ -211,7 +211,7 @@ namespace ServerManager.Lib.LogRepository
 			try {
 				// Opens the actual output directory only when exactly one file was exported.
 				// Otherwise it opens the typed path.
-				RenneNor.Explore(1 == outputDirectories.Count ? outputDirectories[0] : txtPath.Text);
+				FileSystemHelper.Explore(1 == outputDirectories.Count ? outputDirectories[0] : txtPath.Text);
 			}
 			catch (Exception ex) {
 				CBMessageBox.Show(ex);

@@ -392,7 +392,7 @@ namespace ServerManager.Lib.Logging
         {
             get 
             {
-                return RenneNor.UserApplicationDataPath + @"\ServiceLogHistoryCtrl.xml";
+                return FileSystemHelper.UserApplicationDataPath + @"\ServiceLogHistoryCtrl.xml";
             }
         }
 

@@ -133,7 +133,7 @@ namespace ServerManager.Lib.Logging {
                 // to Error.log in the common application data folder, and any failure there is
                 // swallowed.
                 try {
-                    string fileName = string.Format(@"{0}\Error.log", RenneNor.CommonApplicationDataPath);
+                    string fileName = string.Format(@"{0}\Error.log", FileSystemHelper.CommonApplicationDataPath);
                     DateTime dt = System.DateTime.Now;
                     string line = string.Format("<{0}> {1} [Logger] {2}\r\n{3}", Priority.Error, dt.ToString("MM/dd/yyyy HH:mm:ss", usCulture), ex.Message, msg);
                     using (StreamWriter sw = File.AppendText(fileName)) {

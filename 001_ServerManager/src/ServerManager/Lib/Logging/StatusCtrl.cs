@@ -129,7 +129,7 @@ namespace ServerManager.Lib.Logging
             {
                 // The file is keyed by the control's Name, so two controls with the same Name
                 // share one settings file.
-                return String.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, this.Name);
+                return String.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, this.Name);
             }
         }
         #endregion

@@ -111,7 +111,7 @@ namespace ServerManager.Lib.Logging
 
         private string StatusCtrlFileName
         {
-            get { return string.Format(@"{0}\{1}.xml", RenneNor.UserApplicationDataPath, this.Name); }
+            get { return string.Format(@"{0}\{1}.xml", FileSystemHelper.UserApplicationDataPath, this.Name); }
         }
 
         public void AppendStatus(Priority pri, string msg) { AppendStatus(new LogMessage(pri, DateTime.Now, msg)); }

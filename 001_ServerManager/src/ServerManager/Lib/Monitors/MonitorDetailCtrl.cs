@@ -538,7 +538,7 @@ namespace ServerManager.Lib.Monitors
         {
             get
             {
-                return RenneNor.UserApplicationDataPath +
+                return FileSystemHelper.UserApplicationDataPath +
                        @"\MonitorHistoryListViewCtrl.xml";
             }
         }

@@ -182,7 +182,7 @@ namespace ServerManager.Lib.Monitors
         {
             get
             {
-                return RenneNor.UserApplicationDataPath + "\\RunningMonitorListCtrl2.xml";
+                return FileSystemHelper.UserApplicationDataPath + "\\RunningMonitorListCtrl2.xml";
             }
         }
 

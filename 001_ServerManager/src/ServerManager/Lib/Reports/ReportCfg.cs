@@ -261,7 +261,7 @@ namespace ServerManager.Lib.Reports
         public static string GetStateFileName(uint reportId)
         {
             return string.Format("{0}\\State\\report-{1}.state",
-                             RenneNor.CommonApplicationDataPath, reportId);
+                             FileSystemHelper.CommonApplicationDataPath, reportId);
         }
 
         /// <summary>

@@ -388,7 +388,7 @@ namespace ServerManager.Lib.Reports
 
 		private string HistoryFileCtrlFileName
 		{
-			get { return RenneNor.UserApplicationDataPath + @"\ReportHistoryListViewCtrl.xml"; }
+			get { return FileSystemHelper.UserApplicationDataPath + @"\ReportHistoryListViewCtrl.xml"; }
 		}
 
 		#endregion

@@ -167,7 +167,7 @@ namespace ServerManager.Lib.Reports
 
         private string ListViewCtrlFileName
         {
-            get { return RenneNor.UserApplicationDataPath + "\\" + "RunningReportListCtrl2.xml"; }
+            get { return FileSystemHelper.UserApplicationDataPath + "\\" + "RunningReportListCtrl2.xml"; }
         }
 
         private void _MouseUp(object sender, MouseEventArgs e)

@@ -67,7 +67,7 @@ namespace ServerManager.Lib.Templates
         {
             get
             {
-                return RenneNor.GetCaptionPathFromGenericPath(mask);
+                return FileSystemHelper.GetCaptionPathFromGenericPath(mask);
             }
         }
 
@@ -115,7 +115,7 @@ namespace ServerManager.Lib.Templates
         /// </summary>
         public string GetEscapedPath(HostCfg hostCfg, out string filter)
         {
-            string escapedPath = RenneNor.EscapePath(mask);
+            string escapedPath = FileSystemHelper.EscapePath(mask);
             int lastIndexOfSlash;
 
             if (hostCfg.SftpClientCfg.Enabled)
@@ -125,7 +125,7 @@ namespace ServerManager.Lib.Templates
             else
             {
                 // A rooted share name (this machine's disks off Windows, \\host\/dir) is reached at its path.
-                escapedPath = new Share(RenneNor.GetUncPathFromGenericPath(hostCfg, escapedPath)).AccessPath;
+                escapedPath = new Share(FileSystemHelper.GetUncPathFromGenericPath(hostCfg, escapedPath)).AccessPath;
                 lastIndexOfSlash = escapedPath.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
             }
 
@@ -263,11 +263,11 @@ namespace ServerManager.Lib.Templates
         {
             List<string> files = new List<string>();
 
-            string escapedPath = RenneNor.EscapePath(mask);
+            string escapedPath = FileSystemHelper.EscapePath(mask);
             // Off Windows (Mono) a rooted path of this machine has no drive or share to go through.
             // A rooted share name (\\host\/dir, as AssignMasksCtrl stores a path of this machine) is reached at its path.
             if (!(Path.DirectorySeparatorChar == '/' && escapedPath.StartsWith("/")))
-                escapedPath = new Share(RenneNor.GetUncPathFromGenericPath(hostCfg, escapedPath)).AccessPath;
+                escapedPath = new Share(FileSystemHelper.GetUncPathFromGenericPath(hostCfg, escapedPath)).AccessPath;
 
             if (CBFile.IsMask(escapedPath))
             {
@@ -315,7 +315,7 @@ namespace ServerManager.Lib.Templates
         {
             List<string> files = new List<string>();
 
-            string escapedPath = RenneNor.EscapePath(mask);
+            string escapedPath = FileSystemHelper.EscapePath(mask);
 
             if (CBFile.IsMask(escapedPath))
             {

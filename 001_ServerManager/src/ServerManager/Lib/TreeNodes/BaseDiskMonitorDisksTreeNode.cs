@@ -203,7 +203,7 @@ namespace ServerManager.Lib.TreeNodes
 
         public string Caption
         {
-            get { return ServerManager.Lib.IO.RenneNor.GetCaptionPathFromGenericPath(path); }
+            get { return ServerManager.Lib.IO.FileSystemHelper.GetCaptionPathFromGenericPath(path); }
         }
     }
 

@@ -59,9 +59,9 @@ namespace ServerManager.Lib.Web
 
         // Stylesheets, scripts and icons go into the output folder so the pages can load them from
         // beside themselves.
-        CopyFiles( "*.css", RenneNor.HtmlStylesPath );
-        CopyFiles( "*.js", RenneNor.HtmlStylesPath );
-        CopyFiles( "*.gif", RenneNor.HtmlImagePath );
+        CopyFiles( "*.css", FileSystemHelper.HtmlStylesPath );
+        CopyFiles( "*.js", FileSystemHelper.HtmlStylesPath );
+        CopyFiles( "*.gif", FileSystemHelper.HtmlImagePath );
 
         Execute();
       }

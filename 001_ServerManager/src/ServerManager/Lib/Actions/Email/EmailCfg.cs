@@ -569,7 +569,7 @@ namespace ServerManager.Lib.Actions.Email
             actionData.Message = "Email Test";
             actionData.ShortMessage = "Email Test";
 
-            string file = string.Format("{0}\\HtmlTemplates\\test.html", RenneNor.InstallDirectory);
+            string file = string.Format("{0}\\HtmlTemplates\\test.html", FileSystemHelper.InstallDirectory);
 
             Execute(actionData, file, null);
 
@@ -789,7 +789,7 @@ namespace ServerManager.Lib.Actions.Email
                 finally
                 {
                     CBFile.Delete(filePath);
-                    RenneNor.Delete(cbpTempPath);
+                    FileSystemHelper.Delete(cbpTempPath);
                 }
 
                 if (observer != null)

@@ -91,14 +91,14 @@ namespace ServerManager.Lib.Actions.File
 
         public override void SetDefaultValues()
         {
-            FileName = RenneNor.CommonApplicationDataPath + @"\Export\{NAME}.html";
+            FileName = FileSystemHelper.CommonApplicationDataPath + @"\Export\{NAME}.html";
             HtmlTemplate = String.Empty;
             SaveOptions = SaveOptions.OVERWRITE;
             Unicode = false;
         }
         public void SetDefaultPdfFileName()
         {
-            FileName = RenneNor.CommonApplicationDataPath + @"\Export\{NAME}.pdf";
+            FileName = FileSystemHelper.CommonApplicationDataPath + @"\Export\{NAME}.pdf";
             HtmlTemplate = String.Empty;
             SaveOptions = SaveOptions.OVERWRITE;
             Unicode = false;
@@ -108,11 +108,11 @@ namespace ServerManager.Lib.Actions.File
         /// </summary>
         public void SetDefaultCsvFileName()
         {
-            FileName = RenneNor.CommonApplicationDataPath + @"\Export\{NAME}.csv";
+            FileName = FileSystemHelper.CommonApplicationDataPath + @"\Export\{NAME}.csv";
         }
         public void SetDefaultTxtFileName()
         {
-            FileName = RenneNor.CommonApplicationDataPath + @"\Export\{NAME}.txt";
+            FileName = FileSystemHelper.CommonApplicationDataPath + @"\Export\{NAME}.txt";
         }
 
         #endregion
@@ -265,7 +265,7 @@ namespace ServerManager.Lib.Actions.File
             actionData.Message = "File Output Test";
             actionData.ShortMessage = "File Output Test";
 
-            string templateFileName = String.Format(RenneNor.HtmlTemplatePath + @"\test.html");
+            string templateFileName = String.Format(FileSystemHelper.HtmlTemplatePath + @"\test.html");
             
             // The test template is passed as overrideData; with no observer any failure propagates
             // to the caller.

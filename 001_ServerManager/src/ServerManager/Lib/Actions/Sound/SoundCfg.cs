@@ -157,7 +157,7 @@ namespace ServerManager.Lib.Actions.Sound
       /// Both the validation below and the receiving SoundActionData resolve bare file names
       /// against this folder.
       /// </summary>
-      public static String SoundDataPath { get { return RenneNor.CommonApplicationDataPath + @"\Sounds"; } }
+      public static String SoundDataPath { get { return FileSystemHelper.CommonApplicationDataPath + @"\Sounds"; } }
 
       public override void ValidateConfiguration()
       {

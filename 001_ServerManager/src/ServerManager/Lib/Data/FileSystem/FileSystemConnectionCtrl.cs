@@ -80,7 +80,7 @@ namespace ServerManager.Lib.Data.FileSystem
 			try
 			{
 				// Folder selection errors are shown in a message box rather than propagated.
-				RenneNor.SelectFolder(txtPath);
+				FileSystemHelper.SelectFolder(txtPath);
 			}
 			catch (Exception ex)
 			{

@@ -603,7 +603,7 @@ namespace ServerManager.Lib.Ipc.Client
             get
             {
                 // A per-user file, so every user keeps a separate domain history.
-                return RenneNor.UserApplicationDataPath + "\\Domains.xml";
+                return FileSystemHelper.UserApplicationDataPath + "\\Domains.xml";
             }
         }
 

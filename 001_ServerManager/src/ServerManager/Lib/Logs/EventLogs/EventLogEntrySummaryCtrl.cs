@@ -104,7 +104,7 @@ namespace ServerManager.Lib.Logs.EventLogs
         {
             // Every instance of this control shares one column-state file in the user's
             // application data folder.
-            get { return string.Format("{0}\\TopEventsCtrl.xml", IO.RenneNor.UserApplicationDataPath); }
+            get { return string.Format("{0}\\TopEventsCtrl.xml", IO.FileSystemHelper.UserApplicationDataPath); }
         }
 
         /// <summary>

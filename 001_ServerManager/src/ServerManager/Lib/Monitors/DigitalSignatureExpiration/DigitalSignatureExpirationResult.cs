@@ -271,7 +271,7 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
                         // The mask row is shown only when the key differs from the file's generic
                         // UNC path, meaning the item came from a wildcard mask rather than a
                         // single named file.
-                        if (itemResult.Key != RenneNor.GetGenericUncPath(itemResult.FileName))
+                        if (itemResult.Key != FileSystemHelper.GetGenericUncPath(itemResult.FileName))
                             tbl.AddRow(new string[] { "Mask:", itemResult.Key });
 
                         stringBuilder.AppendLine(tbl.Generate());
@@ -312,7 +312,7 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
                                 tbl.AddRow(new string[] { "Expiration Date:", itemResult.ExpirationDateString });
                                 tbl.AddRow(new string[] { "Message:", itemResult.Message });
                             }
-                            if (itemResult.Key != RenneNor.GetGenericUncPath(itemResult.FileName))
+                            if (itemResult.Key != FileSystemHelper.GetGenericUncPath(itemResult.FileName))
                                 tbl.AddRow(new string[] { "Mask:", itemResult.Key });
 
                             stringBuilder.AppendLine(tbl.Generate());

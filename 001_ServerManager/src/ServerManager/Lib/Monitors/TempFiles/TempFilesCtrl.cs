@@ -213,7 +213,7 @@ namespace ServerManager.Lib.Monitors.TempFiles
 
       private string ListCtrlFileName
       {
-         get { return string.Format("{0}\\TempFilesListCtrl.xml", RenneNor.UserApplicationDataPath); }
+         get { return string.Format("{0}\\TempFilesListCtrl.xml", FileSystemHelper.UserApplicationDataPath); }
       }
 
       private void tvw_AfterSelect(object sender, TreeViewEventArgs e)

@@ -47,7 +47,7 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration {
 		/// For example, a control named "WindowsSslCertExpirationDocumentViewCtrl" uses
 		/// "WindowsSslCertExpirationDocumentViewCtrl.xml" under the user application data path.
 		/// </summary>
-		private string CtrlFileName { get { return string.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, Name); } }
+		private string CtrlFileName { get { return string.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, Name); } }
 		
 
 		public override void SynchronizePointerObject() {

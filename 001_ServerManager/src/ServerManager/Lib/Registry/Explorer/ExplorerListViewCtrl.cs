@@ -173,7 +173,7 @@ namespace ServerManager.Lib.Registry.Explorer
 		{
 			// The column layout is kept per user under the application data folder, in one file
 			// for every host.
-			get { return String.Format("{0}\\RegistryExplorerListViewCtrl.xml", ServerManager.Lib.IO.RenneNor.UserApplicationDataPath); }
+			get { return String.Format("{0}\\RegistryExplorerListViewCtrl.xml", ServerManager.Lib.IO.FileSystemHelper.UserApplicationDataPath); }
 		}
 		
 		//---

@@ -59,7 +59,7 @@ namespace ServerManager.Lib.Reports.AccountLockout
     {
       // This name must stay distinct from LocalListCtrl's file, or the two lists would overwrite
       // each other's layout.
-      get {return string.Format ("{0}\\AccountLockoutDomainListCtrl.xml", RenneNor.UserApplicationDataPath); }
+      get {return string.Format ("{0}\\AccountLockoutDomainListCtrl.xml", FileSystemHelper.UserApplicationDataPath); }
     }
 
     public void Initialize (AccountLockoutReportCfg cfg, List<AccountLockoutReportItem> items)

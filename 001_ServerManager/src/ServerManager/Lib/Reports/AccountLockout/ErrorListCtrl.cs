@@ -86,7 +86,7 @@ namespace ServerManager.Lib.Reports.AccountLockout
 
         string CtrlStateFileName
         {
-            get { return string.Format("{0}\\AccountLockoutErrorListCtrl.xml", RenneNor.UserApplicationDataPath); }
+            get { return string.Format("{0}\\AccountLockoutErrorListCtrl.xml", FileSystemHelper.UserApplicationDataPath); }
         }
 
         public void Initialize(AccountLockoutReportCfg cfg, List<AccountLockoutReportItem> items)

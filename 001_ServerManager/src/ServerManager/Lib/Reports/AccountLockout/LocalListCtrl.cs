@@ -60,7 +60,7 @@ namespace ServerManager.Lib.Reports.AccountLockout
     private string CtrlStateFileName
     {
       // This file name differs from DomainListCtrl's, so the two lists keep separate layouts.
-      get {return string.Format ("{0}\\AccountLockoutLocalListCtrl.xml", RenneNor.UserApplicationDataPath); }
+      get {return string.Format ("{0}\\AccountLockoutLocalListCtrl.xml", FileSystemHelper.UserApplicationDataPath); }
     }
 
     public void Initialize (AccountLockoutReportCfg cfg, List<AccountLockoutReportItem> items)

@@ -89,7 +89,7 @@ namespace ServerManager.Lib.Reports.Summary
 		{
 			// The file is named after the parent control, so each hosting panel keeps its own
 			// column layout. Parent must be set before LoadSettings or SaveSettings is called.
-			get { return string.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, Parent.Name); }
+			get { return string.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, Parent.Name); }
 		}
 		#endregion
 

@@ -178,7 +178,7 @@ namespace ServerManager.Lib.Reports.Summary
 		{
 			get
 			{
-				return string.Format(@"{0}\{1}.xml", RenneNor.UserApplicationDataPath, this.Parent.Name);
+				return string.Format(@"{0}\{1}.xml", FileSystemHelper.UserApplicationDataPath, this.Parent.Name);
 			}
 		}
 

@@ -107,7 +107,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors
 			directories = new List<string>();
 			// A legacy config becomes a single explicit directory, stored in generic UNC form so
 			// it can later be resolved per host.
-			directories.Add(RenneNor.GetGenericUncPath(legacyCfg.AccessPath));
+			directories.Add(FileSystemHelper.GetGenericUncPath(legacyCfg.AccessPath));
 
 			exclusions = legacyCfg.Exclusions.ToList();
 
@@ -180,8 +180,8 @@ namespace ServerManager.Lib.Templates.DiskMonitors
 			{
 				foreach (string genericUncPath in directories)
 				{
-					string escapedGenericUncPath = RenneNor.EscapePath(genericUncPath);
-					string uncPath = RenneNor.GetUncPathFromGenericPath(hostCfg, escapedGenericUncPath);
+					string escapedGenericUncPath = FileSystemHelper.EscapePath(genericUncPath);
+					string uncPath = FileSystemHelper.GetUncPathFromGenericPath(hostCfg, escapedGenericUncPath);
 					Share share = new Share(uncPath);
 					uncPath = share.AccessPath;
 					// Off Windows (Mono) a rooted path of this machine has no drive or share to go through.
@@ -199,8 +199,8 @@ namespace ServerManager.Lib.Templates.DiskMonitors
 			}
 			else
 			{
-				string escapedParentPath = RenneNor.EscapePath(parentDirectory);
-				string uncparentPath = RenneNor.GetUncPathFromGenericPath(hostCfg, escapedParentPath);
+				string escapedParentPath = FileSystemHelper.EscapePath(parentDirectory);
+				string uncparentPath = FileSystemHelper.GetUncPathFromGenericPath(hostCfg, escapedParentPath);
 				Share share = new Share(uncparentPath);
 				uncparentPath = share.AccessPath;
 
@@ -350,7 +350,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors
 			foreach (string d in directories)
 			{
 				// Get the UNC path
-				string tempUncPath = RenneNor.GetUncPathFromGenericPath(hostCfg, d);
+				string tempUncPath = FileSystemHelper.GetUncPathFromGenericPath(hostCfg, d);
 
 				// Match or fails...
 				if (string.Compare(tempUncPath, uncPath, true) == 0)
@@ -475,10 +475,10 @@ namespace ServerManager.Lib.Templates.DiskMonitors
 			{
 				foreach (string directory in directories)
 				{
-					string escapedDirectory = RenneNor.EscapePath(directory);
+					string escapedDirectory = FileSystemHelper.EscapePath(directory);
 
 					// Get the UNC path
-					string tempUncPath = RenneNor.GetUncPathFromGenericPath(hostCfg, escapedDirectory);
+					string tempUncPath = FileSystemHelper.GetUncPathFromGenericPath(hostCfg, escapedDirectory);
 
 					Share share = new Share(tempUncPath);
 					tempUncPath = share.AccessPath;
@@ -495,10 +495,10 @@ namespace ServerManager.Lib.Templates.DiskMonitors
 			}
 			else
 			{
-				string escapedParentPath = RenneNor.EscapePath(parentDirectory);
+				string escapedParentPath = FileSystemHelper.EscapePath(parentDirectory);
 
 				// Get the UNC path
-				string tempUncPath = RenneNor.GetUncPathFromGenericPath(hostCfg, escapedParentPath);
+				string tempUncPath = FileSystemHelper.GetUncPathFromGenericPath(hostCfg, escapedParentPath);
 
 				Share share = new Share(tempUncPath);
 				tempUncPath = share.AccessPath;

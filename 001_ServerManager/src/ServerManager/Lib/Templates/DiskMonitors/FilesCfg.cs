@@ -95,8 +95,8 @@ namespace ServerManager.Lib.Templates.DiskMonitors
             {
                 // Each stored path is escaped, expanded to a UNC path for this host, then replaced
                 // by the share's access path.
-                string path = RenneNor.EscapePath(filePath);
-                path = RenneNor.GetUncPathFromGenericPath(hostCfg, path);
+                string path = FileSystemHelper.EscapePath(filePath);
+                path = FileSystemHelper.GetUncPathFromGenericPath(hostCfg, path);
                 Share share = new Share(path);
                 path = share.AccessPath;
                 // When not-found errors are ignored, missing files are dropped here so they never
@@ -173,7 +173,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors
         {
             foreach (string tmpFile in this.files)
             {
-                string generatedPath = RenneNor.GetUncPathFromGenericPath(hostCfg, tmpFile);
+                string generatedPath = FileSystemHelper.GetUncPathFromGenericPath(hostCfg, tmpFile);
                 if (String.Compare(generatedPath, uncPath, true) == 0)
                 {
                     return true;

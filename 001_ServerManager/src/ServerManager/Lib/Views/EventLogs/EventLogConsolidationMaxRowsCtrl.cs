@@ -1027,7 +1027,7 @@ namespace ServerManager.Lib.Views.EventLogs
 			{
 				// Every instance shares this file because KEY is constant, so the last view closed
 				// sets the column layout for the next one.
-				return string.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, KEY);
+				return string.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, KEY);
 			}
 		}
 

@@ -714,7 +714,7 @@ namespace ServerManager.Lib.Views.EventLogs
         {
             get
             {
-                return string.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, KEY);
+                return string.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, KEY);
             }
         }
         private void Populate()

@@ -867,7 +867,7 @@ namespace ServerManager.Lib.Views.EventLogs {
     }
     private string CtrlFileName {
       get {
-        return string.Format(@"{0}\{1}.xml", RenneNor.UserApplicationDataPath, KEY);
+        return string.Format(@"{0}\{1}.xml", FileSystemHelper.UserApplicationDataPath, KEY);
       }
     }
     private bool RePopulate() {

@@ -998,7 +998,7 @@ namespace ServerManager.Lib.Views.Syslogs
         {
             get
             {
-                return string.Format(@"{0}\{1}.xml", RenneNor.UserApplicationDataPath, SlfMaxRowsCtrl.KEY);
+                return string.Format(@"{0}\{1}.xml", FileSystemHelper.UserApplicationDataPath, SlfMaxRowsCtrl.KEY);
             }
         }
 

@@ -721,7 +721,7 @@ public class SyslogConsolidationMaxRowsCtrl : BaseSyslogViewCtrl, ISyslogReaderC
 
 	private string CtrlFileName {
 		get {
-			return string.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, KEY);
+			return string.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, KEY);
 		}
 	}
 

@@ -749,7 +749,7 @@ namespace ServerManager.Lib.Views.Syslogs
 		{
 			get
 			{
-				return string.Format(@"{0}\{1}.xml", RenneNor.UserApplicationDataPath, KEY);
+				return string.Format(@"{0}\{1}.xml", FileSystemHelper.UserApplicationDataPath, KEY);
 			}
 		}
 		/// <summary>

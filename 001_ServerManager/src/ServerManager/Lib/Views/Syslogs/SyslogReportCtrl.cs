@@ -764,7 +764,7 @@ namespace ServerManager.Lib.Views.Syslogs {
     }
     private string CtrlFileName {
       get {
-        return string.Format(@"{0}\{1}.xml", RenneNor.UserApplicationDataPath, KEY);
+        return string.Format(@"{0}\{1}.xml", FileSystemHelper.UserApplicationDataPath, KEY);
       }
     }
     private bool RePopulate() {

@@ -579,14 +579,14 @@ namespace ServerManager.Lib.Views.TextLogs
 		private string CtrlFileName
 		{
 			// KEY is fixed, so every instance of this view shares one saved column layout.
-			get{return string.Format(@"{0}\{1}.xml",RenneNor.UserApplicationDataPath,KEY);}
+			get{return string.Format(@"{0}\{1}.xml",FileSystemHelper.UserApplicationDataPath,KEY);}
 		}
 		///<summary>Open the log file location in Windows Explorer.</summary>
 		private void WindowsExplorer()
 		{
 			//Open Windows Explorer to the log location
 			FileInfo file=new FileInfo(repLogId.Log);
-			RenneNor.Explore(file.Directory.FullName);
+			FileSystemHelper.Explore(file.Directory.FullName);
 		}
 		///<summary>Track the latest entry in the page and re-populate the list.</summary>
 		private bool RePopulate()

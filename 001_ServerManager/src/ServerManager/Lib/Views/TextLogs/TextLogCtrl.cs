@@ -1482,7 +1482,7 @@ namespace ServerManager.Lib.Views.TextLogs
     {
       get
       {
-        return string.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, KEY);
+        return string.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, KEY);
       }
     }
 
@@ -1652,7 +1652,7 @@ namespace ServerManager.Lib.Views.TextLogs
     private void WindowsExplorer()
     {
       FileInfo fileInfo = new FileInfo(this.fileName);
-      RenneNor.Explore(fileInfo.Directory.FullName);
+      FileSystemHelper.Explore(fileInfo.Directory.FullName);
     }
 
     #region reader thread

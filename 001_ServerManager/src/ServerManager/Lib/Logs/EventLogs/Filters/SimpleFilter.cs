@@ -363,7 +363,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
         private String SettingsFileName
         {
             // One layout file per control Name, under the user's application data folder.
-            get { return String.Format(@"{0}\{1}.xml", RenneNor.UserApplicationDataPath, this.Name); }
+            get { return String.Format(@"{0}\{1}.xml", FileSystemHelper.UserApplicationDataPath, this.Name); }
         }
 
         public override void SaveSettings()

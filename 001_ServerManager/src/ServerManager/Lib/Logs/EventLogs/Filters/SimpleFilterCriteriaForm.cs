@@ -760,7 +760,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters {
 			get {
 				// The file lives in the per-user application data folder, so each user keeps their
 				// own log name history.
-				return ((IO.RenneNor.UserApplicationDataPath) + @"\" + @"EventLogs.xml");
+				return ((IO.FileSystemHelper.UserApplicationDataPath) + @"\" + @"EventLogs.xml");
 			}
 		}
 

@@ -676,7 +676,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
         {
             get
             {
-                return string.Format("{0}\\{1}.xml", RenneNor.UserApplicationDataPath, this.Name);
+                return string.Format("{0}\\{1}.xml", FileSystemHelper.UserApplicationDataPath, this.Name);
             }
         }
 

@@ -411,17 +411,17 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Explorer
 				switch (this.view)
 				{
 					case ViewTypes.DiskSpace:
-						return string.Format("{0}\\{1}", RenneNor.UserApplicationDataPath, "DiskSpaceExplorerListViewCtrl.xml");
+						return string.Format("{0}\\{1}", FileSystemHelper.UserApplicationDataPath, "DiskSpaceExplorerListViewCtrl.xml");
 					case ViewTypes.DirectoryCleaner:
-						return string.Format("{0}\\{1}", RenneNor.UserApplicationDataPath, "DirectoryCleanerExplorerListViewCtrl.xml");
+						return string.Format("{0}\\{1}", FileSystemHelper.UserApplicationDataPath, "DirectoryCleanerExplorerListViewCtrl.xml");
 					case ViewTypes.DirectorySize:
-						return string.Format("{0}\\{1}", RenneNor.UserApplicationDataPath, "DirectorySizeExplorerListViewCtrl.xml");
+						return string.Format("{0}\\{1}", FileSystemHelper.UserApplicationDataPath, "DirectorySizeExplorerListViewCtrl.xml");
 					case ViewTypes.DirectoryWatcher:
-						return string.Format("{0}\\{1}", RenneNor.UserApplicationDataPath, "DirectoryWatcherExplorerListViewCtrl.xml");
+						return string.Format("{0}\\{1}", FileSystemHelper.UserApplicationDataPath, "DirectoryWatcherExplorerListViewCtrl.xml");
 					case ViewTypes.FileCount:
-						return string.Format("{0}\\{1}", RenneNor.UserApplicationDataPath, "FileCountExplorerListViewCtrl.xml");
+						return string.Format("{0}\\{1}", FileSystemHelper.UserApplicationDataPath, "FileCountExplorerListViewCtrl.xml");
 					case ViewTypes.FileSystem:
-						return string.Format("{0}\\{1}", RenneNor.UserApplicationDataPath, "FileSystemExplorerListViewCtrl.xml");
+						return string.Format("{0}\\{1}", FileSystemHelper.UserApplicationDataPath, "FileSystemExplorerListViewCtrl.xml");
 				}
 				return null;
 			}

@@ -82,7 +82,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 			string actualOutputDirectory = ServerManager.Lib.Actions.HostReplacementTag.ReplaceTags(this.hostCfg.Dats, typeCfg.OutputDirectory, hostCfg.Host);
 			// targetResultItem is keyed on the tag-stripped path, but actualOutputDirectory keeps
 			// its tags so that they can be replaced per source directory below.
-			string rActualOutputDirectory = RenneNor.RemoveTags(actualOutputDirectory);
+			string rActualOutputDirectory = FileSystemHelper.RemoveTags(actualOutputDirectory);
 			FileConsolidationResultItem targetResultItem = new FileConsolidationResultItem(rActualOutputDirectory);
 
 			// Make sure the target directory exists ...
@@ -200,7 +200,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 							directories.Add(sourceActualOutputDirectory);
 
 							// Size is the size of the source directory, not of its output folder.
-							rItem.Size = RenneNor.GetDirectorySize(di.FullName).Size;
+							rItem.Size = FileSystemHelper.GetDirectorySize(di.FullName).Size;
 							rItem.MonitorState = MonitorStates.OK;
 							rItem.EndTime = DateTime.Now;
 
@@ -240,7 +240,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.FileConsolidation
 					targetResultItem.NumberOfFilesCopied += item.NumberOfFilesCopied;
 					targetResultItem.SizeOfFilesCopied += item.SizeOfFilesCopied;
 				}
-				targetResultItem.Size = RenneNor.GetDirectorySize(rActualOutputDirectory, true).Size;
+				targetResultItem.Size = FileSystemHelper.GetDirectorySize(rActualOutputDirectory, true).Size;
 			}
 
 			targetResultItem.MonitorState = MonitorStates.OK;

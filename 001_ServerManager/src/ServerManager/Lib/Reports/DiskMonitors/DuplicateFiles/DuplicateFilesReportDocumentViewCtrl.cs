@@ -188,7 +188,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles
         {
             get
             {
-                return String.Format("{0}\\DuplicateFilesListCtrl.xml", RenneNor.UserApplicationDataPath);
+                return String.Format("{0}\\DuplicateFilesListCtrl.xml", FileSystemHelper.UserApplicationDataPath);
             }
         }
 

@@ -131,7 +131,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.FileExtension
         /// </summary>
         private string ListCtrlSettingsFileName
         {
-            get { return RenneNor.UserApplicationDataPath + "\\FileExtensionReportDetailListViewCtrl.xml"; }
+            get { return FileSystemHelper.UserApplicationDataPath + "\\FileExtensionReportDetailListViewCtrl.xml"; }
         }
 
 		private void btnPrint_Click(object sender, System.EventArgs e)

@@ -162,7 +162,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.FileExtension
         {
             get
             {
-                return String.Format(@"{0}\FileExtensionListCtrl.xml", RenneNor.UserApplicationDataPath);
+                return String.Format(@"{0}\FileExtensionListCtrl.xml", FileSystemHelper.UserApplicationDataPath);
             }
         }
 

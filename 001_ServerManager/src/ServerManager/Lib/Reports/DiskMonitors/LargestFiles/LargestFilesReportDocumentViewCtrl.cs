@@ -163,7 +163,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
             get
             {
                 return String.Format("{0}\\LargestFilesListCtrl.xml",
-                     RenneNor.UserApplicationDataPath);
+                     FileSystemHelper.UserApplicationDataPath);
             }
         }
         

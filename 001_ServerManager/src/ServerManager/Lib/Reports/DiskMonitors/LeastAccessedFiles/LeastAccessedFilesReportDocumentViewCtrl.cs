@@ -164,7 +164,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LeastAccessedFiles
         /// <summary>
         /// One per-user file, shared by every instance of this view.
         /// </summary>
-        private string ListCtrlFileName { get { return String.Format("{0}\\LeastAccessedFilesListCtrl.xml", RenneNor.UserApplicationDataPath); } }
+        private string ListCtrlFileName { get { return String.Format("{0}\\LeastAccessedFilesListCtrl.xml", FileSystemHelper.UserApplicationDataPath); } }
 
         #endregion
 

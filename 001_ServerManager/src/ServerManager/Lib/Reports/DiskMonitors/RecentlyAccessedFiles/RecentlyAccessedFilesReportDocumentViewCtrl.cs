@@ -205,7 +205,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.RecentlyAccessedFiles
                 return String.Format
                     (
                         "{0}\\RecentlyAccessedFilesListCtrl.xml",
-                        RenneNor.UserApplicationDataPath
+                        FileSystemHelper.UserApplicationDataPath
                     );
             }
         }

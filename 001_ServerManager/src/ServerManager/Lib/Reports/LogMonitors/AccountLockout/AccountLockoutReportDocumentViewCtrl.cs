@@ -189,7 +189,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.AccountLockout
         {
             get
             {
-                return string.Format(@"{0}\AccountLockoutReportCtrl.xml", IO.RenneNor.UserApplicationDataPath);
+                return string.Format(@"{0}\AccountLockoutReportCtrl.xml", IO.FileSystemHelper.UserApplicationDataPath);
             }
         }
 

@@ -133,7 +133,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.AccountManagement
         /// </summary>
         protected override string CtrlFileName
         {
-            get { return String.Format("{0}\\AccountManagementReportCtrl.xml", IO.RenneNor.UserApplicationDataPath); }
+            get { return String.Format("{0}\\AccountManagementReportCtrl.xml", IO.FileSystemHelper.UserApplicationDataPath); }
         }
 
         #endregion Initialize

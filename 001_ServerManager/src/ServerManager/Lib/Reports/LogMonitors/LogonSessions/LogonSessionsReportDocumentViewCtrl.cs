@@ -154,7 +154,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.LogonSessions
 
 		protected override string CtrlFileName
 		{
-			get { return String.Format("{0}\\LogonSessionsReportCtrl.xml", RenneNor.UserApplicationDataPath); }
+			get { return String.Format("{0}\\LogonSessionsReportCtrl.xml", FileSystemHelper.UserApplicationDataPath); }
 		}
 
 		public override void SynchronizePointerObject(ReportCfg cfg)

@@ -94,7 +94,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.NewAccounts
             initialized = true;
         }
 
-        protected override string CtrlFileName { get { return string.Format("{0}\\NewAccountsReportCtrl.xml", ServerManager.Lib.IO.RenneNor.UserApplicationDataPath); } }
+        protected override string CtrlFileName { get { return string.Format("{0}\\NewAccountsReportCtrl.xml", ServerManager.Lib.IO.FileSystemHelper.UserApplicationDataPath); } }
         public override void SynchronizePointerObject(ReportCfg cfg)
         {
             base.SynchronizePointerObject(cfg);

@@ -68,7 +68,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.ObjectAccess
 
         protected override string CtrlFileName
         {
-            get { return string.Format("{0}\\ObjectAccessReportCtrl.xml", RenneNor.UserApplicationDataPath); }
+            get { return string.Format("{0}\\ObjectAccessReportCtrl.xml", FileSystemHelper.UserApplicationDataPath); }
         }
 
         public override void SynchronizePointerObject(ReportCfg cfg)

@@ -235,7 +235,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Controls
 				{
 					var dirCfgItem = (DirectoryCfgItem)((object[])ri.Items)[0];
 					foreach (var cfg in cfgs)
-						cfg.RemoveDirectory(maskPath ? RenneNor.GetGenericUncPath(dirCfgItem.AccessPath) : dirCfgItem.AccessPath);
+						cfg.RemoveDirectory(maskPath ? FileSystemHelper.GetGenericUncPath(dirCfgItem.AccessPath) : dirCfgItem.AccessPath);
 					itemsToRemove.Add(dirCfgItem);
 				}
 				// Rows are gathered first and removed after the loop, so the selection being
@@ -373,7 +373,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Controls
 			// as entered.
 			if (this.maskPath)
 			{
-				var uncDirectory = RenneNor.GetGenericUncPath(directory);
+				var uncDirectory = FileSystemHelper.GetGenericUncPath(directory);
 				foreach (var cfg in cfgs)
 					cfg.AddDirectory(uncDirectory);
 			}
@@ -464,7 +464,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Controls
 
 		private void ValidateNewItem(string directory)
 		{
-			string dir = RenneNor.EscapePath(directory);
+			string dir = FileSystemHelper.EscapePath(directory);
 			if (string.IsNullOrEmpty(dir))
 				throw new Exception(string.Format("Invalid directory.  Directory: {0}", dir));
 			var share = new Share(directory);

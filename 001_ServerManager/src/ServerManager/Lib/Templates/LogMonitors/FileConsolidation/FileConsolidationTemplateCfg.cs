@@ -445,7 +445,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.FileConsolidation
 
             this.ControlService = false;
             this.ControlProcess = false;
-            this.OutputDirectory = RenneNor.DefaultFileConsolidationDirectory;
+            this.OutputDirectory = FileSystemHelper.DefaultFileConsolidationDirectory;
             // Produces the tag "{DATE}_{TIME}_". The placeholders are kept as literal text here.
             this.FileNameTag = string.Format("{0}_{1}_", "{DATE}", "{TIME}");
             this.Move = false;

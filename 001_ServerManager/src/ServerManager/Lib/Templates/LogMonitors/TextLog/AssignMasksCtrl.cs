@@ -34,7 +34,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
         /// </summary>
         private bool initialized = false;
         /// <summary>
-        /// True for Windows hosts, whose masks are stored through RenneNor.GetGenericUncPath. False
+        /// True for Windows hosts, whose masks are stored through FileSystemHelper.GetGenericUncPath. False
         /// for SFTP hosts, whose masks are stored as given. Set by DiscoverShares.
         /// </summary>
         private bool maskPath = true;
@@ -175,7 +175,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
                     {
                         // For Windows hosts the mask is normalized the same way as in AddItem
                         // before it is removed.
-                        cfg.RemoveMask((maskPath == true ? RenneNor.GetGenericUncPath(item.Mask) : item.Mask));
+                        cfg.RemoveMask((maskPath == true ? FileSystemHelper.GetGenericUncPath(item.Mask) : item.Mask));
                     }
                     itemsRemove.Add(item);
                 }
@@ -297,7 +297,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
         {
             if (maskPath == true)
             {
-                string m = RenneNor.GetGenericUncPath(mask);
+                string m = FileSystemHelper.GetGenericUncPath(mask);
                 foreach (IMasksCfg cfg in cfgs)
                 {
                     cfg.AddMask(m);

@@ -676,8 +676,8 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
         //
         private FileInfo GetFileInfo(HostCfg hostCfg, string mask)
         {
-            string fixedMask = RenneNor.EscapePath(mask);
-            fixedMask = RenneNor.GetUncPathFromGenericPath(hostCfg, fixedMask);
+            string fixedMask = FileSystemHelper.EscapePath(mask);
+            fixedMask = FileSystemHelper.GetUncPathFromGenericPath(hostCfg, fixedMask);
 
             if (CBFile.IsMask(fixedMask))
             {

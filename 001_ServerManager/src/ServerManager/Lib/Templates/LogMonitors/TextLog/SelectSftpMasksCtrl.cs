@@ -224,7 +224,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
 		#region ValidateMask
 		private bool ValidateMask(String mask,bool showResults)
 		{
-			String maskName = RenneNor.EscapePath(mask);
+			String maskName = FileSystemHelper.EscapePath(mask);
 			if(String.IsNullOrEmpty(maskName))
 				throw new Exception("Invalid directory or file.");
 

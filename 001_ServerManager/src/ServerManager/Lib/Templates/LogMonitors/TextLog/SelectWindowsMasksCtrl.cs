@@ -146,7 +146,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
                     {
                         // Masks from the dialog are turned into generic UNC paths before they are
                         // reported.
-                        string uncFullFileName = RenneNor.GetGenericUncPath( mask );
+                        string uncFullFileName = FileSystemHelper.GetGenericUncPath( mask );
                         this.AddItem( uncFullFileName );
                     }
                 }
@@ -228,7 +228,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
         private bool ValidateMask( string mask, bool showResults )
         {
             // An empty escaped path throws, so the error is shown in a message box.
-            string fileName = RenneNor.EscapePath(mask);
+            string fileName = FileSystemHelper.EscapePath(mask);
             if (string.IsNullOrEmpty(fileName))
             {
                 throw new Exception("Invalid directory or file.");

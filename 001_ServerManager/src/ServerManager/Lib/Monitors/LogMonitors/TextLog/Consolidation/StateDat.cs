@@ -607,7 +607,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
 								if (!files.Contains(fileName))
 								{
 									// download one last time
-									if (RenneNor.IsDateTimeMask(maskCfg.Name))
+									if (FileSystemHelper.IsDateTimeMask(maskCfg.Name))
 									{
 										new TextLogConsolidationMonitor(hostCfg, templateCfg, DateTime.Now, null).ExecuteCollectionItem(new object[] { maskCfg, fileName });
 									}
@@ -639,7 +639,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Consolidation
 							{
 								if (!files.Contains(fileName))
 								{
-									if (RenneNor.IsDateTimeMask(maskCfg.Name))
+									if (FileSystemHelper.IsDateTimeMask(maskCfg.Name))
 									{
 										removeFiles.Add(fileName);
 									}

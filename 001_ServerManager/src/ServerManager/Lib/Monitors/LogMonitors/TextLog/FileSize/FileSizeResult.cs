@@ -250,7 +250,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 					tbl.AddRow(new string[]{"Size:", item.SizeString});
 					tbl.AddRow(new string[]{"Change in Size:", item.DeltaFileSizeString});
 					//If the give key does not match the path for the 'FileName', (i.e, the mask) then display it.
-					if (item.Key != RenneNor.GetGenericUncPath(item.FileName)) tbl.AddRow(new string[]{"Mask:", item.Key});
+					if (item.Key != FileSystemHelper.GetGenericUncPath(item.FileName)) tbl.AddRow(new string[]{"Mask:", item.Key});
 
 					sb.AppendLine(tbl.Generate());
 
@@ -289,7 +289,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize
 							tbl.AddRow(new string[]{"Change in Size:", item.DeltaFileSizeString});
 						}
 						//If the give key does not match the path for the 'FileName', (i.e, the mask) then display it.
-						if (item.Key != RenneNor.GetGenericUncPath(item.FileName)) tbl.AddRow(new string[]{"Mask:", item.Key});
+						if (item.Key != FileSystemHelper.GetGenericUncPath(item.FileName)) tbl.AddRow(new string[]{"Mask:", item.Key});
 
 						sb.AppendLine(tbl.Generate());
 

@@ -368,7 +368,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.IdleFile
 
 					// The mask is shown only when it differs from the file's generic UNC path, so
 					// a plain file mask is not printed twice.
-					if( rslt.Key != RenneNor.GetGenericUncPath( rslt.FileName ) )
+					if( rslt.Key != FileSystemHelper.GetGenericUncPath( rslt.FileName ) )
 					{
 						tempTbl.AddRow( new String[] { "Mask:", rslt.Key } );
 					}
@@ -406,7 +406,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.IdleFile
                         tempTbl.AddRow( new String[] { "Idle Time:", rslt.IdleTimeSpanString } );
                     }
 
-                    if( rslt.Key != RenneNor.GetGenericUncPath( rslt.FileName ) )
+                    if( rslt.Key != FileSystemHelper.GetGenericUncPath( rslt.FileName ) )
 					{
 						tempTbl.AddRow( new String[] { "Mask:", rslt.Key } );
 					}

@@ -527,7 +527,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 									{
 										// this is a weird case..   where file exist, then monitor executes, then file removed.
 										// To fix this, we need to log the state of the filter
-										if (RenneNor.IsDateTimeMask(maskCfg2.Name))
+										if (FileSystemHelper.IsDateTimeMask(maskCfg2.Name))
 										{
 											TextLogMonitor textLogMonitor = new TextLogMonitor(hostCfg, templateCfg, DateTime.Now, null);
 											
@@ -564,7 +564,7 @@ namespace ServerManager.Lib.Monitors.LogMonitors.TextLog.Monitor
 								{
 									if (!list.Contains(fileName))
 									{
-										if (RenneNor.IsDateTimeMask(maskCfg2.Name))
+										if (FileSystemHelper.IsDateTimeMask(maskCfg2.Name))
 										{
 											logicalFiles.Add(fileName);
 										}

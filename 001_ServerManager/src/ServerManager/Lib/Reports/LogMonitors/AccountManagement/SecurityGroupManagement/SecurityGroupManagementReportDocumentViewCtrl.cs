@@ -162,7 +162,7 @@ namespace ServerManager.Lib.Reports.LogMonitors.AccountManagement.SecurityGroupM
         protected override string CtrlFileName
         {
             // Saved layout file in the user's application data folder, one per report type.
-            get { return string.Format(@"{0}\SecurityGroupManagementReportCtrl.xml", RenneNor.UserApplicationDataPath); }
+            get { return string.Format(@"{0}\SecurityGroupManagementReportCtrl.xml", FileSystemHelper.UserApplicationDataPath); }
         }
         #endregion
 

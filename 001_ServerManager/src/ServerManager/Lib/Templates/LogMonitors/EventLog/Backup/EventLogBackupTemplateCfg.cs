@@ -273,7 +273,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Backup
             this.isMsAppLog = isMsAppLog;
             this.backup = true;
             this.clear = false;
-            this.fileName = RenneNor.CommonApplicationDataPath + "\\" + "EventLogBackups" + "\\" + "{HOST}" + "\\" + "{LOG}" + "_" + "{DATE}" + "{TIME}";
+            this.fileName = FileSystemHelper.CommonApplicationDataPath + "\\" + "EventLogBackups" + "\\" + "{HOST}" + "\\" + "{LOG}" + "_" + "{DATE}" + "{TIME}";
             this.compress = true;
             this.encrypt = false;
             this.encryptKey = String.Empty;

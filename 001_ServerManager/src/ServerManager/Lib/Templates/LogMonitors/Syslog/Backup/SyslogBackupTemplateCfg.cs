@@ -451,7 +451,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Backup
 			// Placeholders in braces are left as text here and filled per host, log and run time
 			// when the backup runs, for example one file per host and log with the date and time
 			// appended.
-			FileName = RenneNor.CommonApplicationDataPath + "\\" + "SyslogBackups" + "\\" + "{HOST}" + "\\" + "{LOG}" + "_" + "{DATE}" + "{TIME}";
+			FileName = FileSystemHelper.CommonApplicationDataPath + "\\" + "SyslogBackups" + "\\" + "{HOST}" + "\\" + "{LOG}" + "_" + "{DATE}" + "{TIME}";
 			Compress = true;
 			Encrypt = false;
 			EncryptKey = String.Empty;

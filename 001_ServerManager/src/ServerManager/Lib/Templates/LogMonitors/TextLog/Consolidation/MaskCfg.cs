@@ -131,7 +131,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation
 		/// <param name="filterMappings"></param>
 		/// <param name="actionMappings"></param>
 		public MaskCfg(TemplateCfg templateCfg, CommonLogs.TextLogs.LogCfg legacyCfg, Dictionary<uint, LibFilters.FilterCfg> filterMappings, Dictionary<uint, LibActions.ActionCfg> actionMappings)
-			: base(templateCfg.Dats, RenneNor.GetGenericUncPath(legacyCfg.FullName))
+			: base(templateCfg.Dats, FileSystemHelper.GetGenericUncPath(legacyCfg.FullName))
 		{
 			// Legacy ids are translated through the mapping dictionaries; entries whose filter or
 			// action has no mapping are dropped rather than failing the migration.
@@ -167,7 +167,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation
 		/// <param name="filterMappings"></param>
 		/// <param name="actionMappings"></param>
 		public MaskCfg(TemplateCfg templateCfg, CommonLogs.TextLogs.Templates.LogTemplateCfg legacyCfg, Dictionary<uint, LibFilters.FilterCfg> filterMappings, Dictionary<uint, LibActions.ActionCfg> actionMappings)
-			: base(templateCfg.Dats, RenneNor.GetGenericUncPath(legacyCfg.FullName))
+			: base(templateCfg.Dats, FileSystemHelper.GetGenericUncPath(legacyCfg.FullName))
 		{
 			FriendlyName = legacyCfg.FriendlyName;
 			entryPatternCfg = new EntryPatternCfg(dats, legacyCfg);
@@ -200,7 +200,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation
 		/// <param name="filterMappings"></param>
 		/// <param name="actionMappings"></param>
 		public MaskCfg(TemplateCfg templateCfg, CommonLogs.TextLogDirectories.DirectoryCfg legacyDirCfg, CommonLogs.TextLogDirectories.MaskCfg legacyCfg, Dictionary<uint, LibFilters.FilterCfg> filterMappings, Dictionary<uint, LibActions.ActionCfg> actionMappings)
-			: base(templateCfg.Dats, RenneNor.GetGenericUncPath(legacyDirCfg.Directory + "\\" + legacyCfg.Mask))
+			: base(templateCfg.Dats, FileSystemHelper.GetGenericUncPath(legacyDirCfg.Directory + "\\" + legacyCfg.Mask))
 		{
 			FriendlyName = legacyDirCfg.FriendlyName;
 			entryPatternCfg = new EntryPatternCfg(dats, legacyCfg);
@@ -233,7 +233,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation
 		/// <param name="filterMappings"></param>
 		/// <param name="actionMappings"></param>
 		public MaskCfg(TemplateCfg templateCfg, CommonLogs.TextLogDirectories.Templates.DirectoryTemplateCfg legacyDirCfg, CommonLogs.TextLogDirectories.Templates.MaskTemplateCfg legacyCfg, Dictionary<uint, LibFilters.FilterCfg> filterMappings, Dictionary<uint, LibActions.ActionCfg> actionMappings)
-			: base(templateCfg.Dats, RenneNor.GetGenericUncPath(legacyDirCfg.Directory + "\\" + legacyCfg.Mask))
+			: base(templateCfg.Dats, FileSystemHelper.GetGenericUncPath(legacyDirCfg.Directory + "\\" + legacyCfg.Mask))
 		{
 			FriendlyName = legacyDirCfg.FriendlyName;
 			entryPatternCfg = new EntryPatternCfg(dats, legacyCfg);

@@ -47,28 +47,28 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize
 		/// Converts an older log setting; the path is turned into a generic UNC form.
 		/// </summary>
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogs.LogCfg legacyCfg)
-			: base(templateCfg.Dats, IO.RenneNor.GetGenericUncPath(legacyCfg.FullName))
+			: base(templateCfg.Dats, IO.FileSystemHelper.GetGenericUncPath(legacyCfg.FullName))
 		{
 			this.FriendlyName = legacyCfg.FriendlyName;
 			this.criticalSizeCfg = new SizeCfg(legacyCfg.SizeCfg);
 		}
 
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogs.Templates.LogTemplateCfg legacyCfg)
-			: base(templateCfg.Dats, IO.RenneNor.GetGenericUncPath(legacyCfg.FullName))
+			: base(templateCfg.Dats, IO.FileSystemHelper.GetGenericUncPath(legacyCfg.FullName))
 		{
 			this.FriendlyName = legacyCfg.FriendlyName;
 			this.criticalSizeCfg = new SizeCfg(legacyCfg.SizeCfg);
 		}
 
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogDirectories.DirectoryCfg legacyDirCfg, SM.LogManager.Lib.Logs.TextLogDirectories.MaskCfg legacyCfg)
-			: base(templateCfg.Dats, IO.RenneNor.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
+			: base(templateCfg.Dats, IO.FileSystemHelper.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
 		{
 			this.FriendlyName = legacyDirCfg.FriendlyName;
 			this.criticalSizeCfg = new SizeCfg(legacyCfg.SizeCfg);
 		}
 
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogDirectories.Templates.DirectoryTemplateCfg legacyDirCfg, SM.LogManager.Lib.Logs.TextLogDirectories.Templates.MaskTemplateCfg legacyCfg)
-			: base(templateCfg.Dats, IO.RenneNor.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
+			: base(templateCfg.Dats, IO.FileSystemHelper.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
 		{
 			this.FriendlyName = legacyDirCfg.FriendlyName;
 			this.criticalSizeCfg = new SizeCfg(legacyCfg.SizeCfg);

@@ -247,7 +247,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.FileSize
                 ulong ul = this.dats.IpcClient.GetFileSize(hostCfg, this.selectedMaskCfgs[0].Key);
                 this.lblSizeVal.Text = BinarySize.Format(ul);
                 ServerManager.Lib.Monitors.MonitorResult result = new MonitorResult();
-                string uncPath = Lib.IO.RenneNor.GetUncPathFromGenericPath(hostCfg, this.selectedMaskCfgs[0].Key);
+                string uncPath = Lib.IO.FileSystemHelper.GetUncPathFromGenericPath(hostCfg, this.selectedMaskCfgs[0].Key);
                 // The formatted size is taken from the label so the message matches what is shown.
                 result.Message = string.Format("{0} is {1}.", uncPath, this.lblSizeVal.Text);
                 this.OnTestComplete(result, selectedTemplate, hostCfg);

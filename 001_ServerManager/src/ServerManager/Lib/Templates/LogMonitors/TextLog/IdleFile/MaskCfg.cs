@@ -51,7 +51,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.IdleFile
 		/// is no longer tied to the machine it came from.
 		/// </summary>
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogs.LogCfg legacyCfg)
-			: base(templateCfg.Dats, IO.RenneNor.GetGenericUncPath(legacyCfg.FullName))
+			: base(templateCfg.Dats, IO.FileSystemHelper.GetGenericUncPath(legacyCfg.FullName))
         {
 			this.FriendlyName = legacyCfg.FriendlyName;
 			this.threshold = legacyCfg.IdleFileCfg.Threshold;
@@ -59,7 +59,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.IdleFile
         }
 
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogs.Templates.LogTemplateCfg legacyCfg)
-			: base(templateCfg.Dats, IO.RenneNor.GetGenericUncPath(legacyCfg.FullName))
+			: base(templateCfg.Dats, IO.FileSystemHelper.GetGenericUncPath(legacyCfg.FullName))
 		{
 			this.FriendlyName = legacyCfg.FriendlyName;
 			this.threshold = legacyCfg.IdleFileCfg.Threshold;
@@ -67,7 +67,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.IdleFile
 		}
 
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogDirectories.DirectoryCfg legacyDirCfg, SM.LogManager.Lib.Logs.TextLogDirectories.MaskCfg legacyCfg)
-			: base(templateCfg.Dats, IO.RenneNor.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
+			: base(templateCfg.Dats, IO.FileSystemHelper.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
 		{
 			this.FriendlyName = legacyDirCfg.FriendlyName;
 			this.threshold = legacyCfg.IdleFileCfg.Threshold;
@@ -75,7 +75,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.IdleFile
 		}
 
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogDirectories.Templates.DirectoryTemplateCfg legacyDirCfg, SM.LogManager.Lib.Logs.TextLogDirectories.Templates.MaskTemplateCfg legacyCfg)
-			: base(templateCfg.Dats, IO.RenneNor.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
+			: base(templateCfg.Dats, IO.FileSystemHelper.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
 		{
 			this.FriendlyName = legacyDirCfg.FriendlyName;
 			this.threshold = legacyCfg.IdleFileCfg.Threshold;

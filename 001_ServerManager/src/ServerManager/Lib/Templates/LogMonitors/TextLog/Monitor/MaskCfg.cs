@@ -85,7 +85,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor
 		/// and its action id appear in the given mappings; any other rule is silently dropped.
 		/// </summary>
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogs.LogCfg legacyCfg, Dictionary<uint, FilterCfg> filterMappings, Dictionary<uint, ActionCfg> actionMappings)
-			: base(templateCfg.Dats, RenneNor.GetGenericUncPath(legacyCfg.FullName))
+			: base(templateCfg.Dats, FileSystemHelper.GetGenericUncPath(legacyCfg.FullName))
         {
             this.FriendlyName = legacyCfg.FriendlyName;
 			this.entryPatternCfg = new EntryPatternCfg(dats, legacyCfg);
@@ -118,7 +118,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor
         }
 
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogs.Templates.LogTemplateCfg legacyCfg, Dictionary<uint, FilterCfg> filterMappings, Dictionary<uint, ActionCfg> actionMappings)
-			: base(templateCfg.Dats, RenneNor.GetGenericUncPath(legacyCfg.FullName))
+			: base(templateCfg.Dats, FileSystemHelper.GetGenericUncPath(legacyCfg.FullName))
 		{
 			this.FriendlyName = legacyCfg.FriendlyName;
 			this.entryPatternCfg = new EntryPatternCfg(dats, legacyCfg);
@@ -153,7 +153,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor
 		/// its mask.
 		/// </summary>
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogDirectories.DirectoryCfg legacyDirCfg, SM.LogManager.Lib.Logs.TextLogDirectories.MaskCfg legacyCfg, Dictionary<uint, FilterCfg> filterMappings, Dictionary<uint, ActionCfg> actionMappings)
-			: base(templateCfg.Dats, RenneNor.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
+			: base(templateCfg.Dats, FileSystemHelper.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
 		{
 			this.FriendlyName = legacyDirCfg.FriendlyName;
 			this.entryPatternCfg = new EntryPatternCfg(dats, legacyCfg);
@@ -184,7 +184,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor
 		}
 
 		public MaskCfg(TemplateCfg templateCfg, SM.LogManager.Lib.Logs.TextLogDirectories.Templates.DirectoryTemplateCfg legacyDirCfg, SM.LogManager.Lib.Logs.TextLogDirectories.Templates.MaskTemplateCfg legacyCfg, Dictionary<uint, FilterCfg> filterMappings, Dictionary<uint, ActionCfg> actionMappings)
-			: base(templateCfg.Dats, RenneNor.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
+			: base(templateCfg.Dats, FileSystemHelper.GetGenericUncPath(legacyDirCfg.Directory + @"\" + legacyCfg.Mask))
 		{
 			this.FriendlyName = legacyDirCfg.FriendlyName;
 			this.entryPatternCfg = new EntryPatternCfg(dats, legacyCfg);

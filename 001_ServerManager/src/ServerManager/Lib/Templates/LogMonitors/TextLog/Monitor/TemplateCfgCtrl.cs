@@ -199,8 +199,8 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor {
           var entryPatternCfg = entryPatternCfgCtrl.Values[0];
 
           // The log path is escaped, then turned into a UNC path on the chosen host.
-          string maskCfgKey = IO.RenneNor.EscapePath(selectedMaskCfgs[0].Key);
-          maskCfgKey = IO.RenneNor.GetUncPathFromGenericPath(hostCfg, maskCfgKey);
+          string maskCfgKey = IO.FileSystemHelper.EscapePath(selectedMaskCfgs[0].Key);
+          maskCfgKey = IO.FileSystemHelper.GetUncPathFromGenericPath(hostCfg, maskCfgKey);
 
           string maskToSearch;
           string[] entries = dats.IpcClient.TestTextLogEntryPatternCfg(maskCfgKey, entryPatternCfg, out maskToSearch);

@@ -16,7 +16,7 @@ using Ookii.Dialogs;
 
 namespace ServerManager.Lib.IO
 {
-	public static class RenneNor
+	public static class FileSystemHelper
 	{
 		/// <summary>
 		/// The files (not directories) of an SFTP directory whose names match a mask of * and ?
@@ -202,7 +202,7 @@ namespace ServerManager.Lib.IO
 			fbd.Description = "Select the folder to backup the configuration files to.";
 			if (DialogResult.OK == fbd.ShowDialog(owner))
 			{
-				DirectoryInfo diHome = new DirectoryInfo(RenneNor.CommonApplicationDataPath);
+				DirectoryInfo diHome = new DirectoryInfo(FileSystemHelper.CommonApplicationDataPath);
 				FileInfo[] fis = diHome.GetFiles("*.dat");
 				int count = 0;
 				foreach (FileInfo fi in fis)
