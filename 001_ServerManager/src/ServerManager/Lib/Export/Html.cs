@@ -4,9 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using sw=System.IO.StreamWriter;
-using sr=System.IO.StreamReader;
-
 using ServerManager.Lib;
 using ServerManager.Lib.Actions;
 using ServerManager.Lib.History;
