@@ -22,7 +22,6 @@ using SM.Actions.EventLogEntry;
 using SM.Actions.SnmpTrap;
 using SM.LogManager.Lib.Actions.Database;
 
-using SystemEx = System;
 	
 #endregion
 

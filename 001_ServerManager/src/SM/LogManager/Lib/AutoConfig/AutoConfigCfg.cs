@@ -17,8 +17,6 @@ using SM.LogManager.Lib.Logs.Syslogs.Templates;
 using SM.LogManager.Lib.Logs.TextLogs.Templates;
 using SM.LogManager.Lib.Logs.TextLogDirectories.Templates;
 
-using SystemEx = System;
-
 using SM.LogManager.Lib.Dat;
 
 using EventLogTemplateCfg = SM.LogManager.Lib.Logs.EventLogs.Templates.ComputerTemplateCfg;

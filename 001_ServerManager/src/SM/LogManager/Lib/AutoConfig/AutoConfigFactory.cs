@@ -12,8 +12,6 @@ using SM.LogManager.Lib.Filters;
 using SM.LogManager.Lib.Logs;
 using SM.LogManager.Lib.Consolidation;
 
-using SystemEx = System;
-
 using SM.LogManager.Lib.Dat;
 
 #endregion

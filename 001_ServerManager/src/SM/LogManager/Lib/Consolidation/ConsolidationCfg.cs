@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Net.Mail;
 using System.Collections.Generic;
-using SystemEx = System;
 
 using SM.LogManager.Lib.Dat;
 using SM.Cfg;

@@ -3,7 +3,6 @@
 using System;
 using System.IO;
 using System.Net.Mail;
-using SystemEx = System;
 
 using SM.LogManager.Lib.Filters;
 using SM.Cfg;

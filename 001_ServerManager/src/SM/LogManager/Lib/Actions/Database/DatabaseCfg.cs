@@ -2,7 +2,6 @@
 
 using System.IO;
 
-using SystemEx = System;
 using SM.LogManager.Lib.Dat;
 using SM.Cfg;
 using SM.Schedule;
