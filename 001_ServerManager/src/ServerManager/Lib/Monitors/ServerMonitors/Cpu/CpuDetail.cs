@@ -1,5 +1,5 @@
 using System;
-using WmiLib = System.Management;
+using System.Management;
 using System.IO;
 
 namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
@@ -29,7 +29,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
             NumberOfCores = br.ReadUInt32();
         }
 
-        public CpuDetail( WmiLib.ManagementObject mo )
+        public CpuDetail( ManagementObject mo )
         {
             try
             {

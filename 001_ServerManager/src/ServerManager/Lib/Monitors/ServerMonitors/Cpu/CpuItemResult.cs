@@ -1,5 +1,5 @@
 using System;
-using WmiLib = System.Management;
+using System.Management;
 using System.IO;
 
 namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
@@ -41,7 +41,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Cpu
         /// Each WMI property is read on its own. A missing or mistyped one leaves that field at its
         /// default, and the item is still built.
         /// </summary>
-        public CpuItemResult( WmiLib.ManagementObject mo )
+        public CpuItemResult( ManagementObject mo )
         {
             try
             {
