@@ -1,6 +1,8 @@
 using System;
 using System.IO;
-using cb = ServerManager.Lib;
+using ServerManager.Lib.Formatting;
+using ServerManager.Lib.History;
+using ServerManager.Lib.Reports.Summary;
 
 namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
 {
@@ -9,7 +11,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
   /// lets version 1 data still load.
   /// </summary>
   [Serializable]
-  public class DiskSpaceSummaryReportTemplateOptionsCfg : cb.Reports.Summary.BaseSummaryReportTemplateOptionsCfg
+  public class DiskSpaceSummaryReportTemplateOptionsCfg : BaseSummaryReportTemplateOptionsCfg
   {
     #region Fields
 
@@ -17,9 +19,9 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
     private const byte VERSION_2 = 2;
 
     DiskSummarySortableColumns sortBy;
-    cb.Formatting.SortOrders sortOrder;
+    SortOrders sortOrder;
     bool showConsumptionRate;
-    cb.History.DateCriteriaCfg dateCriteriaCfg;
+    DateCriteriaCfg dateCriteriaCfg;
 
     #endregion
 
@@ -39,7 +41,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       this.sortBy = cfg.SortBy;
       this.sortOrder = cfg.SortOrder;
       this.showConsumptionRate = cfg.ShowConsumptionRate;
-      this.dateCriteriaCfg = new cb.History.DateCriteriaCfg(cfg.DateCriteriaCfg);
+      this.dateCriteriaCfg = new DateCriteriaCfg(cfg.DateCriteriaCfg);
     }
 
     public DiskSpaceSummaryReportTemplateOptionsCfg(BinaryReader br)
@@ -52,7 +54,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       }
 
       sortBy = (DiskSummarySortableColumns)br.ReadByte();
-      sortOrder = (cb.Formatting.SortOrders)br.ReadByte();
+      sortOrder = (SortOrders)br.ReadByte();
 
       // Version 1 data ends after the sort order, so the flag stays false.
       if (version > VERSION_1)
@@ -60,7 +62,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
         showConsumptionRate = br.ReadBoolean();
         if (showConsumptionRate)
         {
-          dateCriteriaCfg = new cb.History.DateCriteriaCfg(br);
+          dateCriteriaCfg = new DateCriteriaCfg(br);
         }
       }
 
@@ -68,7 +70,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       // every load.
       if (dateCriteriaCfg == null)
       {
-        dateCriteriaCfg = new cb.History.DateCriteriaCfg();
+        dateCriteriaCfg = new DateCriteriaCfg();
       }
     }
 
@@ -77,9 +79,9 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
     public void SetDefaultValues()
     {
       this.SortBy = DiskSummarySortableColumns.Path;
-      this.SortOrder = cb.Formatting.SortOrders.Ascending;
+      this.SortOrder = SortOrders.Ascending;
       this.ShowConsumptionRate = false;
-      this.DateCriteriaCfg = new cb.History.DateCriteriaCfg();
+      this.DateCriteriaCfg = new DateCriteriaCfg();
     }
 
     #region Properties
@@ -102,7 +104,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       }
     }
 
-    public cb.Formatting.SortOrders SortOrder
+    public SortOrders SortOrder
     {
       get { return sortOrder; }
       set
@@ -130,12 +132,12 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
         // then.
         if (showConsumptionRate && dateCriteriaCfg == null)
         {
-          dateCriteriaCfg = new cb.History.DateCriteriaCfg();
+          dateCriteriaCfg = new DateCriteriaCfg();
         }
       }
     }
 
-    public cb.History.DateCriteriaCfg DateCriteriaCfg
+    public DateCriteriaCfg DateCriteriaCfg
     {
       get { return dateCriteriaCfg; }
       set

@@ -5,10 +5,10 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using cb = ServerManager.Lib;
-using cbReports = ServerManager.Lib.Reports;
-using cbForms = ServerManager.Lib.Forms;
-using cbTemplates = ServerManager.Lib.Templates;
+using ServerManager.Lib.Forms;
+using ServerManager.Lib.Reports.Summary;
+using ServerManager.Lib.Formatting;
+using ServerManager.Lib.History;
 
 namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
 {
@@ -16,7 +16,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
   /// Edits one or several disk space report option sets at once. Each change is applied to every
   /// config handed in.
   /// </summary>
-  public class DiskSpaceSummaryReportTemplateOptionsCfgCtrl : cbReports.Summary.BaseSummaryReportTemplateOptionsCfgCtrl
+  public class DiskSpaceSummaryReportTemplateOptionsCfgCtrl : BaseSummaryReportTemplateOptionsCfgCtrl
   {
     #region Fields
 
@@ -33,7 +33,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
     private CheckBox chkShowConsumptionRate;
     private Panel pnlConsumptionRate;
     private Label lblDateTimeRange;
-    private cb.History.DateCriteriaCfgCtrl dtRangeCtrl;
+    private DateCriteriaCfgCtrl dtRangeCtrl;
 
     private List<DiskSpaceSummaryReportTemplateOptionsCfg> typeCfgs = new List<DiskSpaceSummaryReportTemplateOptionsCfg>();
 
@@ -46,7 +46,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       InitializeComponent();
       // Binding to enum values lets the handlers cast SelectedItem straight back to the enum.
       this.cbxSortBy.DataSource = Enum.GetValues(typeof(DiskSummarySortableColumns));
-      this.cbxSortOrder.DataSource = Enum.GetValues(typeof(cb.Formatting.SortOrders));
+      this.cbxSortOrder.DataSource = Enum.GetValues(typeof(SortOrders));
     }
 
     #endregion
@@ -55,7 +55,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
 
     [Browsable(false)]
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-    public override List<cbReports.Summary.BaseSummaryReportTemplateOptionsCfg> Values
+    public override List<BaseSummaryReportTemplateOptionsCfg> Values
     {
       set
       {
@@ -74,7 +74,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
 
     [Browsable(false)]
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-    public override cbReports.Summary.BaseSummaryReportTemplateOptionsCfg Value
+    public override BaseSummaryReportTemplateOptionsCfg Value
     {
       set
       {
@@ -113,7 +113,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       }
       catch (Exception ex)
       {
-        cbForms.CBMessageBox.Show(ex);
+        CBMessageBox.Show(ex);
       }
     }
 
@@ -126,7 +126,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
 
       try
       {
-        cb.Formatting.SortOrders sortOrder = (cb.Formatting.SortOrders)this.cbxSortOrder.SelectedItem;
+        SortOrders sortOrder = (SortOrders)this.cbxSortOrder.SelectedItem;
         foreach (DiskSpaceSummaryReportTemplateOptionsCfg cfg in this.cfgs)
         {
           cfg.SortOrder = sortOrder;
@@ -135,7 +135,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       }
       catch (Exception ex)
       {
-        cbForms.CBMessageBox.Show(ex);
+        CBMessageBox.Show(ex);
       }
     }
 
@@ -169,7 +169,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       }
       catch (Exception ex)
       {
-        cbForms.CBMessageBox.Show(ex);
+        CBMessageBox.Show(ex);
       }
     }
 
@@ -188,7 +188,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       }
       catch (Exception ex)
       {
-        cbForms.CBMessageBox.Show(ex);
+        CBMessageBox.Show(ex);
       }
     }
 
@@ -199,11 +199,11 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
     private void PopulateControls()
     {
       // Each config contributes one string, its current value.
-      cbForms.CBControl.SetComboBox((from i in typeCfgs select i.SortBy.ToString()).ToList(), this.cbxSortBy);
-      cbForms.CBControl.SetComboBox((from i in typeCfgs select i.SortOrder.ToString()).ToList(), this.cbxSortOrder);
+      CBControl.SetComboBox((from i in typeCfgs select i.SortBy.ToString()).ToList(), this.cbxSortBy);
+      CBControl.SetComboBox((from i in typeCfgs select i.SortOrder.ToString()).ToList(), this.cbxSortOrder);
 
-      cbForms.CBControl.SetCheckBox((from i in typeCfgs select i.ShowConsumptionRate).ToList(), this.chkShowConsumptionRate);
-      IEnumerable<cb.History.DateCriteriaCfg> dcriteria = from i in typeCfgs select i.DateCriteriaCfg;
+      CBControl.SetCheckBox((from i in typeCfgs select i.ShowConsumptionRate).ToList(), this.chkShowConsumptionRate);
+      IEnumerable<DateCriteriaCfg> dcriteria = from i in typeCfgs select i.DateCriteriaCfg;
       // The list holds references to the configs' own criteria objects, not new ones.
       this.dtRangeCtrl.Values = dcriteria.ToList();
     }
@@ -239,7 +239,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
       this.lblSortBy = new System.Windows.Forms.Label();
       this.chkShowConsumptionRate = new System.Windows.Forms.CheckBox();
       this.pnlConsumptionRate = new System.Windows.Forms.Panel();
-      this.dtRangeCtrl = new cb.History.DateCriteriaCfgCtrl();
+      this.dtRangeCtrl = new ServerManager.Lib.History.DateCriteriaCfgCtrl();
       this.lblDateTimeRange = new System.Windows.Forms.Label();
       this.pnlConsumptionRate.SuspendLayout();
       this.SuspendLayout();
