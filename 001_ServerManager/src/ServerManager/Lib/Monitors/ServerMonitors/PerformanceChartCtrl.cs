@@ -4,8 +4,6 @@ using System.Windows.Forms;
 
 using ActiproSoftware.UIStudio.Bar;
 
-using MyResourcesAlias = ServerManager.Lib.Properties.Resources;
-
 namespace ServerManager.Lib.Monitors.ServerMonitors
 {
 	/// <summary>
