@@ -1,6 +1,4 @@
 using System;
-using PieCategory = ZedGraph.PieItem;
-using BarCategory = ZedGraph.BarItem;
 
 namespace ServerManager.Lib.Drawing
 {
