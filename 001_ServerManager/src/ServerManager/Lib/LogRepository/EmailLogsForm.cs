@@ -14,7 +14,6 @@ namespace ServerManager.Lib.LogRepository {
 	using ServerManager.Lib.Forms;
 	using ServerManager.Lib.IO;
 	using ServerManager.Lib.Logging;
-	using Property = ServerManager.Lib.Properties.Resources;
 
 	public class EmailLogsForm : Form, IClientObserverEx, IStatus {
 		/// <summary>
@@ -491,7 +490,7 @@ namespace ServerManager.Lib.LogRepository {
 			// btnBrowse
 			// 
 			this.btnBrowse.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-			this.btnBrowse.Image = Property.browse_folder;
+			this.btnBrowse.Image = global::ServerManager.Lib.Properties.Resources.browse_folder;
 			this.btnBrowse.Location = new System.Drawing.Point(576, 0);
 			this.btnBrowse.Name = "btnBrowse";
 			this.btnBrowse.Size = new System.Drawing.Size(24, 24);
@@ -635,7 +634,7 @@ namespace ServerManager.Lib.LogRepository {
 			// btnConfigSMTP
 			// 
 			this.btnConfigSMTP.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.btnConfigSMTP.Image = Property.configure_email;
+			this.btnConfigSMTP.Image = global::ServerManager.Lib.Properties.Resources.configure_email;
 			this.btnConfigSMTP.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.btnConfigSMTP.Location = new System.Drawing.Point(8, 584);
 			this.btnConfigSMTP.Name = "btnConfigSMTP";
