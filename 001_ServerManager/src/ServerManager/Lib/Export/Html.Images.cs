@@ -20,7 +20,7 @@ using DiskMonitorsDirectorySize = ServerManager.Lib.Monitors.DiskMonitors.Direct
 using DiskMonitorsFileCount = ServerManager.Lib.Monitors.DiskMonitors.FileCount;
 using LogMonitorsTextLogFileSize = ServerManager.Lib.Monitors.LogMonitors.TextLog.FileSize;
 using ServerMonitorsPing = ServerManager.Lib.Monitors.ServerMonitors.Ping;
-using ServerMonitorsPerformanceCounterResult = ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter;
+using ServerMonitorsPerformanceCounter = ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter;
 using DuplicateFilesReportItem = ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles.DuplicateFilesReportItem;
 using DuplicateFilesReportActionData = ServerManager.Lib.Reports.DiskMonitors.DuplicateFiles.DuplicateFilesReportActionData;
 using SummaryReportItem = ServerManager.Lib.Reports.Summary.SummaryReportItem;
@@ -793,7 +793,7 @@ namespace ServerManager.Lib.Export
         #endregion GenerateImages - Ping
 
         #region GenerateImages - PerformanceCounter
-        private string GenerateImages(HostTemplateContainer container, ServerMonitorsPerformanceCounterResult.PerformanceCounterResult item, DateCriteriaCfg dateCriteriaCfg, string buf)
+        private string GenerateImages(HostTemplateContainer container, ServerMonitorsPerformanceCounter.PerformanceCounterResult item, DateCriteriaCfg dateCriteriaCfg, string buf)
         {
             ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter.PerformanceCounterTemplateCfg cfg = (ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter.PerformanceCounterTemplateCfg)container.TemplateCfg.BaseCfg;
 
