@@ -191,7 +191,7 @@ namespace SM.Schedule
                     item.BeginHour = begin.Hour;
                     item.BeginMinute = begin.Minute;
                     // Saturday wraps to Sunday because DayOfWeek runs from Sunday=0 to Saturday=6.
-                    item.EndDay = (dayOfWeek == DayOfWeek.Saturday) ? DayOfWeek.Sunday : ((DayOfWeek) (dayOfWeek + 1));
+                    item.EndDay = (dayOfWeek == DayOfWeek.Saturday) ? DayOfWeek.Sunday : (dayOfWeek + 1);
                     item.EndHour = end.Hour;
                     item.EndMinute = end.Minute;
                     this.items.Add(item);
@@ -203,7 +203,7 @@ namespace SM.Schedule
                 item.BeginDay = dayOfWeek;
                 item.BeginHour = begin.Hour;
                 item.BeginMinute = begin.Minute;
-                item.EndDay = (dayOfWeek == DayOfWeek.Saturday) ? DayOfWeek.Sunday : ((DayOfWeek) (dayOfWeek + 1));
+                item.EndDay = (dayOfWeek == DayOfWeek.Saturday) ? DayOfWeek.Sunday : (dayOfWeek + 1);
                 item.EndHour = end.Hour;
                 item.EndMinute = end.Minute;
                 this.items.Add(item);

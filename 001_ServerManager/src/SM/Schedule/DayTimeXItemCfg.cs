@@ -159,7 +159,7 @@ namespace SM.Schedule
             get
             {
                 DateTime now = DateTime.Now;
-                now = now.AddDays((double) -((int) now.DayOfWeek));
+                now = now.AddDays(-((int) now.DayOfWeek));
                 return new DateTime(now.Year, now.Month, now.Day, this.beginHour, this.beginMinute, 0).AddDays((double) this.beginDay);
             }
         }
@@ -222,7 +222,7 @@ namespace SM.Schedule
             get
             {
                 DateTime now = DateTime.Now;
-                now = now.AddDays((double) -((int) now.DayOfWeek));
+                now = now.AddDays(-((int) now.DayOfWeek));
                 return new DateTime(now.Year, now.Month, now.Day, this.endHour, this.endMinute, 0).AddDays((double) this.endDay);
             }
         }
@@ -280,7 +280,7 @@ namespace SM.Schedule
             DateTime now = DateTime.Now;
             TimeSpan span = new TimeSpan(now.Ticks - dt.Ticks);
             int num2 = 1 + (span.Days / 7);
-            dt = dt.AddDays((double) (7 * num2));
+            dt = dt.AddDays(7 * num2);
             return this.Contains(dt);
         }
 
@@ -292,7 +292,7 @@ namespace SM.Schedule
             this.beginDay = dayOfWeek;
             this.beginHour = 0;
             this.beginMinute = 0;
-            this.endDay = (dayOfWeek == DayOfWeek.Saturday) ? DayOfWeek.Sunday : ((DayOfWeek) (dayOfWeek + 1));
+            this.endDay = (dayOfWeek == DayOfWeek.Saturday) ? DayOfWeek.Sunday : (dayOfWeek + 1);
             this.endHour = 0;
             this.endMinute = 0;
         }

@@ -28,7 +28,7 @@ namespace SM.DiskMonitor.Lib {
 		  this.alertLevel = alertLevel;
 		  
 		  // Only version 1 is accepted.
-		  version = (Byte)br.ReadByte();
+		  version = br.ReadByte();
 		  if(version != VERSION_1)
 		    throw new Exception ("SizeCfg: Invalid version");
 		  

@@ -35,7 +35,7 @@ namespace SM.DiskMonitor.Lib.Actions
         // Every action cfg type must have a public constructor taking (uint, byte, BinaryReader)
         // in that order, or Activator throws at run time.
         return (BaseActionCfg) Activator.CreateInstance(type,
-          new object[] { (uint) id, (byte) version, br });
+          new object[] { id, version, br });
       }
       return null;
     }

@@ -48,7 +48,7 @@ namespace SM.DiskMonitor.Lib.Dirs {
 		  criticalSizeCfg = new DirectorySizeCfg(AlertLevelTypes.CRITICAL, br);
 		  // Unlike DiskCfg, the history length comes right after the size thresholds, before the
 		  // watcher settings.
-		  maxHistoryDays = (UInt16)br.ReadUInt16();
+		  maxHistoryDays = br.ReadUInt16();
 		  directoryWatcherCfg = new DirectoryWatcherCfg(br);
 		  
 		  // Cleaner settings exist only from version 3; older records get a default one.

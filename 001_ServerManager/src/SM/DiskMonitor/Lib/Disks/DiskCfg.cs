@@ -53,7 +53,7 @@ namespace SM.DiskMonitor.Lib.Disks {
 			  deFragCfg = new DeFragCfg();
 
 		  // The history length is the last field, so any new block has to be read before it.
-		  maxHistoryDays = (UInt16)br.ReadUInt16();
+		  maxHistoryDays = br.ReadUInt16();
 		}
 	  
 		public String UniqueId {

@@ -50,7 +50,7 @@ namespace SM.DiskMonitor.Lib.Disks {
 		  else
 			  deFragCfg = new DeFragCfg();
 				
-		  maxHistoryDays = (UInt16)br.ReadUInt16();
+		  maxHistoryDays = br.ReadUInt16();
 		}
 	  	
 		public Boolean SizeEnabled {

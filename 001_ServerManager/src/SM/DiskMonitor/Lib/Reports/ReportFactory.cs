@@ -34,7 +34,7 @@ namespace SM.DiskMonitor.Lib.Reports
         // Every report cfg type must have a public constructor taking (uint, byte, BinaryReader),
         // or Activator throws at run time.
         return (BaseReportCfg) Activator.CreateInstance(type,
-          new object[] {(uint) id, (byte)version, br });
+          new object[] {id, version, br });
       }
       // An unknown report type gives null without reading its data, so the rest of the stream is
       // no longer aligned.
