@@ -138,7 +138,7 @@ namespace ServerManager.Lib.Actions
        foreach (RowIdentifier r in selectedItems)
        {
          // The first cell object of each row is its ActionCfgItem.
-         ActionCfgItem item = ((object[])r.Items)[0] as ActionCfgItem;
+         ActionCfgItem item = r.Items[0] as ActionCfgItem;
          actionsCfgImpl.RemoveAction(this, item.ActionCfg.Id);
          removeItems.Add(item);
        }
@@ -251,9 +251,9 @@ namespace ServerManager.Lib.Actions
        // first cell that is not an ActionCfgItem.
        if (lst.SelectedItems.Count > 0)
        {
-         if (((object[])lst.SelectedItems[0].Items).Length > 0)
+         if (lst.SelectedItems[0].Items.Length > 0)
          {
-           ActionCfgItem item = ((object[])lst.SelectedItems[0].Items)[0] as
+           ActionCfgItem item = lst.SelectedItems[0].Items[0] as
              ActionCfgItem;
            if (item != null)
            {

@@ -58,7 +58,7 @@ namespace ServerManager.Lib.Actions.ManageProcess
             {
             base.SerializeOut(bw);
 
-            bw.Write((byte)MANAGE_PROCESS_VERSION_1);
+            bw.Write(MANAGE_PROCESS_VERSION_1);
             bw.Write(fileName);
             bw.Write((byte)function);
             bw.Write(args);

@@ -94,7 +94,7 @@ namespace ServerManager.Lib.Actions.ManageProcess
                 SetWaitCursor();
                 // A null host is stored as 0; PopulateControls only restores a host when HostId is
                 // above 0.
-                cfg.HostId = (hostCfg != null) ? (uint)hostCfg.Id : 0;
+                cfg.HostId = (hostCfg != null) ? hostCfg.Id : 0;
                 // Resets the list to the saved file name, so the next drop-down fetches processes
                 // from the new host.
                 PopulateProcess();

@@ -81,7 +81,7 @@ namespace ServerManager.Lib.Actions.Sound
          using (FileStream fs = new FileStream(SoundCfg.SoundDataPath + "\\" + fileName, FileMode.Open, FileAccess.Read))
          {
             int length = (int)fs.Length;
-            bw.Write((int)length);
+            bw.Write(length);
             byte[] data = new byte[length];
             fs.Read(data, 0, data.Length);
             bw.Write(data, 0, data.Length);
