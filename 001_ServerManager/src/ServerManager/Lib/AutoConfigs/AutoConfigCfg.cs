@@ -1731,7 +1731,7 @@ namespace ServerManager.Lib.AutoConfigs
 			try
 			{
 				// set up the history
-				var history = HistoryFactory.Create(this, (IStatus)this);
+				var history = HistoryFactory.Create(this, this);
 
 				history.Append(result);
 			}

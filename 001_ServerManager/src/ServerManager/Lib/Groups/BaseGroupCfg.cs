@@ -35,7 +35,7 @@ namespace ServerManager.Lib.Groups {
 		{
 			this.name = name;
 			// A null parent makes the new group a root.
-			this.parentId = (UInt32)(parent == null ? 0 : parent.Id );
+			this.parentId = parent == null ? 0 : parent.Id;
 			this.isNew = true;
 			this.isDirty = true;
 		}

@@ -21,10 +21,10 @@ namespace ServerManager.Lib.Groups
 		public HostGroupCfg(Dats dats, String name) : base(dats, name) {
 		}
 
-		public HostGroupCfg(Dats dats, HostGroupCfg cfg, Boolean copy) : base(dats, (BaseGroupCfg)cfg, copy) {
+		public HostGroupCfg(Dats dats, HostGroupCfg cfg, Boolean copy) : base(dats, cfg, copy) {
 		}
 
-		public HostGroupCfg(Dats dats, String name, HostGroupCfg parent) : base(dats, name, (BaseGroupCfg)parent) {
+		public HostGroupCfg(Dats dats, String name, HostGroupCfg parent) : base(dats, name, parent) {
 		}
 
 		public HostGroupCfg(Dats dats, BinaryReader br) : base(dats, br) {

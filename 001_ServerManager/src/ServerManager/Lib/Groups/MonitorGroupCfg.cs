@@ -136,7 +136,7 @@ namespace ServerManager.Lib.Groups
 			base.SerializeOut(bw);
 
 			// Order must match the reader: version byte, trigger flag, recovery flag.
-			bw.Write((byte)VERSION_1);
+			bw.Write(VERSION_1);
             bw.Write(this.dropTriggerActions);
 			bw.Write(this.dropRecoveryActions);
 

@@ -80,7 +80,7 @@ namespace ServerManager.Lib.Groups
                     groupNodes = new List<BaseTreeNode>();
                 }
 
-                groupNodes.Add(new HostGroupTreeNode((IMainForm)null, groupCfg));
+                groupNodes.Add(new HostGroupTreeNode(null, groupCfg));
             }
 
             if (groupNodes != null)
