@@ -216,7 +216,7 @@ namespace ServerManager.Lib.Filters
 		private void lst_RowFocusChanged(object sender, ListControl.RowFocusChangedEventArgs eventArgs)
 		{
 			// Properties and Unassign are enabled only while some row has focus.
-			this.btnProperties.Enabled = (this.btnUnAssign.Enabled = (null != (RowIdentifier)eventArgs.NewFocus));
+			this.btnProperties.Enabled = (this.btnUnAssign.Enabled = (null != eventArgs.NewFocus));
 		}
 
 		private void selectFilterCtrl_ValueChanged(object sender, EventArgs e)

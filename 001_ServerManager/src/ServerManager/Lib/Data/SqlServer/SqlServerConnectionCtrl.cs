@@ -63,7 +63,7 @@ namespace ServerManager.Lib.Data.SqlServer
         {
             get
             {
-                return (BaseDataProviderCfg)cfg;
+                return cfg;
             }
             // Setting a new settings object fills the controls from it without writing anything
             // back.

@@ -665,7 +665,7 @@ namespace ServerManager.Lib.DirectoryServices.Filters
 				return false;
 
 			// Check same objects
-			if (obj == (Object)this)
+			if (obj == this)
 				return true;
 
 			Criteria other = obj as Criteria;

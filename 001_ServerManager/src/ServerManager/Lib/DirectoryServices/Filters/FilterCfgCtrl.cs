@@ -219,7 +219,7 @@ namespace ServerManager.Lib.DirectoryServices.Filters
                 parent.InsertChild(sequence + 1, endOfGroup);
 
                 this.PopulateTree();
-                this.SelectTreeNode((BaseCriteria)newGroup);
+                this.SelectTreeNode(newGroup);
                 this.FilterValueChanged();
             }
             catch (Exception err)
@@ -491,7 +491,7 @@ namespace ServerManager.Lib.DirectoryServices.Filters
                 this.PopulateTree();
                 // For a group apply, criteria is null. No node matches, so the selection and
                 // editors are reset.
-                this.SelectTreeNode((BaseCriteria)criteria);
+                this.SelectTreeNode(criteria);
                 this.FilterValueChanged();
             }
             catch (Exception err)

@@ -34,7 +34,7 @@ namespace ServerManager.Lib.Filters.Complex
         /// <summary>
         /// Root group: it has no parent and starts with an empty child list.
         /// </summary>
-        protected BaseCriteriaGroup() : base((BaseCriteriaGroup)null)
+        protected BaseCriteriaGroup() : base(null)
         {
             Children = new SortedList<int, BaseCriteria>();
         }
