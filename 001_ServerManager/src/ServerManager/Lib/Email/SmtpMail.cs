@@ -314,7 +314,7 @@ namespace ServerManager.Lib.Email
 					return sslPolicyErrors == SslPolicyErrors.None;
 	         };
 
-            SmtpClient client = new SmtpClient ( cfg.Host, ( int ) cfg.Port );
+            SmtpClient client = new SmtpClient ( cfg.Host, cfg.Port );
 
 			// Credentials are used only when both the user and the password are non-empty.
 			if (!String.IsNullOrEmpty(cfg.User) && !String.IsNullOrEmpty(cfg.Pswd))
@@ -495,7 +495,7 @@ namespace ServerManager.Lib.Email
 		{
 			try
 			{
-				tcpClient = new TcpClient(cfg.Host, (int)cfg.Port);
+				tcpClient = new TcpClient(cfg.Host, cfg.Port);
 
 				if ( cfg.SecurityType == SecurityTypes.SSL )
 				{

@@ -1187,12 +1187,12 @@ namespace ServerManager.Lib.Hosts
       // follows, and its own failure goes to the caller.
       try
       {
-        result = new Renci.SshNet.SftpClient(this.name, (int)this.SftpClientCfg.Port, SftpClientCfg.User, SftpClientCfg.Pswd);
+        result = new Renci.SshNet.SftpClient(this.name, this.SftpClientCfg.Port, SftpClientCfg.User, SftpClientCfg.Pswd);
         result.Connect();
       }
       catch (Exception)
       {
-        Renci.SshNet.KeyboardInteractiveConnectionInfo iconnInfo = new Renci.SshNet.KeyboardInteractiveConnectionInfo(name, (int)this.SftpClientCfg.Port, SftpClientCfg.User);
+        Renci.SshNet.KeyboardInteractiveConnectionInfo iconnInfo = new Renci.SshNet.KeyboardInteractiveConnectionInfo(name, this.SftpClientCfg.Port, SftpClientCfg.User);
         iconnInfo.AuthenticationPrompt += SftpAuthenticationPrompt;
         result = new Renci.SshNet.SftpClient(iconnInfo);
         result.Connect();

@@ -411,7 +411,7 @@ namespace ServerManager.Lib.Ipc.Client {
 					tmpSocket.ReceiveTimeout = SOCKET_TIMEOUT;
 					tmpSocket.SendTimeout = SOCKET_TIMEOUT;
 					tmpSocket.NoDelay = true;
-					tmpSocket.Connect(cfg.Host, (int)cfg.Port);
+					tmpSocket.Connect(cfg.Host, cfg.Port);
 
 					Status(Priority.Info, string.Format(Resources.STR_IPCCLIENT_CONNECTED, cfg.Host, cfg.Port));
 

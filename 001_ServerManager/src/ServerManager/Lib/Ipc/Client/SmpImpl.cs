@@ -82,7 +82,7 @@ namespace ServerManager.Lib.Ipc.Client
 
             // The version byte comes first and is compared with SmpConstants.Version. Any mismatch
             // rejects the whole packet.
-            if (packet.ReadByte() != (byte)SmpConstants.Version)
+            if (packet.ReadByte() != SmpConstants.Version)
                 throw new Exception("(SMP) Invalid version");
 
             // br, command and commandId are shared by every handler below. Each handler reads from
@@ -1097,12 +1097,12 @@ namespace ServerManager.Lib.Ipc.Client
 
             // Version 0 (None) and versions newer than the client supports are both rejected.
             // Older non-zero versions are accepted and read by the action constructors.
-            if (version == (byte)SmpConstants.None || (byte)SmpConstants.BaseDesktopActionDataVersion < version)
+            if (version == SmpConstants.None || SmpConstants.BaseDesktopActionDataVersion < version)
                 throw new Exception("BaseDesktopActionData: Invalid version");
 
             type = (ActionTypes)br.ReadByte();
 
-            switch ((ActionTypes)type)
+            switch (type)
             {
                 case ActionTypes.Sound:
                     soundAction = new SoundActionData(br);
@@ -1846,7 +1846,7 @@ namespace ServerManager.Lib.Ipc.Client
             // The entry format version must be non-zero and no newer than
             // AccountLockoutEntryVersion. It is passed to every entry together with the log
             // repository file version.
-            if (version == (byte)SmpConstants.None || (byte)SmpConstants.AccountLockoutEntryVersion < version)
+            if (version == SmpConstants.None || SmpConstants.AccountLockoutEntryVersion < version)
                 throw new Exception("AccountLockoutEntry: Invalid version");
 
             logRepoFileVersion = (ELFVersion)br.ReadByte();
@@ -1871,7 +1871,7 @@ namespace ServerManager.Lib.Ipc.Client
             version = br.ReadByte();
             // Same version rule as the account lockout report, checked against
             // AccountManagementEntryVersion.
-            if (version == (byte)SmpConstants.None || (byte)SmpConstants.AccountManagementEntryVersion < version)
+            if (version == SmpConstants.None || SmpConstants.AccountManagementEntryVersion < version)
                 throw new Exception("AccountManagementEntry: Invalid version");
 
             logRepoFileVersion = (ELFVersion)br.ReadByte();
@@ -1895,7 +1895,7 @@ namespace ServerManager.Lib.Ipc.Client
 
             version = br.ReadByte();
             // Same version rule, checked against SecurityGroupManagementEntryVersion.
-            if (version == (byte)SmpConstants.None || (byte)SmpConstants.SecurityGroupManagementEntryVersion < version)
+            if (version == SmpConstants.None || SmpConstants.SecurityGroupManagementEntryVersion < version)
                 throw new Exception("SecurityGroupManagementEntry: Invalid version");
 
             logRepoFileVersion = (ELFVersion)br.ReadByte();
@@ -1919,7 +1919,7 @@ namespace ServerManager.Lib.Ipc.Client
 
             version = br.ReadByte();
             // Same version rule, checked against NewAccountEntryVersion.
-            if (version == (byte)SmpConstants.None || (byte)SmpConstants.NewAccountEntryVersion < version)
+            if (version == SmpConstants.None || SmpConstants.NewAccountEntryVersion < version)
                 throw new Exception("NewAccountEntry: Invalid version");
 
             logRepoFileVersion = (ELFVersion)br.ReadByte();
@@ -1943,7 +1943,7 @@ namespace ServerManager.Lib.Ipc.Client
 
             version = br.ReadByte();
             // Same version rule, checked against LogonSessionEntryVersion.
-            if (version == (byte)SmpConstants.None || (byte)SmpConstants.LogonSessionEntryVersion < version)
+            if (version == SmpConstants.None || SmpConstants.LogonSessionEntryVersion < version)
                 throw new Exception("LogonSessionEntry: Invalid version");
 
             logRepoFileVersion = (ELFVersion)br.ReadByte();
@@ -1967,7 +1967,7 @@ namespace ServerManager.Lib.Ipc.Client
 
             version = br.ReadByte();
             // Same version rule, checked against ObjectAccessEntryVersion.
-            if (version == (byte)SmpConstants.None || (byte)SmpConstants.ObjectAccessEntryVersion < version)
+            if (version == SmpConstants.None || SmpConstants.ObjectAccessEntryVersion < version)
                 throw new Exception("ObjectAccessEntry: Invalid version");
 
             logRepoFileVersion = (ELFVersion)br.ReadByte();
