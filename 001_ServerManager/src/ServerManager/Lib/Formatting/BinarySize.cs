@@ -98,10 +98,10 @@ namespace ServerManager.Lib.Formatting
                 {
                     // Below 1K the fraction is returned unrounded.
                     if (bytes < MIN_KB_DEC)
-                        return (double)((double)bytes / 1024.0);
+                        return (double)bytes / 1024.0;
                     else if (bytes >= MIN_KB_DEC && bytes <= MAX_KB_DEC)
                     {
-                        double dd = (double)((double)bytes / 1024.0);
+                        double dd = (double)bytes / 1024.0;
                         // Rounds to two decimals by formatting and reparsing in the current
                         // culture. Example: 1536 gives 1.5.
                         return Convert.ToDouble(string.Format("{0:n2}", dd));
@@ -168,7 +168,7 @@ namespace ServerManager.Lib.Formatting
                         bytes, BYTES);
                 else if (bytes >= MIN_KB_DEC && bytes <= MAX_KB_DEC)
                 {
-                    double dd = (double)((double)bytes / 1024.0);
+                    double dd = (double)bytes / 1024.0;
                     return string.Format("{0:n2} {1}",
                         dd, KB);
                 }
@@ -228,7 +228,7 @@ namespace ServerManager.Lib.Formatting
                     // KB".
                     if (bytes >= MIN_KB_DEC && bytes <= MAX_KB_DEC)
                     {
-                        double dd = (double)((double)bytes / 1024.0);
+                        double dd = (double)bytes / 1024.0;
                         return string.Format("{0:n2} {1}",
                             dd, KB);
                     }

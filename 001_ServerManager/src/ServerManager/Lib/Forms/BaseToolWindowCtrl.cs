@@ -90,8 +90,7 @@ namespace ServerManager.Lib.Forms
 		/// </summary>
 		public DetachedForm Show(DockManager dockManager, ToolWindow tw)
 		{
-			// tw must be a TabbedMdiWindow; the cast throws otherwise.
-			Dictionary<string, string> info = LoadSettings(((TabbedMdiWindow)tw).Key, SECTION);
+			Dictionary<string, string> info = LoadSettings(tw.Key, SECTION);
 
 			if (info != null && info.ContainsKey(STATE) && info.ContainsKey(DOCKSTYLE) && info.ContainsKey(RECTANGLE))
 			{

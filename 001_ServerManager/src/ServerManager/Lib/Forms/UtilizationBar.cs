@@ -78,7 +78,7 @@ namespace ServerManager.Lib.Forms
 
             // Example: value 85, warning 70, critical 90 gives fill 0.85 with green 0..0.70,
             // yellow 0.70..0.85, grey 0.85..1 and a red marker at 0.90.
-            float fillColumn = (float)value / 100F;
+            float fillColumn = value / 100F;
             float warningThreshold = warningPercent / 100F;
             float criticalThreshold = criticalPercent / 100F;
 
@@ -195,7 +195,7 @@ namespace ServerManager.Lib.Forms
                     if (w <= 0)
                         continue;
 
-                    RectangleF rect = new RectangleF(x, PADDING, w, (float)height);
+                    RectangleF rect = new RectangleF(x, PADDING, w, height);
 
                     using (LinearGradientBrush fillBrush = new LinearGradientBrush(rect, column.Color, Color.FromArgb(30, column.Color), GRADIENT_ANGLE))
                     {
@@ -206,7 +206,7 @@ namespace ServerManager.Lib.Forms
                         gFinal.FillRectangle(fillBrush, rect);
 
                         //  There is a left and right ellipsoid for depth
-                        using (LinearGradientBrush gradBrush = new LinearGradientBrush(new RectangleF(DOUBLE_PADDING, 1, DEPTH, (float)height), column.Color, Color.FromArgb(30, column.Color), GRADIENT_ANGLE))
+                        using (LinearGradientBrush gradBrush = new LinearGradientBrush(new RectangleF(DOUBLE_PADDING, 1, DEPTH, height), column.Color, Color.FromArgb(30, column.Color), GRADIENT_ANGLE))
                         {
                             gFinal.FillEllipse(gradBrush, x - DOUBLE_PADDING, PADDING, DEPTH, height);
                             float ellipseX = x2 - DOUBLE_PADDING;
@@ -222,7 +222,7 @@ namespace ServerManager.Lib.Forms
                 //  Add Thresholds
                 if (thresholds != null)
                 {
-                    RectangleF thresholdRect = new RectangleF(DOUBLE_PADDING, 1, DEPTH, (float)height);
+                    RectangleF thresholdRect = new RectangleF(DOUBLE_PADDING, 1, DEPTH, height);
                     for (int i = 0; i < thresholds.Count; i++)
                     {
                         CBThreshold threshold = thresholds[i];

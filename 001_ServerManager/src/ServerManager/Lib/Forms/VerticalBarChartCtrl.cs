@@ -99,7 +99,7 @@ namespace ServerManager.Lib.Forms
 
                     // Truncates: 46 px high gives rc.Height 44, so 0.5 gives h 22 and a bar from y
                     // 23 to 45.
-                    int h = (int)((decimal)rc.Height * Value);
+                    int h = (int)(rc.Height * Value);
                     y = rc.Height - h;
                     Rectangle rc2 = new Rectangle(1, y + 1, rc.Width, h);
 
