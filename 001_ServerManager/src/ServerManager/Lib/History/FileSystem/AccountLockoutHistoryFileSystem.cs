@@ -23,11 +23,11 @@ namespace ServerManager.Lib.History.FileSystem
         #endregion
 
         /// <summary>
-        /// The cast picks the base file append, so one item is written per user and state.
+        /// One item is written per user and state.
         /// </summary>
         public override void Log( string user, MonitorStates monitorState, string message )
         {
-            ((HistoryFileSystem) this).Append( new AccountLockoutResultItem( user, monitorState, message ) );
+            Append( new AccountLockoutResultItem( user, monitorState, message ) );
         }
 
         public override BaseResult ReadResult( BinaryReader br )

@@ -24,12 +24,11 @@ namespace ServerManager.Lib.History.FileSystem
         #endregion
 
         /// <summary>
-        /// Casting to HistoryFileSystem sends the item straight to the file append, one record per
-        /// netName and state.
+        /// Sends the item to the file append, one record per netName and state.
         /// </summary>
         public override void Log( string netName, MonitorStates monitorState, string message )
         {
-            ((HistoryFileSystem) this).Append( new DigitalSignatureExpirationResultItem( netName, monitorState, message ) );
+            Append( new DigitalSignatureExpirationResultItem( netName, monitorState, message ) );
         }
 
         public override BaseResult ReadResult( BinaryReader br )

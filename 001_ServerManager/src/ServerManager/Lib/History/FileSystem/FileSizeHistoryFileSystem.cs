@@ -23,12 +23,11 @@ namespace ServerManager.Lib.History.FileSystem
         #endregion
 
         /// <summary>
-        /// Casting to HistoryFileSystem sends the item straight to the file append, one record per
-        /// path and state.
+        /// Sends the item to the file append, one record per path and state.
         /// </summary>
         public override void Log( string path, MonitorStates monitorState, string message )
         {
-            ((HistoryFileSystem) this).Append( new FileSizeResultItem( path, monitorState, message ) );
+            Append( new FileSizeResultItem( path, monitorState, message ) );
         }
 
         public override BaseResult ReadResult( BinaryReader br )

@@ -23,12 +23,11 @@ namespace ServerManager.Lib.History.FileSystem
         #endregion
 
         /// <summary>
-        /// Casting to HistoryFileSystem sends the item straight to the file append, one record per
-        /// logName and state.
+        /// Sends the item to the file append, one record per logName and state.
         /// </summary>
         public override void Log( string logName, MonitorStates monitorState, string message )
         {
-            ((HistoryFileSystem) this).Append( new IdleFileResultItem( logName, monitorState, message ) );
+            Append( new IdleFileResultItem( logName, monitorState, message ) );
         }
 
         public override BaseResult ReadResult( BinaryReader br )

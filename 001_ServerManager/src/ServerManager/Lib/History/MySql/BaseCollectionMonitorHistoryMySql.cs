@@ -166,7 +166,7 @@ namespace ServerManager.Lib.History.MySql
 					// items.
 					FileConsolidationResult fcr = collectionResult as FileConsolidationResult;
 					if (fcr != null)
-						Append((BaseCollectionMonitorResultItem)fcr.Target);
+						Append(fcr.Target);
 
 					foreach (BaseCollectionMonitorResultItem item in collectionResult.Items)
 						Append(item);
@@ -200,7 +200,7 @@ namespace ServerManager.Lib.History.MySql
                         FileConsolidationResult fcr 
                             = collectionResult as FileConsolidationResult;
                         if (fcr != null)
-                            Append((BaseCollectionMonitorResultItem)fcr.Target);
+                            Append(fcr.Target);
 
                         foreach (BaseCollectionMonitorResultItem item in collectionResult.Items)
                             Append(item);

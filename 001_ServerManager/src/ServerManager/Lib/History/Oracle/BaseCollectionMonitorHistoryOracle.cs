@@ -175,7 +175,7 @@ namespace ServerManager.Lib.History.Oracle
 					FileConsolidationResult concolidationResult = collectionResult as FileConsolidationResult;
 					if (null != concolidationResult)
 					{
-						this.Append((BaseCollectionMonitorResultItem)concolidationResult.Target);
+						this.Append(concolidationResult.Target);
 					}
 
 					foreach (BaseCollectionMonitorResultItem iItem in collectionResult.Items)
@@ -216,7 +216,7 @@ namespace ServerManager.Lib.History.Oracle
 						FileConsolidationResult concolidationResult = collectionResult as FileConsolidationResult;
 						if (null != concolidationResult)
 						{
-							this.Append((BaseCollectionMonitorResultItem)concolidationResult.Target);
+							this.Append(concolidationResult.Target);
 						}
 
 						foreach (BaseCollectionMonitorResultItem iItem in collectionResult.Items)

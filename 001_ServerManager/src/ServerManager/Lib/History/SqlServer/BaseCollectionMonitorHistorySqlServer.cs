@@ -147,7 +147,7 @@ namespace ServerManager.Lib.History.SqlServer
                     FileConsolidationResult fcr = baseColResult as FileConsolidationResult;
                     if (fcr != null)
                     {
-                        Append((BaseCollectionMonitorResultItem)fcr.Target);
+                        Append(fcr.Target);
                     }
                     foreach (BaseCollectionMonitorResultItem item in baseColResult.Items)
                     {
@@ -186,7 +186,7 @@ namespace ServerManager.Lib.History.SqlServer
                         FileConsolidationResult fcr = baseColResult as FileConsolidationResult;
                         if (fcr != null)
                         {
-                            Append((BaseCollectionMonitorResultItem)fcr.Target);
+                            Append(fcr.Target);
                         }
                         foreach (BaseCollectionMonitorResultItem item in baseColResult.Items)
                         {
