@@ -42,7 +42,7 @@ namespace ServerManager.Lib.LogRepository
             BinaryReader br)
         {
             this.Dats = dats;
-            this.DataProviderCfg = (DataProviderCfg)dats.DataProvidersDat.GetItem(br.ReadUInt32());
+            this.DataProviderCfg = dats.DataProvidersDat.GetItem(br.ReadUInt32());
             this.Host = br.ReadString();
             this.Log = br.ReadString();
         }
@@ -198,7 +198,7 @@ namespace ServerManager.Lib.LogRepository
 
             RepositoryEventLogId comparand = obj as RepositoryEventLogId;
 
-            if (comparand == (RepositoryEventLogId)null)
+            if (comparand == null)
             {
                 return false;
             }

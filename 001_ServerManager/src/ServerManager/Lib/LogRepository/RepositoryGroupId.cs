@@ -37,7 +37,7 @@ namespace ServerManager.Lib.LogRepository
             BinaryReader br)
         {
             this.Dats = dats;
-            this.DataProviderCfg = (DataProviderCfg)dats.DataProvidersDat.GetItem(br.ReadUInt32());
+            this.DataProviderCfg = dats.DataProvidersDat.GetItem(br.ReadUInt32());
             this.GroupCfg = (HostGroupCfg)dats.HostGroupsDat.GetItem(br.ReadUInt32());
         }
 
@@ -101,7 +101,7 @@ namespace ServerManager.Lib.LogRepository
 
             RepositoryGroupId comparand = obj as RepositoryGroupId;
 
-            if (comparand == (RepositoryGroupId)null)
+            if (comparand == null)
             {
                 return false;
             }

@@ -42,7 +42,7 @@ namespace ServerManager.Lib.LogRepository
             BinaryReader br)
         {
             this.Dats = dats;
-            this.DataProviderCfg = (DataProviderCfg)dats.DataProvidersDat.GetItem(br.ReadUInt32());
+            this.DataProviderCfg = dats.DataProvidersDat.GetItem(br.ReadUInt32());
             this.Host = br.ReadString();
         }
 
@@ -180,7 +180,7 @@ namespace ServerManager.Lib.LogRepository
 
             RepositorySyslogId comparand = obj as RepositorySyslogId;
 
-            if (comparand == (RepositorySyslogId)null)
+            if (comparand == null)
             {
                 return false;
             }

@@ -250,7 +250,7 @@ namespace ServerManager.Lib.Logging {
                         if (lastException != null)
                             Log(Priority.Info, "Unable to truncate log file.\r\n" + lastException.Message + "\r\nThis message is normal when the user interface is open.");
                         else if (bytesRemoved > 0) {
-                            string size = BinarySize.Format((UInt64)Convert.ToUInt64(bytesRemoved));
+                            string size = BinarySize.Format(Convert.ToUInt64(bytesRemoved));
                             Log(Priority.Notice, "Truncated log file. " + size + "(s) removed.");
                         }
                     }

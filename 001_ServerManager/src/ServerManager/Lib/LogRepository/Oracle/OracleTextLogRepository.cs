@@ -87,7 +87,7 @@ namespace ServerManager.Lib.LogRepository.Oracle
             // The sequence value read straight after the insert becomes the entry's Id. This
             // relies on both commands running on the same open connection inside the session
             // transaction.
-            e.Id = (int) db.ExecuteQueryIdentity (command);
+            e.Id = db.ExecuteQueryIdentity (command);
             }
 
         public void CommitSession (ref bool signalStop)
@@ -235,7 +235,7 @@ namespace ServerManager.Lib.LogRepository.Oracle
                 {
                 string command = OracleResources.QUERY_TEXTLOG_START_POSITION;
                 command = string.Format (command, table, OracleBase.FormatDateTime (latestDT));
-                startPosition = (int) db.ExecuteQueryIdentity (command);
+                startPosition = db.ExecuteQueryIdentity (command);
 
                 // A positive result is a row position to page from; zero or less means nothing
                 // matched, and the total is counted separately below.
@@ -245,7 +245,7 @@ namespace ServerManager.Lib.LogRepository.Oracle
                 // Get total count
                 command = OracleResources.QUERY_COUNT;
                 command = string.Format (command, table);
-                totalCount = (int) db.ExecuteQueryIdentity (command);
+                totalCount = db.ExecuteQueryIdentity (command);
 
                 // When no entry is at or after latestDT, the start position is set one past the
                 // last row. With 40 rows it becomes 41, so a later paged read starting there
@@ -282,7 +282,7 @@ namespace ServerManager.Lib.LogRepository.Oracle
 
                 command = OracleResources.QUERY_COUNT;
                 command = string.Format (command, table);
-                totalCount = (int) db.ExecuteQueryIdentity (command);
+                totalCount = db.ExecuteQueryIdentity (command);
 
                 return (lst);
                 }

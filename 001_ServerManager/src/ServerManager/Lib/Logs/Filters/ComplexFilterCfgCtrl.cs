@@ -1302,7 +1302,7 @@ namespace ServerManager.Lib.Logs.Filters
 			} // end of check items/dayofweek
 			// The day flags are narrowed to a byte. PopulateCriteria reads them back through the
 			// same byte cast, so the DaysOfWeek values must stay within 8 bits.
-			return (int) (byte) daysOfWeekValue;
+			return (byte) daysOfWeekValue;
 		} // end of GetDaysOfWeek()
 
 		/// <summary>

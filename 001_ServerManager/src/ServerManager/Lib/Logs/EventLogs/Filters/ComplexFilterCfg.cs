@@ -96,7 +96,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
         {
             if (!base.Equals(obj))
                 return false;
-            if (obj == (object)this)
+            if (obj == this)
                 return true;
             if (!(obj is ComplexFilterCfg))
                 return false;

@@ -145,7 +145,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
 
         public override bool Equals(object obj)
         {
-            if (obj == (object)this)
+            if (obj == this)
                 return true;
             FailedLogonFilterCfg o = obj as FailedLogonFilterCfg;
             return o != null && string.Compare(user, o.User) == 0 && groupBy == o.GroupBy;

@@ -201,7 +201,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
 
         public override void SerializeOut(BinaryWriter bw)
         {
-            bw.Write((byte) VERSION_1);
+            bw.Write(VERSION_1);
             // Must stay one byte to match the reader and the 255 limit in AddItem.
             bw.Write((byte) this.criteria.Count);
             foreach (SimpleFilterCriteriaCfg itm in this.criteria)
@@ -336,12 +336,12 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
             this.lst.Columns.Add(new Column("user",       "User"      ,  75, delegate(Object item) { return ((SimpleFilterListItem) item).User      ; }));
             this.lst.Columns.Add(new Column("flag",       "Flag"      ,  75, delegate(Object item) { return ((SimpleFilterListItem) item).Flag      ; }));
 
-            ((Column) this.lst.Columns[1]).WrapText = true;
-            ((Column) this.lst.Columns[1]).VerticalAlignment = VerticalAlignment.Top;
-            ((Column) this.lst.Columns[4]).WrapText = true;
-            ((Column) this.lst.Columns[4]).VerticalAlignment = VerticalAlignment.Top;
-            ((Column) this.lst.Columns[7]).WrapText = true;
-            ((Column) this.lst.Columns[7]).VerticalAlignment = VerticalAlignment.Top;
+            this.lst.Columns[1].WrapText = true;
+            this.lst.Columns[1].VerticalAlignment = VerticalAlignment.Top;
+            this.lst.Columns[4].WrapText = true;
+            this.lst.Columns[4].VerticalAlignment = VerticalAlignment.Top;
+            this.lst.Columns[7].WrapText = true;
+            this.lst.Columns[7].VerticalAlignment = VerticalAlignment.Top;
         }
 
         public override void LoadSettings()

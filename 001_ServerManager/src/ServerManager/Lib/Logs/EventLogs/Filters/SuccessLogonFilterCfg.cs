@@ -267,7 +267,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj == (object)this)
+            if (obj == this)
                 return true;
             SuccessLogonFilterCfg o = obj as SuccessLogonFilterCfg;
             if (o == null)
