@@ -280,8 +280,7 @@ namespace ServerManager.Lib.DirectoryServices {
 
                 //Add all new TreeNodes to the tnNew directory
                 foreach(DirectoryEntry entry in deNode.DirectoryEntry.Children) {
-                    string cname = entry.SchemaClassName;
-                    switch(cname) {
+                    switch(entry.SchemaClassName) {
                         case "organizationalUnit":
                             OUEntryTreeNode ou = new OUEntryTreeNode(deNode.DirectoryServiceCfg, entry);
                             tnNew.Add(ou.Text, ou);

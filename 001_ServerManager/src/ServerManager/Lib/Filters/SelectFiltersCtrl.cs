@@ -136,8 +136,7 @@ namespace ServerManager.Lib.Filters
 				// Iterates a snapshot, and rows are cleared only after every RemoveFilter
 				// succeeded; if one throws, all rows stay although earlier filters are already
 				// unassigned.
-				var array = this.lst.Items.ToArray();
-				foreach (FilterCfgItem filterCfgItem in array)
+				foreach (FilterCfgItem filterCfgItem in this.lst.Items.ToArray())
 				{
 					this.filtersCfgImpl.RemoveFilter(this, filterCfgItem.FilterCfg.Id);
 				}
@@ -273,8 +272,7 @@ namespace ServerManager.Lib.Filters
 			this.btnClear.Enabled = (this.lst.Items.Count > 0);
 			if (null != selectFilterCfg)
 			{
-				var array = this.lst.Items.ToArray();
-				foreach (FilterCfgItem filterCfgItem in array)
+				foreach (FilterCfgItem filterCfgItem in this.lst.Items.ToArray())
 				{
 					// Matches by Id because the rows were just reloaded from GetFilterCfgItems,
 					// not from the passed object.

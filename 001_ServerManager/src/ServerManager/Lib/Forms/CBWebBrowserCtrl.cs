@@ -80,8 +80,7 @@ namespace ServerManager.Lib.Forms
 			foreach (MIL.Html.HtmlElement e in nodes)
 			{
 				string value = e.Attributes[tag].Value;
-				string replace = GetResourceFilename(value);
-				e.Attributes[tag].Value = replace;
+				e.Attributes[tag].Value = GetResourceFilename(value);
 			}
 		}
 

@@ -138,8 +138,7 @@ namespace ServerManager.Lib.Hosts
                 // These indices follow the order of the four cbx items in InitializeComponent.
                 // Reordering those items requires reordering these cases. The handler is also
                 // wired to Click, where the index can be -1 and no case matches.
-                int i = cbx.SelectedIndex;
-                switch (i)
+                switch (cbx.SelectedIndex)
                 {
                     case 0:
                         {

@@ -450,8 +450,7 @@ namespace ServerManager.Lib.Filters.Complex
         }
         public bool IsHead(BaseCriteria criteriaBase)
         {
-            bool ret = (criteriaBase.Sequence == 0);
-            return ret;
+            return criteriaBase.Sequence == 0;
         }
         /// <summary>
         /// A group start is at the foot when its end marker is the last child.
