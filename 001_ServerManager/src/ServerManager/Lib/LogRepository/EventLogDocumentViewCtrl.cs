@@ -85,8 +85,7 @@ namespace ServerManager.Lib.LogRepository
     
         public override bool MainBarManager_CommandClick(object sender, BarCommandLinkEventArgs e)
         {
-            string cmd = e.Command.FullName;
-            switch (cmd)
+            switch (e.Command.FullName)
             {
                 // Refresh goes to the visible tab only. On the event log file tab nothing runs,
                 // but the command is still reported as handled.

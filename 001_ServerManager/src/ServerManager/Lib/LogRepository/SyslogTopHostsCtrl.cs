@@ -34,8 +34,7 @@ namespace ServerManager.Lib.LogRepository
         /// </summary>
         public bool CommandClick(ActiproSoftware.UIStudio.Bar.BarCommandLinkEventArgs e)
         {
-            string fullName = e.Command.FullName;
-            switch (fullName)
+            switch (e.Command.FullName)
             {
                 case "View.Refresh":
                     Execute();

@@ -445,8 +445,7 @@ namespace ServerManager.Lib.History.FileSystem
 
         public override BaseResult ReadResult(System.IO.BinaryReader br)
         {
-            ServerManager.Lib.Monitors.ServerMonitors.Ping.PingResult p = new ServerManager.Lib.Monitors.ServerMonitors.Ping.PingResult(br);
-            return p;
+            return new ServerManager.Lib.Monitors.ServerMonitors.Ping.PingResult(br);
         }
     }
 }

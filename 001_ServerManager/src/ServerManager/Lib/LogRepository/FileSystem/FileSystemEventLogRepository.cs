@@ -744,9 +744,7 @@ namespace ServerManager.Lib.LogRepository.FileSystem
 
             // When the file holds no entries, this returns DateTime with zero ticks, which
             // Truncate treats as empty.
-            DateTime retVal = new DateTime(tg);
-
-            return retVal;
+            return new DateTime(tg);
         }
 
         public int Truncate(FilterCfg filterCfg, DateTime minDT)

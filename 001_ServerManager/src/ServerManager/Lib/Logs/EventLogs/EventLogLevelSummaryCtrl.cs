@@ -57,9 +57,7 @@ namespace ServerManager.Lib.Logs.EventLogs
 
     public bool CommandClick(BarCommandLinkEventArgs e)
     {
-      string sKey = e.Command.FullName;
-
-      switch(sKey)
+      switch(e.Command.FullName)
       {
         case "View.Refresh":
           Execute();

@@ -51,9 +51,7 @@ namespace ServerManager.Lib.Logs.EventLogs
 
     public bool CommandClick(ActiproSoftware.UIStudio.Bar.BarCommandLinkEventArgs e)
     {
-      string sKey = e.Command.FullName;
-
-      switch(sKey)
+      switch(e.Command.FullName)
       {
         case "Edit.Copy":
           base.Copy(true);

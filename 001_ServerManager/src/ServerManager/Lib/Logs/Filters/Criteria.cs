@@ -894,8 +894,7 @@ namespace ServerManager.Lib.Logs.Filters
                     break;
             }
             // The test passes when the entry's single day bit is set in the mask.
-            bool match = (selectedDays & entryDays) == entryDays;
-            return match;
+            return (selectedDays & entryDays) == entryDays;
         }
 
         public override string ToString()

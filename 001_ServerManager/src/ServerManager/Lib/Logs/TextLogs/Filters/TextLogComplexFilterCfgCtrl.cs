@@ -1180,8 +1180,7 @@ namespace ServerManager.Lib.Logs.TextLogs.Filters
 			{
 				case CriteriaType.DecimalColumn:
 				case CriteriaType.StringColumn:
-					ColumnFilterCfg indexes = this.cfg.GetColumn(c.Column);
-					cbxAttribute.SelectedItem = indexes;
+					cbxAttribute.SelectedItem = this.cfg.GetColumn(c.Column);
 					break;
 				default:
 					cbxAttribute.SelectedItem = c.CriteriaType;
