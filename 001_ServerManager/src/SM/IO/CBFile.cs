@@ -67,13 +67,13 @@ namespace SM.IO
                     throw;
                 }
                 long ticks = DateTime.Now.Ticks;
-                long num2 = 0L;
-                while (num2 < RETRY_TICKS)
+                long elapsed = 0L;
+                while (elapsed < RETRY_TICKS)
                 {
                     Thread.Sleep(100);
                     // Elapsed time is measured before the attempt, so one more attempt is made
                     // after the limit has nearly passed.
-                    num2 = DateTime.Now.Ticks - ticks;
+                    elapsed = DateTime.Now.Ticks - ticks;
                     try
                     {
                         stream = new FileStream(fileName, mode, access, share);

@@ -30,8 +30,8 @@ namespace SM.Schedule
             }
             // The item count is stored as one byte, so a stream holds at most 255 items; Add
             // enforces the same cap of 0xff.
-            byte num = br.ReadByte();
-            for (int i = 0; i < num; i++)
+            byte count = br.ReadByte();
+            for (int i = 0; i < count; i++)
             {
                 this.items.Add(new DayTimeXItemCfg(br));
             }
@@ -42,9 +42,9 @@ namespace SM.Schedule
         /// </summary>
         public DayTimeXCfg(DayTimeXCfg cfg)
         {
-            foreach (DayTimeXItemCfg cfg2 in cfg.items)
+            foreach (DayTimeXItemCfg itemCfg in cfg.items)
             {
-                this.items.Add(new DayTimeXItemCfg(cfg2));
+                this.items.Add(new DayTimeXItemCfg(itemCfg));
             }
         }
 
@@ -227,11 +227,11 @@ namespace SM.Schedule
         {
             DayTimeXItemCfg item = new DayTimeXItemCfg();
             item.ExcludeDay(dayOfWeek);
-            foreach (DayTimeXItemCfg cfg2 in this.items)
+            foreach (DayTimeXItemCfg itemCfg in this.items)
             {
-                if (cfg2.Equals(item))
+                if (itemCfg.Equals(item))
                 {
-                    this.items.Remove(cfg2);
+                    this.items.Remove(itemCfg);
                     return;
                 }
             }
@@ -244,12 +244,12 @@ namespace SM.Schedule
         {
             get
             {
-                long num = 0L;
+                long ticks = 0L;
                 foreach (DayTimeXItemCfg cfg in this.items)
                 {
-                    num += cfg.ExclusionTicks;
+                    ticks += cfg.ExclusionTicks;
                 }
-                return num;
+                return ticks;
             }
         }
 

@@ -279,8 +279,8 @@ namespace SM.Schedule
         {
             DateTime now = DateTime.Now;
             TimeSpan span = new TimeSpan(now.Ticks - dt.Ticks);
-            int num2 = 1 + (span.Days / 7);
-            dt = dt.AddDays(7 * num2);
+            int weeks = 1 + (span.Days / 7);
+            dt = dt.AddDays(7 * weeks);
             return this.Contains(dt);
         }
 

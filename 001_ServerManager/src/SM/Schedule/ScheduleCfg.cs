@@ -36,11 +36,11 @@ namespace SM.Schedule
             this.ParseSchedule(this.schedule);
             if (version == 1)
             {
-                bool flag = br.ReadBoolean();
+                bool hasTimeRange = br.ReadBoolean();
                 string beginString = br.ReadString();
                 string endString = br.ReadString();
                 CBDayOfWeek dayOfWeekExclusion = (CBDayOfWeek) br.ReadByte();
-                if (flag)
+                if (hasTimeRange)
                 {
                     this.dayTimeXCfg = new DayTimeXCfg(dayOfWeekExclusion, beginString, endString);
                 }
@@ -145,14 +145,14 @@ namespace SM.Schedule
         private void ParseSchedule(string schedule)
         {
             this.kvpHash = new Dictionary<string, string>();
-            foreach (string str in schedule.Split(new char[] { '&' }))
+            foreach (string pair in schedule.Split(new char[] { '&' }))
             {
-                string[] strArray2 = str.Split(new char[] { '=' });
-                if (strArray2.Length != 2)
+                string[] keyAndValue = pair.Split(new char[] { '=' });
+                if (keyAndValue.Length != 2)
                 {
                     throw new Exception("Invalid schedule");
                 }
-                this.kvpHash.Add(strArray2[0], strArray2[1]);
+                this.kvpHash.Add(keyAndValue[0], keyAndValue[1]);
             }
             // Frequency is set only for hourly schedules and defaults to 1; for every other type
             // it stays 0.
@@ -224,36 +224,36 @@ namespace SM.Schedule
         {
             get
             {
-                ServerManager.Lib.Schedules.TimeOfDay day;
-                string[] strArray;
-                int num;
-                int num2;
+                ServerManager.Lib.Schedules.TimeOfDay timeOfDay;
+                string[] dailyTime;
+                int hour;
+                int minute;
                 if (this.ScheduleType == SM.Schedule.ScheduleType.daily)
                 {
-                    strArray = this.kvpHash["daily"].Split(new char[] { ':' });
-                    if (strArray.Length != 2)
+                    dailyTime = this.kvpHash["daily"].Split(new char[] { ':' });
+                    if (dailyTime.Length != 2)
                     {
                         return new ServerManager.Lib.Schedules.TimeOfDay(0, 0, DateTime.Now);
                     }
-                    num = Convert.ToInt32(strArray[0]);
-                    num2 = Convert.ToInt32(strArray[1]);
-                    return new ServerManager.Lib.Schedules.TimeOfDay((byte) num, (byte) num2, DateTime.Now);
+                    hour = Convert.ToInt32(dailyTime[0]);
+                    minute = Convert.ToInt32(dailyTime[1]);
+                    return new ServerManager.Lib.Schedules.TimeOfDay((byte) hour, (byte) minute, DateTime.Now);
                 }
                 if (this.ScheduleType == SM.Schedule.ScheduleType.weekly)
                 {
-                    string[] strArray2 = this.kvpHash["weekly"].Split(new char[] { '@' });
-                    if (strArray2.Length != 2)
+                    string[] weeklyParts = this.kvpHash["weekly"].Split(new char[] { '@' });
+                    if (weeklyParts.Length != 2)
                     {
                         throw new Exception("Invalid schedule");
                     }
-                    string[] strArray3 = strArray2[1].Split(new char[] { ':' });
-                    if (strArray3.Length != 2)
+                    string[] weeklyTime = weeklyParts[1].Split(new char[] { ':' });
+                    if (weeklyTime.Length != 2)
                     {
                         throw new Exception("Invalid schedule");
                     }
-                    num = Convert.ToInt32(strArray3[0]);
-                    num2 = Convert.ToInt32(strArray3[1]);
-                    day = new ServerManager.Lib.Schedules.TimeOfDay((byte) num, (byte) num2, DateTime.Now);
+                    hour = Convert.ToInt32(weeklyTime[0]);
+                    minute = Convert.ToInt32(weeklyTime[1]);
+                    timeOfDay = new ServerManager.Lib.Schedules.TimeOfDay((byte) hour, (byte) minute, DateTime.Now);
                 }
                 else
                 {
@@ -261,21 +261,21 @@ namespace SM.Schedule
                     {
                         throw new Exception("Invalid schedule");
                     }
-                    string[] strArray4 = this.kvpHash["monthly"].Split(new char[] { '@' });
-                    if (strArray4.Length != 2)
+                    string[] monthlyParts = this.kvpHash["monthly"].Split(new char[] { '@' });
+                    if (monthlyParts.Length != 2)
                     {
                         throw new Exception("Invalid schedule");
                     }
-                    string[] strArray5 = strArray4[1].Split(new char[] { ':' });
-                    if (strArray5.Length != 2)
+                    string[] monthlyTime = monthlyParts[1].Split(new char[] { ':' });
+                    if (monthlyTime.Length != 2)
                     {
                         throw new Exception("Invalid schedule");
                     }
-                    num = Convert.ToInt32(strArray5[0]);
-                    num2 = Convert.ToInt32(strArray5[1]);
-                    day = new ServerManager.Lib.Schedules.TimeOfDay((byte) num, (byte) num2, DateTime.Now);
+                    hour = Convert.ToInt32(monthlyTime[0]);
+                    minute = Convert.ToInt32(monthlyTime[1]);
+                    timeOfDay = new ServerManager.Lib.Schedules.TimeOfDay((byte) hour, (byte) minute, DateTime.Now);
                 }
-                return day;
+                return timeOfDay;
             }
         }
 
@@ -285,39 +285,39 @@ namespace SM.Schedule
             {
                 if (this.ScheduleType == SM.Schedule.ScheduleType.weekly)
                 {
-                    string[] strArray = this.kvpHash["weekly"].Split(new char[] { '@' });
-                    if (strArray.Length != 2)
+                    string[] parts = this.kvpHash["weekly"].Split(new char[] { '@' });
+                    if (parts.Length != 2)
                     {
                         throw new Exception("Invalid schedule");
                     }
                     // Day names must be spelled in English exactly, with case mattering; anything
                     // else throws.
-                    string str = strArray[0];
-                    if (str == "Sunday")
+                    string dayName = parts[0];
+                    if (dayName == "Sunday")
                     {
                         return DayOfWeek.Sunday;
                     }
-                    if (str == "Monday")
+                    if (dayName == "Monday")
                     {
                         return DayOfWeek.Monday;
                     }
-                    if (str == "Tuesday")
+                    if (dayName == "Tuesday")
                     {
                         return DayOfWeek.Tuesday;
                     }
-                    if (str == "Wednesday")
+                    if (dayName == "Wednesday")
                     {
                         return DayOfWeek.Wednesday;
                     }
-                    if (str == "Thursday")
+                    if (dayName == "Thursday")
                     {
                         return DayOfWeek.Thursday;
                     }
-                    if (str == "Friday")
+                    if (dayName == "Friday")
                     {
                         return DayOfWeek.Friday;
                     }
-                    if (str == "Saturday")
+                    if (dayName == "Saturday")
                     {
                         return DayOfWeek.Saturday;
                     }
@@ -332,13 +332,13 @@ namespace SM.Schedule
             {
                 if (this.ScheduleType == SM.Schedule.ScheduleType.monthly)
                 {
-                    string[] strArray = this.kvpHash["monthly"].Split(new char[] { '@' });
-                    if (strArray.Length != 2)
+                    string[] parts = this.kvpHash["monthly"].Split(new char[] { '@' });
+                    if (parts.Length != 2)
                     {
                         throw new Exception("Invalid schedule");
                     }
                     // The part before '@' is cast to byte with no check against the month length.
-                    return (byte) Convert.ToInt32(strArray[0]);
+                    return (byte) Convert.ToInt32(parts[0]);
                 }
                 throw new Exception("Invalid schedule");
             }

@@ -96,10 +96,10 @@ namespace SM.Schedule
             }
             set
             {
-                string str = new TimeOfDay(value).ToString();
-                if (this.xbegin != str)
+                string formatted = new TimeOfDay(value).ToString();
+                if (this.xbegin != formatted)
                 {
-                    this.xbegin = str;
+                    this.xbegin = formatted;
                     this.isDirty = true;
                 }
             }
@@ -123,10 +123,10 @@ namespace SM.Schedule
             }
             set
             {
-                string str = new TimeOfDay(value).ToString();
-                if (this.xend != str)
+                string formatted = new TimeOfDay(value).ToString();
+                if (this.xend != formatted)
                 {
-                    this.xend = str;
+                    this.xend = formatted;
                     this.isDirty = true;
                 }
             }
@@ -170,17 +170,17 @@ namespace SM.Schedule
             {
                 DateTime now = DateTime.Now;
                 now = new DateTime(now.Year, now.Month, now.Day, 0, 0, 0, 0);
-                TimeOfDay day = new TimeOfDay(this.xbegin, now.AddHours(8.0));
-                TimeOfDay day2 = new TimeOfDay(this.xend, now.AddHours(17.0));
-                if (day.dt.Ticks == day2.dt.Ticks)
+                TimeOfDay beginTime = new TimeOfDay(this.xbegin, now.AddHours(8.0));
+                TimeOfDay endTime = new TimeOfDay(this.xend, now.AddHours(17.0));
+                if (beginTime.dt.Ticks == endTime.dt.Ticks)
                 {
                     throw new Exception("Invalid exclusion time period. Start exclusion time can not be equal to stop exclusion time.");
                 }
-                if (day.dt.Ticks > day2.dt.Ticks)
+                if (beginTime.dt.Ticks > endTime.dt.Ticks)
                 {
-                    day2.dt = day2.dt.AddDays(1.0);
+                    endTime.dt = endTime.dt.AddDays(1.0);
                 }
-                return string.Format("Excluding {0} - {1}", day.dt.ToShortTimeString(), day2.dt.ToShortTimeString());
+                return string.Format("Excluding {0} - {1}", beginTime.dt.ToShortTimeString(), endTime.dt.ToShortTimeString());
             }
             return string.Empty;
         }

@@ -26,13 +26,13 @@ namespace SM.Schedule
             }
             else
             {
-                string[] strArray = str.Split(new char[] { ':' });
-                if (strArray.Length != 2)
+                string[] parts = str.Split(new char[] { ':' });
+                if (parts.Length != 2)
                 {
                     throw new Exception("Invalid time of day.");
                 }
-                int hour = Convert.ToInt32(strArray[0]);
-                int minute = Convert.ToInt32(strArray[1]);
+                int hour = Convert.ToInt32(parts[0]);
+                int minute = Convert.ToInt32(parts[1]);
                 this.dt = new DateTime(dt.Year, dt.Month, dt.Day, hour, minute, 0);
             }
         }
