@@ -291,8 +291,8 @@ namespace ServerManager.Lib.AutoConfigs
 
 			this.xCtrl.Values = cfgs;
 
-			var s1 = from i in this.cfgs select i.CompleteActionIdsCfg;
-			this.completeActionIdsCtrl.Values = s1.ToList();
+			var completeActionIdsCfgs = from i in this.cfgs select i.CompleteActionIdsCfg;
+			this.completeActionIdsCtrl.Values = completeActionIdsCfgs.ToList();
 
 			var s3 = from i in this.cfgs select i.ErrorActionsCfg;
 			this.errorActionsCtrl.Values = s3.ToList();

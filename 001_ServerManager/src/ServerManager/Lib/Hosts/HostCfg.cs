@@ -1084,25 +1084,25 @@ namespace ServerManager.Lib.Hosts
     {
       get
       {
-        bool flag = false;
+        bool isServer = false;
 
         // ProductType values "ServerNT" and "LanmanNT" count as a server, compared without regard
         // to case. Any other value, or a missing key, gives false.
         RegistryKey registryKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SYSTEM\\CurrentControlSet\\Control\\ProductOptions");
         if (registryKey != null)
         {
-          string str = (string)registryKey.GetValue("ProductType");
+          string productType = (string)registryKey.GetValue("ProductType");
 
-          if (str.ToLower() == "servernt")
+          if (productType.ToLower() == "servernt")
           {
-            flag = true;
+            isServer = true;
           }
-          else if (str.ToLower() == "lanmannt")
+          else if (productType.ToLower() == "lanmannt")
           {
-            flag = true;
+            isServer = true;
           }
         }
-        return flag;
+        return isServer;
       }
     }
     #endregion

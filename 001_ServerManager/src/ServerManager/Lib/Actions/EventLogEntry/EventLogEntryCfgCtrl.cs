@@ -211,10 +211,10 @@ namespace ServerManager.Lib.Actions.EventLogEntry
                         // Empty, non-numeric or out-of-range text throws, and the inner catch
                         // swallows it. The configuration keeps its last valid ID, and no message
                         // box appears while the user is part way through typing.
-                        int num = Convert.ToInt32(txtEventId.Text);
-                        if (this.cfg.EventId != num)
+                        int eventId = Convert.ToInt32(txtEventId.Text);
+                        if (this.cfg.EventId != eventId)
                         {
-                            this.cfg.EventId = num;
+                            this.cfg.EventId = eventId;
                             this.OnValueChanged();
                         }
                     }
@@ -244,10 +244,10 @@ namespace ServerManager.Lib.Actions.EventLogEntry
                     // The category is a short, so text outside -32768..32767 (for example "40000")
                     // throws OverflowException. The catch below swallows that, and the last valid
                     // category stays.
-                    short num = Convert.ToInt16(txtCategory.Text);
-                    if (this.cfg.Category != num)
+                    short category = Convert.ToInt16(txtCategory.Text);
+                    if (this.cfg.Category != category)
                     {
-                        this.cfg.Category = num;
+                        this.cfg.Category = category;
                         this.OnValueChanged();
                     }
                 }
