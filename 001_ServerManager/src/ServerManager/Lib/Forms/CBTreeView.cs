@@ -778,9 +778,9 @@ namespace ServerManager.Lib.Forms {
         ((ServerManager.Lib.TreeNodes.BaseTreeNode)tn).CBExpand();
       }
 
-      TreeNode tn1 = this.Recurse(tn == null ? this.Nodes : tn.Nodes, filter);
-      if (tn1 != null) {
-        return tn1;
+      TreeNode match = this.Recurse(tn == null ? this.Nodes : tn.Nodes, filter);
+      if (match != null) {
+        return match;
       }
 
       if (tn == null) {
@@ -789,15 +789,15 @@ namespace ServerManager.Lib.Forms {
 
       // After the subtree, the following siblings are searched, then the following siblings of
       // each ancestor in turn. Nothing before the start node is reached.
-      tn1 = this.RecurseCurNode(tn.NextNode, filter);
-      if (tn1 != null) {
-        return tn1;
+      match = this.RecurseCurNode(tn.NextNode, filter);
+      if (match != null) {
+        return match;
       }
       while (tn.Parent != null) {
         if (tn.Parent.NextNode != null) {
-          tn1 = this.RecurseCurNode(tn.Parent.NextNode, filter);
-          if (tn1 != null) {
-            return tn1;
+          match = this.RecurseCurNode(tn.Parent.NextNode, filter);
+          if (match != null) {
+            return match;
           }
         }
 
@@ -822,9 +822,9 @@ namespace ServerManager.Lib.Forms {
           ((ServerManager.Lib.TreeNodes.BaseTreeNode)tn).CBExpand();
         }
 
-        TreeNode tn1 = this.Recurse(tn.Nodes, filter);
-        if (tn1 != null) {
-          return tn1;
+        TreeNode match = this.Recurse(tn.Nodes, filter);
+        if (match != null) {
+          return match;
         }
 
         tn = tn.NextNode;
@@ -847,9 +847,9 @@ namespace ServerManager.Lib.Forms {
           ((ServerManager.Lib.TreeNodes.BaseTreeNode)tn).CBExpand();
         }
 
-        TreeNode tn1 = this.Recurse(tn.Nodes, filter);
-        if (tn1 != null) {
-          return tn1;
+        TreeNode match = this.Recurse(tn.Nodes, filter);
+        if (match != null) {
+          return match;
         }
       }
 
@@ -928,15 +928,15 @@ namespace ServerManager.Lib.Forms {
         }
         else if (tn.PrevNode != null) {
           TreeNode nlcn = ((ServerManager.Lib.TreeNodes.BaseTreeNode)tn.PrevNode).LastChildNode;
-          TreeNode tn1 = this.RecurseCurNodeUp(nlcn, filter);
-          if (tn1 != null) {
-            return tn1;
+          TreeNode match = this.RecurseCurNodeUp(nlcn, filter);
+          if (match != null) {
+            return match;
           }
         }
         else if (tn.Parent != null) {
-          TreeNode tn1 = this.RecurseCurNodeUp(tn.Parent, filter);
-          if (tn1 != null) {
-            return tn1;
+          TreeNode match = this.RecurseCurNodeUp(tn.Parent, filter);
+          if (match != null) {
+            return match;
           }
         }
       }
@@ -975,21 +975,21 @@ namespace ServerManager.Lib.Forms {
       List<TreeNode> matches = new List<TreeNode>();
       this.ValidateSearchCriteria(filter);
       if (!filter.searchUp) {
-        TreeNode tn1 = this.Recurse(this.Nodes, filter);
-        while (tn1 != null) {
-          matches.Add(tn1);
+        TreeNode match = this.Recurse(this.Nodes, filter);
+        while (match != null) {
+          matches.Add(match);
           // Each search continues after the previous match and never wraps, so the loop ends at
           // the bottom of the tree.
-          tn1 = this.Recurse(tn1, filter);
+          match = this.Recurse(match, filter);
         }
       }
       else {
         TreeNode lcn = this.LastChildNode;
         if (lcn != null) {
-          TreeNode tn1 = this.RecurseCurNodeUp(lcn, filter);
-          while (tn1 != null) {
-            matches.Add(tn1);
-            tn1 = this.RecurseUp(tn1, filter);
+          TreeNode match = this.RecurseCurNodeUp(lcn, filter);
+          while (match != null) {
+            matches.Add(match);
+            match = this.RecurseUp(match, filter);
           }
         }
       }

@@ -595,9 +595,9 @@ namespace ServerManager.Lib.Forms
                         {
                             bool exist = false;
 
-                            foreach (DirectoryInfo info2 in directories)
+                            foreach (DirectoryInfo subDirectory in directories)
                             {
-                                if (tn.IsRepresentativeOf(info2))
+                                if (tn.IsRepresentativeOf(subDirectory))
                                 {
                                     exist = true;
                                     break;
@@ -624,14 +624,14 @@ namespace ServerManager.Lib.Forms
                     //
                     List<BaseTreeNode> nodesToBeAdded = null;
 
-                    foreach (DirectoryInfo info2 in directories)
+                    foreach (DirectoryInfo subDirectory in directories)
                     {
-                        if (!this.ContainsRepresentative(info2))
+                        if (!this.ContainsRepresentative(subDirectory))
                         {
                             if (nodesToBeAdded == null)
                                 nodesToBeAdded = new List<BaseTreeNode>();
 
-                            nodesToBeAdded.Add(new DirectoryTreeNode(this.dats, this.di, info, info2, this.showFiles, this.observer));
+                            nodesToBeAdded.Add(new DirectoryTreeNode(this.dats, this.di, info, subDirectory, this.showFiles, this.observer));
                         }
                     }
 
@@ -696,9 +696,9 @@ namespace ServerManager.Lib.Forms
                         {
                             bool exist = false;
 
-                            foreach (DirectoryInfo info2 in directories)
+                            foreach (DirectoryInfo subDirectory in directories)
                             {
-                                if (tn.IsRepresentativeOf(info2))
+                                if (tn.IsRepresentativeOf(subDirectory))
                                 {
                                     exist = true;
                                     break;
@@ -723,9 +723,9 @@ namespace ServerManager.Lib.Forms
                     //
                     List<BaseTreeNode> nodesToBeAdded = null;
 
-                    foreach (DirectoryInfo info2 in directories)
+                    foreach (DirectoryInfo subDirectory in directories)
                     {
-                        if (!this.ContainsRepresentative(info2))
+                        if (!this.ContainsRepresentative(subDirectory))
                         {
                             if (nodesToBeAdded == null)
                                 nodesToBeAdded = new List<BaseTreeNode>();
@@ -735,14 +735,14 @@ namespace ServerManager.Lib.Forms
                             // has no such catch.
                             try
                             {
-                                nodesToBeAdded.Add(new DirectoryTreeNode(this.dats, this.di, info, info2, this.showFiles, this.observer));
+                                nodesToBeAdded.Add(new DirectoryTreeNode(this.dats, this.di, info, subDirectory, this.showFiles, this.observer));
                             }
                             catch (PathTooLongException ex)
                             {
                                 Logger.Log(Priority.Error, string.Format(
                                     "Unable to scan '{0}\\{1}'.  {2}",
                                     this.myDirInfo.AccessPath,
-                                    info2.Name,
+                                    subDirectory.Name,
                                     ex.Message));
                             }
                         }

@@ -548,12 +548,12 @@ namespace ServerManager.Lib.DirectoryServices.Filters
                     this.btnGroupCriteria.Enabled = false;
                 }
 
-                var node2 = this.tvwCriteria.SelectedNode as BaseCriteriaTreeNode;
+                var selectedNode = this.tvwCriteria.SelectedNode as BaseCriteriaTreeNode;
 
-                if (node2 != null)
+                if (selectedNode != null)
                 {
                     // Replacing this discards any unapplied new criteria.
-                    this.currentBaseCriteria = node2.BaseCriteria;
+                    this.currentBaseCriteria = selectedNode.BaseCriteria;
                 }
                 else
                 {
