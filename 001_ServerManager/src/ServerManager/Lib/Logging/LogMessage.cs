@@ -84,12 +84,12 @@ namespace ServerManager.Lib.Logging
 			{
 				return 0;
 			}
-			LogMessage obj2 = obj as LogMessage;
-			if (obj2 == null)
+			LogMessage other = obj as LogMessage;
+			if (other == null)
 			{
 				return -1;
 			}
-			return (this.id - obj2.id);
+			return (this.id - other.id);
 		}
 
 		public void SerializeOut(System.IO.BinaryWriter bw)
@@ -125,37 +125,37 @@ namespace ServerManager.Lib.Logging
 			{
 				return null;
 			}
-			string str1 = line.Substring(0, i);
+			string priorityTag = line.Substring(0, i);
 			Priority pri;
-			if (str1 == "<" + Priority.Debug.ToString() + ">")
+			if (priorityTag == "<" + Priority.Debug.ToString() + ">")
 			{
 				pri = Priority.Debug;
 			}
-			else if (str1 == "<" + Priority.Info.ToString() + ">")
+			else if (priorityTag == "<" + Priority.Info.ToString() + ">")
 			{
 				pri = Priority.Info;
 			}
-			else if (str1 == "<" + Priority.Notice.ToString() + ">")
+			else if (priorityTag == "<" + Priority.Notice.ToString() + ">")
 			{
 				pri = Priority.Notice;
 			}
-			else if (str1 == "<" + Priority.Warning.ToString() + ">")
+			else if (priorityTag == "<" + Priority.Warning.ToString() + ">")
 			{
 				pri = Priority.Warning;
 			}
-			else if (str1 == "<" + Priority.Error.ToString() + ">")
+			else if (priorityTag == "<" + Priority.Error.ToString() + ">")
 			{
 				pri = Priority.Error;
 			}
-			else if (str1 == "<" + Priority.Critical.ToString() + ">")
+			else if (priorityTag == "<" + Priority.Critical.ToString() + ">")
 			{
 				pri = Priority.Critical;
 			}
-			else if (str1 == "<" + Priority.Alert.ToString() + ">")
+			else if (priorityTag == "<" + Priority.Alert.ToString() + ">")
 			{
 				pri = Priority.Alert;
 			}
-			else if (str1 == "<" + Priority.Emergency.ToString() + ">")
+			else if (priorityTag == "<" + Priority.Emergency.ToString() + ">")
 			{
 				pri = Priority.Emergency;
 			}
@@ -169,8 +169,8 @@ namespace ServerManager.Lib.Logging
 			{
 				// "MM/dd/yyyy HH:mm:ss" is 19 characters: the timestamp runs from i+1 to i+19, a
 				// space sits at i+20 and the message starts at i+21.
-				string str2 = line.Substring(i + 1, 19);
-				time = Convert.ToDateTime(str2, usCulture);
+				string timestamp = line.Substring(i + 1, 19);
+				time = Convert.ToDateTime(timestamp, usCulture);
 			}
 			catch (Exception)
 			{

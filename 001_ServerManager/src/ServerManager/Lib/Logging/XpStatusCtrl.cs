@@ -296,18 +296,18 @@ namespace ServerManager.Lib.Logging
                 return null;
             }
 
-            string s1;
+            string message;
             try
             {
-                s1 = line.Substring(s + 21);
+                message = line.Substring(s + 21);
                 // Drops one leading and one trailing CRLF. A leading one appears when the first
                 // line holds nothing after the timestamp.
-                if (s1.StartsWith("\r\n")) s1 = s1.Remove(0, 2);
-                if (s1.EndsWith("\r\n")) s1 = s1.Remove(s1.Length - 2, 2);
+                if (message.StartsWith("\r\n")) message = message.Remove(0, 2);
+                if (message.EndsWith("\r\n")) message = message.Remove(message.Length - 2, 2);
             }
             catch(Exception){ return null; }
 
-            return new LogMessage(pri, dt, s1);
+            return new LogMessage(pri, dt, message);
         }
 
         /// <summary>

@@ -48,8 +48,8 @@ namespace ServerManager.Lib.History.MySql
                 {
                     // Each ID is UTF-16 followed by a two-byte zero terminator, so "0" becomes 30
                     // 00 00 00.
-                    byte[] array = System.Text.Encoding.Unicode.GetBytes(resultItem.DeviceId);
-                    deviceIdArray.AddRange(array);
+                    byte[] deviceIdBytes = System.Text.Encoding.Unicode.GetBytes(resultItem.DeviceId);
+                    deviceIdArray.AddRange(deviceIdBytes);
                     deviceIdArray.AddRange(new byte[2]);
 
                     loadArray.Add(resultItem.LoadPercentage);

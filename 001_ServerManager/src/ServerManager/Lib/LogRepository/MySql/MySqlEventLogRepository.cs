@@ -149,28 +149,28 @@ namespace ServerManager.Lib.LogRepository.MySql
                 // In an effort to mitigate the backward compatability, we are splicing the InsertionStrings (described as Event Columns in the 
                 // Event Viewer on a Windows2008 system) into the entry data.  As far as we can tell, prior to Windows2008 this was not possible from
                 // LocalSystem.  This may not appear nicely when viewing this content in the Event Log Manager yet it is better than nothing!
-                List<byte> data2 = new List<byte>();
+                List<byte> insertionData = new List<byte>();
                 foreach (string columnText in e.InsertionStrings)
                 {
                     // Each string is encoded as UTF-16LE (Encoding.Unicode). For example, "ab"
                     // becomes 4 bytes.
                     byte[] columnTextData = Encoding.Unicode.GetBytes(columnText);
-                    data2.AddRange(columnTextData);
+                    insertionData.AddRange(columnTextData);
                     // Two zero bytes end each string, so the strings can be split apart again.
                     // "ab" followed by "c" gives 4+2+2+2 = 10 bytes.
-                    data2.AddRange(new byte[2]);
+                    insertionData.AddRange(new byte[2]);
                 }
                 // Using the SQL 'concat' function the length on the combined columns must be less than 8192.
                 // Resize the array to 4096 and concat with the original.  Not ideal but will prevent the error 1260 to be returned in debug output
-                if (data2.Count > 4096)
+                if (insertionData.Count > 4096)
                 {
                     // Cap the spliced data at 4096 bytes. For example, 5000 bytes loses its last
                     // 904.
-                    data2.RemoveRange(4096, (data2.Count - 4096));
+                    insertionData.RemoveRange(4096, (insertionData.Count - 4096));
                 }
                 // Only the capped bytes go into the insert. The original e.Data is written
                 // separately.
-                data = db.EntryDataAsSqlString(data2.ToArray());
+                data = db.EntryDataAsSqlString(insertionData.ToArray());
             }
             else
             {

@@ -408,8 +408,8 @@ namespace ServerManager.Lib.LogRepository.Oracle
                         }
 
                     // Determine if there are any records left, if not then we want to drop the table and remove the de-reference from the container table.
-                    TextLogEntry e2 = GetLastEntry ();
-                    if (e2 == null)
+                    TextLogEntry lastEntry = GetLastEntry ();
+                    if (lastEntry == null)
                         {
                         db.DropTable (table);
 
