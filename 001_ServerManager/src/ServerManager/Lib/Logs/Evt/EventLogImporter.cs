@@ -199,13 +199,13 @@ namespace ServerManager.Lib.Logs.Evt
 
                             // Newest first, then highest Id within the same time. The query is
                             // deferred, so Count() and the foreach below each run the sort.
-                            var items2 = items.OrderByDescending(i => i.TimeGenerated).ThenByDescending(i => i.Id);
+                            var sortedItems = items.OrderByDescending(i => i.TimeGenerated).ThenByDescending(i => i.Id);
 
                             try
                             {
                                 // A file with no kept entries writes nothing and, even with clear
                                 // set, deletes nothing.
-                                if (items2.Count() > 0)
+                                if (sortedItems.Count() > 0)
                                 {
                                     if (this.clear == true)
                                     {
@@ -222,7 +222,7 @@ namespace ServerManager.Lib.Logs.Evt
                                     repository = EventLogRepositoryFactory.Create(this.dats, hostName, evtType);
                                     repository.StartSession();
 
-                                    foreach (CBEventLogEntry item in items2)
+                                    foreach (CBEventLogEntry item in sortedItems)
                                     {
                                         if (this.canceled)
                                         {

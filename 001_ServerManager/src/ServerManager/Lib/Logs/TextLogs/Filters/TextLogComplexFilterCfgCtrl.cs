@@ -249,12 +249,12 @@ namespace ServerManager.Lib.Logs.TextLogs.Filters
 
 				BaseCriteriaTreeNode selectedNode = tvwCriteria.SelectedNode as BaseCriteriaTreeNode;
 				BaseCriteriaGroup parent;
-				BaseCriteriaGroup cg1;
+				BaseCriteriaGroup newGroup;
 
 				if (selectedNode == null)
 				{
 					parent = cfg.Group;
-					cg1 = new CriteriaGroup(parent, false);
+					newGroup = new CriteriaGroup(parent, false);
 					// With nothing selected, the group is appended to the root. For example, with
 					// 3 children the opening group gets key 3 and the marker gets key 4.
 					sequence = parent.Children.Count;
@@ -269,12 +269,12 @@ namespace ServerManager.Lib.Logs.TextLogs.Filters
 						parent = group;
 
 						// add a new heap...
-						cg1 = new CriteriaGroup(parent, false);
+						newGroup = new CriteriaGroup(parent, false);
 						// The selected group keeps its place, and the new group takes over all of
 						// its current children. The selected group then gets a fresh list that
 						// holds only the new group (key 0) and its end marker (key 1), so the old
 						// children end up nested one level deeper.
-						cg1.Children = parent.Children;
+						newGroup.Children = parent.Children;
 						parent.Children = new SortedList<int, BaseCriteria>();
 					}
 					else
@@ -282,20 +282,20 @@ namespace ServerManager.Lib.Logs.TextLogs.Filters
 						// new group is added on the same level as the current goup...
 						sequence = selectedNode.CriteriaBase.Sequence;
 						parent = selectedNode.CriteriaBase.Parent;
-						cg1 = new CriteriaGroup(parent, false);
-						cg1.Logical = cbxLogical.Text;
+						newGroup = new CriteriaGroup(parent, false);
+						newGroup.Logical = cbxLogical.Text;
 					}
 				}
 				else
 				{
 					sequence = selectedNode.CriteriaBase.Sequence;
 					parent = selectedNode.CriteriaBase.Parent;
-					cg1 = new CriteriaGroup(parent, false);
-					cg1.Logical = cbxLogical.Text;
+					newGroup = new CriteriaGroup(parent, false);
+					newGroup.Logical = cbxLogical.Text;
 				}
 
-				cg1.Not = chkNot.Checked;
-				parent.InsertChild(sequence, cg1);
+				newGroup.Not = chkNot.Checked;
+				parent.InsertChild(sequence, newGroup);
 
 				// Every group is stored as a pair of siblings: the opening group at sequence and
 				// an end-of-group marker at sequence + 1 in the same parent.
@@ -303,7 +303,7 @@ namespace ServerManager.Lib.Logs.TextLogs.Filters
 				parent.InsertChild(sequence + 1, cg2);
 
 				PopulateTree();
-				SelectTreeNode(cg1);
+				SelectTreeNode(newGroup);
 
 				FilterValueChanged();
 			}

@@ -191,16 +191,16 @@ namespace ServerManager.Lib.Logs.EventLogs.Entries.AccountManagement
 				return -1;
 			}
 
-			int ret1 = String.Compare(Domain, compare.Domain);
-			if(ret1 != 0)
+			int result = String.Compare(Domain, compare.Domain);
+			if(result != 0)
 			{
-				return ret1;
+				return result;
 			}
 
-			ret1 = String.Compare(UserName, compare.UserName);
-			if(ret1 != 0)
+			result = String.Compare(UserName, compare.UserName);
+			if(result != 0)
 			{
-				return ret1;
+				return result;
 			}
 			return 0;
 		}

@@ -104,23 +104,23 @@ namespace ServerManager.Lib.Logs.EventLogs.Entries.FailedLogon
 								/// </summary>
 								public override bool Equals( object obj )
 								{
-												AccountLogonFailureSummaryItem item2 = obj as AccountLogonFailureSummaryItem;
-												if ( item2 == null )
+												AccountLogonFailureSummaryItem other = obj as AccountLogonFailureSummaryItem;
+												if ( other == null )
 																return false;
 
-												if ( item2.Entry.EventId != Entry.EventId )
+												if ( other.Entry.EventId != Entry.EventId )
 																return false;
 
-												if ( string.Compare( item2.Entry.DisplayHost, Entry.DisplayHost, true ) != 0 )
+												if ( string.Compare( other.Entry.DisplayHost, Entry.DisplayHost, true ) != 0 )
 																return false;
 
-												if ( string.Compare( item2.UserName, UserName, true ) != 0 )
+												if ( string.Compare( other.UserName, UserName, true ) != 0 )
 																return false;
 
-												if ( string.Compare( item2.ClientWorkstation, ClientWorkstation, true ) != 0 )
+												if ( string.Compare( other.ClientWorkstation, ClientWorkstation, true ) != 0 )
 																return false;
 
-												if ( item2.Failure != Failure )
+												if ( other.Failure != Failure )
 																return false;
 
 												return true;

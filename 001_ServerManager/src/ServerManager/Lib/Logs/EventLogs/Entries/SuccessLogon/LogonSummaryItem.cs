@@ -45,23 +45,23 @@ namespace ServerManager.Lib.Logs.EventLogs.Entries.SuccessLogon
 								/// </summary>
 								public override bool Equals( object obj )
 								{
-												LogonSummaryItem item2 = obj as LogonSummaryItem;
-												if ( item2 == null )
+												LogonSummaryItem other = obj as LogonSummaryItem;
+												if ( other == null )
 																return false;
 
 												if ( this == obj )
 																return true;
 
-												if ( item2.Entry.EventId != Entry.EventId )
+												if ( other.Entry.EventId != Entry.EventId )
 																return false;
 
-												if ( string.Compare( item2.Entry.DisplayHost, Entry.DisplayHost, true ) != 0 )
+												if ( string.Compare( other.Entry.DisplayHost, Entry.DisplayHost, true ) != 0 )
 																return false;
 
-												if ( string.Compare( item2.UserName, UserName, true ) != 0 )
+												if ( string.Compare( other.UserName, UserName, true ) != 0 )
 																return false;
 
-												if ( string.Compare( item2.ClientWorkstation, ClientWorkstation, true ) != 0 )
+												if ( string.Compare( other.ClientWorkstation, ClientWorkstation, true ) != 0 )
 																return false;
 
 												return true;

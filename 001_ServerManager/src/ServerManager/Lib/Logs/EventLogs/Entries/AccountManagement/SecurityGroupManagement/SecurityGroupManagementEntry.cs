@@ -258,16 +258,16 @@ namespace ServerManager.Lib.Logs.EventLogs.Entries.AccountManagement.SecurityGro
 
 			// Equal times fall back to GroupDomain, then GroupName; a null sorts before any
 			// string.
-			int ret1 = String.Compare(GroupDomain, compare.GroupDomain);
-			if(ret1 != 0)
+			int result = String.Compare(GroupDomain, compare.GroupDomain);
+			if(result != 0)
 			{
-				return ret1;
+				return result;
 			}
 
-			ret1 = String.Compare(GroupName, compare.GroupName);
-			if(ret1 != 0)
+			result = String.Compare(GroupName, compare.GroupName);
+			if(result != 0)
 			{
-				return ret1;
+				return result;
 			}
 			return 0;
 		}
