@@ -24,7 +24,7 @@ namespace SM.Schedule
         {
             // Version byte must be 1; any other value aborts the whole read rather than guessing
             // at the layout that follows.
-            if (br.ReadByte() != 1)
+            if (br.ReadByte() != VERSION_1)
             {
                 throw new Exception("DayTimeXCfg: Invalid version");
             }

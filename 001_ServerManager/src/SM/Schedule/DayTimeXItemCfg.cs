@@ -47,7 +47,7 @@ namespace SM.Schedule
         public DayTimeXItemCfg(BinaryReader br)
         {
             this.SetDateTimeFormat();
-            if (br.ReadByte() != 1)
+            if (br.ReadByte() != VERSION_1)
             {
                 throw new Exception("DayTimeXItemCfg: Invalid version");
             }

@@ -19,7 +19,7 @@ namespace SM.Schedule
         private const byte VERSION_1 = 1;
         private const byte VERSION_2 = 2;
 
-        public ScheduleCfg(BinaryReader br) : this(1, br)
+        public ScheduleCfg(BinaryReader br) : this(VERSION_1, br)
         {
         }
 
@@ -34,7 +34,7 @@ namespace SM.Schedule
             // schedule throws with the stream only partly consumed.
             this.schedule = br.ReadString();
             this.ParseSchedule(this.schedule);
-            if (version == 1)
+            if (version == VERSION_1)
             {
                 bool hasTimeRange = br.ReadBoolean();
                 string beginString = br.ReadString();
@@ -49,7 +49,7 @@ namespace SM.Schedule
                     this.dayTimeXCfg = new DayTimeXCfg(dayOfWeekExclusion);
                 }
             }
-            else if (version >= 2)
+            else if (version >= VERSION_2)
             {
                 this.dayTimeXCfg = new DayTimeXCfg(br);
             }

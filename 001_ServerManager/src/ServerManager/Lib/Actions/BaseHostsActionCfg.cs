@@ -39,7 +39,7 @@ namespace ServerManager.Lib.Actions
 			: base(actionCfg)
 		{
 			byte version = br.ReadByte();
-			if ((version > 1) || (version == 0))
+			if ((version > VERSION_1) || (version == 0))
 				throw new Exception("BaseHostsActionCfg: Invalid version");
 
 			ushort numOfHosts = br.ReadUInt16();

@@ -52,7 +52,7 @@ namespace SM.LogManager.Lib.Consolidation
             
             enabled = br.ReadBoolean();
             // A version byte for the schedule is only present from version 2 on.
-            if (version >= 2)
+            if (version >= VERSION_2)
             {
                 scheduleCfg = new ScheduleCfg(br.ReadByte(), br);
             }
