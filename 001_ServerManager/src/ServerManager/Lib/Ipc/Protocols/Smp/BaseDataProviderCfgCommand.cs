@@ -87,7 +87,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 	{
 		public System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> Index;
 
-		public GetEventLogIndexCommand( DataProviderCfg dpCfg ) : base( 3088, dpCfg )
+		public GetEventLogIndexCommand( DataProviderCfg dpCfg ) : base( EventLogEntriesConstants.GET_EVENT_LOG_INDEX, dpCfg )
 		{
 		}
 	}
@@ -96,7 +96,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 	{
 		public System.Collections.Generic.List<string> LogNames;
 
-		public GetComputerEventLogListCommand( DataProviderCfg dpCfg, string host ) : base( 3089, dpCfg, host )
+		public GetComputerEventLogListCommand( DataProviderCfg dpCfg, string host ) : base( EventLogEntriesConstants.GET_COMPUTER_EVENT_LOG_LIST, dpCfg, host )
 		{
 		}
 	}

@@ -23,21 +23,21 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 
 	public class InitializeDataProviderCommand : BaseDataProviderCommand
 	{
-		public InitializeDataProviderCommand( DataProviderCfg cfg, IFunctionObserver observer ) : base( 864, cfg, observer )
+		public InitializeDataProviderCommand( DataProviderCfg cfg, IFunctionObserver observer ) : base( DataProvidersConstants.INITIALIZE_DATA_PROVIDER, cfg, observer )
 		{
 		}
 	}
 
 	public class TestDataProviderCommand : BaseDataProviderCommand
 	{
-		public TestDataProviderCommand( DataProviderCfg cfg, IFunctionObserver observer ) : base( 865, cfg, observer )
+		public TestDataProviderCommand( DataProviderCfg cfg, IFunctionObserver observer ) : base( DataProvidersConstants.TEST_DATA_PROVIDER, cfg, observer )
 		{
 		}
 	}
 
 	public class ConvertDataProviderTablesCommand : BaseDataProviderCommand
 	{
-		public ConvertDataProviderTablesCommand( DataProviderCfg cfg, IFunctionObserver observer ) : base( 866, cfg, observer )
+		public ConvertDataProviderTablesCommand( DataProviderCfg cfg, IFunctionObserver observer ) : base( DataProvidersConstants.CONVERT_TABLES, cfg, observer )
         {
 
         }

@@ -1,6 +1,6 @@
 // The command codes of the SMP requests the client sends, grouped by subject. A reply carries the
 // code of its request (and the request's command id) unless it says otherwise; codes that the
-// client's command classes name by number (e.g. 864, 1008, 3088, 53250) are the same here.
+// client's command classes name by number (e.g. 53250) are the same here.
 namespace ServerManager.Lib.Ipc.Protocols.Smp
 {
 	public static class CfgConstants

@@ -12,7 +12,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 	{
 		HostCfg hostCfg;
 
-		public SubscribeToSnmpTrapsCommand( HostCfg hostCfg ) : base( 1936 )
+		public SubscribeToSnmpTrapsCommand( HostCfg hostCfg ) : base( SnmpTrapsConstants.SUBSCRIBE )
 		{
 			this.hostCfg = hostCfg;
 		}
@@ -39,7 +39,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 	{
 		HostCfg hostCfg;
 
-		public UnSubscribeFromSnmpTrapsCommand( HostCfg hostCfg ) : base( 1938 )
+		public UnSubscribeFromSnmpTrapsCommand( HostCfg hostCfg ) : base( SnmpTrapsConstants.UNSUBSCRIBE )
 		{
 			this.hostCfg = hostCfg;
 		}

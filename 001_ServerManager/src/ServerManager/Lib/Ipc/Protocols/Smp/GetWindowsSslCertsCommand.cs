@@ -11,7 +11,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 
 		public X509Certificate2[] Items;
 
-		public GetWindowsSslCertsCommand( HostCfg hostCfg ) : base( 2316 )
+		public GetWindowsSslCertsCommand( HostCfg hostCfg ) : base( WmiConstants.GET_WINDOWS_SSL_CERTIFICATES )
 		{
 			this.hostCfg = hostCfg;
 		}

@@ -24,7 +24,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class GetTextLogIndexCommand : BaseDataProviderCfgCommand {
 		public Dictionary<string, List<string>> Index;
 
-		public GetTextLogIndexCommand(DataProviderCfg dpCfg) : base(3091, dpCfg) {}
+		public GetTextLogIndexCommand(DataProviderCfg dpCfg) : base(TextLogEntriesConstants.GET_TEXT_LOG_INDEX, dpCfg) {}
 	}
 	#endregion
 
@@ -32,7 +32,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class GetComputerTextLogListCommand : BaseDataProviderHostCfgCommand {
 		public List<string> LogNames;
 
-		public GetComputerTextLogListCommand(DataProviderCfg dpCfg, string host) : base(3092, dpCfg, host) {}
+		public GetComputerTextLogListCommand(DataProviderCfg dpCfg, string host) : base(TextLogEntriesConstants.GET_COMPUTER_TEXT_LOG_LIST, dpCfg, host) {}
 	}
 	#endregion
 
@@ -40,7 +40,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class GetSyslogListCommand : BaseDataProviderCfgCommand {
 		public List<string> HostNames;
 
-		public GetSyslogListCommand(DataProviderCfg dpCfg) : base(3090, dpCfg) {}
+		public GetSyslogListCommand(DataProviderCfg dpCfg) : base(SyslogsConstants.GET_SYSLOG_LIST, dpCfg) {}
 	}
 	#endregion
 
@@ -48,25 +48,25 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class GetEventLogsHostEntryCountCommand : BaseDataProviderCfgCommand {
 		public List<KeyValuePair<string, int>> LogEntryCounts;
 
-		public GetEventLogsHostEntryCountCommand(DataProviderCfg dpCfg) : base(3233, dpCfg) {}
+		public GetEventLogsHostEntryCountCommand(DataProviderCfg dpCfg) : base(ConsolidatedEventLogsSummaryConstants.GET_HOST_ENTRIES_COUNT, dpCfg) {}
 	}
 
 	public class GetEventLogsEntryCountCommand : BaseDataProviderCfgCommand {
 		public List<KeyValuePair<string, int>> LogEntryCounts;
 
-		public GetEventLogsEntryCountCommand(DataProviderCfg dpCfg) : base(3234, dpCfg) {}
+		public GetEventLogsEntryCountCommand(DataProviderCfg dpCfg) : base(ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_ENTRIES_COUNT, dpCfg) {}
 	}
 
 	public class GetEventLogSummaryCommand : BaseDataProviderLogCfgCommand {
 		public EventLogSummary EventLogSummary;
 
-		public GetEventLogSummaryCommand(DataProviderCfg dpCfg, string host, string log) : base(3232, dpCfg, host, log) {}
+		public GetEventLogSummaryCommand(DataProviderCfg dpCfg, string host, string log) : base(ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_SUMMARY, dpCfg, host, log) {}
 	}
 
 	public class GetEventLogLevelSummaryCommand : BaseDataProviderLogCfgCommand {
 		public EventLogLevelSummary EventLogLevelSummary;
 
-		public GetEventLogLevelSummaryCommand(DataProviderCfg dpCfg, string host, string log) : base(3235, dpCfg, host, log) {}
+		public GetEventLogLevelSummaryCommand(DataProviderCfg dpCfg, string host, string log) : base(ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_LEVEL_SUMMARY, dpCfg, host, log) {}
 	}
 
 	public class GetEventLogEventSummaryCommand : BaseDataProviderLogCfgCommand {
@@ -80,7 +80,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		/// The window is sent as two DateTime tick counts, so DateTimeKind is not carried; both
 		/// bounds should use the same kind. maxResults is a UInt16, so the cap is at most 65535.
 		/// </summary>
-		public GetEventLogEventSummaryCommand(DataProviderCfg dpCfg, string host, string log, DateTime oldestDT, DateTime latestDT, UInt16 maxResults) : base(3236, dpCfg, host, log) {
+		public GetEventLogEventSummaryCommand(DataProviderCfg dpCfg, string host, string log, DateTime oldestDT, DateTime latestDT, UInt16 maxResults) : base(ConsolidatedEventLogsSummaryConstants.GET_EVENT_LOG_EVENT_SUMMARY, dpCfg, host, log) {
 			this.oldestDT = oldestDT;
 			this.latestDT = latestDT;
 			this.maxResults = maxResults;
@@ -104,25 +104,25 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class GetSyslogsTotalEntryCountCommand : BaseDataProviderCfgCommand {
 		public List<KeyValuePair<string, int>> LogEntryCounts;
 
-		public GetSyslogsTotalEntryCountCommand(DataProviderCfg dpCfg) : base(3249, dpCfg) {}
+		public GetSyslogsTotalEntryCountCommand(DataProviderCfg dpCfg) : base(ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_ENTRIES_COUNT, dpCfg) {}
 	}
 
 	public class GetSyslogSummaryCommand : BaseDataProviderHostCfgCommand {
 		public SyslogSummary SyslogSummary;
 
-		public GetSyslogSummaryCommand(DataProviderCfg dpCfg, string host) : base(3248, dpCfg, host) {}
+		public GetSyslogSummaryCommand(DataProviderCfg dpCfg, string host) : base(ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_SUMMARY, dpCfg, host) {}
 	}
 
 	public class GetSyslogFacilitySummaryCommand : BaseDataProviderHostCfgCommand {
 		public SyslogFacilitySummary SyslogFacilitySummary;
 
-		public GetSyslogFacilitySummaryCommand(DataProviderCfg dpCfg, string host) : base(3250, dpCfg, host) {}
+		public GetSyslogFacilitySummaryCommand(DataProviderCfg dpCfg, string host) : base(ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_FACILITY_SUMMARY, dpCfg, host) {}
 	}
 
 	public class GetSyslogPrioritySummaryCommand : BaseDataProviderHostCfgCommand {
 		public SyslogPrioritySummary SyslogPrioritySummary;
 
-		public GetSyslogPrioritySummaryCommand(DataProviderCfg dpCfg, string host) : base(3251, dpCfg, host) {}
+		public GetSyslogPrioritySummaryCommand(DataProviderCfg dpCfg, string host) : base(ConsolidatedSyslogsSummaryConstants.GET_SYSLOG_PRIORITY_SUMMARY, dpCfg, host) {}
 	}
 	#endregion
 
@@ -130,13 +130,13 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class GetTextLogsTotalEntryCountCommand : BaseDataProviderCfgCommand {
 		public List<KeyValuePair<string, int>> LogEntryCounts;
 
-		public GetTextLogsTotalEntryCountCommand(DataProviderCfg dpCfg) : base(3265, dpCfg) {}
+		public GetTextLogsTotalEntryCountCommand(DataProviderCfg dpCfg) : base(ConsolidatedTextLogsSummaryConstants.GET_TEXT_LOG_ENTRIES_COUNT, dpCfg) {}
 	}
 
 	public class GetTextLogSummaryCommand : BaseDataProviderLogCfgCommand {
 		public TextLogSummary TextLogSummary;
 
-		public GetTextLogSummaryCommand(DataProviderCfg dpCfg, string host, string log) : base(3264, dpCfg, host, log) {}
+		public GetTextLogSummaryCommand(DataProviderCfg dpCfg, string host, string log) : base(ConsolidatedTextLogsSummaryConstants.GET_TEXT_LOG_SUMMARY, dpCfg, host, log) {}
 	}
 	#endregion
 
@@ -150,7 +150,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		/// The single-id overload wraps the id in a one-element list, so both overloads produce the
 		/// same body layout with a count of 1.
 		/// </summary>
-		public GetConsolidatedEventLogCommand(RepositoryEventLogId repLogId, EventLogInputData inputData, IEventLogReaderObserver observer) : base(3104) {
+		public GetConsolidatedEventLogCommand(RepositoryEventLogId repLogId, EventLogInputData inputData, IEventLogReaderObserver observer) : base(ConsolidatedEventLogConstants.GET_EVENT_LOG) {
 			repLogIds = new List<RepositoryEventLogId>();
 			repLogIds.Add(repLogId);
 			this.inputData = inputData;
@@ -160,7 +160,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		/// The list is stored by reference, not copied, so changes made by the caller before the
 		/// body is written end up on the wire.
 		/// </summary>
-		public GetConsolidatedEventLogCommand(List<RepositoryEventLogId> repLogIds, EventLogInputData inputData, IEventLogReaderObserver observer) : base(3104) {
+		public GetConsolidatedEventLogCommand(List<RepositoryEventLogId> repLogIds, EventLogInputData inputData, IEventLogReaderObserver observer) : base(ConsolidatedEventLogConstants.GET_EVENT_LOG) {
 			this.repLogIds = repLogIds;
 			this.inputData = inputData;
 			this.Observer = observer;
@@ -200,13 +200,13 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private EventLogReportInputData inputData;
 		public IEventLogReaderObserver Observer;
 
-		public GetEventLogReportCommand(RepositoryEventLogId repLogId, EventLogReportInputData inputData, IEventLogReaderObserver observer) : base(3108) {
+		public GetEventLogReportCommand(RepositoryEventLogId repLogId, EventLogReportInputData inputData, IEventLogReaderObserver observer) : base(ConsolidatedEventLogConstants.GET_REPORT) {
 			repLogIds = new List<RepositoryEventLogId>();
 			repLogIds.Add(repLogId);
 			this.inputData = inputData;
 			this.Observer = observer;
 		}
-		public GetEventLogReportCommand(List<RepositoryEventLogId> repLogIds, EventLogReportInputData inputData, IEventLogReaderObserver observer) : base(3108) {
+		public GetEventLogReportCommand(List<RepositoryEventLogId> repLogIds, EventLogReportInputData inputData, IEventLogReaderObserver observer) : base(ConsolidatedEventLogConstants.GET_REPORT) {
 			this.repLogIds = repLogIds;
 			this.inputData = inputData;
 			this.Observer = observer;
@@ -240,7 +240,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private EventLogInputData inputData;
 		public IEventLogMaxRowReaderObserver Observer;
 
-		public GetConsolidatedEventLogTopCommand(RepositoryEventLogId repLogId, EventLogInputData inputData, IEventLogMaxRowReaderObserver observer) : base(3105) {
+		public GetConsolidatedEventLogTopCommand(RepositoryEventLogId repLogId, EventLogInputData inputData, IEventLogMaxRowReaderObserver observer) : base(ConsolidatedEventLogConstants.GET_EVENT_LOG_TOP) {
 			this.repLogId = repLogId;
 			this.inputData = inputData;
 			this.Observer = observer;
@@ -271,7 +271,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private RepositoryEventLogId repLogId;
 		private CBEventLogEntry entry;
 
-		public SetEventLogEntryFlagCommand(RepositoryEventLogId repLogId, CBEventLogEntry entry) : base(3106) {
+		public SetEventLogEntryFlagCommand(RepositoryEventLogId repLogId, CBEventLogEntry entry) : base(ConsolidatedEventLogConstants.SET_FLAG) {
 			this.repLogId = repLogId;
 			this.entry = entry;
 		}
@@ -294,7 +294,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private RepositoryEventLogId repLogId;
 		private CBEventLogEntry entry;
 
-		public SetEventLogEntryNotesCommand(RepositoryEventLogId repLogId, CBEventLogEntry entry) : base(3107) {
+		public SetEventLogEntryNotesCommand(RepositoryEventLogId repLogId, CBEventLogEntry entry) : base(ConsolidatedEventLogConstants.SET_NOTES) {
 			this.repLogId = repLogId;
 			this.entry = entry;
 		}
@@ -314,13 +314,13 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private SyslogInputData inputData;
 		public ISyslogReaderObserver Observer;
 
-		public GetConsolidatedSyslogCommand(RepositorySyslogId repLogId, SyslogInputData inputData, ISyslogReaderObserver observer) : base(3120) {
+		public GetConsolidatedSyslogCommand(RepositorySyslogId repLogId, SyslogInputData inputData, ISyslogReaderObserver observer) : base(ConsolidatedSyslogConstants.GET_EVENT_LOG) {
 			repLogIds = new List<RepositorySyslogId>();
 			repLogIds.Add(repLogId);
 			this.inputData = inputData;
 			this.Observer = observer;
 		}
-		public GetConsolidatedSyslogCommand(List<RepositorySyslogId> repLogIds, SyslogInputData inputData, ISyslogReaderObserver observer) : base(3120) {
+		public GetConsolidatedSyslogCommand(List<RepositorySyslogId> repLogIds, SyslogInputData inputData, ISyslogReaderObserver observer) : base(ConsolidatedSyslogConstants.GET_EVENT_LOG) {
 			this.repLogIds = repLogIds;
 			this.inputData = inputData;
 			this.Observer = observer;
@@ -352,14 +352,14 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private SyslogReportInputData inputData;
 		public ISyslogReaderObserver Observer;
 
-		public GetSyslogReportCommand(RepositorySyslogId repLogId, SyslogReportInputData inputData, ISyslogReaderObserver observer) : base(3124) {
+		public GetSyslogReportCommand(RepositorySyslogId repLogId, SyslogReportInputData inputData, ISyslogReaderObserver observer) : base(ConsolidatedSyslogConstants.GET_SYSLOG_REPORT) {
 			repLogIds = new List<RepositorySyslogId>();
 			repLogIds.Add(repLogId);
 			this.inputData = inputData;
 			this.Observer = observer;
 		}
 
-		public GetSyslogReportCommand(List<RepositorySyslogId> repLogIds, SyslogReportInputData inputData, ISyslogReaderObserver observer) : base(3124) {
+		public GetSyslogReportCommand(List<RepositorySyslogId> repLogIds, SyslogReportInputData inputData, ISyslogReaderObserver observer) : base(ConsolidatedSyslogConstants.GET_SYSLOG_REPORT) {
 			this.repLogIds = repLogIds;
 			this.inputData = inputData;
 			this.Observer = observer;
@@ -391,7 +391,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private SyslogInputData inputData;
 		public ISyslogMaxRowReaderObserver Observer;
 
-		public GetConsolidatedSyslogTopCommand(RepositorySyslogId repLogId, SyslogInputData inputData, ISyslogMaxRowReaderObserver observer) : base(3121) {
+		public GetConsolidatedSyslogTopCommand(RepositorySyslogId repLogId, SyslogInputData inputData, ISyslogMaxRowReaderObserver observer) : base(ConsolidatedSyslogConstants.GET_EVENT_LOG_TOP) {
 			this.repLogId = repLogId;
 			this.inputData = inputData;
 			this.Observer = observer;
@@ -419,7 +419,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private RepositorySyslogId repLogId;
 		private SyslogEntry entry;
 
-		public SetSyslogEntryFlagCommand(RepositorySyslogId repLogId, SyslogEntry entry) : base(3122) {
+		public SetSyslogEntryFlagCommand(RepositorySyslogId repLogId, SyslogEntry entry) : base(ConsolidatedSyslogConstants.SET_FLAG) {
 			this.repLogId = repLogId;
 			this.entry = entry;
 		}
@@ -438,7 +438,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private RepositorySyslogId repLogId;
 		private SyslogEntry entry;
 
-		public SetSyslogEntryNotesCommand(RepositorySyslogId repLogId, SyslogEntry entry) : base(3123) {
+		public SetSyslogEntryNotesCommand(RepositorySyslogId repLogId, SyslogEntry entry) : base(ConsolidatedSyslogConstants.SET_NOTES) {
 			this.repLogId = repLogId;
 			this.entry = entry;
 		}
@@ -458,13 +458,13 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private TextLogInputData inputData;
 		public ITextLogReaderObserver Observer;
 
-		public GetConsolidatedTextLogCommand(RepositoryTextLogId repLogId, TextLogInputData inputData, ITextLogReaderObserver observer) : base(3136) {
+		public GetConsolidatedTextLogCommand(RepositoryTextLogId repLogId, TextLogInputData inputData, ITextLogReaderObserver observer) : base(ConsolidatedTextLogConstants.GET_EVENT_LOG) {
 			repLogIds = new List<RepositoryTextLogId>();
 			repLogIds.Add(repLogId);
 			this.inputData = inputData;
 			this.Observer = observer;
 		}
-		public GetConsolidatedTextLogCommand(List<RepositoryTextLogId> repLogIds, TextLogInputData inputData, ITextLogReaderObserver observer) : base(3136) {
+		public GetConsolidatedTextLogCommand(List<RepositoryTextLogId> repLogIds, TextLogInputData inputData, ITextLogReaderObserver observer) : base(ConsolidatedTextLogConstants.GET_EVENT_LOG) {
 			this.repLogIds = repLogIds;
 			this.inputData = inputData;
 			this.Observer = observer;
@@ -496,13 +496,13 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private TextLogReportInputData inputData;
 		public ITextLogReaderObserver Observer;
 
-		public GetTextLogReportCommand(RepositoryTextLogId repLogId, TextLogReportInputData inputData, ITextLogReaderObserver observer) : base(3140) {
+		public GetTextLogReportCommand(RepositoryTextLogId repLogId, TextLogReportInputData inputData, ITextLogReaderObserver observer) : base(ConsolidatedTextLogConstants.GET_REPORT) {
 			repLogIds = new List<RepositoryTextLogId>();
 			repLogIds.Add(repLogId);
 			this.inputData = inputData;
 			this.Observer = observer;
 		}
-		public GetTextLogReportCommand(List<RepositoryTextLogId> repLogIds, TextLogReportInputData inputData, ITextLogReaderObserver observer) : base(3140) {
+		public GetTextLogReportCommand(List<RepositoryTextLogId> repLogIds, TextLogReportInputData inputData, ITextLogReaderObserver observer) : base(ConsolidatedTextLogConstants.GET_REPORT) {
 			this.repLogIds = repLogIds;
 			this.inputData = inputData;
 			this.Observer = observer;
@@ -534,7 +534,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private TextLogInputData inputData;
 		public ITextLogMaxRowReaderObserver Observer;
 
-		public GetConsolidatedTextLogTopCommand(RepositoryTextLogId repLogId, TextLogInputData inputData, ITextLogMaxRowReaderObserver observer) : base(3137) {
+		public GetConsolidatedTextLogTopCommand(RepositoryTextLogId repLogId, TextLogInputData inputData, ITextLogMaxRowReaderObserver observer) : base(ConsolidatedTextLogConstants.GET_EVENT_LOG_TOP) {
 			this.repLogId = repLogId;
 			this.inputData = inputData;
 			this.Observer = observer;
@@ -562,7 +562,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private RepositoryTextLogId repLogId;
 		private TextLogEntry entry;
 
-		public SetTextLogEntryFlagCommand(RepositoryTextLogId repLogId, TextLogEntry entry) : base(3138) {
+		public SetTextLogEntryFlagCommand(RepositoryTextLogId repLogId, TextLogEntry entry) : base(ConsolidatedTextLogConstants.SET_FLAG) {
 			this.repLogId = repLogId;
 			this.entry = entry;
 		}
@@ -580,7 +580,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private RepositoryTextLogId repLogId;
 		private TextLogEntry entry;
 
-		public SetTextLogEntryNotesCommand(RepositoryTextLogId repLogId, TextLogEntry entry) : base(3139) {
+		public SetTextLogEntryNotesCommand(RepositoryTextLogId repLogId, TextLogEntry entry) : base(ConsolidatedTextLogConstants.SET_NOTES) {
 			this.repLogId = repLogId;
 			this.entry = entry;
 		}
@@ -603,7 +603,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		/// The result comes back through the FunctionObserver passed in; Users is read only after
 		/// that.
 		/// </summary>
-		public GetSecurityEventLogUsersCommand(ReportCfg reportCfg, IFunctionObserver observer) : base(3280) {
+		public GetSecurityEventLogUsersCommand(ReportCfg reportCfg, IFunctionObserver observer) : base(WindowsSecurityConstants.GET_SEC_EVENT_LOG_USERS) {
 			this.reportCfg = reportCfg;
 			this.FunctionObserver = observer;
 		}
@@ -620,7 +620,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private string logName;
 		private bool isMsAppLog;
 
-		public SubscribeToEventLogCommand(HostCfg hostCfg, string logName, bool isMsAppLog) : base(1904) {
+		public SubscribeToEventLogCommand(HostCfg hostCfg, string logName, bool isMsAppLog) : base(WindowsEventLogsConstants.SUBSCRIBE) {
 			this.hostCfg = hostCfg;
 			this.logName = logName;
 			this.isMsAppLog = isMsAppLog;
@@ -650,7 +650,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private HostCfg hostCfg;
 		private string logName;
 
-		public UnSubscribeFromEventLogCommand(HostCfg hostCfg, string logName) : base(1906) {
+		public UnSubscribeFromEventLogCommand(HostCfg hostCfg, string logName) : base(WindowsEventLogsConstants.UNSUBSCRIBE) {
 			this.hostCfg = hostCfg;
 			this.logName = logName;
 		}
@@ -666,7 +666,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class SubscribeToSyslogCommand : Command {
 		private HostCfg hostCfg;
 
-		public SubscribeToSyslogCommand(HostCfg hostCfg) : base(1920) {
+		public SubscribeToSyslogCommand(HostCfg hostCfg) : base(SyslogsConstants.SUBSCRIBE) {
 			this.hostCfg = hostCfg;
 		}
 
@@ -689,7 +689,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class UnSubscribeFromSyslogCommand : Command {
 		private HostCfg hostCfg;
 
-		public UnSubscribeFromSyslogCommand(HostCfg hostCfg) : base(1922) {
+		public UnSubscribeFromSyslogCommand(HostCfg hostCfg) : base(SyslogsConstants.UNSUBSCRIBE) {
 			this.hostCfg = hostCfg;
 		}
 
@@ -710,7 +710,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private bool msAppLogs;
 		public List<string> Items;
 
-		public GetEventLogListCommand(HostCfg cfg, bool msAppLogs) : base(2312) {
+		public GetEventLogListCommand(HostCfg cfg, bool msAppLogs) : base(WmiConstants.GET_EVENT_LOG_LIST) {
 			this.cfg = cfg;
 			this.msAppLogs = msAppLogs;
 		}
@@ -726,7 +726,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class DeleteEventLogRepositoryItemCommand : Command {
 		private RepositoryEventLogId repLog;
 
-		public DeleteEventLogRepositoryItemCommand(RepositoryEventLogId repLog) : base(3072) {
+		public DeleteEventLogRepositoryItemCommand(RepositoryEventLogId repLog) : base(ConsolidatedEventLogConstants.DELETE_EVENT_LOG) {
 			this.repLog = repLog;
 		}
 
@@ -738,7 +738,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class DeleteSyslogRepositoryItemCommand : Command {
 		private RepositorySyslogId repLog;
 
-		public DeleteSyslogRepositoryItemCommand(RepositorySyslogId repLog) : base(3073) {
+		public DeleteSyslogRepositoryItemCommand(RepositorySyslogId repLog) : base(ConsolidatedSyslogConstants.DELETE_SYSLOG) {
 			this.repLog = repLog;
 		}
 
@@ -755,7 +755,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 	public class DeleteTextLogRepositoryItemCommand : Command {
 		private RepositoryTextLogId repLog;
 
-		public DeleteTextLogRepositoryItemCommand(RepositoryTextLogId repLog) : base(3074) {
+		public DeleteTextLogRepositoryItemCommand(RepositoryTextLogId repLog) : base(ConsolidatedTextLogConstants.DELETE_TEXT_LOG) {
 			this.repLog = repLog;
 		}
 
@@ -772,7 +772,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		private string log;
 
 		public GetEventLogPropertiesCommand(string host, string log)
-			: base(2309) {
+			: base(WmiConstants.GET_EVENT_LOG_PROPERTIES) {
 			this.host = host;
 			this.log = log;
 		}
@@ -791,7 +791,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		public bool Success;
 		private HostCfg hostCfg;
 
-		public TestWindowsCredentialsCommand(HostCfg hostCfg, IFunctionObserver observer) : base(2818) {
+		public TestWindowsCredentialsCommand(HostCfg hostCfg, IFunctionObserver observer) : base(TestingConstants.TEST_WINDOWS_CREDENTIALS) {
 			this.hostCfg = hostCfg;
 			this.FunctionObserver = observer;
 		}

@@ -15,7 +15,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		public ulong Size;
 
 		public GetFileSizeCommand( HostCfg hostCfg, string mask )
-			: base( 3584 )
+			: base( FilesConstants.GET_FILE_SIZE )
 		{
 			this.hostCfg = hostCfg;
 			this.mask = mask;
@@ -36,7 +36,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 		public string FileName;
 		public string[] Entries;
 
-		public TestTextLogEntryPatternCfgCommand( string mask, EntryPatternCfg cfg ) : base( 2819 )
+		public TestTextLogEntryPatternCfgCommand( string mask, EntryPatternCfg cfg ) : base( TestingConstants.TEST_TEXT_LOG_ENTRY_PATTERN )
 		{
 			this.mask = mask;
 			this.cfg = cfg;

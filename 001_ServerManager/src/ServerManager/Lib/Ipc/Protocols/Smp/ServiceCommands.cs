@@ -10,14 +10,14 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp {
 		/// <summary>
 		/// The body is empty; the reply is returned in Cfg.
 		/// </summary>
-		public GetConfigXmlCommand() : base(1008) {
+		public GetConfigXmlCommand() : base(CfgConstants.GET_CONFIG_XML) {
 		}
 	}
 
 	public class SetConfigXmlCommand : Command {
 		private ConfigXmlCfg cfg;
 
-		public SetConfigXmlCommand(ConfigXmlCfg cfg) : base(1009) {
+		public SetConfigXmlCommand(ConfigXmlCfg cfg) : base(CfgConstants.SET_CONFIG_XML) {
 			this.cfg = cfg;
 		}
 

@@ -12,7 +12,7 @@ namespace ServerManager.Lib.Ipc.Protocols.Smp
 
         HostCfg hostCfg;
 
-        public TestSftpClientCommand(HostCfg hostCfg, IFunctionObserver observer) : base(2820)
+        public TestSftpClientCommand(HostCfg hostCfg, IFunctionObserver observer) : base(TestingConstants.TEST_SSH_COMMAND_REMOTE)
         {
             this.hostCfg = hostCfg;
             FunctionObserver = observer;
