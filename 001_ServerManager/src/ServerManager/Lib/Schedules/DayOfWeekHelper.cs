@@ -45,8 +45,8 @@ namespace ServerManager.Lib.Schedules
             // Steps back to this week's Sunday, then forward to the wanted day, so "ddd" names
             // that weekday in the current culture. On a Wednesday (3), asking for Friday goes back
             // 3 days and forward 5.
-            now = now.AddDays((double)(-(int)now.DayOfWeek));
-            now = now.AddDays((double)(int)dayOfWeek);
+            now = now.AddDays(-(int)now.DayOfWeek);
+            now = now.AddDays((int)dayOfWeek);
             return now.ToString("ddd");
  	    }
     }

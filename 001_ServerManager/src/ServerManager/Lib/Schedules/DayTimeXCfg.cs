@@ -117,31 +117,31 @@ namespace ServerManager.Lib.Schedules
     /// </summary>
     public void Convert(DaysOfWeek dayOfWeekExclusion)
     {
-      if (0x01 == ((byte)dayOfWeekExclusion & (byte)0x01))
+      if (0x01 == ((byte)dayOfWeekExclusion & 0x01))
       {
         AddDayExclusion(DayOfWeek.Sunday);
       }
-      if (0x02 == ((byte)dayOfWeekExclusion & (byte)0x02))
+      if (0x02 == ((byte)dayOfWeekExclusion & 0x02))
       {
         AddDayExclusion(DayOfWeek.Monday);
       }
-      if (0x04 == ((byte)dayOfWeekExclusion & (byte)0x04))
+      if (0x04 == ((byte)dayOfWeekExclusion & 0x04))
       {
         AddDayExclusion(DayOfWeek.Tuesday);
       }
-      if (0x08 == ((byte)dayOfWeekExclusion & (byte)0x08))
+      if (0x08 == ((byte)dayOfWeekExclusion & 0x08))
       {
         AddDayExclusion(DayOfWeek.Wednesday);
       }
-      if (0x10 == ((byte)dayOfWeekExclusion & (byte)0x10))
+      if (0x10 == ((byte)dayOfWeekExclusion & 0x10))
       {
         AddDayExclusion(DayOfWeek.Thursday);
       }
-      if (0x20 == ((byte)dayOfWeekExclusion & (byte)0x20))
+      if (0x20 == ((byte)dayOfWeekExclusion & 0x20))
       {
         AddDayExclusion(DayOfWeek.Friday);
       }
-      if (0x40 == ((byte)dayOfWeekExclusion & (byte)0x40))
+      if (0x40 == ((byte)dayOfWeekExclusion & 0x40))
       {
         AddDayExclusion(DayOfWeek.Saturday);
       }

@@ -246,7 +246,7 @@ namespace ServerManager.Lib.Schedules
 				// result may lie in the past. When the span wraps past Saturday, it can also fall
 				// after EndDateTime.
 				today = today.AddDays(-(int)today.DayOfWeek);
-				DateTime xdt = new DateTime(today.Year, today.Month, today.Day, (int)beginHour, (int)beginMinute, 0);
+				DateTime xdt = new DateTime(today.Year, today.Month, today.Day, beginHour, beginMinute, 0);
 				return xdt.AddDays((int)beginDay);
 			}
 		}
@@ -268,7 +268,7 @@ namespace ServerManager.Lib.Schedules
 			{
 				DateTime today = DateTime.Now;
 				today = today.AddDays(-(int)today.DayOfWeek);
-				DateTime xdt = new DateTime(today.Year, today.Month, today.Day, (int)endHour, (int)endMinute, 0);
+				DateTime xdt = new DateTime(today.Year, today.Month, today.Day, endHour, endMinute, 0);
 				return xdt.AddDays((int)endDay);
 			}
 		}
@@ -474,7 +474,7 @@ namespace ServerManager.Lib.Schedules
 		{
 			get
 			{
-				return new TimeSpan((int)beginHour, (int)beginMinute, 0);
+				return new TimeSpan(beginHour, beginMinute, 0);
 			}
 		}
 
@@ -482,7 +482,7 @@ namespace ServerManager.Lib.Schedules
 		{
 			get
 			{
-				return new TimeSpan((int)endHour, (int)endMinute, 0);
+				return new TimeSpan(endHour, endMinute, 0);
 			}
 		}
 

@@ -647,15 +647,15 @@ DefaultValue(true)
 			SetDaysOfWeek();
 
 			//Daily
-			dtDaily.Value = new DateTime(now.Year, now.Month, now.Day, (int)cfg.TimeOfDay.Hour, (int)cfg.TimeOfDay.Minute, 0);
+			dtDaily.Value = new DateTime(now.Year, now.Month, now.Day, cfg.TimeOfDay.Hour, cfg.TimeOfDay.Minute, 0);
 
 			//Weekly
 			cbxDayOfWeek.Text = FixedScheduleCfg.GetDayOfWeek(this.cfg.DayOfWeek);
-			dtWeekly.Value = new DateTime(now.Year, now.Month, now.Day, (int)cfg.TimeOfDay.Hour, (int)cfg.TimeOfDay.Minute, 0);
+			dtWeekly.Value = new DateTime(now.Year, now.Month, now.Day, cfg.TimeOfDay.Hour, cfg.TimeOfDay.Minute, 0);
 
 			//Monthly
 			this.cbxDayOfMonth.Text = DayOfMonth.IntToString(this.cfg.DayOfMonth);
-			dtMonthly.Value = new DateTime(now.Year, now.Month, now.Day, (int)cfg.TimeOfDay.Hour, (int)cfg.TimeOfDay.Minute, 0);
+			dtMonthly.Value = new DateTime(now.Year, now.Month, now.Day, cfg.TimeOfDay.Hour, cfg.TimeOfDay.Minute, 0);
 
 			// Called after the daily check boxes are set, so dtx receives the same exclusion
 			// collection.

@@ -49,8 +49,7 @@ namespace ServerManager.Lib.Schedules
 
       // Parent closes close straight away. Any other reason first asks to save, and
       // choosing Cancel there keeps the window open.
-      TabbedMdiWindowCloseReason tabbedMdiWindowCloseReason = ((TabbedMdiWindowClosingEventArgs)e).Reason;
-      switch (tabbedMdiWindowCloseReason)
+      switch (e.Reason)
       {
         case TabbedMdiWindowCloseReason.UserClosing:
           break;

@@ -62,7 +62,7 @@ namespace ServerManager.Lib.Schedules
         /// </summary>
         public override void SerializeOut(BinaryWriter bw)
         {
-            bw.Write((byte)VERSION_1);
+            bw.Write(VERSION_1);
             bw.Write(xenabled);
             bw.Write(xbegin);
             bw.Write(xend);
@@ -196,7 +196,7 @@ namespace ServerManager.Lib.Schedules
         }
         public override bool Equals(object obj)
         {
-            if ((object)this == obj)
+            if (this == obj)
                 return true;
 
             TimeExclusionCfg cfg = obj as TimeExclusionCfg;
