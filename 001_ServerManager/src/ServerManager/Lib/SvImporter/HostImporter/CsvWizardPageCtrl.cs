@@ -33,8 +33,8 @@ namespace ServerManager.Lib.SvImporter.HostImporter
 
 			// The selected index is cast straight to SvDelimiters, so the list order must match
 			// the enum values, counting up from zero.
-			cbxDelimiter.Items.AddRange(Enum.GetNames(typeof(SvDelimiters)) as Object[]);
-			cbxType.Items.AddRange(Enum.GetNames(typeof(ColumnTypes)) as Object[]);
+			cbxDelimiter.Items.AddRange(Enum.GetNames(typeof(SvDelimiters)));
+			cbxType.Items.AddRange(Enum.GetNames(typeof(ColumnTypes)));
 		}
 
 		/// <summary>
