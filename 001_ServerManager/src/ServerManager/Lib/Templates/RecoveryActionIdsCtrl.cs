@@ -76,7 +76,7 @@ namespace ServerManager.Lib.Templates
         actionsIdsCfg.AddId(id);
       if (this.ValueChanged == null)
         return;
-      this.ValueChanged((object) this, new EventArgs());
+      this.ValueChanged(this, new EventArgs());
     }
 
     public void RemoveAction(object sender, uint id)
@@ -85,7 +85,7 @@ namespace ServerManager.Lib.Templates
         actionsIdsCfg.RemoveId(id);
       if (this.ValueChanged == null)
         return;
-      this.ValueChanged((object) this, new EventArgs());
+      this.ValueChanged(this, new EventArgs());
     }
 
     public List<ActionCfgItem> GetActionCfgItems(object sender)
@@ -102,7 +102,7 @@ namespace ServerManager.Lib.Templates
     {
       // The union of ids across all lists, each id once. Ids that ActionsDat does not return are
       // dropped below. Initialize must run before Values is set, because this reads dats.
-      IEnumerable<uint> ids = Enumerable.Distinct<uint>(Enumerable.SelectMany<FkIdsCfg, uint, uint>((IEnumerable<FkIdsCfg>) this.actionsIdsCfgs, (Func<FkIdsCfg, IEnumerable<uint>>) (e => e.Ids), (Func<FkIdsCfg, uint, uint>) ((e, a) => a)));
+      IEnumerable<uint> ids = Enumerable.Distinct<uint>(Enumerable.SelectMany<FkIdsCfg, uint, uint>(this.actionsIdsCfgs, e => e.Ids, (e, a) => a));
       List<ActionCfgItem> items = new List<ActionCfgItem>();
       foreach (uint id in ids)
       {
@@ -110,7 +110,7 @@ namespace ServerManager.Lib.Templates
         if (actionCfg != null)
           items.Add(new ActionCfgItem(actionCfg, this.GetCheckState(actionCfg)));
       }
-      return Enumerable.ToList<ActionCfgItem>((IEnumerable<ActionCfgItem>) Enumerable.OrderBy<ActionCfgItem, string>((IEnumerable<ActionCfgItem>) items, (Func<ActionCfgItem, string>) (i => i.ActionCfg.Name)));
+      return Enumerable.ToList<ActionCfgItem>(Enumerable.OrderBy<ActionCfgItem, string>(items, i => i.ActionCfg.Name));
     }
 
     /// <summary>

@@ -181,7 +181,7 @@ namespace ServerManager.Lib.Templates
             {                
                 // A new template starts with no template or host group and uses this control's
                 // template type.
-                TemplateCfgForm tcf = new TemplateCfgForm(dats, (TemplateGroupCfg)null, (HostGroupCfg)null, cbx.TemplateType);
+                TemplateCfgForm tcf = new TemplateCfgForm(dats, null, null, cbx.TemplateType);
 
                 if (DialogResult.OK == tcf.ShowDialog(this))
                 {

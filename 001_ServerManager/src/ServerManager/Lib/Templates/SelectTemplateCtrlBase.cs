@@ -120,7 +120,7 @@ namespace ServerManager.Lib.Templates
                         templateGroupTreeNodes = new List<BaseTreeNode>();
                     }
 
-                    TemplateTreeNode templateTreeNode = new TemplateTreeNode((IMainForm)null, cfg);
+                    TemplateTreeNode templateTreeNode = new TemplateTreeNode(null, cfg);
                     templateGroupTreeNodes.Add(templateTreeNode);
                 }
 

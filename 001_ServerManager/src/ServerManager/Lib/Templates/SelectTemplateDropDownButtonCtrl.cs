@@ -36,7 +36,7 @@ namespace ServerManager.Lib.Templates
       // Rebuilt on every drop-down so that groups and templates reflect current data.
       this.TreeView.Nodes.Clear();
       TemplatesTreeNode templatesTreeNode = new TemplatesTreeNode(this.dats, MainFormHelper.IMainForm);
-      this.TreeView.Nodes.Add((System.Windows.Forms.TreeNode) templatesTreeNode);
+      this.TreeView.Nodes.Add(templatesTreeNode);
       // Parent id 0 stands for the top level.
       this.PopulateNodes(0U, templatesTreeNode.Nodes);
     }
@@ -69,9 +69,9 @@ namespace ServerManager.Lib.Templates
       }
       if (list != null)
       {
-        IOrderedEnumerable<BaseTreeNode> source = Enumerable.OrderBy<BaseTreeNode, string>((IEnumerable<BaseTreeNode>) list, (Func<BaseTreeNode, string>) (i => i.Text));
+        IOrderedEnumerable<BaseTreeNode> source = Enumerable.OrderBy<BaseTreeNode, string>(list, i => i.Text);
         TreeNodeCollection treeNodeCollection = nodes;
-        treeNodeCollection.AddRange(Enumerable.ToArray<BaseTreeNode>((IEnumerable<BaseTreeNode>) source));
+        treeNodeCollection.AddRange(Enumerable.ToArray<BaseTreeNode>(source));
         foreach (TreeNode treeNode in nodes)
         {
           TemplateGroupTreeNode group = treeNode as TemplateGroupTreeNode;
@@ -88,15 +88,15 @@ namespace ServerManager.Lib.Templates
         {
           if (list == null)
             list = new List<BaseTreeNode>();
-          TemplateTreeNode templateTreeNode = new TemplateTreeNode((IMainForm) null, templateCfg, (BaseTreeNode) null);
-          list.Add((BaseTreeNode) templateTreeNode);
+          TemplateTreeNode templateTreeNode = new TemplateTreeNode(null, templateCfg, null);
+          list.Add(templateTreeNode);
         }
       }
       if (list == null)
         return;
-      IOrderedEnumerable<BaseTreeNode> source1 = Enumerable.OrderBy<BaseTreeNode, string>((IEnumerable<BaseTreeNode>) list, (Func<BaseTreeNode, string>) (i => i.Text));
+      IOrderedEnumerable<BaseTreeNode> source1 = Enumerable.OrderBy<BaseTreeNode, string>(list, i => i.Text);
       TreeNodeCollection treeNodeCollection1 = nodes;
-      treeNodeCollection1.AddRange(Enumerable.ToArray<BaseTreeNode>((IEnumerable<BaseTreeNode>) source1));
+      treeNodeCollection1.AddRange(Enumerable.ToArray<BaseTreeNode>(source1));
     }
   }
 }

@@ -121,7 +121,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors
                     case SM.Schedule.ScheduleType.daily:
                         errorRateEnabled = true;
                         errorRateUnits = ErrorRateUnits.Days;
-                        errorRatePeriodValue = (ushort)(maxRetryCount);
+                        errorRatePeriodValue = maxRetryCount;
                         break;
                     case SM.Schedule.ScheduleType.weekly:
                         errorRateEnabled = true;
@@ -222,16 +222,16 @@ namespace ServerManager.Lib.Templates.ServerMonitors
                 switch (errorRateUnits)
                 {
                     case ErrorRateUnits.Seconds:
-                        calcMult = ((long)TimeSpan.TicksPerSecond * (long)1);
+                        calcMult = (TimeSpan.TicksPerSecond * 1);
                         break;
                     case ErrorRateUnits.Minutes:
-                        calcMult = ((long)TimeSpan.TicksPerSecond * (long)60 * (long)1);
+                        calcMult = (TimeSpan.TicksPerSecond * 60 * 1);
                         break;
                     case ErrorRateUnits.Hours:
-                        calcMult = ((long)TimeSpan.TicksPerSecond * (long)60 * (long)60 * (long)1);
+                        calcMult = (TimeSpan.TicksPerSecond * 60 * 60 * 1);
                         break;
                     case ErrorRateUnits.Days:
-                        calcMult = ((long)TimeSpan.TicksPerSecond * (long)60 * (long)60 * (long)24 * (long)1);
+                        calcMult = (TimeSpan.TicksPerSecond * 60 * 60 * 24 * 1);
                         break;
                 }
 

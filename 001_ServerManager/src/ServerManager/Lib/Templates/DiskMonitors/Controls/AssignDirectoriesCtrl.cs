@@ -233,7 +233,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Controls
 				var itemsToRemove = new List<DirectoryCfgItem>();
 				foreach (RowIdentifier ri in lst.SelectedItems)
 				{
-					var dirCfgItem = (DirectoryCfgItem)((object[])ri.Items)[0];
+					var dirCfgItem = (DirectoryCfgItem)ri.Items[0];
 					foreach (var cfg in cfgs)
 						cfg.RemoveDirectory(maskPath ? FileSystemHelper.GetGenericUncPath(dirCfgItem.AccessPath) : dirCfgItem.AccessPath);
 					itemsToRemove.Add(dirCfgItem);
@@ -255,7 +255,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Controls
 		{
 			try
 			{
-				var dirCfgItems = (object[])lst.Items.ToArray();
+				var dirCfgItems = lst.Items.ToArray();
 				foreach (object o in dirCfgItems)
 				{
 					var dirCfgItem = (DirectoryCfgItem)o;

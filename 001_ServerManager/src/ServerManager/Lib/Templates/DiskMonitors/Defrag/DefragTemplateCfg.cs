@@ -475,8 +475,8 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Defrag
 		{
 			base.SerializeOut(bw);
 			bw.Write(VERSION_2);
-			bw.Write((bool)scanAllDiskShares);
-			bw.Write((bool)ignoreNetNameNotFoundErrors);
+			bw.Write(scanAllDiskShares);
+			bw.Write(ignoreNetNameNotFoundErrors);
 			// The count is written as a ushort, so more than 65535 net names would wrap and break
 			// reading; AddExclusion enforces that limit for exclusions only.
 			bw.Write((ushort)netNameCfgs.Count);

@@ -16,7 +16,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Defrag
 
         public NetNameCfg(Dats dats, string netName) : base(dats, netName) { }
 
-        public NetNameCfg(NetNameCfg cfg) : base((BaseNetNameCfg)cfg) { }
+        public NetNameCfg(NetNameCfg cfg) : base(cfg) { }
 
         public NetNameCfg(Dats dats, BinaryReader br) : base(dats, br)
         {

@@ -402,7 +402,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DirectoryCleaner
 		{
 			base.SerializeOut(bw);
 
-			bw.Write((byte)VERSION_2);
+			bw.Write(VERSION_2);
 			// The byte cast would wrap if a list ever held more than 255 items, which AddMask and
 			// AddExclusionMask prevent.
 			bw.Write((byte)masks.Count);

@@ -106,7 +106,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
         /// Builds new SizeCfg instances from the source's rather than sharing its references.
         /// </summary>
         public NetNameCfg(NetNameCfg cfg)
-            : base((BaseNetNameCfg)cfg)
+            : base(cfg)
         {
             this.warningSizeCfg = new SizeCfg(cfg.WarningSizeCfg);
             this.criticalSizeCfg = new SizeCfg(cfg.CriticalSizeCfg);

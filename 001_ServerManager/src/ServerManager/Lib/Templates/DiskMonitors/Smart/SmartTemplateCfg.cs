@@ -31,7 +31,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Smart
     public NetNameCfg(Dats dats, string netName) : base(dats, netName) { }
 
     public NetNameCfg(NetNameCfg cfg)
-      : base((BaseNetNameCfg)cfg)
+      : base(cfg)
     {
     }
 

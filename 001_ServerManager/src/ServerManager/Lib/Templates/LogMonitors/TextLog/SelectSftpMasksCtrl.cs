@@ -36,7 +36,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
 		{
 			this.dats = dats;
 			// This control is passed as the status sink, so browsing messages end up in lstErrors.
-			sftpCtrl.Initialize(dats,(IStatus)this);
+			sftpCtrl.Initialize(dats,this);
 		}
 
 		[DefaultValue(true)]

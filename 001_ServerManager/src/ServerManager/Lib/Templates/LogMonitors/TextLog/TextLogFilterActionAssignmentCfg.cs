@@ -223,7 +223,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog
                 return false;
             }
 
-            if ((object)cfg == (object)this)
+            if (cfg == this)
             {
                 return true;
             }

@@ -36,7 +36,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.PerformanceCounter
 		}
 
 		public PerformanceCounterTemplateCfg(TemplateCfg templateCfg, PerformanceCounterTemplateCfg cfg)
-			: base(templateCfg, cfg as BaseServerMonitorTemplateCfg)
+			: base(templateCfg, cfg)
 		{
 			this.category = cfg.category;
 			this.instance = cfg.instance;

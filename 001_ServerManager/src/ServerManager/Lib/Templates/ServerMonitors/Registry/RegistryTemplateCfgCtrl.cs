@@ -131,7 +131,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Registry
 
 				SetWaitCursor();
 				TemplateCfg cfg = cfgs[0];
-				MonitorResult monitorResult = new RegistryMonitor(hostCfg, cfg, DateTime.Now, null).Execute((object)false, false, false);
+				MonitorResult monitorResult = new RegistryMonitor(hostCfg, cfg, DateTime.Now, null).Execute(false, false, false);
 				if (monitorResult.MonitorState == MonitorStates.OK)
 					OnTestComplete(monitorResult, cfg, hostCfg);
 				else

@@ -369,7 +369,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.SnmpGet
       base.SerializeOut(bw);
 
       byte version = VERSION_3;
-      bw.Write((byte)version);
+      bw.Write(version);
       bw.Write(oid);
       // An empty name is replaced by the OID before writing, so the stored name is never empty and
       // this object's name changes too.

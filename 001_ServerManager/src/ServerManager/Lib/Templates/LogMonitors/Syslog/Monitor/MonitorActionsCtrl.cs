@@ -176,7 +176,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 				foreach (RowIdentifier selectedItem in lst.SelectedItems)
 				{
 					// Each row's Items array holds the MyListItem as its first element.
-					MyListItem myListItem = (MyListItem)((object[])selectedItem.Items)[0];
+					MyListItem myListItem = (MyListItem)selectedItem.Items[0];
 					foreach (SyslogMonitorTemplateCfg cfg in cfgs)
 					{
 						cfg.Remove(myListItem.FilterActionAssignmentCfg);
@@ -219,7 +219,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 				// Only the first selected row is moved.
 				if (lst.SelectedItems.Count > 0)
 				{
-					MyListItem myListItem = (MyListItem)((object[])lst.SelectedItems[0].Items)[0];
+					MyListItem myListItem = (MyListItem)lst.SelectedItems[0].Items[0];
 					foreach (SyslogMonitorTemplateCfg cfg in cfgs)
 					{
 						cfg.FilterActionAssignmentCfgCollection.MoveToTop(myListItem.FilterActionAssignmentCfg);
@@ -243,7 +243,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 			{
 				if (lst.SelectedItems.Count > 0)
 				{
-					MyListItem myListItem = (MyListItem)((object[])lst.SelectedItems[0].Items)[0];
+					MyListItem myListItem = (MyListItem)lst.SelectedItems[0].Items[0];
 					foreach (SyslogMonitorTemplateCfg cfg in cfgs)
 					{
 						cfg.FilterActionAssignmentCfgCollection.MoveUp(myListItem.FilterActionAssignmentCfg);
@@ -265,7 +265,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 			{
 				if (lst.SelectedItems.Count > 0)
 				{
-					MyListItem myListItem = (MyListItem)((object[])lst.SelectedItems[0].Items)[0];
+					MyListItem myListItem = (MyListItem)lst.SelectedItems[0].Items[0];
 					foreach (SyslogMonitorTemplateCfg cfg in cfgs)
 					{
 						cfg.FilterActionAssignmentCfgCollection.MoveDown(myListItem.FilterActionAssignmentCfg);
@@ -287,7 +287,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 			{
 				if (lst.SelectedItems.Count > 0)
 				{
-					MyListItem myListItem = (MyListItem)((object[])lst.SelectedItems[0].Items)[0];
+					MyListItem myListItem = (MyListItem)lst.SelectedItems[0].Items[0];
 					foreach (SyslogMonitorTemplateCfg cfg in cfgs)
 					{
 						cfg.FilterActionAssignmentCfgCollection.MoveBottom(myListItem.FilterActionAssignmentCfg);
@@ -309,10 +309,10 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 		/// </summary>
 		private void SelectFilterActionCfg(SyslogFilterActionAssignmentCfg faaCfg)
 		{
-			object[] array = (object[])lst.Items.ToArray();
+			object[] array = lst.Items.ToArray();
 			foreach (MyListItem myListItem in array)
 			{
-				if ((object)myListItem.FilterActionAssignmentCfg == faaCfg)
+				if (myListItem.FilterActionAssignmentCfg == faaCfg)
 				{
 					lst.SelectItem(myListItem);
 					break;
@@ -351,7 +351,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 						myListItem.CheckState = CheckState.Checked;
 						break;
 					}
-					((Control)lst).Invalidate();
+					lst.Invalidate();
 					OnValueChanged();
 				}
 			}
@@ -466,7 +466,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 			{
 				if (lst.SelectedItems.Count > 0)
 				{
-					MyListItem myListItem = (MyListItem)((object[])lst.SelectedItems[0].Items)[0];
+					MyListItem myListItem = (MyListItem)lst.SelectedItems[0].Items[0];
 					FilterActionsAssignmentCfgForm filterActionsAssignmentCfgForm = new FilterActionsAssignmentCfgForm(dats, myListItem.FilterActionAssignmentCfg);
 					if (DialogResult.OK == filterActionsAssignmentCfgForm.ShowDialog(this))
 					{

@@ -439,7 +439,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation
 		{
 			base.SerializeOut( bw );
 
-			bw.Write( (byte)VERSION_1 );
+			bw.Write( VERSION_1 );
 
 			// The count is cast to ushort, so more than 65535 masks would wrap and the stream
 			// could not be read back correctly.

@@ -140,7 +140,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.IdleFile
 
 				// A ushort times a long is computed as long, so even 65535 weeks fits without
 				// overflow.
-				return (long)(this.threshold * unitsConversion);
+				return this.threshold * unitsConversion;
 			}
 		}
 

@@ -281,7 +281,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor
             {
                 // This compares references, not Equals. A rebuilt list that holds an equal but
                 // different instance gets no selection.
-                if ((object)item.FilterActionAssignmentCfg == (object)faaCfg)
+                if (item.FilterActionAssignmentCfg == faaCfg)
                 {
                     this.lst.SelectItem(item);
                     break;
@@ -341,8 +341,8 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor
         {
             // Properties and Unassign need a focused row. The move buttons also need at least two
             // rows.
-            this.btnProperties.Enabled = this.btnDelete.Enabled = eventArgs.NewFocus != (BinaryComponents.SuperList.RowIdentifier)null;
-            this.btnSortBottom.Enabled = this.btnSortTop.Enabled = this.btnSortDown.Enabled = this.btnSortUp.Enabled = eventArgs.NewFocus != (BinaryComponents.SuperList.RowIdentifier)null
+            this.btnProperties.Enabled = this.btnDelete.Enabled = eventArgs.NewFocus != null;
+            this.btnSortBottom.Enabled = this.btnSortTop.Enabled = this.btnSortDown.Enabled = this.btnSortUp.Enabled = eventArgs.NewFocus != null
                 && this.lst.Items.Count > 1;
         }
 
