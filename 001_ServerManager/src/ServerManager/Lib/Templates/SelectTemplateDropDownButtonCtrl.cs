@@ -69,9 +69,7 @@ namespace ServerManager.Lib.Templates
       }
       if (list != null)
       {
-        IOrderedEnumerable<BaseTreeNode> source = Enumerable.OrderBy<BaseTreeNode, string>(list, i => i.Text);
-        TreeNodeCollection treeNodeCollection = nodes;
-        treeNodeCollection.AddRange(Enumerable.ToArray<BaseTreeNode>(source));
+        nodes.AddRange(Enumerable.ToArray<BaseTreeNode>(Enumerable.OrderBy<BaseTreeNode, string>(list, i => i.Text)));
         foreach (TreeNode treeNode in nodes)
         {
           TemplateGroupTreeNode group = treeNode as TemplateGroupTreeNode;
@@ -94,9 +92,7 @@ namespace ServerManager.Lib.Templates
       }
       if (list == null)
         return;
-      IOrderedEnumerable<BaseTreeNode> source1 = Enumerable.OrderBy<BaseTreeNode, string>(list, i => i.Text);
-      TreeNodeCollection treeNodeCollection1 = nodes;
-      treeNodeCollection1.AddRange(Enumerable.ToArray<BaseTreeNode>(source1));
+      nodes.AddRange(Enumerable.ToArray<BaseTreeNode>(Enumerable.OrderBy<BaseTreeNode, string>(list, i => i.Text)));
     }
   }
 }

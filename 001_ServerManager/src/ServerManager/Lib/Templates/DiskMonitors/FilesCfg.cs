@@ -510,8 +510,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors
             // and z$ (Checked).
             var items1 = from i in cfgs from n in i.Exclusions orderby n select new { i, n };
             var items2 = from i in items1 select i.n;
-            var items3 = items2.Distinct();
-            foreach (var item in items3)
+            foreach (var item in items2.Distinct())
             {
                 if (!tmpNames.Contains(item))
                 {

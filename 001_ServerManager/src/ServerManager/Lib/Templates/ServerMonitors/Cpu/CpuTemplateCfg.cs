@@ -93,9 +93,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Cpu
 
             if (scheduleCfg != null)
             {
-                ScheduleType scheduleType = scheduleCfg.ScheduleType;
-
-                switch (scheduleType)
+                switch (scheduleCfg.ScheduleType)
                 {
                     case ScheduleType.seconds:
                         // Threshold is the number of checks that fit in the period, truncated. For

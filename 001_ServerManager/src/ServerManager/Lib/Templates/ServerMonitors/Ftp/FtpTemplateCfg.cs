@@ -209,9 +209,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Ftp
         public override BaseMonitor CreateMonitor(HostCfg hostCfg, DateTime startDateTime,
             IMonitorObserver observer)
         {
-            FtpMonitor monitor = new FtpMonitor(hostCfg, templateCfg, startDateTime, observer);
-
-            return monitor;
+            return new FtpMonitor(hostCfg, templateCfg, startDateTime, observer);
         }
 
         public override void SerializeOut(BinaryWriter bw)

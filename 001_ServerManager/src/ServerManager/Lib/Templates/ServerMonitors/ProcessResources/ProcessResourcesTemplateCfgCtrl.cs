@@ -212,11 +212,10 @@ namespace ServerManager.Lib.Templates.ServerMonitors.ProcessResources
 
       try
       {
-        CheckState checkState = this.chkCpuLoad.CheckState;
         // Indeterminate, shown when the cfgs disagree, matches neither case. The cfgs keep their
         // own values, but OnValueChanged is still raised. The other check handlers behave the same
         // way.
-        switch (checkState)
+        switch (this.chkCpuLoad.CheckState)
         {
           case CheckState.Checked:
             foreach (ProcessResourcesTemplateCfg cfg in this.typeCfgs)
@@ -248,8 +247,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.ProcessResources
 
       try
       {
-        CheckState checkState = this.chkMemory.CheckState;
-        switch (checkState)
+        switch (this.chkMemory.CheckState)
         {
           case CheckState.Checked:
             foreach (ProcessResourcesTemplateCfg cfg in this.typeCfgs)
@@ -282,8 +280,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.ProcessResources
 
       try
       {
-        CheckState checkState = this.chkThreads.CheckState;
-        switch (checkState)
+        switch (this.chkThreads.CheckState)
         {
           case CheckState.Checked:
             foreach (ProcessResourcesTemplateCfg cfg in this.typeCfgs)
@@ -316,8 +313,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.ProcessResources
 
       try
       {
-        CheckState checkState = this.chkHandles.CheckState;
-        switch (checkState)
+        switch (this.chkHandles.CheckState)
         {
           case CheckState.Checked:
             foreach (ProcessResourcesTemplateCfg cfg in this.typeCfgs)

@@ -407,8 +407,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.SnmpGet
         throw new Exception(Resources.SNMP_VALIDATE_ERROR_1);
       }
 
-      char[] charArray = oid.ToCharArray();
-      foreach (char value in charArray)
+      foreach (char value in oid.ToCharArray())
       {
         if (value != '.')
         {

@@ -309,8 +309,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 		/// </summary>
 		private void SelectFilterActionCfg(SyslogFilterActionAssignmentCfg faaCfg)
 		{
-			object[] array = lst.Items.ToArray();
-			foreach (MyListItem myListItem in array)
+			foreach (MyListItem myListItem in lst.Items.ToArray())
 			{
 				if (myListItem.FilterActionAssignmentCfg == faaCfg)
 				{
@@ -328,8 +327,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 				if (eventArgs.Cell is CheckCellSection)
 				{
 					MyListItem myListItem = (MyListItem)eventArgs.Cell.Item;
-					CheckState checkState = myListItem.CheckState;
-					switch (checkState)
+					switch (myListItem.CheckState)
 					{
 					// Unticking removes the assignment from every template, but the row stays in
 					// the list as Unchecked so it can be ticked again.
