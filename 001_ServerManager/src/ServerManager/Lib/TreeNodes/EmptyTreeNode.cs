@@ -11,7 +11,7 @@ namespace ServerManager.Lib.TreeNodes {
             Initialize();
         }
 
-        public EmptyTreeNode(IMainForm mainForm) : base((Dats)null, mainForm) {
+        public EmptyTreeNode(IMainForm mainForm) : base(null, mainForm) {
             Initialize();
         }
 

@@ -128,7 +128,7 @@ namespace ServerManager.Lib.TreeNodes
 
         protected override void Copy()
         {
-            Clipboard.SetData(typeof(FilterGroupCfg).ToString(), (object)cfg);
+            Clipboard.SetData(typeof(FilterGroupCfg).ToString(), cfg);
         }
 
         protected override void Delete()
@@ -143,7 +143,7 @@ namespace ServerManager.Lib.TreeNodes
         public bool Delete2()
         {
             if (cfg.Id == 0U)
-                throw new Exception(string.Format("The '{0}' node cannot be deleted.", (object)Text));
+                throw new Exception(string.Format("The '{0}' node cannot be deleted.", Text));
             return new DeleteObjectHelper(dats).DeleteGroup((FilterGroupCfg)cfg);
         }
 

@@ -32,7 +32,7 @@ namespace ServerManager.Lib.TreeNodes {
         /// Used when there is no main form: the host is looked up by name, and a new unsaved
         /// HostCfg stands in when it is not in the hosts data.
         /// </summary>
-        public HostTreeNode(Dats dats, string host) : base(dats, (IMainForm)null) {
+        public HostTreeNode(Dats dats, string host) : base(dats, null) {
             cfg = dats.HostsDat.GetItem(host);
             if (cfg == null) {
                 // Such a cfg has Id zero, which the alias, state and synchronize paths treat as

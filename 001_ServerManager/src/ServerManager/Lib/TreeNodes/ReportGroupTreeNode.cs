@@ -323,7 +323,7 @@ namespace ServerManager.Lib.TreeNodes
             }
             if (baseTreeNodeList2 == null)
                 return;
-            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy((Func<BaseTreeNode, string>)(i => i.Text));
+            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy(i => i.Text);
             AddNodeRange(source.ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
@@ -358,7 +358,7 @@ namespace ServerManager.Lib.TreeNodes
             }
             if (baseTreeNodeList2 == null)
                 return;
-            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy((Func<BaseTreeNode, string>)(i => i.Text));
+            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy(i => i.Text);
             AddNodeRange(source.ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
@@ -391,7 +391,7 @@ namespace ServerManager.Lib.TreeNodes
             }
             if (baseTreeNodeList2 == null)
                 return;
-            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy((Func<BaseTreeNode, string>)(i => i.Text));
+            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy(i => i.Text);
             AddNodeRange(source.ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
@@ -424,7 +424,7 @@ namespace ServerManager.Lib.TreeNodes
             }
             if (baseTreeNodeList2 == null)
                 return;
-            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy((Func<BaseTreeNode, string>)(i => i.Text));
+            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy(i => i.Text);
             AddNodeRange(source.ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
@@ -435,7 +435,7 @@ namespace ServerManager.Lib.TreeNodes
         {
             // Stored under the type name as the format. ShowPasteCommand queries by Type, which
             // Windows Forms maps to the same type-name format.
-            Clipboard.SetData(typeof(ReportGroupCfg).ToString(), (object)cfg);
+            Clipboard.SetData(typeof(ReportGroupCfg).ToString(), cfg);
         }
 
         protected override void Paste()
@@ -533,7 +533,7 @@ namespace ServerManager.Lib.TreeNodes
         protected override void Delete()
         {
             if (cfg.Id == 0U)
-                throw new Exception(string.Format("The '{0}' node cannot be deleted.", (object)Text));
+                throw new Exception(string.Format("The '{0}' node cannot be deleted.", Text));
             HostTreeNode parent1 = Parent as HostTreeNode;
             if (parent1 != null)
             {
@@ -587,13 +587,13 @@ namespace ServerManager.Lib.TreeNodes
                 cfg2.EnableDisableCfg.Disabled = true;
                 cfgList.Add(cfg2);
             }
-            new EnableDisableCfgForm(dats, cfgList).ShowDialog((IWin32Window)TreeView);
+            new EnableDisableCfgForm(dats, cfgList).ShowDialog(TreeView);
         }
 
         private void AssignHost()
         {
             SelectHostsForm selectHostsForm = new SelectHostsForm(dats);
-            if (DialogResult.OK != selectHostsForm.ShowDialog((IWin32Window)TreeView))
+            if (DialogResult.OK != selectHostsForm.ShowDialog(TreeView))
                 return;
             // Links are added to a separate HostReportGroupLinksDat built from the current one,
             // with false as the third argument, and are saved together afterward.

@@ -89,7 +89,7 @@ namespace ServerManager.Lib.TreeNodes {
 
         public override void SynchronizePointerObject() {
             // Keeps the current cfg when the dat no longer has this id.
-            ScheduleCfg newCfg = cfg.Dats.SchedulesDat.GetItem(cfg.Id) as ScheduleCfg;
+            ScheduleCfg newCfg = cfg.Dats.SchedulesDat.GetItem(cfg.Id);
             if (newCfg == null) return;
 
             this.cfg = newCfg;
