@@ -149,8 +149,7 @@ namespace ServerManager.Lib.TreeNodes
             if (base.CommandClick(e))
                 return true;
 
-            string name = e.Command.FullName;
-            switch (name)
+            switch (e.Command.FullName)
             {
                 case "Tools.Execute":
                     ExecuteAutoConfig();
@@ -203,8 +202,7 @@ namespace ServerManager.Lib.TreeNodes
         private bool ShowClearAlertCommand()
         {
             // Clear Alert appears only after the last known state is Error.
-            AutoConfigStates state = lastknownState;
-            switch (state)
+            switch (lastknownState)
             {
                 case AutoConfigStates.Error:
                     return true;

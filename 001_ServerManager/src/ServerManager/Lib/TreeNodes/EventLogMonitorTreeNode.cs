@@ -103,8 +103,7 @@ namespace ServerManager.Lib.TreeNodes
             if (base.CommandClick(e))
                 return true;
 
-            string name = e.Command.FullName;
-            switch (name)
+            switch (e.Command.FullName)
             {
                 case "Logs.Merge":
                     Merge();

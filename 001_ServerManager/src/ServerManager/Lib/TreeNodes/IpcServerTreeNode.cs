@@ -610,8 +610,7 @@ namespace ServerManager.Lib.TreeNodes {
 		public void ViewErrorReport()
 		{
 			ReportCfg repCfg = new ReportCfg(dats);
-			ErrorReportCfg cfg = new ErrorReportCfg(repCfg);
-			repCfg.BaseCfg = cfg;
+			repCfg.BaseCfg = new ErrorReportCfg(repCfg);
 			repCfg.Name = "Error Report";
 			ReportFactory.ViewReport(repCfg, true);
 		}

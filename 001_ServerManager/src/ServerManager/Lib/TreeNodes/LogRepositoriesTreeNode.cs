@@ -91,8 +91,7 @@ namespace ServerManager.Lib.TreeNodes
 					}
 					else
 					{
-						Data.DataProviderRoles role = cfg.Role;
-						switch (role)
+						switch (cfg.Role)
 						{
 							case Data.DataProviderRoles.LogRepository:
 							case Data.DataProviderRoles.ArchiveLogRepository:
@@ -181,8 +180,7 @@ namespace ServerManager.Lib.TreeNodes
 					Data.DataProviderCfg cfg = dats.DataProvidersDat.GetItem(ctrl.Cfg.Id);
 					if (cfg != null)
 					{
-						Data.DataProviderRoles role = cfg.Role;
-						switch (role)
+						switch (cfg.Role)
 						{
 							case Data.DataProviderRoles.LogRepository:
 								ctrl.RefreshChildren();

@@ -70,13 +70,12 @@ namespace ServerManager.Lib.TreeNodes
 
         List<BarCommandLink> GetPopupCommands()
         {
-            List<BarCommandLink> popup = new List<BarCommandLink>(
+            return new List<BarCommandLink>(
                 new BarCommandLink[] {
 					this.mainForm.GetBarButtonLink("Logs.Merge"),
 					this.mainForm.GetBarButtonLink("Edit.Properties")
 				}
             );
-            return popup;
         }
 
         public override bool CommandClick(BarCommandLinkEventArgs e)

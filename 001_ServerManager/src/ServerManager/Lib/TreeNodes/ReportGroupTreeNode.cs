@@ -323,8 +323,7 @@ namespace ServerManager.Lib.TreeNodes
             }
             if (baseTreeNodeList2 == null)
                 return;
-            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy(i => i.Text);
-            AddNodeRange(source.ToList<BaseTreeNode>());
+            AddNodeRange(baseTreeNodeList2.OrderBy(i => i.Text).ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
             IpcServerTreeNode.OnTreeNodeRangeAdded(baseTreeNodeList2);
@@ -358,8 +357,7 @@ namespace ServerManager.Lib.TreeNodes
             }
             if (baseTreeNodeList2 == null)
                 return;
-            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy(i => i.Text);
-            AddNodeRange(source.ToList<BaseTreeNode>());
+            AddNodeRange(baseTreeNodeList2.OrderBy(i => i.Text).ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
             IpcServerTreeNode.OnTreeNodeRangeAdded(baseTreeNodeList2);
@@ -391,8 +389,7 @@ namespace ServerManager.Lib.TreeNodes
             }
             if (baseTreeNodeList2 == null)
                 return;
-            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy(i => i.Text);
-            AddNodeRange(source.ToList<BaseTreeNode>());
+            AddNodeRange(baseTreeNodeList2.OrderBy(i => i.Text).ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
             IpcServerTreeNode.OnTreeNodeRangeAdded(baseTreeNodeList2);
@@ -424,8 +421,7 @@ namespace ServerManager.Lib.TreeNodes
             }
             if (baseTreeNodeList2 == null)
                 return;
-            IOrderedEnumerable<BaseTreeNode> source = baseTreeNodeList2.OrderBy(i => i.Text);
-            AddNodeRange(source.ToList<BaseTreeNode>());
+            AddNodeRange(baseTreeNodeList2.OrderBy(i => i.Text).ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
             IpcServerTreeNode.OnTreeNodeRangeAdded(baseTreeNodeList2);
