@@ -242,7 +242,7 @@ namespace ServerManager.Lib.Views
                                 FileExportFactory.Export(attachFile, SaveOptions.OVERWRITE, this.actionData, templateFile, this);
                                 break;
                             default:
-                                FileExportFactory.Export(attachFile, SaveOptions.OVERWRITE, this.actionData, (object) null, this);
+                                FileExportFactory.Export(attachFile, SaveOptions.OVERWRITE, this.actionData, null, this);
                                 break;
                         }
 

@@ -92,7 +92,7 @@ namespace ServerManager.Lib.Views
             int height = 0;
             for (int i = 0; i < Children.Count; i++)
             {
-                Section childSection = Children[i] as Section;
+                Section childSection = Children[i];
                 if (childSection != null)
                 {
                     if (clipRect.IntersectsWith(childSection.HostBasedRectangle))

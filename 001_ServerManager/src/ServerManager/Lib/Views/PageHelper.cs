@@ -33,8 +33,7 @@ namespace ServerManager.Lib.Views
             int reminder;
             // Partial days are truncated, and the remainder is not used.
             int daysAgo = (int)span.TotalDays;
-            var page = 1 + ((int) Math.DivRem(daysAgo, pageSize, out reminder));
-            return page;
+            return 1 + Math.DivRem(daysAgo, pageSize, out reminder);
         }
 
 

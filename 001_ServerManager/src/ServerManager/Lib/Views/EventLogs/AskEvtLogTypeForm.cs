@@ -102,7 +102,7 @@ namespace ServerManager.Lib.Views.EventLogs
 				UserPreferencesDat.ShowAuditSuccess = ShowAuditSuccess;
 				UserPreferencesDat.ShowAuditFailure = ShowAuditFailure;
 				// Stores 0 when no filter is selected.
-				UserPreferencesDat.SelectedEventLogFilterId = (uint)(FilterCfg != null ? FilterCfg.Id : 0);
+				UserPreferencesDat.SelectedEventLogFilterId = FilterCfg != null ? FilterCfg.Id : 0;
 
 				UserPreferencesDat.Instance.Save();
 						

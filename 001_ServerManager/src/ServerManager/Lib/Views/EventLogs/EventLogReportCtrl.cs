@@ -496,8 +496,8 @@ namespace ServerManager.Lib.Views.EventLogs {
         // clear them.
         if (eventArgs.NewFocus != null &&
           eventArgs.NewFocus is ListSection.NonGroupRow &&
-          ((object[])eventArgs.NewFocus.Items).Length > 0) {
-          MyListItem item = ((object[])eventArgs.NewFocus.Items)[0] as MyListItem;
+          eventArgs.NewFocus.Items.Length > 0) {
+          MyListItem item = eventArgs.NewFocus.Items[0] as MyListItem;
 
           txtMessage.Text = item.Entry.Message;
           // Repaint only when visible, so the new text shows at once.
@@ -820,8 +820,8 @@ namespace ServerManager.Lib.Views.EventLogs {
     private void SaveNotes() {
       // The same note text is written to every selected entry, with one call per entry.
       foreach (RowIdentifier rowIdentifier in this.lst.SelectedItems) {
-        if (((object[])rowIdentifier.Items).Length > 0) {
-          MyListItem item = ((object[])rowIdentifier.Items)[0] as MyListItem;
+        if (rowIdentifier.Items.Length > 0) {
+          MyListItem item = rowIdentifier.Items[0] as MyListItem;
           if (item != null) {
             item.Entry.Notes = this.txtNotes.Text;
             dats.IpcClient.SetEntryNotes(item.RepLogId, item.Entry);
@@ -832,10 +832,10 @@ namespace ServerManager.Lib.Views.EventLogs {
     private void FilterSelectedEntry() {
       List<CBEventLogEntry> eventLogEntries = new List<CBEventLogEntry>();
       foreach (RowIdentifier rowIdentifier in this.lst.SelectedItems) {
-        if (((object[])rowIdentifier.Items).Length > 0) {
-          MyListItem item = ((object[])rowIdentifier.Items)[0] as MyListItem;
+        if (rowIdentifier.Items.Length > 0) {
+          MyListItem item = rowIdentifier.Items[0] as MyListItem;
           if (item != null) {
-            eventLogEntries.Add((CBEventLogEntry)item.Entry);
+            eventLogEntries.Add(item.Entry);
           }
         }
       }
@@ -1228,8 +1228,8 @@ namespace ServerManager.Lib.Views.EventLogs {
         this.Refresh();
 
         foreach (RowIdentifier rowIdentifier in this.lst.SelectedItems) {
-          if (((object[])rowIdentifier.Items).Length > 0) {
-            MyListItem item = ((object[])rowIdentifier.Items)[0] as MyListItem;
+          if (rowIdentifier.Items.Length > 0) {
+            MyListItem item = rowIdentifier.Items[0] as MyListItem;
             if (item != null) {
               item.Entry.Flag = flag;
               dats.IpcClient.SetEntryFlag(item.RepLogId, item.Entry);

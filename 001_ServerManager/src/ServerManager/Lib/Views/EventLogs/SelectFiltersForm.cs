@@ -122,7 +122,7 @@ namespace ServerManager.Lib.Views.EventLogs
         UserPreferencesDat.ShowAuditSuccess = this.ShowAuditSuccess;
         UserPreferencesDat.ShowAuditFailure = this.ShowAuditFailure;
         // 0 is stored when no filter is chosen.
-        UserPreferencesDat.SelectedEventLogFilterId = this.FilterCfg == null ? 0 : (uint)this.FilterCfg.Id;
+        UserPreferencesDat.SelectedEventLogFilterId = this.FilterCfg == null ? 0 : this.FilterCfg.Id;
         // Preferences are saved only on OK; Cancel leaves both the preferences and the public
         // fields untouched.
         UserPreferencesDat.Instance.Save();

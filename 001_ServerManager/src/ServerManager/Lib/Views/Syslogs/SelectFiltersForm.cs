@@ -58,7 +58,7 @@ namespace ServerManager.Lib.Views.Syslogs {
         UserPreferencesDat.ShowWarning = ShowWarning;
         UserPreferencesDat.ShowError = ShowError;
         // 0 is stored when no filter is chosen.
-        UserPreferencesDat.SelectedSyslogFilterId = (uint)(FilterCfg != null ? FilterCfg.Id : 0);
+        UserPreferencesDat.SelectedSyslogFilterId = FilterCfg != null ? FilterCfg.Id : 0;
         // Preferences are saved before the dialog closes, so if Save throws, the dialog stays
         // open.
         UserPreferencesDat.Instance.Save();

@@ -656,13 +656,13 @@ namespace ServerManager.Lib.Views.Syslogs
 
 			// Weeks start on Sunday because DayOfWeek counts Sunday as 0. On a Wednesday (3) this
 			// is midnight three days back.
-			time = today.AddDays((double)(-(int)today.DayOfWeek));
+			time = today.AddDays(-(int)today.DayOfWeek);
 			if (time.Ticks < checkTicks)
 			{
 				return "This Week";
 			}
 
-			time = today.AddDays((double)(-(int)today.DayOfWeek));
+			time = today.AddDays(-(int)today.DayOfWeek);
 			time = time.AddDays(-7D);
 			if (time.Ticks < checkTicks)
 			{
@@ -671,13 +671,13 @@ namespace ServerManager.Lib.Views.Syslogs
 
 			// On the 15th this subtracts 15 days, which gives midnight on the last day of the
 			// previous month.
-			time = today.AddDays((double)(-today.Day));
+			time = today.AddDays(-today.Day);
 			if (time.Ticks < checkTicks)
 			{
 				return "This Month";
 			}
 
-			time = today.AddDays((double)(-today.Day));
+			time = today.AddDays(-today.Day);
 			time = time.AddMonths(-1);
 			if (time.Ticks < checkTicks)
 			{

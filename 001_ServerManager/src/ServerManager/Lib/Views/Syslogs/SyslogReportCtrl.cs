@@ -459,8 +459,8 @@ namespace ServerManager.Lib.Views.Syslogs {
         // clear them.
         if (eventArgs.NewFocus != null &&
           eventArgs.NewFocus is ListSection.NonGroupRow &&
-          ((object[])eventArgs.NewFocus.Items).Length > 0) {
-          MyListItem item = ((object[])eventArgs.NewFocus.Items)[0] as MyListItem;
+          eventArgs.NewFocus.Items.Length > 0) {
+          MyListItem item = eventArgs.NewFocus.Items[0] as MyListItem;
 
           txtMessage.Text = item.Entry.Message;
           // Repaint only when visible, so the new text shows at once.
@@ -717,8 +717,8 @@ namespace ServerManager.Lib.Views.Syslogs {
     private void SaveNotes() {
       // The same note text is written to every selected entry, with one call per entry.
       foreach (RowIdentifier rowIdentifier in this.lst.SelectedItems) {
-        if (((object[])rowIdentifier.Items).Length > 0) {
-          MyListItem item = ((object[])rowIdentifier.Items)[0] as MyListItem;
+        if (rowIdentifier.Items.Length > 0) {
+          MyListItem item = rowIdentifier.Items[0] as MyListItem;
           if (item != null) {
             item.Entry.Notes = this.txtNotes.Text;
             dats.IpcClient.SetEntryNotes(item.RepLogId, item.Entry);
@@ -729,10 +729,10 @@ namespace ServerManager.Lib.Views.Syslogs {
     private void FilterSelectedEntry() {
       List<SyslogEntry> syslogEntries = new List<SyslogEntry>();
       foreach (RowIdentifier rowIdentifier in this.lst.SelectedItems) {
-        if (((object[])rowIdentifier.Items).Length > 0) {
-          MyListItem item = ((object[])rowIdentifier.Items)[0] as MyListItem;
+        if (rowIdentifier.Items.Length > 0) {
+          MyListItem item = rowIdentifier.Items[0] as MyListItem;
           if (item != null) {
-            syslogEntries.Add((SyslogEntry)item.Entry);
+            syslogEntries.Add(item.Entry);
           }
         }
       }
@@ -1111,8 +1111,8 @@ namespace ServerManager.Lib.Views.Syslogs {
         this.Refresh();
 
         foreach (RowIdentifier rowIdentifier in this.lst.SelectedItems) {
-          if (((object[])rowIdentifier.Items).Length > 0) {
-            MyListItem item = ((object[])rowIdentifier.Items)[0] as MyListItem;
+          if (rowIdentifier.Items.Length > 0) {
+            MyListItem item = rowIdentifier.Items[0] as MyListItem;
             if (item != null) {
               item.Entry.Flag = flag;
               dats.IpcClient.SetEntryFlag(item.RepLogId, item.Entry);

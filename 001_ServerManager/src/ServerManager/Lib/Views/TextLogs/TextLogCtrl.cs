@@ -1237,7 +1237,7 @@ namespace ServerManager.Lib.Views.TextLogs
       }
 
       List<TextLogEntry> entries = new List<TextLogEntry>();
-      RowIdentifier[] rowIds = (RowIdentifier[])lst.SelectedItems.ToArray();
+      RowIdentifier[] rowIds = lst.SelectedItems.ToArray();
       foreach(RowIdentifier rowId in rowIds)
       {
         foreach(MyListItem item in rowId.Items)
@@ -1273,7 +1273,7 @@ namespace ServerManager.Lib.Views.TextLogs
     private void EmailSelectedEntries()
     {
       List<TextLogEntry> entries = new List<TextLogEntry>();
-      RowIdentifier[] rowIds = (RowIdentifier[])lst.SelectedItems.ToArray();
+      RowIdentifier[] rowIds = lst.SelectedItems.ToArray();
       foreach(RowIdentifier rowId in rowIds)
       {
         foreach(MyListItem item in rowId.Items)
@@ -1408,7 +1408,7 @@ namespace ServerManager.Lib.Views.TextLogs
     private void FilterSelectedEntry()
     {
       List<TextLogEntry> entries = new List<TextLogEntry>();
-      RowIdentifier[] rowIds = (RowIdentifier[])lst.SelectedItems.ToArray();
+      RowIdentifier[] rowIds = lst.SelectedItems.ToArray();
       foreach(RowIdentifier rowId in rowIds)
       {
         if(rowId.Items.Length > 0)
@@ -1457,7 +1457,7 @@ namespace ServerManager.Lib.Views.TextLogs
     private void Copy()
     {
       StringBuilder sb = new StringBuilder();
-      RowIdentifier[] rowIds = (RowIdentifier[])lst.SelectedItems.ToArray();
+      RowIdentifier[] rowIds = lst.SelectedItems.ToArray();
       foreach(RowIdentifier rowId in rowIds)
       {
         if(rowId.Items.Length > 0)

@@ -373,8 +373,8 @@ namespace ServerManager.Lib.Views.TextLogs {
         // clear them.
         if (eventArgs.NewFocus != null &&
           eventArgs.NewFocus is ListSection.NonGroupRow &&
-          ((object[])eventArgs.NewFocus.Items).Length > 0) {
-          MyListItem item = ((object[])eventArgs.NewFocus.Items)[0] as MyListItem;
+          eventArgs.NewFocus.Items.Length > 0) {
+          MyListItem item = eventArgs.NewFocus.Items[0] as MyListItem;
 
           txtMessage.Text = item.Entry.Message;
           // Repaint only when visible, so the new text shows at once.
@@ -519,8 +519,8 @@ namespace ServerManager.Lib.Views.TextLogs {
     private void SaveNotes() {
       // The same note text is written to every selected entry, with one call per entry.
       foreach (RowIdentifier rowIdentifier in this.lst.SelectedItems) {
-        if (((object[])rowIdentifier.Items).Length > 0) {
-          MyListItem item = ((object[])rowIdentifier.Items)[0] as MyListItem;
+        if (rowIdentifier.Items.Length > 0) {
+          MyListItem item = rowIdentifier.Items[0] as MyListItem;
           if (item != null) {
             item.Entry.Notes = this.txtNotes.Text;
             dats.IpcClient.SetEntryNotes(item.RepLogId, item.Entry);
@@ -531,10 +531,10 @@ namespace ServerManager.Lib.Views.TextLogs {
     private void FilterSelectedEntry() {
       List<TextLogEntry> textLogEntries = new List<TextLogEntry>();
       foreach (RowIdentifier rowIdentifier in this.lst.SelectedItems) {
-        if (((object[])rowIdentifier.Items).Length > 0) {
-          MyListItem item = ((object[])rowIdentifier.Items)[0] as MyListItem;
+        if (rowIdentifier.Items.Length > 0) {
+          MyListItem item = rowIdentifier.Items[0] as MyListItem;
           if (item != null) {
-            textLogEntries.Add((TextLogEntry)item.Entry);
+            textLogEntries.Add(item.Entry);
           }
         }
       }
@@ -889,8 +889,8 @@ namespace ServerManager.Lib.Views.TextLogs {
         this.Refresh();
 
         foreach (RowIdentifier rowIdentifier in this.lst.SelectedItems) {
-          if (((object[])rowIdentifier.Items).Length > 0) {
-            MyListItem item = ((object[])rowIdentifier.Items)[0] as MyListItem;
+          if (rowIdentifier.Items.Length > 0) {
+            MyListItem item = rowIdentifier.Items[0] as MyListItem;
             if (item != null) {
               item.Entry.Flag = flag;
               dats.IpcClient.SetEntryFlag(item.RepLogId, item.Entry);
