@@ -1088,8 +1088,7 @@ namespace ServerManager.Lib.Views.TextLogs
 
     public void ClearMarks()
     {
-      object[] objs = lst.Items.ToArray();
-      foreach(MyListItem item in objs)
+      foreach(MyListItem item in lst.Items.ToArray())
       {
         item.Mark = false;
       }
@@ -1339,8 +1338,7 @@ namespace ServerManager.Lib.Views.TextLogs
           // UserData carries the ColumnFilterCfg passed as the last constructor argument. NUMBER
           // columns return a decimal.
           ColumnFilterCfg c = (ColumnFilterCfg)column.UserData;
-          TableColumnDataTypes t = c.DataType;
-          switch(t)
+          switch(c.DataType)
           {
             case TableColumnDataTypes.Decimal:
               MyListItem myListItem = (MyListItem)item;
