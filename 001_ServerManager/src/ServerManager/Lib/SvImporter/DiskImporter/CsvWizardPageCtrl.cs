@@ -235,10 +235,10 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 						// Width -1 fits the widest cell and -2 fits the header text. Keeping the
 						// larger of the two avoids truncating either one, e.g. max(40, 65) = 65.
 						ch.Width = -1;
-						int i1 = ch.Width;
+						int contentWidth = ch.Width;
 						ch.Width = -2;
-						int i2 = ch.Width;
-						ch.Width = Math.Max(i1, i2);
+						int headerWidth = ch.Width;
+						ch.Width = Math.Max(contentWidth, headerWidth);
 					}
 				}
 			}

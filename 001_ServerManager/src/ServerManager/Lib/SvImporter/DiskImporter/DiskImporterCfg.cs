@@ -137,12 +137,12 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 		{
 			try
 			{
-				int num = this.startOnLineNumber - 1;
+				int lineNumber = this.startOnLineNumber - 1;
 				// A cancel or any other exception ends the whole import in the catch below, and no
 				// templates are created for rows already read.
 				foreach (string line in this.ReadTxtList(0, ref cancel))
 				{
-					++num;
+					++lineNumber;
 					if (cancel)
 					{
 						throw new Exception(CANCEL_MESSAGE);
@@ -151,7 +151,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 					// and counted as errors.
 					if (!line.StartsWith("\\\\"))
 					{
-						this.observer.Status(Priority.Error, string.Format(Resources.DISK_IMPORTER_HOST_FORMAT_ERROR, line, num));
+						this.observer.Status(Priority.Error, string.Format(Resources.DISK_IMPORTER_HOST_FORMAT_ERROR, line, lineNumber));
 						this.numberOfErrors++;
 					}
 					else
@@ -189,10 +189,10 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 		{
 			try
 			{
-				int num = this.startOnLineNumber - 1;
+				int lineNumber = this.startOnLineNumber - 1;
 				foreach (string[] row in this.ReadCsvList(0, ref cancel))
 				{
-					++num;
+					++lineNumber;
 					if (cancel)
 					{
 						throw new Exception(CANCEL_MESSAGE);
@@ -200,7 +200,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 					RowValue rowValue = new RowValue(this, row);
 					// A null result means the row could not become a host; it is counted as an
 					// error and skipped.
-					HostCfg hostCfg = this.CreateHostCfg(rowValue, num);
+					HostCfg hostCfg = this.CreateHostCfg(rowValue, lineNumber);
 					if (hostCfg == null)
 					{
 						this.numberOfErrors++;
@@ -256,7 +256,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 		{
 			try
 			{
-				bool flag = false;
+				bool groupAdded = false;
 				List<BaseGroupCfg> items = this.dats.HostGroupsDat.GetItems(this.hostGroupsCfg.Ids);
 				if (items.Count > 0)
 				{
@@ -272,7 +272,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 							// changes count as an update.
 							if (hostCfg.GroupAssignmentsCfg.AddGroup(group.Id))
 							{
-								flag = true;
+								groupAdded = true;
 								this.observer.Status(Priority.Info, string.Format("Assigned.  Host: {0}  Host Group: {1}", hostCfg.Host, group.Name));
 							}
 						}
@@ -287,7 +287,7 @@ namespace ServerManager.Lib.SvImporter.DiskImporter
 					}
 					this.hostsDat.SetItem(hostCfg, false);
 				}
-				if (flag)
+				if (groupAdded)
 				{
 					this.numberOfHostsUpdated++;
 					this.observer.Status(Priority.Info, string.Format("Updated '{0}'", hostCfg.Host));
