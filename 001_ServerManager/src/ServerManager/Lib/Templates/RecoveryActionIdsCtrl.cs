@@ -120,22 +120,22 @@ namespace ServerManager.Lib.Templates
     /// </summary>
     private CheckState GetCheckState(ActionCfg actionCfg)
     {
-      bool flag1 = false;
-      bool flag2 = false;
+      bool anyWithout = false;
+      bool anyWith = false;
       CheckState checkState = CheckState.Unchecked;
       foreach (FkIdsCfg actionsIdsCfg in this.actionsIdsCfgs)
       {
         if (actionsIdsCfg.ContainsId(actionCfg.Id))
         {
-          flag2 = true;
+          anyWith = true;
           checkState = CheckState.Checked;
         }
         else
         {
-          flag1 = true;
+          anyWithout = true;
           checkState = CheckState.Unchecked;
         }
-        if (flag2 && flag1)
+        if (anyWith && anyWithout)
         {
           checkState = CheckState.Indeterminate;
           break;

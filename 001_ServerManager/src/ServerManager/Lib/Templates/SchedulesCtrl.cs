@@ -175,15 +175,15 @@ namespace ServerManager.Lib.Templates
     {
       // A picker shows a schedule only when all cfgs agree. Ids {5,5,7} reduce to {5,7}, a count
       // of 2, so the picker is cleared. An empty cfg list gives a count of 0 and is cleared too.
-      IEnumerable<uint> source1 = Enumerable.Select<SchedulesCfg, uint>(this.cfgs, i => i.ScheduleId).Distinct<uint>();
-      if (Enumerable.Count<uint>(source1) == 1)
-        this.selectScheduleCtrl.Value = this.dats.SchedulesDat.GetItem(Enumerable.First<uint>(source1));
+      IEnumerable<uint> scheduleIds = Enumerable.Select<SchedulesCfg, uint>(this.cfgs, i => i.ScheduleId).Distinct<uint>();
+      if (Enumerable.Count<uint>(scheduleIds) == 1)
+        this.selectScheduleCtrl.Value = this.dats.SchedulesDat.GetItem(Enumerable.First<uint>(scheduleIds));
       else
         this.selectScheduleCtrl.Value = null;
       CBControl.SetCheckBox(Enumerable.ToList<bool>(Enumerable.Select<SchedulesCfg, bool>(this.cfgs, i => i.FailureFrequencyEnabled)), this.chkFailureFrequencyEnabled);
-      IEnumerable<uint> source2 = Enumerable.Select<SchedulesCfg, uint>(this.cfgs, i => i.FailureScheduleId).Distinct<uint>();
-      if (Enumerable.Count<uint>(source2) == 1)
-        this.selectFailureScheduleCtrl.Value = this.dats.SchedulesDat.GetItem(Enumerable.First<uint>(source2));
+      IEnumerable<uint> failureScheduleIds = Enumerable.Select<SchedulesCfg, uint>(this.cfgs, i => i.FailureScheduleId).Distinct<uint>();
+      if (Enumerable.Count<uint>(failureScheduleIds) == 1)
+        this.selectFailureScheduleCtrl.Value = this.dats.SchedulesDat.GetItem(Enumerable.First<uint>(failureScheduleIds));
       else
         this.selectFailureScheduleCtrl.Value = null;
     }

@@ -279,22 +279,22 @@ namespace ServerManager.Lib.Templates.WindowsSslCertExpiration
     /// </summary>
     private CheckState GetCheckState(X509Certificate2 cert)
     {
-      bool contains1 = false;
-      bool contains2 = false;
+      bool anyWithout = false;
+      bool anyWith = false;
       CheckState returnCheckState = CheckState.Unchecked; 
       foreach (WindowsSslCertExpirationTemplateCfg cfg in cfgs)
       {
         if (cfg.ContainsExclusion(cert))
         {
-          contains2 = true;
+          anyWith = true;
           returnCheckState = CheckState.Checked; 
         }
         else
         {
-          contains1 = true;
+          anyWithout = true;
           returnCheckState = CheckState.Unchecked; 
         }
-        if (contains1 && contains2)
+        if (anyWithout && anyWith)
         {
           returnCheckState = CheckState.Indeterminate;
           break;

@@ -57,14 +57,14 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Cpu
             {
                 try
                 {
-                    byte num;
+                    byte percent;
                     // Only whole numbers 0–255 parse. Empty text, "abc", "-1" or "300" leave every
                     // config unchanged and raise no change event.
-                    if (byte.TryParse(this.numPercent.Text, out num))
+                    if (byte.TryParse(this.numPercent.Text, out percent))
                     {
                         foreach (CpuTemplateCfg cfg in this.typeCfgs)
                         {
-                            cfg.MaximumLoadPercentage = num;
+                            cfg.MaximumLoadPercentage = percent;
                         }
                         base.OnValueChanged(this, e);
                     }

@@ -94,15 +94,15 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Pop3 {
     void txtPort_TextChanged(object sender, EventArgs e) {
       if (!initialized) { return; }
       try {
-        ushort num = 0;
-        ushort.TryParse(txtPort.Text, out num);
+        ushort port = 0;
+        ushort.TryParse(txtPort.Text, out port);
 
         // TryParse leaves 0 for empty, non-numeric or out-of-range text (above 65535), so such
         // input and port 0 change no template and raise no ValueChanged.
-        if (num == 0) { return; }
+        if (port == 0) { return; }
 
         foreach (Pop3TemplateCfg pop3Cfg in typeCfgs) {
-          pop3Cfg.Port = num;
+          pop3Cfg.Port = port;
         }
         OnValueChanged(this, e);
       }

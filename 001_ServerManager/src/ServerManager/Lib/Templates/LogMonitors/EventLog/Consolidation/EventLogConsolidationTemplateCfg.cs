@@ -208,7 +208,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Consolidation
 		/// </summary>
 		public bool RemoveLog(string name)
 		{
-			bool y = false;
+			bool removed = false;
 
 			foreach (LogCfg cfg in this.logCfgs.ToList())
 			{
@@ -216,11 +216,11 @@ namespace ServerManager.Lib.Templates.LogMonitors.EventLog.Consolidation
 				{
 					this.logCfgs.Remove(cfg);
 					this.isDirty = true;
-					y = true;
+					removed = true;
 				}
 			}
 
-			return y;
+			return removed;
 		}
 
 		public void Clear()

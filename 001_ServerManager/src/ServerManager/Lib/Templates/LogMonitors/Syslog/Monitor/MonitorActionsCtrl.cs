@@ -342,9 +342,9 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 					// template.
 					case CheckState.Indeterminate:
 					case CheckState.Unchecked:
-						foreach (SyslogMonitorTemplateCfg cfg2 in cfgs)
+						foreach (SyslogMonitorTemplateCfg cfg in cfgs)
 						{
-							cfg2.Set(myListItem.FilterActionAssignmentCfg);
+							cfg.Set(myListItem.FilterActionAssignmentCfg);
 						}
 						myListItem.CheckState = CheckState.Checked;
 						break;
@@ -397,32 +397,32 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 		{
 			// Builds the union of all templates' assignments, with duplicates found by Equals. The
 			// order follows first appearance, starting with the first template's order.
-			List<SyslogFilterActionAssignmentCfg> list = new List<SyslogFilterActionAssignmentCfg>();
+			List<SyslogFilterActionAssignmentCfg> assignments = new List<SyslogFilterActionAssignmentCfg>();
 			foreach (SyslogMonitorTemplateCfg cfg in cfgs)
 			{
 				foreach (SyslogFilterActionAssignmentCfg item in cfg.FilterActionAssignmentCfgCollection.Items)
 				{
-					bool flag = false;
-					foreach (SyslogFilterActionAssignmentCfg item2 in list)
+					bool found = false;
+					foreach (SyslogFilterActionAssignmentCfg listed in assignments)
 					{
-						if (item.Equals(item2))
+						if (item.Equals(listed))
 						{
-							flag = true;
+							found = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!found)
 					{
-						list.Add(item);
+						assignments.Add(item);
 					}
 				}
 			}
-			List<MyListItem> list2 = new List<MyListItem>();
-			foreach (SyslogFilterActionAssignmentCfg item3 in list)
+			List<MyListItem> listItems = new List<MyListItem>();
+			foreach (SyslogFilterActionAssignmentCfg assignment in assignments)
 			{
-				list2.Add(new MyListItem(item3, GetCheckState(item3)));
+				listItems.Add(new MyListItem(assignment, GetCheckState(assignment)));
 			}
-			lst.AddItems(list2, true);
+			lst.AddItems(listItems, true);
 			btnClear.Enabled = lst.Items.Count > 0;
 		}
 
@@ -434,22 +434,22 @@ namespace ServerManager.Lib.Templates.LogMonitors.Syslog.Monitor
 		/// </summary>
 		private CheckState GetCheckState(SyslogFilterActionAssignmentCfg faaCfg)
 		{
-			bool flag = false;
-			bool flag2 = false;
+			bool anyWithout = false;
+			bool anyWith = false;
 			CheckState result = CheckState.Unchecked;
 			foreach (SyslogMonitorTemplateCfg cfg in cfgs)
 			{
 				if (cfg.Contains(faaCfg))
 				{
-					flag2 = true;
+					anyWith = true;
 					result = CheckState.Checked;
 				}
 				else
 				{
-					flag = true;
+					anyWithout = true;
 					result = CheckState.Unchecked;
 				}
-				if (flag2 && flag)
+				if (anyWith && anyWithout)
 				{
 					result = CheckState.Indeterminate;
 					break;
