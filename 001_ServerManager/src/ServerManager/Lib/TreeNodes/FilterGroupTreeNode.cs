@@ -180,10 +180,9 @@ namespace ServerManager.Lib.TreeNodes
                 FilterTreeNode filterTreeNode = srcTN as FilterTreeNode;
                 if (filterTreeNode == null)
                     return;
-                FilterCfg filterCfg1 = new FilterCfg(dats, filterTreeNode.Cfg, true);
-                filterCfg1.GroupAssignmentsCfg.MoveGroup(0U, cfg.Id);
-                FilterCfg filterCfg2 = filterCfg1;
-                dats.FiltersDat.SetItem(filterCfg2, true);
+                FilterCfg filterCfg = new FilterCfg(dats, filterTreeNode.Cfg, true);
+                filterCfg.GroupAssignmentsCfg.MoveGroup(0U, cfg.Id);
+                dats.FiltersDat.SetItem(filterCfg, true);
                 if (Expanded)
                     return;
                 Expand();
@@ -205,10 +204,9 @@ namespace ServerManager.Lib.TreeNodes
                 FilterTreeNode filterTreeNode = srcTN as FilterTreeNode;
                 if (filterTreeNode == null)
                     return;
-                FilterCfg filterCfg1 = new FilterCfg(dats, filterTreeNode.Cfg, true);
-                filterCfg1.GroupAssignmentsCfg.MoveGroup(0U, cfg.Id);
-                FilterCfg filterCfg2 = filterCfg1;
-                dats.FiltersDat.SetItem(filterCfg2, true);
+                FilterCfg filterCfg = new FilterCfg(dats, filterTreeNode.Cfg, true);
+                filterCfg.GroupAssignmentsCfg.MoveGroup(0U, cfg.Id);
+                dats.FiltersDat.SetItem(filterCfg, true);
                 if (Expanded)
                     return;
                 Expand();

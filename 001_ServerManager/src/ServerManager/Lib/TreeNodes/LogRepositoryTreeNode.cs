@@ -182,11 +182,11 @@ namespace ServerManager.Lib.TreeNodes
             {
                 syslogs = dats.IpcClient.GetSyslogList(this.cfg);
             }
-            foreach (string host2 in syslogs)
+            foreach (string listedHost in syslogs)
             {
                 // The third argument true makes the comparison ignore case, matching the
                 // upper-case handling of the dictionaries.
-                if (String.Compare(host2, host, true) == 0)
+                if (String.Compare(listedHost, host, true) == 0)
                 {
                     return true;
                 }

@@ -92,13 +92,13 @@ namespace ServerManager.Lib.TreeNodes
             // Check the host template container
             if (container == obj) return true;
             
-            HostTemplateContainer container1 = obj as HostTemplateContainer;
-            if (container1 != null)
+            HostTemplateContainer otherContainer = obj as HostTemplateContainer;
+            if (otherContainer != null)
             {
                 // Test the template
-                if (!container.TemplateCfg.Equals(container1.TemplateCfg)) return false;
+                if (!container.TemplateCfg.Equals(otherContainer.TemplateCfg)) return false;
                 // Test the host
-                if (!container.HostCfg.Equals(container1.HostCfg)) return false;
+                if (!container.HostCfg.Equals(otherContainer.HostCfg)) return false;
                 return true;
             }
 

@@ -153,25 +153,25 @@ namespace ServerManager.Lib.TreeNodes
         /// </summary>
         private List<BarCommandLink> GetEnableDisableBarButtons()
         {
-            BarCommandLink barCommandLink1 = null;
-            BarCommandLink barCommandLink2 = null;
+            BarCommandLink disableLink = null;
+            BarCommandLink enableLink = null;
             List<BarCommandLink> barCommandLinkList = new List<BarCommandLink>();
             foreach (ReportCfg reportCfg in ReportGroupCfg.GetAssignedReportTree())
             {
                 if (reportCfg.EnableDisableCfg.Enabled && !reportCfg.EnableDisableCfg.Disabled)
                 {
-                    if (barCommandLink1 == null)
-                        barCommandLink1 = mainForm.GetBarButtonLink("Edit.Disable");
+                    if (disableLink == null)
+                        disableLink = mainForm.GetBarButtonLink("Edit.Disable");
                 }
-                else if (barCommandLink2 == null)
-                    barCommandLink2 = mainForm.GetBarButtonLink("Edit.Enable");
-                if (barCommandLink1 != null && barCommandLink2 != null)
+                else if (enableLink == null)
+                    enableLink = mainForm.GetBarButtonLink("Edit.Enable");
+                if (disableLink != null && enableLink != null)
                     break;
             }
-            if (barCommandLink1 != null)
-                barCommandLinkList.Add(barCommandLink1);
-            if (barCommandLink2 != null)
-                barCommandLinkList.Add(barCommandLink2);
+            if (disableLink != null)
+                barCommandLinkList.Add(disableLink);
+            if (enableLink != null)
+                barCommandLinkList.Add(enableLink);
             if (barCommandLinkList.Count > 0)
                 barCommandLinkList[0].BeginAGroup = true;
             return barCommandLinkList;
@@ -192,26 +192,26 @@ namespace ServerManager.Lib.TreeNodes
             if (baseSourceTN.Dats.Id != dats.Id)
                 throw new Exception(Resources.POPUP_UNABLE_TO_LINK_BETWEEN_IPC);
 
-            HostTreeNode srcTN1 = baseSourceTN as HostTreeNode;
-            if (srcTN1 != null)
+            HostTreeNode hostTN = baseSourceTN as HostTreeNode;
+            if (hostTN != null)
             {
-                dats.HostReportGroupLinksDat.AddItem(srcTN1.Cfg, ReportGroupCfg, true);
+                dats.HostReportGroupLinksDat.AddItem(hostTN.Cfg, ReportGroupCfg, true);
                 Expand();
             }
             else
             {
-                HostGroupTreeNode srcTN2 = baseSourceTN as HostGroupTreeNode;
-                if (srcTN2 != null)
+                HostGroupTreeNode hostGroupTN = baseSourceTN as HostGroupTreeNode;
+                if (hostGroupTN != null)
                 {
-                    dats.HostGroupReportGroupLinksDat.AddItem(srcTN2.HostGroupCfg, ReportGroupCfg, true);
+                    dats.HostGroupReportGroupLinksDat.AddItem(hostGroupTN.HostGroupCfg, ReportGroupCfg, true);
                     Expand();
                 }
                 else
                 {
-                    ReportTreeNode srcTN3 = baseSourceTN as ReportTreeNode;
-                    if (srcTN3 == null)
+                    ReportTreeNode reportTN = baseSourceTN as ReportTreeNode;
+                    if (reportTN == null)
                         return;
-                    srcTN3.Cfg.GroupAssignmentsCfg.AddGroup(cfg.Id);
+                    reportTN.Cfg.GroupAssignmentsCfg.AddGroup(cfg.Id);
                     // The node is expanded only when the save succeeds, so a failed save leaves
                     // the tree unchanged.
                     if (!dats.ReportsDat.Save())
@@ -234,40 +234,40 @@ namespace ServerManager.Lib.TreeNodes
                 throw new Exception(Resources.POPUP_UNABLE_TO_COPY_BETWEEN_IPC);
             ReportGroupTreeNode parent = baseSourceTN.Parent as ReportGroupTreeNode;
             ReportGroupCfg oldGroupCfg = parent?.ReportGroupCfg;
-            HostTreeNode srcTN1 = baseSourceTN as HostTreeNode;
-            if (srcTN1 != null)
+            HostTreeNode hostTN = baseSourceTN as HostTreeNode;
+            if (hostTN != null)
             {
-                dats.HostReportGroupLinksDat.MoveHost(oldGroupCfg, ReportGroupCfg, srcTN1.Cfg, true);
+                dats.HostReportGroupLinksDat.MoveHost(oldGroupCfg, ReportGroupCfg, hostTN.Cfg, true);
                 Expand();
             }
             else
             {
-                HostGroupTreeNode srcTN2 = baseSourceTN as HostGroupTreeNode;
-                if (srcTN2 != null)
+                HostGroupTreeNode hostGroupTN = baseSourceTN as HostGroupTreeNode;
+                if (hostGroupTN != null)
                 {
-                    dats.HostGroupReportGroupLinksDat.MoveHostGroup(oldGroupCfg, ReportGroupCfg, srcTN2.HostGroupCfg);
+                    dats.HostGroupReportGroupLinksDat.MoveHostGroup(oldGroupCfg, ReportGroupCfg, hostGroupTN.HostGroupCfg);
                     Expand();
                 }
                 else
                 {
-                    ReportTreeNode srcTN3 = baseSourceTN as ReportTreeNode;
-                    if (srcTN3 != null)
+                    ReportTreeNode reportTN = baseSourceTN as ReportTreeNode;
+                    if (reportTN != null)
                     {
                         // Unlike Link, this replaces the report's group assignment with this group
                         // instead of adding one.
-                        srcTN3.Cfg.GroupAssignmentsCfg.MoveGroup(cfg.Id);
+                        reportTN.Cfg.GroupAssignmentsCfg.MoveGroup(cfg.Id);
                         if (!dats.ReportsDat.Save())
                             return;
                         Expand();
                     }
                     else
                     {
-                        ReportGroupTreeNode srcTN4 = baseSourceTN as ReportGroupTreeNode;
-                        if (srcTN4 == null)
+                        ReportGroupTreeNode reportGroupTN = baseSourceTN as ReportGroupTreeNode;
+                        if (reportGroupTN == null)
                             return;
                         // Re-parents a whole group. The save and expand are skipped when setting
                         // ParentId left the dat clean.
-                        srcTN4.Cfg.ParentId = GroupId;
+                        reportGroupTN.Cfg.ParentId = GroupId;
                         if (!dats.ReportGroupsDat.IsDirty)
                             return;
                         dats.ReportGroupsDat.Save();
@@ -299,132 +299,132 @@ namespace ServerManager.Lib.TreeNodes
         /// </summary>
         private void RefreshGroups()
         {
-            List<BaseTreeNode> baseTreeNodeList1 = null;
+            List<BaseTreeNode> staleNodes = null;
             foreach (BaseTreeNode node in Nodes)
             {
                 if (node is ReportGroupTreeNode reportGroupTreeNode && reportGroupTreeNode.Cfg.ParentId != cfg.Id)
                 {
-                    if (baseTreeNodeList1 == null)
-                        baseTreeNodeList1 = new List<BaseTreeNode>();
-                    baseTreeNodeList1.Add(reportGroupTreeNode);
+                    if (staleNodes == null)
+                        staleNodes = new List<BaseTreeNode>();
+                    staleNodes.Add(reportGroupTreeNode);
                 }
             }
-            RemoveNodes(baseTreeNodeList1);
+            RemoveNodes(staleNodes);
             List<BaseGroupCfg> children = dats.ReportGroupsDat.GetChildren(cfg.Id);
-            List<BaseTreeNode> baseTreeNodeList2 = null;
+            List<BaseTreeNode> newNodes = null;
             foreach (ReportGroupCfg cfg in children)
             {
                 if (!ContainsRepresentative(cfg))
                 {
-                    if (baseTreeNodeList2 == null)
-                        baseTreeNodeList2 = new List<BaseTreeNode>();
-                    baseTreeNodeList2.Add(new ReportGroupTreeNode(mainForm, cfg));
+                    if (newNodes == null)
+                        newNodes = new List<BaseTreeNode>();
+                    newNodes.Add(new ReportGroupTreeNode(mainForm, cfg));
                 }
             }
-            if (baseTreeNodeList2 == null)
+            if (newNodes == null)
                 return;
-            AddNodeRange(baseTreeNodeList2.OrderBy(i => i.Text).ToList<BaseTreeNode>());
+            AddNodeRange(newNodes.OrderBy(i => i.Text).ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
-            IpcServerTreeNode.OnTreeNodeRangeAdded(baseTreeNodeList2);
+            IpcServerTreeNode.OnTreeNodeRangeAdded(newNodes);
         }
 
         private void RefreshReportsLinks()
         {
-            List<BaseTreeNode> baseTreeNodeList1 = null;
+            List<BaseTreeNode> staleNodes = null;
             foreach (BaseTreeNode node in Nodes)
             {
                 // A report node stays only while its report is still linked to its parent group's
                 // id.
                 if (node is ReportTreeNode reportTreeNode && !reportTreeNode.Cfg.GroupAssignmentsCfg.IsLinkedToGroup(((BaseGroupTreeNode)reportTreeNode.Parent).Cfg.Id))
                 {
-                    if (baseTreeNodeList1 == null)
-                        baseTreeNodeList1 = new List<BaseTreeNode>();
-                    baseTreeNodeList1.Add(reportTreeNode);
+                    if (staleNodes == null)
+                        staleNodes = new List<BaseTreeNode>();
+                    staleNodes.Add(reportTreeNode);
                 }
             }
-            RemoveNodes(baseTreeNodeList1);
+            RemoveNodes(staleNodes);
             List<ReportCfg> items = dats.ReportsDat.GetItems(ReportGroupCfg);
-            List<BaseTreeNode> baseTreeNodeList2 = null;
+            List<BaseTreeNode> newNodes = null;
             foreach (ReportCfg cfg in items)
             {
                 if (!ContainsRepresentative(cfg))
                 {
-                    if (baseTreeNodeList2 == null)
-                        baseTreeNodeList2 = new List<BaseTreeNode>();
-                    baseTreeNodeList2.Add(new ReportTreeNode(mainForm, cfg, this));
+                    if (newNodes == null)
+                        newNodes = new List<BaseTreeNode>();
+                    newNodes.Add(new ReportTreeNode(mainForm, cfg, this));
                 }
             }
-            if (baseTreeNodeList2 == null)
+            if (newNodes == null)
                 return;
-            AddNodeRange(baseTreeNodeList2.OrderBy(i => i.Text).ToList<BaseTreeNode>());
+            AddNodeRange(newNodes.OrderBy(i => i.Text).ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
-            IpcServerTreeNode.OnTreeNodeRangeAdded(baseTreeNodeList2);
+            IpcServerTreeNode.OnTreeNodeRangeAdded(newNodes);
         }
 
         private void RefreshHostLinks()
         {
-            List<BaseTreeNode> baseTreeNodeList1 = null;
+            List<BaseTreeNode> staleNodes = null;
             foreach (BaseTreeNode node in Nodes)
             {
                 if (node is HostTreeNode hostTreeNode && !dats.HostReportGroupLinksDat.IsAssigned(hostTreeNode.Cfg, ReportGroupCfg))
                 {
-                    if (baseTreeNodeList1 == null)
-                        baseTreeNodeList1 = new List<BaseTreeNode>();
-                    baseTreeNodeList1.Add(hostTreeNode);
+                    if (staleNodes == null)
+                        staleNodes = new List<BaseTreeNode>();
+                    staleNodes.Add(hostTreeNode);
                 }
             }
-            RemoveNodes(baseTreeNodeList1);
+            RemoveNodes(staleNodes);
             List<HostCfg> assignedHosts = dats.HostReportGroupLinksDat.GetAssignedHosts(ReportGroupCfg);
-            List<BaseTreeNode> baseTreeNodeList2 = null;
+            List<BaseTreeNode> newNodes = null;
             foreach (HostCfg hostCfg in assignedHosts)
             {
                 if (!ContainsRepresentative(hostCfg))
                 {
-                    if (baseTreeNodeList2 == null)
-                        baseTreeNodeList2 = new List<BaseTreeNode>();
-                    baseTreeNodeList2.Add(new HostTreeNode(mainForm, hostCfg, this));
+                    if (newNodes == null)
+                        newNodes = new List<BaseTreeNode>();
+                    newNodes.Add(new HostTreeNode(mainForm, hostCfg, this));
                 }
             }
-            if (baseTreeNodeList2 == null)
+            if (newNodes == null)
                 return;
-            AddNodeRange(baseTreeNodeList2.OrderBy(i => i.Text).ToList<BaseTreeNode>());
+            AddNodeRange(newNodes.OrderBy(i => i.Text).ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
-            IpcServerTreeNode.OnTreeNodeRangeAdded(baseTreeNodeList2);
+            IpcServerTreeNode.OnTreeNodeRangeAdded(newNodes);
         }
 
         private void RefreshHostGroupLinks()
         {
-            List<BaseTreeNode> baseTreeNodeList1 = null;
+            List<BaseTreeNode> staleNodes = null;
             foreach (BaseTreeNode node in Nodes)
             {
                 if (node is HostGroupTreeNode hostGroupTreeNode && !dats.HostGroupReportGroupLinksDat.IsAssigned(hostGroupTreeNode.HostGroupCfg, ReportGroupCfg))
                 {
-                    if (baseTreeNodeList1 == null)
-                        baseTreeNodeList1 = new List<BaseTreeNode>();
-                    baseTreeNodeList1.Add(hostGroupTreeNode);
+                    if (staleNodes == null)
+                        staleNodes = new List<BaseTreeNode>();
+                    staleNodes.Add(hostGroupTreeNode);
                 }
             }
-            RemoveNodes(baseTreeNodeList1);
+            RemoveNodes(staleNodes);
             List<BaseGroupCfg> assignedHostGroups = dats.HostGroupReportGroupLinksDat.GetAssignedHostGroups(ReportGroupCfg);
-            List<BaseTreeNode> baseTreeNodeList2 = null;
+            List<BaseTreeNode> newNodes = null;
             foreach (HostGroupCfg hostGroupCfg in assignedHostGroups)
             {
                 if (!ContainsRepresentative(hostGroupCfg))
                 {
-                    if (baseTreeNodeList2 == null)
-                        baseTreeNodeList2 = new List<BaseTreeNode>();
-                    baseTreeNodeList2.Add(new HostGroupTreeNode(mainForm, hostGroupCfg));
+                    if (newNodes == null)
+                        newNodes = new List<BaseTreeNode>();
+                    newNodes.Add(new HostGroupTreeNode(mainForm, hostGroupCfg));
                 }
             }
-            if (baseTreeNodeList2 == null)
+            if (newNodes == null)
                 return;
-            AddNodeRange(baseTreeNodeList2.OrderBy(i => i.Text).ToList<BaseTreeNode>());
+            AddNodeRange(newNodes.OrderBy(i => i.Text).ToList<BaseTreeNode>());
             if (mainForm == null)
                 return;
-            IpcServerTreeNode.OnTreeNodeRangeAdded(baseTreeNodeList2);
+            IpcServerTreeNode.OnTreeNodeRangeAdded(newNodes);
         }
 
         protected override void Copy()
@@ -463,28 +463,28 @@ namespace ServerManager.Lib.TreeNodes
                 }
                 else
                 {
-                    ReportCfg cfg1 = Clipboard.GetData(typeof(ReportCfg).ToString()) as ReportCfg;
-                    if (cfg1 == null)
+                    ReportCfg reportCfg = Clipboard.GetData(typeof(ReportCfg).ToString()) as ReportCfg;
+                    if (reportCfg == null)
                         return;
-                    if (cfg1.IpcServerCfgId != dats.IpcClient.Id)
+                    if (reportCfg.IpcServerCfgId != dats.IpcClient.Id)
                         throw new Exception(Resources.POPUP_UNABLE_TO_COPY_BETWEEN_IPC);
-                    cfg1 = dats.ReportsDat.GetItem(cfg1.Id) ?? cfg1;   // the one this client holds, not the clipboard's copy
-                    // flag is true when a copy is to be made and false when a link is to be made.
+                    reportCfg = dats.ReportsDat.GetItem(reportCfg.Id) ?? reportCfg;   // the one this client holds, not the clipboard's copy
+                    // createCopy is true when a copy is to be made and false when a link is to be made.
                     // An already-linked report can only be copied. Otherwise Yes means copy, No
                     // means link, and Cancel aborts.
-                    bool flag = false;
-                    if (cfg1.GroupAssignmentsCfg.IsLinkedToGroup(cfg.Id))
+                    bool createCopy = false;
+                    if (reportCfg.GroupAssignmentsCfg.IsLinkedToGroup(cfg.Id))
                     {
-                        if (DialogResult.Yes != CBMessageBox.AskYesQuestion(string.Format("The '{1}' report is already assigned to the '{0}' group.  Would you like to create a copy?", cfg.Name, cfg1.Name)))
+                        if (DialogResult.Yes != CBMessageBox.AskYesQuestion(string.Format("The '{1}' report is already assigned to the '{0}' group.  Would you like to create a copy?", cfg.Name, reportCfg.Name)))
                             return;
-                        flag = true;
+                        createCopy = true;
                     }
                     else
                     {
-                        switch (CBMessageBox.AskYesQuestion(string.Format("Would you like to create a copy of the '{1}' monitor report or would you like to link the '{1}' report to the '{0}' group.  Click Yes to create a copy or No to create a link.", cfg.Name, cfg1.Name)))
+                        switch (CBMessageBox.AskYesQuestion(string.Format("Would you like to create a copy of the '{1}' monitor report or would you like to link the '{1}' report to the '{0}' group.  Click Yes to create a copy or No to create a link.", cfg.Name, reportCfg.Name)))
                         {
                             case DialogResult.Yes:
-                                flag = true;
+                                createCopy = true;
                                 break;
                             case DialogResult.No:
                                 break;
@@ -492,30 +492,30 @@ namespace ServerManager.Lib.TreeNodes
                                 return;
                         }
                     }
-                    if (flag)
+                    if (createCopy)
                     {
-                        ReportCfg cfg2 = new ReportCfg(dats, cfg1, true);
+                        ReportCfg copyCfg = new ReportCfg(dats, reportCfg, true);
                         // The copy is assigned only to this group, not to the source report's
                         // groups.
-                        cfg2.GroupAssignmentsCfg.MoveGroup(cfg.Id);
-                        dats.ReportsDat.SetItem(cfg2, true);
-                        if (dats.HostReportLinksDat.ContainsHosts(cfg1))
+                        copyCfg.GroupAssignmentsCfg.MoveGroup(cfg.Id);
+                        dats.ReportsDat.SetItem(copyCfg, true);
+                        if (dats.HostReportLinksDat.ContainsHosts(reportCfg))
                         {
                             // Declining here keeps the report copy, which has already been saved,
                             // but without its hosts.
                             if (DialogResult.Yes != CBMessageBox.AskYesQuestion("Would you like to copy the assigned comuters and devices to the new report?"))
                                 return;
-                            dats.HostReportLinksDat.CopyHosts(cfg2, cfg1, true);
+                            dats.HostReportLinksDat.CopyHosts(copyCfg, reportCfg, true);
                         }
                     }
                     else
                     {
-                        cfg1.GroupAssignmentsCfg.AddGroup(cfg.Id);
+                        reportCfg.GroupAssignmentsCfg.AddGroup(cfg.Id);
                         // Adding a group that is already assigned leaves the cfg clean, so nothing
                         // is saved.
-                        if (!cfg1.IsDirty)
+                        if (!reportCfg.IsDirty)
                             return;
-                        dats.ReportsDat.SetItem(cfg1, true);
+                        dats.ReportsDat.SetItem(reportCfg, true);
                     }
                 }
             }
@@ -530,21 +530,21 @@ namespace ServerManager.Lib.TreeNodes
         {
             if (cfg.Id == 0U)
                 throw new Exception(string.Format("The '{0}' node cannot be deleted.", Text));
-            HostTreeNode parent1 = Parent as HostTreeNode;
-            if (parent1 != null)
+            HostTreeNode hostTN = Parent as HostTreeNode;
+            if (hostTN != null)
             {
-                new DeleteObjectHelper(dats).DeleteLink(parent1.Cfg, ReportGroupCfg);
+                new DeleteObjectHelper(dats).DeleteLink(hostTN.Cfg, ReportGroupCfg);
             }
             else
             {
-                if (!(Parent is HostGroupTreeNode parent2))
+                if (!(Parent is HostGroupTreeNode hostGroupTN))
                 {
                     if (!(Parent is ReportGroupTreeNode))
                         return;
                     new DeleteObjectHelper(dats).DeleteGroup(ReportGroupCfg);
                     return;
                 }
-                new DeleteObjectHelper(dats).DeleteLink(parent2.HostGroupCfg, ReportGroupCfg);
+                new DeleteObjectHelper(dats).DeleteLink(hostGroupTN.HostGroupCfg, ReportGroupCfg);
             }
         }
 
@@ -558,12 +558,12 @@ namespace ServerManager.Lib.TreeNodes
             if (assignedReportTree.Count <= 0)
                 throw new Exception("Sorry there are no reports assigned to this group.");
             List<ReportCfg> cfgs = new List<ReportCfg>();
-            foreach (ReportCfg cfg1 in assignedReportTree)
+            foreach (ReportCfg reportCfg in assignedReportTree)
             {
-                ReportCfg cfg2 = new ReportCfg(dats, cfg1, false);
-                cfg2.EnableDisableCfg.Enabled = true;
-                cfg2.EnableDisableCfg.Disabled = false;
-                cfgs.Add(cfg2);
+                ReportCfg copyCfg = new ReportCfg(dats, reportCfg, false);
+                copyCfg.EnableDisableCfg.Enabled = true;
+                copyCfg.EnableDisableCfg.Disabled = false;
+                cfgs.Add(copyCfg);
             }
             dats.ReportsDat.SetItems(cfgs, true);
         }
@@ -577,11 +577,11 @@ namespace ServerManager.Lib.TreeNodes
             if (assignedReportTree.Count <= 0)
                 throw new Exception("Sorry there are no reports assigned to this group.");
             List<ReportCfg> cfgList = new List<ReportCfg>();
-            foreach (ReportCfg cfg1 in assignedReportTree)
+            foreach (ReportCfg reportCfg in assignedReportTree)
             {
-                ReportCfg cfg2 = new ReportCfg(dats, cfg1, false);
-                cfg2.EnableDisableCfg.Disabled = true;
-                cfgList.Add(cfg2);
+                ReportCfg copyCfg = new ReportCfg(dats, reportCfg, false);
+                copyCfg.EnableDisableCfg.Disabled = true;
+                cfgList.Add(copyCfg);
             }
             new EnableDisableCfgForm(dats, cfgList).ShowDialog(TreeView);
         }
@@ -596,10 +596,7 @@ namespace ServerManager.Lib.TreeNodes
             HostReportGroupLinksDat reportGroupLinksDat = new HostReportGroupLinksDat(cfg.Dats.HostReportGroupLinksDat);
             foreach (HostCfg host in selectHostsForm.Values)
             {
-                HostCfg hostCfg = host;
-                ReportGroupCfg reportGroupCfg = ReportGroupCfg;
-                int num = 0;
-                reportGroupLinksDat.AddItem(hostCfg, reportGroupCfg, num != 0);
+                reportGroupLinksDat.AddItem(host, ReportGroupCfg, false);
             }
             reportGroupLinksDat.Save();
             Expand();
