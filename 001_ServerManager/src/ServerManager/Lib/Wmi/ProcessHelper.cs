@@ -31,10 +31,10 @@ namespace ServerManager.Lib.Wmi
 		public static ServerManager.Lib.Wmi.Win32Process.Process GetProcess(ManagementScope ms, string fileName, string[] attributes, bool throwNotFoundException)
 		{
 			// An empty or null attribute list selects every property with "*".
-			string obj = (attributes == null || attributes.Length == 0) ? "*" : string.Join(",", attributes);
+			string properties = (attributes == null || attributes.Length == 0) ? "*" : string.Join(",", attributes);
 			// The path is escaped because backslashes and single quotes would otherwise break the
 			// quoted WQL string literal.
-			SelectQuery query = new SelectQuery(string.Format("Select {0} from Win32_Process where ExecutablePath='{1}'", obj, WmiHelper.Escape(fileName)));
+			SelectQuery query = new SelectQuery(string.Format("Select {0} from Win32_Process where ExecutablePath='{1}'", properties, WmiHelper.Escape(fileName)));
 			ManagementObjectSearcher searcher = new ManagementObjectSearcher(ms, query);
 			ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator();
 			// Only the first match is returned; if several running processes share the executable
@@ -108,22 +108,22 @@ namespace ServerManager.Lib.Wmi
 				// use the same folder path.
 				fileName = string.Format("\"{0}\\cscript.exe\" {1}", Environment.GetFolderPath(Environment.SpecialFolder.System), fileName);
 			}
-			string text = (!string.IsNullOrEmpty(args)) ? string.Format("{0} {1}", fileName, args) : fileName;
+			string commandLine = (!string.IsNullOrEmpty(args)) ? string.Format("{0} {1}", fileName, args) : fileName;
 			ObjectGetOptions options = new ObjectGetOptions();
 			ManagementPath path = new ManagementPath("Win32_Process");
 			ManagementClass managementClass = new ManagementClass(ms, path, options);
 			ManagementBaseObject methodParameters = managementClass.GetMethodParameters("Create");
-			methodParameters["CommandLine"] = text;
+			methodParameters["CommandLine"] = commandLine;
 			// Win32_Process.Create reports failure through ReturnValue instead of throwing, so a
 			// nonzero code is turned into an exception here.
-			uint num = (uint)managementClass.InvokeMethod("Create", methodParameters, null).Properties["ReturnValue"].Value;
-			if (num != 0u)
+			uint returnValue = (uint)managementClass.InvokeMethod("Create", methodParameters, null).Properties["ReturnValue"].Value;
+			if (returnValue != 0u)
 			{
 				throw new Exception(string.Format("Unable to execute '{0}' on {1}.  {2}", new object[]
 				{
-					text,
+					commandLine,
 					ms.Path.Server,
-					ProcessHelper.GetErrorMessage(num)
+					ProcessHelper.GetErrorMessage(returnValue)
 				}));
 			}
 		}

@@ -40,31 +40,31 @@ namespace ServerManager.Lib.Wmi
 
 		public void AddData(ManagementObject mo)
 		{
-			ulong num = (ulong)mo.Properties["PercentProcessorTime"].Value;
-			ulong num2 = (ulong)mo["TimeStamp_Sys100NS"];
+			ulong processorTime = (ulong)mo.Properties["PercentProcessorTime"].Value;
+			ulong timeStamp = (ulong)mo["TimeStamp_Sys100NS"];
 			// Both counters are in 100-nanosecond units, so their ratio is the share of one
 			// processor. For example, 5,000,000 busy units over 10,000,000 elapsed units gives 50.
 			// On machines with several processors the result can exceed 100.
-			decimal d = Convert.ToDecimal(num - this.percentProcessorTime);
-			decimal d2 = Convert.ToDecimal(num2 - this.timeStamp_Sys100NS);
-			this.iPercentProcessorTime = Convert.ToInt32(d / d2 * 100m);
+			decimal busy = Convert.ToDecimal(processorTime - this.percentProcessorTime);
+			decimal elapsed = Convert.ToDecimal(timeStamp - this.timeStamp_Sys100NS);
+			this.iPercentProcessorTime = Convert.ToInt32(busy / elapsed * 100m);
 		}
 
 		public int CompareTo(object obj)
 		{
 			ProcessItem processItem = obj as ProcessItem;
-			int num = 0;
+			int result = 0;
 			// The operands are reversed so a higher percentage sorts first; ties fall back to name
 			// and then process id.
-			num = processItem.iPercentProcessorTime - this.iPercentProcessorTime;
-			if (num != 0)
+			result = processItem.iPercentProcessorTime - this.iPercentProcessorTime;
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
-			num = string.Compare(this.name, processItem.name);
-			if (num != 0)
+			result = string.Compare(this.name, processItem.name);
+			if (result != 0)
 			{
-				return num;
+				return result;
 			}
 			// The uint subtraction wraps before the cast, so the sign still gives the right order
 			// for ids that differ by less than 2^31.

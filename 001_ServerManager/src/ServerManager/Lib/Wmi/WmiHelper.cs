@@ -211,13 +211,13 @@ namespace ServerManager.Lib.Wmi
 		public static ManagementBaseObject InvokeMethod(ManagementScope scope, ManagementClass mo, string name, ManagementBaseObject inParams)
 		{
 			ManagementBaseObject managementBaseObject = mo.InvokeMethod(name, inParams, null);
-			uint num = (uint)managementBaseObject.Properties[RETURNVALUE].Value;
-			if (num != 0u)
+			uint returnValue = (uint)managementBaseObject.Properties[RETURNVALUE].Value;
+			if (returnValue != 0u)
 			{
 				// The nonzero return code is treated as a Win32 error number to get readable
 				// message text.
-				string messageWithException = PInvokeHelper.GetMessageWithException((int)num);
-				throw new Exception(string.Format("Error: {0}  Message: {1}", num, messageWithException));
+				string messageWithException = PInvokeHelper.GetMessageWithException((int)returnValue);
+				throw new Exception(string.Format("Error: {0}  Message: {1}", returnValue, messageWithException));
 			}
 			return managementBaseObject;
 		}
