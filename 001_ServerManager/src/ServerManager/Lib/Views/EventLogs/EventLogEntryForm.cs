@@ -237,12 +237,12 @@ namespace ServerManager.Lib.Views.EventLogs
 				int i = lst.Items.IndexOf(itm) + step;
 				if (i >= 0 && i < lst.Items.Count)
 				{
-					MyListItem i2 = lst.Items[i] as MyListItem;
-					if (i2 != null)
+					MyListItem targetItem = lst.Items[i] as MyListItem;
+					if (targetItem != null)
 					{
 						lst.SelectedItems.Clear();
-						lst.SelectedItems.Add(i2);
-						lst.EnsureVisible(i2);
+						lst.SelectedItems.Add(targetItem);
+						lst.EnsureVisible(targetItem);
 					}
 				}
 			}
