@@ -117,31 +117,31 @@ namespace ServerManager.Lib.Schedules
     /// </summary>
     public void Convert(DaysOfWeek dayOfWeekExclusion)
     {
-      if (0x01 == ((byte)dayOfWeekExclusion & 0x01))
+      if (DaysOfWeek.Sunday == (dayOfWeekExclusion & DaysOfWeek.Sunday))
       {
         AddDayExclusion(DayOfWeek.Sunday);
       }
-      if (0x02 == ((byte)dayOfWeekExclusion & 0x02))
+      if (DaysOfWeek.Monday == (dayOfWeekExclusion & DaysOfWeek.Monday))
       {
         AddDayExclusion(DayOfWeek.Monday);
       }
-      if (0x04 == ((byte)dayOfWeekExclusion & 0x04))
+      if (DaysOfWeek.Tuesday == (dayOfWeekExclusion & DaysOfWeek.Tuesday))
       {
         AddDayExclusion(DayOfWeek.Tuesday);
       }
-      if (0x08 == ((byte)dayOfWeekExclusion & 0x08))
+      if (DaysOfWeek.Wednesday == (dayOfWeekExclusion & DaysOfWeek.Wednesday))
       {
         AddDayExclusion(DayOfWeek.Wednesday);
       }
-      if (0x10 == ((byte)dayOfWeekExclusion & 0x10))
+      if (DaysOfWeek.Thursday == (dayOfWeekExclusion & DaysOfWeek.Thursday))
       {
         AddDayExclusion(DayOfWeek.Thursday);
       }
-      if (0x20 == ((byte)dayOfWeekExclusion & 0x20))
+      if (DaysOfWeek.Friday == (dayOfWeekExclusion & DaysOfWeek.Friday))
       {
         AddDayExclusion(DayOfWeek.Friday);
       }
-      if (0x40 == ((byte)dayOfWeekExclusion & 0x40))
+      if (DaysOfWeek.Saturday == (dayOfWeekExclusion & DaysOfWeek.Saturday))
       {
         AddDayExclusion(DayOfWeek.Saturday);
       }

@@ -285,7 +285,7 @@ namespace ServerManager.Lib.Schedules
 					{
 						return true;
 					}
-					else if ((int)endDay == 0 && beginDay == DayOfWeek.Saturday)
+					else if (endDay == DayOfWeek.Sunday && beginDay == DayOfWeek.Saturday)
 					{
 						return true;
 					}
