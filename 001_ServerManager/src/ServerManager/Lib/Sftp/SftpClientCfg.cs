@@ -45,7 +45,7 @@ namespace ServerManager.Lib.Sftp
         public SftpClientCfg(BinaryReader br)
         {
             byte version = br.ReadByte();
-            if ((version == 0) || (version > 1)) { throw new Exception("SftpClientCfg: Invalid version"); }
+            if ((version == 0) || (version > VERSION_1)) { throw new Exception("SftpClientCfg: Invalid version"); }
 
             enabled = br.ReadBoolean();
             if (enabled)
