@@ -58,7 +58,7 @@ namespace ServerManager.Lib.Snmp
             // Only format version 1 is understood; a zero or higher version byte fails the whole
             // load rather than misreading the fields that follow.
             byte version = br.ReadByte();
-            if ((version == 0) || (version > 1)) { throw new Exception("SnmpClientCfg: Invalid version"); }
+            if ((version == 0) || (version > VERSION_1)) { throw new Exception("SnmpClientCfg: Invalid version"); }
 
             enabled = br.ReadBoolean();
             // The field order here must match SerializeOut exactly. A disabled entry stores
