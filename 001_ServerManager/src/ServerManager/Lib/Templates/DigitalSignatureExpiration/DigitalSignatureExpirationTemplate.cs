@@ -90,9 +90,9 @@ namespace ServerManager.Lib.Templates.DigitalSignatureExpiration
         private bool ignoreFileNotFoundErrors = false;
 
         /// <summary>
-        /// Starts at 30, the same as DEFAULT_DAYS, which SetDefaultValues also applies.
+        /// Starts at DEFAULT_DAYS, which SetDefaultValues also applies.
         /// </summary>
-        private ushort days = 30;
+        private ushort days = DEFAULT_DAYS;
 
         private ActionsCfg warningActionsCfg;
         private ActionsCfg criticalActionsCfg;

@@ -265,8 +265,8 @@ namespace ServerManager.Lib.Templates.ServerMonitors
             // The values are assigned through the properties, so every call marks the object
             // dirty.
             ErrorRateEnabled = false;
-            ErrorRateThresholdValue = 3;
-            ErrorRatePeriodValue = 5;
+            ErrorRateThresholdValue = DEFAULT_ERROR_RATE_THRESHOLD_VALUE;
+            ErrorRatePeriodValue = DEFAULT_ERROR_RATE_PERIOD_VALUE;
             ErrorRateUnits = ErrorRateUnits.Minutes;
         }
 

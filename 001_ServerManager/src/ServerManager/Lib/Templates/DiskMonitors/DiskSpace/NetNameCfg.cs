@@ -117,7 +117,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
         {
             byte version = br.ReadByte();
             // Only version 1 is accepted. Both 0 and anything above 1 throw.
-            if (version > 1 || version == 0)
+            if (version > VERSION_1 || version == 0)
             {
                 throw new Exception("NetNameCfg: Invalid version");
             }
@@ -169,7 +169,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
         public override void SerializeOut(BinaryWriter bw)
         {
             // Version byte first, matched by the check in the BinaryReader constructor.
-            bw.Write((byte)1);
+            bw.Write(VERSION_1);
             base.SerializeOut(bw);
             this.warningSizeCfg.SerializeOut(bw);
             this.criticalSizeCfg.SerializeOut(bw);
@@ -184,16 +184,16 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
             this.WarningSizeCfg = new SizeCfg();
             this.CriticalSizeCfg = new SizeCfg();
             this.WarningSizeCfg.MaxEnabled = true;
-            this.WarningSizeCfg.MaxThreshold = new decimal(20);
+            this.WarningSizeCfg.MaxThreshold = new decimal(DEFAULT_WARNING_MIN);
             this.WarningSizeCfg.MaxUnits = SizeThresholdUnits.Percent;
             this.WarningSizeCfg.DeltaEnabled = false;
-            this.WarningSizeCfg.DeltaThreshold = new decimal(100);
+            this.WarningSizeCfg.DeltaThreshold = new decimal(DEFAULT_WARNING_CHANGE_MIN);
             this.WarningSizeCfg.DeltaUnits = SizeThresholdUnits.MB;
             this.CriticalSizeCfg.MaxEnabled = true;
-            this.CriticalSizeCfg.MaxThreshold = new decimal(10);
+            this.CriticalSizeCfg.MaxThreshold = new decimal(DEFAULT_CRITICAL_MIN);
             this.CriticalSizeCfg.MaxUnits = SizeThresholdUnits.Percent;
             this.CriticalSizeCfg.DeltaEnabled = false;
-            this.CriticalSizeCfg.DeltaThreshold = new decimal(10);
+            this.CriticalSizeCfg.DeltaThreshold = new decimal(DEFAULT_CRITICAL_CHANGE_MIN);
             this.CriticalSizeCfg.DeltaUnits = SizeThresholdUnits.GB;
         }
 

@@ -57,7 +57,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.SnmpGet
       base(templateCfg, br)
     {
       byte version = br.ReadByte();
-      if ((version > 3) || (version == 0))
+      if ((version > VERSION_3) || (version == 0))
       {
         throw new Exception("SnmpGetTemplateCfg: Invalid version");
       }
@@ -68,7 +68,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.SnmpGet
 
       // The trigger flag exists only from version 2 on, so older data gets true, the same as the
       // default in SetDefaultValues.
-      if (version > 1)
+      if (version > VERSION_1)
       {
         trigger = br.ReadBoolean();
       }
@@ -85,7 +85,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.SnmpGet
 
       // Version 3 added the tick count for the time span value; older data falls back to a zero
       // span.
-      if (version > 2)
+      if (version > VERSION_2)
       {
         timeSpanValue = new TimeSpan(br.ReadInt64());
       }

@@ -54,7 +54,7 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor
       byte version = br.ReadByte();
       // Only format version 1 is accepted, so a stream written by a newer build fails here and is
       // not misread.
-      if ((version > VERSION_1) || (version < 1))
+      if ((version > VERSION_1) || (version < VERSION_1))
         throw new Exception("TextLogMonitorTemplateCfg: Invalid version");
 
       ushort count = br.ReadUInt16();
