@@ -230,7 +230,7 @@ namespace ServerManager.Lib.Views.EventLogs
                     // A version byte is written only when items follow, and the reader only reads
                     // it when the count is above zero. A null list is written as a count of 0 and
                     // comes back as null, not as an empty list.
-                    bw.Write((byte)5);
+                    bw.Write((byte)ELFVersion.Version_6);
                 }
                 foreach (MyListItem i in this.Items)
                 {
@@ -312,7 +312,7 @@ namespace ServerManager.Lib.Views.EventLogs
                 {
                     // A version byte is written only when items follow, and the reader expects it
                     // only when the count is above zero. A null list is written as a count of 0.
-                    bw.Write((byte)5);
+                    bw.Write((byte)ELFVersion.Version_6);
                 }
                 foreach (MyListItem i in this.Items)
                 {

@@ -84,7 +84,7 @@ namespace ServerManager.Lib.Views.Syslogs
                 // The reader expects this byte only when the count is non-zero. An empty list
                 // writes only the count.
                 if (Items.Count > 0)
-                    bw.Write((byte)0); // MyListItem constructor version byte version
+                    bw.Write((byte)ServerManager.Lib.LogRepository.FileSystem.SLFVersion.Version_1); // MyListItem constructor version byte version
                 foreach (MyListItem myListItem in Items)
                 {
                     myListItem.SerializeOut(bw);

@@ -83,7 +83,7 @@ namespace ServerManager.Lib.Views.Syslogs
                 // when the count is 0.
                 if (Items.Count > 0)
                 {
-                    bw.Write((byte)0); // MyListItem constructor version byte version
+                    bw.Write((byte)ServerManager.Lib.LogRepository.FileSystem.SLFVersion.Version_1); // MyListItem constructor version byte version
                 }
                 foreach (MyListItem myListItem in Items)
                 {
