@@ -12,7 +12,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
     public class NetNameCfg : BaseNetNameCfg
     {
         /// <summary>
-        /// SetDefaultValues repeats these numbers as literals rather than reading these constants.
+        /// SetDefaultValues applies these constants.
         /// Max is a minimum free space, so the warning (20%) sits above the critical (10%). Change
         /// is the reverse: warning 100 MB, critical 10 GB.
         /// </summary>
@@ -37,7 +37,7 @@ namespace ServerManager.Lib.Templates.DiskMonitors.DiskSpace
         private SizeCfg criticalSizeCfg;
 
         /// <summary>
-        /// The reader and SerializeOut both use the literal 1 rather than this constant.
+        /// The reader and SerializeOut both use this constant.
         /// </summary>
         private const byte VERSION_1 = 1;
 
