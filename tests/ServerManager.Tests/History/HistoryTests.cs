@@ -14,6 +14,7 @@ using ServerManager.Lib.Data.SqlServer;
 using ServerManager.Lib.IO;
 using System.Reflection;
 using ServerManager.Lib.History;
+using ServerManager.Lib.History.FileSystem;
 using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logging;
 using ServerManager.Lib.Monitors;
@@ -124,6 +125,18 @@ namespace ServerManager.Tests.History
       Assert.Empty(history.GetHistory());
     }
 
+    // A record cut short (the service stopped mid-write) costs only itself: the history before it still reads back.
+    private void CutRecordKeepsHistory()
+    {
+      var tcp = new TemplateCfg(dats) { Id = 10 };
+      TemplateFactory.CreateBaseCfg(TemplateTypes.Tcp, tcp);
+      var history = (HistoryFileSystem)HistoryFactory.Create(host, tcp, observer);
+      history.Append(Result(DateTime.Now, MonitorStates.Error, "port 80 closed"));
+      using (var fs = new FileStream(history.Location, FileMode.Append)) fs.Write(new byte[] { 1, 2, 3 }, 0, 3);
+      Assert.Equal("port 80 closed", history.GetHistory().Single().Message);
+      Assert.Equal("port 80 closed", history.GetHistory().Single().Message);
+    }
+
     // A collection monitor (disk space) keeps one row per share: each share's history is read back by its key.
     private void WriteReadCollection()
     {
@@ -177,6 +190,7 @@ namespace ServerManager.Tests.History
       dir = Path.Combine(Path.GetTempPath(), "history-" + Guid.NewGuid().ToString("N"));
       ((FileSystemDataProviderCfg)AddHistoryProvider(DataProviderTypes.FileSystem).BaseCfg).Path = dir;
       WriteReadAndTruncate();
+      CutRecordKeepsHistory();
       WriteReadCollection();
       AutoConfigFailuresOnly();
       LastYearIsThePreviousCalendarYear();

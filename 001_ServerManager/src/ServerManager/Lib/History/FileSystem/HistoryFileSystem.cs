@@ -189,10 +189,9 @@ namespace ServerManager.Lib.History.FileSystem
             }
             catch (Exception e)
             {
-                // Any read failure deletes the whole history file and returns the records read up
-                // to that point.
+                // A read failure (the file held elsewhere, or a record that does not parse) returns
+                // the records read up to that point and keeps the file.
                 Logger.Log(Priority.Critical, string.Format("Unable to read history file.  Error:  {0}  File: {1}", e.Message, fileName));
-                CBFile.Delete(fileName);
                 return results;
             }
 
@@ -240,7 +239,6 @@ namespace ServerManager.Lib.History.FileSystem
             catch (Exception e)
             {
                 Logger.Log(Priority.Critical, string.Format("Unable to read history file.  Error:  {0}  File: {1}", e.Message, fileName));
-                CBFile.Delete(fileName);
                 return results;
 
             }
@@ -277,7 +275,6 @@ namespace ServerManager.Lib.History.FileSystem
             catch (Exception e)
             {
                 Logger.Log(Priority.Critical, string.Format("Unable to read history file.  Error:  {0}  File: {1}", e.Message, fileName));
-                CBFile.Delete(fileName);
                 return results;
             }
 
@@ -308,7 +305,6 @@ namespace ServerManager.Lib.History.FileSystem
             catch (Exception e)
             {
                 Logger.Log(Priority.Critical, string.Format("Unable to read history file.  Error:  {0}  File: {1}", e.Message, fileName));
-                CBFile.Delete(fileName);
             }
 
             return br;
