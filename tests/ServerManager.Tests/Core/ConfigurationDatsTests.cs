@@ -8,6 +8,7 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.IO;
 using ServerManager.Lib.Ipc;
 using ServerManager.Lib.Schedules;
+using ServerManager.Lib.Sftp;
 using Xunit;
 using ServerManager.Tests.Service;
 
@@ -62,6 +63,23 @@ namespace ServerManager.Tests.Core
                 Assert.Equal(FrequencyTypes.Minutes, readSchedule.FrequencyType);
                 Assert.Equal(7, readSchedule.EveryXMinutes);
             }
+        }
+
+        // A host's SFTP logon (job 22) is saved with its password encrypted; an entry saved before that still reads.
+        [Fact]
+        public void SftpPassword_IsNotSavedAsPlainText_AndAnOlderEntryStillReads()
+        {
+            var ms = new MemoryStream();
+            new SftpClientCfg { Enabled = true, User = "ops", Pswd = "s3cret" }.SerializeOut(new BinaryWriter(ms));
+            Assert.DoesNotContain("s3cret", System.Text.Encoding.UTF8.GetString(ms.ToArray()));
+            ms.Position = 0;
+            Assert.Equal("s3cret", new SftpClientCfg(new BinaryReader(ms)).Pswd);
+
+            var old = new MemoryStream();
+            var bw = new BinaryWriter(old);
+            bw.Write((byte)1); bw.Write(true); bw.Write((ushort)22); bw.Write("ops"); bw.Write("s3cret");
+            old.Position = 0;
+            Assert.Equal("s3cret", new SftpClientCfg(new BinaryReader(old)).Pswd);
         }
 
         // The client's saved service connections (job 15): what one start saves the next reads.

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using ServerManager.Lib.Cfgs;
+using ServerManager.Lib.Cryptography;
 
 namespace ServerManager.Lib.Sftp
 {
@@ -19,6 +20,7 @@ namespace ServerManager.Lib.Sftp
         private string pswd;
 
         private const byte VERSION_1 = 1;
+        private const byte VERSION_2 = 2; // password encrypted
 
         #region Constructors
 
@@ -39,20 +41,21 @@ namespace ServerManager.Lib.Sftp
         }
 
         /// <summary>
-        /// Only format version 1 is accepted. Port, user and password are present only when the
-        /// entry is enabled; a disabled entry takes the defaults and stays not dirty.
+        /// Format versions 1 and 2 are accepted; version 1 holds the password as plain text, version 2
+        /// encrypted. Port, user and password are present only when the entry is enabled; a disabled
+        /// entry takes the defaults and stays not dirty.
         /// </summary>
         public SftpClientCfg(BinaryReader br)
         {
             byte version = br.ReadByte();
-            if ((version == 0) || (version > VERSION_1)) { throw new Exception("SftpClientCfg: Invalid version"); }
+            if ((version == 0) || (version > VERSION_2)) { throw new Exception("SftpClientCfg: Invalid version"); }
 
             enabled = br.ReadBoolean();
             if (enabled)
             {
                 port = br.ReadUInt16();
                 user = br.ReadString();
-                pswd = br.ReadString();
+                pswd = version > VERSION_1 ? CryptographyHelper.Decrypt(br.ReadString()) : br.ReadString();
             }
             else
             {
@@ -91,14 +94,14 @@ namespace ServerManager.Lib.Sftp
         /// </summary>
         public override void SerializeOut(BinaryWriter bw)
         {
-            bw.Write(VERSION_1);
+            bw.Write(VERSION_2);
 
             bw.Write(enabled);
             if (enabled)
             {
                 bw.Write(port);
                 bw.WriteString(user);
-                bw.WriteString(pswd);
+                bw.Write(CryptographyHelper.Encrypt(pswd));
             }
 
             isNew = false;
