@@ -71,8 +71,8 @@ namespace EvriVio
 
 
         /// <summary>
-        /// This grouping differs from ImageStyle: Alert ranks as Warning here while its row style
-        /// is critical.
+        /// Converts to the shared level so syslog and event-log entries can be filtered on one
+        /// scale.
         /// </summary>
         public static XPlatformShared.Level ToLevel(this Priority level)
         {
@@ -86,12 +86,12 @@ namespace EvriVio
 
                 case Priority.Warning:
                 case Priority.Notice:
-                case Priority.Alert:
                     return XPlatformShared.Level.Warning;
 
-                // Only Emergency and Critical reach Fatal; Error stays at Critical, the same level
-                // event-log errors get.
+                // Only Emergency, Alert and Critical reach Fatal; Error stays at Critical, the same
+                // level event-log errors get.
                 case Priority.Emergency:
+                case Priority.Alert:
                 case Priority.Critical:
                     return XPlatformShared.Level.Fatal;
 
