@@ -19,6 +19,7 @@ using ServerManager.Lib.Hosts;
 using ServerManager.Lib.Logs.EventLogs.Entries;
 using ServerManager.Lib.Monitors;
 using ServerManager.Lib.Monitors.LogMonitors.EventLog;
+using ServerManager.Lib.Monitors.LogMonitors.FileConsolidation;
 using ServerManager.Lib.Templates;
 using ServerManager.Lib.Templates.LogMonitors.EventLog;
 using MySql.Data.MySqlClient;
@@ -148,6 +149,21 @@ namespace ServerManager.Tests.Core
             Assert.Contains("web01 - CPU</h2><p>Error - ", conversation);
             Assert.Contains("<pre>Access denied</pre>", conversation);
             Assert.Contains("Content-Disposition: inline; filename=\"monitor_error.gif\"", conversation);
+        }
+
+        // A file consolidation alert in a plain-text message: the target's path and counts are filled.
+        [Fact]
+        public void FileConsolidation_PlainTextMessage_FillsTheTargetTags()
+        {
+            TemplateCfg template = new TemplateCfg(dats) { Name = "Consolidate" };
+            TemplateFactory.CreateBaseCfg(TemplateTypes.FileConsolidation, template);
+            FileConsolidationResult result = new FileConsolidationResult(DateTime.Now);
+            result.Target.Key = @"D:\archive";
+            result.Target.MonitorState = MonitorStates.OK;
+            result.Target.NumberOfFilesCopied = 3;
+            FileConsolidationActionData alert = new FileConsolidationActionData(new HostTemplateContainer(new HostCfg(dats, "web01"), template), result);
+
+            Assert.Equal(@"Copied 3 to D:\archive", alert.ReplaceTags("Copied {FILE_COUNT_COPIED} to {PATH}"));
         }
 
         [Fact]

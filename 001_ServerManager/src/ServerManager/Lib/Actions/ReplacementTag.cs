@@ -1730,8 +1730,8 @@ namespace ServerManager.Lib.Actions
 		}
 
 		/// <summary>
-		/// File consolidation action. The tags of the target result are filled only when
-		/// escapeForHtml is set; in plain text they stay as written.
+		/// File consolidation action: the tags of the target result are filled as well, in HTML and
+		/// in plain text.
 		/// </summary>
 		public static string ReplaceTags(FileConsolidationActionData ad, string buf, bool escapeForHtml)
 		{
@@ -1739,8 +1739,7 @@ namespace ServerManager.Lib.Actions
 
 			buf = ReplaceTags((MonitorActionData)ad, buf, escapeForHtml);
 
-			if(escapeForHtml)
-				buf = ReplaceTags(ad.Container.HostCfg, ad.Result.Target, buf, escapeForHtml);
+			buf = ReplaceTags(ad.Container.HostCfg, ad.Result.Target, buf, escapeForHtml);
 
 			return buf;
 		}
