@@ -258,6 +258,19 @@ namespace ServerManager.Tests.Logs
       Assert.Contains("disk ", text);
     }
 
+    // A stored log saved under a name made of its tags: the host\log name becomes one file name, not a folder.
+    [Theory]
+    [InlineData(true, "web01_Application.csv")]
+    [InlineData(false, "web01_Syslog.csv")]
+    public void StoredLogSavedUnderItsNameTagStaysInTheFolder(bool eventLog, string expected)
+    {
+      IRepositoryLog rep = eventLog ? (IRepositoryLog)EventLogRepositoryFactory.Create(dats, "web01", "Application")
+        : SyslogRepositoryFactory.Create(dats, "web01");
+      string file = FileExportFactory.Export(dats, Path.Combine(dir, "{NAME}.csv"), rep, false, null);
+
+      Assert.Equal(Path.Combine(dir, expected), file);
+    }
+
     // A backup's encrypted copy (job 47): extracted with its key into another folder, it opens as the .slf it was.
     [Theory]
     [InlineData(false)]

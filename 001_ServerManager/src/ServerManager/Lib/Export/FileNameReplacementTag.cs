@@ -34,8 +34,7 @@ namespace ServerManager.Lib.Export
 	/// <summary>
 	/// Lists the placeholder tags for generated file names and replaces them from an action's data,
 	/// a repository log, a file or a directory. Values put in by the tag replacement pass through
-	/// CBFile.ReplaceReservedCharacters, except the repository event log and syslog values, which
-	/// go in as given.
+	/// CBFile.ReplaceReservedCharacters.
 	/// </summary>
 	public class FileNameReplacementTag : IReplacementTag
 	{
@@ -237,7 +236,7 @@ namespace ServerManager.Lib.Export
 
         /// <summary>
         /// Replaces tags for a log read from the repository. Returns null when buf is null. Event
-        /// log and syslog values are inserted without ReplaceReservedCharacters. Text logs fall
+        /// log and syslog values pass through ReplaceReservedCharacters. Text logs fall
         /// through to the FileInfo overload, which fills in LOG, NAME and PATH from the log's file
         /// path.
         /// </summary>
@@ -250,11 +249,11 @@ namespace ServerManager.Lib.Export
 			{
                 if (buf.Contains(FileNameReplacementTag.LOG))
                 {
-					buf = buf.Replace(FileNameReplacementTag.LOG, ereplog.Log);
+					buf = buf.Replace(FileNameReplacementTag.LOG, CBFile.ReplaceReservedCharacters(ereplog.Log));
 				}
                 if (buf.Contains(NAME))
                 {
-					buf = buf.Replace(NAME, ereplog.FullName);
+					buf = buf.Replace(NAME, CBFile.ReplaceReservedCharacters(ereplog.FullName));
 				}
 			}
 			IRepositorySyslog srepLog = repLog as IRepositorySyslog;
@@ -266,7 +265,7 @@ namespace ServerManager.Lib.Export
                 }
 				if (buf.Contains(NAME))
 				{
-					buf = buf.Replace(NAME, srepLog.FullName);
+					buf = buf.Replace(NAME, CBFile.ReplaceReservedCharacters(srepLog.FullName));
 				}
             }
 			IRepositoryTextLog trepLog = repLog as IRepositoryTextLog;
