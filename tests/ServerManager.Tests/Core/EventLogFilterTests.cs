@@ -91,6 +91,20 @@ namespace ServerManager.Tests.Core
             }
         }
 
+        // A successful logon filter with only "Logon Summary" checked lets through the logons that table counts.
+        [Fact]
+        public void SuccessLogonFilter_WithTheLogonSummaryChecked_MatchesTheLogonsItCounts()
+        {
+            using (new ServiceDataFolder())
+            {
+                SuccessLogonFilterCfg filter = (SuccessLogonFilterCfg)new FilterCfg(new Dats(), FilterTypes.EventLogSuccessLogon, 0).BaseCfg;
+                filter.Types = SM.LogManager.Lib.Reports.SuccessLogonReportTypes.LOGON_SUMMARY;
+
+                Assert.True(filter.IsMatch(Entry("dc1", EventLogEntryType.SuccessAudit, "Security", 4624, "An account was successfully logged on.")));
+                Assert.False(filter.IsMatch(Entry("dc1", EventLogEntryType.SuccessAudit, "Security", 4634, "An account was logged off.")));
+            }
+        }
+
         [Fact]
         public void SimpleFilter_ConvertedToComplex_MatchesTheSameEntries()
         {

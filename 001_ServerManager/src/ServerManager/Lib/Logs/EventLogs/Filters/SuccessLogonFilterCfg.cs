@@ -298,24 +298,25 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
         const byte VERSION_1 = 1;
 
         /// <summary>
-        /// Each event id is enabled by its own bit in types. For example, types = 2u | 16777216u
-        /// matches only SecurityEntry672 and SecurityEntry4624 events. An id not listed here never
-        /// matches.
+        /// Each event id is enabled by its own bit in types, and also by the summary bit of the
+        /// report table that counts it (1u for 672 and 4768, 65536u for 528, 540 and 4624). For
+        /// example, types = 2u | 16777216u matches only SecurityEntry672 and SecurityEntry4624
+        /// events. An id not listed here never matches.
         /// </summary>
         private bool IsEventIdMatch(CBEventLogEntry entry)
         {
             switch (entry.EventId)
             {
                 case SecurityEntry672.EVENT_ID:
-                    if ((types & 2u) == 2u)
+                    if ((types & 2u) == 2u || (types & 1u) == 1u)
                         return true;
                     break;
                 case SecurityEntry4768.EVENT_ID:
-                    if ((types & 4u) == 4u)
+                    if ((types & 4u) == 4u || (types & 1u) == 1u)
                         return true;
                     break;
                 case SecurityEntry528.EVENT_ID:
-                    if ((types & 131072u) == 131072u)
+                    if ((types & 131072u) == 131072u || (types & 65536u) == 65536u)
                         return true;
                     break;
                 case SecurityEntry538.EVENT_ID:
@@ -323,7 +324,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
                         return true;
                     break;
                 case SecurityEntry540.EVENT_ID:
-                    if ((types & 524288u) == 524288u)
+                    if ((types & 524288u) == 524288u || (types & 65536u) == 65536u)
                         return true;
                     break;
                 case SecurityEntry551.EVENT_ID:
@@ -331,7 +332,7 @@ namespace ServerManager.Lib.Logs.EventLogs.Filters
                         return true;
                     break;
                 case SecurityEntry4624.EVENT_ID:
-                    if ((types & 16777216u) == 16777216u)
+                    if ((types & 16777216u) == 16777216u || (types & 65536u) == 65536u)
                         return true;
                     break;
                 case SecurityEntry4634.EVENT_ID:
