@@ -238,7 +238,8 @@ namespace ServerManager.Tests.History
       {
         var local = new Dats();
         var saved = local.DataProvidersDat;
-        ((FileSystemDataProviderCfg)Add(local, DataProviderTypes.FileSystem, DataProviderRoles.History).BaseCfg).Path = dir;
+        var fs = (FileSystemDataProviderCfg)Add(local, DataProviderTypes.FileSystem, DataProviderRoles.History).BaseCfg;
+        fs.Path = dir; fs.Unicode = true;
         var my = (MySQLDataProviderCfg)Add(local, DataProviderTypes.MySQL, DataProviderRoles.LogRepository).BaseCfg;
         my.Host = "db1:3307"; my.User = "sm"; my.Pswd = "s3cret"; my.CommandTimeout = 60;
         var sql = (SqlServerDataProviderCfg)Add(local, DataProviderTypes.SqlServer, DataProviderRoles.ArchiveLogRepository).BaseCfg;

@@ -40,6 +40,7 @@ namespace ServerManager.Lib.Data.FileSystem
 		private bool unicode;
 
 		private const byte VERSION_1 = 1;
+		private const byte VERSION_2 = 2;
 		#endregion Fields
 
 		#region CTor (3)
@@ -73,13 +74,15 @@ namespace ServerManager.Lib.Data.FileSystem
 			:
 			base(dataProviderCfg, br)
 		{
-			// The binary form after the base data is a version byte, then the path. This must stay
-			// in step with SerializeOut.
+			// The binary form after the base data is a version byte, then the path, then (from
+			// version 2) the encoding flag. This must stay in step with SerializeOut.
 			byte major = br.ReadByte();
-			if (major > VERSION_1 || major == 0)
+			if (major > VERSION_2 || major == 0)
 				throw new Exception("FileSystemDataProviderCfg: Invalid version");
 
 			path = br.ReadString();
+			if (major >= VERSION_2)
+				unicode = br.ReadBoolean();
 		}
 
 		/// <summary>
@@ -215,8 +218,9 @@ namespace ServerManager.Lib.Data.FileSystem
 		{
 			base.SerializeOut(bw);
 
-			bw.Write(VERSION_1);
+			bw.Write(VERSION_2);
 			bw.Write(path);
+			bw.Write(unicode);
 
 			isDirty = false;
 			isNew = false;
