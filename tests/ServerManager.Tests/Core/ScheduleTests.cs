@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ServerManager.Lib.Dat;
+using ServerManager.Lib.Groups;
 using ServerManager.Lib.Schedules;
 using ServerManager.Lib.Templates;
 using ServerManager.Tests.Service;
@@ -133,6 +134,26 @@ namespace ServerManager.Tests.Core
                 Assert.Equal(ScheduleTypes.Range, dats.SchedulesDat.GetItem("Every 12 hours (Range)").Type);
                 Assert.Equal(ScheduleTypes.Fixed, dats.SchedulesDat.GetItem("Every 12 hours").Type);
                 ScheduleHelper.Reschedule(DateTime.Now, dats);
+            }
+        }
+
+        // A schedule group's tree (listed when the group is deleted) holds the schedules of its
+        // grandchild groups too.
+        [Fact]
+        public void ScheduleGroupTree_HoldsSchedulesOfNestedGroups()
+        {
+            using (new ServiceDataFolder())
+            {
+                Dats dats = new Dats();
+                ScheduleGroupCfg top = new ScheduleGroupCfg(dats, "Top"), grandchild = top;
+                dats.ScheduleGroupsDat.AddItem(top, false);
+                for (int i = 0; i < 2; i++)
+                    dats.ScheduleGroupsDat.AddItem(grandchild = new ScheduleGroupCfg(dats, "Sub", grandchild), false);
+                ScheduleCfg schedule = new ScheduleCfg(dats) { Name = "Nested" };
+                schedule.GroupAssignmentsCfg.MoveGroup(grandchild.Id);
+                dats.SchedulesDat.SetItem(schedule, false);
+
+                Assert.Equal(new[] { "Nested" }, top.GetAssignedScheduleTree().Select(c => c.Name));
             }
         }
     }

@@ -23,8 +23,7 @@ namespace ServerManager.Lib.Groups
         public override List<BaseGroupCfg> Children { get { return dats.ActionGroupsDat.GetChildren(this.id); } }
 
         /// <summary>
-        /// Collects actions in this group and in its immediate child groups, each once. Groups
-        /// deeper than one level are not visited.
+        /// Collects actions in this group and in all of its child groups, at any depth, each once.
         /// </summary>
         public List<ActionCfg> GetAssignedActionTree()
         {
@@ -39,6 +38,7 @@ namespace ServerManager.Lib.Groups
             {
                 if (!results.Contains(actionCfg)) { results.Add(actionCfg); }
             }
+            foreach (ActionGroupCfg childGroupCfg in actionGroupCfg.Children) { RecurseActionGroups(childGroupCfg, results); }
         }
     }
 }

@@ -21,15 +21,14 @@ namespace ServerManager.Lib.Groups
         public override List<BaseGroupCfg> Children { get { return dats.AutoConfigGroupsDat.GetChildren(this.id); } }
 
         /// <summary>
-        /// Collects the AutoConfigCfgs in this group and in its immediate child groups, each once. Groups
-        /// deeper than one level are not visited.
+        /// Collects the AutoConfigCfgs in this group and in all of its child groups, at any depth, each once.
         /// </summary>
         public List<AutoConfigCfg> GetAssignedAutoConfigTree()
         {
             List<AutoConfigCfg> results = dats.AutoConfigsDat.GetItems(this);
             foreach (AutoConfigGroupCfg groupCfg in this.Children)
             {
-                foreach (AutoConfigCfg cfg in dats.AutoConfigsDat.GetItems(groupCfg))
+                foreach (AutoConfigCfg cfg in groupCfg.GetAssignedAutoConfigTree())
                 {
                     if (!results.Contains(cfg)) { results.Add(cfg); }
                 }

@@ -21,15 +21,14 @@ namespace ServerManager.Lib.Groups
         public override List<BaseGroupCfg> Children { get { return dats.FilterGroupsDat.GetChildren(this.id); } }
 
         /// <summary>
-        /// Collects the FilterCfgs in this group and in its immediate child groups, each once. Groups
-        /// deeper than one level are not visited.
+        /// Collects the FilterCfgs in this group and in all of its child groups, at any depth, each once.
         /// </summary>
         public List<FilterCfg> GetAssignedFilterTree()
         {
             List<FilterCfg> results = dats.FiltersDat.GetItems(this);
             foreach (FilterGroupCfg groupCfg in this.Children)
             {
-                foreach (FilterCfg cfg in dats.FiltersDat.GetItems(groupCfg))
+                foreach (FilterCfg cfg in groupCfg.GetAssignedFilterTree())
                 {
                     if (!results.Contains(cfg)) { results.Add(cfg); }
                 }
@@ -38,8 +37,8 @@ namespace ServerManager.Lib.Groups
         }
 
         /// <summary>
-        /// Saves the filters of this group and its immediate child groups to an export file the
-        /// user picks.
+        /// Saves the filters of this group and of all its child groups to an export file the user
+        /// picks.
         /// </summary>
         public void Export()
         {

@@ -22,15 +22,14 @@ namespace ServerManager.Lib.Groups
         public override List<BaseGroupCfg> Children { get { return dats.ReportGroupsDat.GetChildren(this.id); } }
 
         /// <summary>
-        /// Collects the ReportCfgs in this group and in its immediate child groups, each once. Groups
-        /// deeper than one level are not visited.
+        /// Collects the ReportCfgs in this group and in all of its child groups, at any depth, each once.
         /// </summary>
         public List<ReportCfg> GetAssignedReportTree()
         {
             List<ReportCfg> results = dats.ReportsDat.GetItems(this);
             foreach (ReportGroupCfg groupCfg in this.Children)
             {
-                foreach (ReportCfg cfg in dats.ReportsDat.GetItems(groupCfg))
+                foreach (ReportCfg cfg in groupCfg.GetAssignedReportTree())
                 {
                     if (!results.Contains(cfg)) { results.Add(cfg); }
                 }

@@ -22,8 +22,7 @@ namespace ServerManager.Lib.Groups {
 		public override List<BaseGroupCfg> Children { get { return dats.ScheduleGroupsDat.GetChildren(this.id); } }
 
       /// <summary>
-      /// Collects schedules in this group and in its immediate child groups, each once. Groups
-      /// deeper than one level are not visited.
+      /// Collects schedules in this group and in all of its child groups, at any depth, each once.
       /// </summary>
       public List<ScheduleCfg> GetAssignedScheduleTree()
       {
@@ -38,6 +37,7 @@ namespace ServerManager.Lib.Groups {
          {
             if (!results.Contains(scheduleCfg)) { results.Add(scheduleCfg); }
          }
+         foreach (ScheduleGroupCfg childGroupCfg in scheduleGroupCfg.Children) { RecurseScheduleGroups(childGroupCfg, results); }
       }
 	}
 }

@@ -28,15 +28,14 @@ namespace ServerManager.Lib.Groups
         public override List<BaseGroupCfg> Children { get { return dats.TemplateGroupsDat.GetChildren(this.id); } }
 
         /// <summary>
-        /// Collects the TemplateCfgs in this group and in its immediate child groups, each once. Groups
-        /// deeper than one level are not visited.
+        /// Collects the TemplateCfgs in this group and in all of its child groups, at any depth, each once.
         /// </summary>
         public List<TemplateCfg> GetAssignedTemplateTree()
         {
             List<TemplateCfg> results = dats.TemplatesDat.GetItems(this);
             foreach (TemplateGroupCfg groupCfg in this.Children)
             {
-                foreach (TemplateCfg cfg in dats.TemplatesDat.GetItems(groupCfg))
+                foreach (TemplateCfg cfg in groupCfg.GetAssignedTemplateTree())
                 {
                     if (!results.Contains(cfg)) { results.Add(cfg); }
                 }
