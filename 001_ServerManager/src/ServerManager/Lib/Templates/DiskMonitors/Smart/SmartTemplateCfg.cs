@@ -36,8 +36,8 @@ namespace ServerManager.Lib.Templates.DiskMonitors.Smart
     }
 
     /// <summary>
-    /// The base fields are read first, then this class's version byte; SerializeOut writes its
-    /// version byte before the base fields, so the two orders differ.
+    /// The base constructor reads nothing: this class's version byte is read first, then the base
+    /// fields through SerializeIn, the order SerializeOut writes them in.
     /// </summary>
     public NetNameCfg(Dats dats, BinaryReader br)
       : base(dats, br)
