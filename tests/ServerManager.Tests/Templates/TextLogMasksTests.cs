@@ -65,6 +65,23 @@ namespace ServerManager.Tests.Templates
             }
         }
 
+        // A mask's copy (what the template editors work on) has its own entry pattern: an edit of
+        // the copy, then discarded, leaves the original as it was.
+        [Fact]
+        public void AMaskCopysEntryPatternEditLeavesTheOriginal()
+        {
+            using (TempDats t = new TempDats())
+            {
+                MaskCfg monitor = new MaskCfg(t.Dats, "app.log");
+                var consolidation = new ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation.MaskCfg(t.Dats, "app.log");
+                new MaskCfg(monitor).EntryPatternCfg.Delimiter = "^BEGIN";
+                new ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation.MaskCfg(consolidation).EntryPatternCfg.Delimiter = "^BEGIN";
+
+                Assert.NotEqual("^BEGIN", monitor.EntryPatternCfg.Delimiter);
+                Assert.NotEqual("^BEGIN", consolidation.EntryPatternCfg.Delimiter);
+            }
+        }
+
         // The mask box's Test on a typed file of this machine, as the editor stores it (\\host\/path), finds it.
         [Fact]
         public void ATypedFileIsFoundByTheMaskBoxTest()

@@ -67,9 +67,8 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Consolidation
 		public MaskCfg(MaskCfg cfg)
 			: base(cfg)
 		{
-			// Entry pattern is shared with the source, not cloned, so edits through either
-			// instance affect both.
-			entryPatternCfg = cfg.entryPatternCfg;
+			// The entry pattern is cloned, so edits through the copy leave the source as it was.
+			entryPatternCfg = new EntryPatternCfg(dats, cfg.entryPatternCfg);
 			readMethod = cfg.readMethod;
 			useLogicalFileName = cfg.useLogicalFileName;
 			logicalFileName = cfg.logicalFileName;

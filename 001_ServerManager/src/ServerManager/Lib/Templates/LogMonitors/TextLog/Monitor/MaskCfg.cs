@@ -38,9 +38,9 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.Monitor
 		public MaskCfg(MaskCfg cfg)
 			: base(cfg)
 		{
-			// The entry pattern is shared by reference with the source. The assignments, however,
-			// are copied one by one, so editing them does not affect the original.
-			this.entryPatternCfg = cfg.entryPatternCfg;
+			// The entry pattern and the assignments are copied, so editing them does not affect
+			// the original.
+			this.entryPatternCfg = new EntryPatternCfg(this.dats, cfg.entryPatternCfg);
 			this.readMethod = cfg.readMethod;
 			this.useLogicalFileName = cfg.useLogicalFileName;
 			this.logicalFileName = cfg.logicalFileName;
