@@ -120,14 +120,15 @@ namespace ServerManager.Lib.Templates.LogMonitors.TextLog.IdleFile
         }
 
         /// <summary>
-        /// For SFTP, when nothing matches, the key itself is returned. GetResultItem then looks up
-        /// that path and reports or ignores the missing file.
+        /// For SFTP the mask is matched on the remote host through the SFTP client, as
+        /// BaseMaskCfg does. When nothing matches, the key itself is returned. GetResultItem then
+        /// looks up that path and reports or ignores the missing file.
         /// </summary>
-        public List<String> GetMatchingFiles( Net.Sftp.SftpClient sftpClient, Boolean ignoreFileNotFoundErrors )
+        public List<String> GetMatchingFiles( Renci.SshNet.SftpClient sftpClient, Boolean ignoreFileNotFoundErrors )
         {
             List<String> files = new List<String>();
 
-            files.AddRange( PathPatternFileFinder.GetMatchingFiles( this.Key ) );
+            files.AddRange( BaseMaskCfg.GetMatchingFiles( sftpClient, this.Key, ignoreFileNotFoundErrors ) );
 
             if( files.Count == 0 )
             {
