@@ -57,6 +57,22 @@ namespace ServerManager.Tests.Client
                 Assert.IsType<ServerMonitorDocumentViewCtrl>(view);
         }
 
+        // Job 34: an update speed outside the real-time tab's 1-1000 seconds leaves the polling interval as it was.
+        [Theory]
+        [InlineData(typeof(ServerManager.Lib.Monitors.ServerMonitors.ProcessResources.ProcessResourcesDocumentViewCtrl))]
+        [InlineData(typeof(ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter.PerformanceCounterDocumentViewCtrl))]
+        public void RealTimeInterval_OutsideItsRangeIsIgnored(Type viewType)
+        {
+            using (var view = (Control)Activator.CreateInstance(viewType))
+            {
+                FieldInfo ticks = viewType.GetField("intervalTicks", BindingFlags.NonPublic | BindingFlags.Instance);
+                object before = ticks.GetValue(view);
+                ((TextBox)viewType.GetField("txtRtInterval", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view)).Text = "1001";
+                viewType.GetMethod("RealTimeIntervalChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+                Assert.Equal(before, ticks.GetValue(view));
+            }
+        }
+
         // Job 35: the dashboard's Running Monitors, grouped by host only, stay grouped after the client closes
         // the list (which saves its layout) and opens it again (which reads the layout back).
         [Fact]

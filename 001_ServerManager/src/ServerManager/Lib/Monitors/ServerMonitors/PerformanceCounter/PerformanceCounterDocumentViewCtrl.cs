@@ -183,9 +183,9 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.PerformanceCounter
             try
             {
                 int seconds;
-                // Text that does not parse as an integer is ignored, and the current interval
-                // stays.
-                if (int.TryParse(txtRtInterval.Text.Trim(), out seconds))
+                // Text that does not parse as an integer, or a number outside 1-1000
+                // (lblRtSeconds), is ignored, and the current interval stays.
+                if (int.TryParse(txtRtInterval.Text.Trim(), out seconds) && (seconds > 0) && (seconds <= 1000))
                 {
                     intervalTicks = seconds * TimeSpan.TicksPerSecond;
                     perfChart.Interval = seconds * 1000;

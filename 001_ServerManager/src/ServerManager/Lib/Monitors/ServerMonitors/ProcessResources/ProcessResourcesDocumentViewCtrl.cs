@@ -316,9 +316,10 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.ProcessResources
 			{
 				// Validate the entered number.
 				int interval;
-				// Text that does not parse leaves the interval and the charts unchanged. The sleep
-				// in Run gets the interval in ticks, every chart in milliseconds (5 becomes 5000).
-				if (int.TryParse(txtRtInterval.Text.Trim(), out interval)) 
+				// Text that does not parse, or a number outside 1-1000 (lblRtSeconds), leaves the
+				// interval and the charts unchanged. The sleep in Run gets the interval in ticks,
+				// every chart in milliseconds (5 becomes 5000).
+				if (int.TryParse(txtRtInterval.Text.Trim(), out interval) && (interval > 0) && (interval <= 1000))
 				{
 					intervalTicks = interval * TimeSpan.TicksPerSecond;
 					perfChartCpu.Interval = interval * 1000;
