@@ -78,6 +78,7 @@ namespace ServerManager.Tests.Templates
 
             BaseResult read = TemplateFactory.CreateResult(result.Type, new BinaryReader(new MemoryStream(written)));
 
+            Assert.IsType(resultClass, read);
             Assert.Equal(result.Type, read.Type);
             MemoryStream again = new MemoryStream();
             read.SerializeOut(new BinaryWriter(again));

@@ -5,8 +5,8 @@ using ServerManager.Lib.Monitors.ServerMonitors.Registry;
 namespace ServerManager.Lib.Monitors.ServerMonitors.SnmpGet
 {
 	/// <summary>
-	/// An SNMP get result: the value read, kept as text. It is stored as the registry result is
-	/// (whose type is already SnmpGet), so both share the SNMP get history layout.
+	/// An SNMP get result: the value read, kept as text. It is stored as the registry result is,
+	/// so both share one history layout; only its type tells them apart.
 	/// </summary>
 	public class SnmpGetResult : RegistryResult
 	{
@@ -21,6 +21,11 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.SnmpGet
 		public override MonitorResult CreateCopy()
 		{
 			return new SnmpGetResult(this);
+		}
+
+		public override ResultTypes Type
+		{
+			get { return ResultTypes.SnmpGet; }
 		}
 	}
 }

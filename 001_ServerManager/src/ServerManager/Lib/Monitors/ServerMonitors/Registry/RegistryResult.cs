@@ -59,7 +59,7 @@ namespace ServerManager.Lib.Monitors.ServerMonitors.Registry
 		{
 			get
 			{ 
-				return ResultTypes.SnmpGet; 
+				return ResultTypes.Registry; 
 			}
 		}
 
