@@ -125,7 +125,8 @@ namespace ServerManager.Tests.History
       Assert.Empty(history.GetHistory());
     }
 
-    // A record cut short (the service stopped mid-write) costs only itself: the history before it still reads back.
+    // A record cut short (the service stopped mid-write) costs only itself: the history before it and the records
+    // appended after it read back.
     private void CutRecordKeepsHistory()
     {
       var tcp = new TemplateCfg(dats) { Id = 10 };
@@ -135,6 +136,8 @@ namespace ServerManager.Tests.History
       using (var fs = new FileStream(history.Location, FileMode.Append)) fs.Write(new byte[] { 1, 2, 3 }, 0, 3);
       Assert.Equal("port 80 closed", history.GetHistory().Single().Message);
       Assert.Equal("port 80 closed", history.GetHistory().Single().Message);
+      history.Append(Result(DateTime.Now, MonitorStates.OK, "port 80 open"));
+      Assert.Equal(new[] { "port 80 closed", "port 80 open" }, history.GetHistory().Select(r => r.Message));
     }
 
     // A collection monitor (disk space) keeps one row per share: each share's history is read back by its key.

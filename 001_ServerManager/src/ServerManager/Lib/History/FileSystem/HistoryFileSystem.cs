@@ -176,6 +176,7 @@ namespace ServerManager.Lib.History.FileSystem
             if (!File.Exists(fileName))
                 return results;
 
+            long end = -1;
             try
             {
                 using (FileStream fs = CBFile.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.None))
@@ -183,15 +184,17 @@ namespace ServerManager.Lib.History.FileSystem
                     BinaryReader br = new BinaryReader(fs, dataProviderCfg.Unicode ? System.Text.Encoding.Unicode : System.Text.Encoding.UTF8);
                     // The file has no header or count: records are read back to back until the end
                     // of the stream.
-                    while (fs.Position < fs.Length)
+                    while ((end = fs.Position) < fs.Length)
                         results.Add(this.ReadResult(br));
                 }
             }
             catch (Exception e)
             {
-                // A read failure (the file held elsewhere, or a record that does not parse) returns
-                // the records read up to that point and keeps the file.
+                // A read failure returns the records read up to that point. A file held elsewhere
+                // is kept as it is; a record that does not parse is cut off with the rest of the
+                // file behind it, so the records read and the ones appended later stay readable.
                 Logger.Log(Priority.Critical, string.Format("Unable to read history file.  Error:  {0}  File: {1}", e.Message, fileName));
+                CutUnreadableTail(end);
                 return results;
             }
 
@@ -214,12 +217,13 @@ namespace ServerManager.Lib.History.FileSystem
             if (!File.Exists(fileName))
                 return results;
 
+            long end = -1;
             try
             {
                 using (FileStream fs = CBFile.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
                     BinaryReader br = new BinaryReader(fs, dataProviderCfg.Unicode ? System.Text.Encoding.Unicode : System.Text.Encoding.UTF8);
-                    while (fs.Position < fs.Length)
+                    while ((end = fs.Position) < fs.Length)
                     {
                         BaseResult result = this.ReadResult(br);
                         // Info rows hidden: a monitor's (or report's) OK results, an auto configurator's
@@ -239,6 +243,7 @@ namespace ServerManager.Lib.History.FileSystem
             catch (Exception e)
             {
                 Logger.Log(Priority.Critical, string.Format("Unable to read history file.  Error:  {0}  File: {1}", e.Message, fileName));
+                CutUnreadableTail(end);
                 return results;
 
             }
@@ -258,12 +263,13 @@ namespace ServerManager.Lib.History.FileSystem
             if (!File.Exists(fileName))
                 return results;
 
+            long end = -1;
             try
             {
                 using (FileStream fs = CBFile.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
                     BinaryReader br = new BinaryReader(fs, dataProviderCfg.Unicode ? System.Text.Encoding.Unicode : System.Text.Encoding.UTF8);
-                    while (fs.Position < fs.Length)
+                    while ((end = fs.Position) < fs.Length)
                     {
                         BaseResult br2 = this.ReadResult(br);
                         // Filters on StartTime only.
@@ -275,11 +281,31 @@ namespace ServerManager.Lib.History.FileSystem
             catch (Exception e)
             {
                 Logger.Log(Priority.Critical, string.Format("Unable to read history file.  Error:  {0}  File: {1}", e.Message, fileName));
+                CutUnreadableTail(end);
                 return results;
             }
 
 
             return results;
+        }
+
+        /// <summary>
+        /// Cuts the file at end, the start of the record that did not parse. -1 (the file could not
+        /// be opened) leaves it as it is, as does a file that cannot be opened for writing now; the
+        /// next read tries again.
+        /// </summary>
+        private void CutUnreadableTail(long end)
+        {
+            if (end < 0)
+                return;
+            try
+            {
+                using (FileStream fs = CBFile.Open(fileName, FileMode.Open, FileAccess.Write, FileShare.None))
+                    fs.SetLength(end);
+            }
+            catch (Exception)
+            {
+            }
         }
 
         /// <summary>
@@ -292,19 +318,21 @@ namespace ServerManager.Lib.History.FileSystem
             if (!File.Exists(fileName))
                 return br;
 
+            long end = -1;
             try
             {
                 using (FileStream fs = CBFile.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.None))
                 {
                     BinaryReader reader = new BinaryReader(fs, dataProviderCfg.Unicode ? System.Text.Encoding.Unicode : System.Text.Encoding.UTF8);
                     // An empty file gives null.
-                    if (fs.Position < fs.Length)
+                    if ((end = fs.Position) < fs.Length)
                         return this.ReadResult(reader);
                 }
             }
             catch (Exception e)
             {
                 Logger.Log(Priority.Critical, string.Format("Unable to read history file.  Error:  {0}  File: {1}", e.Message, fileName));
+                CutUnreadableTail(end);
             }
 
             return br;
