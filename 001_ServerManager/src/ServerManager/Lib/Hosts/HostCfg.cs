@@ -557,8 +557,9 @@ namespace ServerManager.Lib.Hosts
       // which optional blocks follow.
       bw.Write(VERSION_5);
 
-      // User and password are written encrypted and everything else in plain form. The reading
-      // constructor decrypts the same two fields in the same order.
+      // User and password are written encrypted (as the SNMP and SFTP entries write their own
+      // secrets) and everything else here in plain form. The reading constructor decrypts the same
+      // two fields in the same order.
       bw.Write(CryptographyHelper.Encrypt(user));
       bw.Write(CryptographyHelper.Encrypt(pswd));
 
