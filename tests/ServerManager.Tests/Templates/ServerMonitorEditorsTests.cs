@@ -80,5 +80,24 @@ namespace ServerManager.Tests.Templates
                 Assert.Equal("notepad.exe", ((ServerManager.Lib.Templates.ServerMonitors.ProcessResources.ProcessResourcesTemplateCfg)tc.BaseCfg).FileName);
             }
         }
+
+        // Picking STARTTLS in the Email editor gives the template the submission port 587 (it got 465, the SSL/TLS port).
+        [Fact]
+        public void EmailStartTlsPicksPort587()
+        {
+            using (TempDats t = new TempDats())
+            using (TemplateCfgCtrl editor = new TemplateCfgCtrl())
+            {
+                TemplateCfg tc = t.AddTemplate(null, TemplateTypes.Email);
+                editor.Initialize(t.Dats);
+                editor.Values = new System.Collections.Generic.List<TemplateCfg> { tc };
+
+                ComboBox security = editor.Controls.Find("cbxSecurityType", true).OfType<ComboBox>().Single();
+                security.SelectedIndex = 1;
+                Assert.Equal(465, ((ServerManager.Lib.Templates.ServerMonitors.Email.EmailTemplateCfg)tc.BaseCfg).Port);
+                security.SelectedIndex = 2;
+                Assert.Equal(587, ((ServerManager.Lib.Templates.ServerMonitors.Email.EmailTemplateCfg)tc.BaseCfg).Port);
+            }
+        }
     }
 }

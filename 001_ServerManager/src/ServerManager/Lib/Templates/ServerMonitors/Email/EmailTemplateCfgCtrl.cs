@@ -178,7 +178,7 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Email
 
                 // Setting txtPort.Text fires txtPort_TextChanged, which writes the new port into
                 // every cfg. Picking a security type therefore overrides any per-template port:
-                // None gives 25, SSL/TLS and STARTTLS give 465.
+                // None gives 25, SSL/TLS gives 465 and STARTTLS gives 587.
                 switch (securityType)
                 {
                     case SecurityTypes.None:
@@ -186,8 +186,11 @@ namespace ServerManager.Lib.Templates.ServerMonitors.Email
                         break;
                      
                     case SecurityTypes.SSL:
-                    case SecurityTypes.TLS:
                         this.txtPort.Text = "465";
+                        break;
+
+                    case SecurityTypes.TLS:
+                        this.txtPort.Text = "587";
                         break;
                 }
             }
