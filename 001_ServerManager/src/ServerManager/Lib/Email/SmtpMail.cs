@@ -900,12 +900,12 @@ namespace ServerManager.Lib.Email
 		public SmtpMail() {
 			try
 			{
-				// If the lookup throws, domain keeps its "localhost" default.
-				this.domain = DnsHelper.GetFQDN();
-
 				this.mixedFileAttachments = new List<FileAttachment>();
 				this.relatedFileAttachments = new List<FileAttachment>();
 				this.mimeBoundary = new MimeBoundary();
+
+				// If the lookup throws, domain keeps its "localhost" default.
+				this.domain = DnsHelper.GetFQDN();
 			}
 			catch(Exception)
 			{
