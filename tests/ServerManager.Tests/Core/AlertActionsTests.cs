@@ -116,6 +116,25 @@ namespace ServerManager.Tests.Core
             Assert.Contains("Details: Disk C: is full", conversation);
         }
 
+        // A mail whose only body is a text attachment sends that text over the plain socket (the
+        // placeholder "This is a multi-part message in MIME format" went out in its place).
+        [Fact]
+        public async Task SmtpMail_TextAttachmentOnly_IsTheBody()
+        {
+            int port;
+            Task<string> smtp = SmtpListener(out port);
+            SmtpMail mail = new SmtpMail();
+            mail.To = "ops@example.test";
+            mail.Subject = "Logs";
+            mail.TextAttachment = new TextAttachment("Please see the attached logs.");
+
+            mail.SendMail(new EmailClientCfg { Host = "127.0.0.1", Port = (ushort)port, SecurityType = SecurityTypes.None, FromAddr = "monitor@example.test" });
+
+            Assert.Same(smtp, await Task.WhenAny(smtp, Task.Delay(10000)));
+            string conversation = await smtp;
+            Assert.Contains("Please see the attached logs.", conversation);
+        }
+
         // "a; b" lists two addresses: no empty recipient is kept beside them.
         [Fact]
         public void Email_AddressesSeparatedBySemicolonAndSpace_KeepNoEmptyAddress()

@@ -685,6 +685,11 @@ namespace ServerManager.Lib.Email
 		{			
 			if (htmlAttachment == null && mixedFileAttachments.Count == 0 && relatedFileAttachments.Count == 0)
 			{
+				// A lone text attachment is the whole body, as in SendMSMail.
+				if (textAttachment != null)
+				{
+					return textAttachment.Contents;
+				}
 				if (message == null)
 				{
 					message=string.Empty;
