@@ -125,5 +125,37 @@ namespace ServerManager.Tests.Client
                 Assert.Single(excluded.Items);
             }
         }
+
+        // Excluding several discovered certificates at once excludes each of them (the refill after the first
+        // cleared the selection being walked, so the rest were dropped with an error box).
+        [Fact]
+        public void SslEditor_ExcludesEverySelectedCertificate()
+        {
+            var first = new X509Certificate2(Convert.FromBase64String(Cert));
+            var second = new X509Certificate2(Convert.FromBase64String("MIIBdTCCARugAwIBAgIUJn1cmf0Wf/I+bsDCYPMjTXpQT2cwCgYIKoZIzj0EAwIwEDEOMAwGA1UEAwwFdGVzdDIwHhcNMjYxMjE3MDI1ODQ2WhcNMzYxMjE0MDI1ODQ2WjAQMQ4wDAYDVQQDDAV0ZXN0MjBZMBMGByqGSM49AgEGCCqGSM49AwEHA0IABCdh/nAgogPBlzAK4aqC+NHh9kC9XLqJ7wGCseJWtnUnmXjoRkOdN4FPUCCtdrCS7vFwpuPeGwbcl7ogtk1O4BajUzBRMB0GA1UdDgQWBBRYcf7NgxVNf9FmYiqkj/YIiySFQTAfBgNVHSMEGDAWgBRYcf7NgxVNf9FmYiqkj/YIiySFQTAPBgNVHRMBAf8EBTADAQH/MAoGCCqGSM49BAMCA0gAMEUCIQC17R45pk7v5ThKPazQXnaIKj7uSRH0IclCJk3HUO+PuwIgDVkuGnYPV+vH6ed8oap5Uj0QLXisHqgp9k7bu4Tm6BQ="));
+            var boxes = new System.Collections.Generic.List<string>();
+            using (var timer = new Timer { Interval = 100 })
+            using (var t = new ServerManager.Tests.Monitors.TempDats())
+            using (var editor = new ServerManager.Lib.Templates.WindowsSslCertExpiration.TemplateCfgCtrl())
+            {
+                timer.Tick += (s, e) => {
+                    foreach (Form f in new System.Collections.Generic.List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+                        if (f.Visible && f.GetType().Name.Contains("MessageBox")) { boxes.Add(f.Text); f.Close(); }
+                };
+                timer.Start();
+                TemplateCfg tc = t.AddTemplate(null, TemplateTypes.WindowsSslCertExpiration);
+                editor.Initialize(t.Dats);
+                editor.Values = new System.Collections.Generic.List<TemplateCfg> { tc };
+                var cfg = (WindowsSslCertExpirationTemplateCfg)tc.BaseCfg;
+                var found = (WindowsSslCertExpirationListViewCtrl)editor.GetType().GetField("lstCerts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+                found.SetValues(cfg, new[] { first, second });
+                found.SelectedItems.AddRange(found.Items.ToArray());
+
+                editor.GetType().GetMethod("btnAddExclusion_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(editor, new object[] { null, EventArgs.Empty });
+                Assert.Empty(boxes);
+                Assert.True(cfg.ContainsExclusion(first));
+                Assert.True(cfg.ContainsExclusion(second));
+            }
+        }
     }
 }

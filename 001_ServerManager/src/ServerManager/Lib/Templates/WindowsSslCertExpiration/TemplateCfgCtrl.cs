@@ -264,7 +264,8 @@ namespace ServerManager.Lib.Templates.WindowsSslCertExpiration
         {
             try
             {
-                foreach (RowIdentifier row in this.lstCerts.SelectedItems)
+                // A snapshot, because PopulateControls below refills the list and clears its selection.
+                foreach (RowIdentifier row in this.lstCerts.SelectedItems.ToArray())
                 {
                     // The first item of each selected row holds the certificate.
                     WindowsSslCertExpirationListViewCtrl.MyListItem item = (WindowsSslCertExpirationListViewCtrl.MyListItem)row.Items[0];
