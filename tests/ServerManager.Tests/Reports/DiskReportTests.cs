@@ -62,6 +62,42 @@ namespace ServerManager.Tests.Reports
       }
     }
 
+    // Cancel clicked while the one configured directory's last subfolder is scanned: the scan ends as canceled,
+    // not with the files found so far as if it had completed.
+    [Theory]
+    [InlineData(ReportTypes.LargestFiles)]
+    [InlineData(ReportTypes.RecentlyAccessedFiles)]
+    [InlineData(ReportTypes.LeastAccessedFiles)]
+    [InlineData(ReportTypes.AccessPermissions)]
+    public void DiskReportCanceledInASubfolderEndsAsCanceled(ReportTypes type)
+    {
+      using (var data = new ReportTestData())
+      {
+        string tree = Path.Combine(data.Dir, "tree"), sub = Path.Combine(tree, "sub");
+        Directory.CreateDirectory(Path.Combine(sub, "deeper"));
+        File.WriteAllText(Path.Combine(tree, "a.txt"), "x");
+        File.WriteAllText(Path.Combine(sub, "b.txt"), "x");
+        var cfg = (BaseDirectoriesReportCfg)data.NewReport(type).BaseCfg;
+        cfg.DirectoriesCfg.AddDirectory(tree);
+        var permissions = cfg as ServerManager.Lib.Reports.DiskMonitors.AccessPermissions.AccessPermissionsReportCfg;
+        if (permissions != null) permissions.OptionsCfg.IncludeSubDirs = permissions.OptionsCfg.IncludeFiles = true;
+        cfg.Initialize(new CancelOn(sub, cfg));
+
+        var run = cfg.GetType().GetMethod("ExecuteFromUI");
+        var e = Assert.Throws<TargetInvocationException>(() => run.Invoke(cfg, null));
+        Assert.Equal("Report canceled.", e.InnerException.Message);
+      }
+    }
+
+    // The user's Cancel, clicked as the scan reports the given folder.
+    private sealed class CancelOn : IStatus
+    {
+      private readonly string dir;
+      private readonly BaseReportCfg cfg;
+      public CancelOn(string dir, BaseReportCfg cfg) { this.dir = dir; this.cfg = cfg; }
+      public void Status(Priority pri, string msg) { if (msg == dir) cfg.SignalStop(); }
+    }
+
     // Disks > Largest Files in the client: a file's icon is drawn inside its row, not over the row below.
     [Fact]
     public void LargestFilesListDrawsTheFileIconInsideItsRow()

@@ -280,6 +280,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 							}
 							catch (Exception ex)
 							{
+								if(signalStop) throw;
 								Status(	Lib.Logging.Priority.Notice,
 										string.Format(	"Unable to read permissions.  Directory: {0}\\{1}  Error: {2}",
 														di.FullName,
@@ -610,6 +611,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 						}
 						catch (Exception ex)
 						{
+							if(signalStop) throw;
 							Status(	Lib.Logging.Priority.Notice,
 									string.Format(	"Unable to read permissions.  Directory: {0}\\{1}  Error: {2}",
 													di.FullName,
@@ -621,6 +623,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.AccessPermissions
 			}
 			catch(Exception ex)
 			{
+				if(signalStop) throw;
 				Status(	Lib.Logging.Priority.Notice,
 						string.Format(	"Unable to read permissions.  Directory: {0}  Error: {1}",
 										di.FullName,

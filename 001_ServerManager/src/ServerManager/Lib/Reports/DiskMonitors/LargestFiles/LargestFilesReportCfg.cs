@@ -310,6 +310,7 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
           }
           catch (Exception e)
           {
+            if (signalStop) throw;
             Status(Priority.Notice, string.Format("Unable to calculate size.  Directory: {0}\\{1}  Error: {2}",
               di.FullName, d.Name, e.Message));
           }
@@ -319,7 +320,8 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LargestFiles
       {
         // A configured directory that can't be read fails the report (missing ones are left out
         // beforehand only with "Ignore directory not found errors"), so its error actions fire.
-        if (isHead) throw;
+        // A cancel is passed up from every level, so a stopped scan never returns as complete.
+        if (isHead || signalStop) throw;
         Status(Priority.Notice, string.Format("Unable to calculate size.  Directory: {0}  Error: {1}",
           di.FullName, e.Message));
       }

@@ -250,8 +250,8 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LeastAccessedFiles
 
         /// <summary>
         /// The starting directory may be a reparse point, but reparse points below it are not
-        /// entered. A stop request raised inside this method is caught by its outer catch and
-        /// logged, and this level returns.
+        /// entered. A stop request raised inside this method is rethrown at every level, so a
+        /// stopped scan never returns as complete.
         /// </summary>
         private void Recurse(Delimon.Win32.IO.DirectoryInfo di, bool isHead, ulong blockSize)
         {
@@ -321,6 +321,10 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LeastAccessedFiles
                     }
                     catch (Exception e2)
                     {
+                        if (signalStop)
+                        {
+                            throw;
+                        }
                         Status(Priority.Notice, String.Format("Unable to read properties.  Directory: {0}\\{1}  Error: {2}",
                             di.FullName, d.Name, e2.Message));
                     }
@@ -328,6 +332,10 @@ namespace ServerManager.Lib.Reports.DiskMonitors.LeastAccessedFiles
             }
             catch (Exception e)
             {
+                if (signalStop)
+                {
+                    throw;
+                }
                 Status(Priority.Notice, String.Format("Unable to read properties.  Directory: {0}  Error: {1}",
                             di.FullName, e.Message));
             }

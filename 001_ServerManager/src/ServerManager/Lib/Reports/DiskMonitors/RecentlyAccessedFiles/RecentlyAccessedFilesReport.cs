@@ -342,9 +342,8 @@ namespace ServerManager.Lib.Reports.DiskMonitors.RecentlyAccessedFiles
             if (!isHead && ((int)di.Attributes & (int)System.IO.FileAttributes.ReparsePoint) != 0)
                 return;
 
-            // Any error here, including a cancel thrown inside, is logged at Notice and not
-            // rethrown. The caller's next signalStop check raises the cancel again, so it unwinds
-            // one level at a time.
+            // Any error here is logged at Notice and not rethrown. A cancel is rethrown at every
+            // level, so a stopped scan never returns as complete.
             try
             {
                 if (logVerbose)
@@ -427,7 +426,8 @@ namespace ServerManager.Lib.Reports.DiskMonitors.RecentlyAccessedFiles
                     }
                     catch (Exception exn)
                     {
-
+                        if (signalStop)
+                            throw;
                         Status(Priority.Notice, string.Format("Unable to read properties.  Directory: {0}\\{1}  Error: {2}",
                             di.FullName, sdi.Name, exn.Message));
                     }
@@ -435,6 +435,8 @@ namespace ServerManager.Lib.Reports.DiskMonitors.RecentlyAccessedFiles
             }
             catch (Exception exn)
             {
+                if (signalStop)
+                    throw;
                 Status(Priority.Notice, string.Format("Unable to read properties.  Directory: {0}  Error: {1}",
                     di.FullName, exn.Message));
             }
