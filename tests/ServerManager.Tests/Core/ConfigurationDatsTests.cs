@@ -98,5 +98,16 @@ namespace ServerManager.Tests.Core
                 Assert.True(IpcServersDat.Contains("OFFICE"));
             }
         }
+
+        // A connection to another machine's service is not local (the legacy import commands are offered only
+        // for the service on this machine); one to this machine is.
+        [Theory]
+        [InlineData("192.0.2.10", false)]
+        [InlineData("127.0.0.1", true)]
+        public void ServiceConnection_IsLocalOnlyForThisMachine(string host, bool local)
+        {
+            var client = new ServerManager.Lib.Ipc.Client.IpcClient(new IpcServerCfg { Host = host, Port = 7000 }, false);
+            Assert.Equal(local, new Dats(client).IsLocal);
+        }
     }
 }

@@ -568,8 +568,8 @@ namespace ServerManager.Lib.Dat
             }
         }
         /// <summary>
-        /// For a remote source this checks whether this machine's own host name is local, not the
-        /// client's host.
+        /// For a remote source this checks whether the host the client is connected to is this
+        /// machine.
         /// </summary>
         public bool IsLocal
         {
@@ -577,7 +577,7 @@ namespace ServerManager.Lib.Dat
             {
                 if (IpcClient == null)
                     return true;
-                return DnsHelper.IsHostNameOrIpLocal(DnsHelper.LocalHostName);
+                return DnsHelper.IsHostNameOrIpLocal(IpcClient.Cfg.Host);
             }
         }
         /// <summary>
