@@ -99,19 +99,24 @@ namespace ServerManager.Service.Ipc
 
                             if (isAvailable)
                             {
-                                session.Recv();
-
-                                lock (session)
+                                try
                                 {
-                                    session.IsAvailable = true;
+                                    session.Recv();
+                                }
+                                finally
+                                {
+                                    lock (session)
+                                    {
+                                        session.IsAvailable = true;
 
-                                    if (session.QueuedPacketCount > 0)
-                                    {
-                                        inQueue.Add(session);
-                                    }
-                                    else
-                                    {
-                                        session.IsProcessing = false;
+                                        if (session.QueuedPacketCount > 0)
+                                        {
+                                            inQueue.Add(session);
+                                        }
+                                        else
+                                        {
+                                            session.IsProcessing = false;
+                                        }
                                     }
                                 }
 

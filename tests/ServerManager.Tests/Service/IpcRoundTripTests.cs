@@ -297,6 +297,40 @@ namespace ServerManager.Tests.Service
             }
         }
 
+        // Find 42: a packet the service cannot read whose error report fails (a console listening to the log could not
+        // take it) leaves its connection served: the next packet is read and, being bad too, closes the connection.
+        [Fact]
+        public void Session_is_served_again_after_a_receive_that_failed()
+        {
+            server = ServiceDataFolder.StartIpcServer(new Dats(), false, "");
+            int failed = 0;
+            Logger.LogMessageReceivedDelegate failOnce = m =>
+            {
+                if (m.Message.Contains("Recv error") && Interlocked.Exchange(ref failed, 1) == 0)
+                    throw new IOException("The console is gone.");
+            };
+            Logger.OnLogMessageReceived += failOnce;
+            try
+            {
+                using (var raw = new TcpClient("127.0.0.1", Config.Port))
+                {
+                    byte[] notPlp = { 1, 1, 0, 0, 0, 0xFF };   // an NLP packet holding one byte, no PLP packet
+                    NetworkStream stream = raw.GetStream();
+                    stream.Write(notPlp, 0, notPlp.Length);
+                    Assert.True(ServiceDataFolder.WaitUntil(() => failed == 1));
+                    stream.Write(notPlp, 0, notPlp.Length);
+
+                    raw.ReceiveTimeout = 10000;
+                    var buffer = new byte[256];
+                    while (stream.Read(buffer, 0, buffer.Length) > 0) { }   // the heartbeat, then the close
+                }
+            }
+            finally
+            {
+                Logger.OnLogMessageReceived -= failOnce;
+            }
+        }
+
         // CPU time of each thread of this process in ticks of 10 ms (utime + stime of /proc/self/task/ID/stat)
         static Dictionary<string, long> ThreadTicks()
         {
