@@ -2245,11 +2245,12 @@ namespace ServerManager.Lib.Ipc.Client
                 // out of the list instead of failing the whole packet.
                 try 
                 {
-                    hostCfg = GetHostCfg(command, br);
-                    templateCfg = GetTemplateCfg(command, br);
+                    hostCfg = this.Session.IpcClient.Dats.HostsDat.GetItem(br.ReadUInt32());
+                    templateCfg = this.Session.IpcClient.Dats.TemplatesDat.GetItem(br.ReadUInt32());
                     runningMonitor = new RunningMonitor(hostCfg, templateCfg, br);
 
-                    runningMonitors.Add(runningMonitor);
+                    if (hostCfg != null && templateCfg != null)
+                        runningMonitors.Add(runningMonitor);
                 }
                 catch (Exception) { }
             }
@@ -2278,10 +2279,11 @@ namespace ServerManager.Lib.Ipc.Client
                 // list.
                 try
                 {
-                    reportCfg = GetReportCfg(command, br);
+                    reportCfg = this.Session.IpcClient.Dats.ReportsDat.GetItem(br.ReadUInt32());
                     runningReport = new RunningReport(reportCfg, br);
 
-                    runningReports.Add(runningReport);
+                    if (reportCfg != null)
+                        runningReports.Add(runningReport);
                 }
                 catch (Exception) { }
             }
