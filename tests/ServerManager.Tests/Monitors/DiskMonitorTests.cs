@@ -148,5 +148,51 @@ namespace ServerManager.Tests.Monitors
                 Assert.Equal(MonitorStates.Error, TemplateFactory.GetState(host, tc).MonitorState);
             }
         }
+
+        /// <summary>Counts the runs that tell their observer they are done.</summary>
+        public sealed class Completions : IMonitorObserver
+        {
+            public int Count;
+            public void Complete(BaseMonitor monitor) { Count++; }
+            public bool IsShuttingDown() { return false; }
+        }
+
+        // Finds 49, 50: a run that saves no state and leaves its observer to be told (e is not a bool) tells it once,
+        // when the directory is there and when it is missing (the failed scan); so do its twins.
+        [Theory]
+        [InlineData(TemplateTypes.FileCount, false)]
+        [InlineData(TemplateTypes.FileCount, true)]
+        [InlineData(TemplateTypes.DirectorySize, true)]
+        [InlineData(TemplateTypes.DiskSpace, true)]
+        [InlineData(TemplateTypes.DigitalSignatureExpiration, true)]
+        public void RunWithoutSaving_CompletesItsObserverWhenTheScanFails(TemplateTypes type, bool missing)
+        {
+            using (TempDats t = new TempDats())
+            {
+                string dir = Path.Combine(t.Dir, "watched");
+                if (!missing)
+                    Directory.CreateDirectory(dir);
+                HostCfg host = t.AddHost();
+                TemplateCfg tc = t.AddTemplate(host, type);
+                if (type == TemplateTypes.FileCount)
+                    ((FileCountTemplateCfg)tc.BaseCfg).DirectoriesCfg.AddDirectory(dir);
+                else if (type == TemplateTypes.DirectorySize)
+                    ((DirectorySizeTemplateCfg)tc.BaseCfg).DirectoriesCfg.AddDirectory(dir);
+                else if (type == TemplateTypes.DigitalSignatureExpiration)
+                    ((ServerManager.Lib.Templates.DigitalSignatureExpiration.DigitalSignatureExpirationTemplateCfg)tc.BaseCfg).AddMask(Path.Combine(dir, "setup.exe"));
+                else
+                {
+                    ((DiskSpaceTemplateCfg)tc.BaseCfg).ClearNetNames();
+                    ((DiskSpaceTemplateCfg)tc.BaseCfg).AddNetName(dir);
+                }
+                SystemStatus.Load();
+                var observer = new Completions();
+
+                MonitorResult result = TemplateFactory.CreateMonitor(host, tc, DateTime.Now, observer).Execute(null, false, false);
+
+                Assert.Equal(missing, result.Exception != null);
+                Assert.Equal(1, observer.Count);
+            }
+        }
     }
 }

@@ -292,10 +292,10 @@ namespace ServerManager.Lib.Monitors.DigitalSignatureExpiration
                             }
                             NotifyListeners(actionData);
                         }
-                        if (updateGroupAndHostSummary)
-                        {
-                            observer.Complete(this);
-                        }
+                    }
+                    if (updateGroupAndHostSummary)
+                    {
+                        observer.Complete(this);
                     }
                 }
                 // Listeners get the state after every path that reaches here. The early returns

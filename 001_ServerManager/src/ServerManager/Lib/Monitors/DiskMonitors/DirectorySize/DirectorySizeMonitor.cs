@@ -280,10 +280,10 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DirectorySize
                             }
                             NotifyListeners(actionData);
                         }
-
-                        if (comprehensiveLogging)
-                            observer.Complete(this);
                     }
+
+                    if (comprehensiveLogging)
+                        observer.Complete(this);
                 }
 
                 if (saveStateAndFireActions)

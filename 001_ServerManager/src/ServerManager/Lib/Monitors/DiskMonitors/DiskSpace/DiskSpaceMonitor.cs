@@ -311,11 +311,11 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.DiskSpace
 
                             NotifyListeners(actionData);
                         }
+                    }
 
-                        if (completeNotify)
-                        {
-                            observer.Complete(this);
-                        }
+                    if (completeNotify)
+                    {
+                        observer.Complete(this);
                     }
                 }
 

@@ -318,11 +318,11 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.FileCount
 
                             NotifyListeners(actionData);
                         }
+                    }
 
-                        if (completeNotify)
-                        {
-                            observer.Complete(this);
-                        }
+                    if (completeNotify)
+                    {
+                        observer.Complete(this);
                     }
                 }
 
