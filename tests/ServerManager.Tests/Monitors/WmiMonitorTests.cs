@@ -293,6 +293,24 @@ namespace ServerManager.Tests.Monitors
             }
         }
 
+        // Find 50: a S.M.A.R.T. run that saves no state and leaves its observer to be told, on a disk without
+        // S.M.A.R.T. data (the failed scan), tells its observer once.
+        [Fact]
+        public void SmartRunWithoutSavingCompletesItsObserverWhenTheScanFails()
+        {
+            using (TempDats t = new TempDats())
+            {
+                SystemStatus.Load();
+                HostCfg host = t.AddHost();
+                var observer = new DiskMonitorTests.Completions();
+
+                MonitorResult r = TemplateFactory.CreateMonitor(host, t.AddTemplate(host, TemplateTypes.Smart), DateTime.Now, observer).Execute(null, false, false);
+
+                Assert.Contains("S.M.A.R.T. status not available", r.Message + " " + r.Exception);
+                Assert.Equal(1, observer.Count);
+            }
+        }
+
         // Job 37: "Calculate size on disk" reads the block size of the disk that holds a directory, without an error.
         [Fact]
         public void BlockSizeOfADirectoryIsReadWithoutError()

@@ -285,10 +285,10 @@ namespace ServerManager.Lib.Monitors.DiskMonitors.Smart
 							// By now, state is set as new or previous depending on tryFireActions...so notify using appropriate monitorstate and triggered count.
 							NotifyListeners(actionData);
 						}
-										
-						if (signalObserver)
-							observer.Complete(this);
 					}
+
+					if (signalObserver)
+						observer.Complete(this);
 				} // catch...
 				
 				// By now, state is set as new or previous...so notify using appropropriate monitorstate and triggered count.
