@@ -67,13 +67,18 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Write-only, so the binding only pushes a value down. A null value throws at value.Value
-        /// as soon as a model differs.
+        /// Write-only, so the binding only pushes a value down. A null value is ignored, so the
+        /// models keep their own.
         /// </summary>
         public ushort? Days
         {
             set
             {
+                if (!value.HasValue)
+                {
+                    return;
+                }
+
                 foreach (var model in TypeModels)
                 {
                     if (model.Days != value)
