@@ -61,13 +61,17 @@ namespace ServerManagerLibrary
         #region Properties
 
         /// <summary>
-        /// Unlike the SSL tab there is no HasValue check, so null throws once a model's Days
-        /// differs from it.
+        /// Null is ignored, as on the SSL tab; only models whose value differs are written.
         /// </summary>
         public ushort? Days
         {
             set
             {
+                if (!value.HasValue)
+                {
+                    return;
+                }
+
                 foreach (var model in Models)
                 {
                     if (model.Days != value)
