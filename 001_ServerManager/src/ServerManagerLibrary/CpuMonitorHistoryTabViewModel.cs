@@ -33,8 +33,8 @@ namespace ServerManagerLibrary
                         GenericComplexCriteria warningCriteria = null;
                         GenericComplexCriteria criticalCriteria = null;
                         // Threshold lines are drawn only when the template type model is a
-                        // MemoryMonitorModel, and each line only when its threshold is enabled.
-                        if (vm.Template.TypeModel is MemoryMonitorModel model)
+                        // CpuMonitorModel, and each line only when its threshold is enabled.
+                        if (vm.Template.TypeModel is CpuMonitorModel model)
                         {
                             if (model.WarningThresholdModel.Enabled)
                             {
