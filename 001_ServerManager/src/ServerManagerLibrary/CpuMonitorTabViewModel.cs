@@ -72,13 +72,18 @@ namespace ServerManagerLibrary
 
 
         /// <summary>
-        /// Write-only: a null value throws at value.Value unless every model already differs from
-        /// null. For a non-null value, all models end up with the same setting.
+        /// Write-only: a null (indeterminate) value is ignored. For a non-null value, all models end
+        /// up with the same setting.
         /// </summary>
         public bool? ShowDetail
         {
             set
             {
+                if (!value.HasValue)
+                {
+                    return;
+                }
+
                 foreach (var model in Models)
                 {
                     if (model.ShowDetail != value)
@@ -94,6 +99,11 @@ namespace ServerManagerLibrary
         {
             set
             {
+                if (!value.HasValue)
+                {
+                    return;
+                }
+
                 foreach (var model in Models)
                 {
                     if (model.ShowProcessDetail != value)
