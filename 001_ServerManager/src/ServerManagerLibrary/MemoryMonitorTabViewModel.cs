@@ -65,12 +65,15 @@ namespace ServerManagerLibrary
         }
 
         /// <summary>
-        /// Write-only multi-edit setter; only models whose value differs are written.
+        /// Write-only multi-edit setter; a null (indeterminate) value is ignored and only models
+        /// whose value differs are written.
         /// </summary>
         public bool? ShowDetail
         {
             set
             {
+                if (!value.HasValue) return;
+
                 foreach (var model in Models)
                 {
                     if (model.ShowDetail != value)
@@ -84,6 +87,8 @@ namespace ServerManagerLibrary
         {
             set
             {
+                if (!value.HasValue) return;
+
                 foreach (var model in Models)
                 {
                     if (model.ShowProcessDetail != value)
