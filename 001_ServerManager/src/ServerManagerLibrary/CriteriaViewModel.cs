@@ -595,6 +595,7 @@ namespace ServerManagerLibrary
 									OnPropertyChanged(nameof(TextValue));
 									break;
 								case DataTableDataTypes.Byte:
+								case DataTableDataTypes.Level:
 									if (byte.TryParse(value, out byte byteValue))
 									{
 										Criteria.GenericPropertyModel.Value = byteValue;
@@ -609,6 +610,8 @@ namespace ServerManagerLibrary
 									}
 									break;
 								case DataTableDataTypes.Int32:
+								case DataTableDataTypes.Percent:
+								case DataTableDataTypes.Gauge:
 									if (int.TryParse(value, out int int32Value))
 									{
 										Criteria.GenericPropertyModel.Value = int32Value;
