@@ -17,8 +17,8 @@ namespace ServerManagerLibrary
             new PolymorphicType<Level>((byte) 2, Resources.EVENT_LOG_LEVEL_INFORMATION, null),
             new PolymorphicType<Level>((byte) 3, Resources.EVENT_LOG_LEVEL_WARNING, null),
             new PolymorphicType<Level>((byte) 5, Resources.EVENT_LOG_LEVEL_ERROR, null),
-            new PolymorphicType<Level>((byte) 5, Resources.EVENT_LOG_LEVEL_SUCCESS_AUDIT, null),
-            new PolymorphicType<Level>((byte) 5, Resources.EVENT_LOG_LEVEL_FAILURE_AUDIT, null)
+            new PolymorphicType<Level>((byte) Level.Audit_Success, Resources.EVENT_LOG_LEVEL_SUCCESS_AUDIT, null),
+            new PolymorphicType<Level>((byte) Level.Audit_Failure, Resources.EVENT_LOG_LEVEL_FAILURE_AUDIT, null)
         };
 
         public SelectHostViewModel SelectHostVM { get; private set; }
