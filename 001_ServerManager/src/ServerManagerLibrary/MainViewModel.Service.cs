@@ -53,8 +53,8 @@ namespace ServerManagerLibrary
         public async Task ImportServerManager2018ConfigurationAsync(string backupZipFile, OnProgressDelegate progressCallback, CancellationTokenSource cts)
         {
             CheckConnection();
-            // Progress for the upload goes to progressCallback.
-            await cd.Roap.SendFileAsync(cd?.ManagersOid, new FileInfo(backupZipFile), (uint)FileExchangeMode.ImportServerManager2018, progressCallback);
+            // Progress for the upload goes to progressCallback; cancelling cts cancels the upload.
+            await cd.Roap.SendFileAsync(cd?.ManagersOid, new FileInfo(backupZipFile), (uint)FileExchangeMode.ImportServerManager2018, progressCallback, cts);
         }
 
         public async Task ImportAsync(string fileName)
