@@ -32,8 +32,8 @@ namespace ServerManagerLibrary
 
         /// <summary>
         /// Only the sub-entry that matches logType is filled. For EventLog, Syslog and
-        /// GraphAuditLog, hostLog must not be null, because its Log is read. CSV and W3C fall
-        /// through, so no typed entry is set.
+        /// GraphAuditLog, hostLog must not be null, because its Log is read. CSV and W3C are read
+        /// as text log entries.
         /// </summary>
         public SiemEntry(HostLog hostLog, LogTypes logType, DbDataReader dr, SyslogServerModel syslogServerModel, SnmpTrapServerModel snmpTrapServerModel)
             : this (hostLog, logType)
@@ -47,6 +47,8 @@ namespace ServerManagerLibrary
                     ReadSyslogEntry(hostLog.Log, dr, syslogServerModel);
                     break;
                 case LogTypes.TextLog:
+                case LogTypes.CSV:
+                case LogTypes.W3C:
                     ReadTextLogEntry(dr);
                     break;
                 case LogTypes.GraphAuditLog:
@@ -71,6 +73,8 @@ namespace ServerManagerLibrary
                     ReadSyslogEntry(hostLog.Log, dr, syslogServerModel);
                     break;
                 case LogTypes.TextLog:
+                case LogTypes.CSV:
+                case LogTypes.W3C:
                     ReadTextLogEntry(dr);
                     break;
                 case LogTypes.GraphAuditLog:
