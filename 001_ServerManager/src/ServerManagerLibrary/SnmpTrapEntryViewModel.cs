@@ -80,8 +80,8 @@ namespace ServerManagerLibrary
 
         void New(object sender)
         {
-            var template = new TemplateModel(TemplateTypes.SnmpTrapMon);
-            // The cast holds because a template built with TemplateTypes.SnmpTrapMon carries a
+            var template = new TemplateModel(TemplateTypes.SnmpTrapMonitor);
+            // The cast holds because a template built with TemplateTypes.SnmpTrapMonitor carries a
             // trap-monitor type model.
             var model = (SnmpTrapMonitorModel)template.TypeModel;
             model.Oid = TrapOid;
