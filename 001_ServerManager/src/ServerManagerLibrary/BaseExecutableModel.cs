@@ -826,7 +826,7 @@ namespace ServerManagerLibrary
         /// </summary>
         /// <param name="model">The model to be replaced.</param>
         /// <param name="kvps">The first value are the OLD ids, the second is the NEW ids.</param>
-        private void ReplaceReferencedActionIds(FkIdsModel model, Dictionary<uint, ActionModel> kvps)
+        protected void ReplaceReferencedActionIds(FkIdsModel model, Dictionary<uint, ActionModel> kvps)
         {
             // The ids are taken into an array first because the loop removes and adds ids on the
             // same model while walking them.

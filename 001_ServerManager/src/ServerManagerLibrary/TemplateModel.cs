@@ -418,6 +418,8 @@ namespace ServerManagerLibrary
         {
             base.ReplaceReferencedActionIds(kvps);
 
+            ReplaceReferencedActionIds(OnIdleActionIdsModel, kvps);
+
             TypeModel.ReplaceReferencedActionIds(kvps);
         }
 
