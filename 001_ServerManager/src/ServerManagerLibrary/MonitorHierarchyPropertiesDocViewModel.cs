@@ -108,24 +108,23 @@ namespace ServerManagerLibrary
         /// </summary>
         public override async Task Save()
         {
+            // check for any errors before proceeding
+            if (!VM.Validate())
+                throw new Exception(Resources.VALIDATION_ERRORS);
+
+            // don't save anything if we are waiting for another request to complete
+            if (IsWaitingForResult)
+                return;
+
+            // don't save anything if the model is null
+            if (VM.Model == null)
+                return;
+
+            // The flag is set only after every early return, and only this call clears it, so an
+            // early return leaves a running load's or save's flag alone.
+            IsWaitingForResult = true;
             try
             {
-                // check for any errors before proceeding
-                if (!VM.Validate())
-                    throw new Exception(Resources.VALIDATION_ERRORS);
-
-                // don't save anything if we are waiting for another request to complete
-                if (IsWaitingForResult)
-                    return;
-
-                // don't save anything if the model is null
-                if (VM.Model == null)
-                    return;
-
-                // The flag is set only after every early return. The finally block clears it on
-                // every path, including the two early returns.
-                IsWaitingForResult = true;
-
                 await MainViewModel.Instance.SetMonitorHierarchyGroupModel(VM);
                 // The title is refreshed only after the server call succeeds. A failed save leaves
                 // the old name showing.

@@ -116,37 +116,36 @@ namespace ServerManagerLibrary
         /// <returns></returns>
         public override async Task Save()
         {
+            // Get specific validation errors to notify the user.
+            if (!VM.Validate())
+            {
+                // The exception leaves before the busy flag is touched, so a running load or save
+                // keeps it.
+                throw new System.Exception(Resources.VALIDATION_ERRORS);
+            }
+
+            // Don't submit the request if we're already waiting for the server to process a previous one.
+            if (IsWaitingForResult)
+            {
+                // A save requested while a load or another save is in progress is dropped
+                // silently, not queued.
+                return;
+            }
+
+            // Model cannot be null.
+            if (VM.Model == null)
+            {
+                return;
+            }
+
+            IsWaitingForResult = true;
             try
             {
-                // Get specific validation errors to notify the user.
-                if (!VM.Validate())
-                {
-                    // The exception leaves through the finally block, which resets
-                    // IsWaitingForResult even though this call never set it.
-                    throw new System.Exception(Resources.VALIDATION_ERRORS);
-                }
-
-                // Don't submit the request if we're already waiting for the server to process a previous one.
-                if (IsWaitingForResult)
-                {
-                    // A save requested while a load or another save is in progress is dropped
-                    // silently, not queued.
-                    return;
-                }
-
-                // Model cannot be null.
-                if (VM.Model == null)
-                {
-                    return;
-                }
-
-                IsWaitingForResult = true;
-
                 await MainViewModel.Instance.SetWebProxyOptions(VM.Model);
             }
             finally
             {
-                // The flag is reset on every exit path, including the early returns above.
+                // Only this call set the flag, so only it clears it, on success or failure.
                 IsWaitingForResult = false;
             }
         }
