@@ -66,6 +66,7 @@ namespace ServerManagerLibrary
 
 		public bool? Enabled
 		{
+			get { return Common(m => (bool?)m.FtpClientModel.Enabled); }
 			set
 			{
 				if (value != null)
@@ -156,6 +157,7 @@ namespace ServerManagerLibrary
 
 		public string User
 		{
+			get { return Common(m => m.FtpClientModel.User); }
 			set
 			{
 				foreach (var model in models)
@@ -169,6 +171,7 @@ namespace ServerManagerLibrary
 
 		public string Pswd
 		{
+			get { return Common(m => m.FtpClientModel.Pswd); }
 			set
 			{
 				foreach (var model in models)
