@@ -20,9 +20,9 @@ namespace ServerManagerLibrary
                 return new PolymorphicType<FilterSubTypes>[]
                 {
                     new PolymorphicType<FilterSubTypes>(FilterSubTypes.None, Resources.SELECT_TYPE),
-                    new PolymorphicType<FilterSubTypes>(FilterSubTypes.SimpleFilter, Resources.FILTER_SUBTYPES_SIMPLE),
-                    new PolymorphicType<FilterSubTypes>(FilterSubTypes.ComplexFilter, Resources.FILTER_SUBTYPES_COMPLEX),
-                    new PolymorphicType<FilterSubTypes>(FilterSubTypes.CSharpScript, Resources.FILTER_SUBTYPES_CSHARP)
+                    new PolymorphicType<FilterSubTypes>(FilterSubTypes.Simple, Resources.FILTER_SUBTYPES_SIMPLE),
+                    new PolymorphicType<FilterSubTypes>(FilterSubTypes.Complex, Resources.FILTER_SUBTYPES_COMPLEX),
+                    new PolymorphicType<FilterSubTypes>(FilterSubTypes.CSharp, Resources.FILTER_SUBTYPES_CSHARP)
                 };
             }
         }
