@@ -49,6 +49,26 @@ namespace ServerManager.Tests.Templates
             }
         }
 
+        // Picking templates of mixed types after ones of one type takes the old editor off the Monitor tab (it stayed,
+        // bound to the templates no longer picked).
+        [Theory]
+        [InlineData(TemplateTypes.Process, TemplateTypes.WindowsService)]
+        [InlineData(TemplateTypes.Ping, TemplateTypes.Tcp)]
+        public void MixedTypesLeaveNoMonitorEditor(TemplateTypes first, TemplateTypes other)
+        {
+            using (TempDats t = new TempDats())
+            using (TemplateCfgCtrl editor = new TemplateCfgCtrl())
+            {
+                TemplateCfg a = t.AddTemplate(null, first);
+                editor.Initialize(t.Dats);
+                editor.Values = new System.Collections.Generic.List<TemplateCfg> { a, t.AddTemplate(null, first) };
+                editor.Values = new System.Collections.Generic.List<TemplateCfg> { a, t.AddTemplate(null, other) };
+
+                TabPage monitor = editor.Controls.Find("tpMonitor", true).OfType<TabPage>().Single();
+                Assert.Empty(monitor.Controls.OfType<ServerManager.Lib.Templates.ServerMonitors.BaseServerMonitorTemplateCfgCtrl>());
+            }
+        }
+
         // A server typed into the NTP editor's server box (not one of the listed ones) is the template's server.
         [Fact]
         public void NtpTypedServerIsStored()

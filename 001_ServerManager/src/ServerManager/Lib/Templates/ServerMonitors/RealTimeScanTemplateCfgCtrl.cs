@@ -154,16 +154,18 @@ namespace ServerManager.Lib.Templates.ServerMonitors
                 }
             }
 
+            if (ctrl != null)
+            {
+                // The previous editor is taken off the tab, so only one is shown and none stays
+                // bound to templates no longer selected.
+                tpMonitor.Controls.Remove(ctrl);
+                ctrl = null;
+            }
+
             // A Monitor-tab editor is built only when every selected template has the same type,
             // because the editor is created from the first entry.
             if (equalTypes)
             {
-                if (ctrl != null)
-                {
-                    // The previous editor is taken off the tab, so only one is shown.
-                    tpMonitor.Controls.Remove(ctrl);
-                    ctrl = null;
-                }
                 ctrl = (cfgs[0].BaseCfg as BaseServerMonitorTemplateCfg).CreateServerMonitorTemplateCfgCtrl();
                 ctrl.SetDpi();
                 // dats is handed over before the configurations are assigned.

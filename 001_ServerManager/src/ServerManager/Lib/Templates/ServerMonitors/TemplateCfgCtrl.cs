@@ -142,17 +142,18 @@ namespace ServerManager.Lib.Templates.ServerMonitors
                 }
             }
 
+            // The old editor is removed first so the Monitor tab never hosts two editors, nor one
+            // bound to templates no longer selected.
+            if (this.ctrl != null)
+            {
+                this.tpMonitor.Controls.Remove(this.ctrl);
+                this.ctrl = null;
+            }
+
             // The type-specific editor is rebuilt only when every selected template has the same
             // type.
             if (onlyIdenticalTemplates)
             {
-                // The old editor is removed first so the Monitor tab never hosts two editors.
-                if (this.ctrl != null)
-                {
-                    this.tpMonitor.Controls.Remove(this.ctrl);
-                    this.ctrl = null;
-                }
-
                 // All configs share one type here, so the first one decides which editor is
                 // created.
                 this.ctrl = ((BaseServerMonitorTemplateCfg)this.cfgs[0].BaseCfg).CreateServerMonitorTemplateCfgCtrl();
