@@ -260,5 +260,18 @@ namespace ServerManager.Tests.CoreForms
                 Assert.True(hint.Left + hint.PreferredWidth <= hint.Parent.ClientSize.Width, "the hint ends at " + (hint.Left + hint.PreferredWidth) + " in a panel " + hint.Parent.ClientSize.Width + " wide");
             }
         }
+
+        // The log summaries' bar chart left at its declared default tip text ("{0} items", which the designer does not
+        // write out) shows a bar's value on hover (the text stayed null, so no tips showed).
+        [Fact]
+        public void ColumnChart_TheDefaultTipTextShowsABarsValue()
+        {
+            using (ColumnChartCtrl chart = new ColumnChartCtrl())
+            {
+                chart.AddColumns(new List<CBColumn> { new CBColumn("Errors", 12, Color.Red) { Rect = new RectangleF(0, 0, 50, 10) } });
+                Call(chart, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 5, 5, 0));
+                Assert.Equal("12 items", Field<ToolTip>(chart, "toolTip").GetToolTip(chart));
+            }
+        }
     }
 }

@@ -19,7 +19,7 @@ namespace ServerManager.Lib.Forms
 
         private string title;
         private Font titleFont;
-        private string toolTipText;
+        private string toolTipText = "{0} items";
 
         private int depth = 4;
         private int titlePadding = 4;
