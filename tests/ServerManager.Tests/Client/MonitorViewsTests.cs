@@ -104,6 +104,22 @@ namespace ServerManager.Tests.Client
             Assert.Equal(MonitorStates.Warning, read.Items[0].MonitorState);
         }
 
+        // A certificate that failed its check is an error item without a certificate; it is sent and read back too.
+        [Fact]
+        public void SslCertificateErrorItem_IsReadBackFromThePacket()
+        {
+            var result = new WindowsSslCertExpirationResult();
+            result.Add("AB12", new Exception("Chain check failed."));
+            var ms = new MemoryStream();
+            result.SerializeOutRuntimeVariables(new BinaryWriter(ms));
+            ms.Position = 0;
+
+            var read = new WindowsSslCertExpirationResult(new BinaryReader(ms), true);
+
+            Assert.Equal(MonitorStates.Error, read.Items[0].MonitorState);
+            Assert.Equal("Chain check failed.", read.Items[0].Message);
+        }
+
         // Job 24: the Windows SSL template editor refills its lists on opening, after Apply and on another host;
         // each certificate stays listed once.
         [Fact]

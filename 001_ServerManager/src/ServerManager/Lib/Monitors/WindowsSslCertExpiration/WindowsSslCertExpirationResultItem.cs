@@ -69,8 +69,13 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration
             {
                 int len = br.ReadInt32();
                 byte[] rawData = br.ReadBytes(len);
-                Cert = new X509Certificate2( rawData );
-                WindowsSslCertificateHelper.SetFriendlyName(Cert, br.ReadString());
+                string friendlyName = br.ReadString();
+                // An item without a certificate (an error item) is written with no raw data.
+                if (len != 0)
+                {
+                    Cert = new X509Certificate2( rawData );
+                    WindowsSslCertificateHelper.SetFriendlyName(Cert, friendlyName);
+                }
             }
         }
 
@@ -106,13 +111,14 @@ namespace ServerManager.Lib.Monitors.WindowsSslCertExpiration
         }
 
         /// <summary>
-        /// All three serialize paths write the same data; Cert must not be null here.
+        /// All three serialize paths write the same data; an item without a certificate writes
+        /// no raw data and an empty friendly name.
         /// </summary>
         private void SerializeOutCert(BinaryWriter bw)
         {
             base.SerializeOut(bw);
-            bw.WriteBytes(Cert.RawData);
-            bw.WriteString(Cert.FriendlyName);
+            bw.WriteBytes(Cert == null ? null : Cert.RawData);
+            bw.WriteString(Cert == null ? null : Cert.FriendlyName);
         }
 
         public override ResultTypes Type
