@@ -35,10 +35,11 @@ namespace ServerManager.Lib.Wmi
 			// The path is escaped because backslashes and single quotes would otherwise break the
 			// quoted WQL string literal.
 			SelectQuery query = new SelectQuery(string.Format("Select {0} from Win32_Process where ExecutablePath='{1}'", properties, WmiHelper.Escape(fileName)));
-			ManagementObjectSearcher searcher = new ManagementObjectSearcher(ms, query);
-			ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator();
 			// Only the first match is returned; if several running processes share the executable
 			// path, the rest are ignored.
+			using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(ms, query))
+			using (ManagementObjectCollection collection = searcher.Get())
+			using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = collection.GetEnumerator())
 			while (enumerator.MoveNext())
 			{
 				return new ServerManager.Lib.Wmi.Win32Process.Process(enumerator.Current);
@@ -61,8 +62,9 @@ namespace ServerManager.Lib.Wmi
 			// The performance counters are raw cumulative values, so one sample alone cannot give
 			// a usage percentage; a second sample is taken below.
 			SelectQuery query = new SelectQuery(string.Format("Select * from Win32_PerfRawData_PerfProc_Process where IDProcess='{0}'", process.ProcessId));
-			ManagementObjectSearcher searcher = new ManagementObjectSearcher(ms, query);
-			ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher.Get().GetEnumerator();
+			using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(ms, query))
+			using (ManagementObjectCollection collection = searcher.Get())
+			using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = collection.GetEnumerator())
 			while (enumerator.MoveNext())
 			{
 				ManagementObject mo = (ManagementObject)enumerator.Current;
@@ -73,10 +75,11 @@ namespace ServerManager.Lib.Wmi
 				Thread.Sleep(1000);
 				// The query is rerun rather than reusing the first result, because a fetched
 				// object holds the values from the moment it was read.
-				enumerator = searcher.Get().GetEnumerator();
-				while (enumerator.MoveNext())
+				using (ManagementObjectCollection collection2 = searcher.Get())
+				using (ManagementObjectCollection.ManagementObjectEnumerator enumerator2 = collection2.GetEnumerator())
+				while (enumerator2.MoveNext())
 				{
-					mo = (ManagementObject)enumerator.Current;
+					mo = (ManagementObject)enumerator2.Current;
 					processItem.AddData(mo);
 					return processItem;
 				}
