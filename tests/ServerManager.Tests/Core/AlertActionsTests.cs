@@ -135,6 +135,28 @@ namespace ServerManager.Tests.Core
             Assert.Contains("Please see the attached logs.", conversation);
         }
 
+        // An HTML mail with a file attached is declared multipart/mixed, as its body is built (the
+        // header said multipart/related around a mixed body).
+        [Fact]
+        public async Task SmtpMail_HtmlWithFileAttachment_IsDeclaredMixed()
+        {
+            int port;
+            Task<string> smtp = SmtpListener(out port);
+            string file = Path.Combine(folder.Path, "report.csv");
+            File.WriteAllText(file, "a,b");
+            SmtpMail mail = new SmtpMail();
+            mail.To = "ops@example.test";
+            mail.HtmlAttachment = new HtmlAttachment("<p>Report</p>");
+            mail.AddMixedAttachment(new FileAttachment(new FileInfo(file)));
+
+            mail.SendMail(new EmailClientCfg { Host = "127.0.0.1", Port = (ushort)port, SecurityType = SecurityTypes.None, FromAddr = "monitor@example.test" });
+
+            Assert.Same(smtp, await Task.WhenAny(smtp, Task.Delay(10000)));
+            string conversation = await smtp;
+            Assert.Contains("Content-Type: multipart/mixed;", conversation);
+            Assert.DoesNotContain("multipart/related", conversation);
+        }
+
         // "a; b" lists two addresses: no empty recipient is kept beside them.
         [Fact]
         public void Email_AddressesSeparatedBySemicolonAndSpace_KeepNoEmptyAddress()

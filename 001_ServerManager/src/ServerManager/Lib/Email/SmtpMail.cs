@@ -436,16 +436,22 @@ namespace ServerManager.Lib.Email
 				SendMime();
 
 				string mimeHeader;
-				if ( htmlAttachment != null )
+				if ( mixedFileAttachments.Count > 0 )
 				{
 					// The boundary in this header is this.mimeBoundary, which ToDataStringBody
-					// assigns to the outermost container so that they match.
+					// assigns to the outermost container (mixed, else related, else alternative),
+					// so the type here is chosen in the same order.
+					mimeHeader = "Content-Type: multipart/mixed;\r\n" +
+									"        boundary=\"" + mimeBoundary.Boundary + "\"\r\n";
+				}
+				else if ( relatedFileAttachments.Count > 0 )
+				{
 					mimeHeader = "Content-Type: multipart/related;\r\n" +
 									"        boundary=\"" + mimeBoundary.Boundary + "\"\r\n";
 				}
-				else if ( mixedFileAttachments.Count > 0 )
+				else if ( htmlAttachment != null )
 				{
-					mimeHeader = "Content-Type: multipart/mixed;\r\n" +
+					mimeHeader = "Content-Type: multipart/alternative;\r\n" +
 									"        boundary=\"" + mimeBoundary.Boundary + "\"\r\n";
 				}
 				else
