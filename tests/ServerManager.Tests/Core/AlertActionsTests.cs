@@ -157,6 +157,25 @@ namespace ServerManager.Tests.Core
             Assert.DoesNotContain("multipart/related", conversation);
         }
 
+        // An HTML mail whose image is a web address keeps that address (making it a file beside the
+        // HTML failed the send).
+        [Fact]
+        public async Task SmtpMail_HtmlImageFromTheWeb_KeepsItsAddress()
+        {
+            int port;
+            Task<string> smtp = SmtpListener(out port);
+            string file = Path.Combine(folder.Path, "alert.html");
+            File.WriteAllText(file, "<html><body><img src=\"http://example.test/logo.png\"></body></html>");
+            SmtpMail mail = new SmtpMail();
+            mail.To = "ops@example.test";
+            mail.Filename = file;
+
+            mail.SendMail(new EmailClientCfg { Host = "127.0.0.1", Port = (ushort)port, SecurityType = SecurityTypes.None, FromAddr = "monitor@example.test" });
+
+            Assert.Same(smtp, await Task.WhenAny(smtp, Task.Delay(10000)));
+            Assert.Contains("http://example.test/logo.png", await smtp);
+        }
+
         // "a; b" lists two addresses: no empty recipient is kept beside them.
         [Fact]
         public void Email_AddressesSeparatedBySemicolonAndSpace_KeepNoEmptyAddress()

@@ -252,6 +252,13 @@ namespace ServerManager.Lib.Email
 			foreach (HtmlElement imgNode in imageNodes)
 			{
 				string value = imgNode.Attributes["src"].Value;
+				// A web address or data URI names no file and is left as written, as in
+				// HtmlImageHelper.
+				if (value.Contains("://") || value.StartsWith("data:", StringComparison.OrdinalIgnoreCase)
+					|| value.StartsWith("cid:", StringComparison.OrdinalIgnoreCase))
+				{
+					continue;
+				}
 				// A src value is resolved against the HTML file's folder. Path.Combine returns it
 				// unchanged if it is already rooted.
 				FileInfo fileReference = new FileInfo(Path.Combine(fileInfo.DirectoryName, value));
