@@ -91,6 +91,25 @@ namespace ServerManager.Tests.Reports
       }
     }
 
+    // A CPU summary's load gauge is drawn for a result whose load is valid (OK), not for a failed one (Error).
+    [Fact]
+    public void CpuGaugeIsDrawnForAnOkResultOnly()
+    {
+      using (var data = new ReportTestData())
+      {
+        var template = new TemplateCfg(data.Dats) { Name = "CPU" };
+        template.BaseCfg = TemplateFactory.CreateBaseCfg(TemplateTypes.Cpu, template);
+        Func<MonitorStates, object> row = state =>
+        {
+          var result = new ServerManager.Lib.Monitors.ServerMonitors.Cpu.CpuResult(DateTime.Now) { MonitorState = state };
+          return new CpuListCtrl.MyListItem(new SummaryReportItem(new HostCfg(data.Dats, "srv1"), template, result), result);
+        };
+
+        Assert.NotNull(CpuListCtrl.GetValidListItem(row(MonitorStates.OK)));
+        Assert.Null(CpuListCtrl.GetValidListItem(row(MonitorStates.Error)));
+      }
+    }
+
     // An event log monitor's result in a summary or error report reply is read with its logs, and the next item
     // follows where it ends.
     [Fact]

@@ -45,8 +45,8 @@ namespace ServerManager.Lib.Reports.Summary
 			}
 			public override void Paint(GraphicsSettings gs, Rectangle clipRect)
 			{
-				// The gauge is painted only for alert or Error states. For any other state this
-				// returns null and the cell stays blank.
+				// The gauge is painted only for OK, Warning or Critical, whose load is valid. For
+				// any other state this returns null and the cell stays blank.
 				MyListItem myListItem = GetValidListItem(this.Item);
 				if (myListItem != null)
 				{
@@ -177,7 +177,7 @@ namespace ServerManager.Lib.Reports.Summary
 		}
 		
 		/// <summary>
-		/// Returns the item only for OK, Warning, Critical or Error, and
+		/// Returns the item only for OK, Warning or Critical, the states whose load is valid, and
 		/// null for any other state. The cast throws if item is not a MyListItem.
 		/// </summary>
 		public static MyListItem GetValidListItem(object item)
@@ -189,7 +189,6 @@ namespace ServerManager.Lib.Reports.Summary
 				case MonitorStates.OK:
 				case MonitorStates.Warning:
 				case MonitorStates.Critical:
-				case MonitorStates.Error:
 					return myListItem;
 				default:
 					return null;
