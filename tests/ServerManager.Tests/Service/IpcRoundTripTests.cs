@@ -274,6 +274,22 @@ namespace ServerManager.Tests.Service
             Assert.True(run.ElapsedMilliseconds < 1000, run.ElapsedMilliseconds + " ms for 40 answers");
         }
 
+        // Find 54: a request left unanswered times out and stays listed for a longer wait; when the ids come round to
+        // its id, the request sent under it is answered, not refused as a key already added.
+        [Fact]
+        public void Request_under_the_id_of_one_that_timed_out_is_answered()
+        {
+            server = ServiceDataFolder.StartIpcServer(new Dats(), false, "");
+            client = new IpcClient(new IpcServerCfg { Host = "127.0.0.1", Port = Config.Port }, true);
+            client.Open();
+            var unanswered = new Command((ushort)CommandIds.CNCL) { Timeout = 200 };   // cancels nothing: no reply
+            MethodInfo wait = typeof(IpcClient).GetMethod("WaitForResponse", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(Command) }, null);
+            Assert.IsType<SMTimeoutException>(Assert.Throws<TargetInvocationException>(() => wait.Invoke(client, new object[] { unanswered })).InnerException);
+            typeof(CommandId).GetField("nextId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, (ushort)(unanswered.CommandId - 1));
+
+            Assert.Equal(Config.Port, client.GetConfigXmlCfg().Port);
+        }
+
         // Job 8: a connection holding part of a packet's header (its version and 2 of the 4 length bytes) leaves the
         // service's reader and the console's IpcClient thread waiting, not reading that socket in a busy loop.
         [Fact]

@@ -623,7 +623,7 @@ namespace ServerManager.Lib.Ipc.Client {
 					return;
 
 				commandQueue.Add(cmd);
-				pendingResponses.Add(cmd.CommandId, cmd);
+				pendingResponses[cmd.CommandId] = cmd;
 			}
 		}
 
@@ -646,9 +646,10 @@ namespace ServerManager.Lib.Ipc.Client {
 
 				// only add new requests to the queue
 				if (cmd.IsContinuation == false) {
-					// add the command to the queue
+					// add the command to the queue; one that timed out is kept under its id for a longer wait
+					// (ContiueWaiting), so a new command whose id has come round to it takes its place
 					commandQueue.Add(cmd);
-					pendingResponses.Add(cmd.CommandId, cmd);
+					pendingResponses[cmd.CommandId] = cmd;
 				}
 
 				// sent now, not when the IpcClient thread next looks at the queue (after up to 30 ms of waiting for input)
