@@ -2474,7 +2474,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					switch (msg.CmdResponse) {
 						case Cmds.ERROR:
 						case Cmds.READ_COMPLETE:
-							pendingResponses.Remove(cmd.CommandId);
+							lock (commandQueue)
+								pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
 				}
@@ -2497,7 +2498,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					switch (msg.CmdResponse) {
 						case Cmds.ERROR:
 						case Cmds.READ_COMPLETE:
-							pendingResponses.Remove(cmd.CommandId);
+							lock (commandQueue)
+								pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
 				}
@@ -2541,7 +2543,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					switch (msg.CmdResponse) {
 						case Cmds.ERROR:
 						case Cmds.READ_COMPLETE:
-							pendingResponses.Remove(cmd.CommandId);
+							lock (commandQueue)
+								pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
 				}
@@ -2564,7 +2567,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					switch (msg.CmdResponse) {
 						case Cmds.ERROR:
 						case Cmds.READ_COMPLETE:
-							pendingResponses.Remove(cmd.CommandId);
+							lock (commandQueue)
+								pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
 				}
@@ -2608,7 +2612,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					switch(msg.CmdResponse) {
 						case Cmds.ERROR:
 						case Cmds.READ_COMPLETE:
-							pendingResponses.Remove(cmd.CommandId);
+							lock (commandQueue)
+								pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
 				}
@@ -2631,7 +2636,8 @@ namespace ServerManager.Lib.Ipc.Client {
 					switch (msg.CmdResponse) {
 						case Cmds.ERROR:
 						case Cmds.READ_COMPLETE:
-							pendingResponses.Remove(cmd.CommandId);
+							lock (commandQueue)
+								pendingResponses.Remove(cmd.CommandId);
 							break;
 					}
 				}
