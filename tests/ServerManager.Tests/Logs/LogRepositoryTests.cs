@@ -229,6 +229,7 @@ namespace ServerManager.Tests.Logs
 
       Assert.Equal(new[] { "old user", "new auth" },
                    ReadAll(SyslogRepositoryFactory.Create(dats, "10.1.1.1")).ConvertAll(e => e.Message));
+      Assert.Equal(2, ReadAll(rep).Count);   // find 61: the repository that truncated reads on
     }
   }
 }

@@ -680,7 +680,7 @@ namespace ServerManager.Lib.LogRepository.MySql
                         cmd = string.Format(MySqlResources.QUERY_LOG_ENTRIES_DATE_NO_ORDERBY, table, MySQLBase.FormatDateTime(minDT));
                         // The reader must be fully closed before the deletes run. A MySQL
                         // connection allows only one open reader at a time.
-                        using (sqlDataReader = db.ExecuteReader(cmd))
+                        using (var sqlDataReader = db.ExecuteReader(cmd))
                         {
                             while (sqlDataReader.Read())
                             {

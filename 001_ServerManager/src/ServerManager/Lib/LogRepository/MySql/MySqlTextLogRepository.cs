@@ -414,7 +414,7 @@ namespace ServerManager.Lib.LogRepository.MySql
                         s = String.Format(MySqlResources.QUERY_LOG_ENTRIES_DATE_NO_ORDERBY, table, MySQLBase.FormatDateTime(minDT));
                         // The reader is closed before the deletes run, since the ids are gathered
                         // first.
-                        using (sqlDataReader = db.ExecuteReader(s))
+                        using (var sqlDataReader = db.ExecuteReader(s))
                         {
                             while (sqlDataReader.Read())
                             {

@@ -413,7 +413,7 @@ namespace ServerManager.Lib.LogRepository.Oracle
                         // With a filter, each entry older than the cutoff is read and matched in
                         // code, and only matching ids are deleted; without a filter every entry
                         // before the cutoff is deleted in one statement.
-                        using(dataReader = db.ExecuteReader(query))
+                        using(var dataReader = db.ExecuteReader(query))
                             while (dataReader.Read())
                             {
                                 tmpEntry = new SyslogEntry(dataReader);

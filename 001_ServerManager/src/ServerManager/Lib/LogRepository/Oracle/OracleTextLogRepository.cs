@@ -388,7 +388,7 @@ namespace ServerManager.Lib.LogRepository.Oracle
                         var ids = new List<int> ();
                         string command = OracleResources.QUERY_LOG_ENTRIES_DATE_NO_ORDERBY;
                         command = string.Format (command, table, OracleBase.FormatDateTime (minDT));
-                        using (dataReader = db.ExecuteReader (command))
+                        using (var dataReader = db.ExecuteReader (command))
                             {
                             while (dataReader.Read ())
                                 {

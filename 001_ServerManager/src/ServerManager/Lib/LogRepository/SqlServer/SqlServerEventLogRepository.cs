@@ -620,7 +620,7 @@ namespace ServerManager.Lib.LogRepository.SqlServer
 						// Assigning the field in a using statement disposes the reader but leaves
 						// sqlDataReader pointing to it. A later GetNext would then call Read on
 						// that disposed reader.
-						using (sqlDataReader = db.ExecuteReader(sql))
+						using (var sqlDataReader = db.ExecuteReader(sql))
 						{
 							while (sqlDataReader.Read())
 							{

@@ -420,12 +420,12 @@ namespace ServerManager.Lib.LogRepository.SqlServer
                         // Get the entries by date, no ORDER BY for speed
                         q = string.Format(SqlServerResources.QUERY_LOG_ENTRIES_DATE_NO_ORDERBY, table, SqlServerBase.FormatDateTime(minDT));
 
-                        using (this.sqlDataReader = db.ExecuteReader(q))
+                        using (var sqlDataReader = db.ExecuteReader(q))
                             {
                             while (sqlDataReader.Read())
                                 {
                                  
-                                SyslogEntry e = new SyslogEntry(this.sqlDataReader);
+                                SyslogEntry e = new SyslogEntry(sqlDataReader);
 
                                 // Does this entry meet the criteria for deletion?
                                 if (filterCfg.BaseCfg.IsMatch(e))

@@ -430,7 +430,7 @@ namespace ServerManager.Lib.LogRepository.SqlServer
                         s = String.Format(SqlServerResources.QUERY_LOG_ENTRIES_DATE_NO_ORDERBY, table, SqlServerBase.FormatDateTime(minDT));
                         // The reader is closed before the deletes run, since the ids are gathered
                         // first.
-                        using (sqlDataReader = db.ExecuteReader(s))
+                        using (var sqlDataReader = db.ExecuteReader(s))
                         {
                             while (sqlDataReader.Read())
                             {
