@@ -31,14 +31,22 @@ namespace ServerManager.Lib.Email
                 HtmlAttribute src = img.Attributes["src"];
                 if (src == null || string.IsNullOrEmpty(src.Value) || images.ContainsKey(src.Value))
                     continue;
-                if (src.Value.Contains("://") || src.Value.StartsWith("data:", StringComparison.OrdinalIgnoreCase)
-                    || src.Value.StartsWith("cid:", StringComparison.OrdinalIgnoreCase))
+                if (NamesNoFile(src.Value))
                     continue;
                 FileInfo fi = new FileInfo(Path.Combine(dir, src.Value));
                 if (fi.Exists)
                     images.Add(src.Value, fi);
             }
             return images;
+        }
+
+        /// <summary>
+        /// A web address, data URI or content id names no file next to the HTML.
+        /// </summary>
+        public static bool NamesNoFile(string src)
+        {
+            return src.Contains("://") || src.StartsWith("data:", StringComparison.OrdinalIgnoreCase)
+                || src.StartsWith("cid:", StringComparison.OrdinalIgnoreCase);
         }
 
         private static void FindImages(HtmlNodeCollection nodes, List<HtmlElement> imgs)

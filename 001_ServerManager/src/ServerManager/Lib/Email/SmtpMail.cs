@@ -252,10 +252,8 @@ namespace ServerManager.Lib.Email
 			foreach (HtmlElement imgNode in imageNodes)
 			{
 				string value = imgNode.Attributes["src"].Value;
-				// A web address or data URI names no file and is left as written, as in
-				// HtmlImageHelper.
-				if (value.Contains("://") || value.StartsWith("data:", StringComparison.OrdinalIgnoreCase)
-					|| value.StartsWith("cid:", StringComparison.OrdinalIgnoreCase))
+				// A web address or data URI names no file and is left as written.
+				if (HtmlImageHelper.NamesNoFile(value))
 				{
 					continue;
 				}
